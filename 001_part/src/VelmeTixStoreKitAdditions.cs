@@ -1,0 +1,12 @@
+using UnityEngine;
+using LitJson;
+using Math;
+
+
+public class VelmeTixStoreKitAdditions : MonoBehaviour
+{
+	/// <summary>
+	/// Library name for native plugin imports.
+	/// </summary>
+	private const string IMPORT = "__Internal";
+}

@@ -1,0 +1,108 @@
+using Stores;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Scripts.Game.EquipmentManagement
+{
+	public class ArtifactVis : EquipmentVis
+	{
+		/// <summary>
+		/// Fills the artifact card with the hero whose archetype the artifact requires; with no
+		/// requirement, the hero image and text are hidden.
+		/// </summary>
+		public override void setEquipment(Equipment e)
+		{
+			base.setEquipment(e);
+			if (e == null)
+			{
+				this.characterTextTMP.text = string.Empty;
+			}
+			else
+			{
+				string text = e.GetRequiredArchetype();
+				if (text != null)
+				{
+					CSVDataRow csvdataRow = null;
+					foreach (CSVDataRow csvdataRow2 in GameDataManager.heroData.Values)
+					{
+						string stringWithDefault = csvdataRow2.GetStringWithDefault("archetype", null);
+						bool boolWithDefault = csvdataRow2.GetBoolWithDefault("collectibleTimespanStartOrBool", false);
+						// Takes the first hero row with the matching archetype, the collectible
+						// flag set and the Light element; if none matches, the row stays null.
+						if (stringWithDefault == text && boolWithDefault)
+						{
+							if (csvdataRow2.GetStringWithDefault("element", null) == Character.Element.Light.ToString())
+							{
+								csvdataRow = csvdataRow2;
+								break;
+							}
+						}
+					}
+					if (csvdataRow != null)
+					{
+						if (this.characterImage.NonNull())
+						{
+							this.characterImage.gameObject.SetActive(true);
+							this.characterImage.SafeSetSpriteAsync("atlas-avatars", csvdataRow.GetStringWithDefault("bundle", string.Empty), null);
+						}
+						if (this.characterTextTMP.NonNull())
+						{
+							this.characterTextTMP.gameObject.SetActive(true);
+							this.characterTextTMP.text = GameDataManager.getLocalizedString(csvdataRow.GetStringWithDefault("className", string.Empty), new object[0]);
+						}
+					}
+					// This runs even when no row matched, so csvdataRow can be null here.
+					this.SetAbility(csvdataRow.GetStringWithDefault("heroKey", string.Empty));
+				}
+				else
+				{
+					if (this.characterImage.NonNull())
+					{
+						this.characterImage.gameObject.SetActive(false);
+					}
+					if (this.characterTextTMP.NonNull())
+					{
+						this.characterTextTMP.gameObject.SetActive(false);
+					}
+				}
+			}
+		}
+
+		private void SetAbility(string heroKey)
+		{
+			Character character = Character.FromHeroKey(heroKey);
+			if (character != null)
+			{
+				Ability artifactAbility = character.GetArtifactAbility();
+				if (artifactAbility != null)
+				{
+					if (this.skillNameTMP.NonNull())
+					{
+						this.skillNameTMP.text = artifactAbility.name;
+					}
+					if (this.skillDescTMP.NonNull())
+					{
+						this.skillDescTMP.text = artifactAbility.GetDescription(true, false, false, null);
+					}
+					// The skill image is loaded from the equipment's own image in the equipment
+					// atlas, not from the ability's iconPath, which only gates the call.
+					if (artifactAbility.iconPath != null && this.skillImage != null)
+					{
+						this.skillImage.SafeSetSpriteAsync("ui-equipment", this._currentEquipment.GetImageName(), null);
+					}
+				}
+			}
+		}
+
+		public Image characterImage;
+
+		public TextMeshProUGUI characterTextTMP;
+
+		public Image skillImage;
+
+		public TextMeshProUGUI skillNameTMP;
+
+		public TextMeshProUGUI skillDescTMP;
+	}
+}

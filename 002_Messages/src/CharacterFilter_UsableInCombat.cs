@@ -1,0 +1,22 @@
+using System;
+
+public class CharacterFilter_UsableInCombat : CharacterFilter
+{
+    public override void filter(System.Collections.Generic.List<Character> characters)
+    {
+        int iNdEx = 0;
+        while (iNdEx < characters.Count)
+        {
+            Character character = characters[iNdEx];
+            // Evo heroes are dropped here, while the fusion target filter keeps them at max level.
+            if (character.isXpHero || character.isEvoHero || character.isSkillHero || character.isRankHero)
+            {
+                characters.RemoveAt(iNdEx);
+            }
+            else
+            {
+                iNdEx++;
+            }
+        }
+    }
+}

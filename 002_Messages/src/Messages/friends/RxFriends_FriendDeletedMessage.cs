@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Engine.Network;
+
+namespace Messages.friends
+{
+	/// <summary>
+	/// Notification with an empty body; only the message id carries meaning.
+	/// </summary>
+	public class RxFriends_FriendDeletedMessage : RxNetMessageBase, IEquatable< RxFriends_FriendDeletedMessage >
+	{
+		public const ushort messageId = 18310;
+		public const int binarySize = 0;
+		public const bool fixedSize = true;
+		public RxFriends_FriendDeletedMessage() : base() {}
+		public override bool IsFixedSize { get { return true; } }
+		public override int GetBinarySize(DateTime __referenceDate)
+		{
+			return 0;
+		}
+		public override ushort Id { get { return messageId; } }
+		public override void ToBinary( BinaryWriter __data, DateTime __referenceDate )
+		{
+		}
+		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
+		{
+		}
+		public override string ToString()
+		{
+			return "{ }";
+		}
+		public override bool Equals( object obj )
+		{
+			return obj is RxFriends_FriendDeletedMessage && Equals( ( RxFriends_FriendDeletedMessage )obj );
+		}
+		/// <summary>
+		/// Every instance equals every other, so the hash is the constant 17.
+		/// </summary>
+		public bool Equals( RxFriends_FriendDeletedMessage other )
+		{
+
+			return true;
+		}
+		public override int GetHashCode()
+		{
+			int retVal = 17;
+			return retVal;
+		}
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Engine.Network;
+
+namespace Messages.friends
+{
+	/// <summary>
+	/// Notification with an empty body; only the message id carries meaning.
+	/// </summary>
+	public class RxFriends_InvitationDeletedMessage : RxNetMessageBase, IEquatable< RxFriends_InvitationDeletedMessage >
+	{
+		public const ushort messageId = 60549;
+		public const int binarySize = 0;
+		public const bool fixedSize = true;
+		public RxFriends_InvitationDeletedMessage() : base() {}
+		public override bool IsFixedSize { get { return true; } }
+		public override int GetBinarySize(DateTime __referenceDate)
+		{
+			return 0;
+		}
+		public override ushort Id { get { return messageId; } }
+		public override void ToBinary( BinaryWriter __data, DateTime __referenceDate )
+		{
+		}
+		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
+		{
+		}
+		public override string ToString()
+		{
+			return "{ }";
+		}
+		public override bool Equals( object obj )
+		{
+			return obj is RxFriends_InvitationDeletedMessage && Equals( ( RxFriends_InvitationDeletedMessage )obj );
+		}
+		/// <summary>
+		/// Every instance equals every other, so the hash is the constant 17.
+		/// </summary>
+		public bool Equals( RxFriends_InvitationDeletedMessage other )
+		{
+
+			return true;
+		}
+		public override int GetHashCode()
+		{
+			int retVal = 17;
+			return retVal;
+		}
+	}
+}

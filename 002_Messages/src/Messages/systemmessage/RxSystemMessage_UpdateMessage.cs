@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using Engine.BaseObjects;
+using Engine.Contracts;
+using Engine.Factories;
+using Engine.GUI;
+using Engine.Helper;
+using Engine.Infrastructure;
+using Engine.Network;
+using Engine.UI.InGame;
+using Messages.@base;
+using Messages.boss;
+using Messages.inventory;
+using Messages.item;
+using Messages.login;
+using Messages.message;
+using Messages.mission;
+using Messages.profile;
+using Messages.reward;
+using Messages.room;
+using Messages.social;
+using Messages.squad;
+using Messages.task;
+using Messages.telemetry;
+using Messages.ui;
+using Messages.user;
+using Messages.userItems;
+using Messages.user_multi;
+using UnityEngine;
+namespace Messages.systemmessage
+{
+    /// <summary>
+    /// This has the same layout as RxSystemMessage_Response but its own messageId, so the receiver
+    /// handles it as a separate message type.
+    /// </summary>
+    public class RxSystemMessage_UpdateMessage : RxNetMessageBase, IEquatable<RxSystemMessage_UpdateMessage>
+    {
+        public const ushort messageId = 43281;
+        public const bool fixedSize = false;
+        /// <summary>
+        /// This starts empty rather than null. An instance that was never read still writes a valid
+        /// array.
+        /// </summary>
+        public List<RxTextProperty> localizedSystemMessages = new List<RxTextProperty>();
+        public RxSystemMessage_UpdateMessage()
+        {
+        }
+        public override bool IsFixedSize { get { return fixedSize; } }
+        public override int GetBinarySize(DateTime __referenceDate)
+        {
+            // The size is whatever the array helper reports for the list. RxTextProperty items are
+            // sized against __referenceDate.
+            return GetSize_object_array(localizedSystemMessages, __referenceDate);
+        }
+        public override UInt16 Id { get { return messageId; } }
+        public override void ToBinary(BinaryWriter __data,DateTime __referenceDate)
+        {
+            Write_object_array(__data, localizedSystemMessages, __referenceDate);
+        }
+        public override void FromBinary(BinaryReader __data,DateTime __referenceDate)
+        {
+            // FromBinary replaces the list with the decoded one instead of appending to the
+            // existing contents.
+            localizedSystemMessages = Read_object_array<RxTextProperty>(__data, __referenceDate);
+        }
+        public override String ToString()
+        {
+            return
+                "{ " +
+                "localizedSystemMessages = " + NullableToString(localizedSystemMessages) + "; " +
+                "}";
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is RxSystemMessage_UpdateMessage) return Equals((RxSystemMessage_UpdateMessage)obj);
+            return false;
+        }
+
+        /// <summary>
+        /// The lists are compared with Equals. Whether that compares items or references depends on
+        /// the list's own Equals.
+        /// </summary>
+        public bool Equals(RxSystemMessage_UpdateMessage other)
+        {
+            if (!Equals(this.localizedSystemMessages, other.localizedSystemMessages)) return false;
+            return true;
+        }
+
+        public override Int32 GetHashCode()
+        {
+            unchecked
+            {
+                var result = 17;
+
+                result = result * 23 + NullableGetHashCode(this.localizedSystemMessages);
+
+                return result;
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+namespace Messages.worldmap {
+	/// <summary>
+	/// The body is only the nested temple progress; this message has no fields of its own.
+	/// </summary>
+	public class RxWorldMap_UpdateTempleProgressMessage : Engine.Network.RxNetMessageBase, System.IEquatable<RxWorldMap_UpdateTempleProgressMessage> {
+		public const ushort messageId = 34741;
+		public const bool fixedSize = false;
+		public RxWorldMap_TempleProgress progress = new RxWorldMap_TempleProgress();
+		public RxWorldMap_UpdateTempleProgressMessage() {
+		}
+		public override bool IsFixedSize {
+			get {
+				return false;
+			}
+		}
+		public override int GetBinarySize(System.DateTime __referenceDate) {
+			// Size, write and read all delegate to progress, so this message adds no bytes beyond
+			// it.
+			return this.progress.GetBinarySize(__referenceDate);
+		}
+		public override ushort Id {
+			get {
+				return 34741;
+			}
+		}
+		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate) {
+			this.progress.ToBinary(__data, __referenceDate);
+		}
+		public override void FromBinary(System.IO.BinaryReader __data, System.DateTime __referenceDate) {
+			// Fills the existing progress object in place. If progress were set to null, this and
+			// ToBinary would throw.
+			this.progress.FromBinary(__data, __referenceDate);
+		}
+		public override string ToString() {
+			return "{ progress = " + Engine.Network.RxNetMessageBase.NullableToString(this.progress) + "; }";
+		}
+		public override bool Equals(object obj) {
+			bool flag = obj is RxWorldMap_UpdateTempleProgressMessage;
+			return flag && this.Equals((RxWorldMap_UpdateTempleProgressMessage)obj);
+		}
+		public bool Equals(RxWorldMap_UpdateTempleProgressMessage other) {
+			bool flag = !object.Equals(this.progress, other.progress);
+			return !flag;
+		}
+		public override int GetHashCode() {
+			int num = 17;
+			return num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.progress);
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SpriteSheetImage : Image
+{
+	public string spriteSheet;
+
+	public string spriteName;
+
+	public bool HasSprite()
+	{
+		return base.GetComponent<Image>().sprite != null;
+	}
+
+	public void ReloadSprite()
+	{
+		if (!(spriteSheet == null) && !(spriteName == null))
+		{
+			base.GetComponent<Image>().SafeSetSpriteAsync(spriteSheet, spriteName, null);
+		}
+	}
+
+	/// <summary>
+	/// Starts fully transparent so nothing shows until the asynchronous load sets the sprite.
+	/// </summary>
+	private void Awake()
+	{
+		Image component = base.GetComponent<Image>();
+		component.color = new Color(0f, 0f, 0f, 0f);
+		ReloadSprite();
+	}
+}

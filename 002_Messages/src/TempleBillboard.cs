@@ -1,0 +1,4 @@
+/// <summary>
+/// Uses MultiRaidBillboard behaviour unchanged under its own type.
+/// </summary>
+public class TempleBillboard : MultiRaidBillboard { }
