@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using Math;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using Math;
 
 
 public class VelmeTixStoreKitAdditions : MonoBehaviour

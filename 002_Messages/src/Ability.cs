@@ -1,4 +1,3 @@
-using GameLoaders;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Client_League;
 
 /// <summary>
 /// Keeps up to MAXIMUM_CHAT_MESSAGES_STORED recent messages. Contextual filters can rewrite the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Engine.Utility;
 using Engine.Network;
 
 /// <summary>

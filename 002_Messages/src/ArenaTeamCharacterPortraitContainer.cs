@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.DuelingHall;
-using Assets.Scripts.Game.PlatformGuilds.AsyncGuildPvp;
 using Engine.Network;
 using Messages.account;
 using UnityEngine;

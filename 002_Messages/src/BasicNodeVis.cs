@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.MissionLaunch;
-using Game_Library.VisualElements.Rift;
 using UnityEngine;
 using UnityEngine.UI;
 

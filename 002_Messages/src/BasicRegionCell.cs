@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Logging;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Game.Combat.Engine.Core_Library.Engine_Extensions.Math.Geometry;
 using Assets.Scripts.Game.MissionLaunch;
-using Core_Library.UI_Elements;
-using Game_Library.Exceptions;
-using Game_Library.VisualElements.Rift;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Engine.Diag;
 using Engine.Network;
 using Messages.building;
 using Messages.item;

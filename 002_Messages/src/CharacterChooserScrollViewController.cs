@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Characters;
-using Assets.Scripts.Game.Visuals.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

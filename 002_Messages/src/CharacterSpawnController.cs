@@ -1,5 +1,4 @@
 using Assets.Scripts.Game;
-using Assets.Scripts.Game.Events;
 using Assets.Scripts.Game.Test_Scene;
 using AssetBundles;
 using UnityEngine;

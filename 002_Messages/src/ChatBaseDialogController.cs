@@ -1,4 +1,3 @@
-using Assets.Scripts.Core_Library.Resource_Management;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Combat;

@@ -4,8 +4,6 @@ using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Barracks;
 using Assets.Scripts.Game.Chat;
 using Assets.Scripts.Game.Shared;
-using Com.Rennorel.Logging;
-using Messages.chat;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Assets.Scripts.Game.GuildWar;
-using Com.Rennorel.Logging;
 using Engine.Network;
 using Matrix.Xmpp.Client;
-using Messages.chat;
 using Messages.ignorelist;
 using UnityEngine;
 

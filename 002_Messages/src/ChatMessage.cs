@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Matrix.Xmpp.Base;
-using Engine.Utility;
 using System.Text.RegularExpressions;
 using DG.Tweening;
 using Matrix.Xmpp.Delay;

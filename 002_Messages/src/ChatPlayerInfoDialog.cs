@@ -10,6 +10,7 @@ using Messages.account;
 using Messages.guild;
 using TMPro;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Logic;
 
 public class ChatPlayerInfoDialog : ScreenDialogController
 {

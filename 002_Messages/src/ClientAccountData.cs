@@ -21,7 +21,6 @@ using Messages.guild;
 using Messages.hero;
 using Messages.inventory;
 using Messages.item;
-using Messages.messagetypes;
 using Messages.pathoftheancients;
 using Messages.permissions;
 using Messages.pvp;
@@ -30,6 +29,7 @@ using Messages.region;
 using Messages.voucher;
 using Messages.worldmap;
 using UnityEngine;
+using Assets.Scripts.Logic;
 
 public class ClientAccountData
 {

@@ -1,4 +1,3 @@
-using Artemis;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

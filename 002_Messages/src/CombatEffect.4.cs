@@ -1,6 +1,3 @@
-using rumble.platform.battle_service;
-using rumble.platform.common.utils;
-using RC.Combat;
 
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using Engine.Network;
-using NorrorelConstants;
 using Assets.Scripts.Core_Library.Screen_Management;
 using UnityEngine;
 using Messages.login;

@@ -3,7 +3,6 @@ using Messages;
 using Engine.Network;
 using Messages.login;
 using UnityEngine;
-using Rumble.Platform.ClientCommon.Tools;
 using System.Collections.Generic;
 
 

@@ -1,8 +1,5 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenCore;
 using Engine.Network;
-using LoomEngine;
-using LoomEngine.Interpreter.Parser;
 using Matrix;
 using Messages.coop;
 using System;

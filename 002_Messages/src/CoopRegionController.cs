@@ -1,4 +1,3 @@
-using Assets.Scripts.Content;
 using Assets.Scripts.Core_Library.Screen_Management;
 using TMPro;
 using UnityEngine;

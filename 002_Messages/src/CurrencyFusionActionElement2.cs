@@ -1,5 +1,4 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Sprites;
 using Assets.Scripts.Game.CurrencyFusion;
 using Messages.account;
 using Messages.store;

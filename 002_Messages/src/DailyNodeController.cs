@@ -1,5 +1,3 @@
-using Engine.Logging;
-using Engine.Utility;
 using System.Collections.Generic;
 
 using UnityEngine;

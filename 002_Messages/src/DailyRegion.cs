@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Engine.Network;
-using Messages.ConfirmResponse;
 using Messages.raid;
 using Messages.region;
 using UnityEngine;

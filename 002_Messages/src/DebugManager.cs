@@ -9,7 +9,6 @@ using Messages.debug;
 using Messages.equipment;
 using Messages.guild;
 using Messages.multiplayer;
-using Messages.mystery;
 using Messages.pathoftheancients;
 using Messages.pvp;
 using Messages.store;

@@ -1,5 +1,3 @@
-using Events;
-using Messages.ConfirmResponse;
 using Messages.region;
 using UnityEngine;
 

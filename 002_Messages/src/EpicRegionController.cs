@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Engine.Logging;
 
 /// <summary>
 /// Region controller for epic regions; it plays the unlock announcement when a pending unlock

@@ -4,7 +4,6 @@ using System.Text;
 using Engine.Network;
 using Messages.item;
 using Messages.equipment;
-using Engine.Animation;
 
 
 public class Equipment : InventoryItem

@@ -1,4 +1,3 @@
-using Engine.Utility;
 
 /// <summary>
 /// Pairs a bonus kind with its amount; the "Perc" kinds hold percentages.

@@ -1,11 +1,6 @@
 using UnityEngine;
-using Engine.Handlers;
 using DragonBones;
-using Engine.Utility;
 using DG.Tweening;
-using Matrix.Modules.FX;
-using Matrix.FX_Management;
-using Matrix.Particle_System;
 
 public class FXAdapter_XWeaponTrails : FXAdapter 
 {

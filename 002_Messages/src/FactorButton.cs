@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 [System.Serializable]
 public class FactorButton {
-    public Character.Factor factor;
+    public Character.Element factor;
     public Button button;
     [HideInInspector]
     public int index;

@@ -30,7 +30,7 @@ public class FloatyTextManagerReward : FloatyTextManager
     /**
     ///Currency-related combat reward floaty stuffs
     **/
-    public void factoryCurrency(List<currency.RxCurrency_Pair> currencies, string currencyKey, float delay=-1, FloatyTextContainer ftc = null)
+    public void factoryCurrency(List<Messages.currency.RxCurrency_Pair> currencies, string currencyKey, float delay=-1, FloatyTextContainer ftc = null)
     {
         factoryCurrency(currencies, new List<string>(new string[] { currencyKey }), delay, ftc);
     }
@@ -39,11 +39,11 @@ public class FloatyTextManagerReward : FloatyTextManager
     /// Adds up amounts per currency key so each currency makes one floaty. Keys not asked for and
     /// non-positive amounts are skipped.
     /// </summary>
-    public void factoryCurrency(List<currency.RxCurrency_Pair> currencies, List<string> currencyKeys, float delay = -1, FloatyTextContainer ftc = null)
+    public void factoryCurrency(List<Messages.currency.RxCurrency_Pair> currencies, List<string> currencyKeys, float delay = -1, FloatyTextContainer ftc = null)
     {
         //set up for stacking's sake
         Dictionary<string, long> currencyCount = new Dictionary<string, long>();
-        foreach(currency.RxCurrency_Pair cp in currencies)
+        foreach(Messages.currency.RxCurrency_Pair cp in currencies)
         {
             if (!currencyKeys.Contains( cp.currencyKey )) { continue; }
             if (cp.currencyAmount <= 0) { continue; }

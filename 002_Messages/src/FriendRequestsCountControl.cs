@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Logic;
 
 public class FriendRequestsCountControl : CountControl
 {

@@ -6,6 +6,7 @@ using Messages.friends;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scripts.Logic;
 
 #pragma warning disable 0219
 

@@ -8,6 +8,7 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Shared;
 using Messages.friends;
+using Assets.Scripts.Logic;
 
 
 

@@ -9,6 +9,7 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Messages.friends;
 using Messages.account;
+using Assets.Scripts.Logic;
 
 /// <summary>
 /// Screen for finding players by search key, with suggested players shown by default and after an

@@ -1,11 +1,6 @@
 using AssetBundles;
 using Assets.Scripts.Core_Library;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Game.AI;
-using Assets.Scripts.Game.Events;
-using Assets.Scripts.Game.GameEngine;
-using Assets.Scripts.Game.GameEngine.ActionCam;
-using Assets.Scripts.Game.GameEngine.Data;
 using Assets.Scripts.Game.HeroCrafting;
 using Engine.Network;
 using Facebook.Unity;

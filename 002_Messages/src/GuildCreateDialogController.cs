@@ -1,5 +1,4 @@
 using Assets.Scripts.Core_Library.UI_Elements;
-using Engine.Utility;
 using Messages.guild;
 using Messages.store;
 using System.Collections;

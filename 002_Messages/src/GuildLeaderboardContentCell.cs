@@ -1,6 +1,5 @@
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.MissionLaunch;
-using Engine.Utility;
 using Messages.account;
 using TMPro;
 using UnityEngine;

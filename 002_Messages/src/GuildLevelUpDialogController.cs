@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Combat;
-using Engine.Utility;
 using Engine.Network;
 
 public class GuildLevelUpDialogController : ScreenDialogController

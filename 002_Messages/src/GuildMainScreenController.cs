@@ -4,7 +4,6 @@ using System.Collections;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.MissionLaunch;
 using AssetBundles;
-using Engine.Utility;
 using System.Collections.Generic;
 using Messages.pvp;
 

@@ -4,9 +4,6 @@ using UnityEngine.UI;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Messages.store;
 using Messages.guild;
-using Messages.player;
-using Engine.Utility;
-using Common.Logging;
 
 /*
  * Controls new/redesigned guild management dialog

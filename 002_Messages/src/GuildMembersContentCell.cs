@@ -6,7 +6,6 @@ using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.MissionLaunch;
 using Messages.account;
 using Messages.pvp;
-using Messages.player;
 using Engine.Network;
 
 public class GuildMembersContentCell : ScrollViewContentCell 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Messages.account;
 using Messages.guild;
 using TMPro;
-using GameplayEntities;
 using System;
 using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Game.MissionLaunch;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.MissionLaunch;
-using Engine.Utility;
 using Messages.account;
 using Messages.guild;
 using UnityEngine;

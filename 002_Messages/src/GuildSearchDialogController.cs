@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Engine.Utility;
 using Messages.guild;
 using TMPro;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using RedBlueGames.Tools.TextTyper;
 using TMPro;
-using Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

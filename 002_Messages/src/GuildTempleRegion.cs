@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Engine.Network;
 using Messages;
-using Messages.ConfirmResponse;
 using Messages.guild;
 using Messages.region;
-using Messages.temple;
 using UnityEngine;
 
 /// <summary>

@@ -3,11 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Game.UI_Elements;
 using Assets.Scripts.Game.Combat;
-using Assets.Scripts.Game.Screen_Management;
-using Assets.Scripts.Core_Library.AssetBundle_Management;
-using Rewards;
 
 /// <summary>
 /// One stage row in the guild temple rewards list; init resets the completion state and

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core_Library.Helpers;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.GuildWar;
 using Messages.guildwar;

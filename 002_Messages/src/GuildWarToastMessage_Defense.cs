@@ -2,7 +2,6 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Messages.guildwar;
 using Messages;
 using System.Collections.Generic;
-using Engine.Localization;
 
 /// <summary>
 /// Toast for a territory-war defence result; dismissing it tells the server the message with this

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Engine.Network;
 using Messages.node;
-using Messages.heroEvent;
 
 public class HeroEventNode : DailyNode
 {

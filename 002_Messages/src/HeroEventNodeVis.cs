@@ -1,18 +1,11 @@
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Projectile_Library.Projectiles;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game;
-using Assets.Scripts.Game.Building_Construction.Summon;
 using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.Raid;
 using Assets.Scripts.Game.WorldMapScreen;
-using Assets.Scripts.Tools;
-using Engine.Logging;
-using Engine.Utility;
 using Messages.mission;
 using Messages.raid;
-using Fenvator.CommandCenter.Analytics;
-using StateMachine;
 using UnityEngine;
 using Logger = Engine.Logging.Logger;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Screen_Management.UtilityScripts;
 using Engine.Network;
 using Messages.region;
 using UnityEngine;

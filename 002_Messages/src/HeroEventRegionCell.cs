@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Game;
-using Assets.Scripts.Tools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

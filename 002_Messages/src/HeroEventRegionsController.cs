@@ -1,7 +1,7 @@
 using Assets.Scripts.Game.WorldMapScreen;
+using Assets.Scripts.Game.MissionLaunch;
 using AssetBundles;
 using Messages;
-using system.MessageHelpers;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library;
 using Engine.Network;

@@ -1,11 +1,9 @@
 using System;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Tools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Game.Building_Construction.Facility;
 using Messages.store;
 
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Assertions;
 using TMPro;
-using Assets.Scripts.Game.Tutorials;
 using Assets.Scripts.Game.Barracks;
 
 public class HeroInfoControl : MonoBehaviour 

@@ -6,7 +6,6 @@ using System;
 using Engine.Network;
 using Messages.inapppurchases;
 using Messages.store;
-using Messages.entity;
 
 /// <summary>
 /// Drives Unity IAP: starts purchases, sends receipts to the server for validation, and only

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Messages.item;
-using GameLogic;
 using Messages.inventory;
 using Messages.store;
 

@@ -1,7 +1,5 @@
-using Assets.Scripts.Core_Library.AssetBundle_Management;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Game.Screen_Management;
 using TMPro;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,18 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using Coroutine;
-using Data.VFX;
-using Engine.Utility;
 using Messages.store;
-using RS2.Client_Scripts.Core_Library.Plugins;
-using RS2.Client_Scripts.Core_Library.Singletons;
-using RS2.Client_Scripts.UIHelpers.UnityComponents.ChangeSprite;
-using Stats;
 using Messages.worldmap;
-using MM;
 using System;
 using UnityEngine;
-using Engine.Comms.Unity;
 
 /// <summary>
 /// Schedules local reminders when the app loses focus and cancels them all when it regains focus,

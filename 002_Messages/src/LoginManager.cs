@@ -267,7 +267,7 @@ public class LoginManager : CoroutineExecutor {
   private void FailLogin(OnLoginFailedCallback loginFailedCallback, RxLogin_LoginStatus statusCode, string failMsgStr) {
     Engine.Network.JsonObject jsonParams = new Engine.Network.JsonObject();
     // The same reason string as the progress event below, built by Replace instead of Substring.
-    jsonParams.PutString("login_failure_reason", Engine.Utility.GeneralUtils.convertToString(statusCode).Replace("STATUS_", string.Empty).ToLower());
+    jsonParams.PutString("login_failure_reason", GeneralUtils.convertToString(statusCode).Replace("STATUS_", string.Empty).ToLower());
     if (statusCode != RxLogin_LoginStatus.STATUS_DOWNLOAD_PERMISSION_REQUIRED) // don't send permissions required
     {
 	  TelemetryManager.Instance.TrackEvent("loginfailure", jsonParams );

@@ -7,7 +7,6 @@ using AssetBundles;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Tutorial;
 
-using Engine.Api;
 
 using JetBrains.Annotations;
 

@@ -1,14 +1,10 @@
-using Assets.Scripts.Tools;
-using ScriptableData;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Core_Library;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Raid;
-using Engine.Logging;
 using Matrix.Xml;
-using Messages.xpost;
 using Assets.Scripts.Game.WorldMapScreen;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;

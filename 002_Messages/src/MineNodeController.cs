@@ -1,20 +1,16 @@
 using System.Collections.Generic;
 
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Shopping;
 using Assets.Scripts.Core_Library;
 using Assets.Scripts.Game.MissionLaunch;
 
 using UnityEngine;
 using UnityEngine.UI;
 
-using Engine.Logging;
 using Engine.Network;
 
 using Messages;
 using Messages.mine;
-using Messages.collectable;
-using Assets.Scripts.Game.Data.EntityData;
 /// <summary>
 /// Node controller for mine nodes; a click claims yields when any are ready, otherwise it attacks
 /// an enemy-owned mine or sets defenders on one the player owns.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Engine.Network;
 using Messages.node;
 using Messages.region;
-using Types;
 
 /// <summary>
 /// Region variant whose nodes are MineNode instances; it has no difficulties, can't be raided and

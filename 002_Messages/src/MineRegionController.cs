@@ -1,24 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Engine.GoogleAnalytics;
-using Engine.Logging;
 using Messages.mine;
 using Messages.mission;
 using Messages.quest;
-using Messages.rift;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using Assets.Scripts.Core.Scripts.Client_Scripts.Map.MapRegions;
-using Assets.Scripts.Core.Scripts.World;
-using Assets.Scripts.Core_Library.Core.Scripts.Client_Scripts.Data;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
-using Assets.Scripts.Game.Airship;
-using Assets.Scripts.Game.Dialogs.Components;
-using Assets.Scripts.Game.Map.TownHallMap;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.Tutorial;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using Messages;
-using Messages.Ingest;
 using Messages.mission;
 using Engine;
 using Engine.Network;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Metrics_and_Analytics;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Combat;

@@ -7,15 +7,12 @@ using Messages.store;
 using Messages.mission;
 using Messages.item;
 using Messages.reward;
-using Engine.API;
 using Engine.Network;
-using Com.Zenneria.GameOps.Messaging;
 using LitJson;
 using UnityEngine.UI;
-using Assets.Scripts.Game.Telemetry;
 using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Game.Tutorial;
 
 /// <summary>

@@ -1,12 +1,8 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Game.Attributes;
 using Assets.Scripts.Game.Barracks;
-using Assets.Scripts.Game.Campaign;
 using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.Shared;
 using DebugOverlayX;
-using EnumX;
-using Messages.Utils;
 using Messages.account;
 using Messages.equipment;
 using Messages.hero;
@@ -1063,7 +1059,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
             // runs straight away.
             if (first) //fire the first chat in the guild chatroom
             {
-                ChatController.ForceChatRoomToID(Engine.Network.ChatManager.ChatChannel.Guild);
+                ChatController.ForceChatRoomToID(ChatManager.ChatChannel.Guild);
                 first = false;
                 continue;
             }
@@ -1071,7 +1067,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
             bool followerHere = GetPlayerInformationByAlias(PlayerInformation._follower).key != default(RxGukey);
             if (followerHere != followerWasHere)
             {
-                ChatController.ForceChatRoomToID(followerHere ? Engine.Network.ChatManager.ChatChannel.Co_op : Engine.Network.ChatManager.ChatChannel.Guild);
+                ChatController.ForceChatRoomToID(followerHere ? ChatManager.ChatChannel.Co_op : ChatManager.ChatChannel.Guild);
             }
 
             yield return delay;

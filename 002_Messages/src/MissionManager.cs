@@ -1,11 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library_BasicInterfaces;
-using Assets.Scripts.Game.Exploring;
-using Assets.Scripts.Game.Nodes;
-using Messages.map;
 using Messages.mission;
-using Missiles;
 using UnityEngine;
 using Assets.Scripts.Game.Shared;
 using Messages.hero;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using UnityEngine.UI;
-using Assets.Scripts.Core_Library.Localization;
 
 public class POTAButtonController : EventButtonController
 {

@@ -1,5 +1,3 @@
-using DorraNo.TextLocalization;
-using Rocket.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Messages.reward;
-using DorraNo.TextLocalization;
-using Rocket.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Assets.Scripts.Game;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Game.Quest;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Game.MissionLaunch;
 using Messages.account;
 using Messages.friends;

@@ -1,12 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Rumble.Platform.Common.Web;
 using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Rumble.Platform.CommerceClient.Models;
-using Rumble.Platform.ClientCore.Http;
-using DevCore.Audio.v3;
 using Assets.Scripts.Game.Replay;
 
 /// <summary>

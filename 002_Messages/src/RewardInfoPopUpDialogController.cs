@@ -1,11 +1,9 @@
-using Assets.Scripts.Core_Library.Localization;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Messages.store;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Game.UI.Wallets;
 
 public class RewardInfoPopUpDialogController : BasicDialogController
 {

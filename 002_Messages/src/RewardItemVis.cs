@@ -1,6 +1,5 @@
-using Assets.Scripts.Core_Library.Localization;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Messages.store;
 using TMPro;
 using UnityEngine;

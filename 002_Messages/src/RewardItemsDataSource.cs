@@ -47,7 +47,7 @@ public class RewardItemsDataSource : MonoBehaviour, IScrollViewContentController
 		}
 		else
 		{
-			Engine.Logging.RxLog.Error( "RewardItemsDataSource is using cells that are not RewardItemCells.  This does not work." );
+			RxLog.Error( "RewardItemsDataSource is using cells that are not RewardItemCells.  This does not work." );
 		}
 	}
 	

@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Logging;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Combat;
-using Core_Library;
-using Core_Library.Engine_Extensions;
-using Core_Library.Extensions;
-using Game_Augment;
-using Game_Augment.World_Map;
 using Matrix;
 using Messages.region;
 using TMPro;

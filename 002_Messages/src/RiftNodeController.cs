@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
 using System.Reflection;
-using Assets.Scripts.Game.Gacha;
 using Messages.item;
 using Assets.Scripts.Game.MissionLaunch;
 

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Engine.Xml;
 using Messages.node;
-using Messages.player;
 using Messages.worldmap;
 using Messages.region;
-using Messages.region.condition;
 using Messages.account;
 using Messages.raid;
 using Engine.Network;
-using Types;
 
 /// <summary>
 /// Ordinary explorable region: tracks the exploration and expiration timers and the zone asked for,

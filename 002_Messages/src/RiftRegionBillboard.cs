@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Game.Battleships;
-using Assets.Scripts.Game.Rews;
-using ClientServices.AccountResources.BillableSources;
-using Mission_Library;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Assets.Scripts.Core_Library.Sound_Management;
 using Messages.region;
 
 /// <summary>

@@ -5,10 +5,7 @@ using Engine.Network;
 using Messages;
 using Messages.pvp;
 using Messages.login;
-using NorrorelConstants;
 using System;
-using Rumble.Platform.ClientCommon.Tools;
-using Rumble.Platform.Common.Utilities;
 
 
 #if UNITY_EDITOR

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.UI_General;
 using Assets.Scripts.Game.Replay;
 using Messages.currency;
 using Messages.equipment;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Engine.Network;
 using Messages.task;
-using Purchasing;
 
 public abstract class RxTask
 {

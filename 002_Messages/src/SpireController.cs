@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Core_Library;
-using Core_Library;
 using DG.Tweening;
 using TMPro;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.SLib;
 using Assets.Scripts.Core_Library.Screen_Management;
 using TMPro;
 using UnityEngine;

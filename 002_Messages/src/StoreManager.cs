@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AssemblyCSharp;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Tutorial;
 using Engine.Network;

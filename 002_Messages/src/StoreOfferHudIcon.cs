@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Messages.store;
 using UnityEngine.Purchasing;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Front_Lobby.UI_Controls.GuildUI;
 
 /// <summary>
 /// Lobby icon for a single store offer; clicking it opens the confirm dialog and, once confirmed,

@@ -1,9 +1,5 @@
 using System.Linq;
-using Assets.Scripts.Analytics;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Front_Lobby.UI_Controls.GuildUI;
-using Assets.Scripts.Front_Lobby.UI_Controls.PopupScreens.LootPopup;
-using Common.Logging;
 using Messages.store;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Modules.Shared.Web;
 using Messages.store;
 using UnityEngine.UI;
 

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
-using ClientServerResources.Auto_Generated.C_Sharp_Code;
 using UnityEngine;
 using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Core_Library.Flow_Control;
-using Assets.Scripts.Core_Library.Central_Dispatcher.Delivery_Services;
-using Assets.Scripts.Core_Library.Game_State_Management;
-using Assets.Scripts.Core_Library.Animation_Administration;
 using Messages.store;
 using UnityEngine.Purchasing;
 

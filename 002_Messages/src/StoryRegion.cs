@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Engine.Network;
 using Messages.region;
-using Messages.region.condition;
-using Messages.story;
 using Messages.raid;
 using Messages.node;
-using Types;
 
 /// <summary>
 /// One story node entry as grouped under a difficulty.

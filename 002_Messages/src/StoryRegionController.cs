@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Core_Library;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

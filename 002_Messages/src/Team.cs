@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Engine.Helpers;
 using Messages.hero;
 using System.Text;
 using Assets.Scripts.Game.Battleships;

@@ -1,12 +1,10 @@
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game;
-using Assets.Scripts.UI.Screens;
 using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Core;
 
 public class TeamChooser : MonoBehaviour, IScrollViewContentControllerDataSource
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.AssetManager;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

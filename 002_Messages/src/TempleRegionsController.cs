@@ -1,4 +1,4 @@
-using FestivalManager;
+using static FestivalManager;
 using Messages.quest;
 using Assets.Scripts.Core_Library.Screen_Management;
 using System.Collections;

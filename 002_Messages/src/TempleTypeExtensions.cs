@@ -1,4 +1,3 @@
-using Core_Library;
 
 internal static class TempleTypeExtensions {
 	/// <summary>

@@ -8,6 +8,7 @@ using Assets.Scripts.Game.WorldMapScreen;
 using Engine.Network;
 using Messages.store;
 using Messages.timeddialogs;
+using Quest = Assets.Scripts.Game.Quest;
 
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Game.MissionLaunch;
 using Engine.Network;
 using Messages.account;
@@ -7,6 +7,7 @@ using Messages.mission;
 using Messages.pvp;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scripts.Core_Library.Screen_Management;
 
 /// <summary>
 /// Screen-level version of the cell's fight flow. The tournament name is fixed once in SetupView

@@ -7,8 +7,6 @@ using DG.Tweening;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.Shared;
-using Assets.Scripts.Game.PvP;
-using Assets.Scripts.Game.Narrative;
 
 /// <summary>
 /// Dialog that shows up to one panel per reward image, in order; entries past the panel count are

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Shared;
-using Assets.Scripts.Outpost;
 using Messages.guild;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,26 +2,13 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Assets.Scripts.V2.Game.UI;
 using Assets.Scripts.Game.Arena;
 using Assets.Scripts.Game;
-using Assets.Scripts.Events;
 using Assets.Scripts.Game.Tutorial;
-using Assets.Scripts.Game.Services;
-using Assets.Scripts.Game.SoundManagement;
-using Assets.Scripts.Game.SetGameView;
-using Assets.Scripts.Game.MapTileMovement;
 using Assets.Scripts.Core_Library.Screen_Management;
 using System.Collections;
-using Assets.Scripts.Modules.Core;
 using Assets.Scripts.Game.Quest;
-using Assets.Scripts.Dialogs;
-using Assets.Scripts.V2.Game.UI.Rift.StoryMap;
-using Assets.Scripts.Core_Library.Checks.Long_Running;
 using Assets.Scripts.Game.CalendarRewards;
-using Assets.Scripts.Events.Clan;
-using Assets.Scripts.Game.HeroEvents;
-using Assets.Scripts.Scripts.Game.Arena;
 
 /// <summary>
 /// Turns client notifications on the world map into dialogs, queued follow-up notices and camera

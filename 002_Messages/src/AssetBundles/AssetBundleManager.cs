@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using Engine.Util;
 using System.Collections;
 using System.Collections.Generic;
 using Engine.Network;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Engine.UI;
 using Messages.login;
 using System.Text;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Engine.Client;
 using Engine.Network;
 
 namespace Messages

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Engine.Client;
 using Engine.Network;
 
 namespace Messages

@@ -2,7 +2,6 @@ using LitJson;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CognitoCampDataSDK.Messages;
 
 namespace Engine.Network
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using Engine.Serialization.Json;
 
 using Messages;
 using Messages.account;

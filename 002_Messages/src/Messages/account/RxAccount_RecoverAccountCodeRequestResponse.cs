@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-using Engine.Serialization.Json;
 
 using Messages;
 using Messages.account;

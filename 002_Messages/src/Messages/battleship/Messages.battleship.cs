@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Engine.Network;
-using Messages.common;
 
 namespace Messages.battleship
 {

@@ -1,6 +1,5 @@
 // Generated code, do not modify!
 
-using Engine.Debug;
 using Engine.Network;
 using System.IO;
 using System;

@@ -1,6 +1,5 @@
 // Generated code, do not modify!
 
-using Engine.Debug;
 using Messages.message;
 using System.IO;
 using System;

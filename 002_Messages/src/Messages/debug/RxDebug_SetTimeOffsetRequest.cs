@@ -2,8 +2,6 @@ using System;
 using System.IO;
 
 using Engine.Network;
-using Messages.eventa;
-using Messages.location;
 using Messages.reward;
 
 namespace Messages.debug

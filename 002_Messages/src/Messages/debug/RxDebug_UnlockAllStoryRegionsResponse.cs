@@ -3,8 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 
 using Engine.Network;
-using Messages.eventa;
-using Messages.location;
 using Messages.reward;
 using Messages.message;
 using Messages.region;

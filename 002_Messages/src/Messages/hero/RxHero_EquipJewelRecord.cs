@@ -5,7 +5,6 @@ using Engine.Network;
 
 using Messages.message;
 
-using Messages.jewel;
 
 namespace Messages.hero {
 	/// <summary>

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
-using Engine.Utility;
 using UnityEngine;
 using Engine.Network;
-using Engine.Network.Codec;
-using Engine.Network.Messages;
 
 namespace Messages.hero
 {

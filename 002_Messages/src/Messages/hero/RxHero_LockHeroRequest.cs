@@ -3,8 +3,6 @@ using System.IO;
 using Engine.Utility;
 using UnityEngine;
 using Engine.Network;
-using Engine.Network.Codec;
-using Engine.Network.Messages;
 
 namespace Messages.hero
 {

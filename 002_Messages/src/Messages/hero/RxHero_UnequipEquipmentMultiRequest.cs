@@ -4,8 +4,6 @@ using System.IO;
 using Engine.Utility;
 using UnityEngine;
 using Engine.Network;
-using Engine.Network.Codec;
-using Engine.Network.Messages;
 
 namespace Messages.hero
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using Engine.Data;
 using Engine.Network;
 
 namespace Messages.inapppurchases

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Messages.prize;
-using Messages.achievement;
 using Messages.mission;
 
 namespace Messages.mission

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Engine.Network;
 using Messages.message;
 using Messages.mission;
-using Messages.test;
 using Messages.raid;
 
 namespace Messages.quest

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.U2D;
-using CyveVan;
 
 namespace Assets.Scripts.Core_Library.Screen_Management {
 

@@ -1,5 +1,4 @@
 using Matrix;
-using CyveVan;
 
 namespace Assets.Scripts.Core_Library.Screen_Management {
 

@@ -1,9 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Leaderboards;
-using Core.Games.Scripts.Core_Library.SharedContent.RxXtensions.Runtime;
 using Messages.account;
-using Messages.adventure;
-using Messages.adventure.challenge;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library;
-using Assets.Scripts.Core_Library.Loading;
-using Assets.Scripts.Core_Library.Modal;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.DuelingHall;

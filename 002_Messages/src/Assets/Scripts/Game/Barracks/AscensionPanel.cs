@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library;
 using Messages.currency;
-using Assets.Scripts.Core_Library.Network;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Messages.hero;
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
 using System.Linq;
-using FogComms;
 using TMPro;
 
 namespace Assets.Scripts.Game.Barracks

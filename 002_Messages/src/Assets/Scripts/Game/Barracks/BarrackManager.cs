@@ -2,7 +2,6 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Engine.Network;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Game.Social;
 using Messages.account;
 using Messages.hero;
 

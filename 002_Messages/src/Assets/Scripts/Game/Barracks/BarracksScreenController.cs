@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Game.GameManagers;
 
 using Assets.Scripts.Game.Shared;
 using Messages.item;

@@ -1,6 +1,4 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Game.Account_Level;
-using Assets.Scripts.Game.Hero_Rating;
 using Messages.hero;
 using TMPro;
 using UnityEngine;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Messages.equipment;
+using Messages.store;
 using Messages.hero;
 using TMPro;
 using UnityEngine;

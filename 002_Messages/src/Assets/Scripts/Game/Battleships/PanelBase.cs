@@ -1,6 +1,4 @@
 using Assets.Scripts.Game.Shared;
-using Assets.Scripts.Game.StoreKit.Products;
-using Assets.Scripts.Game.StoreKit;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Matrix;
 using System.Collections.Generic;
-using Assets.Scripts.UI.Screens;
 
 namespace Assets.Scripts.Game.Characters
 {

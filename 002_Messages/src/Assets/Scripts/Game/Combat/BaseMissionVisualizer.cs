@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Com.ElneRex.Android;
 using AssetBundles;
 using DG.Tweening;
 using Assets.Scripts.Core_Library.Screen_Management;
@@ -11,7 +10,6 @@ using Assets.Scripts.Game;
 using Assets.Scripts.Game.WorldMapScreen;
 using Assets.Scripts.Game.GuildWar;
 using Assets.Scripts.Game.Tournament;
-using BIGBANG;
 
 namespace Assets.Scripts.Game.Combat
 {

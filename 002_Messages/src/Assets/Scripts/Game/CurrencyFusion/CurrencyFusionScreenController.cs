@@ -1,8 +1,5 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Sprites;
-using Assets.Scripts.Core_Library.UI.Header;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Game.NotificationBadges;
 using Engine.Network;
 using Messages.currency;
 using UnityEngine;

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library;
-using Assets.Scripts.Core_Library.Maths;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.CurrencyFusion;
-using Assets.Scripts.Game.Logging;
 using Assets.Scripts.Game.Quest;
-using Assets.Scripts.Network.Messages;
 using Engine.Network;
 using Messages.currency;
 

@@ -1,4 +1,3 @@
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Core_Library.Events;
 using Assets.Scripts.Core_Library.Screen_Management;
 using UnityEngine.UI;
 using TMPro;

@@ -4,7 +4,6 @@ using Engine.Network;
 using Messages.item;
 using Messages.store;
 using Messages.telemetry;
-using Stores;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

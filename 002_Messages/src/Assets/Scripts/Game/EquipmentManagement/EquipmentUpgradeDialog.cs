@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Unity.Extensions;
 using Assets.Scripts.Game.Shared;
 using Messages.equipment;
 using TMPro;

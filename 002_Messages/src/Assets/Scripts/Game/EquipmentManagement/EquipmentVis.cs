@@ -4,12 +4,10 @@ using System.Collections.Generic;
 
 using UnityEngine.UI;
 
-using Assets.Scripts.Core_Library.Unity.Extensions;
 
 using TMPro;
 
 using Messages.equipment;
-using Messages.player;
 
 using Assets.Scripts.Game.Shared;
 

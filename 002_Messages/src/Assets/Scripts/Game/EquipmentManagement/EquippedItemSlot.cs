@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Unity.Extensions;
 
 using Messages.equipment;
-using Messages.player;
 using Messages.hero;
 
 namespace Assets.Scripts.Game.EquipmentManagement

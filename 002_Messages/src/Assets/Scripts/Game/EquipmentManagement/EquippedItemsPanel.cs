@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Messages.equipment;
 using UnityEngine;
-using Assets.Scripts.Core_Library.Unity.Extensions;
 
 namespace Assets.Scripts.Game.EquipmentManagement
 {

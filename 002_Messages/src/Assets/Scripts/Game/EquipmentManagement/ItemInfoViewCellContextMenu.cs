@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Messages.hero;
 using Messages.equipment;
 using Engine.Network;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Core_Library.Screen_Management;
 
 

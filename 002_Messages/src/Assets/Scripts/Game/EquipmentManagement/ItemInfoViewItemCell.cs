@@ -1,5 +1,5 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Game.Tutorial;
 using Messages.equipment;
 using Messages.hero;

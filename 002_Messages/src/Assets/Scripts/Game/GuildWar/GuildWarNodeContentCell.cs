@@ -4,7 +4,6 @@ using Messages.guildwar;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts._Project_specific_files.DebugComms;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

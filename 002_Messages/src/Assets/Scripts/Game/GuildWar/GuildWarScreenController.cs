@@ -15,9 +15,7 @@ using Assets.Scripts.Game.MissionLaunch;
 using Messages.mission;
 using Messages.account;
 using Messages.telemetry;
-using Messages.starterpack;
 using Messages.guildwar;
-using Assets.Scripts.Game.Hero_Overview;
 using Messages.guild;
 using Assets.Scripts.Game.Replay;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Assets.Scripts.Core_Library.UI_Elements;
 using UnityEngine.UI;
-using Engine.Localization;
 
 namespace Assets.Scripts.Game.HeroCollection
 {

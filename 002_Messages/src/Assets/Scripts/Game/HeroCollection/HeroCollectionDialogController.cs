@@ -1,17 +1,13 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Engine.Localization;
 using TMPro;
 
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Core_Library.Screen_Management.DialogButton;
-using Assets.Scripts.Core_Library.Toasties;
 using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Game;
-using Assets.Scripts.Game.Quests;
 
 namespace Assets.Scripts.Game.HeroCollection
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Engine.Localization;
 
 namespace Assets.Scripts.Game.HeroCrafting
 {

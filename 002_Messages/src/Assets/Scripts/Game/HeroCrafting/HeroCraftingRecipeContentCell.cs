@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Engine.Localization;
 using TMPro;
 
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Core_Library.Screen_Management.DialogButton;
-using Assets.Scripts.Core_Library.Toasties;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Game.HeroCrafting

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using IdleHeroes.UI;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Game.Raid.PVPBaseScreen;
 
 namespace Assets.Scripts.Game.MissionLaunch
 {

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Tutorial;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Engine.Source.Commons;
 using Messages.currency;
 using Messages.hero;
 using Messages.pvp;
@@ -12,6 +11,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scripts.Logic;
 
 namespace Assets.Scripts.Game.MissionLaunch
 {

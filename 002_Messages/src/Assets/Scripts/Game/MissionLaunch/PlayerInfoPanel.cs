@@ -1,16 +1,10 @@
 using System.Collections.Generic;
-using Coroutine;
-using Engine.Utility;
 using Messages.account;
-using RS2.Client_Scripts.UIHelpers.UnityComponents;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Maintenance;
-using Util;
 using Messages.guild;
-using Zones.GuildHallFeaturesInfo;
 
 namespace Assets.Scripts.Game.MissionLaunch
 {

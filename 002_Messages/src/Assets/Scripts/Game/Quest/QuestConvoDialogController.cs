@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine.UI;
 using AssetBundles;
-using RedisConfigFile;
 using Assets.Scripts.Core_Library.Screen_Management;
 
 

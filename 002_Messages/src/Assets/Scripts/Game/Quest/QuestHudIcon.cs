@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using DorraNo.TextLocalization;
-using Rocket.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,14 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Quest;
-using Assets.Scripts.Messages.reward;
 using Messages.reward;
-using DorraNo.TextLocalization;
-using ServerHatcheryCompatibility;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Rocket.UI;
 
 
 namespace Assets.Scripts.Game.Quest

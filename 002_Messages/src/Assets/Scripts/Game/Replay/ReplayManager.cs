@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Rumble.Platform.ClientCore.Http;
 using Assets.Scripts.Game.Replay;
 
 namespace Assets.Scripts.Game.Replay

@@ -12,10 +12,7 @@ using UnityEngine.UI;
 
 using TMPro;
 
-using Assets.Scripts.Core_Library.Network;
 using Assets.Scripts.Game.EquipmentManagement;
-using Engine.Pooling;
-using Assets.Scripts.Core_Library.MiniJSON;
 using System.Linq;
 
 namespace Assets.Scripts.Game.Summon

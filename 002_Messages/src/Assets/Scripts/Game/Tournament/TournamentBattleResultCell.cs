@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
+using static Assets.Scripts.Core_Library.Screen_Management.ScreenDirector;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.MissionLaunch;
 using Engine.Network;
@@ -10,6 +10,7 @@ using Messages.tournament;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scripts.Core_Library.Screen_Management;
 
 namespace Assets.Scripts.Game.Tournament
 {

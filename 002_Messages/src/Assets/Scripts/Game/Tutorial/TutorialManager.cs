@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using Assets.Scripts.Game.NPCDialog;
 using Assets.Scripts.Game.Quest;
 using Assets.Scripts.Game.Tutorial;
 using Assets.Scripts.Game.WorldMapScreen;
@@ -17,7 +16,6 @@ using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.Fusion;
 using Assets.Scripts.Game.Barracks;
 using Assets.Scripts.Game.Summon;
-using Assets.Scripts.Game.Main;
 
 namespace Assets.Scripts.Game.Tutorial
 {

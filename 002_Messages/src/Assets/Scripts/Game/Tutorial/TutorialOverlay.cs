@@ -9,8 +9,6 @@ using TMPro;
 using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Combat;
-using Assets.Scripts.Game.PvP;
-using Assets.Scripts.Game.Narrative;
 
 namespace Assets.Scripts.Game.Tutorial {
 	/// <summary>

@@ -1,19 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.BoardSelection;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Assets.Scripts.Game.Common.SimpleMapper;
 using Assets.Scripts.Game.EquipmentManagement;
-using Assets.Scripts.Game.HeroiconDialog;
 using Assets.Scripts.Game.Quest;
 using Assets.Scripts.Game.Raid;
-using Assets.Scripts.Game.ShopScreen;
 using Assets.Scripts.Game.Tutorial;
 using UnityEngine;
 using AssetBundles;
-using Assets.Scripts.Engine.UI;
-using Metagame;
 
 namespace Assets.Scripts.Game.WorldMapScreen
 {
