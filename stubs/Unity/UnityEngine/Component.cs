@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject m_gameObject;
+		internal GameObject m_gameObject { get; set; }
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
@@ -55,7 +55,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		internal bool m_enabled = true;
+		internal bool m_enabled { get; set; } = true;
 
 		public bool enabled
 		{
@@ -73,9 +73,9 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool m_awoken;
-		internal bool m_started;
-		internal bool m_registered;
+		internal bool m_awoken { get; set; }
+		internal bool m_started { get; set; }
+		internal bool m_registered { get; set; }
 
 		public bool useGUILayout { get; set; }
 

@@ -24,7 +24,8 @@ namespace UnityEngine
 
 		int m_instanceId = System.Threading.Interlocked.Increment(ref s_nextInstanceId);
 		string m_name = "";
-		internal bool m_destroyed;
+		// Engine state is kept in properties, not fields, so that a game's reflection copy of a component's fields (GetFields) does not carry it over.
+		internal bool m_destroyed { get; set; }
 
 		public virtual string name { get { return m_name; } set { m_name = value ?? ""; } }
 		public HideFlags hideFlags { get; set; }
