@@ -7,7 +7,6 @@ using Common.Logging;
 using Messages.store;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 public class StorePresenter : MonoBehaviour
 {
