@@ -241,9 +241,9 @@ namespace DG.Tweening
 				case AnimationType.Color:
 				{
 					Component c = target != null ? target : FindComponentWith("color", typeof(Color));
-					PropertyInfo p = c != null ? SettableProperty(c, "color", typeof(Color)) : null;
+					Member p = c != null ? Member.Find(c, "color", typeof(Color)) : null;
 					if (p == null) return Unanimatable();
-					TweenerCore<Color> t = new TweenerCore<Color>(() => (Color)p.GetValue(c), v => p.SetValue(c, v), endValueColor, duration, isRelative,
+					TweenerCore<Color> t = new TweenerCore<Color>(() => (Color)p.Get(c), v => p.Set(c, v), endValueColor, duration, isRelative,
 						(a, b, f) => a + (b - a) * f, (a, b) => a + b, (a, b) => a - b);
 					t.target = c;
 					return t;
@@ -252,24 +252,24 @@ namespace DG.Tweening
 				{
 					Component c = target != null ? target : (FindComponentWith("alpha", typeof(float)) ?? FindComponentWith("color", typeof(Color)));
 					if (c == null) return Unanimatable();
-					PropertyInfo alpha = SettableProperty(c, "alpha", typeof(float));
-					PropertyInfo color = alpha == null ? SettableProperty(c, "color", typeof(Color)) : null;
+					Member alpha = Member.Find(c, "alpha", typeof(float));
+					Member color = alpha == null ? Member.Find(c, "color", typeof(Color)) : null;
 					if (alpha == null && color == null) return Unanimatable();
 					Func<float> get;
 					Action<float> set;
 					if (alpha != null)
 					{
-						get = () => (float)alpha.GetValue(c);
-						set = v => alpha.SetValue(c, v);
+						get = () => (float)alpha.Get(c);
+						set = v => alpha.Set(c, v);
 					}
 					else
 					{
-						get = () => ((Color)color.GetValue(c)).a;
+						get = () => ((Color)color.Get(c)).a;
 						set = v =>
 						{
-							Color col = (Color)color.GetValue(c);
+							Color col = (Color)color.Get(c);
 							col.a = v;
-							color.SetValue(c, col);
+							color.Set(c, col);
 						};
 					}
 					TweenerCore<float> t = new TweenerCore<float>(get, set, endValueFloat, duration, isRelative,
@@ -308,15 +308,33 @@ namespace DG.Tweening
 			foreach (Component c in TargetObject.GetComponents<Component>())
 			{
 				if (c is DOTweenAnimation || c is Transform) continue;
-				if (SettableProperty(c, property, type) != null) return c;
+				if (Member.Find(c, property, type) != null) return c;
 			}
 			return null;
 		}
 
-		static PropertyInfo SettableProperty(Component c, string name, Type type)
+		/// <summary>A public settable property or field of a component (a colour or an alpha), found by name and type.</summary>
+		sealed class Member
 		{
-			PropertyInfo p = c.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public, null, type, Type.EmptyTypes, null);
-			return p != null && p.CanRead && p.CanWrite ? p : null;
+			PropertyInfo m_property;
+			FieldInfo m_field;
+
+			internal static Member Find(Component c, string name, Type type)
+			{
+				PropertyInfo p = c.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public, null, type, Type.EmptyTypes, null);
+				if (p != null && p.CanRead && p.CanWrite) return new Member { m_property = p };
+				FieldInfo f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public);
+				if (f != null && f.FieldType == type && !f.IsInitOnly) return new Member { m_field = f };
+				return null;
+			}
+
+			internal object Get(Component c) { return m_property != null ? m_property.GetValue(c) : m_field.GetValue(c); }
+
+			internal void Set(Component c, object value)
+			{
+				if (m_property != null) m_property.SetValue(c, value);
+				else m_field.SetValue(c, value);
+			}
 		}
 	}
 }
