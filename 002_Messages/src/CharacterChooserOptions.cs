@@ -125,15 +125,15 @@ public class CharacterChooserOptions
             switch (SortStyle)
             {
                 case CharacterChooserScrollViewController.CharacterChooserSortStyle.SortByStars:
-                    sorter = new Assets.Scripts.Game.Characters.SortByStars();
+                    sorter = new Assets.Scripts.Game.Battleships.SortByStars();
                     break;
 
                 case CharacterChooserScrollViewController.CharacterChooserSortStyle.SortByLevel:
-                    sorter = new Assets.Scripts.Game.Characters.SortByLevel();
+                    sorter = new Assets.Scripts.Game.Battleships.SortByLevel();
                     break;
 
                 case CharacterChooserScrollViewController.CharacterChooserSortStyle.SortByFactor:
-                    sorter = new Assets.Scripts.Game.Characters.SortByFactor();
+                    sorter = new Assets.Scripts.Game.Battleships.SortByFactor();
                     break;
 
                 case CharacterChooserScrollViewController.CharacterChooserSortStyle.SortByHero:
@@ -142,7 +142,7 @@ public class CharacterChooserOptions
                     break;
 
                 default:
-                    sorter = new Assets.Scripts.Game.Characters.SortByStars();
+                    sorter = new Assets.Scripts.Game.Battleships.SortByStars();
                     break;
             }
 

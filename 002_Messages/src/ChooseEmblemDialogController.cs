@@ -187,7 +187,7 @@ public class ChooseEmblemDialogController : ScreenDialogController, IScrollViewC
         _starRatedEmblemIDs.Clear();
         // Creates one bucket per tab, keyed 1..tab count, so star ratings beyond the tab count
         // would throw in the loop below.
-        for (int i = 0; i < tabGroup.tabButtonList.Count; i++)
+        for (int i = 0; i < tabGroup.tabButtonList.Length; i++)
         {
             _starRatedEmblemIDs[i + 1] = new List<string>();
         }

@@ -213,7 +213,7 @@ public class StoreScreenController : ScreenController, IScrollViewContentControl
 			// Restores the selection saved before the loop, which left _selectedCategory set to
 			// the last category processed.
 			this._selectedCategory = selectedCategory;
-			for (int index = 0; index < this._tabButtonGroup.tabButtonList.Count; ++index)
+			for (int index = 0; index < this._tabButtonGroup.tabButtonList.Length; ++index)
 			{
 				if (index < shoppingCategories.Keys.Count)
 				{

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
-using UnityEngine.WSA;
 
 namespace Assets.Scripts.Core_Library.Screen_Management
 {

@@ -1,5 +1,3 @@
-using UnityEngine.WSA;
-
 namespace Assets.Scripts.Core_Library.Screen_Management
 {
     using System.Collections;

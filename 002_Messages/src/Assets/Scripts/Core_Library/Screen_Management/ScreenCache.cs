@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AssetBundles;
 using UnityEngine.SceneManagement;
-using UnityEngine.WSA;
 
 namespace Assets.Scripts.Core_Library.Screen_Management
 {

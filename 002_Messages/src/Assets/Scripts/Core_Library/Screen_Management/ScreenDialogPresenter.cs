@@ -1,7 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.WSA;
 
 namespace Assets.Scripts.Core_Library.Screen_Management
 {

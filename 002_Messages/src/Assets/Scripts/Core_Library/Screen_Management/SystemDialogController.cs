@@ -6,7 +6,7 @@ namespace Assets.Scripts.Core_Library.Screen_Management {
 
 		public override void DialogDidConfirm () {
 			// The handler is invoked without a null check.
-			onDialogConfirmed ( this );
+			onDialogConfirmed.Invoke ( this );
 
 			//If we're set to dismiss automatically when we touch action buttons, then dismiss the dialog.
 			if ( DismissAutomatically && ( ( AllianceScreenDirector )Director ).currentSystemDialog == this ) {
@@ -15,7 +15,7 @@ namespace Assets.Scripts.Core_Library.Screen_Management {
 		}
 
 		public override void DialogDidCancel () {
-			onDialogCancelled ( this );
+			onDialogCancelled.Invoke ( this );
 
 			//If we're set to dismiss automatically when we touch action buttons, then dismiss the dialog.
 			if ( DismissAutomatically && ( ( AllianceScreenDirector )Director ).currentSystemDialog == this ) {

@@ -1,4 +1,5 @@
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Game.Tutorial;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Messages.currency;
