@@ -1,57 +1,63 @@
+using System;
 using System.Collections.Generic;
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
 
 /// <summary>
-/// An order for the team chooser. dir 1 gives the natural order and -1 reverses it.
+/// dir 1 gives each sorter's natural order, and -1 reverses it.
 /// </summary>
 public abstract class TeamSorter : IComparer<Team>
 {
 	public int dir = 1;
 
+	protected TeamSorter()
+	{
+	}
+
 	public abstract int Compare(Team x, Team y);
 }
 
-/// <summary>
-/// Teams by name, then by id.
-/// </summary>
 public class SortTeamByName : TeamSorter
 {
 	public override int Compare(Team x, Team y)
 	{
-		int byName = string.Compare(x.getName(), y.getName(), System.StringComparison.CurrentCultureIgnoreCase);
-		if (byName != 0)
-		{
-			return dir * byName;
-		}
-		return dir * x.teamID.ToString().CompareTo(y.teamID.ToString());
+		return dir * x.getName().CompareTo(y.getName());
 	}
 }
 
-/// <summary>
-/// Teams by their heroes' stars added up, most first, then by name.
-/// </summary>
 public class SortTeamByStars : TeamSorter
 {
+	/// <summary>
+	/// Sums stars, then levels, over each team's members, higher first, then falls back to name.
+	/// For example, stars 5+4=9 beat 4+4=8.
+	/// </summary>
 	public override int Compare(Team x, Team y)
 	{
-		int xStars = TotalStars(x);
-		int yStars = TotalStars(y);
-		if (xStars != yStars)
+		int stars_x = 0;
+		int level_x = 0;
+		foreach (var character in x.getCharacters())
 		{
-			return dir * yStars.CompareTo(xStars);
+			stars_x += character.stars;
+			level_x += character.level;
 		}
-		return new SortTeamByName { dir = dir }.Compare(x, y);
-	}
+		int stars_y = 0;
+		int level_y = 0;
+		foreach (var character in y.getCharacters())
+		{
+			stars_y += character.stars;
+			level_y += character.level;
+		}
+		if (stars_x != stars_y)
+		{
+			return dir * stars_y.CompareTo(stars_x);
+		}
 
-	private static int TotalStars(Team team)
-	{
-		int stars = 0;
-		foreach (Character c in team.getCharacters())
+		if (level_x != level_y)
 		{
-			if (c != null)
-			{
-				stars += c.stars;
-			}
+			return dir * level_y.CompareTo(level_x);
 		}
-		return stars;
+
+		return dir * x.getName().CompareTo(y.getName());
 	}
 }
