@@ -1,0 +1,177 @@
+// The launch reply that GameLaunchData reads (HTTP, JSON) and the asset bundles (HTTP, a zip of each
+// bundle's folder under 002_Messages/AssetBundles). A bundle's address is
+// <assetPath><platform>/<manifest version>/<bundle>; the manifest bundle is the one named after the
+// platform, and when no folder of that name ships it is made from the bundle folders, none depending on another.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using UnityEngine;
+
+namespace GameServer
+{
+	public sealed class LaunchService
+	{
+		public const string BundlePath = "/bundles/";
+
+		readonly HttpListener m_listener = new HttpListener();
+		readonly PlayerState m_player;
+		readonly string m_bundleFolder;
+		readonly int m_gamePort;
+		Thread m_thread;
+
+		public LaunchService(int port, int gamePort, PlayerState player, string bundleFolder)
+		{
+			Port = port;
+			m_gamePort = gamePort;
+			m_player = player;
+			m_bundleFolder = bundleFolder;
+			m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		}
+
+		public int Port { get; private set; }
+
+		public void Start()
+		{
+			m_listener.Start();
+			m_thread = new Thread(Serve) { IsBackground = true, Name = "GameServer launch" };
+			m_thread.Start();
+		}
+
+		public void Stop()
+		{
+			m_listener.Close();
+		}
+
+		void Serve()
+		{
+			while (m_listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = m_listener.GetContext();
+				}
+				catch (HttpListenerException)
+				{
+					return;
+				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
+				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+			}
+		}
+
+		void Answer(HttpListenerContext context)
+		{
+			try
+			{
+				string path = context.Request.Url.AbsolutePath;
+				byte[] body;
+				string contentType;
+				if (path.StartsWith(BundlePath))
+				{
+					body = Bundle(path.Substring(BundlePath.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
+					contentType = "application/zip";
+				}
+				else
+				{
+					Debug.Log("GameServer: game launch for " + m_player.account.accountName);
+					body = Encoding.UTF8.GetBytes(LaunchReply());
+					contentType = "application/json";
+				}
+				if (body == null)
+				{
+					context.Response.StatusCode = 404;
+					body = Encoding.UTF8.GetBytes("no bundle at " + path);
+					contentType = "text/plain";
+				}
+				context.Response.ContentType = contentType;
+				context.Response.ContentLength64 = body.Length;
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+				context.Response.Abort();
+			}
+		}
+
+		/// <summary>The reply GameLaunchData reads: the player, the game and chat hosts, and where the bundles are.</summary>
+		string LaunchReply()
+		{
+			Dictionary<string, object> reply;
+			lock (m_player)
+			{
+				reply = new Dictionary<string, object>
+				{
+					{ "success", true },
+					{ "assetPath", "http://127.0.0.1:" + Port + BundlePath },
+					{ "playerGukey", m_player.playerGukey },
+					{ "playerAccessToken", m_player.accessToken },
+					{ "registeredEmail", m_player.registeredEmail },
+					{ "playerDateCreated", (long)(m_player.dateCreated - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds },
+					{ "gameServerHost", "127.0.0.1" },
+					{ "gameServerPort", m_gamePort },
+					{ "geoipAddr", "127.0.0.1" },
+					{ "country", m_player.country },
+					{ "availableRegions", new Dictionary<string, string> { { m_player.region, m_player.region } } },
+					{ "currentRegion", m_player.region },
+					{ "chatHost", "127.0.0.1" },
+					{ "chatUsername", m_player.playerGukey },
+					{ "chatPassword", m_player.accessToken },
+					{ "chatResource", "game" },
+					{ "chatGlobal", "global.chat.127.0.0.1" },
+					{ "chatGuild", "guild.chat.127.0.0.1" },
+					{ "chatWars", "wars.chat.127.0.0.1" },
+					{ "chatTown", "town.chat.127.0.0.1" },
+					{ "clientvars", new Dictionary<string, object>() }
+				};
+			}
+			return JsonSerializer.Serialize(reply);
+		}
+
+		/// <summary>The zip of a bundle's folder, for the path [platform, manifest version, bundle]; null if there is none.</summary>
+		byte[] Bundle(string[] parts)
+		{
+			if (parts.Length == 0 || m_bundleFolder == null) return null;
+			string name = parts[parts.Length - 1];
+			string folder = Path.Combine(m_bundleFolder, name);
+			MemoryStream zip = new MemoryStream();
+			using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+			{
+				if (Directory.Exists(folder))
+				{
+					foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+					{
+						archive.CreateEntryFromFile(file, Path.GetRelativePath(folder, file).Replace('\\', '/'));
+					}
+				}
+				else if (name == parts[0])
+				{
+					ZipArchiveEntry manifest = archive.CreateEntry("AssetBundleManifest");
+					using (StreamWriter w = new StreamWriter(manifest.Open()))
+					{
+						foreach (string bundle in Directory.GetDirectories(m_bundleFolder).Select(Path.GetFileName).OrderBy(b => b, StringComparer.Ordinal))
+						{
+							w.WriteLine(bundle + ":");
+						}
+					}
+				}
+				else
+				{
+					return null;
+				}
+			}
+			return zip.ToArray();
+		}
+	}
+}

@@ -1,0 +1,105 @@
+// The one player the server stand-in keeps, in the game's own message classes, seeded from player.json.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Messages.account;
+using Messages.building;
+using Messages.copyserverdata;
+using Messages.currency;
+using Messages.equipment;
+using Messages.hero;
+using Messages.inventory;
+using Messages.item;
+using Messages.permissions;
+using Messages.quest;
+using Messages.store;
+using Messages.worldmap;
+
+namespace GameServer
+{
+	public sealed class PlayerState
+	{
+		// Launch: who the player is and the token the game connection checks.
+		public string playerGukey;
+		public string accessToken;
+		public string registeredEmail;
+		public DateTime dateCreated;
+		public string country;
+		public string region;
+
+		public RxAccount_AccountLoginData account;
+		public RxPermissions_PermissionsData permissions;
+		public List<RxCurrency_Pair> currencies;
+		public List<RxItem_BuildingItem> buildings;
+		public List<RxItem_HeroItem> heroes;
+		public List<RxTeam_TeamData> teams;
+		public List<RxItem_EquipmentItem> equipment;
+		public List<RxItem_JewelItem> jewels;
+		public RxWorldMap_WorldMap worldMap;
+		public RxQuest_QuestInstanceStatusMessage quests;
+		public List<RxAccount_Perk> perks;
+		public RxInventory_InventoryData inventory;
+		public string representativeHeroID;
+		public List<string> unseenHeroes;
+		public List<RxStore_OfferItem> offers;
+		public List<RxGukey> ignoreList;
+		public int maxNumFriends;
+		public int maxHeroUsage;
+
+		// The server's own tables that the client copies at login (CopyCSV).
+		public List<RxTimeSpanData> timeSpans;
+
+		/// <summary>Reads the player from a data file: a JSON object naming the fields above.</summary>
+		public static PlayerState Load(string file)
+		{
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+			{
+				return (PlayerState)DataBinder.Read(doc.RootElement, typeof(PlayerState));
+			}
+		}
+
+		public RxGukey Gukey { get { return new RxGukey(playerGukey); } }
+
+		public long GetCurrency(string key)
+		{
+			RxCurrency_Pair pair = currencies.FirstOrDefault(p => p.currencyKey == key);
+			return pair == null ? 0 : pair.currencyAmount;
+		}
+
+		/// <summary>Adds (or, with a negative amount, takes) currency; false if the player cannot pay.</summary>
+		public bool AlterCurrency(string key, long amount)
+		{
+			RxCurrency_Pair pair = currencies.FirstOrDefault(p => p.currencyKey == key);
+			if (pair == null)
+			{
+				pair = new RxCurrency_Pair { currencyKey = key, currencyAmount = 0 };
+				currencies.Add(pair);
+			}
+			if (pair.currencyAmount + amount < 0) return false;
+			pair.currencyAmount += amount;
+			return true;
+		}
+
+		/// <summary>Whether the player holds every amount of <paramref name="price"/>.</summary>
+		public bool CanAfford(IEnumerable<RxCurrency_Pair> price)
+		{
+			return price.All(p => GetCurrency(p.currencyKey) >= p.currencyAmount);
+		}
+
+		public void Pay(IEnumerable<RxCurrency_Pair> price)
+		{
+			foreach (RxCurrency_Pair p in price) AlterCurrency(p.currencyKey, -p.currencyAmount);
+		}
+
+		public RxCurrency_Data CurrencyData()
+		{
+			return new RxCurrency_Data { currencyPairs = currencies.Select(p => new RxCurrency_Pair { currencyKey = p.currencyKey, currencyAmount = p.currencyAmount }).ToList() };
+		}
+
+		public RxItem_HeroItem Hero(RxGukey id) { return heroes.FirstOrDefault(h => h.uniqueID == id); }
+		public RxItem_EquipmentItem Equipment(RxGukey id) { return equipment.FirstOrDefault(e => e.uniqueID == id); }
+		public RxItem_JewelItem Jewel(RxGukey id) { return jewels.FirstOrDefault(j => j.uniqueID == id); }
+	}
+}

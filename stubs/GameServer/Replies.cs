@@ -1,0 +1,472 @@
+// The server's answers: each request the client sends gets the reply type the client waits for,
+// built from the player's state, which the request changes where it says so. Messages the client
+// listens for without asking (batches, updates) are sent before the reply they belong to.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Engine.Network;
+using Messages.account;
+using Messages.building;
+using Messages.copyserverdata;
+using Messages.currency;
+using Messages.equipment;
+using Messages.events;
+using Messages.friends;
+using Messages.guild;
+using Messages.guildwar;
+using Messages.hero;
+using Messages.ignorelist;
+using Messages.inapppurchases;
+using Messages.inventory;
+using Messages.item;
+using Messages.login;
+using Messages.message;
+using Messages.performance;
+using Messages.quest;
+using Messages.reward;
+using Messages.store;
+using Messages.timeddialogs;
+using Messages.tournament;
+using Messages.voucher;
+using Messages.worldmap;
+using UnityEngine;
+
+namespace GameServer
+{
+	public sealed class Replies
+	{
+		readonly PlayerState m_player;
+		readonly Dictionary<Type, MethodInfo> m_handlers = new Dictionary<Type, MethodInfo>();
+
+		public Replies(PlayerState player)
+		{
+			m_player = player;
+			foreach (MethodInfo m in typeof(Replies).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				ParameterInfo[] p = m.GetParameters();
+				if (m.Name == "On" && p.Length == 1) m_handlers[p[0].ParameterType] = m;
+			}
+		}
+
+		/// <summary>The messages that answer <paramref name="request"/>, in the order they are sent.</summary>
+		public List<RxNetMessageBase> Answer(RxNetMessageBase request)
+		{
+			List<RxNetMessageBase> answer = new List<RxNetMessageBase>();
+			MethodInfo handler;
+			lock (m_player)
+			{
+				if (m_handlers.TryGetValue(request.GetType(), out handler))
+				{
+					object result;
+					try
+					{
+						result = handler.Invoke(this, new object[] { request });
+					}
+					catch (TargetInvocationException e)
+					{
+						Debug.LogException(e.InnerException);
+						result = Unanswered(request, "error_server");
+					}
+					if (result is RxNetMessageBase) answer.Add((RxNetMessageBase)result);
+					else if (result is IEnumerable) answer.AddRange(((IEnumerable)result).Cast<RxNetMessageBase>());
+				}
+				else
+				{
+					RxNetMessageBase reply = Unanswered(request, "error_not_available");
+					if (reply != null) answer.Add(reply);
+					Debug.Log("GameServer: " + request.GetType().Name + " is not served; answered " + (reply == null ? "nothing" : reply.GetType().Name));
+				}
+			}
+			foreach (RxNetMessageBase message in answer) DataBinder.Fill(message);
+			return answer;
+		}
+
+		/// <summary>The request's reply type, unsuccessful where the reply says success or failure.</summary>
+		static RxNetMessageBase Unanswered(RxNetMessageBase request, string reason)
+		{
+			Type replyType = MessageCatalog.ReplyType(request.GetType());
+			if (replyType == null) return null;
+			RxNetMessageBase reply = (RxNetMessageBase)DataBinder.Blank(replyType);
+			RxServerResponse response = reply as RxServerResponse;
+			if (response != null)
+			{
+				response.success = false;
+				response.failReasonStr = reason;
+			}
+			return reply;
+		}
+
+		static T Failed<T>(string reason) where T : RxServerResponse, new()
+		{
+			return new T { success = false, failReasonStr = reason };
+		}
+
+		static long JavaMilliseconds(DateTime date)
+		{
+			return (long)(date - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+		}
+
+		// ---------------------------------------------------------------------------------------
+		// Connect and login
+		// ---------------------------------------------------------------------------------------
+
+		RxNetMessageBase On(RxLogin_ConnectMessage request)
+		{
+			Debug.Log("GameServer: client connected (" + request.connectData + ")");
+			return new RxLogin_ConnectStatusMessage { statusCode = RxLogin_LoginStatus.STATUS_LOGIN_CONNECT_SUCCEEDED, statusString = "" };
+		}
+
+		RxNetMessageBase On(RxLogin_LoginPlayerRequest request)
+		{
+			if (request.accessToken != m_player.accessToken)
+			{
+				return Failed<RxLogin_LoginPlayerResponse>("error_session_expired");
+			}
+			Debug.Log("GameServer: " + m_player.account.accountName + " logged in");
+			return new RxLogin_LoginPlayerResponse { success = true, failReasonStr = "" };
+		}
+
+		RxNetMessageBase On(RxAccount_DateRequest request)
+		{
+			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow), offsetSeconds_DEBUG = 0 };
+		}
+
+		RxNetMessageBase On(RxAccount_AccountLoginDataRequest request)
+		{
+			return new RxAccount_AccountLoginDataResponse { loginData = m_player.account, permissionsData = m_player.permissions };
+		}
+
+		RxNetMessageBase On(RxAccount_CurrencyLoginDataRequest request)
+		{
+			// Every timed currency is full, so its tick starts now.
+			DateTime now = DateTime.UtcNow;
+			return new RxAccount_CurrencyLoginDataResponse
+			{
+				loginData = new RxAccount_CurrencyLoginData
+				{
+					accountCurrencyData = m_player.CurrencyData(),
+					lastEnergyTickDate = now,
+					lastTempleKeyTickDate = now,
+					lastArenaKeyTickDate = now,
+					lastGuildWarEnergyTickDate = now,
+					lastHeroEventEnergyTickDate = now,
+					lastDungeonEventKeyTickDate = now,
+					lastCoopDungeonEnergyTickDate = now
+				}
+			};
+		}
+
+		RxNetMessageBase On(RxWorldMap_LoginDataRequest request)
+		{
+			return new RxWorldMap_LoginDataResponse { loginData = new RxWorldMap_LoginData { map = m_player.worldMap } };
+		}
+
+		RxNetMessageBase On(RxBuilding_BuildingLoginDataRequest request)
+		{
+			return new RxBuilding_BuildingLoginDataResponse { success = true, buildings = m_player.buildings };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxHero_HeroLoginDataRequest request)
+		{
+			yield return new RxHero_BatchUpdateMessage { heros = m_player.heroes };
+			yield return new RxHero_HeroLoginDataResponse { success = true, teams = m_player.teams };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxEquipment_EquipmentLoginDataRequest request)
+		{
+			yield return new RxEquipment_BatchUpdateMessage { updatedEquipmentBatch = m_player.equipment };
+			yield return new RxEquipment_EquipmentLoginDataResponse();
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxEquipment_JewelLoginDataRequest request)
+		{
+			yield return new RxEquipment_BatchJewelUpdateMessage { updatedJewelBatch = m_player.jewels };
+			yield return new RxEquipment_JewelLoginDataResponse();
+		}
+
+		RxNetMessageBase On(RxGuild_GetMyGuildInfoRequest request)
+		{
+			// The player is in no guild: a guild with the default id.
+			return new RxGuild_GetMyGuildInfoResponse { success = true, guild = DataBinder.Fill(new RxGuild()), isLevelChanged = false };
+		}
+
+		RxNetMessageBase On(RxAccount_GetMyPerksRequest request)
+		{
+			return new RxAccount_PerksMessage { perks = m_player.perks };
+		}
+
+		RxNetMessageBase On(RxQuest_LoginDataRequest request)
+		{
+			return new RxQuest_LoginDataResponse { success = true, status = m_player.quests };
+		}
+
+		RxNetMessageBase On(RxFriends_ListFriendsRequest request)
+		{
+			DateTime today = DateTime.UtcNow.Date;
+			return new RxFriends_ListFriendsResponse
+			{
+				success = true,
+				friends = new List<RxFriends_FriendInfo>(),
+				maxNumFriends = m_player.maxNumFriends,
+				maxHeroUsage = m_player.maxHeroUsage,
+				lastGiftRollover = today,
+				lastHeroUsedRollover = today,
+				giftsRecipientsForDay = new List<string>(),
+				heroUsedFriendIDsForDay = new List<string>()
+			};
+		}
+
+		RxNetMessageBase On(RxCopyCSVRequest request)
+		{
+			return new RxCopyCSVResponse { success = true, timeSpan = m_player.timeSpans, localization = new List<RxLocalizationData>(), guildwarScheduleData = new List<RxGuildWarScheduleData>() };
+		}
+
+		RxNetMessageBase On(RxAccount_SetFirstLoadCompleteDateMessage request)
+		{
+			m_player.account.firstLoadCompleteDate = DateTime.UtcNow;
+			return new RxAccount_FirstLoadCompleteDateResponse { firstLoadCompleteDate = m_player.account.firstLoadCompleteDate };
+		}
+
+		RxNetMessageBase On(RxGuildWar_GetStateRequest request)
+		{
+			// Without a guild there is no war to report.
+			return Failed<RxGuildWar_RefreshStateMessage>("guildwar_no_guild");
+		}
+
+		RxNetMessageBase On(RxLogin_ClientReadyRequest request)
+		{
+			Debug.Log("GameServer: client ready with " + m_player.heroes.Count + " heroes");
+			return new RxLogin_ClientReadyResponse();
+		}
+
+		// ---------------------------------------------------------------------------------------
+		// What the client asks for once logged in
+		// ---------------------------------------------------------------------------------------
+
+		IEnumerable<RxNetMessageBase> On(RxInventory_InventoryDataRequest request)
+		{
+			yield return new RxInventory_InventoryDataMessage { inventoryData = m_player.inventory };
+			yield return new RxInventory_InventoryDataResponse { success = true };
+		}
+
+		RxNetMessageBase On(RxVoucher_VoucherDataRequest request)
+		{
+			// The player holds no vouchers, so no voucher update precedes the reply.
+			return new RxVoucher_VoucherDataResponse { success = true };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxEvents_EventsDataRequest request)
+		{
+			yield return new RxEvents_EventsUpdateMessage { nextUpdateTime = DateTime.UtcNow.Date.AddDays(1), events = new List<RxEvents_EventRecord>(), nextEvents = new List<RxEvents_EventRecord>() };
+			yield return new RxEvents_EventsDataResponse { success = true };
+		}
+
+		RxNetMessageBase On(RxStore_AvailableOffersRequest request)
+		{
+			return new RxStore_AvailableOffersResponse { iapProductIDSuffix = "" };
+		}
+
+		RxNetMessageBase On(RxStore_ContextualOffersScheduledRequest request)
+		{
+			return new RxStore_ContextualOffersScheduledResponse { success = true };
+		}
+
+		RxNetMessageBase On(RxTimedDialogs_StatusRequest request)
+		{
+			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = new List<RxTimedDialogs_DialogData>() };
+		}
+
+		RxNetMessageBase On(RxTournament_StatusRequest request)
+		{
+			return new RxTournament_StatusResponse { success = true };
+		}
+
+		RxNetMessageBase On(RxHero_GetPlayerHeroRatingsRequest request)
+		{
+			return new RxHero_GetPlayerHeroRatingsResponse { success = true };
+		}
+
+		RxNetMessageBase On(RxFriendsReferral_GetRewardsStatusRequest request)
+		{
+			return new RxFriendsReferral_GetRewardsStatusResponse { success = true, rewardStatus = new List<RxFriendsReferral_RewardStatus>() };
+		}
+
+		RxNetMessageBase On(RxIgnoreList_GetIgnoreListRequest request)
+		{
+			return new RxIgnoreList_GetIgnoreListResponse { success = true, ignoreList = m_player.ignoreList };
+		}
+
+		RxNetMessageBase On(RxWorldMap_EpicTimesRequest request)
+		{
+			return new RxWorldMap_EpicTimesResponse { success = true, startTimes = new List<DateTime>() };
+		}
+
+		RxNetMessageBase On(RxPerformance_PingRequest request)
+		{
+			return new RxPerformance_PingResponse();
+		}
+
+		// ---------------------------------------------------------------------------------------
+		// Requests that change the player
+		// ---------------------------------------------------------------------------------------
+
+		RxNetMessageBase On(RxAccount_UpdateAccountNameRequest request)
+		{
+			if (string.IsNullOrEmpty(request.newAccountName)) return Failed<RxAccount_UpdateAccountNameResponse>("error_invalid_name");
+			m_player.account.accountName = request.newAccountName;
+			return new RxAccount_UpdateAccountNameResponse { success = true, accountName = request.newAccountName };
+		}
+
+		RxNetMessageBase On(RxAccount_SetAccountImageRequest request)
+		{
+			m_player.account.accountEmblemID = request.emblemID;
+			return new RxAccount_SetAccountImageResponse { success = true, emblemID = request.emblemID };
+		}
+
+		RxNetMessageBase On(RxAccount_SetRepresentativeHeroRequest request)
+		{
+			if (m_player.heroes.All(h => h.uniqueID.ToString() != request.heroID)) return Failed<RxAccount_SetRepresentativeHeroResponse>("error_no_such_hero");
+			m_player.representativeHeroID = request.heroID;
+			return new RxAccount_SetRepresentativeHeroResponse { success = true };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxHero_EquipEquipmentRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroId);
+			RxItem_EquipmentItem item = m_player.Equipment(request.equipmentId);
+			if (hero == null || item == null)
+			{
+				yield return Failed<RxHero_EquipEquipmentResponse>("error_no_such_item");
+				yield break;
+			}
+			// What the slot held, and what the item was on before, are taken off first.
+			RxEquipment_EquipmentSlot slot = hero.equippedSlots.FirstOrDefault(s => s.slotType == request.slot);
+			if (slot == null)
+			{
+				slot = new RxEquipment_EquipmentSlot { slotType = request.slot };
+				hero.equippedSlots.Add(slot);
+			}
+			RxItem_EquipmentItem replaced = m_player.Equipment(slot.itemID);
+			if (replaced != null && replaced != item)
+			{
+				replaced.equippedHeroID = new RxGukey();
+				yield return new RxEquipment_UpdateMessage { updatedEquipment = replaced };
+			}
+			RxItem_HeroItem previousOwner = m_player.Hero(item.equippedHeroID);
+			if (previousOwner != null && previousOwner != hero)
+			{
+				previousOwner.equippedSlots.RemoveAll(s => s.itemID == item.uniqueID);
+				yield return new RxHero_UpdateMessage { hero = previousOwner };
+			}
+			slot.itemID = item.uniqueID;
+			item.equippedHeroID = hero.uniqueID;
+			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
+			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxHero_EquipEquipmentResponse { success = true, heroId = request.heroId, equipmentId = request.equipmentId, slot = request.slot };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxHero_UnequipEquipmentRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroId);
+			RxItem_EquipmentItem item = m_player.Equipment(request.equipmentId);
+			if (hero == null || item == null || item.equippedHeroID != hero.uniqueID)
+			{
+				yield return Failed<RxHero_UnequipEquipmentResponse>("error_not_equipped");
+				yield break;
+			}
+			hero.equippedSlots.RemoveAll(s => s.itemID == item.uniqueID);
+			item.equippedHeroID = new RxGukey();
+			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
+			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxHero_UnequipEquipmentResponse { success = true, heroId = request.heroId, equipmentId = request.equipmentId };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxHero_LockHeroRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroID);
+			if (hero == null)
+			{
+				yield return Failed<RxHero_LockHeroResponse>("error_no_such_hero");
+				yield break;
+			}
+			hero.isLocked = request.isLocked;
+			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxHero_LockHeroResponse { success = true };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxHero_ActivateRequest request)
+		{
+			List<RxItem_HeroItem> heroes = request.heroIds.Select(id => m_player.Hero(id)).ToList();
+			if (heroes.Contains(null))
+			{
+				yield return Failed<RxHero_ActivateResponse>("error_no_such_hero");
+				yield break;
+			}
+			foreach (RxItem_HeroItem hero in heroes)
+			{
+				hero.isActive = request.activate;
+				yield return new RxHero_ActivationStateChangedMessage { heroID = hero.uniqueID, activate = request.activate };
+			}
+			yield return new RxHero_ActivateResponse { success = true, heroIds = request.heroIds, activate = request.activate };
+		}
+
+		RxNetMessageBase On(RxHero_SetHeroSeenRequest request)
+		{
+			m_player.unseenHeroes.Remove(request.heroKey);
+			return new RxHero_SetHeroSeenResponse { success = true, unseenHeroCollectionString = string.Join(",", m_player.unseenHeroes) };
+		}
+
+		RxNetMessageBase On(RxQuest_SetHasSeenStoryRequest request)
+		{
+			RxQuest_QuestInstance quest = m_player.quests.activeInstances.FirstOrDefault(q => q.questKey == request.questKey);
+			if (quest == null) return Failed<RxQuest_SetHasSeenStoryResponse>("error_no_such_quest");
+			quest.hasSeenStory = true;
+			return new RxQuest_SetHasSeenStoryResponse { success = true, questKey = request.questKey };
+		}
+
+		RxNetMessageBase On(RxIgnoreList_AddIgnoreRequest request)
+		{
+			if (!m_player.ignoreList.Contains(request.targetGukey)) m_player.ignoreList.Add(request.targetGukey);
+			return new RxIgnoreList_AddIgnoreResponse { success = true };
+		}
+
+		RxNetMessageBase On(RxIgnoreList_RemoveIgnoreRequest request)
+		{
+			m_player.ignoreList.Remove(request.targetGukey);
+			return new RxIgnoreList_RemoveIgnoreResponse { success = true };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxStore_PurchaseOfferRequest request)
+		{
+			// Offers sold for real money go through the store's receipt, which this server never accepts.
+			RxStore_OfferItem offer = m_player.offers.FirstOrDefault(o => o.offerID == request.offerID);
+			if (offer == null || !string.IsNullOrEmpty(offer.iapProductID))
+			{
+				yield return Failed<RxStore_PurchaseOfferResponse>("error_offer_not_available");
+				yield break;
+			}
+			if (!m_player.CanAfford(offer.price.currencyPairs))
+			{
+				yield return Failed<RxStore_PurchaseOfferResponse>("error_not_enough_currency");
+				yield break;
+			}
+			m_player.Pay(offer.price.currencyPairs);
+			RxReward_RewardDefinition rewards = DataBinder.Fill(new RxReward_RewardDefinition());
+			foreach (RxItem_ItemDefinition item in offer.items.Where(i => !string.IsNullOrEmpty(i.currencyKey)))
+			{
+				m_player.AlterCurrency(item.currencyKey, item.quantity);
+				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = item.currencyKey, currencyAmount = item.quantity });
+			}
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxStore_PurchaseOfferResponse { success = true, rewards = rewards };
+		}
+
+		RxNetMessageBase On(RxInAppPurchases_ProcessPurchaseWithReceiptMessage request)
+		{
+			Debug.Log("GameServer: purchase receipt for " + request.productID + " refused");
+			return Failed<RxInAppPurchases_PurchaseValidatedWithResult>("error_purchase_not_validated");
+		}
+	}
+}

@@ -1,0 +1,105 @@
+// The server stand-in: the launch service (HTTP) and the game connection (TCP), both on 127.0.0.1,
+// sharing one player's state.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Messages;
+using UnityEngine;
+
+namespace GameServer
+{
+	public sealed class Server : IDisposable
+	{
+		readonly TcpListener m_gameListener;
+		readonly LaunchService m_launch;
+		readonly List<GameConnection> m_connections = new List<GameConnection>();
+		Thread m_acceptThread;
+
+		/// <summary>A port of 0 takes a free one; <see cref="LaunchPort"/> and <see cref="GamePort"/> tell which.</summary>
+		public Server(PlayerState player, int launchPort, int gamePort, string bundleFolder)
+		{
+			RxRegisterAllMessages.Register();
+			Player = player;
+			m_gameListener = new TcpListener(IPAddress.Loopback, gamePort);
+			m_gameListener.Start();
+			GamePort = ((IPEndPoint)m_gameListener.LocalEndpoint).Port;
+			m_launch = new LaunchService(launchPort == 0 ? FreePort() : launchPort, GamePort, player, bundleFolder);
+		}
+
+		public PlayerState Player { get; private set; }
+		public int GamePort { get; private set; }
+		public int LaunchPort { get { return m_launch.Port; } }
+
+		/// <summary>The address of the launch reply.</summary>
+		public string LaunchUrl { get { return "http://127.0.0.1:" + LaunchPort + "/gamelaunch"; } }
+
+		public void Start()
+		{
+			m_launch.Start();
+			m_acceptThread = new Thread(Accept) { IsBackground = true, Name = "GameServer accept" };
+			m_acceptThread.Start();
+			Debug.Log("GameServer: launch on " + LaunchUrl + ", game connection on 127.0.0.1:" + GamePort);
+		}
+
+		void Accept()
+		{
+			while (true)
+			{
+				TcpClient client;
+				try
+				{
+					client = m_gameListener.AcceptTcpClient();
+				}
+				catch (SocketException)
+				{
+					return;
+				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
+				client.NoDelay = true;
+				GameConnection connection = new GameConnection(client, new Replies(Player));
+				lock (m_connections) m_connections.Add(connection);
+				new Thread(connection.Run) { IsBackground = true, Name = "GameServer connection" }.Start();
+			}
+		}
+
+		public void Dispose()
+		{
+			m_gameListener.Stop();
+			m_launch.Stop();
+			lock (m_connections)
+			{
+				foreach (GameConnection c in m_connections) c.Close();
+				m_connections.Clear();
+			}
+		}
+
+		static int FreePort()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
+		/// <summary>The first "002_Messages/AssetBundles" above the working folder or the program's folder.</summary>
+		public static string FindBundleFolder()
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				{
+					string candidate = Path.Combine(d.FullName, "002_Messages", "AssetBundles");
+					if (Directory.Exists(candidate)) return candidate;
+				}
+			}
+			return null;
+		}
+	}
+}
