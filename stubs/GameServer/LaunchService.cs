@@ -22,12 +22,16 @@ namespace GameServer
 		readonly HttpListener m_listener = new HttpListener();
 		readonly PlayerState m_player;
 		readonly string m_bundleFolder;
+		readonly string m_launchPath;
+		readonly string m_telemetryPath;
 		readonly int m_gamePort;
 		Thread m_thread;
 
-		public LaunchService(int port, int gamePort, PlayerState player, string bundleFolder)
+		public LaunchService(int port, string launchPath, string telemetryPath, int gamePort, PlayerState player, string bundleFolder)
 		{
 			Port = port;
+			m_launchPath = launchPath;
+			m_telemetryPath = telemetryPath;
 			m_gamePort = gamePort;
 			m_player = player;
 			m_bundleFolder = bundleFolder;
@@ -35,6 +39,7 @@ namespace GameServer
 		}
 
 		public int Port { get; private set; }
+		public string LaunchUrl { get { return "http://127.0.0.1:" + Port + m_launchPath; } }
 
 		public void Start()
 		{
@@ -74,23 +79,27 @@ namespace GameServer
 			try
 			{
 				string path = context.Request.Url.AbsolutePath;
-				byte[] body;
-				string contentType;
+				byte[] body = null;
+				string contentType = "application/json";
 				if (path.StartsWith(BundlePath))
 				{
 					body = Bundle(path.Substring(BundlePath.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
 					contentType = "application/zip";
 				}
-				else
+				else if (path == m_launchPath)
 				{
 					Debug.Log("GameServer: game launch for " + m_player.account.accountName);
 					body = Encoding.UTF8.GetBytes(LaunchReply());
-					contentType = "application/json";
+				}
+				else if (path == m_telemetryPath)
+				{
+					// Telemetry is taken and dropped.
+					body = Encoding.UTF8.GetBytes("{}");
 				}
 				if (body == null)
 				{
 					context.Response.StatusCode = 404;
-					body = Encoding.UTF8.GetBytes("no bundle at " + path);
+					body = Encoding.UTF8.GetBytes("nothing at " + path);
 					contentType = "text/plain";
 				}
 				context.Response.ContentType = contentType;

@@ -2,7 +2,6 @@
 // sharing one player's state.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -19,14 +18,14 @@ namespace GameServer
 		Thread m_acceptThread;
 
 		/// <summary>A port of 0 takes a free one; <see cref="LaunchPort"/> and <see cref="GamePort"/> tell which.</summary>
-		public Server(PlayerState player, int launchPort, int gamePort, string bundleFolder)
+		public Server(PlayerState player, ServerSettings settings)
 		{
 			RxRegisterAllMessages.Register();
 			Player = player;
-			m_gameListener = new TcpListener(IPAddress.Loopback, gamePort);
+			m_gameListener = new TcpListener(IPAddress.Loopback, settings.GamePort);
 			m_gameListener.Start();
 			GamePort = ((IPEndPoint)m_gameListener.LocalEndpoint).Port;
-			m_launch = new LaunchService(launchPort == 0 ? FreePort() : launchPort, GamePort, player, bundleFolder);
+			m_launch = new LaunchService(settings.LaunchPort == 0 ? FreePort() : settings.LaunchPort, settings.LaunchPath, settings.TelemetryPath, GamePort, player, settings.BundleFolder);
 		}
 
 		public PlayerState Player { get; private set; }
@@ -34,7 +33,7 @@ namespace GameServer
 		public int LaunchPort { get { return m_launch.Port; } }
 
 		/// <summary>The address of the launch reply.</summary>
-		public string LaunchUrl { get { return "http://127.0.0.1:" + LaunchPort + "/gamelaunch"; } }
+		public string LaunchUrl { get { return m_launch.LaunchUrl; } }
 
 		public void Start()
 		{
@@ -86,20 +85,6 @@ namespace GameServer
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			return port;
-		}
-
-		/// <summary>The first "002_Messages/AssetBundles" above the working folder or the program's folder.</summary>
-		public static string FindBundleFolder()
-		{
-			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-			{
-				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-				{
-					string candidate = Path.Combine(d.FullName, "002_Messages", "AssetBundles");
-					if (Directory.Exists(candidate)) return candidate;
-				}
-			}
-			return null;
 		}
 	}
 }
