@@ -38,11 +38,13 @@ namespace GameServer
 	public sealed class Replies
 	{
 		readonly PlayerState m_player;
+		readonly GameTables m_tables;
 		readonly Dictionary<Type, MethodInfo> m_handlers = new Dictionary<Type, MethodInfo>();
 
-		public Replies(PlayerState player)
+		public Replies(PlayerState player, GameTables tables)
 		{
 			m_player = player;
+			m_tables = tables;
 			foreach (MethodInfo m in typeof(Replies).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				ParameterInfo[] p = m.GetParameters();
@@ -436,6 +438,77 @@ namespace GameServer
 		{
 			m_player.ignoreList.Remove(request.targetGukey);
 			return new RxIgnoreList_RemoveIgnoreResponse { success = true };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxEquipment_UpgradeEquipmentRequest request)
+		{
+			RxItem_EquipmentItem item = m_player.Equipment(request.equipmentID);
+			if (item == null)
+			{
+				yield return Failed<RxEquipment_UpgradeEquipmentResponse>("error_no_such_item");
+				yield break;
+			}
+			// Priced as the client prices it (GameDataManager.getUpgradeCostForEquipment): the next
+			// level's row, in crown currency for a crown, artifact xp for an artifact, else soft currency.
+			bool crown = item.slotType == RxEquipment_SlotType.crown;
+			bool artifact = !string.IsNullOrEmpty(item.artifactKey);
+			Dictionary<string, string> next = m_tables.Row("equipment_levels", (crown ? "crown_" : "") + item.stars + "_" + (item.level + 1));
+			if (next == null)
+			{
+				yield return Failed<RxEquipment_UpgradeEquipmentResponse>("error_max_level");
+				yield break;
+			}
+			long cost = GameTables.Number(next, crown ? "crown_currency_required" : artifact ? "artifact_xp_required" : "soft_currencyRequired");
+			if (!m_player.AlterCurrency(crown ? "crown_currency" : artifact ? "artifact_xp" : "soft_currency", -cost))
+			{
+				yield return Failed<RxEquipment_UpgradeEquipmentResponse>("error_not_enough_currency");
+				yield break;
+			}
+			item.level++;
+			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxEquipment_UpgradeEquipmentResponse { success = true, equipmentID = request.equipmentID };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxEquipment_UpgradeJewelRequest request)
+		{
+			RxItem_JewelItem jewel = m_player.Jewel(request.jewelID);
+			if (jewel == null)
+			{
+				yield return Failed<RxEquipment_UpgradeJewelResponse>("error_no_such_item");
+				yield break;
+			}
+			// As GameDataManager.getUpgradeCostForJewel: ability jewels cost crown currency.
+			bool crown = jewel.jewelType == RxEquipment_JewelType.Ability;
+			Dictionary<string, string> next = m_tables.Row("jewel_levels", jewel.stars + "_" + (jewel.level + 1));
+			if (next == null)
+			{
+				yield return Failed<RxEquipment_UpgradeJewelResponse>("error_max_level");
+				yield break;
+			}
+			long cost = GameTables.Number(next, crown ? "crown_currency_required" : "soft_currencyRequired");
+			if (!m_player.AlterCurrency(crown ? "crown_currency" : "soft_currency", -cost))
+			{
+				yield return Failed<RxEquipment_UpgradeJewelResponse>("error_not_enough_currency");
+				yield break;
+			}
+			jewel.level++;
+			yield return new RxEquipment_JewelUpdateMessage { updatedJewel = jewel };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxEquipment_UpgradeJewelResponse { success = true, jewelID = request.jewelID };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxBuilding_UpgradeRequest request)
+		{
+			RxItem_BuildingItem building = m_player.buildings.FirstOrDefault(b => b.uniqueID == request.targetId);
+			if (building == null || m_tables.Row("building_levels", building.buildingKey + "_" + (building.level + 1)) == null)
+			{
+				yield return Failed<RxBuilding_UpgradeResponse>(building == null ? "error_no_such_item" : "error_max_level");
+				yield break;
+			}
+			building.level++;
+			yield return new RxBuilding_UpdateMessage { building = building };
+			yield return new RxBuilding_UpgradeResponse { success = true };
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxStore_PurchaseOfferRequest request)

@@ -14,6 +14,7 @@ namespace GameServer
 	{
 		readonly TcpListener m_gameListener;
 		readonly LaunchService m_launch;
+		readonly GameTables m_tables;
 		readonly List<GameConnection> m_connections = new List<GameConnection>();
 		Thread m_acceptThread;
 
@@ -22,6 +23,7 @@ namespace GameServer
 		{
 			RxRegisterAllMessages.Register();
 			Player = player;
+			m_tables = new GameTables(settings.BundleFolder);
 			m_gameListener = new TcpListener(IPAddress.Loopback, settings.GamePort);
 			m_gameListener.Start();
 			GamePort = ((IPEndPoint)m_gameListener.LocalEndpoint).Port;
@@ -61,7 +63,7 @@ namespace GameServer
 					return;
 				}
 				client.NoDelay = true;
-				GameConnection connection = new GameConnection(client, new Replies(Player));
+				GameConnection connection = new GameConnection(client, new Replies(Player, m_tables));
 				lock (m_connections) m_connections.Add(connection);
 				new Thread(connection.Run) { IsBackground = true, Name = "GameServer connection" }.Start();
 			}

@@ -1,0 +1,85 @@
+// The game's own tables (the CSV files of the gamedata bundle), which the server reads for the rules
+// the client shows and the server applies, such as upgrade costs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace GameServer
+{
+	public sealed class GameTables
+	{
+		readonly string m_folder;
+		readonly Dictionary<string, Dictionary<string, Dictionary<string, string>>> m_tables = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
+
+		/// <param name="bundleFolder">The folder of the asset bundles; the tables are in its gamedata bundle.</param>
+		public GameTables(string bundleFolder)
+		{
+			m_folder = bundleFolder == null ? null : Path.Combine(bundleFolder, "gamedata");
+		}
+
+		/// <summary>A table's row by its key (the first column), or null if the table or the row is missing.</summary>
+		public Dictionary<string, string> Row(string table, string key)
+		{
+			Dictionary<string, string> row;
+			return Table(table).TryGetValue(key, out row) ? row : null;
+		}
+
+		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>
+		public static long Number(Dictionary<string, string> row, string column)
+		{
+			string cell;
+			long value;
+			return row.TryGetValue(column, out cell) && long.TryParse(cell, out value) ? value : 0;
+		}
+
+		Dictionary<string, Dictionary<string, string>> Table(string name)
+		{
+			lock (m_tables)
+			{
+				Dictionary<string, Dictionary<string, string>> table;
+				if (m_tables.TryGetValue(name, out table)) return table;
+				table = new Dictionary<string, Dictionary<string, string>>();
+				string file = m_folder == null ? null : Path.Combine(m_folder, name + ".csv");
+				if (file != null && File.Exists(file))
+				{
+					string[] lines = File.ReadAllLines(file);
+					List<string> header = Split(lines[0]);
+					for (int i = 1; i < lines.Length; i++)
+					{
+						List<string> cells = Split(lines[i]);
+						if (cells.Count == 0 || cells[0].Length == 0) continue;
+						Dictionary<string, string> row = new Dictionary<string, string>();
+						for (int c = 0; c < header.Count && c < cells.Count; c++) row[header[c]] = cells[c];
+						table[cells[0]] = row;
+					}
+				}
+				m_tables[name] = table;
+				return table;
+			}
+		}
+
+		/// <summary>One CSV line's cells; a quoted cell may hold commas and doubled quotes.</summary>
+		static List<string> Split(string line)
+		{
+			List<string> cells = new List<string>();
+			StringBuilder cell = new StringBuilder();
+			bool quoted = false;
+			for (int i = 0; i < line.Length; i++)
+			{
+				char ch = line[i];
+				if (quoted)
+				{
+					if (ch == '"' && i + 1 < line.Length && line[i + 1] == '"') { cell.Append('"'); i++; }
+					else if (ch == '"') quoted = false;
+					else cell.Append(ch);
+				}
+				else if (ch == '"') quoted = true;
+				else if (ch == ',') { cells.Add(cell.ToString()); cell.Clear(); }
+				else cell.Append(ch);
+			}
+			cells.Add(cell.ToString());
+			return cells;
+		}
+	}
+}
