@@ -1,7 +1,7 @@
 namespace Messages.login
 {
 	/// <summary>
-	/// Numbered explicitly from 0 to 21. Keep the numbers fixed when adding codes.
+	/// Numbered explicitly from 0 to 23. Keep the numbers fixed when adding codes.
 	/// </summary>
 	public enum RxLogin_LoginStatus : byte
 	{
@@ -29,6 +29,8 @@ namespace Messages.login
 		STATUS_LOGIN_UNABLE_TO_BEGIN = 18,
 		STATUS_FULL_DOWNLOAD_PERMISSION_REQUIRED = 19,
 		STATUS_FULL_DOWNLOADING_ENABLE_REQUEST_REQUIRED = 20,
-		STATUS_LOGIN_GEOBLOCKED = 21
+		STATUS_LOGIN_GEOBLOCKED = 21,
+		STATUS_LOGGED_OUT_USER = 22,
+		STATUS_LOGIN_FAILED_VERSION_OUTDATED = 23
 	}
 }
