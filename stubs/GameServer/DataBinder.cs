@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
 using Engine.Network;
+using Messages.@base;
 
 namespace GameServer
 {
@@ -62,7 +63,10 @@ namespace GameServer
 			return Fill(Activator.CreateInstance(type));
 		}
 
-		/// <summary>Gives the unset lists and nested messages of a message their empty values.</summary>
+		/// <summary>
+		/// Gives the unset lists and nested messages of a message their empty values; a nested message
+		/// that may be absent (RxNullable) is made absent.
+		/// </summary>
 		public static T Fill<T>(T message)
 		{
 			Fill(message, 0);
@@ -82,6 +86,7 @@ namespace GameServer
 					if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
 					else if (typeof(RxNetMessageBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null) value = Activator.CreateInstance(t);
 					else continue;
+					if (value is RxNullable) ((RxNullable)value).isNull = true;
 					f.SetValue(message, value);
 				}
 				if (value is RxNetMessageBase) Fill(value, depth + 1);
