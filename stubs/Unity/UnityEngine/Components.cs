@@ -84,6 +84,10 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(ScreenToWorldPoint(position), transform.forward); }
 	}
 
+	public sealed class FlareLayer : Behaviour
+	{
+	}
+
 	public struct Ray
 	{
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }

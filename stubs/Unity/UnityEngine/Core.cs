@@ -205,6 +205,17 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
+	/// <summary>The legacy networking API: only the local player's address is read.</summary>
+	public static class Network
+	{
+		public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+	}
+
+	public struct NetworkPlayer
+	{
+		public string ipAddress { get { return "127.0.0.1"; } }
+	}
+
 	public enum ThreadPriority
 	{
 		Low,

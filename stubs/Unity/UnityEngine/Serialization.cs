@@ -37,7 +37,7 @@ namespace UnityEngine
 					bool engine = t.Assembly == s_engine;
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+						if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 						if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 						if (f.GetCustomAttribute<CompilerGeneratedAttribute>() != null && !engine) continue;
 						if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) list.Add(f);
