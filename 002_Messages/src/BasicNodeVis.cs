@@ -185,7 +185,7 @@ public abstract class BasicNodeVis : MonoBehaviour
                     LastUsedTeamManager.SetLastUsedAttackOrder(lastUsedAttackerOrderID, missionLaunchResponse.lastStageAttackOrder, true);
                     // The launch result, not this node's settings, decides between a raid and a
                     // normal battle.
-                    if (missionLaunchResponse.raidType != MissionRaidType.MissionRaidTypeNone)
+                    if (missionLaunchResponse.raidType != Messages.raid.RxWorldMap_RaidType.None)
                     {
                         this.BeginRaid(missionLaunchResponse);
                         return;

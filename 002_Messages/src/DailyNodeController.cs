@@ -45,7 +45,7 @@ public class DailyNodeController : RiftNodeController
 
 						// A launch result carrying a raid type goes to the raid flow and skips the
 						// single-battle path and its key spend.
-						if (missionLaunchResponse.raidType != RiftRaidType.None)
+						if (missionLaunchResponse.raidType != Messages.raid.RxWorldMap_RaidType.None)
 						{
 							BeginRaid(missionLaunchResponse);
 						}

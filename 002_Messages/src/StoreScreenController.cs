@@ -288,7 +288,7 @@ public class StoreScreenController : ScreenController, IScrollViewContentControl
 					// An auto-refresh offer is hidden only when it is limited, exclusive and has
 					// no redeems left; a limited offer that is not exclusive still shows when used
 					// up.
-					if (shouldAddOffer && offer.refreshType == StoreOfferRefreshType.AUTO)
+					if (shouldAddOffer && (offer.refreshType == RxStore_OfferRefreshType.daily || offer.refreshType == RxStore_OfferRefreshType.weekly || offer.refreshType == RxStore_OfferRefreshType.monthly))
 					{
 						if (storeManager.IsLimitedOffer(categoryOfferID) && storeManager.GetRedeemsRemainingForLimitedOffer(categoryOfferID) <= 0
 							&& storeManager.IsExclusiveOffer(categoryOfferID))
