@@ -16,7 +16,7 @@ namespace Assets.Scripts.Game.GuildWar
 	
 		public void SetTerritory(string territoryID)
 		{
-            _currentTerritory = ClientAccountData.LocalPlayer.guildWar.getTerritoryByID(territoryID);
+            _currentTerritory = ClientAccountData.LocalPlayer.guildWarManager.guildWar.getTerritoryByID(territoryID);
 			// Cells are rebuilt because the node count can differ between territories.
 			scrollView.RecreateAllCells();
 
@@ -44,7 +44,7 @@ namespace Assets.Scripts.Game.GuildWar
 		{
 			// Re-reads the same territory by ID and only reconfigures the existing cells, so the
 			// node count is assumed unchanged.
-			_currentTerritory = ClientAccountData.LocalPlayer.guildWar.getTerritoryByID(_currentTerritory.territoryID);
+			_currentTerritory = ClientAccountData.LocalPlayer.guildWarManager.guildWar.getTerritoryByID(_currentTerritory.territoryID);
 			scrollView.ReconfigureAllCells();
 		}
 
