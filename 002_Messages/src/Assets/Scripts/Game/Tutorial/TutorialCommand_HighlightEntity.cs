@@ -9,8 +9,10 @@ public class TutorialCommand_HighlightEntity : TutorialCommandBase
 {
 	/// <summary>
 	/// ElementClick ends the step when the highlighted target is tapped; SelectButton ends it when
-	/// the tooltip's button is tapped.
+	/// the tooltip's button is tapped. Both highlight commands have an enum of this name, so each
+	/// gets its own XML type name.
 	/// </summary>
+	[XmlType("HighlightEntityHideConditionType")]
 	public enum HideConditionType
 	{
 		ElementClick,

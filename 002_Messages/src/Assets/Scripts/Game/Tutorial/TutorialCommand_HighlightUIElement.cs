@@ -11,8 +11,10 @@ public class TutorialCommand_HighlightUIElement : TutorialCommandBase
 {
 	/// <summary>
 	/// ElementClick ends the step when the highlighted target is tapped; SelectButton ends it when
-	/// the tooltip's button is tapped.
+	/// the tooltip's button is tapped. Both highlight commands have an enum of this name, so each
+	/// gets its own XML type name.
 	/// </summary>
+	[XmlType("HighlightUIElementHideConditionType")]
 	public enum HideConditionType
 	{
 		ElementClick,
