@@ -1,0 +1,4 @@
+/// <summary>
+/// Sent whenever the tournament status has been updated
+/// </summary>
+public class TournamentUpdateEvent : EventManagerEvent { public TournamentUpdateEvent() { } }
