@@ -109,7 +109,7 @@ public class BuildingUpgradeDialogController : ScreenDialogController
         request.targetId = building.uniqueID;
         manager.RequestServerResponse<RxBuilding_UpgradeResponse>(
             request,
-            new CommsManager.CommsManagerNetMessageResponse<RxBuilding_UpgradeResponse>(
+            new CommsManagerNetMessageResponse<RxBuilding_UpgradeResponse>(
                 (bool responseReceived, RxBuilding_UpgradeResponse response) =>
                 {
                     // responseReceived false means no reply came, so the connection error dialog

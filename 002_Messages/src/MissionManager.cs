@@ -37,7 +37,7 @@ public class MissionManager : CoroutineExecutor
 
     public void Startup()
     {
-        this.tickRoutine = base.StartCoroutine(this.tick());
+        this.tickRoutine = StartCoroutine(this.tick());
     }
 
     /// <summary>
