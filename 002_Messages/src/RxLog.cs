@@ -29,6 +29,7 @@ public static class RxLog
 
 	public static void Error(string msg) { Write(LogType.Error, msg, ReportingMethod.LocalOnly, false, null); }
 	public static void Error(string msg, ReportingMethod method) { Write(LogType.Error, msg, method, false, null); }
+	public static void Error(string msg, Dictionary<string, string> data) { Write(LogType.Error, msg, ReportingMethod.LocalOnly, false, data); }
 	public static void Error(string msg, ReportingMethod method, Dictionary<string, string> data) { Write(LogType.Error, msg, method, false, data); }
 	public static void Error(string msg, ReportingMethod method, bool includeStackTrace) { Write(LogType.Error, msg, method, includeStackTrace, null); }
 	public static void Error(string msg, ReportingMethod method, bool includeStackTrace, Dictionary<string, string> data) { Write(LogType.Error, msg, method, includeStackTrace, data); }
