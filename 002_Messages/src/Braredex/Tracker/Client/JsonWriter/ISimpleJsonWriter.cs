@@ -5,7 +5,8 @@ using Braredex.Tracker.Client.Dto;
 namespace Braredex.Tracker.Client.JsonWriter
 {
     /// <summary>
-    /// The writer a DTO fills in ToJson. Every Write returns the writer itself, so calls chain.
+    /// Writes a DTO's fields as JSON. Every Write returns the writer, so fields chain. Null values,
+    /// and zero ints, longs and doubles, are left out.
     /// </summary>
     public interface ISimpleJsonWriter
     {

@@ -1,10 +1,11 @@
 namespace Braredex.Tracker.Client.ValueObjects
 {
     /// <summary>
-    /// The kind of a deposit. None casts to 0, which the writer leaves out.
+    /// How a deposit was paid. Unknown is zero and is therefore never written.
     /// </summary>
     public enum TrackerDepositType
     {
-        None = 0
+        Unknown = 0,
+        InAppPurchase = 1
     }
 }

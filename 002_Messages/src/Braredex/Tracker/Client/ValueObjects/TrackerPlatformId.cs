@@ -1,12 +1,12 @@
 namespace Braredex.Tracker.Client.ValueObjects
 {
     /// <summary>
-    /// The platform a client info is sent from. Unknown casts to 0, which the writer leaves out.
+    /// The device platform of a client. Unknown is zero and is therefore never written.
     /// </summary>
     public enum TrackerPlatformId
     {
         Unknown = 0,
-        Android = 1,
-        Ios = 2
+        Ios = 1,
+        Android = 2
     }
 }
