@@ -1,6 +1,7 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Messages.store;
+using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
