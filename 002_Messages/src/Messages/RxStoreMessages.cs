@@ -89,9 +89,7 @@ namespace Messages
 			}
 			public bool Equals(RxStore_AvailableOffersResponse other)
 			{
-				// Lists are compared with the static object Equals, so two lists with the same
-				// items but different instances compare as unequal unless the base Equals helper
-				// says otherwise.
+				// Lists are compared item by item, through the list Equals of RxNetMessageBase.
 				if(!Equals(offers, other.offers)) return false;
 				if(!Equals(limitedOffers, other.limitedOffers)) return false;
 				if(!Equals(contextualOffers, other.contextualOffers)) return false;

@@ -82,7 +82,7 @@ namespace Engine.Network
 		/// <typeparam name="TElem">The type of the contained elements.</typeparam>
 		/// <param name="arr">The array in question.</param>
 		/// <returns>The object as a formatted string, or "null" if the array is.</returns>
-		public static string NullableToString<TElem>(List<TElem> arr)
+		public static string NullableToString<TElem>(IList<TElem> arr)
 		{
 			if (arr != null)
 			{
@@ -179,6 +179,30 @@ namespace Engine.Network
 		}
 
 		/// <summary>
+		/// Encapsulates type-checking, list-checking, and nested list and object hashing.
+		/// </summary>
+		/// <typeparam name="TElem">The type of the contained elements.</typeparam>
+		/// <param name="arr">The list in question.</param>
+		/// <returns>The hash of the list as an int, or 0 if the list is null.</returns>
+		public static int NullableGetHashCode<TElem>(IList<TElem> arr)
+		{
+			if (arr != null)
+			{
+				int hashcode;
+				hashcode = 17;	 // modified form of prime-number hash algorithm
+				for (int i = 0; i < arr.Count; i++)
+				{
+					hashcode = (hashcode * 23) + NullableGetHashCode(arr[i]);
+				}
+				return hashcode;
+			}
+			else
+			{
+				return 0;
+			}
+		}
+
+		/// <summary>
 		/// Encapsulates type-checking, array-checing, and nested array and object equality.
 		/// </summary>
 		/// <typeparam name="TElem">The type of the contained elements.</typeparam>
@@ -206,6 +230,45 @@ namespace Engine.Network
 				{
 					// compair all of the elements individually
 					for (int i = 0; i < a.Length; i++)
+					{
+						if (!object.Equals(a[i], b[i]))
+						{
+							return false;
+						}
+					}
+					return true;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Encapsulates type-checking, list-checking, and nested list and object equality.
+		/// </summary>
+		/// <typeparam name="TElem">The type of the contained elements.</typeparam>
+		/// <param name="a">The first list in the comparison.</param>
+		/// <param name="b">The second list in the comparison.</param>
+		/// <returns>True if the lists are equivalent, false otherwise.</returns>
+		public static bool Equals<TElem>(IList<TElem> a, IList<TElem> b)
+		{
+			if (a == null)
+			{
+				return b == null;				  // if a is null, the lists are only equal if b is null
+			}
+			else if (b == null)
+			{
+				return false;					   // if b is null (but a isn't), they can't be equal
+			}
+			else
+			{
+				// make sure they're the same length
+				if (a.Count != b.Count)
+				{
+					return false;
+				}
+				else
+				{
+					// compare all of the elements individually
+					for (int i = 0; i < a.Count; i++)
 					{
 						if (!object.Equals(a[i], b[i]))
 						{

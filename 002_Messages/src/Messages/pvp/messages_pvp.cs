@@ -374,8 +374,8 @@ namespace Messages.pvp
 		{
 			int __result = 17;
 			__result = __result * 23 + NullableGetHashCode(this.teamType);
-			// The list hash helpers see the list objects, matching the reference-based list
-			// comparison in Equals.
+			// The list hash helpers hash the items, so lists that Equals finds equal (the same
+			// instance) hash alike.
 			__result = __result * 23 + NullableGetHashCode(this.heroRefs);
 			__result = __result * 23 + NullableGetHashCode(this.heroes);
 			return __result;

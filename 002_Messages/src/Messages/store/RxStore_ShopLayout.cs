@@ -70,8 +70,7 @@ namespace Messages.store
         }
 
         /// <summary>
-        /// The lists are compared with Equals. Whether that compares items or references depends on
-        /// the list's own Equals.
+        /// The lists are compared item by item, through the list Equals of RxNetMessageBase.
         /// </summary>
         public bool Equals(RxStore_ShopLayout other)
         {

@@ -64,8 +64,7 @@ namespace Messages.systemmessage
         }
 
         /// <summary>
-        /// The lists are compared with Equals. Whether that compares items or references depends on
-        /// the list's own Equals.
+        /// The lists are compared item by item, through the list Equals of RxNetMessageBase.
         /// </summary>
         public bool Equals(RxSystemMessage_Response other)
         {
