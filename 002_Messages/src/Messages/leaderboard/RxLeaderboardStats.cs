@@ -49,11 +49,11 @@ namespace Messages.leaderboard
 		{
 			// Reads in exactly the order ToBinary writes. Reordering either side shifts every
 			// later field.
-			mean = this.Read_int32( __data );
-			startDate = this.Read_int64( __data );
-			endDate = this.Read_int64( __data );
-			total = this.Read_int32( __data );
-			size = this.Read_int32( __data );
+			mean = Read_int32( __data );
+			startDate = Read_int64( __data );
+			endDate = Read_int64( __data );
+			total = Read_int32( __data );
+			size = Read_int32( __data );
 		}
 
 		public override String ToString()

@@ -43,11 +43,11 @@ namespace Messages.league
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			seasonID = this.Read_String( __data );
+			seasonID = Read_String( __data );
 			// Any byte becomes an enum value here with no range check, including values the enum
 			// does not name.
-			leagueType = (RxLeague_LeagueType)( this.Read_uint8( __data ) );
-			shardID = this.Read_String( __data );
+			leagueType = (RxLeague_LeagueType)( Read_uint8( __data ) );
+			shardID = Read_String( __data );
 		}
 
 		public override String ToString()

@@ -44,9 +44,9 @@ namespace Messages.league
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			seasonID = this.Read_String( __data );
-			startDate = this.Read_int64( __data );
-			endDate = this.Read_int64( __data );
+			seasonID = Read_String( __data );
+			startDate = Read_int64( __data );
+			endDate = Read_int64( __data );
 		}
 
 		public override String ToString()

@@ -39,10 +39,10 @@ namespace Messages.league
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			seasonID = this.Read_String( __data );
+			seasonID = Read_String( __data );
 			// Assigns a new list from the reader, replacing the existing one rather than appending
 			// to it.
-			eventData = this.Read_object_array<RxSeasonEventData>( __data, __referenceDate );
+			eventData = Read_object_array<RxSeasonEventData>( __data, __referenceDate );
 		}
 
 		public override String ToString()

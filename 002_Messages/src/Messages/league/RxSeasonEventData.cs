@@ -46,9 +46,9 @@ namespace Messages.league
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			eventID = this.Read_String( __data );
-			itemID = this.Read_RxGukey( __data );
-			scored = this.Read_boolean( __data );
+			eventID = Read_String( __data );
+			itemID = Read_RxGukey( __data );
+			scored = Read_boolean( __data );
 		}
 
 		public override String ToString()

@@ -41,7 +41,7 @@ namespace Messages.log
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			level = this.Read_uint8( __data );
+			level = Read_uint8( __data );
 		}
 		
 		public override String ToString()

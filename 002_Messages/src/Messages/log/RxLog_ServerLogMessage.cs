@@ -59,11 +59,11 @@ namespace Messages.log
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			title = this.Read_String( __data );
-			details = this.Read_String( __data );
+			title = Read_String( __data );
+			details = Read_String( __data );
 			// Severity must be read after both strings to match ToBinary. It is stored as read and
 			// is not checked against the constants above.
-			severity = this.Read_uint8( __data );
+			severity = Read_uint8( __data );
 		}
 		
 		public override String ToString()

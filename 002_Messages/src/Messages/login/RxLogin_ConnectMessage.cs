@@ -40,7 +40,7 @@ namespace Messages.login
 
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
-			connectData = this.Read_String( __data );
+			connectData = Read_String( __data );
 		}
 		
 		public override String ToString()

@@ -45,8 +45,8 @@ namespace Messages.login
 		public override void FromBinary( BinaryReader __data, DateTime __referenceDate )
 		{
 			// Any byte becomes an RxLogin_LoginStatus here, even one the enum does not name.
-			statusCode = (RxLogin_LoginStatus)( this.Read_uint8( __data ) );
-			statusString = this.Read_String( __data );
+			statusCode = (RxLogin_LoginStatus)( Read_uint8( __data ) );
+			statusString = Read_String( __data );
 		}
 		
 		public override String ToString()
