@@ -2,7 +2,6 @@ using Engine.Network;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
 
 namespace Messages.guildwar
 {

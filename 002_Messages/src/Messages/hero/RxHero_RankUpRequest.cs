@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Engine.Utility;
 using UnityEngine;
 using Engine.Network;
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Engine.Utility;
 using UnityEngine;
 using Engine.Network;
 
