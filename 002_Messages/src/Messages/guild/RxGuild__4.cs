@@ -13,7 +13,7 @@ namespace Messages.guild
 
 	public enum RxGuild_MembershipChangedStatus : byte
 	{
-		Unchanged = 0,
+		NotSet = 0,
 		Added = 1,
 		Removed = 2
 	}
