@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using Engine.Network;
+
+namespace Messages.hero
+{
+	/// <summary>
+	/// Request with no payload for the local player's own hero ratings.
+	/// </summary>
+	public class RxHero_GetPlayerHeroRatingsRequest : RxNetMessageBase, IEquatable<RxHero_GetPlayerHeroRatingsRequest>
+	{
+		public const ushort messageId = 43411;
+		public const int binarySize = 0;
+		
+		public const bool fixedSize = true;
+
+		public override bool IsFixedSize
+		{
+			get { return fixedSize; }
+		}
+
+		public override int GetBinarySize(DateTime __referenceDate)
+		{
+			return binarySize;
+		}
+
+		public override UInt16 Id
+		{
+			get { return messageId; }
+		}
+		
+		public RxHero_GetPlayerHeroRatingsRequest() { }
+
+		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
+		{
+		}
+		public override void FromBinary(BinaryReader __data, DateTime __referenceDate)
+		{
+		}
+
+		public override string ToString()
+		{
+			return "{ }";
+		}
+
+		public override bool Equals(object obj)
+		{
+			if (obj is RxHero_GetPlayerHeroRatingsRequest) return Equals((RxHero_GetPlayerHeroRatingsRequest)obj);
+			return false;
+		}
+
+		public bool Equals(RxHero_GetPlayerHeroRatingsRequest other)
+		{
+			return true;
+		}
+
+		public override int GetHashCode()
+		{
+			unchecked {
+				int hash = 17;
+				return hash;
+			}
+		}
+	}
+}
