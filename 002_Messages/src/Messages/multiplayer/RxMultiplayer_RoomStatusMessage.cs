@@ -1,0 +1,57 @@
+namespace Messages.multiplayer
+{
+    #region RxMultiplayer_RoomStatusMessage
+
+    /// <summary>
+    /// Carries no payload. Only its message id tells it apart.
+    /// </summary>
+    public class RxMultiplayer_RoomStatusMessage : Engine.Network.RxNetMessageBase, System.IEquatable<RxMultiplayer_RoomStatusMessage>
+    {
+
+        public const ushort messageId = 59251;
+
+        public const int binarySize = 0;
+
+        public const bool fixedSize = true;
+
+        public RxMultiplayer_RoomStatusMessage() { }
+
+        public override bool IsFixedSize { get { return true; } }
+        public override int GetBinarySize(System.DateTime __referenceDate) { return binarySize; }
+
+        public override ushort Id { get { return messageId; } }
+
+        public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
+        {
+        }
+
+        public override void FromBinary(System.IO.BinaryReader __data, System.DateTime __referenceDate)
+        {
+        }
+
+        public override string ToString()
+        {
+            return "{ }";
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is RxMultiplayer_RoomStatusMessage)
+                return Equals((RxMultiplayer_RoomStatusMessage)obj);
+            return false;
+        }
+
+        public bool Equals(RxMultiplayer_RoomStatusMessage other)
+        {
+            return true;
+        }
+
+        public override int GetHashCode()
+        {
+            int a = 17;
+            return a;
+        }
+
+    }
+    #endregion
+}
