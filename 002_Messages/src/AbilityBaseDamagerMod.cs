@@ -2,6 +2,42 @@ using UnityEngine;
 using System.Xml.Serialization;
 
 /// <summary>
+/// Changes a hit of an ability after its base damager has set the power. A mod only acts on the
+/// hits after minHitsForProc up to maxHitsForProc, when its proc passes, and when the crit, kill
+/// and artifact gates hold.
+/// </summary>
+public abstract class AbilityBaseDamagerMod
+{
+	[XmlAttribute("tag")]
+	public string tag = string.Empty;
+	[XmlAttribute("proc")]
+	public float proc = 1f;
+	[XmlAttribute("min_hits_for_proc")]
+	public int minHitsForProc = 0;
+	[XmlAttribute("max_hits_for_proc")]
+	public int maxHitsForProc = 1000;
+	[XmlAttribute("crit_count")]
+	public int critCount = 0; // we only use this if > 0, and then the hit must have crit
+	[XmlAttribute("kill_count")]
+	public int killCount = 0; // we only use this if > 0, and then the hit must have killed
+	[XmlAttribute("artifact_required")]
+	public bool artifactRequired = false;
+	/// <summary>
+	/// The mod is dropped from the ability while fewer upgrades than this are owned.
+	/// </summary>
+	[XmlAttribute("upgrade_min")]
+	public int upgradeMin = 0;
+
+	[XmlArray(ElementName = "proc_mods"), XmlArrayItem("basedoneffect", typeof(EffectProcMod_BasedOnEffect)), XmlArrayItem("basedonstat", typeof(EffectProcMod_BasedOnStat)),
+	XmlArrayItem("basedoneffectcount", typeof(EffectProcMod_BasedOnNumberOfEffects)), XmlArrayItem("scaleonstat", typeof(EffectProcMod_ScaleOnStat)), XmlArrayItem("basedonteammembercount", typeof(EffectProcMod_BasedOnTeamMemberCount)),
+	XmlArrayItem("artifact", typeof(EffectProcMod_HasArtifactEquipped)), XmlArrayItem("guardedally", typeof(EffectProcMod_IsGuardedAlly)), XmlArrayItem("immunetoeffect", typeof(EffectProcMod_IsImmuneToEffect)),
+	XmlArrayItem("basedontargetting", typeof(EffectProcMod_BasedOnAbilityTargetting)), XmlArrayItem("effectlandedcount", typeof(EffectProcMod_EffectLandedCount)), XmlArrayItem("effectlanded", typeof(EffectProcMod_EffectLanded))]
+	public EffectProcMod[] mods { get; set; }
+
+	public abstract void apply(MissionInstance mission, Character attacker, Character target, int hitNumber, AttackPacket packet, AttackRecord attackRecord, AnimationSequenceItem seqItem);
+}
+
+/// <summary>
 /// Adds bonus attack power equal to the healing recorded so far on this attack, times
 /// primary_scale. With 200 healing and a scale of 0.5, initialPower rises by 100.
 /// </summary>

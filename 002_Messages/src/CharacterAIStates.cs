@@ -26,14 +26,12 @@ public class CharacterAIState
 	public string Name { get; set; }
 
 	/// <summary>
-	/// The allycount and enemycount elements both build BasedOnLivingAllyCount; the element name is
-	/// the only thing that tells them apart.
+	/// allycount builds BasedOnLivingAllyCount; its team attribute picks the side counted.
 	/// </summary>
 	[XmlArray(ElementName = "transitions")]
 	[XmlArrayItem("basedonstat", typeof(CharacterAIStateTransition_BasedOnStat))]
 	[XmlArrayItem("basedoneffect", typeof(CharacterAIStateTransition_BasedOnEffect))]
 	[XmlArrayItem("allycount", typeof(CharacterAIStateTransition_BasedOnLivingAllyCount))]
-	[XmlArrayItem("enemycount", typeof(CharacterAIStateTransition_BasedOnLivingAllyCount))]
 	[XmlArrayItem("turnstaken", typeof(CharacterAIStateTransition_BasedOnTurnCount))]
 	[XmlArrayItem("actionstaken", typeof(CharacterAIStateTransition_BasedOnActionCount))]
 	[XmlArrayItem("stateturns", typeof(CharacterAIStateTransition_BasedOnStateTurnCount))]

@@ -1110,12 +1110,6 @@ public abstract partial class CombatEffect
         }
 	}
 
-	public partial class CombatEffect_StatDamage_Absolute : CombatEffect
-	{
-		Character.StatType targetStat;
-		float damage;
-
-	}
 	#endregion effects
 
 }

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 /// <summary>
 /// Secondary effect that applies one configured effect type once its proc roll succeeds.
 /// </summary>
-public class AbilitySecondaryEffect_Standard : AbilitySecondaryEffect {
+public class AbilitySecondaryEffect_CombatEffect : AbilitySecondaryEffect {
     [XmlAttribute("effect")]
     public CombatEffect.EffectType effectType = CombatEffect.EffectType.None;
 
@@ -20,7 +20,7 @@ public class AbilitySecondaryEffect_Standard : AbilitySecondaryEffect {
             foreach (EffectApplyMod mod in applyMods) {
                 // Mods run in list order, and each one receives the packet returned by the
                 // previous mod.
-                packet = mod.apply(attacker, target, packet, attackRecord);  
+                packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;  
             }
         }
 

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the characters carrying a buff: any beneficial effect, or with an effect list given
+/// ("mustHaveBuff|effect1,effect2") one of those.
+/// </summary>
+public class CharacterFilter_MustHaveBuff : CharacterFilter
+{
+    List<CombatEffect.EffectType> effectTypes = new List<CombatEffect.EffectType>();
+
+    public CharacterFilter_MustHaveBuff(string effects)
+    {
+        if (!string.IsNullOrEmpty(effects))
+        {
+            effectTypes = CombatEffect.getEffectTypesFromString(effects);
+        }
+    }
+
+    public override void filter(List<Character> characters)
+    {
+        int i = 0;
+        while (i < characters.Count)
+        {
+            if (!hasBuff(characters[i]))
+            {
+                characters.RemoveAt(i);
+            }
+            else
+            {
+                ++i;
+            }
+        }
+    }
+
+    bool hasBuff(Character c)
+    {
+        foreach (CombatEffect effect in c.effects)
+        {
+            if (effect.duration <= 0 || CombatEffect.getEffectPolarity(effect.type) != CombatEffect.EffectPolarity.Positive)
+            {
+                continue;
+            }
+            if (effectTypes.Count == 0 || effectTypes.Contains(effect.type))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+}

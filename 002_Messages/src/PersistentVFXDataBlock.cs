@@ -1,0 +1,6 @@
+/// <summary>
+/// A particle effect that stays on the character for the whole battle.
+/// </summary>
+public class PersistentVFXDataBlock : VFXDataBlock
+{
+}
