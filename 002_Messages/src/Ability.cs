@@ -400,7 +400,7 @@ public class Ability {
 	/// <summary>
 	/// Each filter narrows the result of the previous one, so filter order in the XML matters.
 	/// </summary>
-	public List<Character> filterTargets (List<Character> possibles, MissionInstance mission, bool isAI) {
+	public List<Character> filterTargets (List<Character> possibles, MissionInstance mission, bool isAI = false) {
 		foreach(TargettingFilter tf in targettingFilters) {
 			possibles = tf.filterTargets(possibles, mission, parent, isAI);
 		}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Sent after the autoplay speed changed.
+/// </summary>
+public class AutoplaySpeedSettingChangedMessage : EventManagerEvent { public AutoplaySpeedSettingChangedMessage() { okToIgnoreJson = true; } }
