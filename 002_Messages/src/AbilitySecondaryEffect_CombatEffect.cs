@@ -44,7 +44,7 @@ public class AbilitySecondaryEffect_CombatEffect : AbilitySecondaryEffect {
 
     override protected int evaluateTarget(Character attacker, Character target, Ability parentAbility, MissionInstance mission) {
         // Builds a temporary effect only so it can be scored for the AI.
-        CombatEffect effect = CombatEffect.factory(attacker, target, effectType, duration, data1, str1);
+        CombatEffect effect = CombatEffect.factory(attacker, target, effectType, duration, false, data1, str1);
         int rtn = effect.evaluateTarget(attacker, target, parentAbility, mission);
         if (MissionInstance.verboseAIDebug) {
             RxLog.Log("standard effect evaluateTarget for " + effectType + " returned " + rtn);

@@ -168,10 +168,6 @@ public class AbilityXML
 	[XmlArrayItem("standard", typeof(AbilityExternalEffect))]
 	public AbilityExternalEffect[] ExternalEffects { get; set; }
 
-	/// <summary>
-	/// The "statdamage" upgrade maps to AbilitySecondaryEffect_StatDamage rather than an
-	/// AbilityUpgrade type, so it only loads if that class derives from AbilityUpgrade.
-	/// </summary>
 	[XmlArray(ElementName = "upgrades")]
 	[XmlArrayItem("base_damager", typeof(AbilityUpgrade_Damager))]
 	[XmlArrayItem("base_damager_mod", typeof(AbilityUpgrade_DamagerModStandard))]
@@ -191,7 +187,6 @@ public class AbilityXML
 	[XmlArrayItem("statbuff", typeof(AbilityUpgrade_StatBuff))]
 	[XmlArrayItem("targetcount", typeof(AbilityUpgrade_TargetCount))]
 	[XmlArrayItem("directdamage", typeof(AbilityUpgrade_DirectDamage))]
-	[XmlArrayItem("statdamage", typeof(AbilitySecondaryEffect_StatDamage))]
 	public AbilityUpgrade[] Upgrades { get; set; }
 	
 	/// <summary>
@@ -254,7 +249,7 @@ public class AbilityXML
 
 
 	[XmlElement("face")]
-	public Ability.Facing Face = Ability.Facing.NORMAL;
+	public Ability.Facing Face = Ability.Facing.Target;
 
 	/// <summary>
 	/// The element is ai_priority, but it fills TargettingFilterHint; set the priority under that

@@ -254,7 +254,7 @@ public class AnimationSequence
     {
         // A missing characterUniqueID falls back to the default key, matching ToJson, which omits
         // the default.
-        characterUniqueID = new RxGukey(obj.GetStringWithDefault("characterUniqueID", default(RxGukey)));
+        characterUniqueID = new RxGukey(obj.GetStringWithDefault("characterUniqueID", default(RxGukey).ToString()));
         
         JsonArray jsonArr = obj.GetJsonArray("sequenceItemArray");
         for (int i = 0; i < jsonArr.Count; ++i)

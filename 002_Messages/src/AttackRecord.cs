@@ -194,7 +194,7 @@ public class AttackRecord
 	/// baseProc is stored but rolled stays 0 until the caller sets it, so an unset roll counts as
 	/// landed whenever the chance is above 0.
 	/// </summary>
-	public EffectEntry addEffectToHero(Character hero, CombatEffect.EffectType effectType, float baseProc)
+	public EffectEntry addEffectToHero(Character hero, CombatEffect.EffectType effectType, float baseProc = 1f)
 	{
 
 		var heroEntry = getOrCreateEntryForHero(hero);

@@ -9,7 +9,7 @@ public class CharacterActionInfo
 	public int score;
 	public CombatEffect.EffectType creatorEffect = CombatEffect.EffectType.None;
 
-	public CharacterActionInfo(Character target, Ability ab, int score, CombatEffect.EffectType creator = CombatEffect.EffectType.None)
+	public CharacterActionInfo(Character target, Ability ab, int score = 0, CombatEffect.EffectType creator = CombatEffect.EffectType.None)
 	{
 		baseTarget = target;
 		ability = ab;

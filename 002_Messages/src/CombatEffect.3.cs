@@ -370,7 +370,7 @@ public abstract partial class CombatEffect
                 return 10000;
             if (target.getStatValue(Character.StatType.HPPercent) < 0.3f)
                 return 1000;
-            if (target.heroType == BaseMissionData.HeroType.Doctor)
+            if (target.heroType == Character.HeroType.support)
             {
                 if (target.getStatValue(Character.StatType.HPPercent) < 0.5f)
                     return 8;
@@ -703,7 +703,7 @@ public abstract partial class CombatEffect
                 return -5;
             if (target.hasEffectOfType(EffectType.Taunt))
                 return 30;
-            if (target.heroType == BaseMissionData.HeroType.Doctor)
+            if (target.heroType == Character.HeroType.support)
                 return 1;
             return 0;
         }

@@ -122,7 +122,7 @@ public abstract partial class CombatEffect
     /// Priority is copied from the type's attribute, so the type must be a decorated one;
     /// EffectType.None has no entry and throws KeyNotFoundException here.
     /// </summary>
-    private CombatEffect(Character target, Character attacker, EffectType type, int duration, bool critical, bool caresAboutDisenchant)
+    private CombatEffect(Character target, Character attacker, EffectType type, int duration, bool critical = false, bool caresAboutDisenchant = false)
     {
         this.target					= target;
         this.attacker				= attacker;
@@ -430,6 +430,11 @@ public abstract partial class CombatEffect
     public static string getIconPath(EffectType effectType)
     {
         return _effectTypeToAttribute[effectType].iconPath;
+    }
+
+    public static bool isPositiveEffect(EffectType effectType)
+    {
+        return _effectTypeToAttribute[effectType].effectPolarity == EffectPolarity.Positive;
     }
 
     public static bool isVisualEffect(EffectType effectType)

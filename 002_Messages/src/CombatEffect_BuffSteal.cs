@@ -33,7 +33,7 @@ public abstract partial class CombatEffect
 			foreach (CombatEffect effect in target.effects)
 			{
 				// Only buffs that are both transferable and beneficial can be stolen.
-				if (effect.isTransferable() && getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Beneficial)
+				if (effect.isTransferable() && getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Positive)
 				{
 					purgeableEffects.Add(effect);
 				}
@@ -92,7 +92,7 @@ public abstract partial class CombatEffect
 			// be stolen.
 			foreach (CombatEffect effect in target.effects)
 			{
-				if (effect.isTransferable() && getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Beneficial)
+				if (effect.isTransferable() && getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Positive)
 				{
 					return 10;
 				}
@@ -144,7 +144,7 @@ public abstract partial class CombatEffect
 			
 			foreach (CombatEffect effect in target.effects)
 			{
-				if (effect.isPurgeable() && getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Beneficial)
+				if (effect.isPurgeable() && getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Positive)
 				{
 					// The filter uses each effect's XML name, so every listed buff type needs an
 					// entry in _effectTypeToXMLName.

@@ -21,7 +21,7 @@ public abstract partial class CombatEffect
                 return 0;
             }
 
-            if(target.heroType == global::Character.HeroType.Tank)
+            if(target.heroType == global::Character.HeroType.defense)
             {
                 return 30;
             }

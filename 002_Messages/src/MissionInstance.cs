@@ -1012,7 +1012,7 @@ public class MissionInstance : BaseMissionData
     if (!hasDelayedResurrection)
     {
       // The player team's check uses hp above 0, while the enemy check uses the dead flag and
-      // counts only Normal characters.
+      // counts only heroes (not towers or airships).
       bool playerTeamDead = true;
       foreach (Character character in playerTeam.getCharacters())
       {
@@ -1033,7 +1033,7 @@ public class MissionInstance : BaseMissionData
       int numBossesKilled = 0;
       foreach (Character character in opponentTeam.getCharacters())
       {
-        if (!character.dead && character.characterType == Character.CharacterType.Normal)
+        if (!character.dead && character.characterType == Character.CharacterType.hero)
         {
           enemyTeamDead = false;
         }
@@ -1047,7 +1047,7 @@ public class MissionInstance : BaseMissionData
         }
       }
 
-      // A stage is won when every Normal enemy is dead, or when the stage has bosses and all of
+      // A stage is won when every hero enemy is dead, or when the stage has bosses and all of
       // them are dead, even with other enemies still alive.
       if (enemyTeamDead || numBossesRequired > 0 && numBossesKilled == numBossesRequired)
       {
@@ -1293,7 +1293,7 @@ public class MissionInstance : BaseMissionData
       statSeqItem.addEffect(new EffectSequence_FireEvent(new FloatyTextMessage(character1, GameDataManager.getLocalizedString("taunted_floaty_text"), FloatyTextManager.FloatyTextType.Status), 0));
     }
 
-    // The AI takes the turn for enemies, for any turn under autoplay, for non-Normal player
+    // The AI takes the turn for enemies, for any turn under autoplay, for non-hero player
     // characters, and for player characters under Provoke, Confuse or Berserk.
     if (character1.teamType != Team.TeamType.Player)
     {
@@ -1303,7 +1303,7 @@ public class MissionInstance : BaseMissionData
     {
       needsAI = true;
     }
-    else if (character1.characterType != Character.CharacterType.Normal)
+    else if (character1.characterType != Character.CharacterType.hero)
     {
       needsAI = true;
     }
@@ -2833,7 +2833,7 @@ public class MissionInstance : BaseMissionData
   }
 
   /// <summary>
-  /// Each finished stage counts for 1/stageCount, plus the share of the current stage's Normal
+  /// Each finished stage counts for 1/stageCount, plus the share of the current stage's hero
   /// enemies counted. With 3 stages, stage index 1, and 2 of 4 counted, the result is 1/3 + 2/12 =
   /// 0.5.
   /// </summary>
@@ -2849,7 +2849,7 @@ public class MissionInstance : BaseMissionData
 
     foreach (Character character in opponentTeam.getCharacters())
     {
-      if (character.characterType == Character.CharacterType.Normal)
+      if (character.characterType == Character.CharacterType.hero)
       {
         if (character.hp > 0)
         {

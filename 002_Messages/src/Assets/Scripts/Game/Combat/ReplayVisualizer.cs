@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
-using MissionVisualizerCameraProperty = System.Collections.Generic.KeyValuePair<int, global::BaseMissionData.CameraProperty>;
 using UnityEngine.Events;
 
 namespace Assets.Scripts.Game.Combat

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
-using MissionVisualizerCameraProperty = System.Collections.Generic.KeyValuePair<int, global::BaseMissionData.CameraProperty>;
 using UnityEngine.Events;
 
 namespace Assets.Scripts.Game.Combat
