@@ -192,7 +192,7 @@ namespace Assets.Scripts.Game.Combat
         /// </summary>
         public override MissionInstance getFakedMissionInstance()
         {
-            MissionInstance fakedInstance = new MissionInstance(_replayData.missionInfo, transferSquad: false, _trigger: null);
+            MissionInstance fakedInstance = new MissionInstance(_replayData.missionInfo, false, null);
             fakedInstance.allCharacters.Clear();
             return fakedInstance;
         }
