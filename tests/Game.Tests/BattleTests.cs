@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
+using AssetBundles;
 using Assets.Scripts.Game.Tutorial;
 using Engine.Network;
 using Messages.mission;
@@ -14,12 +15,20 @@ using Xunit;
 [Collection("GameData")]
 public class BattleTests
 {
-	// The first story mission and the story team of the shipped data.
-	const string StoryMission = "mission_story_1_1";
-	static readonly string[] StoryHeroes = { "hero_knight", "hero_cleric", "hero_mystic" };
+	// A two-stage story mission and the story team of the shipped data.
+	const string StoryMission = "story1_mission2";
+	static readonly string[] StoryHeroes = { "knight_nature", "cleric_water", "pistoleer_fire" };
 
 	static bool s_loaded;
 
+	static string BundleFolder(string bundle)
+	{
+		return Path.Combine(Path.GetDirectoryName(Resources.RootFolder), "AssetBundles", bundle);
+	}
+
+	/// <summary>
+	/// Loads the shipped game data the way the game does, through the asset bundle manager.
+	/// </summary>
 	static void LoadGameData()
 	{
 		if (s_loaded)
@@ -27,9 +36,25 @@ public class BattleTests
 			return;
 		}
 
-		bool done = false;
-		GameDataManager.Instance.LoadAllResourcesData(() => GameDataManager.Instance.LoadAllGameData(() => done = true));
-		Assert.True(EngineLoop.RunUntil(() => done, 60f), "game data did not load");
+		if (!GameDataManager.Instance.IsDataLoaded)
+		{
+			string manifestFolder = Path.Combine(Path.GetTempPath(), "battle-manifest-" + System.Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(manifestFolder);
+			File.WriteAllText(Path.Combine(manifestFolder, "AssetBundleManifest"), "gamedata\ngamedata_xmldata\ngamedata_localization\ngamedata_localization_default\n");
+			AssetBundleManifest manifest = AssetBundle.LoadFromFile(manifestFolder).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+
+			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+			AssetBundleManager.BaseDownloadingURL = new System.Uri(BundleFolder("")).AbsoluteUri.TrimEnd('/') + "/";
+			AssetBundleManager.ActiveVariants = AssetBundleManager.DEFAULT_ACTIVE_VARIANTS;
+			AssetBundleManager.AssetBundleManifestObject = manifest;
+
+			bool resourcesLoaded = false;
+			GameDataManager.Instance.LoadAllResourcesData(() => resourcesLoaded = true);
+			Assert.True(EngineLoop.RunUntil(() => resourcesLoaded, 10f), "localization did not load");
+			bool gameDataLoaded = false;
+			GameDataManager.Instance.LoadAllGameData(() => gameDataLoaded = true);
+			Assert.True(EngineLoop.RunUntil(() => gameDataLoaded, 30f), "game data did not load");
+		}
 
 		// The first scene carries the tutorial manager that every stage reports to.
 		if (TutorialManager.Instance == null)
