@@ -3,7 +3,6 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Messages.store;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 public class StorePresenter : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 /// <summary>
 /// Secondary effect that applies one configured effect type once its proc roll succeeds.
 /// </summary>
-public class AbilitySecondaryEffect_Standard : AbilitySecondaryEffect {
+public class AbilitySecondaryEffect_CombatEffect : AbilitySecondaryEffect {
     [XmlAttribute("effect")]
     public CombatEffect.EffectType effectType = CombatEffect.EffectType.None;
 
@@ -20,7 +20,7 @@ public class AbilitySecondaryEffect_Standard : AbilitySecondaryEffect {
             foreach (EffectApplyMod mod in applyMods) {
                 // Mods run in list order, and each one receives the packet returned by the
                 // previous mod.
-                packet = mod.apply(attacker, target, packet, attackRecord);  
+                packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;  
             }
         }
 
@@ -44,7 +44,7 @@ public class AbilitySecondaryEffect_Standard : AbilitySecondaryEffect {
 
     override protected int evaluateTarget(Character attacker, Character target, Ability parentAbility, MissionInstance mission) {
         // Builds a temporary effect only so it can be scored for the AI.
-        CombatEffect effect = CombatEffect.factory(attacker, target, effectType, duration, data1, str1);
+        CombatEffect effect = CombatEffect.factory(attacker, target, effectType, duration, false, data1, str1);
         int rtn = effect.evaluateTarget(attacker, target, parentAbility, mission);
         if (MissionInstance.verboseAIDebug) {
             RxLog.Log("standard effect evaluateTarget for " + effectType + " returned " + rtn);
