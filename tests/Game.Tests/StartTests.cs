@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Example;
 using GameServer;
@@ -67,6 +68,8 @@ namespace Game.Tests
 			config["GAME_SERVER_PORT"] = server.GamePort;
 			File.WriteAllText(Path.Combine(folder, "BuildConfig.json"), config.ToJsonString());
 			Resources.RootFolder = folder;
+			// BuildConfig reads its settings once; a test run before this one may have read the shipped ones.
+			typeof(BuildConfig).GetField("s_config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 	}
 }
