@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
             onSetNavPanelClickedEvent(null);
             if (scrollView.gameObject.activeInHierarchy)
             {
-                scrollView.RecreateAllCells(preservePosition: false);
+                scrollView.RecreateAllCells();
             }
             
             if (navigationPanel != null)

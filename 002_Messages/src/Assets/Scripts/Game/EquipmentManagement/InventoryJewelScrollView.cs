@@ -56,7 +56,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
             onSetNavPanelClickedEvent(null);
             if (scrollView.gameObject.activeInHierarchy)
             {
-                scrollView.RecreateAllCells(preservePosition: false);
+                scrollView.RecreateAllCells();
             }
             
             // Not null-checked here, unlike the equipment view, so a navigation panel must be
