@@ -3,7 +3,6 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.WSA;
 
 namespace BasicUI
 {

@@ -1,5 +1,4 @@
 using BasicUI.IfThen;
-using UnityEngine.WSA;
 
 namespace BasicUI.IfThen
 {

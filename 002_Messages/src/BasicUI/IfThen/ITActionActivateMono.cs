@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BasicUI.IfThen;
-using UnityEngine.WSA;
 
 namespace BasicUI.IfThen
 {
