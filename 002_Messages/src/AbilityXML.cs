@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -254,7 +253,7 @@ public class AbilityXML
 
 
 	[XmlElement("face")]
-	public Ability.Facing Face = Ability.Facing.NORMAL;
+	public Ability.Facing Face = Ability.Facing.Target;
 
 	/// <summary>
 	/// The element is ai_priority, but it fills TargettingFilterHint; set the priority under that
