@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("GameData")]
 	public class GameDataTests
 	{
 		static string BundleFolder(string bundle)
@@ -99,7 +100,8 @@ namespace Game.Tests
 		[Fact]
 		public void ShippedGameDataLoadsEveryTableAndKey()
 		{
-			// The manifest the bundle manager would have downloaded: the four game data bundles.
+			// The manifest the bundle manager would have downloaded: the four game data bundles. Other
+			// tests of this collection may have loaded the data already; the checks below hold either way.
 			string manifestFolder = Path.Combine(Path.GetTempPath(), "gamedata-manifest-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(manifestFolder);
 			File.WriteAllText(Path.Combine(manifestFolder, "AssetBundleManifest"), "gamedata\ngamedata_xmldata\ngamedata_localization\ngamedata_localization_default\n");
