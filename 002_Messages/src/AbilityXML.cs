@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using System.Xml.Serialization;
 
 /// <summary>
