@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

@@ -4,7 +4,6 @@ using System;
 using Messages.equipment;
 using UnityEngine.Assertions;
 using UnityEngine;
-using Unity.Linq;
 
 
 

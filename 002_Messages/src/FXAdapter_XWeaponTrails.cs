@@ -1,5 +1,4 @@
 using UnityEngine;
-using DragonBones;
 using DG.Tweening;
 
 public class FXAdapter_XWeaponTrails : FXAdapter 

@@ -3,7 +3,6 @@ using Assets.Scripts.Core_Library;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.HeroCrafting;
 using Engine.Network;
-using Facebook.Unity;
 using Messages;
 using Messages.account;
 using Messages.copyserverdata;

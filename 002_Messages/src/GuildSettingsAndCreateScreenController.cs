@@ -1,5 +1,4 @@
 using Assets.Scripts.Core_Library.Screen_Management;
-using RedBlueGames.Tools.TextTyper;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Messages.guildwar;
-using Facebook.Unity;
 using UnityEngine.Events;
 
 /// <summary>

@@ -7,7 +7,6 @@ using Assets.Scripts.Game.WorldMapScreen;
 using Messages.mission;
 using Messages.raid;
 using UnityEngine;
-using Logger = Engine.Logging.Logger;
 
 
 /// <summary>

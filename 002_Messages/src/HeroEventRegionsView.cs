@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Raid;
 using Messages.store;
 using TMPro;
 using UnityEngine;
-using Logger = Engine.Logging.Logger;
 
 
 /// <summary>

@@ -8,7 +8,6 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Tutorial;
 
 
-using JetBrains.Annotations;
 
 using TMPro;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Soomla.Store;
 
 using TMPro;
 using Messages.raid;

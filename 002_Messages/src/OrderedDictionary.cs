@@ -23,6 +23,10 @@ public class OrderedDictionary<TKey, TValue> : IDictionary<TKey, TValue>
     private readonly KeyCollection m_keys;
     private readonly ValueCollection m_values;
 
+    public OrderedDictionary() : this(EqualityComparer<TKey>.Default)
+    {
+    }
+
     public OrderedDictionary(IDictionary<TKey, TValue> dictionary) : this(dictionary, EqualityComparer<TKey>.Default)
     {
     }

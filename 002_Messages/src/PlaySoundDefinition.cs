@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Audio;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Random = UnityEngine.Random;
 

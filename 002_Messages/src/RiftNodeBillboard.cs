@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Soomla.Store;
 
 using TMPro;
 using Messages.raid;

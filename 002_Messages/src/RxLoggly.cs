@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine.UI;
 using Assets.Scripts.Core_Library.Screen_Management;
-using Facebook.Unity;
 using Engine.Network;
 using Assets.Scripts.Game;
 using UnityEngine.Events;

@@ -20,6 +20,19 @@ namespace UnityEngine.SceneManagement
 		public bool isLoaded { get { return true; } }
 		public bool IsValid() { return m_name != null; }
 
+		public int rootCount { get { return GetRootGameObjects().Length; } }
+
+		public void GetRootGameObjects(List<GameObject> rootGameObjects)
+		{
+			rootGameObjects.Clear();
+			rootGameObjects.AddRange(GetRootGameObjects());
+		}
+
+		public static bool operator ==(Scene a, Scene b) { return a.m_name == b.m_name && a.m_buildIndex == b.m_buildIndex; }
+		public static bool operator !=(Scene a, Scene b) { return !(a == b); }
+		public override bool Equals(object other) { return other is Scene && this == (Scene)other; }
+		public override int GetHashCode() { return (m_name ?? "").GetHashCode() ^ m_buildIndex; }
+
 		public GameObject[] GetRootGameObjects()
 		{
 			List<GameObject> roots = new List<GameObject>();

@@ -48,6 +48,8 @@ namespace UnityEngine.UI
 		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public OnValidateInput onValidateInput { get { return m_OnValidateInput; } set { m_OnValidateInput = value; } }
+		/// <summary>No keyboard is read, so an edit is never cancelled.</summary>
+		public bool wasCanceled { get { return false; } }
 
 		public string text
 		{

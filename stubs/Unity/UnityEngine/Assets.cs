@@ -113,6 +113,7 @@ namespace UnityEngine
 		public static void ReleaseTemporary(RenderTexture temp) { }
 		public bool Create() { return true; }
 		public void Release() { }
+		public void DiscardContents() { }
 		public bool IsCreated() { return true; }
 	}
 
@@ -241,8 +242,18 @@ namespace UnityEngine
 		public Material material { get; set; }
 	}
 
+	public enum AudioDataLoadState
+	{
+		Unloaded,
+		Loading,
+		Loaded,
+		Failed
+	}
+
+	/// <summary>A clip with no samples: its data counts as loaded at once.</summary>
 	public class AudioClip : Object
 	{
+		public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
 		public float length { get; set; }
 		public int samples { get; set; }
 		public int channels { get; set; } = 1;

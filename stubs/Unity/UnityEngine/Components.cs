@@ -532,6 +532,9 @@ namespace UnityEngine.Rendering
 	{
 		public string name { get; set; }
 		public void Clear() { }
+		public void GetTemporaryRT(int nameID, int width, int height, int depthBuffer, FilterMode filter) { }
+		public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest) { }
+		public void SetGlobalTexture(string name, RenderTargetIdentifier value) { }
 		public void DrawRenderer(Renderer renderer, Material material) { }
 		public void DrawRenderer(Renderer renderer, Material material, int submeshIndex) { }
 		public void DrawRenderer(Renderer renderer, Material material, int submeshIndex, int shaderPass) { }
@@ -545,6 +548,8 @@ namespace UnityEngine.Rendering
 	{
 		public RenderTargetIdentifier(BuiltinRenderTextureType type) { }
 		public RenderTargetIdentifier(Texture tex) { }
+		public RenderTargetIdentifier(int nameID) { }
+		public static implicit operator RenderTargetIdentifier(int nameID) { return new RenderTargetIdentifier(nameID); }
 		public static implicit operator RenderTargetIdentifier(BuiltinRenderTextureType type) { return new RenderTargetIdentifier(type); }
 		public static implicit operator RenderTargetIdentifier(Texture tex) { return new RenderTargetIdentifier(tex); }
 	}

@@ -549,3 +549,12 @@ namespace UnityEngine.Assertions
 		public AssertionException(string message) : base(message) { }
 	}
 }
+
+namespace UnityEngine.Profiling
+{
+	/// <summary>No profiler: the setting is kept and nothing is sampled.</summary>
+	public static class Profiler
+	{
+		public static int maxNumberOfSamplesPerFrame { get; set; }
+	}
+}

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Game.Tutorial;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Messages.currency;
 using Messages.hero;
 using Messages.pvp;

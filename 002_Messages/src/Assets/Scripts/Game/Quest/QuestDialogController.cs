@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Shared;
-using Facebook.Unity;
 using Messages.quest;
 using TMPro;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
-using DevionGames.UIWidgets;
 using TMPro;
 using UnityEngine;
 using System;
