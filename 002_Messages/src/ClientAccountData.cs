@@ -387,6 +387,14 @@ public class ClientAccountData
         get { return _rumPlayerGukey; }
     }
 
+    /// <summary>
+    /// The same player gukey, under the name the chat, co-op and special-event callers use.
+    /// </summary>
+    public RxGukey NorlarioGukey
+    {
+        get { return _rumPlayerGukey; }
+    }
+
     public delegate void OnGuildInformationReloaded();
     /// <summary>
     /// The callback runs only when a guild with a non-default id is returned. A failed request or
@@ -845,6 +853,15 @@ public class ClientAccountData
     public string GetNextEventID()
     {
         return _nextEventID;
+    }
+
+    /// <summary>
+    /// An event button's id is its event's id, so the event is active when the last events update
+    /// listed it.
+    /// </summary>
+    public bool IsEventActiveByButtonID(string buttonID)
+    {
+        return _activeEventIDs.Contains(buttonID);
     }
 
     public void DEBUG_PrintEvents()
@@ -2818,7 +2835,7 @@ public class ClientAccountData
         {
             int result = 0;
             // Explored counts as ready to claim.
-            foreach (var rift in worldMap)
+            foreach (var rift in worldMap.OfType<RiftRegion>())
             {
                 if (rift.regionState == RxWorldMap_ServerRegionState.RiftRegionStateExplored)
                 {
@@ -2833,7 +2850,7 @@ public class ClientAccountData
         get
         {
             int result = 0;
-            foreach (var rift in worldMap)
+            foreach (var rift in worldMap.OfType<RiftRegion>())
             {
                 // A rift counts as exploring when its exploration task exists and is unfinished.
                 // Unexplored rifts with no task are counted separately.
@@ -2850,7 +2867,7 @@ public class ClientAccountData
         get
         {
             int result = 0;
-            foreach (var rift in worldMap)
+            foreach (var rift in worldMap.OfType<RiftRegion>())
             {
                 if (rift.regionState == RxWorldMap_ServerRegionState.RiftRegionStateUnexplored && rift.explorationTask == null)
                 {
@@ -2865,7 +2882,7 @@ public class ClientAccountData
         get
         {
             int result = 0;
-            foreach (var rift in worldMap)
+            foreach (var rift in worldMap.OfType<RiftRegion>())
             {
                 if (rift.regionState == RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed ||
                     rift.regionState == RxWorldMap_ServerRegionState.RiftRegionRaiding)

@@ -50,6 +50,12 @@ public struct RxGukey : System.IEquatable<RxGukey>
 
     public const int ByteLength = 16;
 
+    /// <summary>
+    /// The all-zero gukey, the same as new RxGukey(): an id that is not set (an unequipped item's
+    /// holder, for example).
+    /// </summary>
+    public static readonly RxGukey empty = new RxGukey();
+
     readonly ulong c0;
     readonly ulong c1;
 
