@@ -120,7 +120,7 @@ public abstract class BaseRiftRegion
         return false;
     }
 
-    public virtual List<RxGukey> GetOccupiedItemIDs(List<RxGukey> ret)
+    public virtual List<RxGukey> GetOccupiedItemIDs(List<RxGukey> ret = null)
     {
         if(ret == null)
         {
