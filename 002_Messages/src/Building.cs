@@ -13,7 +13,7 @@ public class Building : InventoryItem
     private string _buildingKey;
     private int _level;
 
-    private Building(string buildingKey, int level) : base(RxItem_InventoryType.BUILDING)
+    private Building(string buildingKey, int level) : base(RxItem_InventoryType.Building)
     {
         _buildingKey = buildingKey;
         _level = level;

@@ -84,7 +84,7 @@ public class LocalNotificationsManager : MonoBehaviour
 					{
 
 						// Rift Invade completes
-						if (riftRegion.regionState == BaseRiftRegion.RiftRegionState.Cleared
+						if (riftRegion.regionState == Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateUnexplored
 						    && riftRegion.explorationTask != null
 						    && riftRegion.explorationTask.IsComplete() == false)
 						{

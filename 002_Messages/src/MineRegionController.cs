@@ -159,7 +159,7 @@ public class MineRegionController : StaticRiftRegionController
                 }
                 // The explore listener is added at most once; _addedExploreListener guards against
                 // duplicates across repeated SetRegion calls.
-                if ((region.regionState == RiftRegion.RiftRegionState.RiftRegionStateHidden) && (region.explorationTask != null) && !_addedExploreListener)
+                if ((region.regionState == Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateUnexplored) && (region.explorationTask != null) && !_addedExploreListener)
                 {
                     EventManager.addListener<ExploredRegionMessage>(OnRegionExplored);
                     _addedExploreListener = true;
@@ -298,7 +298,7 @@ public class MineRegionController : StaticRiftRegionController
                 false);
             // The quest and tutorial "gemmine" signals are counted as soon as the launch screen
             // opens, whether or not a mission is launched.
-            var success = ClientAccountData.LocalPlayer.questManager.CheckAndScoreLocalObjective(RxQuest_ObjectiveType.OnCodeSignal, "gemmine");
+            ClientAccountData.LocalPlayer.questManager.CheckAndScoreLocalObjective(RxQuest_ObjectiveType.OnCodeSignal, "gemmine");
             TutorialManager.Instance.CountCodeSignal("gemmine");
         });
     }

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Loading bar shown while a raid start is requested; it completes when the request leaves
-/// Requested or after 5 seconds, whichever comes first.
+/// Loading bar shown while a raid start is requested; it completes when the raid leaves
+/// PreComputing or after 5 seconds, whichever comes first.
 /// </summary>
 public class RaidStartDialogController : ScreenDialogController
 {
@@ -46,7 +46,7 @@ public class RaidStartDialogController : ScreenDialogController
     {
         // Unscaled time keeps the timeout running even when time scale is 0.
         _timeActive += Time.unscaledDeltaTime;
-        if (_timeActive < MAX_PROCESSING_TIME && raidTask != null && raidTask.raidState == RxRaidTask.RxRaidState.Requested)
+        if (_timeActive < MAX_PROCESSING_TIME && raidTask != null && raidTask.raidState == Messages.raid.RxWorldMap_RaidState.PreComputing)
         {
             // The bar shows whichever is further along, precompute or elapsed time; for example,
             // 2.5 s gives at least 0.5.

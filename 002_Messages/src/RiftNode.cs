@@ -58,9 +58,9 @@ public class RiftNode : BaseRiftNode
     #region RxTask methods
     public override bool BeginNodeTask(List<RxGukey> participants)
     {
-        // Only a node in the Unknown state can start a battle, so finished or failed nodes cannot
+        // Only a node in the NotCompleted state can start a battle, so finished or failed nodes cannot
         // be replayed here.
-        if(nodeState == RxWorldMap_ServerNodeState.RiftNodeStateUnknown)
+        if(nodeState == RxWorldMap_ServerNodeState.RiftNodeStateNotCompleted)
         {
             nodeTask = new RxBattleTask(participants);
             nodeState = RxWorldMap_ServerNodeState.RiftNodeStateInProgressSubstate;

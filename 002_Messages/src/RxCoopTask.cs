@@ -46,9 +46,9 @@ public class RxCoopTask : RxTask
 		_rewards		= task.rewards;
 		_aboutToStartCallback = aboutToStartCallback;
 
-		// Setup runs only when the task arrives already in TaskStarted; a task built in any other
-		// state neither simulates nor listens, even if a later UpdateTask moves it to TaskStarted.
-		if (_coopState == RxCoop_CoopState.TaskStarted)
+		// Setup runs only when the task arrives already in PreComputing; a task built in any other
+		// state neither simulates nor listens, even if a later UpdateTask moves it to PreComputing.
+		if (_coopState == RxCoop_CoopState.PreComputing)
 		{
 			// Only the leader's device simulates the battle; other members just wait for the
 			// completed-replay response and then fetch the replay.
@@ -156,7 +156,7 @@ public class RxCoopTask : RxTask
 		ReplayManager.instance.UploadReplay(resultInfo.ticket.ToString(),
 		(success =>
 		{
-			// On a failed upload nothing is reported, and the task stays in TaskStarted with no
+			// On a failed upload nothing is reported, and the task stays in PreComputing with no
 			// retry here.
 			if (success)
 			{

@@ -38,8 +38,8 @@ public class StaticRiftRegionController : RiftRegionController {
 			if (region != null) {
 				ConfigureForState(region.regionState);
 				// The explore listener is added only once, guarded by _addedExploreListener, and
-				// only while the region is visible with an exploration task pending.
-				if (region.regionState == RiftRegion.RiftRegionState.VISIBLE && region.explorationTask != null && !_addedExploreListener) {
+				// only while the region is unexplored with an exploration task pending.
+				if (region.regionState == Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateUnexplored && region.explorationTask != null && !_addedExploreListener) {
 					EventManager.addListener<ExploredRegionMessage>(OnRegionExplored);
 					_addedExploreListener = true;
 				}

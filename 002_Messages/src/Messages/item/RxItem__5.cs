@@ -1,7 +1,8 @@
 namespace Messages.item
 {
 	/// <summary>
-	/// Values are implicit, from Unknown = 0 to Battleship = 9. New types go at the end.
+	/// Values are implicit, from Unknown = 0 to Reward = 10. New types go at the end. Reward is a
+	/// client-side reward of any item key (RewardItem).
 	/// </summary>
 	public enum RxItem_InventoryType : byte
 	{
@@ -14,7 +15,8 @@ namespace Messages.item
 		Voucher,
 		Building,
 		FAKEITEM_CURRENCY_ITEM,
-		Battleship
+		Battleship,
+		Reward
 	}
 
 	/// <summary>

@@ -283,7 +283,7 @@ namespace Assets.Scripts.Game.Raid
                     claimRewardsBtn.NullSafeSetActive(_raidTask.IsComplete());
                     sellAllBtn.NullSafeSetActive(_raidTask.IsComplete());
 
-                    if (_raidTask.raidState == RxRaidTask.RxRaidState.Requested)
+                    if (_raidTask.raidState == RxWorldMap_RaidState.PreComputing)
                     {
                         stopRaidBtn.NullSafeSetActive(false);
                         speedUpButton.NullSafeSetActive(false);
