@@ -349,7 +349,7 @@ public class CoopRegion : DailyRegion
                     {
                       BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("coop_dungeon_err_no_resp_from_mp_server"), true);
                     }
-                }), shouldCreateNetworkActivityBlocker: true, networkActivityBlockerTime: 10f);
+                }), requestsTapShield: true, timeout: 10f);
     }
 
     /// <summary>
@@ -428,7 +428,7 @@ public class CoopRegion : DailyRegion
                     {
                         BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("coop_dungeon_err_no_resp_from_mp_server"), true);
                     }
-                }), shouldCreateNetworkActivityBlocker: true, networkActivityBlockerTime: 10f);
+                }), requestsTapShield: true, timeout: 10f);
     }
 
     /// <summary>

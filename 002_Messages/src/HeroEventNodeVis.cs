@@ -101,7 +101,7 @@ public class HeroEventNodeVis : BasicNodeVis
 						// The attack order is saved before the server request, so it is kept even
 						// if the request later fails.
 						LastUsedTeamManager.SetLastUsedAttackOrder(baseRegion.regionKey, missionLaunchResponse.lastStageAttackOrder, true);
-						if (missionLaunchResponse.raidType != RxWorldMap_RaidType.NoRaid)
+						if (missionLaunchResponse.raidType != RxWorldMap_RaidType.None)
 						{
 							BeginRaid(missionLaunchResponse);
 						}
@@ -194,7 +194,7 @@ public class HeroEventNodeVis : BasicNodeVis
 	/// </summary>
 	protected override void BeginRaid(MissionLaunchScreenResult missionLaunchResponse)
 	{
-		CommsManager.Instance.RequestServerResponse(new RxWorldMap_RaidRegionRequest()
+		CommsManager.Instance.RequestServerResponse<RxWorldMap_RaidRegionResponse>(new RxWorldMap_RaidRegionRequest()
 		{
 			regionID = _node.ownerRegionID,
 			startNodeID = _node.nodeID,
@@ -226,7 +226,7 @@ public class HeroEventNodeVis : BasicNodeVis
 							ScreenDirector.Director.PushDialogWithKey("Raid", (raidScreenController) =>
 							{
 								RaidScreenController raidScreen = raidScreenController as RaidScreenController;
-								raidScreen.Initialize(new List<RxRaidTask>() { region.raidTask });
+								raidScreen.Initialize(new List<RxRaidTask>() { region.raidTask }, true);
 							});
 						}));
 						ScreenDirector.Director.PushDialog(c);
@@ -251,7 +251,7 @@ public class HeroEventNodeVis : BasicNodeVis
 	/// </summary>
 	protected override void BeginBattle(MissionLaunchScreenResult missionLaunchResponse)
 	{
-		CommsManager.Instance.RequestServerResponse(new RxMission_BeginHeroEventNodeMissionRequest()
+		CommsManager.Instance.RequestServerResponse<RxMission_BeginHeroEventNodeMissionResponse>(new RxMission_BeginHeroEventNodeMissionRequest()
 		{
 			regionID = _node.ownerRegionID,
 			nodeID = _node.nodeID,
