@@ -93,7 +93,7 @@ public class GuildCreateDialogController : BasicDialogController
 			}
 			else
 			{
-				BasicDialogPresenter.PresentDefaultBasicDialog ("guild_create_empty_name_title", "guild_create_empty_name_message", confirmButtonKey:"default_dialog_confirm_button_title", cancelButtonKey: "default_dialog_cancel_button_title", showConfirmButton:true, showCancelButton:false, showTitleBar:false);
+				BasicDialogPresenter.PresentDefaultBasicDialog ("guild_create_empty_name_title", "guild_create_empty_name_message", confirmButtonTitle:"default_dialog_confirm_button_title", cancelButtonTitle: "default_dialog_cancel_button_title", showConfirmButton:true, showsCancelButton:false, showTitleBar:false);
 			}
 		});
 
@@ -151,7 +151,7 @@ public class GuildCreateDialogController : BasicDialogController
 			break;
 		}
 
-		BasicDialogPresenter.PresentDefaultBasicDialog(dialog_title_key, dialog_message_key, confirmButtonKey:"guild_create_failure_confirm_button", showCancelButton:false, showTitleBar:false);
+		BasicDialogPresenter.PresentDefaultBasicDialog(dialog_title_key, dialog_message_key, confirmButtonTitle:"guild_create_failure_confirm_button", showsCancelButton:false, showTitleBar:false);
 	}
 
 	/// <summary>
@@ -160,7 +160,7 @@ public class GuildCreateDialogController : BasicDialogController
 	/// </summary>
 	IEnumerator waitForGuildRefresh()
 	{
-		ScreenDirector.Director.RequestWaitingShield(waitForCommonScreenProcesses:false);
+		ScreenDirector.Director.RequestWaitingShield(nonConnectionBased:false);
 
 		while(ClientAccountData.LocalPlayer.guildData == null)
 		{
@@ -182,13 +182,13 @@ public class GuildCreateDialogController : BasicDialogController
 				ScreenDirector.Director.PushScreenWithKey("GuildMain");
 			});
 
-		}, showCancelButton:false, confirmButtonKey: "guild_create_success_confirm_button", showTitleBar: false);
+		}, showsCancelButton:false, confirmButtonTitle: "guild_create_success_confirm_button", showTitleBar: false);
 	}
 
 	private void SetEmblemID(string emblemID)
 	{
 		_emblemID = emblemID;
-		emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(emblemID));
+		emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(emblemID, true));
 	}
 
 	/// <summary>

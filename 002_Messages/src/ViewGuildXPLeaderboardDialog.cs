@@ -127,11 +127,11 @@ public class ViewGuildXPLeaderboardDialog : BasicDialogController, IScrollViewCo
 
         // The waiting shield is released in delayedRewardsRefresh, which runs only if StatsLoaded
         // fires.
-        ScreenDirector.Director.RequestWaitingShield(lockPlayerInput: false);
+        ScreenDirector.Director.RequestWaitingShield();
 
         // The leaderboard ID is built from the guild ID, in the form
         // "<guildID>-guild-leaderboard-xp".
-        membersDataSource.loadLeaderboard(ClientAccountData.LocalPlayer.guildData.guildID.ToString() + "-guild-leaderboard-xp", "all-time", -1); 
+        membersDataSource.loadLeaderboard(ClientAccountData.LocalPlayer.guildData.guildID.ToString() + "-guild-leaderboard-xp", -1); 
 
         tabGroup.onSelected.AddListener((button) => {
             RxLog.Log((button as TabButton).tabData);

@@ -165,7 +165,7 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 		{
 			if (success)
 			{
-				redeemAllButton.NullSafeSetInteractable(val: false);
+				redeemAllButton.NullSafeSetInteractable(interactiable: false);
 			}
 		});
 	}
@@ -261,7 +261,7 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 					basicDialog.CancelOnDialogDividerClick = false;
 					RedeemVoucher(cell);
 				});
-			}, buttonShow: true, "voucher_redeem_confirm_button_confirm", "voucher_redeem_confirm_button_cancel");
+			}, showsCancelButton: true, "voucher_redeem_confirm_button_confirm", "voucher_redeem_confirm_button_cancel");
 		}
 		else
 		{
@@ -303,7 +303,7 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 					// Stays 1 except for currency rewards with a key, which use -1.
 					int postDelay = 1;
 					RxReward_RewardDefinition rxReward_RewardDefinition = new RxReward_RewardDefinition();
-					if (inventoryType == RxItem_InventoryType.Currency)
+					if (inventoryType == RxItem_InventoryType.FAKEITEM_CURRENCY_ITEM)
 					{
 						string stringWithDefault = json.GetStringWithDefault("currencyKey", string.Empty);
 						if (stringWithDefault.NonEmpty())
@@ -335,7 +335,7 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 						{
 							ScreenDirector.Director.PopDialog();
 						});
-						(sdc as ItemRewardDialog).show(rxReward_RewardDefinition, displayXPBar: true, displayFriendBenefitOnly: false, postWaitForClick: false, postDelay);
+						(sdc as ItemRewardDialog).show(rxReward_RewardDefinition, postDelay: postDelay);
 					});
 					ClientAccountData.LocalPlayer.voucherManager.RemoveVoucherByID(voucherCell.Voucher.uniqueID);
 					// A launch flag can skip the rebuild; the single removed cell is dropped

@@ -67,7 +67,9 @@ namespace Assets.Scripts.Core_Library.Screen_Management
       string cancelButtonTitle = DEFAULT_CANCEL_BUTTON_TITLE,
       bool pushDialog = true,
       bool showInputText = false,
-      bool alreadyLocalized = false)
+      bool alreadyLocalized = false,
+      bool showConfirmButton = true,
+      bool showTitleBar = true)
     {
       PresentBasicDialog(
         DEFAULT_BASIC_DIALOG_SCREEN_KEY,
@@ -79,7 +81,9 @@ namespace Assets.Scripts.Core_Library.Screen_Management
         cancelButtonTitle,
         pushDialog,
         callback,
-        alreadyLocalized
+        alreadyLocalized,
+        showConfirmButton,
+        showTitleBar
       );
     }
 
@@ -111,16 +115,19 @@ namespace Assets.Scripts.Core_Library.Screen_Management
     /// <summary>
     /// Loads the dialog screen, fills its texts and optionally pushes it. Each widget is touched
     /// only if the prefab has it, and empty button titles keep the prefab's own text.
+    /// showConfirmButton and showTitleBar show or hide the confirm button and the title.
     /// </summary>
     public static void PresentBasicDialog(
       string screenKey,
       string title, string message,
-      bool showsInputText,
-      bool showsCancelButton,
-      string confirmButtonTitle, string cancelButtonTitle,
-      bool pushDialog,
-      OnBasicDialogControllerOperationCompleted callback,
-      bool alreadyLocalized = false)
+      bool showsInputText = false,
+      bool showsCancelButton = false,
+      string confirmButtonTitle = DEFAULT_CONFIRM_BUTTON_TITLE, string cancelButtonTitle = DEFAULT_CANCEL_BUTTON_TITLE,
+      bool pushDialog = true,
+      OnBasicDialogControllerOperationCompleted callback = null,
+      bool alreadyLocalized = false,
+      bool showConfirmButton = true,
+      bool showTitleBar = true)
     {
       ScreenDirector.Director.LoadDialogScreen(screenKey, (dialogController) =>
       {
@@ -139,6 +146,8 @@ namespace Assets.Scripts.Core_Library.Screen_Management
         else
         {
           basicDialog.CancelButton.NullSafeSetActive(showsCancelButton);
+          basicDialog.ConfirmButton.NullSafeSetActive(showConfirmButton);
+          basicDialog.DialogTitleText.NullSafeSetActive(showTitleBar);
           basicDialog.InputField.NullSafeSetActive(showsInputText);
           if (!cancelButtonTitle.IsNullOrEmpty() && basicDialog.CancelButtonText.NonNull())
             basicDialog.CancelButtonText.text = alreadyLocalized ? cancelButtonTitle : GameDataManager.getLocalizedString(cancelButtonTitle);
