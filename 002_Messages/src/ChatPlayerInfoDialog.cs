@@ -116,7 +116,7 @@ public class ChatPlayerInfoDialog : ScreenDialogController
 						VIPLevelText.text = GameDataManager.getLocalizedString("vip_level_prefix", ClientAccountData.VIPLevelForXP(_playerSummary.vipXP));
 						TrophyCountText.text = GameDataManager.getLocalizedString("info_popup_trophy_text", _playerSummary.trophyCount);
 						ArenaRankText.text = GameDataManager.getLocalizedString("info_popup_arena_rank", GameDataManager.ArenaRankForTrophyCount(_playerSummary.trophyCount));
-						PlayerPortraitImage.SafeSetSpriteAsync("atlas-avatars",GameDataManager.emblemIDToPath(_playerSummary.accountEmblemID));
+						PlayerPortraitImage.SafeSetSpriteAsync("atlas-avatars",GameDataManager.emblemIDToPath(_playerSummary.accountEmblemID, false));
 						
 						GlobalDataCache.getGuildDataSingle(_playerSummary.lastGuildID, (guildDataSuccess, guildDataResults) =>
 						{

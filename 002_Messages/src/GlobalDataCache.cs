@@ -301,10 +301,24 @@ public class GlobalDataCache
 
     /// <summary>
     /// A cache hit calls back synchronously, before this method returns. A miss calls back after
-    /// the server responds.
+    /// the server responds. With returnDefaultOnError, a failed lookup calls back as a success
+    /// holding one blank summary, so the caller fills its fields with empty values.
     /// </summary>
-    public static void getGuildDataSingle(string guildGukey, GuildSummaryCallback callback, bool requestsTapShield = true)
+    public static void getGuildDataSingle(string guildGukey, GuildSummaryCallback callback, bool requestsTapShield = true, bool returnDefaultOnError = false)
     {
+        if (returnDefaultOnError)
+        {
+            GuildSummaryCallback requestedCallback = callback;
+            callback = (success, results) =>
+            {
+                if (!success)
+                {
+                    success = true;
+                    results = new List<RxGuild_Summary>() { new RxGuild_Summary() };
+                }
+                requestedCallback(success, results);
+            };
+        }
         if (guildSummaries.ContainsKey(guildGukey))
         {
             List<RxGuild_Summary> result = new List<RxGuild_Summary>();
