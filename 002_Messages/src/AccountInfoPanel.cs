@@ -56,7 +56,7 @@ public class AccountInfoPanel : MonoBehaviour {
     {
         if (AccountEmblemImage != null)
         {
-            string spritePath = GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.AccountEmblemID);
+            string spritePath = GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.AccountEmblemID, false);
             // The sprite is kept cached before the async load, so it is not evicted while it is
             // still on show.
             SpriteLoader.KeepInCache("atlas-avatars", spritePath);

@@ -40,7 +40,8 @@ public class ChatSpecialEvent
 		MultiplayerInvite,
 		MultiplayerChatroomStatus,
         CoopDungeonWin,
-        MultiplayerRoomStatus
+        MultiplayerRoomStatus,
+        LevelUp
     };
 
     private ChatSpecialEvent()

@@ -100,7 +100,7 @@ public class GuildMainScreenController : ScreenController
 
 		MissionXML missionMultiplayerDuel = new MissionXML();
 		// Falls back to a team size of 4 when max_team_size is not defined.
-		missionMultiplayerDuel.TeamSize = GameDataManager.gameDefs.GetInt("max_team_size", def:4);
+		missionMultiplayerDuel.TeamSize = GameDataManager.gameDefs.GetInt("max_team_size", defaultValue:4);
 		ScreenDirector.Director.PushScreenWithKey("MissionLaunch", (controller) =>
 		{
 			var missionLaunchScreenController = controller as MissionLaunchScreenController;

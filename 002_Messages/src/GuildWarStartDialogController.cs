@@ -98,7 +98,7 @@ public class GuildWarStartDialogController : ScreenDialogController
 			UpdateLimiter = 0f;
 			var prestart = ClientAccountData.LocalPlayer.guildWarManager.guildWar.GetPostPhaseStart();
 			// Counts down to the post phase start; once that time passes the span is negative.
-			endsInText.text = GameDataManager.getLocalizedString("guildwar_ends_in_text", (prestart - ClientTime.CurrentTime()).GetPrettyStringForTime());
+			endsInText.text = GameDataManager.getLocalizedString("guildwar_ends_in_text", TimeTools.GetPrettyStringForTime(prestart - ClientTime.CurrentTime()));
 		}
 	}
 }

@@ -1067,7 +1067,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
             bool followerHere = GetPlayerInformationByAlias(PlayerInformation._follower).key != default(RxGukey);
             if (followerHere != followerWasHere)
             {
-                ChatController.ForceChatRoomToID(followerHere ? ChatManager.ChatChannel.Co_op : ChatManager.ChatChannel.Guild);
+                ChatController.ForceChatRoomToID(followerHere ? ChatManager.ChatChannel.CoopDungeon : ChatManager.ChatChannel.Guild);
             }
 
             yield return delay;

@@ -33,7 +33,7 @@ public class PlayerFoundDialogController : ScreenDialogController
 				if (results.Count > 0)
 				{
 					referrerPlayerInfo.setPlayer(results[0]);
-					referrerPlayerInfo.NullSafeSetActive();
+					referrerPlayerInfo.NullSafeSetActive(true);
 				}
 			}
 			else

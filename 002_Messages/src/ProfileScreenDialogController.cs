@@ -352,7 +352,7 @@ public class ProfileScreenDialogController : ScreenDialogController
 
         BuildNumberText.text = GameDataManager.getLocalizedString("settings_buildnumber", VelmeTix.GetBuildNumber());
 
-        PlayerAccountEmblem.SafeSetSpriteAsync("atlas-avatars", GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.AccountEmblemID));
+        PlayerAccountEmblem.SafeSetSpriteAsync("atlas-avatars", GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.AccountEmblemID, false));
 
         string offerID = UserAccountsManager.Instance.GetRenameOfferID();
         // If the player cannot afford the rename offer, the "undead" button replaces the normal

@@ -61,9 +61,9 @@ public class VoucherScreenDialogController : ScreenDialogController
 			TabButton[] array = tabButtonGroup.tabButtonList;
 			foreach (TabButton tabButton in array)
 			{
-				// includeInactive lets hidden tabs start too; each tab object must carry a
-				// VouchersBasePanel or this throws.
-				VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>(includeInactive: true);
+				// GetComponent finds the panel on hidden tabs too, so they start as well; each tab
+				// object must carry a VouchersBasePanel or this throws.
+				VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
 				component.ParentScreenDidBegin();
 			}
 			// Selected after all panels began so OnSelected sees built voucher lists.
@@ -79,7 +79,7 @@ public class VoucherScreenDialogController : ScreenDialogController
 			TabButton[] array = tabButtonGroup.tabButtonList;
 			foreach (TabButton tabButton in array)
 			{
-				VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>(includeInactive: true);
+				VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
 				component.ParentScreenWillEnd();
 			}
 		}

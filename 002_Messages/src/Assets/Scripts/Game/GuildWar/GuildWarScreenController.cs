@@ -571,11 +571,10 @@ namespace Assets.Scripts.Game.GuildWar
                                                         BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"), true);
                                                     }
                                                 }), 
-                                                timeoutEnabled: true, timeOutDuration: 10f);
+                                                timeout: 10f);
 
                                     }
-                                }, 
-                                requestAttackOrder: false);
+                                });
                             } );    
                         }
                     }
@@ -640,13 +639,12 @@ namespace Assets.Scripts.Game.GuildWar
                                                         BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"), true);
                                                     }
                                                 }), 
-                                                timeoutEnabled: true, timeOutDuration: 10f);
+                                                timeout: 10f);
                                     }
                                     else
                                     {
                                     }
-                                }, 
-                                requestAttackOrder: false);
+                                });
                             } );
                         }
                     }
@@ -736,7 +734,7 @@ namespace Assets.Scripts.Game.GuildWar
                                                             BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"), true);
                                                         }
                                                     }),
-                                                    timeoutEnabled: true, timeOutDuration: 10f);
+                                                    timeout: 10f);
 
                                             }
                                             else if (arenaLaunchResponse.confirmFailReasonStr != string.Empty)
@@ -749,7 +747,7 @@ namespace Assets.Scripts.Game.GuildWar
                                         });
                                     });
                                 }
-                            }), timeoutEnabled: true, timeOutDuration: 10f);
+                            }), timeout: 10f);
                         }
                     }
                 }
