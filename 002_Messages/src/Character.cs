@@ -360,7 +360,7 @@ using Messages.@base;
 		/// percentages divided by 100. The disadvantage mod is stored negated. A missing heroData
 		/// key or bad element/faction string throws here; the factories catch that and return null.
 		/// </summary>
-		private Character(string baseName, int stars, long xp, bool ascended, bool isLocked, bool notOwnedByLocalPlayer = false) : base(RxItem_InventoryType.HERO)
+		private Character(string baseName, int stars, long xp, bool ascended, bool isLocked, bool notOwnedByLocalPlayer = false) : base(RxItem_InventoryType.Hero)
 		{
 			if(!_loadedDamageMods)
 			{
@@ -639,7 +639,7 @@ using Messages.@base;
 			item.rank = json.GetInt("rank");
 		}
 		
-		public static Character factoryBaseCharacterWithLevel(string baseXMLName, int stars, int level, bool ascended, int rank, bool isLocked, RxGukey uniqueID = default(RxGukey), bool notOwnedByLocalPlayer = false)
+		public static Character factoryBaseCharacterWithLevel(string baseXMLName, int stars, int level, bool ascended, int rank, bool isLocked = false, RxGukey uniqueID = default(RxGukey), bool notOwnedByLocalPlayer = false)
 		{
 			return Character.factoryBaseCharacter(
 					baseXMLName, stars, Character.xpRequiredForLevelAtStars(level, stars),
@@ -676,7 +676,7 @@ using Messages.@base;
 		/// Returns null when construction throws. The error is logged and the character is
 		/// discarded before any stats are computed.
 		/// </summary>
-		public static Character factoryBaseCharacter(string baseXMLName, int stars, long xp, bool ascended, int rank, bool isLocked, RxGukey uniqueID = default(RxGukey), bool notOwnedByLocalPlayer = false)
+		public static Character factoryBaseCharacter(string baseXMLName, int stars, long xp, bool ascended, int rank = 1, bool isLocked = false, RxGukey uniqueID = default(RxGukey), bool notOwnedByLocalPlayer = false)
 		{
 			Character c = null;
 			try {

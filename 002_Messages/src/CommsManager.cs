@@ -74,11 +74,12 @@ public abstract class CommsManager : MonoBehaviour
 
     /// <summary>
     /// The timeout is in seconds of unscaled time. With the default shield, every added request
-    /// must be matched by one release, on finish or on a cancel after start.
+    /// must be matched by one release, on finish or on a cancel after start. With autoRetry a
+    /// request that times out is sent again instead of failing.
     /// </summary>
-    public void RequestServerResponse<ResponseType>(RxNetMessageBase message, CommsManagerNetMessageResponse<ResponseType> response, bool requestsTapShield = true, float timeout = 10f) where ResponseType : RxNetMessageBase, new()
+    public void RequestServerResponse<ResponseType>(RxNetMessageBase message, CommsManagerNetMessageResponse<ResponseType> response, bool requestsTapShield = true, float timeout = 10f, bool autoRetry = false) where ResponseType : RxNetMessageBase, new()
     {
-        RequestServerResponse<ResponseType>(message, new CommsManagerRequest<ResponseType>(message, response, requestsTapShield, timeout));
+        RequestServerResponse<ResponseType>(message, new CommsManagerRequest<ResponseType>(message, response, requestsTapShield, timeout, autoRetry));
     }
 
     private void RequestServerResponse<ResponseType>(RxNetMessageBase message, CommsManagerRequest<ResponseType> requestToAdd) where ResponseType : RxNetMessageBase, new()

@@ -28,18 +28,21 @@ public class CommsManagerRequest<ResponseType> : ITimeoutRequest where ResponseT
     
     bool _requestsTapShield;
 
+    bool _autoRetry;
+
     OnRequestDidFinish m_onRequestDidFinish;
 
     bool _isStarted = false;
 
     RequestStarter _requestStarter;
 
-    public CommsManagerRequest( RxNetMessageBase message, CommsManagerNetMessageResponse<ResponseType> response, bool requestsTapShield, float timeout = 10f )
+    public CommsManagerRequest( RxNetMessageBase message, CommsManagerNetMessageResponse<ResponseType> response, bool requestsTapShield, float timeout = 10f, bool autoRetry = false )
     {
         _message = message;
         _response = response;
         _timeout = timeout;
         _requestsTapShield = requestsTapShield;
+        _autoRetry = autoRetry;
     }
     
     public RxNetMessageBase Message
@@ -90,7 +93,15 @@ public class CommsManagerRequest<ResponseType> : ITimeoutRequest where ResponseT
         // frame therefore counts as only 1s.
         _requestTime += Mathf.Min(Time.unscaledDeltaTime, 1f);
 
-        if (_requestTime >= _timeout)
+        if (_requestTime >= _timeout && _autoRetry)
+        {
+            // The message is sent again and the clock restarts; the listener stays attached, so
+            // an answer to either send finishes the request.
+            RxLog.Warning("Request timed out, retrying: Expected - { " + typeof(ResponseType) + "}", RxLog.ReportingMethod.LocalOnly, true, null);
+            _requestTime = 0.0f;
+            CommsManager.Instance.SendServerMessage(_message);
+        }
+        else if (_requestTime >= _timeout)
         {
             RxLog.Warning("Request timed out: Expected - { " + typeof(ResponseType) + "}", RxLog.ReportingMethod.LocalOnly, true, null);
 

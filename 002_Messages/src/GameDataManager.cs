@@ -1615,7 +1615,7 @@ public class GameDataManager : CoroutineExecutor
     /// with a trailing "_a" for the ascended form. Other IDs are resolved through emblems.csv
     /// "iconName", or returned unchanged when absent.
     /// </summary>
-    public static string emblemIDToPath(string emblemID, bool isGuildEmblem)
+    public static string emblemIDToPath(string emblemID, bool isGuildEmblem = false)
     {
         // An empty ID, or a guild emblem missing from the table, falls back to the guild default
         // row's icon or to a fixed hero emblem.

@@ -58,7 +58,7 @@ public class ItemManager {
     /// <summary>
     /// Returns null for a key found in none of the tables.
     /// </summary>
-    public static string GetItemAssetName(string itemKey, int starLevel) {
+    public static string GetItemAssetName(string itemKey, int starLevel = 0) {
         if(IsCurrencyItem(itemKey)) {
             if(IsCurrencyFragmentItem(itemKey))
                 return GameDataManager.currencyData[itemKey].GetStringWithDefault("avatarIcon");

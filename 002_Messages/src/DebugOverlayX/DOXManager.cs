@@ -27,7 +27,7 @@ namespace DebugOverlayX
         /// <summary>
         /// Has an empty body, so calls leave the overlay unchanged.
         /// </summary>
-        public static void AddTextToType(DOXType type, string text, bool timestamp = false, TextSetup? setup = null, string color = @"white")
+        public static void AddTextToType(DOXType type, string text, bool timestamp = false, TextSetup? setup = null, string color = @"white", bool isRepeating = false)
         {
         }
 
@@ -86,7 +86,7 @@ namespace DebugOverlayX
             AddTextToType(type, string.Empty);
         }
 
-        public static void InitNewPersistentKeyCodeObject(DOXType type, KeyCode key, Action onKeyPress, Action onInitialize, Action onDestruct)
+        public static void InitNewPersistentKeyCodeObject(DOXType type, KeyCode key, Action onKeyPress, Action onInitialize = null, Action onDestruct = null)
         {
         }
 
