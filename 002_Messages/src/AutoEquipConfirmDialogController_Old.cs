@@ -48,7 +48,7 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
     public override void BeginScreen ()
 	{
 		foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType))) {
-			if (slot != RxEquipment_SlotType.Invalid_Slot) {
+			if (slot != RxEquipment_SlotType.none) {
 				// Add throws on a duplicate key, so BeginScreen must run only once per instance of
 				// this dialog.
 				_actions.Add(slot, AutoEquipActionChangedEvent.Action.Delete);
@@ -92,7 +92,7 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
 		}
 
 		foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType))) {
-			if (slot != RxEquipment_SlotType.Invalid_Slot) {
+			if (slot != RxEquipment_SlotType.none) {
 				Equipment currentEquipment = _focusedCharacter.getEquipmentInSlot(slot);
 
 				// Empty slots are still passed to their cell as null so the cell hides its
@@ -145,7 +145,7 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
 
 
     /// <summary>
-    /// Slot values start at 1 after Invalid_Slot, so slot 1 maps to cell index 0 and slot 3 to
+    /// Slot values start at 1 after none, so slot 1 maps to cell index 0 and slot 3 to
     /// index 2.
     /// </summary>
     private int GetSlotIndex(RxEquipment_SlotType slot)
@@ -184,7 +184,7 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
 
 		foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
 		{
-			if (slot != RxEquipment_SlotType.Invalid_Slot)
+			if (slot != RxEquipment_SlotType.none)
 			{
 				int slotIndex = GetSlotIndex(slot);
 				RxLog.Log("  " + slotIndex + "  " + slot.ToString() + "  " + _actions[slot].ToString());
@@ -260,7 +260,7 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
 
 		foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
 		{
-			if (slot != RxEquipment_SlotType.Invalid_Slot)
+			if (slot != RxEquipment_SlotType.none)
 			{
 				int slotIndex = GetSlotIndex(slot);
 				RxLog.Log("  " + slotIndex + "  " + slot.ToString() + "  " + _actions[slot].ToString());

@@ -58,7 +58,7 @@ public class AutoUpgradeEquipmentAndJewelsConfirmDialogController : ScreenDialog
 		foreach (Messages.equipment.RxEquipment_SlotType slot in Enum.GetValues(typeof(Messages.equipment.RxEquipment_SlotType)))
 		{
 			// ignore
-			if (slot == Messages.equipment.RxEquipment_SlotType.None)
+			if (slot == Messages.equipment.RxEquipment_SlotType.none)
 			{
 				continue;
 			}

@@ -244,7 +244,7 @@ public class Equipment : InventoryItem
     {
         //If this is not an artifact need to calculate the appropriate rarity
         this.name = GetNameWithoutLevel();
-        if (RxExtensions.IsNullOrEmpty(this.artifactKey) && rarity != RxEquipment_Rarity.common)
+        if (RxExtensions.IsNullOrEmpty(this.artifactKey) && rarity != RxEquipment_Rarity.Normal)
         {
             name = GameDataManager.getLocalizedString("equipment_rarity_displayname_" + rarity.ToString().ToLower()) + " " + name;
         }
@@ -537,7 +537,7 @@ public class Equipment : InventoryItem
 	{
         RxEquipment_SlotType slotType = (RxEquipment_SlotType)System.Enum.Parse(typeof(RxEquipment_SlotType), GameDataManager.equipmentData[equipmentKey].GetStringWithDefault("slotKey", "none"));
         RxEquipment_SetType setType = (RxEquipment_SetType)System.Enum.Parse(typeof(RxEquipment_SetType), GameDataManager.equipmentData[equipmentKey].GetStringWithDefault("setKey", "Unknown"));
-        return new Equipment(equipmentKey, stars, 1, string.Empty, string.Empty, slotType, setType, RxEquipment_Rarity.common, RxEquipment_StatType.health, new List<JewelSlot>());
+        return new Equipment(equipmentKey, stars, 1, string.Empty, string.Empty, slotType, setType, RxEquipment_Rarity.Normal, RxEquipment_StatType.hpFlat, new List<JewelSlot>());
     }
 
     static public void PopulateEquipmentItemFieldsFromJSON(RxItem_EquipmentItem item, JsonObject json)

@@ -121,8 +121,8 @@ public class GameOverWindow : MonoBehaviour
 			{
 				foreach (Messages.equipment.RxEquipment_SlotType sType in Enum.GetValues(typeof(Messages.equipment.RxEquipment_SlotType)))
 				{
-					// Unknown and crown slots never count as missing equipment.
-					if (sType == Messages.equipment.RxEquipment_SlotType.unknown  ||  sType == Messages.equipment.RxEquipment_SlotType.crown)
+					// The none and crown slots never count as missing equipment.
+					if (sType == Messages.equipment.RxEquipment_SlotType.none  ||  sType == Messages.equipment.RxEquipment_SlotType.crown)
 					{
 						continue;
 					}

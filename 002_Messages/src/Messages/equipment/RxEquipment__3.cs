@@ -2,7 +2,8 @@ namespace Messages.equipment
 {
 	/// <summary>
 	/// After vamp = 10 the numbering goes on implicitly, so ancientaim is 11 and none is 22. The
-	/// zero value is Unknown, not none.
+	/// zero value is Unknown, not none. characterArtifact (23) is a filter choice of the inventory
+	/// lists: artifacts made for the focused hero's archetype, whatever their set.
 	/// </summary>
 	public enum RxEquipment_SetType : byte
 	{
@@ -29,6 +30,7 @@ namespace Messages.equipment
 		criteffect, 
 		guardian,
 		none,
+		characterArtifact,
 	}
 
 	/// <summary>

@@ -248,7 +248,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
         private void SetSelectedSlotType(RxEquipment_SlotType slot)
         {
             // None leaves every filter as it was and only refreshes the equipped panel.
-            if (slot == RxEquipment_SlotType.None)
+            if (slot == RxEquipment_SlotType.none)
             {
                 equippedItemsPanel.Refresh ();
             }

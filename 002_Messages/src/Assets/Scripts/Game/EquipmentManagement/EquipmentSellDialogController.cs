@@ -171,8 +171,8 @@ namespace Assets.Scripts.Game.EquipmentManagement
 
         private void SetSelectedSlotType(RxEquipment_SlotType slot)
         {
-            // Unknown leaves the current slot filter in place.
-            if (slot != RxEquipment_SlotType.unknown)
+            // none leaves the current slot filter in place.
+            if (slot != RxEquipment_SlotType.none)
             {
                 inventoryEquipmentScrollView.SetInventorySlotTypeFilter(slot);
                 inventoryArtifactScrollView.SetInventorySlotTypeFilter(slot);
@@ -185,7 +185,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
 			foreach (var equipment in equipmentMarkedForSale)
 			{
 				// Equipped items are skipped in case they became equipped after they were marked.
-				if (equipment.equippedHeroID != RxGukey.empty)
+				if (equipment.equippedHeroID != default(RxGukey))
                 continue;
                 
 				itemIDs.Add(equipment.uniqueID);
@@ -193,7 +193,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
 
             foreach (var jewel in jewelsMarkedForSale)
             {
-                if ( jewel.equippedEquipmentID != RxGukey.empty )
+                if ( jewel.equippedEquipmentID != default(RxGukey) )
                     continue;
 
                 itemIDs.Add(jewel.uniqueID);

@@ -304,7 +304,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
                     if (_excludeEquippedEquipment)
                     {
                         // An empty hero ID means the item is not equipped.
-                        if (_currentList[i].equippedHeroID != RxGukey.empty)
+                        if (_currentList[i].equippedHeroID != default(RxGukey))
                         {
                             _currentList.RemoveAt(i);
                             continue;

@@ -39,7 +39,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
                 item = equipment;
                 sellModeActive = isSellMode;
             
-                bool isEquipped = equipment.equippedHeroID != RxGukey.empty;
+                bool isEquipped = equipment.equippedHeroID != default(RxGukey);
 
                 if (equipmentVis != null)
                 {
