@@ -14,6 +14,7 @@ public class CharacterPortraitContainer : MonoBehaviour
 	public Image busyImage;
 	public Image skillUpIcon;
 	public TextMeshProUGUI levelText;
+	public Slider healthBar;
 
 	[HideInInspector]
 	public Character character;
@@ -74,6 +75,19 @@ public class CharacterPortraitContainer : MonoBehaviour
 	public void showSkillUpIcon(bool show)
 	{
 		skillUpIcon.NullSafeSetActive(show);
+	}
+
+	/// <summary>
+	/// Shows the hero's remaining health (0 to 1) on the health bar, which is shown only while the
+	/// screen has health bars enabled.
+	/// </summary>
+	public void SetCharacterHealthFraction(float healthFraction, bool characterHealthBarsEnabled)
+	{
+		healthBar.NullSafeSetActive(characterHealthBarsEnabled);
+		if (healthBar != null)
+		{
+			healthBar.value = healthFraction;
+		}
 	}
 
 	/// <summary>

@@ -8,6 +8,10 @@ using UnityEngine.UI;
 /// </summary>
 public class CharacterPortraitContainer_Clickable_MissionLaunch : CharacterPortraitContainer_Clickable
 {
+    /// <summary>
+    /// Tapping the portrait; the screens add their own listeners.
+    /// </summary>
+    public Button button;
     public Button abilityLockButton;
     public Button focusTargetButton;
     public int data;

@@ -1067,7 +1067,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
             bool followerHere = GetPlayerInformationByAlias(PlayerInformation._follower).key != default(RxGukey);
             if (followerHere != followerWasHere)
             {
-                ChatController.ForceChatRoomToID(followerHere ? ChatManager.ChatChannel.Co_op : ChatManager.ChatChannel.Guild);
+                ChatController.ForceChatRoomToID(followerHere ? ChatManager.ChatChannel.CoopDungeon : ChatManager.ChatChannel.Guild);
             }
 
             yield return delay;
@@ -1384,7 +1384,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
 
         // The local team is saved per region. SetTeamFromLastUsedTeamManager restores it on the
         // next visit.
-        LastUsedTeamManager.SetLastUsedTeam(_regionKey, localInfo.team.heroes.Select(h => h.hero.uniqueID).ToList());
+        LastUsedTeamManager.SetLastUsedTeam(_regionKey, localInfo.team.heroes.Select(h => h.hero.uniqueID).ToList(), true);
         CheckRequirements(LaunchMission);
     }
 

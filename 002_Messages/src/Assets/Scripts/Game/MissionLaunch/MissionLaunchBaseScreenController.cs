@@ -366,7 +366,7 @@ namespace Assets.Scripts.Game.MissionLaunch
 			foreach(Character c in currentTeam) {
 				if(c != null) {
 					// Allies go into both lists. Empty slots and other team types are left out.
-					if(c.teamType == Team.TeamType.You)
+					if(c.teamType == Team.TeamType.Player)
 						tmpResult.selectedHeroIDs.Add(c.uniqueID);
 					else if(c.teamType == Team.TeamType.Ally) {
 						tmpResult.selectedHeroIDs.Add(c.uniqueID);

@@ -24,6 +24,14 @@ namespace Assets.Scripts.Game.MissionLaunch
         public GameObject requiredHeroesPanel;
         public List<CharacterPortraitContainer_Clickable_MissionLaunch> playerContainers = new List<CharacterPortraitContainer_Clickable_MissionLaunch>();
         public List<CharacterPortraitContainer> requiredHeroContainers = new List<CharacterPortraitContainer>();
+        /// <summary>
+        /// The portraits that show the attack order, indexed by team slot like lastStageAttackOrder.
+        /// </summary>
+        public List<CharacterPortraitContainer> portraitContainers = new List<CharacterPortraitContainer>();
+        /// <summary>
+        /// The enemy stats panel, shown for the mission types whose enemy data is loaded.
+        /// </summary>
+        public GameObject statsPanel;
         protected List<string> _requiredHeroKeys;
         protected BaseRiftRegion _regionContext;
         protected int _nodeIndexContext;
@@ -163,7 +171,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                         Messages.team.RxTeam_RemoveTeamRequest request = new Messages.team.RxTeam_RemoveTeamRequest();
                         request.teamID = teamToDeleteId;
 
-                        CommsManager.Instance.RequestServerResponse(request, (receivedResponse, response) => {
+                        CommsManager.Instance.RequestServerResponse<Messages.team.RxTeam_RemoveTeamResponse>(request, (receivedResponse, response) => {
                             if (receivedResponse)
                             {
                                 if (response.success)
@@ -190,7 +198,7 @@ namespace Assets.Scripts.Game.MissionLaunch
         {
             if (ppc.character != null)
             {
-                if (ppc.character.teamType == Team.TeamType.Local)
+                if (ppc.character.teamType == Team.TeamType.Player)
                 {
                     _characterChooser.DeselectCharacter(ppc.character);
                     toggleCharacter(ppc.character, false);
@@ -493,15 +501,19 @@ namespace Assets.Scripts.Game.MissionLaunch
 
         /// <summary>
         /// Overload without required heroes or rift context: no requirements, region null, node
-        /// index 0.
+        /// index 0. Without requestAttackOrder the attack order panel stays hidden.
         /// </summary>
         public void Initialize(MissionType type, ClientAccountData.BusyContext context, MissionXML missionXML,
             string itemDropsKey, string missionHelpKey, int nodeLevel, bool needsAirship, int currencyCost,
             List<RxGukey> initialIDs, Dictionary<RxGukey, float> characterHealthFractions, bool characterHealthBarsEnabled, 
-            MissionLaunchScreenResultDelegate result, bool isRaidable = false)
+            MissionLaunchScreenResultDelegate result, bool isRaidable = false, bool requestAttackOrder = true)
         {
 
             Initialize(type, context, missionXML, itemDropsKey, missionHelpKey, nodeLevel, needsAirship, currencyCost, initialIDs, null, null, 0, characterHealthFractions, characterHealthBarsEnabled, result, isRaidable);
+            if (!requestAttackOrder)
+            {
+                attackOrderPanel.NullSafeSetActive(false);
+            }
         }
 
         /// <summary>
@@ -1261,7 +1273,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                             confirmationDialog.onDialogConfirmed.AddListener(a =>
                             {
                                 RxCurrency_RefillTempleKeyRequest request = new RxCurrency_RefillTempleKeyRequest();
-                                CommsManager.Instance.RequestServerResponse(request, (success, response) =>
+                                CommsManager.Instance.RequestServerResponse<RxCurrency_RefillTempleKeyResponse>(request, (success, response) =>
                                 {
                                     if (success)
                                     {
@@ -1333,7 +1345,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                             confirmationDialog.onDialogConfirmed.AddListener(a =>
                             {
                                 RxCurrency_RefillEnergyRequest request = new RxCurrency_RefillEnergyRequest();
-                                CommsManager.Instance.RequestServerResponse(request, (success, response) =>
+                                CommsManager.Instance.RequestServerResponse<RxCurrency_RefillEnergyResponse>(request, (success, response) =>
                                 {
                                     if (success)
                                     {
@@ -1382,7 +1394,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                             confirmationDialog.onDialogConfirmed.AddListener(a =>
                             {
                                 RxCurrency_RefillHeroEventEnergyRequest request = new RxCurrency_RefillHeroEventEnergyRequest();
-                                CommsManager.Instance.RequestServerResponse(request, (success, response) =>
+                                CommsManager.Instance.RequestServerResponse<RxCurrency_RefillHeroEventEnergyResponse>(request, (success, response) =>
                                 {
                                     if (success)
                                     {
@@ -1436,7 +1448,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                             confirmationDialog.onDialogConfirmed.AddListener(a =>
                             {
                                 RxCurrency_RefillArenaEnergyRequest request = new RxCurrency_RefillArenaEnergyRequest();
-                                CommsManager.Instance.RequestServerResponse(request, (success, response) =>
+                                CommsManager.Instance.RequestServerResponse<RxCurrency_RefillArenaEnergyResponse>(request, (success, response) =>
                                 {
                                     if (success)
                                     {
@@ -1487,7 +1499,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                             confirmationDialog.onDialogConfirmed.AddListener(a =>
                             {
                                 RxCurrency_RefillGuildWarEnergyRequest request = new RxCurrency_RefillGuildWarEnergyRequest();
-                                CommsManager.Instance.RequestServerResponse(request, (success, response) =>
+                                CommsManager.Instance.RequestServerResponse<RxCurrency_RefillGuildWarEnergyResponse>(request, (success, response) =>
                                 {
                                     if (success)
                                     {
@@ -1641,7 +1653,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                 {
                     if (c != null)
                     {
-                        if (c.teamType == Team.TeamType.Local)
+                        if (c.teamType == Team.TeamType.Player)
                         {
                             result.selectedHeroIDs.Add(c.uniqueID);
                         } 
@@ -1678,7 +1690,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                 List<RxGukey> characterIDs = new List<RxGukey>();
                 foreach (Character c in currentTeam)
                 {
-                    if (c != null && c.teamType == Team.TeamType.Local)
+                    if (c != null && c.teamType == Team.TeamType.Player)
                     {
                         characterIDs.Add(c.uniqueID);
                     }
