@@ -108,7 +108,7 @@ public class CharacterBillboard : MonoBehaviour, IFloatyTextContainer
         setArrow(ArrowType.None);
 
         // Only player fighters keep a health bar and an arrow.
-        if (_target.characterType != Character.CharacterType.Player)
+        if (_target.characterType != Character.CharacterType.hero)
         {
             if (healthBarSlider != null)
             {

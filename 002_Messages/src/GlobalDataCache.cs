@@ -86,12 +86,12 @@ public class GlobalDataCache
     }
 
     /// <summary>
-    /// Rebuilds a character from a server hero item. Returns null for an UNKNOWN type or when
+    /// Rebuilds a character from a server hero item. Returns null for an Unknown item type or when
     /// fromInventoryItem fails.
     /// </summary>
     public static Character characterFromPlatformItem(RxItem_PlatformHeroItem hero, bool changeGukey = true)
     {
-        if (hero.type == Character.CharacterType.UNKNOWN)
+        if (hero.type == RxItem_InventoryType.Unknown)
         {
             return null;
         }

@@ -531,7 +531,7 @@ public class RewardItem : InventoryItem
     public string rewardItemKey = string.Empty;
 
     public RewardItem(string itemKey, int quantity)
-        : base(RxItem_InventoryType.Reward)
+        : base(RxItem_InventoryType.Unknown)
     {
         this.rewardItemKey = itemKey;
         this.quantity = quantity;

@@ -167,7 +167,7 @@ public class MissionInfo
                 for (int j = 0; j < teams[i].heroes.Count; j++)
                 {
                     // Heroes that cannot be built are skipped without logging.
-                    Character hero = GlobalDataCache.characterFromPlatformItem(teams[i].heroes[j], boss: false);
+                    Character hero = GlobalDataCache.characterFromPlatformItem(teams[i].heroes[j]);
                     if (hero != null)
                     {
                         hero.leader = j == 0;

@@ -1465,7 +1465,7 @@ public class MissionInstance : BaseMissionData
                 LoginManager.Instance.AttemptToReconnectFromEndOfCombat(
                     (statuscode, failMsgStr) =>
                     {
-                      if (statuscode == RxLogin_LoginStatus.LOGIN_STATUS_FAILED_CLIENT_OLD)
+                      if (statuscode == RxLogin_LoginStatus.STATUS_LOGIN_FAILED_VERSION_OUTDATED)
                       {
                         // Login has informed the player that they must update.
                         BasicDialogPresenter.PresentBasicGameUpdatedErrorDialog();

@@ -342,7 +342,7 @@ public class VisualScriptController : CoroutineExecutor
 			return null;
 		}
 		GameObject pooledVFXInstance = GetPooledVFXInstance(path);
-		pooledVFXInstance.NullSafeSetActive(b: true);
+		pooledVFXInstance.NullSafeSetActive(true);
 		return pooledVFXInstance;
 	}
 

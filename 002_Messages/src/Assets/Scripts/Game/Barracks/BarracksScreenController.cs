@@ -36,10 +36,10 @@ namespace Assets.Scripts.Game.Barracks
 			EventManager.addListener<HeroAscendedMessage>(OnHeroAscendedMessage);
 
 			// initialize the character chooser
-			chooser.Init(chooseMultiple: false, analyticsScreenName: ScreenKey, onSelectFunc: (c, selected) => 
+			chooser.Init(maxSelected: 1, optionsContext: ScreenKey, selectFunc: (c, selected) => 
 			{
 				showCharacter (c);
-			}, charGetFunc: () => 
+			}, listFunc: () => 
 			{
 				if (BarrackManager.Instance.ViewingLocalPlayer()) {
 					// viewing local player
@@ -48,7 +48,7 @@ namespace Assets.Scripts.Game.Barracks
 					// viewing other player
 					return BarrackManager.Instance.GetHeroesInBarracks ();
 				}
-			}, sortTypes: new List<String> () { GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_stars"), GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_level"), GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_element"), GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_hero") });
+			}, optionStrings: new List<String> () { GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_stars"), GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_level"), GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_element"), GameDataManager.getLocalizedString ("panel_character_chooser_sort_by_hero") });
 
 			if (BarrackManager.Instance.ViewingLocalPlayer()) {
 				// we're viewing our own heroes so we can claim them and heroCollection is available

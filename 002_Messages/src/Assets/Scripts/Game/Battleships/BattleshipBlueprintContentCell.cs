@@ -36,7 +36,7 @@ namespace Assets.Scripts.Game.Battleships
         {
             BattleshipComms.RequestBuildBlueprint(_battleshipKey, (bool success, RxBattleship_BuildBlueprintResponse response) =>
             {
-                BasicDialogPresenter.PresentBasicDialog("BasicDialog02", "Created battleship from blueprint", success.ToString());
+                BasicDialogPresenter.PresentBasicDialog("BasicDialog02", "Created battleship from blueprint", success.ToString(), false, false, null, null, true, null, true);
             });
         }
     }

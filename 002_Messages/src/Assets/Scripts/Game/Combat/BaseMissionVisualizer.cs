@@ -722,7 +722,7 @@ namespace Assets.Scripts.Game.Combat
 			nextCamera ();
 		
 			// Quest objectives use 1-based stage numbers, while currentStage is 0-based.
-			ClientAccountData.LocalPlayer.questManager.CheckAndScoreLocalObjective(Messages.quest.RxQuest_ObjectiveType.CompleteDungeonStage, _missionData.missionInfo.missionXMLFilename, (_missionData.currentStage + 1).ToString());
+			ClientAccountData.LocalPlayer.questManager.CheckAndScoreLocalObjective(Messages.quest.RxQuest_ObjectiveType.StartMissionStage, _missionData.missionInfo.missionXMLFilename, (_missionData.currentStage + 1).ToString());
 			yield return null;
 		}
 		

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Shared
                     string localizationID = "hero_displayname_" + heroNames[i];
                     portraits[i].NullSafeSetActive(true);
                     // Each name must be a key in the template table, or the lookup throws.
-                    portraits[i].init(GameDataManager.heroCollectionTemplatesByXMLName[heroNames[i]], localizationID);
+                    portraits[i].init(GameDataManager.heroCollectionTemplatesByXMLName[heroNames[i]], localizationID, false);
                 }
                 else
                 {

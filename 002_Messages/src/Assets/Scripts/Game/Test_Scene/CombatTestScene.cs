@@ -338,7 +338,7 @@ namespace Assets.Scripts.Game.Test_Scene{
 
 
             //begin
-            visualScriptController = new VisualScriptController();
+            visualScriptController = new VisualScriptController(null);
 
             EventManager.addListener<PlayVisualScriptMessage>(OnPlayVisualScriptMessage);
             EventManager.addListener<FloatyTextMessage>(OnFloatyTextMessage);

@@ -290,7 +290,7 @@ namespace Assets.Scripts.Game.Tutorial
                     {
                         // The callback runs when the mission's load screen is about to be pushed,
                         // not when the server replies.
-                        ClientAccountData.LocalPlayer.MissionManager.BeginCombat(response.missionInfo, "Tutorial battle", true, additionalMapEventSendFunction: new MissionInstanceVisualizer.OnMissionInstanceAttachmentLoadScreenWillBePushed(()=> {
+                        ClientAccountData.LocalPlayer.MissionManager.BeginCombat(response.missionInfo, "Tutorial battle", true, null, callback: new MissionInstanceVisualizer.OnMissionInstanceAttachmentLoadScreenWillBePushed(()=> {
                             if (callback != null)
                             {
                                 callback();
