@@ -349,7 +349,7 @@ public class CoopRegion : DailyRegion
                     {
                       BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("coop_dungeon_err_no_resp_from_mp_server"), true);
                     }
-                }), shouldCreateNetworkActivityBlocker: true, networkActivityBlockerTime: 10f);
+                }), requestsTapShield: true, timeout: 10f);
     }
 
     /// <summary>
@@ -428,7 +428,7 @@ public class CoopRegion : DailyRegion
                     {
                         BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("coop_dungeon_err_no_resp_from_mp_server"), true);
                     }
-                }), shouldCreateNetworkActivityBlocker: true, networkActivityBlockerTime: 10f);
+                }), requestsTapShield: true, timeout: 10f);
     }
 
     /// <summary>
@@ -478,7 +478,7 @@ public class CoopRegion : DailyRegion
                {
                    BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("coop_dungeon_err_no_resp_from_mp_server"), true);
                }
-           }), shouldCreateNetworkActivityBlocker: true, networkActivityBlockerTime: 10);
+           }), requestsTapShield: true, timeout: 10);
     }
 
     /// <summary>

@@ -194,7 +194,7 @@ public class HeroEventNodeVis : BasicNodeVis
 	/// </summary>
 	protected override void BeginRaid(MissionLaunchScreenResult missionLaunchResponse)
 	{
-		CommsManager.Instance.RequestServerResponse(new RxWorldMap_RaidRegionRequest()
+		CommsManager.Instance.RequestServerResponse<RxWorldMap_RaidRegionResponse>(new RxWorldMap_RaidRegionRequest()
 		{
 			regionID = _node.ownerRegionID,
 			startNodeID = _node.nodeID,
@@ -251,7 +251,7 @@ public class HeroEventNodeVis : BasicNodeVis
 	/// </summary>
 	protected override void BeginBattle(MissionLaunchScreenResult missionLaunchResponse)
 	{
-		CommsManager.Instance.RequestServerResponse(new RxMission_BeginHeroEventNodeMissionRequest()
+		CommsManager.Instance.RequestServerResponse<RxMission_BeginHeroEventNodeMissionResponse>(new RxMission_BeginHeroEventNodeMissionRequest()
 		{
 			regionID = _node.ownerRegionID,
 			nodeID = _node.nodeID,

@@ -170,7 +170,7 @@ public class MineNodeController : RiftNodeController
 				{
 					BasicDialogPresenter.PresentBasicConnectionErrorDialog("Claim Gem Node Failed", true);
 				}
-			}, ignoreNetworkActivityRefCount: true);
+			}, requestsTapShield: false);
 	}
 
 	public override void onButtonClicked()

@@ -211,7 +211,7 @@ public class RiftNodeController:MonoBehaviour {
     /// </summary>
     protected virtual void BeginRaid(MissionLaunchScreenResult missionLaunchResponse) {
 
-        CommsManager.Instance.RequestServerResponse(new Messages.raid.RxWorldMap_RaidRegionRequest {
+        CommsManager.Instance.RequestServerResponse<Messages.raid.RxWorldMap_RaidRegionResponse>(new Messages.raid.RxWorldMap_RaidRegionRequest {
             regionID = _node.ownerRegionID,
             startNodeID = _node.nodeID,
             heroParticipantIDs = missionLaunchResponse.selectedHeroIDs,
@@ -241,7 +241,7 @@ public class RiftNodeController:MonoBehaviour {
     }
 
     protected virtual void BeginBattle(MissionLaunchScreenResult missionLaunchResponse) {
-        CommsManager.Instance.RequestServerResponse(new Messages.mission.RxMission_BeginNodeMissionRequest() { regionID = _node.ownerRegionID, nodeID = _node.nodeID, characterIDs = missionLaunchResponse.selectedHeroIDs, airshipID = missionLaunchResponse.selectedAirshipID },
+        CommsManager.Instance.RequestServerResponse<Messages.mission.RxMission_BeginNodeMissionResponse>(new Messages.mission.RxMission_BeginNodeMissionRequest() { regionID = _node.ownerRegionID, nodeID = _node.nodeID, characterIDs = missionLaunchResponse.selectedHeroIDs, airshipID = missionLaunchResponse.selectedAirshipID },
     (receivedResponse, response) => {
         if (receivedResponse) {
             if (response.success) {
@@ -251,7 +251,7 @@ public class RiftNodeController:MonoBehaviour {
 
                 ClientAccountData.LocalPlayer.MissionManager.BeginCombat(response.missionInfo, missionName, missionLaunchResponse.visualize, missionLaunchResponse.lastStageAttackOrder, () => {
                     ScreenDirector.Director.PopScreen();//mission info screen
-               }, contentUpgradeID: -1, missionType: MissionType.Unknown);
+               }, nodeLevelOverride: -1, overrideMissionType: MissionType.Unknown);
             }
             else {
                 BasicDialogPresenter.PresentBasicConnectionErrorDialog(response.failReasonStr);
@@ -288,7 +288,7 @@ public class RiftNodeController:MonoBehaviour {
                         if (_node.NodeType() == "treasure") {
                             Messages.node.RxWorldMap_ClaimTreasureNodeRewardsRequest request = new Messages.node.RxWorldMap_ClaimTreasureNodeRewardsRequest();
                             request.nodeIDInfo = new Messages.node.RxWorldMap_NodeIDInfo { regionID = _node.ownerRegionID, nodeID = _node.nodeID };
-                            CommsManager.Instance.RequestServerResponse(request,
+                            CommsManager.Instance.RequestServerResponse<Messages.node.RxWorldMap_ClaimTreasureNodeRewardsResponse>(request,
                             (success, response) => {
                                 if (success) {
                                     if (response.success) {

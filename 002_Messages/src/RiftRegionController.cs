@@ -85,7 +85,7 @@ public class RiftRegionController : MonoBehaviour {
                         request.heroParticipantIDs = missionLaunchResponse.selectedHeroIDs;
                         request.airshipID = missionLaunchResponse.selectedAirshipID;
 
-                        CommsManager.Instance.RequestServerResponse(request,
+                        CommsManager.Instance.RequestServerResponse<Messages.region.RxWorldMap_ExploreRegionResponse>(request,
                             (success, response) => {
                                 if (success) {
                                     if (response.success) {
@@ -145,7 +145,7 @@ public class RiftRegionController : MonoBehaviour {
         Messages.region.RxWorldMap_CancelExploreRegionRequest request = new Messages.region.RxWorldMap_CancelExploreRegionRequest();
         request.regionID = _region.regionID;
 
-        CommsManager.Instance.RequestServerResponse(request,
+        CommsManager.Instance.RequestServerResponse<Messages.region.RxWorldMap_CancelExploreRegionResponse>(request,
             (success, response) => {
                 // Local state only changes once the server confirms; a failure shows nothing.
                 if (success && response.success) {
@@ -163,7 +163,7 @@ public class RiftRegionController : MonoBehaviour {
             Messages.region.RxWorldMap_ClaimExploreRewardsRequest request = new Messages.region.RxWorldMap_ClaimExploreRewardsRequest();
             request.regionID = _region.regionID;
 
-            CommsManager.Instance.RequestServerResponse(request,
+            CommsManager.Instance.RequestServerResponse<Messages.region.RxWorldMap_ClaimExploreRewardsResponse>(request,
                 (success, response) => {
                     if (success && response.success) {
                         _region.ClaimExplorationRewards(response.nodesJsonData, response.regionLevel, response.expirationTask);
@@ -222,7 +222,7 @@ public class RiftRegionController : MonoBehaviour {
     }
 
     protected virtual void BeginRaidAll(MissionLaunchScreenResult missionLaunchResponse) {
-        CommsManager.Instance.RequestServerResponse(new Messages.raid.RxWorldMap_RaidRegionRequest {
+        CommsManager.Instance.RequestServerResponse<Messages.raid.RxWorldMap_RaidRegionResponse>(new Messages.raid.RxWorldMap_RaidRegionRequest {
             regionID = _region.regionID,
             startNodeID = new RxGukey(),
             heroParticipantIDs = missionLaunchResponse.selectedHeroIDs,

@@ -132,7 +132,7 @@ public class RiftSummonScreenDialogController : ScreenDialogController, IScrollV
                         // balances, and used-up scrolls disappear.
                         _orderedRiftScrolls = null;
 
-                        scrollView.RecreateAllCells(animated: false, animateIn: false);
+                        scrollView.RecreateAllCells();
 
                         // Decrements after each confirmed spend so repeated taps respect the
                         // remaining slots until the screen is given a new count.

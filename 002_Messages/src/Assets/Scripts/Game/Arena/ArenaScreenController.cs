@@ -202,7 +202,7 @@ namespace Assets.Scripts.Game.Arena {
          _whichPeriod = whichPeriod;
 
          // Keeps the scroll position when switching boards or periods.
-         scrollView.RecreateAllCells(resetScrollRect: false);
+         scrollView.RecreateAllCells();
       }
 
       private void setDropDownText(string text) {
@@ -433,7 +433,7 @@ namespace Assets.Scripts.Game.Arena {
                   // text appears.
                   if (_membersDataSource.entityRank.rank > 0) {
                      rewardTierText.text = GameDataManager.getLocalizedString("arena_rewards_at", _membersDataSource.entityRank.rank);
-                     var currentRewardTableEntry = arenaRewardTable.getRewardByThreshold(_membersDataSource.entityRank.rank);
+                     var currentRewardTableEntry = arenaRewardTable.getRewardByThreshold(_membersDataSource.entityRank.rank, false);
                      if (currentRewardTableEntry == null) {
                         foreach(var vis in rewardScrollVis) {
                            vis.NullSafeSetActive(false);
@@ -463,7 +463,7 @@ namespace Assets.Scripts.Game.Arena {
                }
 
                // Rebuilds the list so the global board shows the newly loaded ranks.
-               scrollView.RecreateAllCells(resetScrollRect: false);
+               scrollView.RecreateAllCells();
             });
          }
 
@@ -472,7 +472,7 @@ namespace Assets.Scripts.Game.Arena {
             // The previous-season source only needs to rebuild the list, because rank and rewards
             // come from the current season.
             _membersPreviousPeriodDataSource.Top100RanksLoaded.AddListener(() => {
-               scrollView.RecreateAllCells(resetScrollRect: false);
+               scrollView.RecreateAllCells();
             });
          }
 

@@ -571,7 +571,7 @@ namespace Assets.Scripts.Game.GuildWar
                                                         BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"), true);
                                                     }
                                                 }), 
-                                                timeoutEnabled: true, timeOutDuration: 10f);
+                                                timeout: 10f);
 
                                     }
                                 }, 
@@ -640,7 +640,7 @@ namespace Assets.Scripts.Game.GuildWar
                                                         BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"), true);
                                                     }
                                                 }), 
-                                                timeoutEnabled: true, timeOutDuration: 10f);
+                                                timeout: 10f);
                                     }
                                     else
                                     {
@@ -736,7 +736,7 @@ namespace Assets.Scripts.Game.GuildWar
                                                             BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"), true);
                                                         }
                                                     }),
-                                                    timeoutEnabled: true, timeOutDuration: 10f);
+                                                    timeout: 10f);
 
                                             }
                                             else if (arenaLaunchResponse.confirmFailReasonStr != string.Empty)
@@ -749,7 +749,7 @@ namespace Assets.Scripts.Game.GuildWar
                                         });
                                     });
                                 }
-                            }), timeoutEnabled: true, timeOutDuration: 10f);
+                            }), timeout: 10f);
                         }
                     }
                 }
