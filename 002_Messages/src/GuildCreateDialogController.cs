@@ -188,7 +188,7 @@ public class GuildCreateDialogController : BasicDialogController
 	private void SetEmblemID(string emblemID)
 	{
 		_emblemID = emblemID;
-		emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(emblemID));
+		emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(emblemID, true));
 	}
 
 	/// <summary>

@@ -62,7 +62,7 @@ public class GuildInfoPanel : MonoBehaviour
 			guildNameText.text = ClientAccountData.LocalPlayer.guildData.name;
 			guildLevelText.text = GameDataManager.getLocalizedString ("guild_info_level", guildLevel);
 
-			emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.guildData.emblemID));
+			emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.guildData.emblemID, true));
 		}
 	}
 }

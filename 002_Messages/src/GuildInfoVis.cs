@@ -72,7 +72,7 @@ public class GuildInfoVis : MonoBehaviour {
 			if (guildEmblem.NonNull())
 			{
 				guildEmblem.NullSafeSetActive(true);
-				guildEmblem.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(summaryinfo.emblemID));
+				guildEmblem.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(summaryinfo.emblemID, true));
 			}
 			if (guildWarColorFrames != null && ClientAccountData.LocalPlayer != null && ClientAccountData.LocalPlayer.guildWarManager.HasGuildWarData)
 			{

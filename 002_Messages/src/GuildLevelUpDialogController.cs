@@ -25,7 +25,7 @@ public class GuildLevelUpDialogController : ScreenDialogController
 		
 		TitleTextTMP.text = GameDataManager.getLocalizedString("guild_level_up_dialog_title");
 
-		GuildAvatar.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.guildData.emblemID));
+		GuildAvatar.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(ClientAccountData.LocalPlayer.guildData.emblemID, true));
 
 		NewLevelTextTMP.text = GameDataManager.getLocalizedString("guild_level_up_dialog_message",
 			ClientAccountData.LocalPlayer.guildData.name,

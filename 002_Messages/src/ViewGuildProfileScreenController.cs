@@ -149,7 +149,7 @@ public class ViewGuildProfileScreenController : ScreenController
 
     private void SetEmblemID(string emblemID)
     {
-        emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(emblemID));
+        emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(emblemID, true));
     }
 
     private void OnGuildInfoChanged(PlayerGuildInformationChanged msg)
@@ -175,7 +175,7 @@ public class ViewGuildProfileScreenController : ScreenController
             guildXpText.text = GameDataManager.getLocalizedString("guild_profile_progress", frac * 100f, xp - xpForThisLevel, xpForNextLevel - xpForThisLevel);
             guildLevelText.text = GameDataManager.getLocalizedString("guild_profile_level", level);
 
-            emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(guild.emblemID));
+            emblemImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(guild.emblemID, true));
 
             guildMottoText.text = guild.motto;
             guildAnnouncementText.text = guild.announcement;
