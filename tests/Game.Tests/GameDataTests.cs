@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.Core_Library.Extensions;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
