@@ -2488,13 +2488,13 @@ using Messages.@base;
 		#endregion
 
 		/// <summary>
-		/// None is treated as the ally side. Any other team type matches nothing.
+		/// Ally and None are treated as the player's side.
 		/// </summary>
 		public static bool IsSameTeam(Team.TeamType team1, Team.TeamType team2)
 		{
-			if (team1 == Team.TeamType.None || team1 == Team.TeamType.Ally)
+			if (team1 == Team.TeamType.Player || team1 == Team.TeamType.None || team1 == Team.TeamType.Ally)
 			{
-				return (team2 == Team.TeamType.None || team2 == Team.TeamType.Ally);
+				return (team2 == Team.TeamType.Player || team2 == Team.TeamType.None || team2 == Team.TeamType.Ally);
 			}
 			else if (team1 == Team.TeamType.Opponent)
 			{
