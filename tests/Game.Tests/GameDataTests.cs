@@ -38,7 +38,7 @@ namespace Game.Tests
 			CharacterXML cleric = GameDataManager.LoadXML<CharacterXML>("cleric_water");
 			Assert.Equal(new[] { "cleric_strike", "cleric_mend" }, cleric.Abilities.Select(a => a.ExternalRef).ToArray());
 			AbilityXML mend = GameDataManager.LoadXML<AbilityXML>("cleric_mend");
-			Assert.IsType<AbilitySecondaryEffect_Heal>(mend.HitEffects.Single());
+			Assert.IsType<AbilitySecondaryEffect_Heal>(mend.SecondaryEffects.Single());
 			Assert.Equal(3, mend.Cooldown);
 		}
 
