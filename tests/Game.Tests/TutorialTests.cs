@@ -25,8 +25,9 @@ namespace Game.Tests
 		[Fact]
 		public void FirstTutorialScriptRunsItsCommandsInOrder()
 		{
+			// The first scene's tutorial manager, then a login.
+			ObservedTutorialManager manager = new GameObject("TutorialManager").AddComponent<ObservedTutorialManager>();
 			TestPlayer.SignIn("0123456789abcdef0123456789abcdef", "Aria");
-			GameDataManager.CacheXMLBundle(AssetBundle.LoadFromFile(TestPlayer.BundleFolder("gamedata_xmldata")));
 
 			// The steps that hold the script, by their place in it.
 			TutorialXML script = GameDataManager.LoadXML<TutorialXML>(FirstTutorialScript);
@@ -40,7 +41,6 @@ namespace Game.Tests
 			}
 			Assert.NotEmpty(holdingSteps);
 
-			ObservedTutorialManager manager = new GameObject("TutorialManager").AddComponent<ObservedTutorialManager>();
 			EngineLoop.Frame();
 			manager.PlayTutorial(FirstTutorialScript, true);
 			Assert.True(manager.ScriptIsActive());
