@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Assets.Scripts.Game.Quest;
 using Assets.Scripts.Game.Tutorial;
+using Messages.quest;
 using UnityEngine;
 using Xunit;
 
@@ -25,9 +27,15 @@ namespace Game.Tests
 		[Fact]
 		public void FirstTutorialScriptRunsItsCommandsInOrder()
 		{
-			// The first scene's tutorial manager, then a login.
+			// The first scene's tutorial manager (one left by an earlier test goes with its scene),
+			// then a new player's login.
+			if (TutorialManager.Instance != null)
+			{
+				Object.DestroyImmediate(TutorialManager.Instance.gameObject);
+			}
 			ObservedTutorialManager manager = new GameObject("TutorialManager").AddComponent<ObservedTutorialManager>();
-			TestPlayer.SignIn("0123456789abcdef0123456789abcdef", "Aria");
+			ClientAccountData player = TestPlayer.SignIn("0123456789abcdef0123456789abcdef", "Aria");
+			EngineLoop.Frame();
 
 			// The steps that hold the script, by their place in it.
 			TutorialXML script = GameDataManager.LoadXML<TutorialXML>(FirstTutorialScript);
@@ -41,9 +49,20 @@ namespace Game.Tests
 			}
 			Assert.NotEmpty(holdingSteps);
 
-			EngineLoop.Frame();
-			manager.PlayTutorial(FirstTutorialScript, true);
+			// The server tells the game that the new player's first quests, those that need no other
+			// quest done, are active: the game plays the tutorial such a quest names.
+			RxQuest_QuestInstanceStatusMessage status = new RxQuest_QuestInstanceStatusMessage();
+			status.introTutorialStatus.tutorialFlowID = string.Empty;
+			foreach (string questKey in GameDataManager.questData.Keys)
+			{
+				if (string.IsNullOrEmpty(player.questManager.GetQuestInfoForKey(questKey).prereqQuestComplete))
+				{
+					status.activeInstances.Add(new RxQuest_QuestInstance { questKey = questKey, questStatus = "0", newlyActive = true });
+				}
+			}
+			player.questManager.OnQuestInstanceStatusMessage(status);
 			Assert.True(manager.ScriptIsActive());
+			Assert.Equal(FirstTutorialScript, manager.Running.scriptName);
 
 			// Each frame, the step the script is held on (the one just before the next to run).
 			List<int> heldOn = new List<int>();
