@@ -70,7 +70,7 @@ namespace Game.Tests
 		/// LoginManager does with the server's replies (no heroes, items, guild or friends), and
 		/// becomes LoginManager's local player.
 		/// </summary>
-		public static ClientAccountData SignIn(string gukey, string accountName, RxQuest_QuestInstanceStatusMessage questStatus = null)
+		public static ClientAccountData SignIn(string gukey, string accountName)
 		{
 			LoadGameData();
 
@@ -113,7 +113,7 @@ namespace Game.Tests
 				DateTime.UtcNow,
 				new List<string>(),
 				new PerkManager(),
-				questStatus ?? new RxQuest_QuestInstanceStatusMessage(),
+				new RxQuest_QuestInstanceStatusMessage(),
 				null);
 			return player;
 		}
