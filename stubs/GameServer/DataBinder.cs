@@ -36,6 +36,13 @@ namespace GameServer
 			}
 			object target = Activator.CreateInstance(type);
 			ReadInto(json, target);
+			// A nested message the data leaves out is absent where it may be, though its class starts it blank.
+			foreach (FieldInfo f in type.GetFields(Members))
+			{
+				JsonElement named;
+				RxNullable nested = f.GetValue(target) as RxNullable;
+				if (nested != null && !json.TryGetProperty(f.Name, out named)) nested.isNull = true;
+			}
 			return Fill(target);
 		}
 
