@@ -18,6 +18,7 @@ namespace GameServer
 	public sealed class LaunchService
 	{
 		public const string BundlePath = "/bundles/";
+		public const string TrackerPath = "/tracker/tracker.ashx";
 
 		readonly HttpListener m_listener = new HttpListener();
 		readonly PlayerState m_player;
@@ -91,9 +92,9 @@ namespace GameServer
 					Debug.Log("GameServer: game launch for " + m_player.account.accountName);
 					body = Encoding.UTF8.GetBytes(LaunchReply());
 				}
-				else if (path == m_telemetryPath)
+				else if (path == m_telemetryPath || path == TrackerPath)
 				{
-					// Telemetry is taken and dropped.
+					// Telemetry and the player tracker's reports are taken and dropped.
 					body = Encoding.UTF8.GetBytes("{}");
 				}
 				if (body == null)
@@ -142,7 +143,7 @@ namespace GameServer
 					{ "chatGuild", "guild.chat.127.0.0.1" },
 					{ "chatWars", "wars.chat.127.0.0.1" },
 					{ "chatTown", "town.chat.127.0.0.1" },
-					{ "clientvars", new Dictionary<string, object>() }
+					{ "clientvars", new Dictionary<string, object> { { "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath } } }
 				};
 			}
 			return JsonSerializer.Serialize(reply);

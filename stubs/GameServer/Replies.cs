@@ -310,6 +310,24 @@ namespace GameServer
 			return new RxPerformance_PingResponse();
 		}
 
+		RxNetMessageBase On(RxFriends_ListInvitationsRequest request)
+		{
+			// The player has no friends yet, so no invitations.
+			return new RxFriends_ListInvitationsResponse { success = true, receivedInvitations = new List<RxFriends_InvitationInfo>() };
+		}
+
+		RxNetMessageBase On(RxHero_GetHeroCollectionRequest request)
+		{
+			return new RxHero_GetHeroCollectionResponse { success = true, heroCollectionString = Collection(m_player.heroes.Select(h => h.heroKey)), unseenHeroCollectionString = Collection(m_player.unseenHeroes) };
+		}
+
+		/// <summary>Hero keys as the client keeps them: ",a,b," (ClientAccountData.isHeroInCollection), or empty.</summary>
+		static string Collection(IEnumerable<string> keys)
+		{
+			List<string> distinct = keys.Distinct().ToList();
+			return distinct.Count == 0 ? "" : "," + string.Join(",", distinct) + ",";
+		}
+
 		// ---------------------------------------------------------------------------------------
 		// Requests that change the player
 		// ---------------------------------------------------------------------------------------
@@ -417,7 +435,7 @@ namespace GameServer
 		RxNetMessageBase On(RxHero_SetHeroSeenRequest request)
 		{
 			m_player.unseenHeroes.Remove(request.heroKey);
-			return new RxHero_SetHeroSeenResponse { success = true, unseenHeroCollectionString = string.Join(",", m_player.unseenHeroes) };
+			return new RxHero_SetHeroSeenResponse { success = true, unseenHeroCollectionString = Collection(m_player.unseenHeroes) };
 		}
 
 		RxNetMessageBase On(RxQuest_SetHasSeenStoryRequest request)
