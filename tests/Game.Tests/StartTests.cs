@@ -44,6 +44,10 @@ namespace Game.Tests
 				Assert.Equal(player.heroes.Select(h => h.heroKey).OrderBy(k => k), local.getAllHeroes().Select(h => h.baseXMLName).OrderBy(k => k));
 				Assert.Equal(player.GetCurrency("soft_currency"), local.currency.getCurrency("soft_currency"));
 				Assert.Equal(player.GetCurrency("hard_currency"), local.currency.getCurrency("hard_currency"));
+				// The map holds the player's first story region, its nodes from the shipped game data.
+				StoryRegion story = local.worldMap.GetStoryRegionForKey("story1");
+				Assert.NotNull(story);
+				Assert.Equal(new[] { "story1_node1", "story1_node2", "story1_node3" }, story.NodesForDifficulty("diff1").Select(n => n.nodeKey));
 			}
 		}
 
