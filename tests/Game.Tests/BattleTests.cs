@@ -12,57 +12,24 @@ using Xunit;
 /// Battles played through MissionInstance on the shipped game data, and the combat rules that
 /// decide them.
 /// </summary>
-[Collection("GameData")]
 public class BattleTests
 {
 	// A two-stage story mission and the story team of the shipped data.
 	const string StoryMission = "story1_mission2";
 	static readonly string[] StoryHeroes = { "knight_nature", "cleric_water", "pistoleer_fire" };
 
-	static bool s_loaded;
-
-	static string BundleFolder(string bundle)
-	{
-		return Path.Combine(Path.GetDirectoryName(Resources.RootFolder), "AssetBundles", bundle);
-	}
-
 	/// <summary>
-	/// Loads the shipped game data the way the game does, through the asset bundle manager.
+	/// Loads the shipped game data the way the game does; the first scene carries the tutorial
+	/// manager that every stage reports to.
 	/// </summary>
 	static void LoadGameData()
 	{
-		if (s_loaded)
-		{
-			return;
-		}
-
-		if (!GameDataManager.Instance.IsDataLoaded)
-		{
-			string manifestFolder = Path.Combine(Path.GetTempPath(), "battle-manifest-" + System.Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(manifestFolder);
-			File.WriteAllText(Path.Combine(manifestFolder, "AssetBundleManifest"), "gamedata\ngamedata_xmldata\ngamedata_localization\ngamedata_localization_default\n");
-			AssetBundleManifest manifest = AssetBundle.LoadFromFile(manifestFolder).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
-
-			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-			AssetBundleManager.BaseDownloadingURL = new System.Uri(BundleFolder("")).AbsoluteUri.TrimEnd('/') + "/";
-			AssetBundleManager.ActiveVariants = AssetBundleManager.DEFAULT_ACTIVE_VARIANTS;
-			AssetBundleManager.AssetBundleManifestObject = manifest;
-
-			bool resourcesLoaded = false;
-			GameDataManager.Instance.LoadAllResourcesData(() => resourcesLoaded = true);
-			Assert.True(EngineLoop.RunUntil(() => resourcesLoaded, 10f), "localization did not load");
-			bool gameDataLoaded = false;
-			GameDataManager.Instance.LoadAllGameData(() => gameDataLoaded = true);
-			Assert.True(EngineLoop.RunUntil(() => gameDataLoaded, 30f), "game data did not load");
-		}
-
-		// The first scene carries the tutorial manager that every stage reports to.
+		Game.Tests.TestPlayer.LoadGameData();
 		if (TutorialManager.Instance == null)
 		{
 			new GameObject("TutorialManager").AddComponent<TutorialManager>();
 			EngineLoop.Frame();
 		}
-		s_loaded = true;
 	}
 
 	static List<Character> StoryTeam(int level)

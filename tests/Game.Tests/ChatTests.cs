@@ -9,7 +9,6 @@ using Xunit;
 namespace Game.Tests
 {
 	// One engine frame loop and one local player: tests that run frames take turns.
-	[Collection("Engine frames")]
 	public class ChatTests
 	{
 		const string PlayerGukey = "0123456789abcdef0123456789abcdef";

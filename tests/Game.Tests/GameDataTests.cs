@@ -10,18 +10,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-	[Collection("GameData")]
 	public class GameDataTests
 	{
-		static string BundleFolder(string bundle)
-		{
-			return Path.Combine(Path.GetDirectoryName(Resources.RootFolder), "AssetBundles", bundle);
-		}
-
 		[Fact]
 		public void ShippedStoryMissionDeserializesWithItsHeroesAndAbilities()
 		{
-			GameDataManager.CacheXMLBundle(AssetBundle.LoadFromFile(BundleFolder("gamedata_xmldata")));
+			GameDataManager.CacheXMLBundle(AssetBundle.LoadFromFile(TestPlayer.BundleFolder("gamedata_xmldata")));
 
 			MissionXML mission = GameDataManager.LoadXML<MissionXML>("story1_mission2");
 			Assert.Equal(2, mission.Stages.Length);
@@ -109,7 +103,7 @@ namespace Game.Tests
 			AssetBundleManifest manifest = AssetBundle.LoadFromFile(manifestFolder).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
 
 			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
-			AssetBundleManager.BaseDownloadingURL = new Uri(BundleFolder("")).AbsoluteUri.TrimEnd('/') + "/";
+			AssetBundleManager.BaseDownloadingURL = new Uri(TestPlayer.BundleFolder("")).AbsoluteUri.TrimEnd('/') + "/";
 			AssetBundleManager.ActiveVariants = AssetBundleManager.DEFAULT_ACTIVE_VARIANTS;
 			AssetBundleManager.AssetBundleManifestObject = manifest;
 

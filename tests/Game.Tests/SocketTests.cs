@@ -11,7 +11,6 @@ using Xunit;
 namespace Game.Tests
 {
 	// One engine frame loop: tests that run frames take turns.
-	[Collection("Engine frames")]
 	public class SocketTests
 	{
 		static SocketTests()

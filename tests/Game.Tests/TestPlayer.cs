@@ -16,18 +16,8 @@ using Messages.quest;
 using Messages.worldmap;
 using UnityEngine;
 using Xunit;
-
 namespace Game.Tests
 {
-	/// <summary>
-	/// Tests that run engine frames over the local player and the loaded game data take turns, and
-	/// run alone: the frame loop and the game's managers are one for the whole process.
-	/// </summary>
-	[CollectionDefinition("Engine frames", DisableParallelization = true)]
-	public class EngineFramesCollection
-	{
-	}
-
 	/// <summary>
 	/// What the game has set up when a player has logged in, without the server: the shipped game
 	/// data loaded through the asset bundle manager, the first scene's managers that a login reaches,

@@ -8,7 +8,6 @@ using Xunit;
 namespace Game.Tests
 {
 	// One engine frame loop and one local player: tests that run frames take turns.
-	[Collection("Engine frames")]
 	public class TutorialTests
 	{
 		const string FirstTutorialScript = "tutorial_intro";

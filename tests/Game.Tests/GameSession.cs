@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Example;
+using GameServer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// The frame loop, the loaded game data and the game's managers are one for the whole process, so the
+// tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The game as its host starts it, once for the test process as the game is once for its own: the
+	/// server stand-in on free ports with the shipped player, the first scene, and the login up to the
+	/// world map. Tests of the game's jobs start from there.
+	/// </summary>
+	public static class GameSession
+	{
+		static Server s_server;
+
+		/// <summary>The server stand-in the game is logged in to; its player state is the server's.</summary>
+		public static Server Server
+		{
+			get
+			{
+				Start();
+				return s_server;
+			}
+		}
+
+		/// <summary>The key of the screen on top of the director's stack.</summary>
+		public static string CurrentScreen { get { return Program.CurrentScreen(); } }
+
+		/// <summary>Starts the server and the game, and runs frames until the world map shows, unless done before.</summary>
+		public static void Start()
+		{
+			if (s_server != null)
+			{
+				return;
+			}
+			ServerSettings settings = ServerSettings.FromBuildConfig(ServerSettings.FindBuildConfig());
+			settings.LaunchPort = 0;
+			settings.GamePort = 0;
+			Server server = new Server(PlayerState.Load(Path.Combine(AppContext.BaseDirectory, "player.json")), settings);
+			server.Start();
+			s_server = server;
+
+			string root = Directory.CreateTempSubdirectory("game-session").FullName;
+			Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(root, "PlayerData")).FullName;
+			PointSettingsAt(server, Path.Combine(root, "Resources"));
+
+			FirstScene.Register();
+			FirstScene.Load();
+			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
+		}
+
+		/// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
+		public static bool RunUntil(Func<bool> done, float timeoutSeconds = 30f)
+		{
+			return EngineLoop.RunUntil(done, timeoutSeconds);
+		}
+
+		/// <summary>Taps a control, as a finger on the screen would.</summary>
+		public static void Click(Component control)
+		{
+			ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		}
+
+		/// <summary>
+		/// Makes the game's Resources a folder holding the shipped entries (linked) and a BuildConfig
+		/// whose launch URL and game port are the server's.
+		/// </summary>
+		static void PointSettingsAt(Server server, string folder)
+		{
+			string shipped = Resources.RootFolder;
+			Directory.CreateDirectory(folder);
+			foreach (string entry in Directory.EnumerateFileSystemEntries(shipped))
+			{
+				string name = Path.GetFileName(entry);
+				if (name == "BuildConfig.json") continue;
+				if (Directory.Exists(entry)) Directory.CreateSymbolicLink(Path.Combine(folder, name), entry);
+				else File.CreateSymbolicLink(Path.Combine(folder, name), entry);
+			}
+			JsonObject config = JsonNode.Parse(File.ReadAllText(Path.Combine(shipped, "BuildConfig.json"))).AsObject();
+			config["GAME_LAUNCH_URL"] = server.LaunchUrl;
+			config["TELEMETRY_URL"] = "http://127.0.0.1:" + server.LaunchPort + new Uri(config["TELEMETRY_URL"].GetValue<string>()).AbsolutePath;
+			config["GAME_SERVER_PORT"] = server.GamePort;
+			File.WriteAllText(Path.Combine(folder, "BuildConfig.json"), config.ToJsonString());
+			Resources.RootFolder = folder;
+			// BuildConfig reads its settings once; an earlier test may have read the shipped ones.
+			typeof(BuildConfig).GetField("s_config", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+	}
+}
