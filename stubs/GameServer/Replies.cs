@@ -35,7 +35,7 @@ using UnityEngine;
 
 namespace GameServer
 {
-	public sealed class Replies
+	public sealed partial class Replies
 	{
 		readonly PlayerState m_player;
 		readonly GameTables m_tables;
