@@ -22,6 +22,7 @@ namespace GameServer
 			m_client = client;
 			m_stream = client.GetStream();
 			m_replies = replies;
+			m_replies.Push = Send;
 		}
 
 		/// <summary>Reads requests and answers each until the client hangs up.</summary>

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -23,6 +24,24 @@ namespace GameServer
 		{
 			Dictionary<string, string> row;
 			return Table(table).TryGetValue(key, out row) ? row : null;
+		}
+
+		/// <summary>A whole number of the game's definitions (game_defs.json), or the fallback when it is not there.</summary>
+		public long GameDef(string key, long fallback)
+		{
+			string file = m_folder == null ? null : Path.Combine(m_folder, "game_defs.json");
+			if (file == null || !File.Exists(file)) return fallback;
+			using (JsonDocument defs = JsonDocument.Parse(File.ReadAllText(file)))
+			{
+				JsonElement value;
+				return defs.RootElement.TryGetProperty(key, out value) && value.ValueKind == JsonValueKind.Number ? (long)value.GetDouble() : fallback;
+			}
+		}
+
+		/// <summary>A table's rows in the file's order; none if the table is missing.</summary>
+		public IEnumerable<Dictionary<string, string>> Rows(string table)
+		{
+			return Table(table).Values;
 		}
 
 		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>

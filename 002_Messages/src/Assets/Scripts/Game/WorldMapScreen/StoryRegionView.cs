@@ -78,7 +78,15 @@ public class StoryRegionView : MonoBehaviour, IScrollViewContentControllerDataSo
 					{
 						if (missionLaunchSuccess)
 						{
-							BeginStoryMission(region, nodeKey, missionLaunchResponse);
+							// Raiding the node N times (or all) starts the region's raid; any other launch is one battle.
+							if (missionLaunchResponse.raidType == Messages.raid.RxWorldMap_RaidType.NTimes || missionLaunchResponse.raidType == Messages.raid.RxWorldMap_RaidType.All)
+							{
+								BeginStoryRaid(region, nodeKey, missionLaunchResponse);
+							}
+							else
+							{
+								BeginStoryMission(region, nodeKey, missionLaunchResponse);
+							}
 						}
 						else if (missionLaunchResponse.confirmFailReasonStr != string.Empty)
 						{
@@ -88,6 +96,42 @@ public class StoryRegionView : MonoBehaviour, IScrollViewContentControllerDataSo
 				missionLaunch.setTitle(GameDataManager.getLocalizedString(nodeData.GetStringWithDefault("title")));
 			});
 		});
+	}
+
+	/// <summary>
+	/// On success the mission launch screen is popped, and the region starts the raid with the
+	/// server's participants and task; the region's place on the map then opens the raid.
+	/// </summary>
+	private static void BeginStoryRaid(StoryRegion region, string nodeKey, MissionLaunchScreenResult missionLaunchResponse)
+	{
+		region.UpdateLastUsedTeam(missionLaunchResponse.selectedHeroIDs);
+		CommsManager.Instance.RequestServerResponse<Messages.raid.RxWorldMap_RaidRegionResponse>(
+			new Messages.raid.RxWorldMap_RaidStoryRegionRequest()
+			{
+				regionID = region.regionID,
+				nodeKey = nodeKey,
+				heroParticipantIDs = missionLaunchResponse.selectedHeroIDs,
+				airshipID = missionLaunchResponse.selectedAirshipID,
+				raidType = missionLaunchResponse.raidType,
+				raidAmount = missionLaunchResponse.raidType == Messages.raid.RxWorldMap_RaidType.NTimes ? missionLaunchResponse.raidAmount : 0,
+				attackOrder = missionLaunchResponse.lastStageAttackOrder ?? new List<int>()
+			},
+			new CommsManagerNetMessageResponse<Messages.raid.RxWorldMap_RaidRegionResponse>((bool receivedResponse, Messages.raid.RxWorldMap_RaidRegionResponse response) =>
+			{
+				if (receivedResponse && response.success)
+				{
+					ScreenDirector.Director.PopScreen();//mission launch screen
+					region.BeginRaid(response.participants, response.raidTask);
+				}
+				else if (receivedResponse)
+				{
+					BasicDialogPresenter.PresentDefaultBasicDialog("Error", GameDataManager.getLocalizedString(response.failReasonStr));
+				}
+				else
+				{
+					BasicDialogPresenter.PresentBasicConnectionErrorDialog(LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"));
+				}
+			}));
 	}
 
 	private static void BeginStoryMission(StoryRegion region, string nodeKey, MissionLaunchScreenResult missionLaunchResponse)
