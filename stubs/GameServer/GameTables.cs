@@ -25,6 +25,15 @@ namespace GameServer
 			return Table(table).TryGetValue(key, out row) ? row : null;
 		}
 
+		/// <summary>The text of a game data XML file by its name (in any folder of the gamedata_xmldata bundle), or null.</summary>
+		public string XmlText(string name)
+		{
+			string folder = m_folder == null ? null : Path.Combine(Path.GetDirectoryName(m_folder), "gamedata_xmldata");
+			if (folder == null || !Directory.Exists(folder)) return null;
+			foreach (string file in Directory.EnumerateFiles(folder, name + ".xml", SearchOption.AllDirectories)) return File.ReadAllText(file);
+			return null;
+		}
+
 		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>
 		public static long Number(Dictionary<string, string> row, string column)
 		{
