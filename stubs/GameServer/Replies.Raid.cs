@@ -75,9 +75,7 @@ namespace GameServer
 				yield return Failed<RxWorldMap_RaidRegionResponse>("error_no_such_node");
 				yield break;
 			}
-			double multiplier;
-			double.TryParse(node["currencyCostMult"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out multiplier);
-			long cost = (long)(GameTables.Number(difficulty, "energyCost") * multiplier) * request.raidAmount;
+			long cost = (long)(GameTables.Number(difficulty, "energyCost") * Decimal(node, "currencyCostMult")) * request.raidAmount;
 			if (!m_player.AlterCurrency("energy", -cost))
 			{
 				yield return Failed<RxWorldMap_RaidRegionResponse>("error_not_enough_energy");
