@@ -92,7 +92,7 @@ public class StoryRegionView : MonoBehaviour, IScrollViewContentControllerDataSo
 						{
 							BasicDialogPresenter.PresentDefaultBasicDialog("error", missionLaunchResponse.confirmFailReasonStr);
 						}
-					});
+					}, region.IsRaidable());
 				missionLaunch.setTitle(GameDataManager.getLocalizedString(nodeData.GetStringWithDefault("title")));
 			});
 		});
