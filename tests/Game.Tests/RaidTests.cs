@@ -40,6 +40,9 @@ namespace Game.Tests
 			GameSession.Start();
 			WorldMapScreenController map = (WorldMapScreenController)ScreenDirector.Director.currentScreen;
 			GameSession.Click(Place.riftOn);
+			// The panel opens once the map has moved to the region, and lists the region's nodes.
+			Assert.True(GameSession.RunUntil(() => map.storyRegionView.gameObject.activeSelf, 5f));
+			EngineLoop.Frame();
 			Assert.True(GameSession.RunUntil(() => map.storyRegionView.scrollView.GetCells() != null && map.storyRegionView.scrollView.GetCells().Count == 3, 5f));
 			GameSession.Click(map.storyRegionView.scrollView.GetCells().First.Value.button);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "screen " + GameSession.CurrentScreen);
@@ -125,6 +128,58 @@ namespace Game.Tests
 			Assert.Equal(softCurrency + reward, ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
 			Assert.Null(ScreenDirector.Director.currentDialog);
 			Assert.Equal(Example.Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void StoppingARaidBeforeItsBattleIsOverEndsItWithNothingToCollect()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			long energy = player.GetCurrency("energy");
+			long softCurrency = player.GetCurrency("soft_currency");
+			RxRaidTask task = StartRaid(1);
+
+			// Stopping (the stop button's call) keeps only the battles over by then: none, so the raid ends at once.
+			RaidScreenController raid = OpenRaid();
+			Assert.True(raid.stopRaidBtn.gameObject.activeSelf);
+			raid.StopRaid();
+			Assert.True(GameSession.RunUntil(() => ClientRegion.raidTask == null, 10f));
+			Assert.Equal(RxWorldMap_RaidState.Stopped, task.raidState);
+			Assert.False(task.HasRewards());
+			Assert.True(ServerRegion.raidTask.isNull);
+			// The energy stays spent and nothing is won.
+			Assert.Equal(energy - 6, player.GetCurrency("energy"));
+			Assert.Equal(softCurrency, player.GetCurrency("soft_currency"));
+			Assert.Equal(softCurrency, ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			Assert.Equal(Example.Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void TheServerEndsARaidWhenItsLastBattleIsOver()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			RxRaidTask task = StartRaid(1);
+			System.DateTime end = task.CompleteDate();
+			Assert.True(end > ClientTime.CurrentTime());
+
+			// Nobody asks: the server's timed task ends the raid once its battle is over and tells the game.
+			Assert.True(GameSession.RunUntil(() => task.IsComplete(), (float)(end - ClientTime.CurrentTime()).TotalSeconds + 10f), "the raid did not end");
+			Assert.Equal(RxWorldMap_RaidState.Ended, task.raidState);
+			Assert.Equal(RxWorldMap_RaidState.Ended, ServerRegion.raidTask.raidState);
+			Assert.True(ClientTime.CurrentTime() >= end);
+
+			// The region's place then offers the raid's rewards, which collecting hands out.
+			long softCurrency = player.GetCurrency("soft_currency");
+			bool won = task.GetSegments()[0].result == RxMission_MissionResult.Victory;
+			RaidScreenController raid = OpenRaid();
+			Assert.True(raid.claimRewardsBtn.gameObject.activeSelf);
+			Assert.False(raid.speedUpButton.gameObject.activeSelf);
+			raid.EndRaid();
+			Assert.True(GameSession.RunUntil(() => ClientRegion.raidTask == null, 10f));
+			Assert.Equal(softCurrency + (won ? 100 : 0), player.GetCurrency("soft_currency"));
+			Assert.Null(ScreenDirector.Director.currentDialog);
 		}
 	}
 }
