@@ -47,6 +47,7 @@ namespace GameServer
 		public List<RxGukey> ignoreList;
 		public int maxNumFriends;
 		public int maxHeroUsage;
+		public Messages.tournament.RxTournamentStatusMessage tournaments;
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;

@@ -280,11 +280,6 @@ namespace GameServer
 			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = new List<RxTimedDialogs_DialogData>() };
 		}
 
-		RxNetMessageBase On(RxTournament_StatusRequest request)
-		{
-			return new RxTournament_StatusResponse { success = true };
-		}
-
 		RxNetMessageBase On(RxHero_GetPlayerHeroRatingsRequest request)
 		{
 			return new RxHero_GetPlayerHeroRatingsResponse { success = true };
