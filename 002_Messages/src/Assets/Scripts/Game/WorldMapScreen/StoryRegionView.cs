@@ -106,7 +106,10 @@ public class StoryRegionView : MonoBehaviour, IScrollViewContentControllerDataSo
 			{
 				if (receivedResponse && response.success)
 				{
-					ClientAccountData.LocalPlayer.MissionManager.BeginCombat(response.missionInfo, GameDataManager.getLocalizedString(region.RegionTitleID()), missionLaunchResponse.visualize, missionLaunchResponse.lastStageAttackOrder);
+					ClientAccountData.LocalPlayer.MissionManager.BeginCombat(response.missionInfo, GameDataManager.getLocalizedString(region.RegionTitleID()), missionLaunchResponse.visualize, missionLaunchResponse.lastStageAttackOrder, () =>
+					{
+						ScreenDirector.Director.PopScreen(); // the mission launch screen
+					});
 				}
 				else if (receivedResponse)
 				{
