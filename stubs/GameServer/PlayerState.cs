@@ -48,6 +48,7 @@ namespace GameServer
 		public int maxNumFriends;
 		public int maxHeroUsage;
 		public Messages.tournament.RxTournamentStatusMessage tournaments;
+		public Messages.pathoftheancients.RxPathOfTheAncients_PlayerData pathOfTheAncients;
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
