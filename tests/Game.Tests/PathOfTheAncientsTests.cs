@@ -1,0 +1,92 @@
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.MissionLaunch;
+using Assets.Scripts.Game.PathOfTheAncients;
+using Example;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The Path of the Ancients, from its place on the world map: the open path with the player's
+	/// place on it from the server, and its next node's battle fought from the mission launch.
+	/// </summary>
+	public class PathOfTheAncientsTests
+	{
+		[Fact]
+		public void ThePathShowsThePlayersPlaceAndItsNextBattleIsFoughtToTheCheckpoint()
+		{
+			GameSession.Start();
+			// The place (its button calls OnClick) opens the path, whose state the screen asks the server for.
+			Object.FindObjectsOfType<POTAController>().Single().OnClick();
+			Assert.Equal("PathOfTheAncients", GameSession.CurrentScreen);
+			PathOfTheAncientsScreenController screen = (PathOfTheAncientsScreenController)ScreenDirector.Director.currentScreen;
+			PathOfTheAncientsNodeVis[] nodes = null;
+			Assert.True(GameSession.RunUntil(() => (nodes = screen.baseLayoutGroup.GetComponentsInChildren<PathOfTheAncientsNodeVis>(true)).Length == 3, 10f), "the path's nodes did not show");
+
+			// The player has started the path: past the first checkpoint, the battle next, the checkpoint after it locked.
+			PathOfTheAncientsData path = ClientAccountData.LocalPlayer.pathOfTheAncientsData;
+			Assert.Equal("pota001", path.GetCurrentPathID());
+			Assert.Equal("phase2", path.GetCurrentPhaseID());
+			Assert.Equal("pota001", GameSession.Server.Player.pathOfTheAncients.currentPathID);
+			Assert.Equal(new[] { "Start", "The Ancients' Guard", "Checkpoint" }, nodes.Select(n => n.titleText.text));
+			Assert.True(nodes[0].checkmark.gameObject.activeSelf);
+			Assert.True(nodes[1].button.gameObject.activeSelf);
+			Assert.False(nodes[2].button.gameObject.activeSelf);
+			Assert.True(nodes[2].lockImage.gameObject.activeSelf);
+			Assert.Equal("Checkpoints 1/2", screen.checkpointProgressText.text);
+
+			// Tapping the battle opens its mission launch, priced in energy; the player's team fights it.
+			PlayerState player = GameSession.Server.Player;
+			long energy = player.GetCurrency("energy");
+			long softCurrency = player.GetCurrency("soft_currency");
+			GameSession.Click(nodes[1].button);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "screen " + GameSession.CurrentScreen);
+			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Equal("3", launch.confirmButtonCurrencyText.text);
+			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
+			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+			Assert.Equal(energy - 3, player.GetCurrency("energy"));
+			MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
+			MissionInstance mission = combat.getMissionInstance();
+			GameSession.Click(combat.autoplayHUD.autoplayButton);
+			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
+			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
+
+			// The result: a win completes the battle's phase and reaches the checkpoint, whose rewards are paid.
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
+			bool won = mission.missionResult == Messages.mission.RxMission_MissionResult.Victory;
+			Assert.Equal(won ? "complete" : "phase2", player.pathOfTheAncients.currentPhaseID);
+			Assert.Equal(won ? softCurrency + 200 : softCurrency, player.GetCurrency("soft_currency"));
+			Assert.Equal(player.pathOfTheAncients.currentPhaseID, path == ClientAccountData.LocalPlayer.pathOfTheAncientsData ? path.GetCurrentPhaseID() : ClientAccountData.LocalPlayer.pathOfTheAncientsData.GetCurrentPhaseID());
+			EngineLoop.Frame();
+			GameSession.Click(((Assets.Scripts.Game.Combat.RewardDialogController)ScreenDirector.Director.currentDialog).rewardPanel.GetComponent<UnityEngine.UI.Button>());
+
+			// The rewards show as they come (their confirm closes them: the battle's, then on the path the
+			// checkpoint's), and the game goes back to the path.
+			bool checkpointRewardsShown = false;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				ItemRewardDialog rewards = ScreenDirector.Director.currentDialog as ItemRewardDialog;
+				if (rewards != null)
+				{
+					checkpointRewardsShown |= GameSession.CurrentScreen == "PathOfTheAncients";
+					rewards.DialogDidConfirm();
+				}
+				return GameSession.CurrentScreen == "PathOfTheAncients" && ScreenDirector.Director.currentDialog == null && checkpointRewardsShown == won;
+			}, 30f), "screen " + GameSession.CurrentScreen + ", dialog " + ScreenDirector.Director.currentDialog);
+			if (won)
+			{
+				Assert.True(nodes[2].checkmark.gameObject.activeSelf);
+				Assert.Equal("Rank 1 done", screen.checkpointProgressText.text);
+			}
+			screen.OnBackButtonClicked();
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f));
+		}
+	}
+}
