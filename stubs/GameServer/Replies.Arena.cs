@@ -1,6 +1,7 @@
 // The server's answers for the arena: an opponent from the server's other players (the game data's
 // players table) with their team, the battle's ticket for one arena energy, the result's trophies
-// (the rank) and blades by the player's arena tier, and the tier's bounty bought with blades.
+// (the rank) and blades by the player's arena tier, and the tier's bounty bought with blades. The
+// same players' teams are there for a friendly duel (the dueling hall).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -111,6 +112,16 @@ namespace GameServer
 				team.heroes.Add(new RxItem_PlatformHeroItem { type = RxItem_InventoryType.Hero, uniqueID = item.uniqueID, quantity = 1, hero = item });
 			}
 			return team;
+		}
+
+		/// <summary>A team of one of the server's other players (the players table), such as their friendly duel team.</summary>
+		RxNetMessageBase On(RxPVP_GetPVPTeamRequest request)
+		{
+			Dictionary<string, string> row = m_tables.Rows("players").FirstOrDefault(r => IDForKey(r["playerKey"]).ToString() == request.playerID);
+			if (row == null) return Failed<RxPVP_GetPVPTeamResponse>("playerInfoDuel_error_desc");
+			RxPVP_FullTeam team = OtherPlayerTeam(row);
+			team.teamType = request.teamType;
+			return new RxPVP_GetPVPTeamResponse { success = true, playerID = request.playerID, team = team };
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxMission_BeginArenaBattleRequest request)
