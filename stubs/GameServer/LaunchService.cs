@@ -2,6 +2,7 @@
 // bundle's folder under 002_Messages/AssetBundles). A bundle's address is
 // <assetPath><platform>/<manifest version>/<bundle>; the manifest bundle is the one named after the
 // platform, and when no folder of that name ships it is made from the bundle folders, none depending on another.
+// Shared replays are kept in memory: put to <replayPath><file> and got back from there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,7 @@ namespace GameServer
 	{
 		public const string BundlePath = "/bundles/";
 		public const string TrackerPath = "/tracker/tracker.ashx";
+		public const string ReplayPath = "/replays/";
 
 		readonly HttpListener m_listener = new HttpListener();
 		readonly PlayerState m_player;
@@ -27,6 +29,7 @@ namespace GameServer
 		readonly string m_telemetryPath;
 		readonly int m_gamePort;
 		Thread m_thread;
+		readonly Dictionary<string, byte[]> m_replays = new Dictionary<string, byte[]>();
 
 		public LaunchService(int port, string launchPath, string telemetryPath, int gamePort, PlayerState player, string bundleFolder)
 		{
@@ -92,6 +95,26 @@ namespace GameServer
 					Debug.Log("GameServer: game launch for " + m_player.account.accountName);
 					body = Encoding.UTF8.GetBytes(LaunchReply());
 				}
+				else if (path.StartsWith(ReplayPath))
+				{
+					string file = path.Substring(ReplayPath.Length);
+					contentType = "application/octet-stream";
+					lock (m_replays)
+					{
+						if (context.Request.HttpMethod == "PUT")
+						{
+							MemoryStream upload = new MemoryStream();
+							context.Request.InputStream.CopyTo(upload);
+							m_replays[file] = upload.ToArray();
+							body = new byte[0];
+							Debug.Log("GameServer: replay " + file + " shared");
+						}
+						else
+						{
+							m_replays.TryGetValue(file, out body);
+						}
+					}
+				}
 				else if (path == m_telemetryPath || path == TrackerPath)
 				{
 					// Telemetry and the player tracker's reports are taken and dropped.
@@ -143,7 +166,13 @@ namespace GameServer
 					{ "chatGuild", "guild.chat.127.0.0.1" },
 					{ "chatWars", "wars.chat.127.0.0.1" },
 					{ "chatTown", "town.chat.127.0.0.1" },
-					{ "clientvars", new Dictionary<string, object> { { "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath } } }
+					{ "clientvars", new Dictionary<string, object>
+						{
+							{ "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath },
+							{ "replayUploadURL", "http://127.0.0.1:" + Port + ReplayPath },
+							{ "replayDownloadURL", "http://127.0.0.1:" + Port + ReplayPath }
+						}
+					}
 				};
 			}
 			return JsonSerializer.Serialize(reply);

@@ -114,7 +114,16 @@ namespace UnityEngine
 				foreach (object o in src) dst.Add(CopyValue(o, map, depth + 1));
 				return dst;
 			}
-			if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return NewInstance(t);
+			if (typeof(Events.UnityEventBase).IsAssignableFrom(t))
+			{
+				// Runtime listeners stay behind; the persistent calls come along, aimed at the copies.
+				Events.UnityEventBase copy = (Events.UnityEventBase)NewInstance(t);
+				foreach (Events.PersistentCall p in ((Events.UnityEventBase)value).m_persistentCalls)
+				{
+					copy.m_persistentCalls.Add(new Events.PersistentCall { target = (Object)CopyValue(p.target, map, depth + 1), methodName = p.methodName, state = p.state });
+				}
+				return copy;
+			}
 			if (IsSerializableClass(t))
 			{
 				object copy = NewInstance(t);
