@@ -114,7 +114,6 @@ namespace UnityEngine
 				foreach (object o in src) dst.Add(CopyValue(o, map, depth + 1));
 				return dst;
 			}
-			if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return NewInstance(t);
 			if (IsSerializableClass(t))
 			{
 				object copy = NewInstance(t);
