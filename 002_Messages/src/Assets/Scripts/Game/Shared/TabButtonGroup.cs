@@ -29,11 +29,12 @@ namespace Assets.Scripts.Game.Shared
 		private TabButton _currentlySelectedTabButton;
 
 		/// <summary>
-		/// Null until a tab has been selected.
+		/// Until a tab has been selected, the default tab (screens read it when they begin, before the group
+		/// starts), or null with disableDefaultState.
 		/// </summary>
 		public TabButton CurrentlySelectedTabButton
 		{
-			get { return _currentlySelectedTabButton; }
+			get { return _currentlySelectedTabButton != null || disableDefaultState ? _currentlySelectedTabButton : defaultTab; }
 		}
 
 		private void Awake()
@@ -104,7 +105,7 @@ namespace Assets.Scripts.Game.Shared
 		{
 			foreach (TabButton tabButton in tabButtonList)
 			{
-				bool selected = tabButton == _currentlySelectedTabButton;
+				bool selected = tabButton == CurrentlySelectedTabButton;
 				tabButton.ConfigureVisibleButtonImage(selected);
 				tabButton.tabContentObject.NullSafeSetActive(selected);
 			}
