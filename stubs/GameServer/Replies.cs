@@ -396,10 +396,18 @@ namespace GameServer
 				yield return Failed<RxHero_UnequipEquipmentResponse>("error_not_equipped");
 				yield break;
 			}
+			// Priced as the client prices it (GameDataManager.getUnequipCostForEquipment): the item's level row.
+			Dictionary<string, string> row = m_tables.Row("equipment_levels", (item.slotType == RxEquipment_SlotType.crown ? "crown_" : "") + item.stars + "_" + item.level);
+			if (!m_player.AlterCurrency("soft_currency", -(row == null ? 0 : GameTables.Number(row, "unequipPrice"))))
+			{
+				yield return Failed<RxHero_UnequipEquipmentResponse>("error_not_enough_currency");
+				yield break;
+			}
 			hero.equippedSlots.RemoveAll(s => s.itemID == item.uniqueID);
 			item.equippedHeroID = new RxGukey();
 			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
 			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_UnequipEquipmentResponse { success = true, heroId = request.heroId, equipmentId = request.equipmentId };
 		}
 

@@ -1,0 +1,134 @@
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
+using Assets.Scripts.Game.Barracks;
+using Assets.Scripts.Game.EquipmentManagement;
+using Example;
+using GameServer;
+using Messages.equipment;
+using Messages.item;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The heroes and their equipment, from the world map: the HUD's heroes button opens the barracks,
+	/// a hero's info and equipment tabs, and the equipment screen that equips, unequips and upgrades.
+	/// </summary>
+	public class HeroTests
+	{
+		const string Knight = "knight_nature";
+		const string Sword = "c1000000000000000000000000000001";
+
+		[Fact]
+		public void BarracksShowAHeroWhoseSlotEquipsAnItemAndTakesItOffForItsPrice()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			Character knight = ShowHero(barracks, Knight);
+			Barracks_InfoPanel info = barracks.tabButtonGroup.tabButtonList[0].tabContentObject.GetComponent<Barracks_InfoPanel>();
+			Assert.True(info.gameObject.activeInHierarchy);
+			Assert.Equal(knight.localizedName, info.heroInfo.characterNameText.text);
+
+			EquipmentDialogControllerV2 screen = OpenSlot(barracks, RxEquipment_SlotType.weapon);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem sword = player.Equipment(new RxGukey(Sword));
+			long soft = player.GetCurrency("soft_currency");
+
+			// The weapon slot lists the unequipped weapons; the sword's info view equips it.
+			EquipmentScrollViewCell cell = InventoryCell(screen, Sword);
+			GameSession.Click(cell);
+			Assert.True(screen.inventoryItemInfoView.gameObject.activeSelf);
+			EngineLoop.Frame();
+			GameSession.Click(screen.inventoryItemInfoView.itemCell.equipButton);
+			Assert.True(GameSession.RunUntil(() => knight.getEquipmentInSlot(RxEquipment_SlotType.weapon) != null, 10f), "the sword was not equipped");
+			Assert.Equal(knight.uniqueID, sword.equippedHeroID);
+			Assert.Contains(player.Hero(knight.uniqueID).equippedSlots, s => s.itemID == sword.uniqueID && s.slotType == RxEquipment_SlotType.weapon);
+			Assert.Equal(Sword, knight.getEquipmentInSlot(RxEquipment_SlotType.weapon).uniqueID.ToString());
+			Assert.False(screen.inventoryItemInfoView.gameObject.activeSelf);
+
+			// The equipped slot's info button shows the sword, whose unequip asks to pay its price.
+			EquippedItemSlot slot = screen.equippedItemsPanel.equippedItemSlots.First(s => s.slotType == RxEquipment_SlotType.weapon);
+			EngineLoop.Frame();
+			Assert.Same(knight.getEquipmentInSlot(RxEquipment_SlotType.weapon), slot.GetEquipment());
+			GameSession.Click(slot.getInfoButton);
+			Assert.True(screen.equippedItemInfoView.gameObject.activeSelf);
+			EngineLoop.Frame();
+			GameSession.Click(screen.equippedItemInfoView.itemCell.unequipButton);
+			UnequipConfirmDialog confirm = Assert.IsType<UnequipConfirmDialog>(ScreenDirector.Director.currentDialog);
+			int price = GameDataManager.getUnequipCostForEquipment(sword.stars, sword.level, false);
+			Assert.True(price > 0);
+			Assert.Equal(price.ToString(), confirm.costText.text);
+			EngineLoop.Frame();
+			GameSession.Click(confirm.confirmButton);
+			Assert.True(GameSession.RunUntil(() => knight.getEquipmentInSlot(RxEquipment_SlotType.weapon) == null, 10f), "the sword was not taken off");
+			Assert.Equal(new RxGukey(), sword.equippedHeroID);
+			Assert.DoesNotContain(player.Hero(knight.uniqueID).equippedSlots, s => s.itemID == sword.uniqueID);
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
+			Back(screen);
+			Back(barracks);
+		}
+
+		/// <summary>Taps the HUD's heroes button on the world map and waits for the barracks and their heroes.</summary>
+		internal static BarracksScreenController OpenBarracks()
+		{
+			GameSession.Start();
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			MainHUDController hud = ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true);
+			Button heroes = hud.leftButtons.Select(b => b.GetComponent<ScreenNavigator>()).First(n => n.ScreenKeyTarget == "Barracks").GetComponent<Button>();
+			GameSession.Click(heroes);
+			Assert.Equal("Barracks", GameSession.CurrentScreen);
+			BarracksScreenController barracks = (BarracksScreenController)ScreenDirector.Director.currentScreen;
+			int count = ClientAccountData.LocalPlayer.getAllHeroes().Count;
+			Assert.True(GameSession.RunUntil(() => barracks.chooser.scrollView.GetCells() != null && barracks.chooser.scrollView.GetCells().Count == count, 10f), "the barracks did not list the heroes");
+			return barracks;
+		}
+
+		/// <summary>Taps the hero's cell in the barracks' chooser.</summary>
+		internal static Character ShowHero(BarracksScreenController barracks, string heroKey)
+		{
+			CharacterChooserScrollViewContentCell cell = barracks.chooser.scrollView.GetCells().Cast<CharacterChooserScrollViewContentCell>().First(c => c.characterPortraitContainer.character.baseXMLName == heroKey);
+			GameSession.Click(cell);
+			EngineLoop.Frame();
+			return cell.characterPortraitContainer.character;
+		}
+
+		/// <summary>Taps the equipment tab, then the slot, which opens the equipment screen on it.</summary>
+		internal static EquipmentDialogControllerV2 OpenSlot(BarracksScreenController barracks, RxEquipment_SlotType slotType)
+		{
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList.First(t => t.tabData == "equipment"));
+			EquipmentPanel panel = barracks.tabButtonGroup.CurrentlySelectedTabButton.tabContentObject.GetComponent<EquipmentPanel>();
+			Assert.True(panel.gameObject.activeInHierarchy);
+			GameSession.Click(panel.equipment.First(e => e.slot == slotType));
+			Assert.Equal("Equipment", GameSession.CurrentScreen);
+			EngineLoop.Frame();
+			return (EquipmentDialogControllerV2)ScreenDirector.Director.currentScreen;
+		}
+
+		/// <summary>The inventory list's cell of the item, once the list is built.</summary>
+		internal static EquipmentScrollViewCell InventoryCell(EquipmentDialogControllerV2 screen, string itemId)
+		{
+			EquipmentScrollViewCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = screen.inventoryEquipmentScrollView.scrollView.GetCells();
+				cell = cells == null ? null : cells.Cast<EquipmentScrollViewCell>().FirstOrDefault(c => c.GetItem() != null && c.GetItem().uniqueID.ToString() == itemId);
+				return cell != null;
+			}, 10f), "the inventory does not list " + itemId);
+			return cell;
+		}
+
+		/// <summary>Taps the screen's back button.</summary>
+		internal static void Back(ScreenController screen)
+		{
+			Assert.Same(screen, ScreenDirector.Director.currentScreen);
+			GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.True(screen == null || ScreenDirector.Director.currentScreen != screen);
+		}
+	}
+}
