@@ -69,6 +69,29 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Sends a message the client listens for without asking (an update of the player) on every game connection.</summary>
+		public void Send(Engine.Network.RxNetMessageBase message)
+		{
+			DataBinder.Fill(message);
+			lock (m_connections)
+			{
+				foreach (GameConnection c in m_connections)
+				{
+					try
+					{
+						c.Send(message);
+					}
+					catch (System.IO.IOException)
+					{
+						// A client that hung up gets nothing.
+					}
+					catch (ObjectDisposedException)
+					{
+					}
+				}
+			}
+		}
+
 		public void Dispose()
 		{
 			m_gameListener.Stop();
