@@ -23,6 +23,7 @@ namespace Game.Tests
 	public static class GameSession
 	{
 		static Server s_server;
+		static ClientAccountData s_player;
 
 		/// <summary>The server stand-in the game is logged in to; its player state is the server's.</summary>
 		public static Server Server
@@ -42,6 +43,12 @@ namespace Game.Tests
 		{
 			if (s_server != null)
 			{
+				// A test that signs in a player of its own (TestPlayer.SignIn) leaves it as the local
+				// player: the session's comes back.
+				if (ClientAccountData.LocalPlayer != s_player)
+				{
+					typeof(LoginManager).GetField("_localPlayer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(LoginManager.Instance, s_player);
+				}
 				return;
 			}
 			ServerSettings settings = ServerSettings.FromBuildConfig(ServerSettings.FindBuildConfig());
@@ -58,6 +65,7 @@ namespace Game.Tests
 			FirstScene.Register();
 			FirstScene.Load();
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
+			s_player = ClientAccountData.LocalPlayer;
 		}
 
 		/// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
