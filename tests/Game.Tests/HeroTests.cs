@@ -73,6 +73,95 @@ namespace Game.Tests
 			Back(barracks);
 		}
 
+		[Fact]
+		public void AnItemsUpgradeButtonRaisesItsLevelForThePriceOfTheNextLevel()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			ShowHero(barracks, Knight);
+			EquipmentDialogControllerV2 screen = OpenSlot(barracks, RxEquipment_SlotType.weapon);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem sword = player.Equipment(new RxGukey(Sword));
+			int level = sword.level;
+			long soft = player.GetCurrency("soft_currency");
+			// The next level's row of the equipment levels table.
+			int price = GameDataManager.getUpgradeCostForEquipment(sword.stars, level);
+			Assert.Equal(System.Convert.ToInt32(GameDataManager.equipmentLevelsData[sword.stars + "_" + (level + 1)]["soft_currencyRequired"]), price);
+
+			GameSession.Click(InventoryCell(screen, Sword));
+			EngineLoop.Frame();
+			ItemInfoViewItemCell itemCell = screen.inventoryItemInfoView.itemCell;
+			Assert.True(itemCell.upgradeButton.gameObject.activeSelf);
+			Assert.False(itemCell.undeadUpgradeButton.gameObject.activeSelf);
+			GameSession.Click(itemCell.upgradeButton);
+			Equipment item = ClientAccountData.LocalPlayer.getEquipmentByID(sword.uniqueID);
+			Assert.True(GameSession.RunUntil(() => item.level == level + 1, 10f), "the sword was not upgraded");
+			Assert.Equal(level + 1, sword.level);
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			// The button now offers the level after.
+			Assert.Contains(GameDataManager.getUpgradeCostForEquipment(sword.stars, level + 1).ToString(), itemCell.upgradeButtonText.text);
+
+			Back(screen);
+			Back(barracks);
+		}
+
+		[Fact]
+		public void WithoutTheGoldForAnUpgradeTheItemOffersTheGamesDialogAndNothingIsSpent()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			ShowHero(barracks, Knight);
+			EquipmentDialogControllerV2 screen = OpenSlot(barracks, RxEquipment_SlotType.weapon);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem sword = player.Equipment(new RxGukey(Sword));
+			int level = sword.level;
+			int price = GameDataManager.getUpgradeCostForEquipment(sword.stars, level);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			// The player's gold is spent elsewhere, down to one short of the upgrade.
+			ChangeGold(-spent);
+			try
+			{
+				GameSession.Click(InventoryCell(screen, Sword));
+				EngineLoop.Frame();
+				ItemInfoViewItemCell itemCell = screen.inventoryItemInfoView.itemCell;
+				Assert.False(itemCell.upgradeButton.gameObject.activeSelf);
+				Assert.True(itemCell.undeadUpgradeButton.gameObject.activeSelf);
+				GameSession.Click(itemCell.undeadUpgradeButton);
+
+				BasicDialogController dialog = Assert.IsType<BasicDialogController>(ScreenDirector.Director.currentDialog);
+				Assert.Equal(GameDataManager.getLocalizedString("equipment_inventory_upgrade"), dialog.DialogTitleText.text);
+				Assert.Equal(GameDataManager.getLocalizedString("insufficient_currency"), dialog.DialogMessage.text);
+				EngineLoop.Frame();
+				GameSession.Click(dialog.ConfirmButton);
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				Assert.Equal(level, sword.level);
+				Assert.Equal(level, ClientAccountData.LocalPlayer.getEquipmentByID(sword.uniqueID).level);
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
+
+			Back(screen);
+			Back(barracks);
+		}
+
+		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>
+		static void ChangeGold(long amount)
+		{
+			PlayerState player = GameSession.Server.Player;
+			Messages.currency.RxCurrency_Data data;
+			lock (player)
+			{
+				Assert.True(player.AlterCurrency("soft_currency", amount));
+				data = player.CurrencyData();
+			}
+			GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = data });
+			long gold = player.GetCurrency("soft_currency");
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == gold, 5f), "the game did not take the gold update");
+		}
+
 		/// <summary>Taps the HUD's heroes button on the world map and waits for the barracks and their heroes.</summary>
 		internal static BarracksScreenController OpenBarracks()
 		{
