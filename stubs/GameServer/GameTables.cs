@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -23,6 +24,18 @@ namespace GameServer
 		{
 			Dictionary<string, string> row;
 			return Table(table).TryGetValue(key, out row) ? row : null;
+		}
+
+		/// <summary>A number of the game's definitions (game_defs.json), or the default when it has none.</summary>
+		public double Definition(string key, double defaultValue)
+		{
+			string file = m_folder == null ? null : Path.Combine(m_folder, "game_defs.json");
+			if (file == null || !File.Exists(file)) return defaultValue;
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+			{
+				JsonElement value;
+				return doc.RootElement.TryGetProperty(key, out value) && value.ValueKind == JsonValueKind.Number ? value.GetDouble() : defaultValue;
+			}
 		}
 
 		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>

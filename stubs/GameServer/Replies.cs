@@ -267,7 +267,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxStore_AvailableOffersRequest request)
 		{
-			return new RxStore_AvailableOffersResponse { iapProductIDSuffix = "" };
+			return new RxStore_AvailableOffersResponse { offers = m_player.offers, iapProductIDSuffix = "" };
 		}
 
 		RxNetMessageBase On(RxStore_ContextualOffersScheduledRequest request)

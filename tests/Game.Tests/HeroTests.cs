@@ -6,6 +6,7 @@ using Assets.Scripts.Game.EquipmentManagement;
 using Example;
 using GameServer;
 using Messages.equipment;
+using Messages.hero;
 using Messages.item;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,11 +43,11 @@ namespace Game.Tests
 			Assert.True(screen.inventoryItemInfoView.gameObject.activeSelf);
 			EngineLoop.Frame();
 			GameSession.Click(screen.inventoryItemInfoView.itemCell.equipButton);
-			Assert.True(GameSession.RunUntil(() => knight.getEquipmentInSlot(RxEquipment_SlotType.weapon) != null, 10f), "the sword was not equipped");
+			// The equip's reply closes the info view.
+			Assert.True(GameSession.RunUntil(() => !screen.inventoryItemInfoView.gameObject.activeSelf, 10f), "the equip was not answered");
 			Assert.Equal(knight.uniqueID, sword.equippedHeroID);
 			Assert.Contains(player.Hero(knight.uniqueID).equippedSlots, s => s.itemID == sword.uniqueID && s.slotType == RxEquipment_SlotType.weapon);
 			Assert.Equal(Sword, knight.getEquipmentInSlot(RxEquipment_SlotType.weapon).uniqueID.ToString());
-			Assert.False(screen.inventoryItemInfoView.gameObject.activeSelf);
 
 			// The equipped slot's info button shows the sword, whose unequip asks to pay its price.
 			EquippedItemSlot slot = screen.equippedItemsPanel.equippedItemSlots.First(s => s.slotType == RxEquipment_SlotType.weapon);
@@ -62,7 +63,9 @@ namespace Game.Tests
 			Assert.Equal(price.ToString(), confirm.costText.text);
 			EngineLoop.Frame();
 			GameSession.Click(confirm.confirmButton);
-			Assert.True(GameSession.RunUntil(() => knight.getEquipmentInSlot(RxEquipment_SlotType.weapon) == null, 10f), "the sword was not taken off");
+			// The unequip's reply closes the info view.
+			Assert.True(GameSession.RunUntil(() => !screen.equippedItemInfoView.gameObject.activeSelf, 10f), "the unequip was not answered");
+			Assert.Null(knight.getEquipmentInSlot(RxEquipment_SlotType.weapon));
 			Assert.Equal(new RxGukey(), sword.equippedHeroID);
 			Assert.DoesNotContain(player.Hero(knight.uniqueID).equippedSlots, s => s.itemID == sword.uniqueID);
 			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
@@ -145,6 +148,59 @@ namespace Game.Tests
 
 			Back(screen);
 			Back(barracks);
+		}
+
+		[Fact]
+		public void PowerUpFusesAMaterialHeroIntoTheHeroWhoGainsItsExperience()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			Character knight = ShowHero(barracks, Knight);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem target = player.Hero(knight.uniqueID);
+			// A hero in no team and not locked: the material.
+			RxItem_HeroItem material = player.heroes.First(h => h != target && !h.isLocked && !player.teams.Any(t => t.heroes.Contains(h.uniqueID)));
+			Character materialHero = ClientAccountData.LocalPlayer.getHeroByID(material.uniqueID);
+			int materialXp = materialHero.sacrificeXPFusingIntoHero(knight, 0f);
+			Assert.True(materialXp > 0);
+			long xp = target.xp;
+			int level = knight.level;
+			long soft = player.GetCurrency("soft_currency");
+			long price = player.offers.First(o => o.offerID == Character.GetFuseOfferID(knight, materialHero)).price.currencyPairs[0].currencyAmount;
+
+			// The info tab's power-up button goes to fusion with the hero as its target.
+			Barracks_InfoPanel info = barracks.tabButtonGroup.tabButtonList[0].tabContentObject.GetComponent<Barracks_InfoPanel>();
+			Assert.True(info.powerUpButton.gameObject.activeSelf);
+			GameSession.Click(info.powerUpButton);
+			Assert.Equal("Fusion", GameSession.CurrentScreen);
+			Assets.Scripts.Game.Fusion.FusionScreenController fusion = (Assets.Scripts.Game.Fusion.FusionScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Equal(new[] { knight.uniqueID }, fusion.characterChooser.SelectedCharacterIDs);
+
+			// The material's cell puts it in a slot; the power-up button fuses it.
+			CharacterChooserScrollViewContentCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = fusion.characterChooser.scrollView.GetCells();
+				cell = cells == null ? null : cells.Cast<CharacterChooserScrollViewContentCell>().FirstOrDefault(c => c.characterPortraitContainer.character == materialHero);
+				return cell != null;
+			}, 10f), "the chooser does not list the material");
+			GameSession.Click(cell);
+			Assert.Equal(new[] { knight.uniqueID, material.uniqueID }.OrderBy(id => id.ToString()), fusion.characterChooser.SelectedCharacterIDs.OrderBy(id => id.ToString()));
+			Assert.True(fusion.powerupPanelPowerupButton.gameObject.activeSelf);
+			GameSession.Click(fusion.powerupPanelPowerupButton);
+
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.getAllHeroes().All(h => h.uniqueID != material.uniqueID), 10f), "the material was not used up");
+			Assert.DoesNotContain(material, player.heroes);
+			Assert.Equal(xp + materialXp, target.xp);
+			Assert.Equal(xp + materialXp, knight.xp);
+			Assert.True(knight.level > level);
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			Assert.Equal(knight.level.ToString(), fusion.levelText.text);
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
+			// Fusion took the barracks' place: its back button returns to the map.
+			Back(fusion);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
 		}
 
 		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>

@@ -1,0 +1,140 @@
+// The server's answers for the heroes: fusion (materials used up, the target gains their experience),
+// from the game's hero tables as the client reckons them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Engine.Network;
+using Messages.account;
+using Messages.hero;
+using Messages.item;
+using Messages.store;
+
+namespace GameServer
+{
+	public sealed partial class Replies
+	{
+		IEnumerable<RxNetMessageBase> On(RxHero_FusionRequest request)
+		{
+			RxItem_HeroItem target = m_player.Hero(request.targetHeroId);
+			List<RxItem_HeroItem> materials = request.heroIds.Select(id => m_player.Hero(id)).ToList();
+			if (target == null || materials.Count == 0 || materials.Contains(null))
+			{
+				yield return Failed<RxHero_FusionResponse>("error_no_such_hero");
+				yield break;
+			}
+			if (materials.Any(m => m == target || m.isLocked) || materials.Distinct().Count() != materials.Count)
+			{
+				yield return Failed<RxHero_FusionResponse>("error_invalid_material");
+				yield break;
+			}
+			// Each material is priced by the fuse offer for the target's and its stars (Character.GetFuseOfferID).
+			List<RxStore_OfferItem> offers = materials.Select(m => m_player.offers.FirstOrDefault(o => o.offerID == "fuse_target_" + target.stars + "star_material_" + m.stars + "star")).ToList();
+			if (offers.Contains(null))
+			{
+				yield return Failed<RxHero_FusionResponse>("error_offer_not_available");
+				yield break;
+			}
+			List<Messages.currency.RxCurrency_Pair> price = offers.SelectMany(o => o.price.currencyPairs).ToList();
+			if (!m_player.CanAfford(price.GroupBy(p => p.currencyKey).Select(g => new Messages.currency.RxCurrency_Pair { currencyKey = g.Key, currencyAmount = g.Sum(p => p.currencyAmount) })))
+			{
+				yield return Failed<RxHero_FusionResponse>("error_not_enough_currency");
+				yield break;
+			}
+			m_player.Pay(price);
+
+			// The target gains the materials' experience, up to its stars' top level; a material of its
+			// archetype, or a skill hero, also upgrades one of its abilities that is not at its top.
+			long xp = materials.Sum(m => SacrificeXp(m, target));
+			target.xp = Math.Min(target.xp + xp, XpRequired(MaxLevel(target.stars), target.stars));
+			Dictionary<string, string> targetRow = m_tables.Row("heroes", target.heroKey);
+			foreach (RxItem_HeroItem material in materials)
+			{
+				Dictionary<string, string> row = m_tables.Row("heroes", material.heroKey);
+				if (targetRow != null && row != null && (row["archetype"] == targetRow["archetype"] || Flag(row, "skillHero")))
+				{
+					UpgradeAbility(target, targetRow);
+				}
+			}
+
+			foreach (RxItem_HeroItem material in materials)
+			{
+				m_player.heroes.Remove(material);
+				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(material.uniqueID);
+				yield return new RxHero_RemovedMessage { uniqueID = material.uniqueID };
+			}
+			yield return new RxHero_UpdateMessage { hero = target };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxHero_FusionResponse { success = true, bonusXPMultiplier = 0f };
+		}
+
+		/// <summary>
+		/// The experience a material gives (Character.sacrificeXPFusingIntoHero): its level's sacrifice
+		/// experience times its fusion bonus, and an experience hero's same element bonus.
+		/// </summary>
+		long SacrificeXp(RxItem_HeroItem material, RxItem_HeroItem target)
+		{
+			Dictionary<string, string> levelRow = m_tables.Row("hero_levels", material.stars + "_" + Level(material));
+			Dictionary<string, string> heroRow = m_tables.Row("heroes", material.heroKey);
+			if (levelRow == null || heroRow == null) return 0;
+			double bonus = Fraction(heroRow, material.isAscended ? "ascendedFusionXpBonus" : "fusionXpBonus", 1.0);
+			long xp = (long)Math.Round((float)GameTables.Number(levelRow, "sacrificeXp") * (float)bonus, MidpointRounding.ToEven);
+			Dictionary<string, string> targetRow = m_tables.Row("heroes", target.heroKey);
+			if (Flag(heroRow, "xpHero") && targetRow != null && heroRow["element"] == targetRow["element"])
+			{
+				xp = (long)Math.Round(xp * (float)m_tables.Definition("sameElementNonBattleHeroFusionBonus", 0), MidpointRounding.ToEven);
+			}
+			return xp;
+		}
+
+		/// <summary>The hero's level: the highest of its stars whose required experience it has.</summary>
+		int Level(RxItem_HeroItem hero)
+		{
+			int level = 1;
+			for (int l = 2; l <= MaxLevel(hero.stars); l++)
+			{
+				if (XpRequired(l, hero.stars) <= hero.xp) level = l;
+			}
+			return level;
+		}
+
+		int MaxLevel(int stars)
+		{
+			Dictionary<string, string> row = m_tables.Row("hero_stars", stars.ToString(CultureInfo.InvariantCulture));
+			return row == null ? 0 : (int)GameTables.Number(row, "maxLevel");
+		}
+
+		long XpRequired(int level, int stars)
+		{
+			Dictionary<string, string> row = m_tables.Row("hero_levels", stars + "_" + level);
+			return row == null ? long.MaxValue : GameTables.Number(row, "xpRequired");
+		}
+
+		/// <summary>One more upgrade for the first ability below its top (the hero table's ability upgrades).</summary>
+		static void UpgradeAbility(RxItem_HeroItem hero, Dictionary<string, string> heroRow)
+		{
+			for (int i = 0; heroRow.ContainsKey("ability" + (i + 1) + "upgrades"); i++)
+			{
+				while (hero.abilityUpgradeCount.Count <= i) hero.abilityUpgradeCount.Add(0);
+				if (hero.abilityUpgradeCount[i] < GameTables.Number(heroRow, "ability" + (i + 1) + "upgrades"))
+				{
+					hero.abilityUpgradeCount[i]++;
+					return;
+				}
+			}
+		}
+
+		static bool Flag(Dictionary<string, string> row, string column)
+		{
+			string cell;
+			return row.TryGetValue(column, out cell) && string.Equals(cell, "true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		static double Fraction(Dictionary<string, string> row, string column, double defaultValue)
+		{
+			string cell;
+			double value;
+			return row.TryGetValue(column, out cell) && double.TryParse(cell, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+		}
+	}
+}
