@@ -1,11 +1,12 @@
-// The server's answers for the heroes: fusion (materials used up, the target gains their experience),
-// from the game's hero tables as the client reckons them.
+// The server's answers for the heroes and their gear: fusion (materials used up, the target gains
+// their experience) and the sale of items, from the game's tables as the client reckons them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Engine.Network;
 using Messages.account;
+using Messages.equipment;
 using Messages.hero;
 using Messages.item;
 using Messages.store;
@@ -66,6 +67,65 @@ namespace GameServer
 			yield return new RxHero_UpdateMessage { hero = target };
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_FusionResponse { success = true, bonusXPMultiplier = 0f };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxItem_SellItemsRequest request)
+		{
+			List<RxItem_EquipmentItem> equipment = m_player.equipment.Where(e => request.itemIDs.Contains(e.uniqueID)).ToList();
+			List<RxItem_JewelItem> jewels = m_player.jewels.Where(j => request.itemIDs.Contains(j.uniqueID)).ToList();
+			if (equipment.Count + jewels.Count != request.itemIDs.Distinct().Count())
+			{
+				yield return Failed<RxItem_SellItemsResponse>("error_no_such_item");
+				yield break;
+			}
+			if (equipment.Any(e => e.equippedHeroID != new RxGukey()) || jewels.Any(j => j.equippedEquipmentID != new RxGukey()))
+			{
+				yield return Failed<RxItem_SellItemsResponse>("error_item_equipped");
+				yield break;
+			}
+			// An item sells with the jewels set in it (Equipment.getSellPrice).
+			jewels.AddRange(equipment.SelectMany(e => e.jewelSlots).Select(slot => m_player.Jewel(slot.jewelID)).Where(j => j != null));
+			foreach (RxItem_EquipmentItem item in equipment)
+			{
+				string currency;
+				long price = SellPrice(item, out currency);
+				m_player.AlterCurrency(currency, price);
+				m_player.equipment.Remove(item);
+			}
+			foreach (RxItem_JewelItem jewel in jewels)
+			{
+				string currency;
+				long price = SellPrice(jewel, out currency);
+				m_player.AlterCurrency(currency, price);
+				m_player.jewels.Remove(jewel);
+			}
+			yield return new RxEquipment_ItemsRemovedMessage { itemIDs = equipment.Select(e => e.uniqueID).Concat(jewels.Select(j => j.uniqueID)).ToList() };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxItem_SellItemsResponse { success = true };
+		}
+
+		/// <summary>
+		/// An item's price (Equipment.getSellPrice): its level row's sell price in its currency (crown currency
+		/// for a crown, artifact experience for an artifact, else gold) times its rarity's sell modifier.
+		/// </summary>
+		long SellPrice(RxItem_EquipmentItem item, out string currency)
+		{
+			bool crown = item.slotType == RxEquipment_SlotType.crown;
+			bool artifact = !string.IsNullOrEmpty(item.artifactKey);
+			currency = crown ? "crown_currency" : artifact ? "artifact_xp" : "soft_currency";
+			Dictionary<string, string> row = m_tables.Row("equipment_levels", (crown ? "crown_" : "") + item.stars + "_" + item.level);
+			Dictionary<string, string> rarity = m_tables.Row("equipment_rarity", item.rarity.ToString());
+			if (row == null || rarity == null) return 0;
+			return (long)((float)Fraction(row, crown ? "crown_currency_sellPrice" : artifact ? "artifact_xp_sellPrice" : "sellPrice", 0) * (float)Fraction(rarity, "sellPriceMod", 0));
+		}
+
+		/// <summary>A jewel's price (Jewel.getSellPrice): its level row's sell price, in crown currency for an ability jewel.</summary>
+		long SellPrice(RxItem_JewelItem jewel, out string currency)
+		{
+			bool ability = jewel.primaryStat == RxEquipment_StatType.ability;
+			currency = ability ? "crown_currency" : "soft_currency";
+			Dictionary<string, string> row = m_tables.Row("jewel_levels", jewel.stars + "_" + jewel.level);
+			return row == null ? 0 : GameTables.Number(row, ability ? "crown_currency_sellPrice" : "sellPrice");
 		}
 
 		/// <summary>

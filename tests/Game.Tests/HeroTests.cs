@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
@@ -151,6 +152,50 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheSellDialogSellsTheMarkedItemForItsLevelsPriceTimesItsRarity()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			ShowHero(barracks, Knight);
+			EquipmentDialogControllerV2 screen = OpenSlot(barracks, RxEquipment_SlotType.helm);
+			PlayerState player = GameSession.Server.Player;
+			// An unequipped helm of rarity above normal.
+			RxItem_EquipmentItem helm = player.equipment.First(e => e.slotType == RxEquipment_SlotType.helm && e.equippedHeroID == new RxGukey() && e.rarity != RxEquipment_Rarity.Normal);
+			Equipment item = ClientAccountData.LocalPlayer.getEquipmentByID(helm.uniqueID);
+			int price = item.getSellPrice()["soft_currency"];
+			Assert.Equal((int)(float.Parse(GameDataManager.equipmentLevelsData[helm.stars + "_" + helm.level]["sellPrice"].ToString()) * float.Parse(GameDataManager.equipmentRarityData[helm.rarity.ToString()]["sellPriceMod"].ToString())), price);
+			long soft = player.GetCurrency("soft_currency");
+
+			GameSession.Click(screen.sellItemsModeButton);
+			EquipmentSellDialogController sell = Assert.IsType<EquipmentSellDialogController>(ScreenDirector.Director.currentDialog);
+			EquipmentScrollViewCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = sell.inventoryEquipmentScrollView.scrollView.GetCells();
+				cell = cells == null ? null : cells.Cast<EquipmentScrollViewCell>().FirstOrDefault(c => c.GetItem() != null && c.GetItem().uniqueID == helm.uniqueID);
+				return cell != null;
+			}, 10f), "the sell dialog does not list the helm");
+			Assert.False(sell.sellItemsNowButton.interactable);
+			GameSession.Click(cell);
+			Assert.True(cell.checkMarkImage.gameObject.activeSelf);
+			Assert.True(sell.sellItemsNowButton.interactable);
+			GameSession.Click(sell.sellItemsNowButton);
+
+			Assert.True(GameSession.RunUntil(() => sell.sellResultFloatyText.gameObject.activeSelf, 10f), "the sale was not answered");
+			Assert.DoesNotContain(helm, player.equipment);
+			Assert.DoesNotContain(ClientAccountData.LocalPlayer.getEquipmentBySlot(RxEquipment_SlotType.helm), e => e.uniqueID == helm.uniqueID);
+			Assert.Equal(soft + price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft + price, 5f));
+			Assert.False(sell.sellItemsNowButton.interactable);
+
+			EngineLoop.Frame();
+			GameSession.Click(sell.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			Back(screen);
+			Back(barracks);
+		}
+
+		[Fact]
 		public void PowerUpFusesAMaterialHeroIntoTheHeroWhoGainsItsExperience()
 		{
 			BarracksScreenController barracks = OpenBarracks();
@@ -201,6 +246,42 @@ namespace Game.Tests
 			// Fusion took the barracks' place: its back button returns to the map.
 			Back(fusion);
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void TheHeroCollectionShowsEachElementsHeroesCollectedAsTheServerKeepsThem()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			GameSession.Click(barracks.heroCollectionButton);
+			Assets.Scripts.Game.HeroCollection.HeroCollectionDialogController collection = Assert.IsType<Assets.Scripts.Game.HeroCollection.HeroCollectionDialogController>(ScreenDirector.Director.currentDialog);
+			PlayerState player = GameSession.Server.Player;
+
+			// Each element's tab lists its collectible heroes, marked collected for those the player has had.
+			foreach (Assets.Scripts.Game.Shared.TabButton tab in collection.tabGroup.tabButtonList)
+			{
+				EngineLoop.Frame();
+				GameSession.Click(tab);
+				Character.Element element = Character.elementFromString(tab.tabData);
+				List<GameDataManager.HeroCollectionTemplate> templates = GameDataManager.heroCollectionTemplates[element];
+				Assert.NotEmpty(templates);
+				List<Assets.Scripts.Game.HeroCollection.HeroCollectionContentCell> cells = null;
+				Assert.True(GameSession.RunUntil(() =>
+				{
+					var all = collection.scrollView.GetCells();
+					cells = all == null ? null : all.Cast<Assets.Scripts.Game.HeroCollection.HeroCollectionContentCell>().ToList();
+					return cells != null && cells.Count == templates.Count && cells.All(c => c.template != null && c.template.element == element && c.heroImage.gameObject.activeSelf);
+				}, 10f), "the " + tab.tabData + " tab does not show its heroes");
+				foreach (var cell in cells)
+				{
+					bool owned = player.heroes.Any(h => h.heroKey == cell.template.xmlName);
+					Assert.Equal(owned, ClientAccountData.LocalPlayer.isHeroInCollection(cell.template.xmlName));
+				}
+			}
+
+			GameSession.Click(collection.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			Back(barracks);
 		}
 
 		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>
