@@ -369,7 +369,13 @@ namespace GameServer
 				hero.equippedSlots.Add(slot);
 			}
 			RxItem_EquipmentItem replaced = m_player.Equipment(slot.itemID);
-			if (replaced != null && replaced != item)
+			if (replaced != null && replaced != item && request.destroyConfirmed)
+			{
+				// The player chose to destroy what the slot held (EquipmentDestroyConfirmDialog).
+				m_player.equipment.Remove(replaced);
+				yield return new RxEquipment_ItemsRemovedMessage { itemIDs = new List<RxGukey> { replaced.uniqueID } };
+			}
+			else if (replaced != null && replaced != item)
 			{
 				replaced.equippedHeroID = new RxGukey();
 				yield return new RxEquipment_UpdateMessage { updatedEquipment = replaced };

@@ -78,6 +78,63 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EquippingIntoAHeldSlotAsksAndDestroyingRemovesTheHeldItem()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			Character cleric = ShowHero(barracks, "cleric_water");
+			EquipmentDialogControllerV2 screen = OpenSlot(barracks, RxEquipment_SlotType.weapon);
+			PlayerState player = GameSession.Server.Player;
+			// Two weapons no test equips: the first goes in, the second replaces it.
+			RxItem_EquipmentItem first = player.Equipment(new RxGukey("c1000000000000000000000000000004"));
+			RxItem_EquipmentItem second = player.Equipment(new RxGukey("c1000000000000000000000000000005"));
+			Assert.Null(cleric.getEquipmentInSlot(RxEquipment_SlotType.weapon));
+			Equip(screen, first.uniqueID.ToString());
+			Assert.Equal(first.uniqueID, cleric.getEquipmentInSlot(RxEquipment_SlotType.weapon).uniqueID);
+			long soft = player.GetCurrency("soft_currency");
+
+			GameSession.Click(InventoryCell(screen, second.uniqueID.ToString()));
+			EngineLoop.Frame();
+			GameSession.Click(screen.inventoryItemInfoView.itemCell.equipButton);
+			EquipmentDestroyConfirmDialog dialog = Assert.IsType<EquipmentDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
+			Assert.True(dialog.destroyButton.gameObject.activeSelf);
+			Assert.Equal(GameDataManager.getUnequipCostForEquipment(first.stars, first.level, false).ToString(), dialog.replacementCostText.text);
+			EngineLoop.Frame();
+			GameSession.Click(dialog.destroyButton);
+			Assert.True(GameSession.RunUntil(() => !screen.inventoryItemInfoView.gameObject.activeSelf, 10f), "the equip was not answered");
+			Assert.DoesNotContain(first, player.equipment);
+			Assert.Equal(cleric.uniqueID, second.equippedHeroID);
+			Assert.Contains(player.Hero(cleric.uniqueID).equippedSlots, slot => slot.itemID == second.uniqueID);
+			Assert.Equal(second.uniqueID, cleric.getEquipmentInSlot(RxEquipment_SlotType.weapon).uniqueID);
+			Assert.DoesNotContain(ClientAccountData.LocalPlayer.getEquipmentBySlot(RxEquipment_SlotType.weapon), e => e.uniqueID == first.uniqueID);
+			// Destroying costs nothing.
+			Assert.Equal(soft, player.GetCurrency("soft_currency"));
+
+			// The cleric goes back to no weapon.
+			EquippedItemSlot weaponSlot = screen.equippedItemsPanel.equippedItemSlots.First(slot => slot.slotType == RxEquipment_SlotType.weapon);
+			EngineLoop.Frame();
+			GameSession.Click(weaponSlot.getInfoButton);
+			EngineLoop.Frame();
+			GameSession.Click(screen.equippedItemInfoView.itemCell.unequipButton);
+			UnequipConfirmDialog confirm = Assert.IsType<UnequipConfirmDialog>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			GameSession.Click(confirm.confirmButton);
+			Assert.True(GameSession.RunUntil(() => !screen.equippedItemInfoView.gameObject.activeSelf, 10f), "the unequip was not answered");
+			Assert.Null(cleric.getEquipmentInSlot(RxEquipment_SlotType.weapon));
+
+			Back(screen);
+			Back(barracks);
+		}
+
+		/// <summary>Taps the item's inventory cell, then its equip button, and waits for the reply.</summary>
+		static void Equip(EquipmentDialogControllerV2 screen, string itemId)
+		{
+			GameSession.Click(InventoryCell(screen, itemId));
+			EngineLoop.Frame();
+			GameSession.Click(screen.inventoryItemInfoView.itemCell.equipButton);
+			Assert.True(GameSession.RunUntil(() => !screen.inventoryItemInfoView.gameObject.activeSelf, 10f), "the equip was not answered");
+		}
+
+		[Fact]
 		public void AnItemsUpgradeButtonRaisesItsLevelForThePriceOfTheNextLevel()
 		{
 			BarracksScreenController barracks = OpenBarracks();
