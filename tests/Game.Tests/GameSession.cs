@@ -44,10 +44,15 @@ namespace Game.Tests
 			if (s_server != null)
 			{
 				// A test that signs in a player of its own (TestPlayer.SignIn) leaves it as the local
-				// player: the session's comes back.
+				// player: the session's comes back, and what read the other's story progress meanwhile
+				// (the HUD's unlocks) reads the session's again, as after a world map update.
 				if (ClientAccountData.LocalPlayer != s_player)
 				{
 					typeof(LoginManager).GetField("_localPlayer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(LoginManager.Instance, s_player);
+					foreach (Messages.region.RxWorldMap_ServerStoryRegion region in s_server.Player.worldMap.storyRegions)
+					{
+						EventManager.fire(new UpdateStoryProgressMessage(s_player.worldMap.GetStoryRegionForKey(region.regionKey), false, string.Empty));
+					}
 				}
 				return;
 			}
