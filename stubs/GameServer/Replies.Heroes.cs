@@ -1,5 +1,6 @@
 // The server's answers for the heroes and their gear: fusion (materials used up, the target gains
-// their experience) and the sale of items, from the game's tables as the client reckons them.
+// their experience), evolution (a star more) and the sale of items, from the game's tables as the
+// client reckons them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -67,6 +68,63 @@ namespace GameServer
 			yield return new RxHero_UpdateMessage { hero = target };
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_FusionResponse { success = true, bonusXPMultiplier = 0f };
+		}
+
+		IEnumerable<RxNetMessageBase> On(RxHero_EvolveRequest request)
+		{
+			RxItem_HeroItem target = m_player.Hero(request.targetHeroId);
+			List<RxItem_HeroItem> materials = request.heroIds.Select(id => m_player.Hero(id)).ToList();
+			if (target == null || materials.Contains(null))
+			{
+				yield return Failed<RxHero_EvolveResponse>("error_no_such_hero");
+				yield break;
+			}
+			// A hero at its stars' top level evolves with as many heroes of its stars as it has stars
+			// (FusionScreenController.SendEvolveRequest), none an experience, skill or rank hero.
+			Dictionary<string, string> stars = m_tables.Row("hero_stars", target.stars.ToString(CultureInfo.InvariantCulture));
+			Dictionary<string, string> next = m_tables.Row("hero_stars", (target.stars + 1).ToString(CultureInfo.InvariantCulture));
+			if (stars == null || next == null || Level(target) < MaxLevel(target.stars))
+			{
+				yield return Failed<RxHero_EvolveResponse>("error_cannot_evolve");
+				yield break;
+			}
+			if (materials.Count != target.stars || materials.Distinct().Count() != materials.Count || materials.Any(m => m == target || m.isLocked || m.stars != target.stars || IsMaterialHero(m)))
+			{
+				yield return Failed<RxHero_EvolveResponse>("error_invalid_material");
+				yield break;
+			}
+			// Priced by the evolution offer of the hero's stars (hero_stars evolutionOffer).
+			RxStore_OfferItem offer = m_player.offers.FirstOrDefault(o => o.offerID == stars["evolutionOffer"]);
+			if (offer == null)
+			{
+				yield return Failed<RxHero_EvolveResponse>("error_offer_not_available");
+				yield break;
+			}
+			if (!m_player.CanAfford(offer.price.currencyPairs))
+			{
+				yield return Failed<RxHero_EvolveResponse>("error_not_enough_currency");
+				yield break;
+			}
+			m_player.Pay(offer.price.currencyPairs);
+
+			// The hero starts over at the first level of its new stars.
+			target.stars++;
+			target.xp = XpRequired(1, target.stars);
+			foreach (RxItem_HeroItem material in materials)
+			{
+				m_player.heroes.Remove(material);
+				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(material.uniqueID);
+				yield return new RxHero_RemovedMessage { uniqueID = material.uniqueID };
+			}
+			yield return new RxHero_UpdateMessage { hero = target };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxHero_EvolveResponse { success = true };
+		}
+
+		bool IsMaterialHero(RxItem_HeroItem hero)
+		{
+			Dictionary<string, string> row = m_tables.Row("heroes", hero.heroKey);
+			return row != null && (Flag(row, "xpHero") || Flag(row, "skillHero") || Flag(row, "rankHero"));
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxItem_SellItemsRequest request)

@@ -278,14 +278,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { knight.uniqueID }, fusion.characterChooser.SelectedCharacterIDs);
 
 			// The material's cell puts it in a slot; the power-up button fuses it.
-			CharacterChooserScrollViewContentCell cell = null;
-			Assert.True(GameSession.RunUntil(() =>
-			{
-				var cells = fusion.characterChooser.scrollView.GetCells();
-				cell = cells == null ? null : cells.Cast<CharacterChooserScrollViewContentCell>().FirstOrDefault(c => c.characterPortraitContainer.character == materialHero);
-				return cell != null;
-			}, 10f), "the chooser does not list the material");
-			GameSession.Click(cell);
+			ChooseInFusion(fusion, material.uniqueID);
 			Assert.Equal(new[] { knight.uniqueID, material.uniqueID }.OrderBy(id => id.ToString()), fusion.characterChooser.SelectedCharacterIDs.OrderBy(id => id.ToString()));
 			Assert.True(fusion.powerupPanelPowerupButton.gameObject.activeSelf);
 			GameSession.Click(fusion.powerupPanelPowerupButton);
@@ -301,6 +294,47 @@ namespace Game.Tests
 			Assert.Null(ScreenDirector.Director.currentDialog);
 
 			// Fusion took the barracks' place: its back button returns to the map.
+			Back(fusion);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void AHeroAtItsTopLevelEvolvesWithAsManyHeroesOfItsStarsAsItHas()
+		{
+			BarracksScreenController barracks = OpenBarracks();
+			PlayerState player = GameSession.Server.Player;
+			// A hero at the top level of its stars, and heroes of its stars in no team.
+			RxItem_HeroItem target = player.heroes.First(h => ClientAccountData.LocalPlayer.getHeroByID(h.uniqueID).isMaxLevel() && !ClientAccountData.LocalPlayer.getHeroByID(h.uniqueID).isMaxStar());
+			List<RxItem_HeroItem> materials = player.heroes.Where(h => h != target && h.stars == target.stars && h.heroKey == "knight_nature" && !h.isLocked && !player.teams.Any(t => t.heroes.Contains(h.uniqueID))).Take(target.stars).ToList();
+			Assert.Equal(target.stars, materials.Count);
+			int stars = target.stars;
+			long soft = player.GetCurrency("soft_currency");
+			long price = player.offers.First(o => o.offerID == (string)GameDataManager.heroStarsData[stars]["evolutionOffer"]).price.currencyPairs[0].currencyAmount;
+
+			Character hero = ShowHero(barracks, c => c.uniqueID == target.uniqueID);
+			Barracks_InfoPanel info = barracks.tabButtonGroup.tabButtonList[0].tabContentObject.GetComponent<Barracks_InfoPanel>();
+			GameSession.Click(info.powerUpButton);
+			Assets.Scripts.Game.Fusion.FusionScreenController fusion = (Assets.Scripts.Game.Fusion.FusionScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(fusion.evolvePanel.activeSelf);
+			Assert.False(fusion.powerupPanel.activeSelf);
+			foreach (RxItem_HeroItem material in materials)
+			{
+				Assert.False(fusion.evolvePanelEvolveButton.gameObject.activeSelf);
+				ChooseInFusion(fusion, material.uniqueID);
+			}
+			Assert.True(fusion.evolvePanelEvolveButton.gameObject.activeSelf);
+			GameSession.Click(fusion.evolvePanelEvolveButton);
+
+			Assert.True(GameSession.RunUntil(() => hero.stars == stars + 1, 10f), "the hero did not evolve");
+			Assert.Equal(stars + 1, target.stars);
+			Assert.Equal(0, target.xp);
+			Assert.Equal(1, hero.level);
+			Assert.All(materials, m => Assert.DoesNotContain(m, player.heroes));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.getAllHeroes().All(h => materials.All(m => m.uniqueID != h.uniqueID)), 5f), "the materials stayed");
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
 			Back(fusion);
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
 		}
@@ -374,10 +408,28 @@ namespace Game.Tests
 		/// <summary>Taps the hero's cell in the barracks' chooser.</summary>
 		internal static Character ShowHero(BarracksScreenController barracks, string heroKey)
 		{
-			CharacterChooserScrollViewContentCell cell = barracks.chooser.scrollView.GetCells().Cast<CharacterChooserScrollViewContentCell>().First(c => c.characterPortraitContainer.character.baseXMLName == heroKey);
+			return ShowHero(barracks, c => c.baseXMLName == heroKey);
+		}
+
+		internal static Character ShowHero(BarracksScreenController barracks, System.Func<Character, bool> which)
+		{
+			CharacterChooserScrollViewContentCell cell = barracks.chooser.scrollView.GetCells().Cast<CharacterChooserScrollViewContentCell>().First(c => which(c.characterPortraitContainer.character));
 			GameSession.Click(cell);
 			EngineLoop.Frame();
 			return cell.characterPortraitContainer.character;
+		}
+
+		/// <summary>Taps the hero's cell in the fusion screen's chooser, once listed.</summary>
+		static void ChooseInFusion(Assets.Scripts.Game.Fusion.FusionScreenController fusion, RxGukey heroId)
+		{
+			CharacterChooserScrollViewContentCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = fusion.characterChooser.scrollView.GetCells();
+				cell = cells == null ? null : cells.Cast<CharacterChooserScrollViewContentCell>().FirstOrDefault(c => c.characterPortraitContainer.character != null && c.characterPortraitContainer.character.uniqueID == heroId);
+				return cell != null;
+			}, 10f), "the chooser does not list " + heroId);
+			GameSession.Click(cell);
 		}
 
 		/// <summary>Taps the equipment tab, then the slot, which opens the equipment screen on it.</summary>
