@@ -17,7 +17,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The heroes and their equipment, from the world map: the HUD's heroes button opens the barracks,
-	/// a hero's info and equipment tabs, and the equipment screen that equips, unequips and upgrades.
+	/// a hero's info and equipment tabs, the equipment screen that equips, unequips, upgrades and sells,
+	/// the fusion screen the info tab's power-up button opens (fusion, evolution) and the hero collection.
 	/// </summary>
 	public class HeroTests
 	{
