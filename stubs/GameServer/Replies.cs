@@ -267,7 +267,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxStore_AvailableOffersRequest request)
 		{
-			return new RxStore_AvailableOffersResponse { iapProductIDSuffix = "" };
+			return new RxStore_AvailableOffersResponse { offers = m_player.offers, iapProductIDSuffix = "" };
 		}
 
 		RxNetMessageBase On(RxStore_ContextualOffersScheduledRequest request)
@@ -369,7 +369,13 @@ namespace GameServer
 				hero.equippedSlots.Add(slot);
 			}
 			RxItem_EquipmentItem replaced = m_player.Equipment(slot.itemID);
-			if (replaced != null && replaced != item)
+			if (replaced != null && replaced != item && request.destroyConfirmed)
+			{
+				// The player chose to destroy what the slot held (EquipmentDestroyConfirmDialog).
+				m_player.equipment.Remove(replaced);
+				yield return new RxEquipment_ItemsRemovedMessage { itemIDs = new List<RxGukey> { replaced.uniqueID } };
+			}
+			else if (replaced != null && replaced != item)
 			{
 				replaced.equippedHeroID = new RxGukey();
 				yield return new RxEquipment_UpdateMessage { updatedEquipment = replaced };
@@ -396,10 +402,18 @@ namespace GameServer
 				yield return Failed<RxHero_UnequipEquipmentResponse>("error_not_equipped");
 				yield break;
 			}
+			// Priced as the client prices it (GameDataManager.getUnequipCostForEquipment): the item's level row.
+			Dictionary<string, string> row = m_tables.Row("equipment_levels", (item.slotType == RxEquipment_SlotType.crown ? "crown_" : "") + item.stars + "_" + item.level);
+			if (!m_player.AlterCurrency("soft_currency", -(row == null ? 0 : GameTables.Number(row, "unequipPrice"))))
+			{
+				yield return Failed<RxHero_UnequipEquipmentResponse>("error_not_enough_currency");
+				yield break;
+			}
 			hero.equippedSlots.RemoveAll(s => s.itemID == item.uniqueID);
 			item.equippedHeroID = new RxGukey();
 			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
 			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_UnequipEquipmentResponse { success = true, heroId = request.heroId, equipmentId = request.equipmentId };
 		}
 

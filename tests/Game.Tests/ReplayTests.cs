@@ -110,11 +110,11 @@ namespace Game.Tests
 			return replayID;
 		}
 
-		/// <summary>The map's profile button, then the profile's replays button: the saved replays, newest first.</summary>
+		/// <summary>The HUD's profile button, then the profile's replays button: the saved replays, newest first.</summary>
 		static ReplayListDialogController OpenReplayList()
 		{
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
-			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("profileButton").GetComponent<Button>());
+			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("MainHUD/ProfileButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ProfileScreenDialogController, 10f), "the profile did not open");
 			GameSession.Click(ScreenDirector.Director.currentDialog.transform.Find("replaysButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ReplayListDialogController, 10f), "the replays did not open");

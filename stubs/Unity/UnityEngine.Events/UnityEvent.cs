@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine: UnityEvent and UnityAction. Runtime listeners, and the persistent calls a view
-// sets up as the editor does (a method of an object of the view; see Resources.cs), called first.
+// wires as the editor does (a target object and its method), which Instantiate copies onto the copied targets.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,43 +17,85 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[NonSerialized] internal readonly List<Delegate> m_listeners = new List<Delegate>();
-		[NonSerialized] internal readonly List<PersistentCall> m_persistentCalls = new List<PersistentCall>();
+		[SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
 		public void RemoveAllListeners() { m_listeners.Clear(); }
-		public int GetPersistentEventCount() { return m_persistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_persistentCalls[index].methodName; }
-		public void SetPersistentListenerState(int index, UnityEventCallState state) { m_persistentCalls[index].state = state; }
+		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].methodName; }
+		public void SetPersistentListenerState(int index, UnityEventCallState state) { m_PersistentCalls[index].callState = state; }
 
 		protected void AddDelegate(Delegate d) { if (d != null) m_listeners.Add(d); }
 		protected void RemoveDelegate(Delegate d) { m_listeners.Remove(d); }
 
 		/// <summary>
-		/// Calls the persistent calls that are on, then every listener, in the order added; a listener added or
-		/// removed meanwhile counts from the next call.
+		/// Calls the persistent calls, then every listener in the order added; a listener added or removed meanwhile
+		/// counts from the next call.
 		/// </summary>
 		protected void InvokeAll(Action<Delegate> call, params object[] args)
 		{
-			foreach (PersistentCall p in m_persistentCalls.ToArray()) p.Invoke(args);
+			foreach (PersistentCall p in m_PersistentCalls.ToArray()) p.Invoke(args);
 			foreach (Delegate d in m_listeners.ToArray()) call(d);
 		}
 	}
 
-	/// <summary>A call set up in the editor: a public method of an object, taking no arguments or the event's.</summary>
-	internal sealed class PersistentCall
+	/// <summary>
+	/// A call wired in a view: a method of the target, given the view's argument if it names one, else the event's
+	/// arguments if the method takes them, else nothing.
+	/// </summary>
+	[Serializable]
+	internal class PersistentCall
 	{
-		internal Object target;
-		internal string methodName;
-		internal UnityEventCallState state = UnityEventCallState.RuntimeOnly;
+		public Object target;
+		public string methodName;
+		public bool hasArgument;
+		public Object objectArgument;
+		public string argument;
+		public UnityEventCallState callState = UnityEventCallState.RuntimeOnly;
 
 		internal void Invoke(object[] args)
 		{
-			if (state == UnityEventCallState.Off || target == null) return;
-			MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-				.Where(m => m.Name == methodName)
-				.OrderByDescending(m => m.GetParameters().Length)
-				.FirstOrDefault(m => m.GetParameters().Length == 0 || m.GetParameters().Length == args.Length);
-			if (method == null) throw new MissingMethodException(target.GetType().Name, methodName);
-			method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
+			if (callState == UnityEventCallState.Off || target == null) return;
+			MethodInfo[] methods = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(m => m.Name == methodName).ToArray();
+			MethodInfo method;
+			object[] values;
+			if (hasArgument)
+			{
+				method = methods.First(m => m.GetParameters().Length == 1);
+				Type p = method.GetParameters()[0].ParameterType;
+				values = new[] { !ReferenceEquals(objectArgument, null) ? (object)objectArgument : ConvertArgument(p, argument) };
+			}
+			else
+			{
+				method = methods.FirstOrDefault(m => Accepts(m.GetParameters(), args)) ?? methods.First(m => m.GetParameters().Length == 0);
+				values = method.GetParameters().Length == 0 ? new object[0] : args;
+			}
+			try
+			{
+				method.Invoke(target, values);
+			}
+			catch (TargetInvocationException e)
+			{
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw();
+			}
+		}
+
+		static bool Accepts(ParameterInfo[] parameters, object[] args)
+		{
+			if (parameters.Length == 0 || parameters.Length != args.Length) return false;
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] != null && !parameters[i].ParameterType.IsInstanceOfType(args[i])) return false;
+			}
+			return true;
+		}
+
+		static object ConvertArgument(Type t, string value)
+		{
+			if (t == typeof(string)) return value;
+			if (t.IsEnum) return Enum.Parse(t, value, true);
+			if (t == typeof(bool)) return bool.Parse(value);
+			return System.Convert.ChangeType(value, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 
