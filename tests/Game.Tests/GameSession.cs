@@ -56,6 +56,12 @@ namespace Game.Tests
 				}
 				return;
 			}
+			// A test that loaded the game data by hand (TestPlayer) leaves the bundle manager unloading
+			// bundles, which takes it two frames; they end before the first scene replaces that manager.
+			for (int i = 0; i < 3; i++)
+			{
+				EngineLoop.Frame();
+			}
 			ServerSettings settings = ServerSettings.FromBuildConfig(ServerSettings.FindBuildConfig());
 			settings.LaunchPort = 0;
 			settings.GamePort = 0;
