@@ -38,6 +38,13 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>A JSON file of the gamedata bundle (such as the loot tables), or null if it is missing.</summary>
+		public Engine.Network.JsonObject Json(string name)
+		{
+			string file = m_folder == null ? null : Path.Combine(m_folder, name + ".json");
+			return file != null && File.Exists(file) ? new Engine.Network.JsonObject(File.ReadAllText(file)) : null;
+		}
+
 		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>
 		public static long Number(Dictionary<string, string> row, string column)
 		{

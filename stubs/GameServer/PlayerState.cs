@@ -15,6 +15,7 @@ using Messages.item;
 using Messages.permissions;
 using Messages.quest;
 using Messages.store;
+using Messages.voucher;
 using Messages.worldmap;
 
 namespace GameServer
@@ -44,6 +45,8 @@ namespace GameServer
 		public string representativeHeroID;
 		public List<string> unseenHeroes;
 		public List<RxStore_OfferItem> offers;
+		public List<RxStore_ShopLayout> shopLayouts;
+		public List<RxItem_VoucherItem> vouchers;
 		public List<RxGukey> ignoreList;
 		public int maxNumFriends;
 		public int maxHeroUsage;

@@ -253,21 +253,10 @@ namespace GameServer
 			yield return new RxInventory_InventoryDataResponse { success = true };
 		}
 
-		RxNetMessageBase On(RxVoucher_VoucherDataRequest request)
-		{
-			// The player holds no vouchers, so no voucher update precedes the reply.
-			return new RxVoucher_VoucherDataResponse { success = true };
-		}
-
 		IEnumerable<RxNetMessageBase> On(RxEvents_EventsDataRequest request)
 		{
 			yield return new RxEvents_EventsUpdateMessage { nextUpdateTime = DateTime.UtcNow.Date.AddDays(1), events = new List<RxEvents_EventRecord>(), nextEvents = new List<RxEvents_EventRecord>() };
 			yield return new RxEvents_EventsDataResponse { success = true };
-		}
-
-		RxNetMessageBase On(RxStore_AvailableOffersRequest request)
-		{
-			return new RxStore_AvailableOffersResponse { offers = m_player.offers, iapProductIDSuffix = "" };
 		}
 
 		RxNetMessageBase On(RxStore_ContextualOffersScheduledRequest request)
@@ -541,37 +530,6 @@ namespace GameServer
 			building.level++;
 			yield return new RxBuilding_UpdateMessage { building = building };
 			yield return new RxBuilding_UpgradeResponse { success = true };
-		}
-
-		IEnumerable<RxNetMessageBase> On(RxStore_PurchaseOfferRequest request)
-		{
-			// Offers sold for real money go through the store's receipt, which this server never accepts.
-			RxStore_OfferItem offer = m_player.offers.FirstOrDefault(o => o.offerID == request.offerID);
-			if (offer == null || !string.IsNullOrEmpty(offer.iapProductID))
-			{
-				yield return Failed<RxStore_PurchaseOfferResponse>("error_offer_not_available");
-				yield break;
-			}
-			if (!m_player.CanAfford(offer.price.currencyPairs))
-			{
-				yield return Failed<RxStore_PurchaseOfferResponse>("error_not_enough_currency");
-				yield break;
-			}
-			m_player.Pay(offer.price.currencyPairs);
-			RxReward_RewardDefinition rewards = DataBinder.Fill(new RxReward_RewardDefinition());
-			foreach (RxItem_ItemDefinition item in offer.items.Where(i => !string.IsNullOrEmpty(i.currencyKey)))
-			{
-				m_player.AlterCurrency(item.currencyKey, item.quantity);
-				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = item.currencyKey, currencyAmount = item.quantity });
-			}
-			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
-			yield return new RxStore_PurchaseOfferResponse { success = true, rewards = rewards };
-		}
-
-		RxNetMessageBase On(RxInAppPurchases_ProcessPurchaseWithReceiptMessage request)
-		{
-			Debug.Log("GameServer: purchase receipt for " + request.productID + " refused");
-			return Failed<RxInAppPurchases_PurchaseValidatedWithResult>("error_purchase_not_validated");
 		}
 	}
 }
