@@ -152,7 +152,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Gives the player an item of an offer: currency, heroes, or what its loot table rolls that many
-		/// times. The messages that tell the client of new items are added to <paramref name="messages"/>.
+		/// times (a hero, currency or a piece of equipment). The messages that tell the client of new items
+		/// are added to <paramref name="messages"/>.
 		/// </summary>
 		void Grant(RxItem_ItemDefinition item, RxReward_RewardDefinition rewards, List<RxNetMessageBase> messages)
 		{
@@ -163,7 +164,9 @@ namespace GameServer
 				{
 					// A roll may come up empty, as the table's failure chance says.
 					LootTableItem rolled = table.rollLootTableOrNil();
-					if (rolled != null) Grant(rolled.itemDefinition, rewards, messages);
+					if (rolled == null) continue;
+					if (string.IsNullOrEmpty(rolled.itemDefinition.equipmentKey)) Grant(rolled.itemDefinition, rewards, messages);
+					else GrantEquipment(rolled, rewards, messages);
 				}
 			}
 			else if (!string.IsNullOrEmpty(item.currencyKey))
@@ -190,6 +193,34 @@ namespace GameServer
 					messages.Add(new RxItem_AddMessage { itemJson = HeroJson(hero) });
 				}
 			}
+		}
+
+		/// <summary>
+		/// A piece of equipment a loot table rolled: its slot and set from the equipment table, its
+		/// rarity, stars and stat from the roll ("rarity", "stars", "stat_type").
+		/// </summary>
+		void GrantEquipment(LootTableItem rolled, RxReward_RewardDefinition rewards, List<RxNetMessageBase> messages)
+		{
+			Dictionary<string, string> row = m_tables.Row("equipment", rolled.itemDefinition.equipmentKey);
+			JsonObject json = new JsonObject();
+			json.PutString("type", RxItem_InventoryType.Equipment.ToString());
+			json.PutString("uniqueID", RxGukey.NewRandom().ToString());
+			json.PutInt("quantity", 1);
+			json.PutString("equipmentKey", rolled.itemDefinition.equipmentKey);
+			json.PutString("artifactKey", "");
+			json.PutString("equippedHeroID", "");
+			json.PutInt("level", 1);
+			json.PutInt("stars", Convert.ToInt32(rolled.getKeyValue("stars") ?? 1));
+			json.PutString("slotType", row["slotKey"]);
+			json.PutString("setType", row["setKey"]);
+			json.PutString("rarity", (rolled.getKeyValue("rarity") ?? RxEquipment_Rarity.Normal).ToString());
+			json.PutString("statType", rolled.getKeyValue("stat_type").ToString());
+			RxItem_EquipmentItem equipment = new RxItem_EquipmentItem();
+			Equipment.PopulateEquipmentItemFieldsFromJSON(equipment, json);
+			DataBinder.Fill(equipment);
+			m_player.equipment.Add(equipment);
+			rewards.equipmentRewards.Add(equipment);
+			messages.Add(new RxItem_AddMessage { itemJson = json.ToJson() });
 		}
 
 		/// <summary>A hero as the client reads a new item (InventoryItem.factory).</summary>

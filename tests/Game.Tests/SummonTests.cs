@@ -6,6 +6,7 @@ using Assets.Scripts.Game.Summon;
 using Engine.Network;
 using Example;
 using GameServer;
+using Messages.equipment;
 using Messages.hero;
 using Messages.item;
 using Messages.store;
@@ -16,8 +17,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Summoning heroes from the world map's summon button: the summon's offer is paid and the server
-	/// rolls the hero from the game's summon table.
+	/// Summoning heroes and equipment from the world map's summon buttons: the summon's offer is paid
+	/// and the server rolls what it gives from the game's summon tables.
 	/// </summary>
 	public class SummonTests
 	{
@@ -97,6 +98,38 @@ namespace Game.Tests
 			Assert.Equal(scrolls, server.GetCurrency("summon_scroll"));
 			Assert.NotNull(local.getHeroByID(hero.uniqueID));
 			CloseSummon(summon);
+		}
+
+		[Fact]
+		public void AnEquipmentSummonFromTheHudRollsAPieceFromItsTableAndShowsIt()
+		{
+			PlayerState server = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long gold = server.GetCurrency("soft_currency");
+			int equipment = server.equipment.Count;
+
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+			EngineLoop.Frame();
+			ArtifactSummonScreenController summon = (ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Equal("summon_gold_equipment", summon.itemsPanel.GetSummonOfferId());
+
+			GameSession.Click(summon.summon1Button);
+			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.GetCurrentItem() != null, 10f), "nothing summoned was shown");
+			Assert.Equal(equipment + 1, server.equipment.Count);
+			RxItem_EquipmentItem piece = server.equipment.Last();
+			Assert.Contains(piece.equipmentKey, new[] { "sword_power", "helm_hp" });
+			Assert.Equal(RxEquipment_Rarity.Rare, piece.rarity);
+			Assert.Equal(piece.uniqueID, summon.resultsPanel.GetCurrentItem().uniqueID);
+			Assert.True(summon.resultsPanel.equipmentVis.gameObject.activeSelf);
+			Assert.NotNull(local.getEquipmentByID(piece.uniqueID));
+			Assert.Equal(gold - 3000, server.GetCurrency("soft_currency"));
+			Assert.Equal(gold - 3000, local.currency.getCurrency("soft_currency"));
+
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			GameSession.Click(summon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
 		}
 
 		/// <summary>
