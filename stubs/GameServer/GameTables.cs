@@ -38,6 +38,13 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>A JSON file of the gamedata bundle (such as the loot tables), or null if it is missing.</summary>
+		public Engine.Network.JsonObject Json(string name)
+		{
+			string file = m_folder == null ? null : Path.Combine(m_folder, name + ".json");
+			return file != null && File.Exists(file) ? new Engine.Network.JsonObject(File.ReadAllText(file)) : null;
+		}
+
 		/// <summary>The text of a game data XML file by its name (in any folder of the gamedata_xmldata bundle), or null.</summary>
 		public string XmlText(string name)
 		{
