@@ -26,16 +26,23 @@ namespace GameServer
 			return Table(table).TryGetValue(key, out row) ? row : null;
 		}
 
-		/// <summary>A whole number of the game's definitions (game_defs.json), or the fallback when it is not there.</summary>
-		public long GameDef(string key, long fallback)
+		/// <summary>A number of the game's definitions (game_defs.json), or the default when it has none.</summary>
+		public double Definition(string key, double defaultValue)
 		{
 			string file = m_folder == null ? null : Path.Combine(m_folder, "game_defs.json");
-			if (file == null || !File.Exists(file)) return fallback;
-			using (JsonDocument defs = JsonDocument.Parse(File.ReadAllText(file)))
+			if (file == null || !File.Exists(file)) return defaultValue;
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 			{
 				JsonElement value;
-				return defs.RootElement.TryGetProperty(key, out value) && value.ValueKind == JsonValueKind.Number ? (long)value.GetDouble() : fallback;
+				return doc.RootElement.TryGetProperty(key, out value) && value.ValueKind == JsonValueKind.Number ? value.GetDouble() : defaultValue;
 			}
+		}
+
+		/// <summary>A JSON file of the gamedata bundle (such as the loot tables), or null if it is missing.</summary>
+		public Engine.Network.JsonObject Json(string name)
+		{
+			string file = m_folder == null ? null : Path.Combine(m_folder, name + ".json");
+			return file != null && File.Exists(file) ? new Engine.Network.JsonObject(File.ReadAllText(file)) : null;
 		}
 
 		/// <summary>A table's rows in the file's order; none if the table is missing.</summary>

@@ -194,7 +194,7 @@ namespace GameServer
 			RxWorldMap_RaidTask task = region.raidTask;
 			DateTime now = Now();
 			int left = task.segments.Count(s => s.endDate > now);
-			if (!m_player.AlterCurrency("hard_currency", -m_tables.GameDef("mission_raid_speed_up_cost", 5) * left))
+			if (!m_player.AlterCurrency("hard_currency", -(long)m_tables.Definition("mission_raid_speed_up_cost", 5) * left))
 			{
 				yield return Failed<RxWorldMap_RaidSpeedUpResponse>("error_not_enough_currency");
 				yield break;
