@@ -1,7 +1,7 @@
 // The server's answers for the leaderboards: a leaderboard of the game data's leaderboard_data ranks
 // the player and the server's other players (the players table) by the currency it watches, the
 // player's own from their state and the others' from their column of that name. Only the current
-// period is kept.
+// period is kept. The players' summaries, which the boards' cells show, are served here too.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,6 +77,33 @@ namespace GameServer
 				entityRank = own ?? new RxLeaderboardRank { entityID = request.entityID ?? "" },
 				ranks = ranks.Take(request.limit > 0 ? request.limit : ranks.Count).ToList()
 			};
+		}
+
+		RxNetMessageBase On(RxAccount_GetPlayerSummaryRequest request)
+		{
+			List<RxAccount_PlayerSummary> summaries = new List<RxAccount_PlayerSummary>();
+			foreach (string id in request.playerIDs)
+			{
+				if (id == m_player.Gukey.ToString())
+				{
+					summaries.Add(new RxAccount_PlayerSummary
+					{
+						playerID = m_player.Gukey.ToString(),
+						accountName = m_player.account.accountName,
+						accountEmblemID = m_player.account.accountEmblemID,
+						lastGuildID = "",
+						accountXP = m_player.account.accountXp,
+						trophyCount = (int)m_player.GetCurrency("trophy"),
+						vipXP = m_player.account.accountVIPXp,
+						lastSessionStartDate = DateTime.UtcNow,
+						representativeHeroID = m_player.representativeHeroID
+					});
+					continue;
+				}
+				Dictionary<string, string> row = m_tables.Rows("players").FirstOrDefault(r => IDForKey(r["playerKey"]).ToString() == id);
+				if (row != null) summaries.Add(OtherPlayer(row));
+			}
+			return new RxAccount_GetPlayerSummaryResponse { success = true, failReasonStr = "", summaries = summaries };
 		}
 	}
 }

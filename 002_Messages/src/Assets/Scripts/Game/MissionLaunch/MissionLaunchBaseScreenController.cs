@@ -249,7 +249,7 @@ namespace Assets.Scripts.Game.MissionLaunch
 		protected virtual IEnumerator LoadEnemyData(int nodeLevel, int enemyRankModifier=1) {
 			ScreenDirector.Director.RequestWaitingShield(false);
 			int i = 0;
-			confirmButton.GetComponentInChildren<TextMeshProUGUI>().text = GameDataManager.getLocalizedString("missionlaunch_button_battle");
+			confirmButton.GetComponentInChildren<TextMeshProUGUI>(true).text = GameDataManager.getLocalizedString("missionlaunch_button_battle");
 			titleText.text = GameDataManager.getLocalizedString("missionlaunch_title_battle");
 				
 			List<string> poolArchetypes = new List<string>();
