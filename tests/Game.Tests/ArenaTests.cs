@@ -47,7 +47,7 @@ namespace Game.Tests
 			Assert.Equal(trophies < 500 ? "Bronze" : trophies < 1200 ? "Silver" : "Gold", arena.currentRankNameText.text);
 			// The leaderboard ranks the player and the server's other player (40 trophies) by trophies.
 			int rank = trophies >= 40 ? 1 : 2;
-			Assert.Equal("#" + rank, arena.arenaRankingText.text);
+			Assert.Equal(rank.ToString(), arena.arenaRankingText.text);
 			Assert.Equal("Rewards at rank #" + rank, arena.rewardTierText.text);
 			Assert.StartsWith("Season ends in ", arena.seasonExpiresText.text);
 			// The blades the tier's bounty costs.
@@ -81,9 +81,7 @@ namespace Game.Tests
 			MissionInstance mission = combat.getMissionInstance();
 			Assert.Equal(MissionType.Arena, mission.missionInfo.missionType);
 			Assert.Equal(new[] { "goblin_fire", "goblin_water" }, mission.getCharactersFromTeam(Team.TeamType.Opponent).Select(c => c.baseXMLName).OrderBy(k => k));
-			GameSession.Click(combat.autoplayHUD.autoplayButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
+			Autoplay.Fastest(combat.autoplayHUD, mission);
 
 			// The result: a win takes the bronze tier's 30 trophies and 5 blades; a loss gives up to 10 trophies.
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);

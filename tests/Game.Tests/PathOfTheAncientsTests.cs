@@ -54,9 +54,7 @@ namespace Game.Tests
 			Assert.Equal(energy - 3, player.GetCurrency("energy"));
 			MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
 			MissionInstance mission = combat.getMissionInstance();
-			GameSession.Click(combat.autoplayHUD.autoplayButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
+			Autoplay.Fastest(combat.autoplayHUD, mission);
 
 			// The result: a win completes the battle's phase and reaches the checkpoint, whose rewards are paid.
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);

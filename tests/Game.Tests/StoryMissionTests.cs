@@ -43,9 +43,7 @@ namespace Game.Tests
 			// fastest speed.
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
 			MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
-			GameSession.Click(combat.autoplayHUD.autoplayButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
+			Autoplay.Fastest(combat.autoplayHUD, combat.getMissionInstance());
 			Assert.Equal(BaseMissionData.AutoplayState.Active, combat.getMissionInstance().autoPlayState);
 			Assert.Equal(BaseMissionData.AutoplaySpeedSettings.Fastest, combat.getMissionInstance().autoPlaySpeed);
 
