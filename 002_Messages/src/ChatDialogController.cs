@@ -240,7 +240,7 @@ public class ChatDialogController : ChatBaseDialogController, ISelectHandler
 	{
 		bool flag = ClientAccountData.LocalPlayer.MissionManager.currentVisibleInstance == null;
 		JoinAGuildParent.NullSafeSetActive(IsShowingNoGuild);
-		JoinAGuildParent.GetComponentInChildren<global::UnityEngine.UI.Button>().interactable = flag;
+		JoinAGuildParent.GetComponentInChildren<global::UnityEngine.UI.Button>(true).interactable = flag;
 		JoinAGuildParent.FindInChildren("CannotJoinText").NullSafeSetActive(!flag);
 	}
 

@@ -26,10 +26,12 @@ namespace GameServer
 		readonly string m_launchPath;
 		readonly string m_telemetryPath;
 		readonly int m_gamePort;
+		readonly string m_chatHost;
 		Thread m_thread;
 
-		public LaunchService(int port, string launchPath, string telemetryPath, int gamePort, PlayerState player, string bundleFolder)
+		public LaunchService(int port, string launchPath, string telemetryPath, int gamePort, string chatHost, PlayerState player, string bundleFolder)
 		{
+			m_chatHost = chatHost;
 			Port = port;
 			m_launchPath = launchPath;
 			m_telemetryPath = telemetryPath;
@@ -135,14 +137,14 @@ namespace GameServer
 					{ "country", m_player.country },
 					{ "availableRegions", new Dictionary<string, string> { { m_player.region, m_player.region } } },
 					{ "currentRegion", m_player.region },
-					{ "chatHost", "127.0.0.1" },
+					{ "chatHost", m_chatHost },
 					{ "chatUsername", m_player.playerGukey },
 					{ "chatPassword", m_player.accessToken },
 					{ "chatResource", "game" },
-					{ "chatGlobal", "global.chat.127.0.0.1" },
-					{ "chatGuild", "guild.chat.127.0.0.1" },
-					{ "chatWars", "wars.chat.127.0.0.1" },
-					{ "chatTown", "town.chat.127.0.0.1" },
+					{ "chatGlobal", "global.chat." + m_chatHost },
+					{ "chatGuild", "guild.chat." + m_chatHost },
+					{ "chatWars", "wars.chat." + m_chatHost },
+					{ "chatTown", "town.chat." + m_chatHost },
 					{ "clientvars", new Dictionary<string, object> { { "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath } } }
 				};
 			}

@@ -27,7 +27,7 @@ namespace GameServer
 			m_gameListener = new TcpListener(IPAddress.Loopback, settings.GamePort);
 			m_gameListener.Start();
 			GamePort = ((IPEndPoint)m_gameListener.LocalEndpoint).Port;
-			m_launch = new LaunchService(settings.LaunchPort == 0 ? FreePort() : settings.LaunchPort, settings.LaunchPath, settings.TelemetryPath, GamePort, player, settings.BundleFolder);
+			m_launch = new LaunchService(settings.LaunchPort == 0 ? FreePort() : settings.LaunchPort, settings.LaunchPath, settings.TelemetryPath, GamePort, settings.ChatHost, player, settings.BundleFolder);
 		}
 
 		public PlayerState Player { get; private set; }

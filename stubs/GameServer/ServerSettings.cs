@@ -1,5 +1,5 @@
 // Where the server stand-in listens: read from the game's own settings (BuildConfig.json under
-// 002_Messages/Resources), so that the game and the server agree on the launch URL and the game port.
+// 002_Messages/Resources), so that the game and the server agree on the launch URL, the game port and the chat host.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -14,10 +14,12 @@ namespace GameServer
 		public string TelemetryPath = "/telemetry";
 		/// <summary>The game connection's port; 0 takes a free one.</summary>
 		public int GamePort = 9001;
+		/// <summary>The chat host the launch reply names.</summary>
+		public string ChatHost = "127.0.0.1";
 		/// <summary>The folder of the asset bundles (one folder each).</summary>
 		public string BundleFolder;
 
-		/// <summary>Reads GAME_LAUNCH_URL, TELEMETRY_URL and GAME_SERVER_PORT from a BuildConfig settings file.</summary>
+		/// <summary>Reads GAME_LAUNCH_URL, TELEMETRY_URL, GAME_SERVER_PORT and CHAT_HOST from a BuildConfig settings file.</summary>
 		public static ServerSettings FromBuildConfig(string file)
 		{
 			ServerSettings settings = new ServerSettings { BundleFolder = FindUp(Path.Combine("002_Messages", "AssetBundles")) };
@@ -38,6 +40,10 @@ namespace GameServer
 				if (root.TryGetProperty("GAME_SERVER_PORT", out value) && value.ValueKind == JsonValueKind.Number)
 				{
 					settings.GamePort = value.GetInt32();
+				}
+				if (root.TryGetProperty("CHAT_HOST", out value) && value.ValueKind == JsonValueKind.String)
+				{
+					settings.ChatHost = value.GetString();
 				}
 			}
 			return settings;

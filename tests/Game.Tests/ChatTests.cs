@@ -1,72 +1,120 @@
-using System.Collections.Generic;
-using Engine.Network;
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
 using Matrix;
 using Matrix.Xmpp;
 using Matrix.Xmpp.Client;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
 {
-	// One engine frame loop and one local player: tests that run frames take turns.
+	/// <summary>
+	/// Chat as the logged-in game has it: the login connected ChatManager to the chat host of the
+	/// launch reply and joined the global room; the chat dialog shows that room and sends into it.
+	/// Another player is a second chat client of the same chat host.
+	/// </summary>
 	public class ChatTests
 	{
-		const string PlayerGukey = "0123456789abcdef0123456789abcdef";
 		const string OtherGukey = "fedcba9876543210fedcba9876543210";
-		const string ChatHost = "127.0.0.1";
-		const string GlobalChatDomain = "global.127.0.0.1";
-
-		/// <summary>
-		/// The chat part of the launch reply, as the server stand-in sends it.
-		/// </summary>
-		static GameLaunchData LaunchReply()
-		{
-			return new GameLaunchData(new JsonObject(
-				"{\"success\":true,\"clientvars\":{},\"playerGukey\":\"" + PlayerGukey + "\",\"playerAccessToken\":\"token\"," +
-				"\"gameServerHost\":\"127.0.0.1\",\"gameServerPort\":9001,\"availableRegions\":{}," +
-				"\"chatHost\":\"" + ChatHost + "\",\"chatUsername\":\"" + PlayerGukey + "\",\"chatPassword\":\"secret\",\"chatResource\":\"game\"," +
-				"\"chatGlobal\":\"" + GlobalChatDomain + "\",\"chatGuild\":\"guild.127.0.0.1\",\"chatTown\":\"town.127.0.0.1\"}"));
-		}
 
 		[Fact]
-		public void MessageSentToTheGlobalRoomReachesTheChatDialogsRoom()
+		public void AHelloInTheGlobalRoomShowsInTheChatDialog()
 		{
-			// Reading the launch reply consults the first scene's debug manager.
-			new GameObject("DebugManager").AddComponent<DebugManager>();
-			ClientAccountData player = TestPlayer.SignIn(PlayerGukey, "Aria");
-			player.ChatManager.SelectedChatRegion = ChatManager.GLOBAL_CHAT_DEFAULT_REGION;
-			player.ChatManager.PlayerDidLogin(LaunchReply());
+			ChatRoom global = GlobalRoom();
+			ChatDialogController dialog = OpenChatDialog();
 
-			Assert.True(EngineLoop.RunUntil(() =>
-			{
-				IChatRoom global = player.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-				return global != null && global.CanSendMessages;
-			}, 10f));
-
-			// The chat dialog shows the room ChatManager keeps for its channel and listens to it.
-			IChatRoom dialogRoom = player.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-			List<ChatChannelMessage> shown = new List<ChatChannelMessage>();
-			dialogRoom.OnChatMessageReceived += shown.Add;
-
-			// Another player, in the default region's first global room, says hello.
-			XmppClient other = new XmppClient { SetUsername = OtherGukey, SetXmppDomain = ChatHost };
-			other.Open();
-			Jid globalRoom = new Jid("global@" + GlobalChatDomain);
-			new MucManager(other).EnterRoom(globalRoom, "Bryn", null);
+			XmppClient other = Enter(global, "Bryn");
 			other.Send(new Message
 			{
 				Type = MessageType.groupchat,
-				To = globalRoom,
+				To = new Jid(global.RoomName),
 				Body = ChatMessage.JSONChatMessageForParams("Hello from Bryn", "Bryn", OtherGukey)
 			});
 
-			Assert.True(EngineLoop.RunUntil(() => shown.Count > 0, 10f));
-			Assert.Equal("Hello from Bryn", shown[0].MessageText);
-			Assert.Equal("Bryn", shown[0].SenderNickname);
-			Assert.Contains(shown[0], dialogRoom.Messages);
+			Assert.True(GameSession.RunUntil(() => ShownLines(dialog).Any(l => l.Contains("Hello from Bryn")), 10f), "the dialog shows " + string.Join(" | ", ShownLines(dialog)));
+			ChatChannelMessage received = global.Messages.Last();
+			Assert.Equal("Hello from Bryn", received.MessageText);
+			Assert.Equal("Bryn", received.SenderNickname);
 
 			other.Close();
-			player.ChatManager.PlayerDidLogout();
+			CloseDialog(dialog);
+		}
+
+		[Fact]
+		public void AMessageTypedInTheChatDialogReachesAnotherPlayer()
+		{
+			ChatRoom global = GlobalRoom();
+			ChatDialogController dialog = OpenChatDialog();
+
+			XmppClient other = Enter(global, "Bryn");
+			System.Collections.Concurrent.ConcurrentQueue<Message> heard = new System.Collections.Concurrent.ConcurrentQueue<Message>();
+			other.OnMessage += (sender, e) => heard.Enqueue(e.Message);
+
+			// The player taps the input field, types, and leaves the field: the edit ends and the
+			// dialog sends the text to the room it shows.
+			ExecuteEvents.Execute(dialog.inputField.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.selectHandler);
+			dialog.inputField.text = "Hi Bryn";
+			ExecuteEvents.Execute(dialog.inputField.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.deselectHandler);
+
+			Assert.Equal(string.Empty, dialog.inputField.text);
+			Assert.True(GameSession.RunUntil(() => heard.Any(m => m.Body != null && m.Body.Contains("Hi Bryn")), 10f), "the other player heard nothing");
+			ChatMessage sent = new ChatMessage(heard.First(m => m.Body.Contains("Hi Bryn")));
+			Assert.Equal(ClientAccountData.LocalPlayer.AccountName, sent.SenderNickname);
+			Assert.Equal(ClientAccountData.LocalPlayer.NorlarioGukey, sent.SenderGukey);
+			// The room echoes the message back, so the dialog lists it too.
+			Assert.True(GameSession.RunUntil(() => ShownLines(dialog).Any(l => l.Contains("Hi Bryn")), 10f));
+
+			other.Close();
+			CloseDialog(dialog);
+		}
+
+		/// <summary>The global room the login joined, once it can take messages.</summary>
+		static ChatRoom GlobalRoom()
+		{
+			GameSession.Start();
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				IChatRoom room = chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+				return room != null && room.CanSendMessages;
+			}, 10f), "the login did not join the global chat room");
+			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+		}
+
+		/// <summary>The chat dialog, as the world map's chat button opens it.</summary>
+		static ChatDialogController OpenChatDialog()
+		{
+			ChatDialogController dialog = null;
+			ScreenDirector.Director.PushDialogWithKey("ChatDialog", d => dialog = (ChatDialogController)d);
+			Assert.True(GameSession.RunUntil(() => dialog != null && ScreenDirector.Director.currentDialog == dialog, 10f), "the chat dialog did not open");
+			return dialog;
+		}
+
+		/// <summary>Another player's chat client in the room, under the launch reply's chat host.</summary>
+		static XmppClient Enter(ChatRoom room, string nickname)
+		{
+			XmppClient other = new XmppClient { SetUsername = OtherGukey, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
+			bool joined = false;
+			other.OnPresence += (sender, e) => joined |= e.Presence.MucUser != null && e.Presence.MucUser.HasStatus(Matrix.Xmpp.Muc.User.StatusCode.SelfPresence);
+			other.Open();
+			new MucManager(other).EnterRoom(new Jid(room.RoomName), nickname, null);
+			Assert.True(GameSession.RunUntil(() => joined, 10f), "the other player did not enter " + room.RoomName);
+			return other;
+		}
+
+		/// <summary>The text of the message cells the dialog's global list shows.</summary>
+		static string[] ShownLines(ChatDialogController dialog)
+		{
+			return dialog._globalChatScrollView.GetCells().OfType<ChatMessageScrollViewCell>().Where(c => c.gameObject.activeSelf).Select(c => c.messageText.text).ToArray();
+		}
+
+		/// <summary>Taps beside the dialog, which closes it.</summary>
+		static void CloseDialog(ChatDialogController dialog)
+		{
+			GameSession.Click(GameObject.Find("RootCanvas/DirectorParent/DialogDivider").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 		}
 	}
 }
