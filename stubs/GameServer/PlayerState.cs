@@ -9,6 +9,7 @@ using Messages.building;
 using Messages.copyserverdata;
 using Messages.currency;
 using Messages.equipment;
+using Messages.friends;
 using Messages.hero;
 using Messages.inventory;
 using Messages.item;
@@ -47,6 +48,13 @@ namespace GameServer
 		public List<RxGukey> ignoreList;
 		public int maxNumFriends;
 		public int maxHeroUsage;
+
+		// The other players the server knows (their summaries and shared heroes) and, by their player
+		// ids, the player's friends, the players who invited the player and those the player invited.
+		public List<RxFriends_FriendInfo> players;
+		public List<string> friends;
+		public List<string> receivedInvitations;
+		public List<string> sentInvitations;
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
@@ -96,6 +104,24 @@ namespace GameServer
 		public RxCurrency_Data CurrencyData()
 		{
 			return new RxCurrency_Data { currencyPairs = currencies.Select(p => new RxCurrency_Pair { currencyKey = p.currencyKey, currencyAmount = p.currencyAmount }).ToList() };
+		}
+
+		public RxFriends_FriendInfo Player(string playerID) { return players.FirstOrDefault(p => p.accountSummary.playerID == playerID); }
+
+		/// <summary>The player's own summary, as other players see it.</summary>
+		public RxAccount_PlayerSummary Summary()
+		{
+			return new RxAccount_PlayerSummary
+			{
+				playerID = playerGukey,
+				accountName = account.accountName,
+				accountEmblemID = account.accountEmblemID,
+				lastGuildID = "",
+				accountXP = account.accountXp,
+				vipXP = account.accountVIPXp,
+				lastSessionStartDate = DateTime.UtcNow,
+				representativeHeroID = representativeHeroID ?? ""
+			};
 		}
 
 		public RxItem_HeroItem Hero(RxGukey id) { return heroes.FirstOrDefault(h => h.uniqueID == id); }

@@ -204,22 +204,6 @@ namespace GameServer
 			return new RxQuest_LoginDataResponse { success = true, status = m_player.quests };
 		}
 
-		RxNetMessageBase On(RxFriends_ListFriendsRequest request)
-		{
-			DateTime today = DateTime.UtcNow.Date;
-			return new RxFriends_ListFriendsResponse
-			{
-				success = true,
-				friends = new List<RxFriends_FriendInfo>(),
-				maxNumFriends = m_player.maxNumFriends,
-				maxHeroUsage = m_player.maxHeroUsage,
-				lastGiftRollover = today,
-				lastHeroUsedRollover = today,
-				giftsRecipientsForDay = new List<string>(),
-				heroUsedFriendIDsForDay = new List<string>()
-			};
-		}
-
 		RxNetMessageBase On(RxCopyCSVRequest request)
 		{
 			return new RxCopyCSVResponse { success = true, timeSpan = m_player.timeSpans, localization = new List<RxLocalizationData>(), guildwarScheduleData = new List<RxGuildWarScheduleData>() };
@@ -308,12 +292,6 @@ namespace GameServer
 		RxNetMessageBase On(RxPerformance_PingRequest request)
 		{
 			return new RxPerformance_PingResponse();
-		}
-
-		RxNetMessageBase On(RxFriends_ListInvitationsRequest request)
-		{
-			// The player has no friends yet, so no invitations.
-			return new RxFriends_ListInvitationsResponse { success = true, receivedInvitations = new List<RxFriends_InvitationInfo>() };
 		}
 
 		RxNetMessageBase On(RxHero_GetHeroCollectionRequest request)
