@@ -10,6 +10,7 @@ using Messages.copyserverdata;
 using Messages.currency;
 using Messages.equipment;
 using Messages.friends;
+using Messages.guild;
 using Messages.hero;
 using Messages.inventory;
 using Messages.item;
@@ -55,6 +56,11 @@ namespace GameServer
 		public List<string> friends;
 		public List<string> receivedInvitations;
 		public List<string> sentInvitations;
+
+		// The guilds the server knows, their members among the players above; the player is in the
+		// one whose members name the player. A guild the player founds takes guildMaxMembers.
+		public List<RxGuild> guilds;
+		public int guildMaxMembers;
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
@@ -107,6 +113,9 @@ namespace GameServer
 		}
 
 		public RxFriends_FriendInfo Player(string playerID) { return players.FirstOrDefault(p => p.accountSummary.playerID == playerID); }
+
+		/// <summary>The player's guild, or null.</summary>
+		public RxGuild Guild() { return guilds.FirstOrDefault(g => g.members.Any(m => m.playerID == playerGukey)); }
 
 		/// <summary>The player's own summary, as other players see it.</summary>
 		public RxAccount_PlayerSummary Summary()

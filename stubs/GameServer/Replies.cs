@@ -188,12 +188,6 @@ namespace GameServer
 			yield return new RxEquipment_JewelLoginDataResponse();
 		}
 
-		RxNetMessageBase On(RxGuild_GetMyGuildInfoRequest request)
-		{
-			// The player is in no guild: a guild with the default id.
-			return new RxGuild_GetMyGuildInfoResponse { success = true, guild = DataBinder.Fill(new RxGuild()), isLevelChanged = false };
-		}
-
 		RxNetMessageBase On(RxAccount_GetMyPerksRequest request)
 		{
 			return new RxAccount_PerksMessage { perks = m_player.perks };
@@ -213,12 +207,6 @@ namespace GameServer
 		{
 			m_player.account.firstLoadCompleteDate = DateTime.UtcNow;
 			return new RxAccount_FirstLoadCompleteDateResponse { firstLoadCompleteDate = m_player.account.firstLoadCompleteDate };
-		}
-
-		RxNetMessageBase On(RxGuildWar_GetStateRequest request)
-		{
-			// Without a guild there is no war to report.
-			return Failed<RxGuildWar_RefreshStateMessage>("guildwar_no_guild");
 		}
 
 		RxNetMessageBase On(RxLogin_ClientReadyRequest request)
@@ -251,7 +239,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxStore_AvailableOffersRequest request)
 		{
-			return new RxStore_AvailableOffersResponse { iapProductIDSuffix = "" };
+			return new RxStore_AvailableOffersResponse { iapProductIDSuffix = "", offers = m_player.offers };
 		}
 
 		RxNetMessageBase On(RxStore_ContextualOffersScheduledRequest request)

@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
+using Assets.Scripts.Game.MissionLaunch;
+using Example;
+using GameServer;
+using Messages.guild;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Guilds from the world map, for a player in no guild: the guild search suggests the server's open
+	/// guilds and joins one; the guild's hall, members and profile show it; the profile's leave button
+	/// takes the player out again. The server ships the open guild Ironhold (Aria the owner, Cole).
+	/// </summary>
+	public class GuildTests
+	{
+		[Fact]
+		public void APlayerJoinsAGuildFromTheSearchSeesItsHallAndMembersAndLeavesIt()
+		{
+			PlayerState server = StartWithoutGuild();
+			RxGuild suggested;
+			lock (server) suggested = server.guilds.First(g => g.open && g.members.Count < g.maxMembers);
+
+			// The join-guild button opens the guild search, which suggests open guilds.
+			GuildSearchDialogController search = OpenDialog<GuildSearchDialogController>("GuildSearch");
+			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f), "the search suggests " + string.Join(", ", Cells<JoinGuildContentCell>(search.scrollView).Select(c => c.guildName.text)));
+			JoinGuildContentCell cell = Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name);
+			Assert.Equal(GameDataManager.getLocalizedString("guild_search_guild_open"), cell.openStatusText.text);
+
+			// An open guild is joined at once; the game reloads its guild and closes the search.
+			GameSession.Click(cell.joinButton);
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.HasGuild && ScreenDirector.Director.currentDialog == null, 10f), "the player did not join");
+			Assert.Equal(suggested.guildID, ClientAccountData.LocalPlayer.guildData.guildID);
+			Assert.Equal(RxGuild_Grade.member.convertToString(), ClientAccountData.LocalPlayer.guildGrade);
+			lock (server)
+			{
+				Assert.Equal(suggested.guildID, server.Guild().guildID);
+				Assert.Contains(server.Guild().members, m => m.playerID == server.playerGukey && m.grade == "member");
+			}
+			// The guild's chat room is joined with the guild.
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild) != null, 10f));
+
+			// The view-guild button opens the guild's hall, whose header names the guild.
+			ScreenDirector.Director.PushScreenWithKey("GuildMain");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain" && GameObject.Find("GuildMainPrefab") != null, 10f), "the guild's hall did not show");
+			GuildInfoPanel hall = GameObject.Find("GuildMainPrefab").GetComponent<GuildInfoPanel>();
+			Assert.True(GameSession.RunUntil(() => hall.guildNameText.text == suggested.name, 5f));
+
+			// The hall's members building lists the members the server keeps, the player among them.
+			ScreenDirector.Director.PushScreenWithKey("ViewGuildMembers");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildMembers", 10f));
+			ViewGuildMembersScreenController members = (ViewGuildMembersScreenController)ScreenDirector.Director.currentScreen;
+			List<string> memberNames;
+			lock (server) memberNames = server.Guild().members.Select(m => m.playerID == server.playerGukey ? server.account.accountName : server.Player(m.playerID).accountSummary.accountName).OrderBy(n => n).ToList();
+			Assert.True(GameSession.RunUntil(() => Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Count == memberNames.Count, 10f));
+			Assert.Equal(memberNames, Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Select(c => c.playerInfoPanel.playerNameText.text).OrderBy(n => n));
+			Assert.Equal(suggested.name, members.guildName.text);
+			members.OnBackButtonClicked();
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
+
+			// The profile's leave button, once confirmed, takes the player out of the guild.
+			ScreenDirector.Director.PushScreenWithKey("ViewGuildProfile");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
+			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Equal(suggested.name, profile.guildNameText.text);
+			Assert.True(profile.leaveGuildButton.gameObject.activeSelf);
+			Assert.False(profile.disbandGuildButton.gameObject.activeSelf);
+			GameSession.Click(profile.leaveGuildButton);
+			BasicDialogController confirm = WaitForDialog();
+			GameSession.Click(confirm.ConfirmButton);
+
+			// The game goes back to the outpost and says the player left.
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Outpost" && ScreenDirector.Director.currentDialog is BasicDialogController && ScreenDirector.Director.currentDialog != confirm, 10f), "the game did not return to the outpost");
+			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+			Assert.Null(ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild));
+			lock (server)
+			{
+				Assert.Null(server.Guild());
+				Assert.DoesNotContain(server.guilds.First(g => g.guildID == suggested.guildID).members, m => m.playerID == server.playerGukey);
+			}
+			BackToWorldMap();
+		}
+
+		[Fact]
+		public void APlayerFoundsAGuildForItsPriceLeadsItAndDisbandsIt()
+		{
+			PlayerState server = StartWithoutGuild();
+			Messages.store.RxStore_OfferItem offer;
+			long softBefore;
+			lock (server)
+			{
+				offer = server.offers.First(o => o.offerID == "guild_create");
+				softBefore = server.GetCurrency("soft_currency");
+			}
+			Assert.Equal("soft_currency", offer.price.currencyPairs[0].currencyKey);
+			long price = offer.price.currencyPairs[0].currencyAmount;
+			Assert.Equal(softBefore, ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
+			string name = "Wanderers " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+
+			// The guild search's create button opens the founding dialog; the player can pay, so the
+			// create button shows with the price.
+			GuildCreateDialogController create = OpenDialog<GuildCreateDialogController>("GuildCreate");
+			EngineLoop.Frame();
+			Assert.True(create.createGuildButton.gameObject.activeSelf);
+			Assert.False(create.undeadCreateGuildButton.gameObject.activeSelf);
+			create.guildNameInput.text = name;
+			create.guildMottoInput.text = "Onward";
+			GameSession.Click(create.createGuildButton);
+
+			// Once the game has reloaded its guild it says so; confirming opens the guild's hall.
+			BasicDialogController founded = null;
+			Assert.True(GameSession.RunUntil(() => (founded = ScreenDirector.Director.currentDialog as BasicDialogController) != null && founded != create, 10f), "the guild was not founded");
+			EngineLoop.Frame();
+			Assert.Equal(GameDataManager.getLocalizedString("guild_create_success_title"), founded.DialogTitleText.text);
+			GameSession.Click(founded.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain" && ScreenDirector.Director.currentDialog == null, 10f), "the guild's hall did not open");
+
+			Assert.Equal(name, ClientAccountData.LocalPlayer.guildData.name);
+			Assert.Equal("Onward", ClientAccountData.LocalPlayer.guildData.motto);
+			Assert.Equal(RxGuild_Grade.owner.convertToString(), ClientAccountData.LocalPlayer.guildGrade);
+			lock (server)
+			{
+				Assert.Equal(name, server.Guild().name);
+				Assert.Equal(new[] { server.playerGukey }, server.Guild().members.Select(m => m.playerID));
+				Assert.Equal(softBefore - price, server.GetCurrency("soft_currency"));
+			}
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == softBefore - price, 5f));
+
+			// The owner cannot leave, but disbands the guild from its profile.
+			ScreenDirector.Director.PushScreenWithKey("ViewGuildProfile");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
+			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
+			Assert.False(profile.leaveGuildButton.gameObject.activeSelf);
+			Assert.True(profile.disbandGuildButton.gameObject.activeSelf);
+			GameSession.Click(profile.disbandGuildButton);
+			BasicDialogController confirm = WaitForDialog();
+			GameSession.Click(confirm.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Outpost" && ScreenDirector.Director.currentDialog is BasicDialogController && ScreenDirector.Director.currentDialog != confirm, 10f), "the game did not return to the outpost");
+			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+			lock (server)
+			{
+				Assert.Null(server.Guild());
+				Assert.DoesNotContain(server.guilds, g => g.name == name);
+			}
+			BackToWorldMap();
+		}
+
+		[Fact]
+		public void AGuildNameInUseIsRefusedAndThePlayerStaysWithoutGuildAndPrice()
+		{
+			PlayerState server = StartWithoutGuild();
+			string taken;
+			long softBefore;
+			lock (server)
+			{
+				taken = server.guilds.First().name;
+				softBefore = server.GetCurrency("soft_currency");
+			}
+
+			GuildCreateDialogController create = OpenDialog<GuildCreateDialogController>("GuildCreate");
+			EngineLoop.Frame();
+			create.guildNameInput.text = taken.ToUpperInvariant();
+			GameSession.Click(create.createGuildButton);
+
+			BasicDialogController refused = null;
+			Assert.True(GameSession.RunUntil(() => (refused = ScreenDirector.Director.currentDialog as BasicDialogController) != null && refused != create, 10f), "nothing was said");
+			EngineLoop.Frame();
+			Assert.Equal(GameDataManager.getLocalizedString("guild_create_failure_name_unavailable_title"), refused.DialogTitleText.text);
+			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+			lock (server)
+			{
+				Assert.Null(server.Guild());
+				Assert.Equal(softBefore, server.GetCurrency("soft_currency"));
+			}
+
+			GameSession.Click(refused.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == create, 5f));
+			create.OnBackButtonClicked();
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+		}
+
+		/// <summary>The game at the world map, its player in no guild on both sides.</summary>
+		static PlayerState StartWithoutGuild()
+		{
+			GameSession.Start();
+			PlayerState server = GameSession.Server.Player;
+			lock (server) Assert.Null(server.Guild());
+			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+			return server;
+		}
+
+		static T OpenDialog<T>(string key) where T : ScreenDialogController
+		{
+			T dialog = null;
+			ScreenDirector.Director.PushDialogWithKey(key, d => dialog = (T)d);
+			Assert.True(GameSession.RunUntil(() => dialog != null && ScreenDirector.Director.currentDialog == dialog, 10f), key + " did not open");
+			return dialog;
+		}
+
+		static List<T> Cells<T>(ScrollViewContentController list) where T : ScrollViewContentCell
+		{
+			if (list.GetCells() == null) return new List<T>();
+			return list.GetCells().OfType<T>().Where(c => c.gameObject.activeSelf).ToList();
+		}
+
+		static BasicDialogController WaitForDialog()
+		{
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "no dialog showed");
+			EngineLoop.Frame();
+			return (BasicDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>Closes the dialog the outpost shows and goes to the world map, as the outpost's map button does.</summary>
+		static void BackToWorldMap()
+		{
+			BasicDialogController said = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			GameSession.Click(said.ConfirmButton);
+			ScreenDirector.Director.ReplaceRootScreenWithKey(Program.WorldMapScreenKey);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "not back on the world map: " + GameSession.CurrentScreen);
+		}
+	}
+}
