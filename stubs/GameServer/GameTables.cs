@@ -25,6 +25,25 @@ namespace GameServer
 			return Table(table).TryGetValue(key, out row) ? row : null;
 		}
 
+		/// <summary>Every row of a table in file order, for tables whose first column repeats; none if the table is missing.</summary>
+		public List<Dictionary<string, string>> Rows(string table)
+		{
+			List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
+			string file = m_folder == null ? null : Path.Combine(m_folder, table + ".csv");
+			if (file == null || !File.Exists(file)) return rows;
+			string[] lines = File.ReadAllLines(file);
+			List<string> header = Split(lines[0]);
+			for (int i = 1; i < lines.Length; i++)
+			{
+				List<string> cells = Split(lines[i]);
+				if (cells.Count == 0 || cells[0].Length == 0) continue;
+				Dictionary<string, string> row = new Dictionary<string, string>();
+				for (int c = 0; c < header.Count && c < cells.Count; c++) row[header[c]] = cells[c];
+				rows.Add(row);
+			}
+			return rows;
+		}
+
 		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>
 		public static long Number(Dictionary<string, string> row, string column)
 		{

@@ -183,6 +183,33 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 		}
 
+		/// <summary>Joins the first guild the guild search suggests, as a player does there.</summary>
+		internal static RxGuild JoinSuggestedGuild()
+		{
+			PlayerState server = StartWithoutGuild();
+			RxGuild suggested;
+			lock (server) suggested = server.guilds.First(g => g.open && g.members.Count < g.maxMembers);
+			GuildSearchDialogController search = OpenDialog<GuildSearchDialogController>("GuildSearch");
+			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f));
+			GameSession.Click(Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name).joinButton);
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.HasGuild && ScreenDirector.Director.currentDialog == null, 10f), "the player did not join");
+			return suggested;
+		}
+
+		/// <summary>Leaves the player's guild from its profile, and goes back to the world map.</summary>
+		internal static void LeaveGuild()
+		{
+			ScreenDirector.Director.PushScreenWithKey("ViewGuildProfile");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
+			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
+			GameSession.Click(profile.leaveGuildButton);
+			BasicDialogController confirm = WaitForDialog();
+			GameSession.Click(confirm.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Outpost" && ScreenDirector.Director.currentDialog is BasicDialogController && ScreenDirector.Director.currentDialog != confirm, 10f), "the game did not return to the outpost");
+			lock (GameSession.Server.Player) Assert.Null(GameSession.Server.Player.Guild());
+			BackToWorldMap();
+		}
+
 		/// <summary>The game at the world map, its player in no guild on both sides.</summary>
 		static PlayerState StartWithoutGuild()
 		{
