@@ -83,13 +83,12 @@ namespace Game.Tests
 			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
 		}
 
-		/// <summary>The chat dialog, as the world map's chat button opens it.</summary>
+		/// <summary>The chat dialog, from the world map HUD's chat button.</summary>
 		static ChatDialogController OpenChatDialog()
 		{
-			ChatDialogController dialog = null;
-			ScreenDirector.Director.PushDialogWithKey("ChatDialog", d => dialog = (ChatDialogController)d);
-			Assert.True(GameSession.RunUntil(() => dialog != null && ScreenDirector.Director.currentDialog == dialog, 10f), "the chat dialog did not open");
-			return dialog;
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).chatHudButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat dialog did not open");
+			return (ChatDialogController)ScreenDirector.Director.currentDialog;
 		}
 
 		/// <summary>Another player's chat client in the room, under the launch reply's chat host.</summary>
@@ -110,10 +109,10 @@ namespace Game.Tests
 			return dialog._globalChatScrollView.GetCells().OfType<ChatMessageScrollViewCell>().Where(c => c.gameObject.activeSelf).Select(c => c.messageText.text).ToArray();
 		}
 
-		/// <summary>Taps beside the dialog, which closes it.</summary>
+		/// <summary>The dialog's close button.</summary>
 		static void CloseDialog(ChatDialogController dialog)
 		{
-			GameSession.Click(GameObject.Find("RootCanvas/DirectorParent/DialogDivider").GetComponent<UnityEngine.UI.Button>());
+			GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 		}
 	}

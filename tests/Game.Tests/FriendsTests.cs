@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Shared;
-using Assets.Scripts.Game.WorldMapScreen;
 using Assets.Scripts.Logic;
 using Example;
 using GameServer;
@@ -82,9 +81,10 @@ namespace Game.Tests
 			lock (server) stranger = server.players.Select(p => p.accountSummary).First(p => !server.friends.Contains(p.playerID) && !server.receivedInvitations.Contains(p.playerID));
 
 			// The friend list's find-friends button opens the search screen.
-			FriendsSearchScreenController search = null;
-			ScreenDirector.Director.PushScreenWithKey("FriendsSearch", s => search = (FriendsSearchScreenController)s);
-			Assert.True(GameSession.RunUntil(() => search != null && GameSession.CurrentScreen == "FriendsSearch", 10f));
+			Assert.True(GameSession.RunUntil(() => Panel<FriendsListPanel>(screen).findFriendsButton.gameObject.activeSelf, 10f));
+			GameSession.Click(Panel<FriendsListPanel>(screen).findFriendsButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "FriendsSearch", 10f));
+			FriendsSearchScreenController search = (FriendsSearchScreenController)ScreenDirector.Director.currentScreen;
 			// It suggests players first; the refresh button comes back with the suggestions.
 			Assert.True(GameSession.RunUntil(() => search.refreshButton.interactable, 10f));
 
@@ -100,7 +100,7 @@ namespace Game.Tests
 			Assert.False(cell.inviteButton.interactable);
 			lock (server) Assert.Contains(stranger.playerID, server.sentInvitations);
 
-			search.OnBackButtonClicked();
+			GameSession.Click(search.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Friends", 10f));
 			Leave(screen);
 		}
@@ -140,11 +140,11 @@ namespace Game.Tests
 			Leave(screen);
 		}
 
-		/// <summary>The friends screen, as the world map opens it.</summary>
+		/// <summary>The friends screen, from the world map HUD's friends button.</summary>
 		static FriendsScreenController OpenFriendsScreen()
 		{
 			GameSession.Start();
-			((WorldMapScreenController)ScreenDirector.Director.currentScreen).NavigateToSubscene("friends", null);
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).friendsButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Friends", 10f), "the friends screen did not open; the screen is " + GameSession.CurrentScreen);
 			return (FriendsScreenController)ScreenDirector.Director.currentScreen;
 		}
@@ -177,7 +177,7 @@ namespace Game.Tests
 		/// <summary>The screen's back button: back to the world map.</summary>
 		static void Leave(ScreenController screen)
 		{
-			screen.OnBackButtonClicked();
+			GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "not back on the world map: " + GameSession.CurrentScreen);
 		}
 	}

@@ -25,8 +25,8 @@ namespace Game.Tests
 			RxGuild suggested;
 			lock (server) suggested = server.guilds.First(g => g.open && g.members.Count < g.maxMembers);
 
-			// The join-guild button opens the guild search, which suggests open guilds.
-			GuildSearchDialogController search = OpenDialog<GuildSearchDialogController>("GuildSearch");
+			// The HUD's join-guild button opens the guild search, which suggests open guilds.
+			GuildSearchDialogController search = OpenGuildSearch();
 			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f), "the search suggests " + string.Join(", ", Cells<JoinGuildContentCell>(search.scrollView).Select(c => c.guildName.text)));
 			JoinGuildContentCell cell = Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name);
 			Assert.Equal(GameDataManager.getLocalizedString("guild_search_guild_open"), cell.openStatusText.text);
@@ -44,14 +44,17 @@ namespace Game.Tests
 			// The guild's chat room is joined with the guild.
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild) != null, 10f));
 
-			// The view-guild button opens the guild's hall, whose header names the guild.
-			ScreenDirector.Director.PushScreenWithKey("GuildMain");
+			// The HUD now offers the view-guild button instead, which opens the guild's hall, whose
+			// header names the guild.
+			MainHUDController hud = Hud();
+			Assert.True(GameSession.RunUntil(() => hud.ViewGuildButton.gameObject.activeSelf && !hud.JoinGuildButton.gameObject.activeSelf, 5f));
+			GameSession.Click(hud.ViewGuildButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain" && GameObject.Find("GuildMainPrefab") != null, 10f), "the guild's hall did not show");
 			GuildInfoPanel hall = GameObject.Find("GuildMainPrefab").GetComponent<GuildInfoPanel>();
 			Assert.True(GameSession.RunUntil(() => hall.guildNameText.text == suggested.name, 5f));
 
 			// The hall's members building lists the members the server keeps, the player among them.
-			ScreenDirector.Director.PushScreenWithKey("ViewGuildMembers");
+			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "MembersButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildMembers", 10f));
 			ViewGuildMembersScreenController members = (ViewGuildMembersScreenController)ScreenDirector.Director.currentScreen;
 			List<string> memberNames;
@@ -59,11 +62,12 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Count == memberNames.Count, 10f));
 			Assert.Equal(memberNames, Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Select(c => c.playerInfoPanel.playerNameText.text).OrderBy(n => n));
 			Assert.Equal(suggested.name, members.guildName.text);
-			members.OnBackButtonClicked();
+			GameSession.Click(Button(members, "BackButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
 
-			// The profile's leave button, once confirmed, takes the player out of the guild.
-			ScreenDirector.Director.PushScreenWithKey("ViewGuildProfile");
+			// The hall's profile building; its leave button, once confirmed, takes the player out of
+			// the guild.
+			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "ProfileButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
 			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
 			Assert.Equal(suggested.name, profile.guildNameText.text);
@@ -103,8 +107,7 @@ namespace Game.Tests
 
 			// The guild search's create button opens the founding dialog; the player can pay, so the
 			// create button shows with the price.
-			GuildCreateDialogController create = OpenDialog<GuildCreateDialogController>("GuildCreate");
-			EngineLoop.Frame();
+			GuildCreateDialogController create = OpenGuildCreate();
 			Assert.True(create.createGuildButton.gameObject.activeSelf);
 			Assert.False(create.undeadCreateGuildButton.gameObject.activeSelf);
 			create.guildNameInput.text = name;
@@ -130,8 +133,8 @@ namespace Game.Tests
 			}
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == softBefore - price, 5f));
 
-			// The owner cannot leave, but disbands the guild from its profile.
-			ScreenDirector.Director.PushScreenWithKey("ViewGuildProfile");
+			// The owner cannot leave, but disbands the guild from the hall's profile building.
+			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "ProfileButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
 			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
 			Assert.False(profile.leaveGuildButton.gameObject.activeSelf);
@@ -161,8 +164,8 @@ namespace Game.Tests
 				softBefore = server.GetCurrency("soft_currency");
 			}
 
-			GuildCreateDialogController create = OpenDialog<GuildCreateDialogController>("GuildCreate");
-			EngineLoop.Frame();
+			GuildCreateDialogController create = OpenGuildCreate();
+			GuildSearchDialogController search = (GuildSearchDialogController)ScreenDirector.Director.DialogsOnStack().First(d => d is GuildSearchDialogController);
 			create.guildNameInput.text = taken.ToUpperInvariant();
 			GameSession.Click(create.createGuildButton);
 
@@ -177,9 +180,12 @@ namespace Game.Tests
 				Assert.Equal(softBefore, server.GetCurrency("soft_currency"));
 			}
 
+			// Closing the founding dialog and the search leaves the world map as it was.
 			GameSession.Click(refused.ConfirmButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == create, 5f));
-			create.OnBackButtonClicked();
+			GameSession.Click(Button(create, "CloseButton"));
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == search, 5f));
+			GameSession.Click(Button(search, "CloseButton"));
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 		}
 
@@ -189,17 +195,19 @@ namespace Game.Tests
 			PlayerState server = StartWithoutGuild();
 			RxGuild suggested;
 			lock (server) suggested = server.guilds.First(g => g.open && g.members.Count < g.maxMembers);
-			GuildSearchDialogController search = OpenDialog<GuildSearchDialogController>("GuildSearch");
+			GuildSearchDialogController search = OpenGuildSearch();
 			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f));
 			GameSession.Click(Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name).joinButton);
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.HasGuild && ScreenDirector.Director.currentDialog == null, 10f), "the player did not join");
 			return suggested;
 		}
 
-		/// <summary>Leaves the player's guild from its profile, and goes back to the world map.</summary>
+		/// <summary>Leaves the player's guild from its hall's profile, and goes back to the world map.</summary>
 		internal static void LeaveGuild()
 		{
-			ScreenDirector.Director.PushScreenWithKey("ViewGuildProfile");
+			GameSession.Click(Hud().ViewGuildButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
+			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "ProfileButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
 			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
 			GameSession.Click(profile.leaveGuildButton);
@@ -220,12 +228,36 @@ namespace Game.Tests
 			return server;
 		}
 
-		static T OpenDialog<T>(string key) where T : ScreenDialogController
+		static MainHUDController Hud()
 		{
-			T dialog = null;
-			ScreenDirector.Director.PushDialogWithKey(key, d => dialog = (T)d);
-			Assert.True(GameSession.RunUntil(() => dialog != null && ScreenDirector.Director.currentDialog == dialog, 10f), key + " did not open");
-			return dialog;
+			return ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true);
+		}
+
+		/// <summary>A button of a view that no field holds (its back, close, building... button).</summary>
+		static UnityEngine.UI.Button Button(Component view, string name)
+		{
+			return view.transform.Find(name).GetComponent<UnityEngine.UI.Button>();
+		}
+
+		/// <summary>The guild search, from the world map HUD's join-guild button.</summary>
+		static GuildSearchDialogController OpenGuildSearch()
+		{
+			// Without a guild the HUD offers the join-guild button, not the view-guild one.
+			MainHUDController hud = Hud();
+			Assert.True(GameSession.RunUntil(() => hud.JoinGuildButton.gameObject.activeSelf && !hud.ViewGuildButton.gameObject.activeSelf, 5f), "the HUD offers no join-guild button");
+			GameSession.Click(hud.JoinGuildButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildSearchDialogController, 10f), "the guild search did not open");
+			return (GuildSearchDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>The founding dialog, from the guild search's create button.</summary>
+		static GuildCreateDialogController OpenGuildCreate()
+		{
+			GuildSearchDialogController search = OpenGuildSearch();
+			GameSession.Click(Button(search, "CreateButton"));
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildCreateDialogController, 10f), "the founding dialog did not open");
+			EngineLoop.Frame();
+			return (GuildCreateDialogController)ScreenDirector.Director.currentDialog;
 		}
 
 		static List<T> Cells<T>(ScrollViewContentController list) where T : ScrollViewContentCell
@@ -241,13 +273,14 @@ namespace Game.Tests
 			return (BasicDialogController)ScreenDirector.Director.currentDialog;
 		}
 
-		/// <summary>Closes the dialog the outpost shows and goes to the world map, as the outpost's map button does.</summary>
+		/// <summary>Closes the dialog the outpost shows and goes to the world map by the outpost's map button.</summary>
 		static void BackToWorldMap()
 		{
 			BasicDialogController said = (BasicDialogController)ScreenDirector.Director.currentDialog;
 			EngineLoop.Frame();
 			GameSession.Click(said.ConfirmButton);
-			ScreenDirector.Director.ReplaceRootScreenWithKey(Program.WorldMapScreenKey);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "MapButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "not back on the world map: " + GameSession.CurrentScreen);
 		}
 	}

@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.GuildWar;
-using Assets.Scripts.Game.WorldMapScreen;
 using Example;
 using GameServer;
 using Messages.guild;
@@ -49,9 +48,9 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("guildwar_territory_center"), territory.titleText.text);
 			Assert.True(GameSession.RunUntil(() => territory.territoryPanel.scrollView.GetCells() != null && territory.territoryPanel.scrollView.GetCells().Count == war.getTerritoryByID("center").nodes.Count, 10f));
 
-			GameSession.Click(GameObject.Find("RootCanvas/DirectorParent/DialogDivider").GetComponent<Button>());
+			GameSession.Click(territory.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
-			screen.OnBackButtonClicked();
+			GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f));
 			GuildTests.LeaveGuild();
 		}
@@ -66,15 +65,15 @@ namespace Game.Tests
 			OpenWarPlace();
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildSearchDialogController, 10f), "the guild search did not open");
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
-			ScreenDirector.Director.currentDialog.OnBackButtonClicked();
+			GameSession.Click(ScreenDirector.Director.currentDialog.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 		}
 
-		/// <summary>The world map's guild war place.</summary>
+		/// <summary>Taps the world map's guild war place on its board.</summary>
 		static void OpenWarPlace()
 		{
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
-			((WorldMapScreenController)ScreenDirector.Director.currentScreen).NavigateToSubscene("war", null);
+			GameSession.Click(GameObject.Find("WorldMapBoard").GetComponent<WorldMapBoard>().guildWarController.GetComponent<Button>());
 		}
 	}
 }
