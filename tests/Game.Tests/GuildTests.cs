@@ -21,72 +21,29 @@ namespace Game.Tests
 		[Fact]
 		public void APlayerJoinsAGuildFromTheSearchSeesItsHallAndMembersAndLeavesIt()
 		{
-			PlayerState server = StartWithoutGuild();
-			RxGuild suggested;
-			lock (server) suggested = server.guilds.First(g => g.open && g.members.Count < g.maxMembers);
-
-			// The HUD's join-guild button opens the guild search, which suggests open guilds.
-			GuildSearchDialogController search = OpenGuildSearch();
-			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f), "the search suggests " + string.Join(", ", Cells<JoinGuildContentCell>(search.scrollView).Select(c => c.guildName.text)));
-			JoinGuildContentCell cell = Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name);
-			Assert.Equal(GameDataManager.getLocalizedString("guild_search_guild_open"), cell.openStatusText.text);
-
-			// An open guild is joined at once; the game reloads its guild and closes the search.
-			GameSession.Click(cell.joinButton);
-			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.HasGuild && ScreenDirector.Director.currentDialog == null, 10f), "the player did not join");
-			Assert.Equal(suggested.guildID, ClientAccountData.LocalPlayer.guildData.guildID);
+			RxGuild joined = JoinSuggestedGuild();
+			PlayerState server = GameSession.Server.Player;
 			Assert.Equal(RxGuild_Grade.member.convertToString(), ClientAccountData.LocalPlayer.guildGrade);
-			lock (server)
-			{
-				Assert.Equal(suggested.guildID, server.Guild().guildID);
-				Assert.Contains(server.Guild().members, m => m.playerID == server.playerGukey && m.grade == "member");
-			}
+			lock (server) Assert.Contains(server.Guild().members, m => m.playerID == server.playerGukey && m.grade == "member");
 			// The guild's chat room is joined with the guild.
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild) != null, 10f));
 
-			// The HUD now offers the view-guild button instead, which opens the guild's hall, whose
-			// header names the guild.
-			MainHUDController hud = Hud();
-			Assert.True(GameSession.RunUntil(() => hud.ViewGuildButton.gameObject.activeSelf && !hud.JoinGuildButton.gameObject.activeSelf, 5f));
-			GameSession.Click(hud.ViewGuildButton);
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain" && GameObject.Find("GuildMainPrefab") != null, 10f), "the guild's hall did not show");
-			GuildInfoPanel hall = GameObject.Find("GuildMainPrefab").GetComponent<GuildInfoPanel>();
-			Assert.True(GameSession.RunUntil(() => hall.guildNameText.text == suggested.name, 5f));
-
 			// The hall's members building lists the members the server keeps, the player among them.
+			OpenHall();
 			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "MembersButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildMembers", 10f));
 			ViewGuildMembersScreenController members = (ViewGuildMembersScreenController)ScreenDirector.Director.currentScreen;
 			List<string> memberNames;
 			lock (server) memberNames = server.Guild().members.Select(m => m.playerID == server.playerGukey ? server.account.accountName : server.Player(m.playerID).accountSummary.accountName).OrderBy(n => n).ToList();
-			Assert.True(GameSession.RunUntil(() => Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Count == memberNames.Count, 10f));
-			Assert.Equal(memberNames, Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Select(c => c.playerInfoPanel.playerNameText.text).OrderBy(n => n));
-			Assert.Equal(suggested.name, members.guildName.text);
+			Assert.True(GameSession.RunUntil(() => Cells<GuildMembersContentCell>(members.membersScrollViewController.scrollView).Select(c => c.playerInfoPanel.playerNameText.text).OrderBy(n => n).SequenceEqual(memberNames), 10f));
+			Assert.Equal(joined.name, members.guildName.text);
 			GameSession.Click(Button(members, "BackButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
 
-			// The hall's profile building; its leave button, once confirmed, takes the player out of
-			// the guild.
-			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "ProfileButton"));
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
-			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
-			Assert.Equal(suggested.name, profile.guildNameText.text);
-			Assert.True(profile.leaveGuildButton.gameObject.activeSelf);
-			Assert.False(profile.disbandGuildButton.gameObject.activeSelf);
-			GameSession.Click(profile.leaveGuildButton);
-			BasicDialogController confirm = WaitForDialog();
-			GameSession.Click(confirm.ConfirmButton);
-
-			// The game goes back to the outpost and says the player left.
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Outpost" && ScreenDirector.Director.currentDialog is BasicDialogController && ScreenDirector.Director.currentDialog != confirm, 10f), "the game did not return to the outpost");
+			LeaveGuild();
 			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
 			Assert.Null(ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild));
-			lock (server)
-			{
-				Assert.Null(server.Guild());
-				Assert.DoesNotContain(server.guilds.First(g => g.guildID == suggested.guildID).members, m => m.playerID == server.playerGukey);
-			}
-			BackToWorldMap();
+			lock (server) Assert.DoesNotContain(server.guilds.First(g => g.guildID == joined.guildID).members, m => m.playerID == server.playerGukey);
 		}
 
 		[Fact]
@@ -189,27 +146,49 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 		}
 
-		/// <summary>Joins the first guild the guild search suggests, as a player does there.</summary>
+		/// <summary>
+		/// Joins the guild the guild search (from the HUD's join-guild button) suggests: an open guild
+		/// is joined at once, on both sides, and the game closes the search.
+		/// </summary>
 		internal static RxGuild JoinSuggestedGuild()
 		{
 			PlayerState server = StartWithoutGuild();
 			RxGuild suggested;
 			lock (server) suggested = server.guilds.First(g => g.open && g.members.Count < g.maxMembers);
 			GuildSearchDialogController search = OpenGuildSearch();
-			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f));
-			GameSession.Click(Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name).joinButton);
+			Assert.True(GameSession.RunUntil(() => Cells<JoinGuildContentCell>(search.scrollView).Any(c => c.guildName.text == suggested.name), 10f), "the search suggests " + string.Join(", ", Cells<JoinGuildContentCell>(search.scrollView).Select(c => c.guildName.text)));
+			JoinGuildContentCell cell = Cells<JoinGuildContentCell>(search.scrollView).First(c => c.guildName.text == suggested.name);
+			Assert.Equal(GameDataManager.getLocalizedString("guild_search_guild_open"), cell.openStatusText.text);
+			GameSession.Click(cell.joinButton);
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.HasGuild && ScreenDirector.Director.currentDialog == null, 10f), "the player did not join");
+			Assert.Equal(suggested.guildID, ClientAccountData.LocalPlayer.guildData.guildID);
+			lock (server) Assert.Equal(suggested.guildID, server.Guild().guildID);
 			return suggested;
 		}
 
-		/// <summary>Leaves the player's guild from its hall's profile, and goes back to the world map.</summary>
+		/// <summary>The guild's hall, from the HUD's view-guild button (shown instead of join-guild to a member); its header names the guild.</summary>
+		internal static void OpenHall()
+		{
+			MainHUDController hud = Hud();
+			Assert.True(GameSession.RunUntil(() => hud.ViewGuildButton.gameObject.activeSelf && !hud.JoinGuildButton.gameObject.activeSelf, 5f));
+			GameSession.Click(hud.ViewGuildButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain" && GameObject.Find("GuildMainPrefab") != null, 10f), "the guild's hall did not show");
+			GuildInfoPanel hall = GameObject.Find("GuildMainPrefab").GetComponent<GuildInfoPanel>();
+			Assert.True(GameSession.RunUntil(() => hall.guildNameText.text == ClientAccountData.LocalPlayer.guildData.name, 5f));
+		}
+
+		/// <summary>
+		/// From the hall, the profile building's leave button (a member's; the owner disbands instead), once
+		/// confirmed, takes the player out of the guild on both sides; the game goes back to the outpost,
+		/// and by the outpost's map button to the world map.
+		/// </summary>
 		internal static void LeaveGuild()
 		{
-			GameSession.Click(Hud().ViewGuildButton);
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
 			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "ProfileButton"));
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
 			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Equal(ClientAccountData.LocalPlayer.guildData.name, profile.guildNameText.text);
+			Assert.False(profile.disbandGuildButton.gameObject.activeSelf);
 			GameSession.Click(profile.leaveGuildButton);
 			BasicDialogController confirm = WaitForDialog();
 			GameSession.Click(confirm.ConfirmButton);

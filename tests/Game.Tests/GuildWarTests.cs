@@ -52,6 +52,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 			GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f));
+			GuildTests.OpenHall();
 			GuildTests.LeaveGuild();
 		}
 
