@@ -12,6 +12,7 @@ namespace GameServer
 	{
 		readonly string m_folder;
 		readonly Dictionary<string, Dictionary<string, Dictionary<string, string>>> m_tables = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
+		readonly Dictionary<string, List<string>> m_headers = new Dictionary<string, List<string>>();
 
 		/// <param name="bundleFolder">The folder of the asset bundles; the tables are in its gamedata bundle.</param>
 		public GameTables(string bundleFolder)
@@ -45,6 +46,21 @@ namespace GameServer
 			return file != null && File.Exists(file) ? new Engine.Network.JsonObject(File.ReadAllText(file)) : null;
 		}
 
+		/// <summary>A table's rows in the file's order; none if the table is missing.</summary>
+		public IEnumerable<Dictionary<string, string>> Rows(string table)
+		{
+			return Table(table).Values;
+		}
+
+		/// <summary>
+		/// The rows whose first column is <paramref name="key"/>, in the file's order: for a table that groups
+		/// rows under one key (a calendar's days), as the client's grouped lists read it.
+		/// </summary>
+		public List<Dictionary<string, string>> Group(string table, string key)
+		{
+			return Read(table).FindAll(row => row[m_headers[table][0]] == key);
+		}
+
 		/// <summary>A row's whole-number value, 0 when the cell is empty or missing.</summary>
 		public static long Number(Dictionary<string, string> row, string column)
 		{
@@ -60,23 +76,30 @@ namespace GameServer
 				Dictionary<string, Dictionary<string, string>> table;
 				if (m_tables.TryGetValue(name, out table)) return table;
 				table = new Dictionary<string, Dictionary<string, string>>();
-				string file = m_folder == null ? null : Path.Combine(m_folder, name + ".csv");
-				if (file != null && File.Exists(file))
-				{
-					string[] lines = File.ReadAllLines(file);
-					List<string> header = Split(lines[0]);
-					for (int i = 1; i < lines.Length; i++)
-					{
-						List<string> cells = Split(lines[i]);
-						if (cells.Count == 0 || cells[0].Length == 0) continue;
-						Dictionary<string, string> row = new Dictionary<string, string>();
-						for (int c = 0; c < header.Count && c < cells.Count; c++) row[header[c]] = cells[c];
-						table[cells[0]] = row;
-					}
-				}
+				foreach (Dictionary<string, string> row in Read(name)) table[row[m_headers[name][0]]] = row;
 				m_tables[name] = table;
 				return table;
 			}
+		}
+
+		/// <summary>Every row of a table with a first cell, in the file's order.</summary>
+		List<Dictionary<string, string>> Read(string name)
+		{
+			List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
+			string file = m_folder == null ? null : Path.Combine(m_folder, name + ".csv");
+			if (file == null || !File.Exists(file)) return rows;
+			string[] lines = File.ReadAllLines(file);
+			List<string> header = Split(lines[0]);
+			lock (m_headers) m_headers[name] = header;
+			for (int i = 1; i < lines.Length; i++)
+			{
+				List<string> cells = Split(lines[i]);
+				if (cells.Count == 0 || cells[0].Length == 0) continue;
+				Dictionary<string, string> row = new Dictionary<string, string>();
+				for (int c = 0; c < header.Count && c < cells.Count; c++) row[header[c]] = cells[c];
+				rows.Add(row);
+			}
+			return rows;
 		}
 
 		/// <summary>One CSV line's cells; a quoted cell may hold commas and doubled quotes.</summary>

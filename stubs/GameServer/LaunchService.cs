@@ -94,7 +94,8 @@ namespace GameServer
 				}
 				else if (path == m_telemetryPath || path == TrackerPath)
 				{
-					// Telemetry and the player tracker's reports are taken and dropped.
+					// Telemetry events are kept in the order they came; the player tracker's reports are dropped.
+					if (path == m_telemetryPath) Record(context.Request);
 					body = Encoding.UTF8.GetBytes("{}");
 				}
 				if (body == null)
@@ -112,6 +113,23 @@ namespace GameServer
 			{
 				Debug.LogException(e);
 				context.Response.Abort();
+			}
+		}
+
+		/// <summary>The telemetry events the game sent, each the JSON object it posted, in the order they came.</summary>
+		public List<JsonElement> TelemetryEvents
+		{
+			get { lock (m_telemetry) return new List<JsonElement>(m_telemetry); }
+		}
+
+		readonly List<JsonElement> m_telemetry = new List<JsonElement>();
+
+		void Record(HttpListenerRequest request)
+		{
+			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+			using (JsonDocument doc = JsonDocument.Parse(reader.ReadToEnd()))
+			{
+				lock (m_telemetry) m_telemetry.Add(doc.RootElement.Clone());
 			}
 		}
 

@@ -5,9 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Messages.account;
+using Messages.@base;
 using Messages.building;
 using Messages.copyserverdata;
 using Messages.currency;
+using Messages.dailyloginrewards;
 using Messages.equipment;
 using Messages.hero;
 using Messages.inventory;
@@ -15,6 +17,7 @@ using Messages.item;
 using Messages.permissions;
 using Messages.quest;
 using Messages.store;
+using Messages.timeddialogs;
 using Messages.voucher;
 using Messages.worldmap;
 
@@ -40,6 +43,15 @@ namespace GameServer
 		public List<RxItem_JewelItem> jewels;
 		public RxWorldMap_WorldMap worldMap;
 		public RxQuest_QuestInstanceStatusMessage quests;
+		// The tutorials the game reported started and finished, by script name, in the order reported.
+		public List<string> startedTutorials;
+		public List<string> finishedTutorials;
+		// The login calendars: which one the player is on and how many of its days were granted.
+		public RxDailyLoginRewards_UpdateMessage dailyLoginRewards;
+		// The timed dialogs scheduled for the player, with how often and when each was last shown.
+		public List<RxTimedDialogs_DialogData> timedDialogs;
+		// The operators' standing system message, one text per locale (empty: none).
+		public List<RxTextProperty> systemMessages;
 		public List<RxAccount_Perk> perks;
 		public RxInventory_InventoryData inventory;
 		public string representativeHeroID;

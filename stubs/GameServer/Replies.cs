@@ -201,7 +201,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxQuest_LoginDataRequest request)
 		{
-			return new RxQuest_LoginDataResponse { success = true, status = m_player.quests };
+			return new RxQuest_LoginDataResponse { success = true, status = QuestStatus(true, false) };
 		}
 
 		RxNetMessageBase On(RxFriends_ListFriendsRequest request)
@@ -237,10 +237,12 @@ namespace GameServer
 			return Failed<RxGuildWar_RefreshStateMessage>("guildwar_no_guild");
 		}
 
-		RxNetMessageBase On(RxLogin_ClientReadyRequest request)
+		IEnumerable<RxNetMessageBase> On(RxLogin_ClientReadyRequest request)
 		{
 			Debug.Log("GameServer: client ready with " + m_player.heroes.Count + " heroes");
-			return new RxLogin_ClientReadyResponse();
+			yield return new RxLogin_ClientReadyResponse();
+			// Quests that turned active since the player last heard are announced once the game is ready.
+			if (m_player.quests.activeInstances.Any(q => q.newlyActive)) yield return QuestStatus(true);
 		}
 
 		// ---------------------------------------------------------------------------------------
@@ -266,7 +268,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxTimedDialogs_StatusRequest request)
 		{
-			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = new List<RxTimedDialogs_DialogData>() };
+			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = TimedDialogs(m_player) };
 		}
 
 		RxNetMessageBase On(RxTournament_StatusRequest request)

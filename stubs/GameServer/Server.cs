@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace GameServer
 {
-	public sealed class Server : IDisposable
+	public sealed partial class Server : IDisposable
 	{
 		readonly TcpListener m_gameListener;
 		readonly LaunchService m_launch;

@@ -1,86 +1,62 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
 using Assets.Scripts.Game.Quest;
 using Assets.Scripts.Game.Tutorial;
+using GameServer;
 using Messages.quest;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	// One engine frame loop and one local player: tests that run frames take turns.
+	/// <summary>
+	/// The new player's intro tutorial, as the start plays it: at login the server names the player's
+	/// first quests newly active, and the game plays the tutorial the first story quest names
+	/// (tutorialOnActivate). What it does is seen from outside, as the server sees it: the telemetry the
+	/// script sends, the tutorial's start and end, and the intro quest the game scores done.
+	/// </summary>
 	public class TutorialTests
 	{
 		const string FirstTutorialScript = "tutorial_intro";
 
-		/// <summary>
-		/// The game's manager, with its running script in view.
-		/// </summary>
-		class ObservedTutorialManager : TutorialManager
+		[Fact]
+		public void TheLoginPlaysTheFirstTutorialScriptWhoseCommandsRunInOrderAndItsEndCompletesTheIntro()
 		{
-			public TutorialInstance Running
-			{
-				get { return tutorialInstances.Count > 0 ? tutorialInstances[0] : null; }
-			}
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			QuestManager quests = ClientAccountData.LocalPlayer.questManager;
+			Assert.Equal(FirstTutorialScript, quests.GetQuestInfoForKey("main_story1_node1").tutorialOnActivate);
+
+			// The script ends on its own; the server hears of its end and of the intro quest it completes.
+			Assert.True(GameSession.RunUntil(() => !TutorialManager.Instance.ScriptIsActive() && player.quests.introTutorialStatus.introTutorialCompleted, 30f), "the intro tutorial did not complete");
+
+			// Each reporttelemetry command of the script sent its event, in the script's order, between the
+			// tutorial's begin and end reports.
+			TutorialXML script = GameDataManager.LoadXML<TutorialXML>(FirstTutorialScript);
+			List<string> scriptReports = script.commands.OfType<TutorialCommand_ReportTelemetry>().Select(c => FirstTutorialScript + "_" + c.eventName).ToList();
+			Assert.NotEmpty(scriptReports);
+			Assert.True(GameSession.RunUntil(() => TutorialReports().Count >= scriptReports.Count + 2, 10f), "the tutorial's telemetry did not arrive");
+			List<string> reports = TutorialReports();
+			Assert.Equal(scriptReports, reports.Where(scriptReports.Contains).ToList());
+			Assert.Contains(FirstTutorialScript + "_BEGINTUTORIAL", reports);
+			Assert.Contains(FirstTutorialScript + "_ENDTUTORIAL", reports);
+
+			// The server heard the tutorial start and finish once each, and the intro quest the game scored
+			// done is rewarded there and on the client.
+			Assert.Equal(new[] { FirstTutorialScript }, player.startedTutorials.Where(t => t == FirstTutorialScript));
+			Assert.Equal(new[] { FirstTutorialScript }, player.finishedTutorials.Where(t => t == FirstTutorialScript));
+			Assert.Contains("intro_tutorial", player.quests.rewardedInstances);
+			Assert.True(GameSession.RunUntil(() => quests.IntroTutorialsCompleted(), 10f), "the game did not hear the intro is complete");
+			Assert.Equal(QuestInstanceState.Rewarded, quests.GetStateForQuest("intro_tutorial"));
 		}
 
-		[Fact]
-		public void FirstTutorialScriptRunsItsCommandsInOrder()
+		/// <summary>The tutorial reports the server got as telemetry, in the order they came.</summary>
+		static List<string> TutorialReports()
 		{
-			// The first scene's tutorial manager (one left by an earlier test goes with its scene),
-			// then a new player's login.
-			if (TutorialManager.Instance != null)
-			{
-				Object.DestroyImmediate(TutorialManager.Instance.gameObject);
-			}
-			ObservedTutorialManager manager = new GameObject("TutorialManager").AddComponent<ObservedTutorialManager>();
-			ClientAccountData player = TestPlayer.SignIn("0123456789abcdef0123456789abcdef", "Aria");
-			EngineLoop.Frame();
-
-			// The steps that hold the script, by their place in it.
-			TutorialXML script = GameDataManager.LoadXML<TutorialXML>(FirstTutorialScript);
-			List<int> holdingSteps = new List<int>();
-			for (int i = 0; i < script.commands.Length; i++)
-			{
-				if (script.commands[i].IsBlocking())
-				{
-					holdingSteps.Add(i);
-				}
-			}
-			Assert.NotEmpty(holdingSteps);
-
-			// The server tells the game that the new player's first quests, those that need no other
-			// quest done, are active: the game plays the tutorial such a quest names.
-			RxQuest_QuestInstanceStatusMessage status = new RxQuest_QuestInstanceStatusMessage();
-			status.introTutorialStatus.tutorialFlowID = string.Empty;
-			foreach (string questKey in GameDataManager.questData.Keys)
-			{
-				if (string.IsNullOrEmpty(player.questManager.GetQuestInfoForKey(questKey).prereqQuestComplete))
-				{
-					status.activeInstances.Add(new RxQuest_QuestInstance { questKey = questKey, questStatus = "0", newlyActive = true });
-				}
-			}
-			player.questManager.OnQuestInstanceStatusMessage(status);
-			Assert.True(manager.ScriptIsActive());
-			Assert.Equal(FirstTutorialScript, manager.Running.scriptName);
-
-			// Each frame, the step the script is held on (the one just before the next to run).
-			List<int> heldOn = new List<int>();
-			bool ended = EngineLoop.RunUntil(() =>
-			{
-				TutorialInstance running = manager.Running;
-				if (running != null && running.currentBlockingCommand != null)
-				{
-					int step = running.scriptCommandIndex - 1;
-					if (heldOn.Count == 0 || heldOn[heldOn.Count - 1] != step)
-					{
-						heldOn.Add(step);
-					}
-				}
-				return !manager.ScriptIsActive();
-			}, 10f);
-
-			Assert.True(ended);
-			Assert.Equal(holdingSteps, heldOn);
+			return GameSession.Server.TelemetryEvents
+				.Where(e => e.GetProperty(Messages.telemetry.RxTelemetry_Fields.EVENT_TYPE).GetString() == "tutorialreport")
+				.Select(e => e.GetProperty("tutorial_report_string").GetString())
+				.ToList();
 		}
 	}
 }

@@ -1,0 +1,35 @@
+// The server's notices: the operators' standing system message, which the game asks for at login, and the
+// timed dialogs scheduled for the player, which the game shows in turn and reports shown.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Engine.Network;
+using Messages.@base;
+using Messages.systemmessage;
+using Messages.timeddialogs;
+
+namespace GameServer
+{
+	public sealed partial class Replies
+	{
+		RxNetMessageBase On(RxSystemMessage_Request request)
+		{
+			return new RxSystemMessage_Response { localizedSystemMessages = m_player.systemMessages.Select(t => new RxTextProperty { key = t.key, value = t.value }).ToList() };
+		}
+
+		RxNetMessageBase On(RxTimedDialogs_ShowRequest request)
+		{
+			RxTimedDialogs_DialogData dialog = m_player.timedDialogs.FirstOrDefault(d => d.dialogID == request.dialogID);
+			if (dialog == null) return Failed<RxTimedDialogs_ShowResponse>("error_no_such_dialog");
+			dialog.numShown++;
+			dialog.lastShown = DateTime.UtcNow;
+			return new RxTimedDialogs_ShowResponse { success = true, dialogID = request.dialogID };
+		}
+
+		/// <summary>The timed dialogs scheduled for the player, as the game's status reply and update carry them.</summary>
+		internal static List<RxTimedDialogs_DialogData> TimedDialogs(PlayerState player)
+		{
+			return player.timedDialogs.Select(d => new RxTimedDialogs_DialogData { dialogID = d.dialogID, numShown = d.numShown, lastShown = d.lastShown }).ToList();
+		}
+	}
+}
