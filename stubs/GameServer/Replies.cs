@@ -446,8 +446,9 @@ namespace GameServer
 		RxNetMessageBase On(RxQuest_SetHasSeenStoryRequest request)
 		{
 			RxQuest_QuestInstance quest = m_player.quests.activeInstances.FirstOrDefault(q => q.questKey == request.questKey);
-			if (quest == null) return Failed<RxQuest_SetHasSeenStoryResponse>("error_no_such_quest");
-			quest.hasSeenStory = true;
+			// A completed quest's story is seen as it is claimed; only an active quest keeps the mark.
+			if (quest != null) quest.hasSeenStory = true;
+			else if (!m_player.quests.completedInstances.Contains(request.questKey) && !m_player.quests.rewardedInstances.Contains(request.questKey)) return Failed<RxQuest_SetHasSeenStoryResponse>("error_no_such_quest");
 			return new RxQuest_SetHasSeenStoryResponse { success = true, questKey = request.questKey };
 		}
 

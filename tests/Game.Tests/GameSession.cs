@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Tutorial;
 using Example;
 using GameServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The frame loop, the loaded game data and the game's managers are one for the whole process, so the
@@ -77,7 +80,21 @@ namespace Game.Tests
 			FirstScene.Load();
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
 			s_player = ClientAccountData.LocalPlayer;
+
+			// What the login brings over the map: the new player's intro tutorial plays out, then the notices
+			// it held back show (the day's login reward); each dialog is closed as the player closes it.
+			Assert.True(RunUntil(() => !TutorialManager.Instance.ScriptIsActive(), 30f), "the intro tutorial did not end");
+			while (RunUntil(() => ScreenDirector.Director.currentDialog != null, 3f))
+			{
+				ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
+				DialogsAtStart.Add(dialog.ScreenKey);
+				TapBesideDialog();
+				Assert.True(RunUntil(() => dialog == null, 5f), "the dialog " + dialog.ScreenKey + " the start showed did not close");
+			}
 		}
+
+		/// <summary>The keys of the dialogs the start showed over the world map, in order; they are closed before the tests run.</summary>
+		public static readonly List<string> DialogsAtStart = new List<string>();
 
 		/// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
 		public static bool RunUntil(Func<bool> done, float timeoutSeconds = 30f)
@@ -89,6 +106,12 @@ namespace Game.Tests
 		public static void Click(Component control)
 		{
 			ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		}
+
+		/// <summary>Taps the director's dialog divider beside the current dialog, which cancels a dialog that allows it.</summary>
+		public static void TapBesideDialog()
+		{
+			Click(GameObject.Find("RootCanvas/DirectorParent/DialogDivider").GetComponent<Button>());
 		}
 
 		/// <summary>
