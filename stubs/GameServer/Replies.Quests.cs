@@ -31,14 +31,14 @@ namespace GameServer
 			List<RxNetMessageBase> updates = new List<RxNetMessageBase>();
 			foreach (string questKey in request.questKeys)
 			{
-				RxQuest_QuestInstance quest = ActiveQuest(questKey);
+				// The game may have started a client quest itself, once its prerequisites were rewarded.
 				Dictionary<string, string> row = m_tables.Row("quest", questKey);
-				if (quest == null || row == null || row["questType"] != "client")
+				if (row == null || row["questType"] != "client" || m_player.quests.rewardedInstances.Contains(questKey))
 				{
 					yield return Failed<RxQuest_ClientSideQuestCompletedResponse>("error_no_such_quest");
 					yield break;
 				}
-				m_player.quests.activeInstances.Remove(quest);
+				m_player.quests.activeInstances.RemoveAll(q => q.questKey == questKey);
 				m_player.quests.rewardedInstances.Add(questKey);
 				GrantQuestRewards(row, updates);
 				ScoreQuests(RxQuest_ObjectiveType.CompleteQuest, questKey);
@@ -162,18 +162,25 @@ namespace GameServer
 				string questKey = row["questKey"];
 				string prereqs = row["prereqQuestComplete"].Replace(" ", "");
 				if (prereqs == "" || ActiveQuest(questKey) != null || quests.completedInstances.Contains(questKey) || quests.rewardedInstances.Contains(questKey)) continue;
-				if (row["isLive"] != "1" || level < GameTables.Number(row, "prereqAccountLevel")) continue;
+				if (!Flag(row, "isLive") || level < GameTables.Number(row, "prereqAccountLevel")) continue;
 				if (prereqs.Split(',').All(quests.rewardedInstances.Contains))
 				{
 					quests.activeInstances.Add(new RxQuest_QuestInstance { questKey = questKey, questStatus = "0", newlyActive = true });
 				}
 			}
-			List<string> intro = m_tables.Rows("quest").Where(r => r["isIntroTutorial"] == "1").Select(r => r["questKey"]).ToList();
+			List<string> intro = m_tables.Rows("quest").Where(r => Flag(r, "isIntroTutorial")).Select(r => r["questKey"]).ToList();
 			if (!quests.introTutorialStatus.introTutorialCompleted && intro.Count > 0 && intro.All(quests.rewardedInstances.Contains))
 			{
 				quests.introTutorialStatus.introTutorialCompleted = true;
 				Debug.Log("GameServer: " + m_player.account.accountName + " completed the intro tutorial");
 			}
+		}
+
+		/// <summary>A yes-or-no column of the quest table, as the client reads it: "1", "yes" or "true".</summary>
+		static bool Flag(Dictionary<string, string> row, string column)
+		{
+			string cell = row[column].ToLower();
+			return cell == "1" || cell == "yes" || cell == "true";
 		}
 
 		/// <summary>Gives a quest row's reward items (currencies) and account experience; the updates the client needs go to <paramref name="updates"/>.</summary>
