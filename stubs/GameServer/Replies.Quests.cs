@@ -162,13 +162,13 @@ namespace GameServer
 				string questKey = row["questKey"];
 				string prereqs = row["prereqQuestComplete"].Replace(" ", "");
 				if (prereqs == "" || ActiveQuest(questKey) != null || quests.completedInstances.Contains(questKey) || quests.rewardedInstances.Contains(questKey)) continue;
-				if (!Flag(row, "isLive") || level < GameTables.Number(row, "prereqAccountLevel")) continue;
+				if (!QuestFlag(row, "isLive") || level < GameTables.Number(row, "prereqAccountLevel")) continue;
 				if (prereqs.Split(',').All(quests.rewardedInstances.Contains))
 				{
 					quests.activeInstances.Add(new RxQuest_QuestInstance { questKey = questKey, questStatus = "0", newlyActive = true });
 				}
 			}
-			List<string> intro = m_tables.Rows("quest").Where(r => Flag(r, "isIntroTutorial")).Select(r => r["questKey"]).ToList();
+			List<string> intro = m_tables.Rows("quest").Where(r => QuestFlag(r, "isIntroTutorial")).Select(r => r["questKey"]).ToList();
 			if (!quests.introTutorialStatus.introTutorialCompleted && intro.Count > 0 && intro.All(quests.rewardedInstances.Contains))
 			{
 				quests.introTutorialStatus.introTutorialCompleted = true;
@@ -177,7 +177,7 @@ namespace GameServer
 		}
 
 		/// <summary>A yes-or-no column of the quest table, as the client reads it: "1", "yes" or "true".</summary>
-		static bool Flag(Dictionary<string, string> row, string column)
+		static bool QuestFlag(Dictionary<string, string> row, string column)
 		{
 			string cell = row[column].ToLower();
 			return cell == "1" || cell == "yes" || cell == "true";

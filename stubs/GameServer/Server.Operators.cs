@@ -3,7 +3,6 @@
 // the game sent.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 using Engine.Network;
 using Messages.@base;
@@ -18,29 +17,6 @@ namespace GameServer
 	{
 		/// <summary>The telemetry events the game sent (the launch service takes them), in the order they came.</summary>
 		public List<JsonElement> TelemetryEvents { get { return m_launch.TelemetryEvents; } }
-
-		/// <summary>Pushes a message to every game connected.</summary>
-		public void Send(RxNetMessageBase message)
-		{
-			DataBinder.Fill(message);
-			lock (m_connections)
-			{
-				foreach (GameConnection connection in m_connections)
-				{
-					try
-					{
-						connection.Send(message);
-					}
-					catch (IOException)
-					{
-						// A game that hung up is told nothing.
-					}
-					catch (ObjectDisposedException)
-					{
-					}
-				}
-			}
-		}
 
 		/// <summary>
 		/// The operators post a system message, one text per locale: it stands for the logins to come and is
