@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Assets.Scripts.Core_Library.Screen_Management;
@@ -33,7 +34,7 @@ namespace Game.Tests
 		{
 			get
 			{
-				Start();
+				Begin();
 				return s_server;
 			}
 		}
@@ -41,8 +42,18 @@ namespace Game.Tests
 		/// <summary>The key of the screen on top of the director's stack.</summary>
 		public static string CurrentScreen { get { return Program.CurrentScreen(); } }
 
-		/// <summary>Starts the server and the game, and runs frames until the world map shows, unless done before.</summary>
+		/// <summary>
+		/// Starts the server and the game, and runs frames until the world map shows, unless done before; then
+		/// lets the map take the notices queued for it, as a test starts.
+		/// </summary>
 		public static void Start()
+		{
+			Begin();
+			HandleMapNotices();
+		}
+
+		/// <summary>Starts the server and the game, and runs frames until the world map shows, unless done before.</summary>
+		static void Begin()
 		{
 			if (s_server != null)
 			{
@@ -91,6 +102,20 @@ namespace Game.Tests
 				TapBesideDialog();
 				Assert.True(RunUntil(() => dialog == null, 5f), "the dialog " + dialog.ScreenKey + " the start showed did not close");
 			}
+		}
+
+		/// <summary>
+		/// Stays on the world map until its notices handler has taken every notice queued for it, as the frames a
+		/// player spends there do: each return to the map queues one (a look at the timed dialogs), and a test
+		/// that ends on its return leaves it to the next.
+		/// </summary>
+		static void HandleMapNotices()
+		{
+			const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+			HashSet<Type> mapNotices = (HashSet<Type>)typeof(BaseNotificationsHandler).GetField("_validClientNotifTypes", Private).GetValue(UnityEngine.Object.FindObjectOfType<WorldMapNotificationsHandler>());
+			ClientNotificationsManager queue = ClientAccountData.LocalPlayer.clientNotifsManager;
+			List<EventManagerEvent>[] queued = new[] { "_normalNotifs", "_lowNotifs" }.Select(list => (List<EventManagerEvent>)typeof(ClientNotificationsManager).GetField(list, Private).GetValue(queue)).ToArray();
+			Assert.True(RunUntil(() => !queued.Any(list => list.Any(n => mapNotices.Contains(n.GetType()))), 10f), "the world map did not take the notices queued for it");
 		}
 
 		/// <summary>The keys of the dialogs the start showed over the world map, in order; they are closed before the tests run.</summary>

@@ -105,6 +105,10 @@ namespace Game.Tests
 				new PerkManager(),
 				new RxQuest_QuestInstanceStatusMessage(),
 				null);
+			// Its quest manager listens to the connection from its making; this player has no server of its
+			// own, and would otherwise also take the session player's quest updates (and play its tutorials).
+			CommsManager.Instance.RemoveServerMessageListener<RxQuest_QuestInstanceStatusMessage>(player.questManager.OnQuestInstanceStatusMessage);
+			CommsManager.Instance.RemoveServerMessageListener<RxQuest_QuestResetMessage>(player.questManager.OnQuestResetMessage);
 			return player;
 		}
 
