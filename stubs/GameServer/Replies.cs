@@ -188,12 +188,6 @@ namespace GameServer
 			yield return new RxEquipment_JewelLoginDataResponse();
 		}
 
-		RxNetMessageBase On(RxGuild_GetMyGuildInfoRequest request)
-		{
-			// The player is in no guild: a guild with the default id.
-			return new RxGuild_GetMyGuildInfoResponse { success = true, guild = DataBinder.Fill(new RxGuild()), isLevelChanged = false };
-		}
-
 		RxNetMessageBase On(RxAccount_GetMyPerksRequest request)
 		{
 			return new RxAccount_PerksMessage { perks = m_player.perks };
@@ -202,22 +196,6 @@ namespace GameServer
 		RxNetMessageBase On(RxQuest_LoginDataRequest request)
 		{
 			return new RxQuest_LoginDataResponse { success = true, status = QuestStatus(true, false) };
-		}
-
-		RxNetMessageBase On(RxFriends_ListFriendsRequest request)
-		{
-			DateTime today = DateTime.UtcNow.Date;
-			return new RxFriends_ListFriendsResponse
-			{
-				success = true,
-				friends = new List<RxFriends_FriendInfo>(),
-				maxNumFriends = m_player.maxNumFriends,
-				maxHeroUsage = m_player.maxHeroUsage,
-				lastGiftRollover = today,
-				lastHeroUsedRollover = today,
-				giftsRecipientsForDay = new List<string>(),
-				heroUsedFriendIDsForDay = new List<string>()
-			};
 		}
 
 		RxNetMessageBase On(RxCopyCSVRequest request)
@@ -229,12 +207,6 @@ namespace GameServer
 		{
 			m_player.account.firstLoadCompleteDate = DateTime.UtcNow;
 			return new RxAccount_FirstLoadCompleteDateResponse { firstLoadCompleteDate = m_player.account.firstLoadCompleteDate };
-		}
-
-		RxNetMessageBase On(RxGuildWar_GetStateRequest request)
-		{
-			// Without a guild there is no war to report.
-			return Failed<RxGuildWar_RefreshStateMessage>("guildwar_no_guild");
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxLogin_ClientReadyRequest request)
@@ -299,12 +271,6 @@ namespace GameServer
 		RxNetMessageBase On(RxPerformance_PingRequest request)
 		{
 			return new RxPerformance_PingResponse();
-		}
-
-		RxNetMessageBase On(RxFriends_ListInvitationsRequest request)
-		{
-			// The player has no friends yet, so no invitations.
-			return new RxFriends_ListInvitationsResponse { success = true, receivedInvitations = new List<RxFriends_InvitationInfo>() };
 		}
 
 		RxNetMessageBase On(RxHero_GetHeroCollectionRequest request)
