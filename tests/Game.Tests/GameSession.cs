@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Tutorial;
 using Example;
 using GameServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The frame loop, the loaded game data and the game's managers are one for the whole process, so the
@@ -30,7 +34,7 @@ namespace Game.Tests
 		{
 			get
 			{
-				Start();
+				Begin();
 				return s_server;
 			}
 		}
@@ -38,8 +42,18 @@ namespace Game.Tests
 		/// <summary>The key of the screen on top of the director's stack.</summary>
 		public static string CurrentScreen { get { return Program.CurrentScreen(); } }
 
-		/// <summary>Starts the server and the game, and runs frames until the world map shows, unless done before.</summary>
+		/// <summary>
+		/// Starts the server and the game, and runs frames until the world map shows, unless done before; then
+		/// lets the map take the notices queued for it, as a test starts.
+		/// </summary>
 		public static void Start()
+		{
+			Begin();
+			HandleMapNotices();
+		}
+
+		/// <summary>Starts the server and the game, and runs frames until the world map shows, unless done before.</summary>
+		static void Begin()
 		{
 			if (s_server != null)
 			{
@@ -84,7 +98,35 @@ namespace Game.Tests
 			FirstScene.Load();
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
 			s_player = ClientAccountData.LocalPlayer;
+
+			// What the login brings over the map: the new player's intro tutorial plays out, then the notices
+			// it held back show (the day's login reward); each dialog is closed as the player closes it.
+			Assert.True(RunUntil(() => !TutorialManager.Instance.ScriptIsActive(), 30f), "the intro tutorial did not end");
+			while (RunUntil(() => ScreenDirector.Director.currentDialog != null, 3f))
+			{
+				ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
+				DialogsAtStart.Add(dialog.ScreenKey);
+				TapBesideDialog();
+				Assert.True(RunUntil(() => dialog == null, 5f), "the dialog " + dialog.ScreenKey + " the start showed did not close");
+			}
 		}
+
+		/// <summary>
+		/// Stays on the world map until its notices handler has taken every notice queued for it, as the frames a
+		/// player spends there do: each return to the map queues one (a look at the timed dialogs), and a test
+		/// that ends on its return leaves it to the next.
+		/// </summary>
+		static void HandleMapNotices()
+		{
+			const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+			HashSet<Type> mapNotices = (HashSet<Type>)typeof(BaseNotificationsHandler).GetField("_validClientNotifTypes", Private).GetValue(UnityEngine.Object.FindObjectOfType<WorldMapNotificationsHandler>());
+			ClientNotificationsManager queue = ClientAccountData.LocalPlayer.clientNotifsManager;
+			List<EventManagerEvent>[] queued = new[] { "_normalNotifs", "_lowNotifs" }.Select(list => (List<EventManagerEvent>)typeof(ClientNotificationsManager).GetField(list, Private).GetValue(queue)).ToArray();
+			Assert.True(RunUntil(() => !queued.Any(list => list.Any(n => mapNotices.Contains(n.GetType()))), 10f), "the world map did not take the notices queued for it");
+		}
+
+		/// <summary>The keys of the dialogs the start showed over the world map, in order; they are closed before the tests run.</summary>
+		public static readonly List<string> DialogsAtStart = new List<string>();
 
 		/// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
 		public static bool RunUntil(Func<bool> done, float timeoutSeconds = 30f)
@@ -96,6 +138,12 @@ namespace Game.Tests
 		public static void Click(Component control)
 		{
 			ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		}
+
+		/// <summary>Taps the director's dialog divider beside the current dialog, which cancels a dialog that allows it.</summary>
+		public static void TapBesideDialog()
+		{
+			Click(GameObject.Find("RootCanvas/DirectorParent/DialogDivider").GetComponent<Button>());
 		}
 
 		/// <summary>
