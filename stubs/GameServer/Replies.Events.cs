@@ -1,0 +1,182 @@
+// The server's answers for the world map's event regions: a node of a temple (a daily region) is begun
+// (a ticket and the mission's XML handed out), its temple key spent, fought on the client and its
+// result reported against the ticket; a victory grants the node's rewards from the game data and moves
+// the temple's progress past the node.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Engine.Network;
+using Messages.account;
+using Messages.currency;
+using Messages.dailydungeon;
+using Messages.hero;
+using Messages.mission;
+using Messages.region;
+using Messages.reward;
+using Messages.worldmap;
+
+namespace GameServer
+{
+	public sealed partial class Replies
+	{
+		/// <summary>The temple nodes begun whose key is not spent yet, by node: the ticket the spend makes good.</summary>
+		readonly Dictionary<RxGukey, RxMission_Ticket> m_templeNodesBegun = new Dictionary<RxGukey, RxMission_Ticket>();
+
+		IEnumerable<RxNetMessageBase> On(RxMission_BeginNodeMissionRequest request)
+		{
+			RxWorldMap_ServerRegion region = m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == request.regionID);
+			List<JsonObject> nodes = region == null ? new List<JsonObject>() : TempleNodes(region);
+			int nodeIndex = nodes.FindIndex(n => new RxGukey(n.GetString("nodeID")) == request.nodeID);
+			if (region == null || nodeIndex < 0)
+			{
+				yield return BeginNodeFailed(region == null ? RxMission_FailReasonCode.WorldMapRegionNotFound : RxMission_FailReasonCode.WorldMapNodeNotFound, "error_node_not_found");
+				yield break;
+			}
+			// As the client plays them (DailyRegion.IsNodePlayable): a node is open once the temple's
+			// progress reaches its index.
+			if (nodeIndex > TempleProgress(region.regionKey).currentNodeIndex)
+			{
+				yield return BeginNodeFailed(RxMission_FailReasonCode.WorldMapNodeNotFound, "error_node_locked");
+				yield break;
+			}
+			if (request.characterIDs.Count == 0)
+			{
+				yield return BeginNodeFailed(RxMission_FailReasonCode.EmptyCharacterList, "error_no_heroes");
+				yield break;
+			}
+			if (request.characterIDs.Any(id => m_player.Hero(id) == null))
+			{
+				yield return BeginNodeFailed(RxMission_FailReasonCode.InventoryVerifyHeroIDsFailure, "error_no_such_hero");
+				yield break;
+			}
+			string missionName = nodes[nodeIndex].GetString("missionFileName");
+			string xml = m_tables.XmlText(missionName);
+			if (xml == null)
+			{
+				yield return BeginNodeFailed(RxMission_FailReasonCode.CouldntCreateMissionInfo, "error_server");
+				yield break;
+			}
+			region.lastUsedTeam = new List<RxGukey>(request.characterIDs);
+
+			RxMission_Ticket ticket = new RxMission_Ticket
+			{
+				ticket = RxGukey.NewRandom(),
+				characterIDs = request.characterIDs,
+				airshipID = request.airshipID,
+				dateTime = DateTime.UtcNow,
+				regionID = region.regionID,
+				nodeID = request.nodeID,
+				nodeKey = nodes[nodeIndex].GetString("nodeKey")
+			};
+			m_templeNodesBegun[request.nodeID] = ticket;
+
+			yield return new RxMission_BeginNodeMissionResponse
+			{
+				success = true,
+				missionInfo = new RxMission_MissionInfo { ticket = ticket, missionName = missionName, missionXMLString = xml }
+			};
+		}
+
+		/// <summary>
+		/// Pays the key of a begun temple node, priced as the client prices it (DailyNode.TempleKeysRequired:
+		/// the node's cost multiplier, whole keys); only then can the node's result be reported.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxWorldMap_SpendTempleKeyRequest request)
+		{
+			RxMission_Ticket ticket;
+			RxWorldMap_ServerRegion region = m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == request.nodeIDInfo.regionID);
+			if (region == null || !m_templeNodesBegun.TryGetValue(request.nodeIDInfo.nodeID, out ticket) || ticket.regionID != region.regionID)
+			{
+				yield return new RxWorldMap_SpendTempleKeyResponse { success = false, failReasonStr = "error_node_not_found", nodeIDInfo = request.nodeIDInfo };
+				yield break;
+			}
+			long cost = (long)Decimal(m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>(), "currencyCostMult");
+			if (!m_player.AlterCurrency("temple_key", -cost))
+			{
+				yield return new RxWorldMap_SpendTempleKeyResponse { success = false, failReasonStr = "worldmap_not_enough_temple_keys", nodeIDInfo = request.nodeIDInfo };
+				yield break;
+			}
+			m_templeNodesBegun.Remove(request.nodeIDInfo.nodeID);
+			m_missionsBegun[ticket.ticket] = result => EndTempleMission(region, ticket, result);
+
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxWorldMap_SpendTempleKeyResponse { success = true, nodeIDInfo = request.nodeIDInfo };
+		}
+
+		/// <summary>
+		/// A temple node's result: a victory pays the node's rewards (node_types: soft currency, hero xp to
+		/// each hero of the ticket, account xp) and, the first time, opens the temple's next node.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> EndTempleMission(RxWorldMap_ServerRegion region, RxMission_Ticket ticket, RxMission_MissionResultsRequest result)
+		{
+			RxReward_RewardDefinition rewards = DataBinder.Fill(new RxReward_RewardDefinition());
+			bool firstComplete = false;
+			if (result.result == RxMission_MissionResult.Victory)
+			{
+				Dictionary<string, string> node = m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>();
+				long softCurrency = GameTables.Number(node, "softCurrencyReward");
+				if (softCurrency > 0)
+				{
+					m_player.AlterCurrency("soft_currency", softCurrency);
+					rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
+				}
+				rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
+				foreach (RxGukey id in ticket.characterIDs)
+				{
+					RxItem_HeroItem hero = m_player.Hero(id);
+					hero.xp += rewards.heroXPReward;
+					rewards.updatedHeroes.Add(hero);
+				}
+				rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
+				m_player.account.accountXp += (int)rewards.accountXPReward;
+
+				RxWorldMap_TempleProgress progress = TempleProgress(region.regionKey);
+				int nodeIndex = TempleNodes(region).FindIndex(n => new RxGukey(n.GetString("nodeID")) == ticket.nodeID);
+				firstComplete = nodeIndex == progress.currentNodeIndex;
+				if (firstComplete)
+				{
+					progress.currentNodeIndex = nodeIndex + 1;
+				}
+
+				yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+				yield return new RxAccount_AccountUpdateMessage { accountName = m_player.account.accountName, accountXp = m_player.account.accountXp, accountVIPXp = m_player.account.accountVIPXp };
+				if (firstComplete)
+				{
+					yield return new RxWorldMap_UpdateTempleProgressMessage { progress = progress };
+				}
+			}
+			yield return new RxMission_MissionResultsResponse { success = true, rewards = rewards, nodeID = ticket.nodeID, result = result.result, isFirstComplete = firstComplete };
+		}
+
+		/// <summary>The temple's progress (the index of its highest open node), started at its first node.</summary>
+		RxWorldMap_TempleProgress TempleProgress(string regionKey)
+		{
+			RxWorldMap_TempleProgress progress = m_player.worldMap.templeProgress.FirstOrDefault(p => p.templeRegionKey == regionKey);
+			if (progress == null)
+			{
+				progress = new RxWorldMap_TempleProgress { templeRegionKey = regionKey, currentNodeIndex = 0 };
+				m_player.worldMap.templeProgress.Add(progress);
+			}
+			return progress;
+		}
+
+		/// <summary>A daily region's nodes in order, as its node data (DailyRegion.LoadNodesFromJson) lists them.</summary>
+		static List<JsonObject> TempleNodes(RxWorldMap_ServerRegion region)
+		{
+			List<JsonObject> nodes = new List<JsonObject>();
+			JsonObject data = new JsonObject(region.nodesJsonData);
+			if (data.ContainsKey("nodes") && data.GetJsonArray("nodes") != null)
+			{
+				foreach (JsonObject node in data.GetJsonArray("nodes")) nodes.Add(node);
+			}
+			return nodes;
+		}
+
+		static RxMission_BeginNodeMissionResponse BeginNodeFailed(RxMission_FailReasonCode code, string reason)
+		{
+			RxMission_BeginNodeMissionResponse response = Failed<RxMission_BeginNodeMissionResponse>(reason);
+			response.failReasonCode = code;
+			return response;
+		}
+	}
+}
