@@ -67,6 +67,42 @@ namespace Game.Tests
 			CloseTemples();
 		}
 
+		[Fact]
+		public void WithoutAKeyTheServerRefusesTheBattleAndTheGameSaysSo()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			// The server's keys ran out (spent elsewhere); the game still shows what it last heard.
+			long keys = player.GetCurrency("temple_key");
+			lock (player) player.AlterCurrency("temple_key", -keys);
+			try
+			{
+				TempleRegionsView temples = OpenTemples();
+				MissionLaunchScreenController launch = OpenNode(TempleCell(temples), 1);
+				PickSavedTeam(launch);
+				GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 20f), "no error shown");
+				BasicDialogController error = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("You do not have enough temple keys.", error.DialogMessage.text);
+				Assert.Equal("MissionLaunch", GameSession.CurrentScreen);
+				Assert.Null(MissionInstanceVisualizer.currentInstance);
+				Assert.Equal(0, player.GetCurrency("temple_key"));
+
+				// The player closes the error, backs out of the launch screen and closes the temples.
+				EngineLoop.Frame();
+				GameSession.Click(error.ConfirmButton);
+				EngineLoop.Frame();
+				launch.OnBackButtonClicked();
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples" && ScreenDirector.Director.currentDialog == null, 20f));
+				CloseTemples();
+			}
+			finally
+			{
+				lock (player) player.AlterCurrency("temple_key", keys - player.GetCurrency("temple_key"));
+			}
+		}
+
 		/// <summary>Taps the elemental temples' place on the map (its one open temple's button): the temples screen lists the temple.</summary>
 		static TempleRegionsView OpenTemples()
 		{
