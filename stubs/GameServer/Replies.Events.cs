@@ -1,7 +1,8 @@
 // The server's answers for the world map's event regions: a node of a temple (a daily region) is begun
 // (a ticket and the mission's XML handed out), its temple key spent, fought on the client and its
 // result reported against the ticket; a victory grants the node's rewards from the game data and moves
-// the temple's progress past the node.
+// the temple's progress past the node. A node of a hero event region is begun for its event energy and
+// its victory opens the region's next node.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace GameServer
 		IEnumerable<RxNetMessageBase> On(RxMission_BeginNodeMissionRequest request)
 		{
 			RxWorldMap_ServerRegion region = m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == request.regionID);
-			List<JsonObject> nodes = region == null ? new List<JsonObject>() : TempleNodes(region);
+			List<JsonObject> nodes = region == null ? new List<JsonObject>() : RegionNodes(region);
 			int nodeIndex = nodes.FindIndex(n => new RxGukey(n.GetString("nodeID")) == request.nodeID);
 			if (region == null || nodeIndex < 0)
 			{
@@ -113,25 +114,9 @@ namespace GameServer
 			bool firstComplete = false;
 			if (result.result == RxMission_MissionResult.Victory)
 			{
-				Dictionary<string, string> node = m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>();
-				long softCurrency = GameTables.Number(node, "softCurrencyReward");
-				if (softCurrency > 0)
-				{
-					m_player.AlterCurrency("soft_currency", softCurrency);
-					rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
-				}
-				rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
-				foreach (RxGukey id in ticket.characterIDs)
-				{
-					RxItem_HeroItem hero = m_player.Hero(id);
-					hero.xp += rewards.heroXPReward;
-					rewards.updatedHeroes.Add(hero);
-				}
-				rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
-				m_player.account.accountXp += (int)rewards.accountXPReward;
-
+				PayNodeRewards(ticket, rewards);
 				RxWorldMap_TempleProgress progress = TempleProgress(region.regionKey);
-				int nodeIndex = TempleNodes(region).FindIndex(n => new RxGukey(n.GetString("nodeID")) == ticket.nodeID);
+				int nodeIndex = RegionNodes(region).FindIndex(n => new RxGukey(n.GetString("nodeID")) == ticket.nodeID);
 				firstComplete = nodeIndex == progress.currentNodeIndex;
 				if (firstComplete)
 				{
@@ -148,6 +133,115 @@ namespace GameServer
 			yield return new RxMission_MissionResultsResponse { success = true, rewards = rewards, nodeID = ticket.nodeID, result = result.result, isFirstComplete = firstComplete };
 		}
 
+		/// <summary>
+		/// Begins a node of a hero event region (the hero rift), paying its event energy, priced as the
+		/// client prices it (HeroEventNode.HeroEventEnergyRequired: the node's cost multiplier, whole units).
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxMission_BeginHeroEventNodeMissionRequest request)
+		{
+			RxWorldMap_HeroEventRegion region = m_player.worldMap.heroEventRegions.FirstOrDefault(r => r.regionID == request.regionID);
+			List<JsonObject> nodes = region == null ? new List<JsonObject>() : RegionNodes(region);
+			int nodeIndex = nodes.FindIndex(n => new RxGukey(n.GetString("nodeID")) == request.nodeID);
+			if (region == null || nodeIndex < 0)
+			{
+				yield return BeginHeroEventNodeFailed(region == null ? RxMission_FailReasonCode.WorldMapRegionNotFound : RxMission_FailReasonCode.WorldMapNodeNotFound, "error_node_not_found");
+				yield break;
+			}
+			// As the client opens them (HeroEventRegionCell): nodes up to the region's highest node.
+			if (nodeIndex > region.highestNode)
+			{
+				yield return BeginHeroEventNodeFailed(RxMission_FailReasonCode.WorldMapNodeNotFound, "error_node_locked");
+				yield break;
+			}
+			if (request.characterIDs.Count == 0 || request.characterIDs.Any(id => m_player.Hero(id) == null))
+			{
+				yield return BeginHeroEventNodeFailed(RxMission_FailReasonCode.InventoryVerifyHeroIDsFailure, "error_no_such_hero");
+				yield break;
+			}
+			string missionName = nodes[nodeIndex].GetString("missionFileName");
+			string xml = m_tables.XmlText(missionName);
+			if (xml == null)
+			{
+				yield return BeginHeroEventNodeFailed(RxMission_FailReasonCode.CouldntCreateMissionInfo, "error_server");
+				yield break;
+			}
+			string nodeKey = nodes[nodeIndex].GetString("nodeKey");
+			long cost = (long)Decimal(m_tables.Row("node_types", nodeKey) ?? new Dictionary<string, string>(), "currencyCostMult");
+			if (!m_player.AlterCurrency("hero_event_energy", -cost))
+			{
+				yield return BeginHeroEventNodeFailed(RxMission_FailReasonCode.NotEnoughEnergy, "worldmap_not_enough_hero_event_energy");
+				yield break;
+			}
+			region.lastUsedTeam = new List<RxGukey>(request.characterIDs);
+
+			RxMission_Ticket ticket = new RxMission_Ticket
+			{
+				ticket = RxGukey.NewRandom(),
+				characterIDs = request.characterIDs,
+				airshipID = request.airshipID,
+				dateTime = DateTime.UtcNow,
+				regionID = region.regionID,
+				nodeID = request.nodeID,
+				nodeKey = nodeKey
+			};
+			m_missionsBegun[ticket.ticket] = result => EndHeroEventMission(region, nodeIndex, ticket, result);
+
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxMission_BeginHeroEventNodeMissionResponse
+			{
+				success = true,
+				missionInfo = new RxMission_MissionInfo { ticket = ticket, missionName = missionName, missionXMLString = xml }
+			};
+		}
+
+		/// <summary>A hero event node's result: a victory pays the node's rewards and, the first time, opens the region's next node.</summary>
+		IEnumerable<RxNetMessageBase> EndHeroEventMission(RxWorldMap_HeroEventRegion region, int nodeIndex, RxMission_Ticket ticket, RxMission_MissionResultsRequest result)
+		{
+			RxReward_RewardDefinition rewards = DataBinder.Fill(new RxReward_RewardDefinition());
+			bool firstComplete = false;
+			if (result.result == RxMission_MissionResult.Victory)
+			{
+				PayNodeRewards(ticket, rewards);
+				firstComplete = nodeIndex == region.highestNode;
+				if (firstComplete)
+				{
+					region.highestNode = nodeIndex + 1;
+				}
+
+				yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+				yield return new RxAccount_AccountUpdateMessage { accountName = m_player.account.accountName, accountXp = m_player.account.accountXp, accountVIPXp = m_player.account.accountVIPXp };
+				if (firstComplete)
+				{
+					yield return new RxWorldMap_UpdateHeroRegionProgressMessage { heroRegionKey = region.regionKey, currentNodeIndex = region.highestNode };
+				}
+			}
+			yield return new RxMission_MissionResultsResponse { success = true, rewards = rewards, nodeID = ticket.nodeID, result = result.result, isFirstComplete = firstComplete };
+		}
+
+		/// <summary>
+		/// A won event node's rewards (node_types: soft currency, hero xp to each hero of the ticket, account
+		/// xp), paid to the player and listed in the result's rewards.
+		/// </summary>
+		void PayNodeRewards(RxMission_Ticket ticket, RxReward_RewardDefinition rewards)
+		{
+			Dictionary<string, string> node = m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>();
+			long softCurrency = GameTables.Number(node, "softCurrencyReward");
+			if (softCurrency > 0)
+			{
+				m_player.AlterCurrency("soft_currency", softCurrency);
+				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
+			}
+			rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
+			foreach (RxGukey id in ticket.characterIDs)
+			{
+				RxItem_HeroItem hero = m_player.Hero(id);
+				hero.xp += rewards.heroXPReward;
+				rewards.updatedHeroes.Add(hero);
+			}
+			rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
+			m_player.account.accountXp += (int)rewards.accountXPReward;
+		}
+
 		/// <summary>The temple's progress (the index of its highest open node), started at its first node.</summary>
 		RxWorldMap_TempleProgress TempleProgress(string regionKey)
 		{
@@ -160,8 +254,8 @@ namespace GameServer
 			return progress;
 		}
 
-		/// <summary>A daily region's nodes in order, as its node data (DailyRegion.LoadNodesFromJson) lists them.</summary>
-		static List<JsonObject> TempleNodes(RxWorldMap_ServerRegion region)
+		/// <summary>A daily region's (a temple's, a hero event region's) nodes in order, as its node data (DailyRegion.LoadNodesFromJson) lists them.</summary>
+		static List<JsonObject> RegionNodes(RxWorldMap_ServerRegion region)
 		{
 			List<JsonObject> nodes = new List<JsonObject>();
 			JsonObject data = new JsonObject(region.nodesJsonData);
@@ -170,6 +264,13 @@ namespace GameServer
 				foreach (JsonObject node in data.GetJsonArray("nodes")) nodes.Add(node);
 			}
 			return nodes;
+		}
+
+		static RxMission_BeginHeroEventNodeMissionResponse BeginHeroEventNodeFailed(RxMission_FailReasonCode code, string reason)
+		{
+			RxMission_BeginHeroEventNodeMissionResponse response = Failed<RxMission_BeginHeroEventNodeMissionResponse>(reason);
+			response.failReasonCode = code;
+			return response;
 		}
 
 		static RxMission_BeginNodeMissionResponse BeginNodeFailed(RxMission_FailReasonCode code, string reason)

@@ -4,6 +4,7 @@ using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.MissionLaunch;
 using Example;
 using GameServer;
+using Messages.region;
 using Messages.worldmap;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,13 +13,15 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// A temple node played as the player plays it: the elemental temples' place on the world map, the
-	/// temples screen with the temple's nodes, the launch screen, the battle (autoplay at the fastest
-	/// speed), the result, and back to the map through the temples screen's close button.
+	/// The world map's event regions played as the player plays them: a temple node (the elemental
+	/// temples' place on the map, the temples screen with the temple's nodes) and a hero event node (the
+	/// hero rift's place, the hero event regions screen), each through the launch screen, the battle
+	/// (autoplay at the fastest speed) and the result, back to the map.
 	/// </summary>
-	public class TempleTests
+	public class EventTests
 	{
 		const string Temple = "temple_nature";
+		const string HeroRift = "herorift_01";
 
 		[Fact]
 		public void ATempleNodeIsWonForAKeyAndOpensTheTemplesNextNode()
@@ -36,12 +39,7 @@ namespace Game.Tests
 			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
 
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
-			MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
-			GameSession.Click(combat.autoplayHUD.autoplayButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
-			GameSession.Click(combat.autoplayHUD.autoplaySpeedButton);
-
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
+			Fight();
 			RewardDialogController result = (RewardDialogController)ScreenDirector.Director.currentDialog;
 			Assert.Equal("Victory!", result.missionResultTextTMP.text);
 			Assert.Equal("<sprite=\"InlineSprites\" name=\"gold\">200", result.rewardPanel.softCurrencyTextTMP.text);
@@ -100,6 +98,84 @@ namespace Game.Tests
 			finally
 			{
 				lock (player) player.AlterCurrency("temple_key", keys - player.GetCurrency("temple_key"));
+			}
+		}
+
+		[Fact]
+		public void AHeroRiftNodeIsWonForEventEnergyAndOpensTheRiftsNextNode()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			RxWorldMap_HeroEventRegion serverRegion = player.worldMap.heroEventRegions.Single(r => r.regionKey == HeroRift);
+			long energy = player.GetCurrency("hero_event_energy");
+			long gold = player.GetCurrency("soft_currency");
+
+			// The hero rift's place on the map opens the hero event regions, a cell each with its nodes in order.
+			Transform place = Object.FindObjectOfType<WorldMapBoard>().transform.Find("HeroRift");
+			GameSession.Click(place.Find("HeroRiftButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "HeroTemples", 10f), "the hero event regions did not open; the screen is " + GameSession.CurrentScreen);
+			HeroEventRegionsView rifts = (HeroEventRegionsView)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => rifts.scrollView.GetCells() != null && rifts.scrollView.GetCells().Count == 1, 10f), "the hero rift is not listed");
+			HeroEventRegionCell cell = (HeroEventRegionCell)rifts.scrollView.GetCells().First.Value;
+			Assert.Equal("Ember Heroes' Rift", cell.titleText.text);
+
+			GameSession.Click(cell.nodeVisList[0].button);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			PickSavedTeam(launch);
+			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+
+			// The battle starts from the world map, the screens above it gone.
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+			Fight();
+			RewardDialogController result = (RewardDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal("Victory!", result.missionResultTextTMP.text);
+			Assert.Equal("<sprite=\"InlineSprites\" name=\"gold\">150", result.rewardPanel.softCurrencyTextTMP.text);
+			EngineLoop.Frame();
+			GameSession.Click(result.rewardPanel.GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 60f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+
+			// The server took the node's event energy, paid its rewards and opened the rift's next node;
+			// the game holds the same.
+			Assert.Equal(energy - 2, player.GetCurrency("hero_event_energy"));
+			Assert.Equal(gold + 150, player.GetCurrency("soft_currency"));
+			Assert.True(serverRegion.highestNode >= 1);
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			Assert.Equal(serverRegion.highestNode, local.worldMap.GetHeroEventRegions().Single(r => r.regionKey == HeroRift).highestNode);
+			Assert.Equal(player.GetCurrency("hero_event_energy"), local.currency.getCurrency("hero_event_energy"));
+			Assert.Equal(player.GetCurrency("soft_currency"), local.currency.getCurrency("soft_currency"));
+		}
+
+		/// <summary>
+		/// The player sets the battle to play itself at the fastest speed (the HUD's buttons start from the
+		/// autoplay and speed the player last chose); it runs to its result. The player's choices are put
+		/// back after, as this test found them.
+		/// </summary>
+		static void Fight()
+		{
+			MissionManager missions = ClientAccountData.LocalPlayer.MissionManager;
+			BaseMissionData.AutoplayState chosenAutoplay = missions.DefaultAutoplayState;
+			BaseMissionData.AutoplaySpeedSettings chosenSpeed = MissionManager.defaultAutoplaySpeed;
+			try
+			{
+				MissionInstance mission = MissionInstanceVisualizer.currentInstance.getMissionInstance();
+				AutoplayHUD hud = MissionInstanceVisualizer.currentInstance.autoplayHUD;
+				if (mission.autoPlayState != BaseMissionData.AutoplayState.Active)
+				{
+					GameSession.Click(hud.autoplayButton);
+				}
+				for (int i = 0; i < 3 && mission.autoPlaySpeed != BaseMissionData.AutoplaySpeedSettings.Fastest; i++)
+				{
+					GameSession.Click(hud.autoplaySpeedButton);
+				}
+				Assert.Equal(BaseMissionData.AutoplayState.Active, mission.autoPlayState);
+				Assert.Equal(BaseMissionData.AutoplaySpeedSettings.Fastest, mission.autoPlaySpeed);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
+			}
+			finally
+			{
+				missions.DefaultAutoplayState = chosenAutoplay;
+				MissionManager.defaultAutoplaySpeed = chosenSpeed;
 			}
 		}
 
