@@ -195,7 +195,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxQuest_LoginDataRequest request)
 		{
-			return new RxQuest_LoginDataResponse { success = true, status = m_player.quests };
+			return new RxQuest_LoginDataResponse { success = true, status = QuestStatus(true, false) };
 		}
 
 		RxNetMessageBase On(RxCopyCSVRequest request)
@@ -209,10 +209,12 @@ namespace GameServer
 			return new RxAccount_FirstLoadCompleteDateResponse { firstLoadCompleteDate = m_player.account.firstLoadCompleteDate };
 		}
 
-		RxNetMessageBase On(RxLogin_ClientReadyRequest request)
+		IEnumerable<RxNetMessageBase> On(RxLogin_ClientReadyRequest request)
 		{
 			Debug.Log("GameServer: client ready with " + m_player.heroes.Count + " heroes");
-			return new RxLogin_ClientReadyResponse();
+			yield return new RxLogin_ClientReadyResponse();
+			// Quests that turned active since the player last heard are announced once the game is ready.
+			if (m_player.quests.activeInstances.Any(q => q.newlyActive)) yield return QuestStatus(true);
 		}
 
 		// ---------------------------------------------------------------------------------------
@@ -238,7 +240,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxTimedDialogs_StatusRequest request)
 		{
-			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = new List<RxTimedDialogs_DialogData>() };
+			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = TimedDialogs(m_player) };
 		}
 
 		RxNetMessageBase On(RxTournament_StatusRequest request)
@@ -410,8 +412,9 @@ namespace GameServer
 		RxNetMessageBase On(RxQuest_SetHasSeenStoryRequest request)
 		{
 			RxQuest_QuestInstance quest = m_player.quests.activeInstances.FirstOrDefault(q => q.questKey == request.questKey);
-			if (quest == null) return Failed<RxQuest_SetHasSeenStoryResponse>("error_no_such_quest");
-			quest.hasSeenStory = true;
+			// A completed quest's story is seen as it is claimed; only an active quest keeps the mark.
+			if (quest != null) quest.hasSeenStory = true;
+			else if (!m_player.quests.completedInstances.Contains(request.questKey) && !m_player.quests.rewardedInstances.Contains(request.questKey)) return Failed<RxQuest_SetHasSeenStoryResponse>("error_no_such_quest");
 			return new RxQuest_SetHasSeenStoryResponse { success = true, questKey = request.questKey };
 		}
 
