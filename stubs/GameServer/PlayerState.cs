@@ -12,6 +12,7 @@ using Messages.equipment;
 using Messages.hero;
 using Messages.inventory;
 using Messages.item;
+using Messages.multiplayer;
 using Messages.permissions;
 using Messages.quest;
 using Messages.store;
@@ -50,6 +51,11 @@ namespace GameServer
 		public List<RxGukey> ignoreList;
 		public int maxNumFriends;
 		public int maxHeroUsage;
+
+		// The co-op partner the server plays (its team), and the multiplayer session the player is in, or
+		// null (a property: the data file's blank messages are fields).
+		public RxMultiplayer_Team coopPartner;
+		public RxMultiplayer_State coopSession { get; set; }
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
