@@ -57,6 +57,12 @@ namespace Game.Tests
 			}
 			finally
 			{
+				// Whatever failed, the screens this test opened go (leaving the session) and the map shows.
+				for (int i = 0; i < 2 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
+				{
+					ScreenDirector.Director.PopScreen();
+				}
+				GameSession.RunUntil(() => player.coopSession == null, 5f);
 				SetGuild(null);
 			}
 		}

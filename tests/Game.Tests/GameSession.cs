@@ -45,7 +45,10 @@ namespace Game.Tests
 			{
 				// A test that signs in a player of its own (TestPlayer.SignIn) leaves it as the local
 				// player: the session's comes back, and what read the other's story progress meanwhile
-				// (the HUD's unlocks) reads the session's again, as after a world map update.
+				// (the HUD's unlocks) reads the session's again, as after a world map update. The other's
+				// chat manager took over the game's one chat connection (closing the session's), so the
+				// session's chat logs in again. The HUD refreshes the rest (its chat button shows only
+				// after the intro tutorials) at most every two seconds, so frames run for that long.
 				if (ClientAccountData.LocalPlayer != s_player)
 				{
 					typeof(LoginManager).GetField("_localPlayer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(LoginManager.Instance, s_player);
@@ -53,6 +56,10 @@ namespace Game.Tests
 					{
 						EventManager.fire(new UpdateStoryProgressMessage(s_player.worldMap.GetStoryRegionForKey(region.regionKey), false, string.Empty));
 					}
+					s_player.ChatManager.PlayerDidLogout();
+					s_player.ChatManager.PlayerDidLogin(LoginManager.Instance.LastServerConnectionData);
+					DateTime refreshed = DateTime.UtcNow.AddSeconds(2);
+					RunUntil(() => DateTime.UtcNow > refreshed, 3f);
 				}
 				return;
 			}
