@@ -1,10 +1,18 @@
 // The server's answers for the co-op dungeon: the player starts a two-player session (as its
 // leader) for a floor of the co-op region; the server plays the other party, a guildmate whose team
-// joins the session once the leader has reported a team of its own. Leaving ends the session.
+// joins the session once the leader has reported a team of its own, and who readies with the
+// leader. Leaving ends the session. The battle begun from it costs co-op energy and is the region's
+// co-op task: the leader's game computes it and reports its replay, and ending the task pays the
+// floor's rewards (a victory defeats the floor).
 using System.Collections.Generic;
 using System.Linq;
 using Engine.Network;
+using Messages.coop;
+using Messages.currency;
+using Messages.mission;
 using Messages.multiplayer;
+using Messages.region;
+using Messages.reward;
 
 namespace GameServer
 {
@@ -57,6 +65,112 @@ namespace GameServer
 		{
 			m_player.coopSession = null;
 			return new RxMultiplayer_LeaveCurrentMultiplayerSessionResponse { success = true, failReasonStr = "" };
+		}
+
+		/// <summary>The leader is ready: so is the partner, and the battle starts in two seconds.</summary>
+		RxNetMessageBase On(RxMultiplayer_ReadyMessage ready)
+		{
+			RxMultiplayer_State session = m_player.coopSession;
+			if (session == null) return null;
+			session.readyPlayers = new List<RxGukey> { m_player.Gukey, m_player.coopPartner.ownerGukey };
+			session.gameStartTime = System.DateTime.UtcNow.AddSeconds(2);
+			session.reportID = DataBinder.Fill(new RxMultiplayer_ReportID());
+			return new RxMultiplayer_StateMessage { state = session };
+		}
+
+		RxNetMessageBase On(RxMultiplayer_UnreadyMessage unready)
+		{
+			RxMultiplayer_State session = m_player.coopSession;
+			if (session == null) return null;
+			session.readyPlayers.Clear();
+			return new RxMultiplayer_StateMessage { state = session };
+		}
+
+		RxNetMessageBase On(RxCoop_BeginCoopRequest request)
+		{
+			RxWorldMap_CoopRegion region = m_player.worldMap.coopRegions.FirstOrDefault(r => r.regionID == request.regionID);
+			if (region == null || !region.coopTask.isNull)
+			{
+				return Failed<RxCoop_BeginCoopResponse>("coop_dungeon_err_cant_find_region");
+			}
+			long cost = (long)m_tables.Definition("coop_dungeon_energy_cost", 2);
+			if (!m_player.AlterCurrency("coop_dungeon_energy", -cost))
+			{
+				return Failed<RxCoop_BeginCoopResponse>("coop_dungeon_err_not_enough_energy");
+			}
+			region.floorsAttempted++;
+			region.regionState = RxWorldMap_ServerRegionState.RiftRegionRaiding;
+			// The task: the leader's chosen heroes (its participants) with the partners' teams as allies.
+			region.coopTask = DataBinder.Fill(new RxCoop_CoopTask
+			{
+				leaderID = m_player.Gukey,
+				regionID = region.regionID,
+				nodeID = request.nodeID,
+				teams = request.teams,
+				coopState = RxCoop_CoopState.PreComputing,
+				beginDate = System.DateTime.UtcNow,
+				replayID = "",
+				participantIDs = new List<RxGukey>(request.characterIDs)
+			});
+			region.coopTask.result = RxMission_MissionResult.None;
+			return new RxCoop_BeginCoopResponse { success = true, failReasonStr = "", coopTask = region.coopTask };
+		}
+
+		/// <summary>The leader's game computed the battle and uploaded its replay: the task holds its result.</summary>
+		RxNetMessageBase On(RxCoop_ReportReplayCompletedRequest request)
+		{
+			RxWorldMap_CoopRegion region = m_player.worldMap.coopRegions.FirstOrDefault(r => !r.coopTask.isNull && r.coopTask.leaderID == request.leaderID);
+			if (region == null) return null;
+			region.coopTask.replayID = request.replayID;
+			region.coopTask.result = request.result;
+			region.coopTask.coopState = RxCoop_CoopState.ReplayCompleted;
+			region.coopTask.rewards = DataBinder.Fill(new RxReward_RewardDefinition());
+			if (request.result == RxMission_MissionResult.Victory)
+			{
+				// The floor's rewards (node_types), shown with the replay's end and paid when the task ends.
+				string nodeKey = NodeKeyOf(region, region.coopTask.nodeID);
+				long softCurrency = GameTables.Number(m_tables.Row("node_types", nodeKey), "softCurrencyReward");
+				if (softCurrency > 0)
+				{
+					region.coopTask.rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
+				}
+			}
+			return new RxCoop_ReportReplayCompletedResponse { success = true, failReasonStr = "", leaderID = request.leaderID, coopTask = region.coopTask };
+		}
+
+		RxNetMessageBase On(RxCoop_EndCoopRequest request)
+		{
+			RxWorldMap_CoopRegion region = m_player.worldMap.coopRegions.FirstOrDefault(r => !r.coopTask.isNull && r.coopTask.leaderID == request.leaderID && r.coopTask.coopState == RxCoop_CoopState.ReplayCompleted);
+			if (region == null)
+			{
+				return Failed<RxCoop_EndCoopResponse>("coop_dungeon_err_no_task");
+			}
+			foreach (RxCurrency_Pair pair in region.coopTask.rewards.currencyAwarded)
+			{
+				m_player.AlterCurrency(pair.currencyKey, pair.currencyAmount);
+			}
+			if (region.coopTask.result == RxMission_MissionResult.Victory)
+			{
+				region.floorsDefeated = System.Math.Max(region.floorsDefeated, NodeIndexOf(region, region.coopTask.nodeID) + 1);
+			}
+			region.coopTask.isNull = true;
+			region.regionState = RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed;
+			return new RxCoop_EndCoopResponse { success = true, failReasonStr = "" };
+		}
+
+		static List<JsonObject> CoopNodes(RxWorldMap_CoopRegion region)
+		{
+			return new JsonObject(region.nodesJsonData).GetJsonArray("nodes").Cast<JsonObject>().ToList();
+		}
+
+		static int NodeIndexOf(RxWorldMap_CoopRegion region, RxGukey nodeID)
+		{
+			return CoopNodes(region).FindIndex(n => new RxGukey(n.GetString("nodeID")) == nodeID);
+		}
+
+		static string NodeKeyOf(RxWorldMap_CoopRegion region, RxGukey nodeID)
+		{
+			return CoopNodes(region)[NodeIndexOf(region, nodeID)].GetString("nodeKey");
 		}
 	}
 }

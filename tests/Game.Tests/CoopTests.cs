@@ -4,7 +4,9 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Guilds;
 using Example;
 using GameServer;
+using Messages.coop;
 using Messages.guild;
+using Messages.region;
 using UnityEngine;
 using Xunit;
 
@@ -49,11 +51,20 @@ namespace Game.Tests
 				Assert.Equal(2, player.coopSession.teams.Count);
 				Assert.Single(player.coopSession.teams[0].heroes);
 
-				// Back out: the session is left, and the dungeon's close button goes back to the map.
-				launch.OnBackButtonClicked();
-				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "TempleCoop2vBoss" && player.coopSession == null, 10f), "the session was not left; the screen is " + GameSession.CurrentScreen);
-				GameSession.Click(dungeon.closeButton);
-				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "the map did not come back; the screen is " + GameSession.CurrentScreen);
+				// Both ready: the countdown runs out and the battle begins; the server takes the floor's
+				// co-op energy and the region holds the co-op task, which the player's game computes.
+				long energy = player.GetCurrency("coop_dungeon_energy");
+				RxWorldMap_CoopRegion serverRegion = player.worldMap.coopRegions.Single(r => r.regionKey == Region);
+				GameSession.Click(ConfirmButton(launch));
+				Assert.True(GameSession.RunUntil(() => !serverRegion.coopTask.isNull, 20f), "the battle did not begin; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(energy - 2, player.GetCurrency("coop_dungeon_energy"));
+				Assert.Single(serverRegion.coopTask.participantIDs);
+				Assert.Equal(player.coopPartner.ownerGukey, serverRegion.coopTask.teams.Single().ownerGukey);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "CoopReplay", 120f), "DEBUG no replay; the screen is " + GameSession.CurrentScreen + " dialog " + ScreenDirector.Director.currentDialog + (ScreenDirector.Director.currentDialog is BasicDialogController ? ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogMessage.text : ""));
+				Assert.Equal(RxCoop_CoopState.ReplayCompleted, serverRegion.coopTask.coopState);
+				Assets.Scripts.Game.Combat.ReplayVisualizer replay = Assets.Scripts.Game.Combat.ReplayVisualizer.instance;
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ItemRewardDialog, 60f), "DEBUG no reward; the screen is " + GameSession.CurrentScreen + " dialog " + ScreenDirector.Director.currentDialog + " " + replay.getReplayData().currentReplayGroupIndex + "/" + replay.getReplayData().allGroups.Count + " " + replay.getReplayData().autoPlayState + " " + replay.gameObject.activeInHierarchy);
+				Assert.True(GameSession.RunUntil(() => false, 10f), "DEBUG after; the screen is " + GameSession.CurrentScreen + " dialog " + ScreenDirector.Director.currentDialog + " " + serverRegion.coopTask.result);
 			}
 			finally
 			{
@@ -102,6 +113,11 @@ namespace Game.Tests
 			Assert.Equal(1, floors._currentDifficulty);
 			Assert.Equal("Enter (2)", dungeon.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Select(t => t.text).FirstOrDefault(t => t != null && t.StartsWith("Enter")));
 			return dungeon;
+		}
+
+		static UnityEngine.UI.Button ConfirmButton(MissionLaunch2VBossScreenController launch)
+		{
+			return (UnityEngine.UI.Button)typeof(Assets.Scripts.Game.MissionLaunch.MissionLaunchBaseScreenController).GetField("confirmButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(launch);
 		}
 
 		static RxGuild DataBindGuild()
