@@ -1,7 +1,7 @@
 // The server's answers for the co-op dungeon: the player starts a two-player session (as its
-// leader) for a floor of the co-op region; the server plays the other party, a guildmate whose team
-// joins the session once the leader has reported a team of its own, and who readies with the
-// leader. Leaving ends the session. The battle begun from it costs co-op energy and is the region's
+// leader) for a floor of the co-op region; the server plays the other party, a guildmate (the first
+// other member of the player's guild, with the hero it shares) whose team joins the session once the
+// leader has reported a team of its own, and who readies with the leader. Leaving ends the session. The battle begun from it costs co-op energy and is the region's
 // co-op task: the leader's game computes it and reports its replay, and ending the task pays the
 // floor's rewards (a victory defeats the floor).
 using System.Collections.Generic;
@@ -54,9 +54,10 @@ namespace GameServer
 			DataBinder.Fill(team);
 			session.teams[0] = team;
 			session.reportID = report.reportID;
-			if (!session.teams.Any(t => t.ownerGukey == m_player.coopPartner.ownerGukey))
+			RxMultiplayer_Team partner = CoopPartner();
+			if (partner != null && !session.teams.Any(t => t.ownerGukey == partner.ownerGukey))
 			{
-				session.teams.Add(m_player.coopPartner);
+				session.teams.Add(partner);
 			}
 			yield return new RxMultiplayer_StateMessage { state = session };
 		}
@@ -72,7 +73,7 @@ namespace GameServer
 		{
 			RxMultiplayer_State session = m_player.coopSession;
 			if (session == null) return null;
-			session.readyPlayers = new List<RxGukey> { m_player.Gukey, m_player.coopPartner.ownerGukey };
+			session.readyPlayers = session.teams.Select(t => t.ownerGukey).ToList();
 			session.gameStartTime = System.DateTime.UtcNow.AddSeconds(2);
 			session.reportID = DataBinder.Fill(new RxMultiplayer_ReportID());
 			return new RxMultiplayer_StateMessage { state = session };
@@ -156,6 +157,16 @@ namespace GameServer
 			region.coopTask.isNull = true;
 			region.regionState = RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed;
 			return new RxCoop_EndCoopResponse { success = true, failReasonStr = "" };
+		}
+
+		/// <summary>The partner: the first other member of the player's guild, with the hero that player shares; none without a guild.</summary>
+		RxMultiplayer_Team CoopPartner()
+		{
+			Messages.guild.RxGuild guild = m_player.Guild();
+			Messages.guild.RxGuildMembership member = guild == null ? null : guild.members.FirstOrDefault(m => m.playerID != m_player.playerGukey);
+			Messages.friends.RxFriends_FriendInfo other = member == null ? null : m_player.Player(member.playerID);
+			if (other == null) return null;
+			return DataBinder.Fill(new RxMultiplayer_Team { ownerGukey = new RxGukey(member.playerID), heroes = new List<Messages.hero.RxItem_PlatformHeroItem> { other.platformHero }, indices = new List<int> { 0 } });
 		}
 
 		static List<JsonObject> CoopNodes(RxWorldMap_CoopRegion region)

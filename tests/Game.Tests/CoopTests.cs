@@ -1,11 +1,11 @@
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Guilds;
 using Example;
 using GameServer;
 using Messages.coop;
 using Messages.guild;
+using Messages.mission;
 using Messages.region;
 using UnityEngine;
 using Xunit;
@@ -15,66 +15,89 @@ namespace Game.Tests
 	/// <summary>
 	/// The co-op dungeon as the player reaches it: the co-op region's place on the world map, its
 	/// floor selector, a session the player leads on the chosen floor, the launch screen where a
-	/// guildmate (played by the server) joins once the player picks a hero, and back to the map.
+	/// guildmate (played by the server) joins once the player picks a hero, both ready, the battle
+	/// computed on the player's device and played back, its rewards, and back to the map.
 	/// </summary>
 	public class CoopTests
 	{
 		const string Region = "coop1";
 
 		[Fact]
-		public void AGuildmateJoinsTheSessionThePlayerStartsOnTheFirstFloor()
+		public void AGuildmateJoinsTheSessionThePlayerStartsAndTheirBattleWinsTheFirstFloor()
 		{
-			GameSession.Start();
+			// Co-op is played with a guildmate: the player joins the server's open guild first.
+			RxGuild guild = GuildTests.JoinSuggestedGuild();
 			PlayerState player = GameSession.Server.Player;
-			// Co-op is played with a guildmate: the player is in a guild (joining one is the guild's own path).
-			SetGuild(DataBindGuild());
+			RxGukey partner;
+			lock (player) partner = new RxGukey(player.Guild().members.First(m => m.playerID != player.playerGukey).playerID);
+			RxWorldMap_CoopRegion serverRegion = player.worldMap.coopRegions.Single(r => r.regionKey == Region);
+			long energy = player.GetCurrency("coop_dungeon_energy");
+			long gold = player.GetCurrency("soft_currency");
+			int defeated = serverRegion.floorsDefeated;
 			try
 			{
 				CoopRegionsView dungeon = OpenDungeon();
-				BaseTempleDifficultySelector floors = dungeon.GetComponentInChildren<BaseTempleDifficultySelector>();
-				GameSession.Click(floors.confirmButton);
+				GameSession.Click(dungeon.GetComponentInChildren<BaseTempleDifficultySelector>().confirmButton);
 
 				// The server forms the session with the player as its leader; the launch screen opens on it.
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunchCoop2VBoss", 20f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
 				MissionLaunch2VBossScreenController launch = (MissionLaunch2VBossScreenController)ScreenDirector.Director.currentScreen;
-				Assert.NotNull(player.coopSession);
 				Assert.Equal(player.Gukey, player.coopSession.leaderGukey);
 				Assert.Equal("coop1_mission1", player.coopSession.missionXML);
 				Assert.True(launch.IsLocalPlayerLeader());
 
-				// The player picks a hero; the guildmate joins the room with a team of its own.
+				// The player picks a hero; the guildmate joins the room with the hero it shares.
 				CharacterChooserCoopScrollViewController chooser = launch.GetComponentInChildren<CharacterChooserCoopScrollViewController>();
 				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count > 0, 10f), "the barracks list no heroes");
 				GameSession.Click(chooser.scrollView.GetCells().First().button);
 				MissionLaunch2VBossScreenController.PlayerInformation follower = launch.playerInformations.Single(p => p.alias == "Follower");
-				Assert.True(GameSession.RunUntil(() => follower.key == player.coopPartner.ownerGukey, 10f), "the guildmate did not join");
+				Assert.True(GameSession.RunUntil(() => follower.key == partner, 10f), "the guildmate did not join");
 				Assert.Equal(2, player.coopSession.teams.Count);
-				Assert.Single(player.coopSession.teams[0].heroes);
 
 				// Both ready: the countdown runs out and the battle begins; the server takes the floor's
 				// co-op energy and the region holds the co-op task, which the player's game computes.
-				long energy = player.GetCurrency("coop_dungeon_energy");
-				RxWorldMap_CoopRegion serverRegion = player.worldMap.coopRegions.Single(r => r.regionKey == Region);
 				GameSession.Click(ConfirmButton(launch));
 				Assert.True(GameSession.RunUntil(() => !serverRegion.coopTask.isNull, 20f), "the battle did not begin; the screen is " + GameSession.CurrentScreen);
 				Assert.Equal(energy - 2, player.GetCurrency("coop_dungeon_energy"));
 				Assert.Single(serverRegion.coopTask.participantIDs);
-				Assert.Equal(player.coopPartner.ownerGukey, serverRegion.coopTask.teams.Single().ownerGukey);
-				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "CoopReplay", 120f), "DEBUG no replay; the screen is " + GameSession.CurrentScreen + " dialog " + ScreenDirector.Director.currentDialog + (ScreenDirector.Director.currentDialog is BasicDialogController ? ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogMessage.text : ""));
+				Assert.Equal(partner, serverRegion.coopTask.teams.Single().ownerGukey);
+
+				// The computed battle's replay plays (by itself), and a victory shows the floor's rewards.
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "CoopReplay", 120f), "the replay did not play; the screen is " + GameSession.CurrentScreen);
 				Assert.Equal(RxCoop_CoopState.ReplayCompleted, serverRegion.coopTask.coopState);
-				Assets.Scripts.Game.Combat.ReplayVisualizer replay = Assets.Scripts.Game.Combat.ReplayVisualizer.instance;
-				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ItemRewardDialog, 60f), "DEBUG no reward; the screen is " + GameSession.CurrentScreen + " dialog " + ScreenDirector.Director.currentDialog + " " + replay.getReplayData().currentReplayGroupIndex + "/" + replay.getReplayData().allGroups.Count + " " + replay.getReplayData().autoPlayState + " " + replay.gameObject.activeInHierarchy);
-				Assert.True(GameSession.RunUntil(() => false, 10f), "DEBUG after; the screen is " + GameSession.CurrentScreen + " dialog " + ScreenDirector.Director.currentDialog + " " + serverRegion.coopTask.result);
+				Assert.Equal(RxMission_MissionResult.Victory, serverRegion.coopTask.result);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ItemRewardDialog, 240f), "no rewards shown; the screen is " + GameSession.CurrentScreen);
+				ItemRewardDialog rewards = (ItemRewardDialog)ScreenDirector.Director.currentDialog;
+
+				// Taking them ends the co-op task: the server pays them and the floor is defeated.
+				EngineLoop.Frame();
+				GameSession.Click(rewards.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
+				Assert.True(GameSession.RunUntil(() => serverRegion.coopTask.isNull && GameSession.CurrentScreen == "TempleCoop2vBoss" && ScreenDirector.Director.currentDialog == null, 30f), "the battle did not end; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(gold + 200, player.GetCurrency("soft_currency"));
+				Assert.Equal(defeated + 1, serverRegion.floorsDefeated);
+				Assert.Null(player.coopSession);
+				CoopRegion region = ClientAccountData.LocalPlayer.worldMap.GetCoopRegionForKey(Region);
+				Assert.Null(region.coopTask);
+				Assert.Equal(Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed, region.regionState);
+
+				// The dungeon's close button goes back to the map.
+				GameSession.Click(dungeon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "the map did not come back; the screen is " + GameSession.CurrentScreen);
 			}
 			finally
 			{
-				// Whatever failed, the screens this test opened go (leaving the session) and the map shows.
-				for (int i = 0; i < 2 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
+				// Whatever failed, the screens this test opened go (leaving the session), and the player
+				// leaves the guild from its hall.
+				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
 				{
 					ScreenDirector.Director.PopScreen();
 				}
 				GameSession.RunUntil(() => player.coopSession == null, 5f);
-				SetGuild(null);
+				if (ClientAccountData.LocalPlayer.HasGuild)
+				{
+					GuildTests.OpenHall();
+					GuildTests.LeaveGuild();
+				}
 			}
 		}
 
@@ -117,20 +140,7 @@ namespace Game.Tests
 
 		static UnityEngine.UI.Button ConfirmButton(MissionLaunch2VBossScreenController launch)
 		{
-			return (UnityEngine.UI.Button)typeof(Assets.Scripts.Game.MissionLaunch.MissionLaunchBaseScreenController).GetField("confirmButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(launch);
-		}
-
-		static RxGuild DataBindGuild()
-		{
-			RxGuild guild = (RxGuild)DataBinder.Blank(typeof(RxGuild));
-			guild.guildID = new RxGukey("c2000000000000000000000000000001");
-			guild.name = "Ironhold";
-			return guild;
-		}
-
-		static void SetGuild(RxGuild guild)
-		{
-			typeof(ClientAccountData).GetField("_guildData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ClientAccountData.LocalPlayer, guild == null ? null : new PlayerGuild(guild));
+			return launch.transform.Find("confirmButton").GetComponent<UnityEngine.UI.Button>();
 		}
 	}
 }
