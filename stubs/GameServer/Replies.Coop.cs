@@ -7,6 +7,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Engine.Network;
+using Messages.account;
 using Messages.coop;
 using Messages.currency;
 using Messages.mission;
@@ -87,17 +88,19 @@ namespace GameServer
 			return new RxMultiplayer_StateMessage { state = session };
 		}
 
-		RxNetMessageBase On(RxCoop_BeginCoopRequest request)
+		IEnumerable<RxNetMessageBase> On(RxCoop_BeginCoopRequest request)
 		{
 			RxWorldMap_CoopRegion region = m_player.worldMap.coopRegions.FirstOrDefault(r => r.regionID == request.regionID);
 			if (region == null || !region.coopTask.isNull)
 			{
-				return Failed<RxCoop_BeginCoopResponse>("coop_dungeon_err_cant_find_region");
+				yield return Failed<RxCoop_BeginCoopResponse>("coop_dungeon_err_cant_find_region");
+				yield break;
 			}
 			long cost = (long)m_tables.Definition("coop_dungeon_energy_cost", 2);
 			if (!m_player.AlterCurrency("coop_dungeon_energy", -cost))
 			{
-				return Failed<RxCoop_BeginCoopResponse>("coop_dungeon_err_not_enough_energy");
+				yield return Failed<RxCoop_BeginCoopResponse>("coop_dungeon_err_not_enough_energy");
+				yield break;
 			}
 			region.floorsAttempted++;
 			region.regionState = RxWorldMap_ServerRegionState.RiftRegionRaiding;
@@ -114,7 +117,9 @@ namespace GameServer
 				participantIDs = new List<RxGukey>(request.characterIDs)
 			});
 			region.coopTask.result = RxMission_MissionResult.None;
-			return new RxCoop_BeginCoopResponse { success = true, failReasonStr = "", coopTask = region.coopTask };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return CoopProgress(region);
+			yield return new RxCoop_BeginCoopResponse { success = true, failReasonStr = "", coopTask = region.coopTask };
 		}
 
 		/// <summary>The leader's game computed the battle and uploaded its replay: the task holds its result.</summary>
@@ -139,12 +144,13 @@ namespace GameServer
 			return new RxCoop_ReportReplayCompletedResponse { success = true, failReasonStr = "", leaderID = request.leaderID, coopTask = region.coopTask };
 		}
 
-		RxNetMessageBase On(RxCoop_EndCoopRequest request)
+		IEnumerable<RxNetMessageBase> On(RxCoop_EndCoopRequest request)
 		{
 			RxWorldMap_CoopRegion region = m_player.worldMap.coopRegions.FirstOrDefault(r => !r.coopTask.isNull && r.coopTask.leaderID == request.leaderID && r.coopTask.coopState == RxCoop_CoopState.ReplayCompleted);
 			if (region == null)
 			{
-				return Failed<RxCoop_EndCoopResponse>("coop_dungeon_err_no_task");
+				yield return Failed<RxCoop_EndCoopResponse>("coop_dungeon_err_no_task");
+				yield break;
 			}
 			foreach (RxCurrency_Pair pair in region.coopTask.rewards.currencyAwarded)
 			{
@@ -154,9 +160,19 @@ namespace GameServer
 			{
 				region.floorsDefeated = System.Math.Max(region.floorsDefeated, NodeIndexOf(region, region.coopTask.nodeID) + 1);
 			}
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return CoopProgress(region);
 			region.coopTask.isNull = true;
 			region.regionState = RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed;
-			return new RxCoop_EndCoopResponse { success = true, failReasonStr = "" };
+			yield return new RxCoop_EndCoopResponse { success = true, failReasonStr = "" };
+		}
+
+		/// <summary>The region's floors attempted and defeated, for the players of its co-op task.</summary>
+		RxNetMessageBase CoopProgress(RxWorldMap_CoopRegion region)
+		{
+			List<RxGukey> participants = new List<RxGukey> { m_player.Gukey };
+			participants.AddRange(region.coopTask.teams.Select(t => t.ownerGukey));
+			return new Messages.worldmap.RxWorldMap_UpdateCoopDungeonRegionProgressMessage { coopRegionKey = region.regionKey, floorsAttempted = region.floorsAttempted, floorsDefeated = region.floorsDefeated, leader = m_player.Gukey, participants = participants };
 		}
 
 		/// <summary>The partner: the first other member of the player's guild, with the hero that player shares; none without a guild.</summary>

@@ -78,6 +78,9 @@ namespace Game.Tests
 				Assert.Null(player.coopSession);
 				CoopRegion region = ClientAccountData.LocalPlayer.worldMap.GetCoopRegionForKey(Region);
 				Assert.Null(region.coopTask);
+				Assert.Equal(serverRegion.floorsDefeated, region._floorsDefeated);
+				Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
+				Assert.Equal(energy - 2, ClientAccountData.LocalPlayer.currency.getCurrency("coop_dungeon_energy"));
 				Assert.Equal(Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed, region.regionState);
 
 				// The dungeon's close button goes back to the map.
