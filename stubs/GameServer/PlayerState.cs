@@ -16,6 +16,7 @@ using Messages.guild;
 using Messages.hero;
 using Messages.inventory;
 using Messages.item;
+using Messages.multiplayer;
 using Messages.permissions;
 using Messages.quest;
 using Messages.store;
@@ -78,6 +79,10 @@ namespace GameServer
 		// one whose members name the player. A guild the player founds takes guildMaxMembers.
 		public List<RxGuild> guilds;
 		public int guildMaxMembers;
+
+		// The multiplayer session the player is in, or null (a property: the data file's blank messages
+		// are fields).
+		public RxMultiplayer_State coopSession { get; set; }
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;

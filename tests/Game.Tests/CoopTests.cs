@@ -1,0 +1,149 @@
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Guilds;
+using Example;
+using GameServer;
+using Messages.coop;
+using Messages.guild;
+using Messages.mission;
+using Messages.region;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The co-op dungeon as the player reaches it: the co-op region's place on the world map, its
+	/// floor selector, a session the player leads on the chosen floor, the launch screen where a
+	/// guildmate (played by the server) joins once the player picks a hero, both ready, the battle
+	/// computed on the player's device and played back, its rewards, and back to the map.
+	/// </summary>
+	public class CoopTests
+	{
+		const string Region = "coop1";
+
+		[Fact]
+		public void AGuildmateJoinsTheSessionThePlayerStartsAndTheirBattleWinsTheFirstFloor()
+		{
+			// Co-op is played with a guildmate: the player joins the server's open guild first.
+			RxGuild guild = GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			RxGukey partner;
+			lock (player) partner = new RxGukey(player.Guild().members.First(m => m.playerID != player.playerGukey).playerID);
+			RxWorldMap_CoopRegion serverRegion = player.worldMap.coopRegions.Single(r => r.regionKey == Region);
+			long energy = player.GetCurrency("coop_dungeon_energy");
+			long gold = player.GetCurrency("soft_currency");
+			int defeated = serverRegion.floorsDefeated;
+			try
+			{
+				CoopRegionsView dungeon = OpenDungeon();
+				GameSession.Click(dungeon.GetComponentInChildren<BaseTempleDifficultySelector>().confirmButton);
+
+				// The server forms the session with the player as its leader; the launch screen opens on it.
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunchCoop2VBoss", 20f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+				MissionLaunch2VBossScreenController launch = (MissionLaunch2VBossScreenController)ScreenDirector.Director.currentScreen;
+				Assert.Equal(player.Gukey, player.coopSession.leaderGukey);
+				Assert.Equal("coop1_mission1", player.coopSession.missionXML);
+				Assert.True(launch.IsLocalPlayerLeader());
+
+				// The player picks a hero; the guildmate joins the room with the hero it shares.
+				CharacterChooserCoopScrollViewController chooser = launch.GetComponentInChildren<CharacterChooserCoopScrollViewController>();
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count > 0, 10f), "the barracks list no heroes");
+				GameSession.Click(chooser.scrollView.GetCells().First().button);
+				MissionLaunch2VBossScreenController.PlayerInformation follower = launch.playerInformations.Single(p => p.alias == "Follower");
+				Assert.True(GameSession.RunUntil(() => follower.key == partner, 10f), "the guildmate did not join");
+				Assert.Equal(2, player.coopSession.teams.Count);
+
+				// Both ready: the countdown runs out and the battle begins; the server takes the floor's
+				// co-op energy and the region holds the co-op task, which the player's game computes.
+				GameSession.Click(ConfirmButton(launch));
+				Assert.True(GameSession.RunUntil(() => !serverRegion.coopTask.isNull, 20f), "the battle did not begin; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(energy - 2, player.GetCurrency("coop_dungeon_energy"));
+				Assert.Single(serverRegion.coopTask.participantIDs);
+				Assert.Equal(partner, serverRegion.coopTask.teams.Single().ownerGukey);
+
+				// The computed battle's replay plays (by itself), and a victory shows the floor's rewards.
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "CoopReplay", 120f), "the replay did not play; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(RxCoop_CoopState.ReplayCompleted, serverRegion.coopTask.coopState);
+				Assert.Equal(RxMission_MissionResult.Victory, serverRegion.coopTask.result);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ItemRewardDialog, 240f), "no rewards shown; the screen is " + GameSession.CurrentScreen);
+				ItemRewardDialog rewards = (ItemRewardDialog)ScreenDirector.Director.currentDialog;
+
+				// Taking them ends the co-op task: the server pays them and the floor is defeated.
+				EngineLoop.Frame();
+				GameSession.Click(rewards.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
+				Assert.True(GameSession.RunUntil(() => serverRegion.coopTask.isNull && GameSession.CurrentScreen == "TempleCoop2vBoss" && ScreenDirector.Director.currentDialog == null, 30f), "the battle did not end; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(gold + 200, player.GetCurrency("soft_currency"));
+				Assert.Equal(defeated + 1, serverRegion.floorsDefeated);
+				Assert.Null(player.coopSession);
+				CoopRegion region = ClientAccountData.LocalPlayer.worldMap.GetCoopRegionForKey(Region);
+				Assert.Null(region.coopTask);
+				Assert.Equal(serverRegion.floorsDefeated, region._floorsDefeated);
+				Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
+				Assert.Equal(energy - 2, ClientAccountData.LocalPlayer.currency.getCurrency("coop_dungeon_energy"));
+				Assert.Equal(Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed, region.regionState);
+
+				// The dungeon's close button goes back to the map.
+				GameSession.Click(dungeon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "the map did not come back; the screen is " + GameSession.CurrentScreen);
+			}
+			finally
+			{
+				// Whatever failed, the screens this test opened go (leaving the session), and the player
+				// leaves the guild from its hall.
+				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
+				{
+					ScreenDirector.Director.PopScreen();
+				}
+				GameSession.RunUntil(() => player.coopSession == null, 5f);
+				if (ClientAccountData.LocalPlayer.HasGuild)
+				{
+					GuildTests.OpenHall();
+					GuildTests.LeaveGuild();
+				}
+			}
+		}
+
+		[Fact]
+		public void WithoutAGuildTheGameOffersOneAndStartsNoSession()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+
+			CoopRegionsView dungeon = OpenDungeon();
+			GameSession.Click(dungeon.GetComponentInChildren<BaseTempleDifficultySelector>().confirmButton);
+
+			// The dungeon closes and the game's dialog asks the player to join a guild first.
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "no dialog shown");
+			BasicDialogController dialog = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal("Join a guild to play co-op dungeons with a guildmate.", dialog.DialogMessage.text);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			Assert.Null(player.coopSession);
+
+			// The player closes it (its confirm button would look for a guild).
+			EngineLoop.Frame();
+			GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the dialog did not close");
+		}
+
+		/// <summary>Taps the co-op region's place on the map; the dungeon opens with its first floor chosen.</summary>
+		static CoopRegionsView OpenDungeon()
+		{
+			CoopRegionController place = Object.FindObjectOfType<CoopRegionController>();
+			GameSession.Click(place.riftOn);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "TempleCoop2vBoss", 10f), "the co-op dungeon did not open; the screen is " + GameSession.CurrentScreen);
+			CoopRegionsView dungeon = (CoopRegionsView)ScreenDirector.Director.currentScreen;
+			BaseTempleDifficultySelector floors = dungeon.GetComponentInChildren<BaseTempleDifficultySelector>();
+			Assert.True(floors.validDifficultySelected);
+			Assert.Equal(1, floors._currentDifficulty);
+			Assert.Equal("Enter (2)", dungeon.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true).Select(t => t.text).FirstOrDefault(t => t != null && t.StartsWith("Enter")));
+			return dungeon;
+		}
+
+		static UnityEngine.UI.Button ConfirmButton(MissionLaunch2VBossScreenController launch)
+		{
+			return launch.transform.Find("confirmButton").GetComponent<UnityEngine.UI.Button>();
+		}
+	}
+}
