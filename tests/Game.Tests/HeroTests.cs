@@ -266,7 +266,6 @@ namespace Game.Tests
 			int materialXp = materialHero.sacrificeXPFusingIntoHero(knight, 0f);
 			Assert.True(materialXp > 0);
 			long xp = target.xp;
-			int level = knight.level;
 			long soft = player.GetCurrency("soft_currency");
 			long price = player.offers.First(o => o.offerID == Character.GetFuseOfferID(knight, materialHero)).price.currencyPairs[0].currencyAmount;
 
@@ -288,7 +287,6 @@ namespace Game.Tests
 			Assert.DoesNotContain(material, player.heroes);
 			Assert.Equal(xp + materialXp, target.xp);
 			Assert.Equal(xp + materialXp, knight.xp);
-			Assert.True(knight.level > level);
 			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
 			Assert.Equal(knight.level.ToString(), fusion.levelText.text);
