@@ -159,15 +159,7 @@ namespace Game.Tests
 			try
 			{
 				MissionInstance mission = MissionInstanceVisualizer.currentInstance.getMissionInstance();
-				AutoplayHUD hud = MissionInstanceVisualizer.currentInstance.autoplayHUD;
-				if (mission.autoPlayState != BaseMissionData.AutoplayState.Active)
-				{
-					GameSession.Click(hud.autoplayButton);
-				}
-				for (int i = 0; i < 3 && mission.autoPlaySpeed != BaseMissionData.AutoplaySpeedSettings.Fastest; i++)
-				{
-					GameSession.Click(hud.autoplaySpeedButton);
-				}
+				Autoplay.Fastest(MissionInstanceVisualizer.currentInstance.autoplayHUD, mission);
 				Assert.Equal(BaseMissionData.AutoplayState.Active, mission.autoPlayState);
 				Assert.Equal(BaseMissionData.AutoplaySpeedSettings.Fastest, mission.autoPlaySpeed);
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);

@@ -27,7 +27,6 @@ namespace Game.Tests
 	public static class GameSession
 	{
 		static Server s_server;
-		static ClientAccountData s_player;
 
 		/// <summary>The server stand-in the game is logged in to; its player state is the server's.</summary>
 		public static Server Server
@@ -57,24 +56,6 @@ namespace Game.Tests
 		{
 			if (s_server != null)
 			{
-				// A test that signs in a player of its own (TestPlayer.SignIn) leaves it as the local
-				// player: the session's comes back, and what read the other's story progress meanwhile
-				// (the HUD's unlocks) reads the session's again, as after a world map update. The other's
-				// chat manager took over the game's one chat connection (closing the session's), so the
-				// session's chat logs in again. The HUD refreshes the rest (its chat button shows only
-				// after the intro tutorials) at most every two seconds, so frames run for that long.
-				if (ClientAccountData.LocalPlayer != s_player)
-				{
-					typeof(LoginManager).GetField("_localPlayer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(LoginManager.Instance, s_player);
-					foreach (Messages.region.RxWorldMap_ServerStoryRegion region in s_server.Player.worldMap.storyRegions)
-					{
-						EventManager.fire(new UpdateStoryProgressMessage(s_player.worldMap.GetStoryRegionForKey(region.regionKey), false, string.Empty));
-					}
-					s_player.ChatManager.PlayerDidLogout();
-					s_player.ChatManager.PlayerDidLogin(LoginManager.Instance.LastServerConnectionData);
-					DateTime refreshed = DateTime.UtcNow.AddSeconds(2);
-					RunUntil(() => DateTime.UtcNow > refreshed, 3f);
-				}
 				return;
 			}
 			// A test that loaded the game data by hand (TestPlayer) leaves the bundle manager unloading
@@ -97,7 +78,6 @@ namespace Game.Tests
 			FirstScene.Register();
 			FirstScene.Load();
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
-			s_player = ClientAccountData.LocalPlayer;
 
 			// What the login brings over the map: the new player's intro tutorial plays out, then the notices
 			// it held back show (the day's login reward); each dialog is closed as the player closes it.
