@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.MissionLaunch;
+using Assets.Scripts.Game.WorldMapScreen;
 using Example;
 using GameServer;
 using Messages.region;
@@ -99,6 +100,20 @@ namespace Game.Tests
 			{
 				lock (player) player.AlterCurrency("temple_key", keys - player.GetCurrency("temple_key"));
 			}
+		}
+
+		[Fact]
+		public void TheBoardHandsTheHeroRiftsPlaceThePlayersHeroRiftRegion()
+		{
+			GameSession.Start();
+			RxWorldMap_HeroEventRegion serverRegion = GameSession.Server.Player.worldMap.heroEventRegions.Single(r => r.regionKey == HeroRift);
+
+			// The world map's load refreshed the board, which gave the hero rift's place the player's region;
+			// the world map screen finds the place by the region's key.
+			HeroEventRegionsController place = Object.FindObjectOfType<WorldMapBoard>().transform.Find("HeroRift").GetComponent<HeroEventRegionsController>();
+			Assert.Equal(serverRegion.regionID, place.Region.regionID);
+			WorldMapScreenController map = (WorldMapScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Same(place, map.GetRiftRegionControllersForRegionKey(HeroRift).Single());
 		}
 
 		[Fact]

@@ -17,6 +17,42 @@ public class WorldMapBoard : MonoBehaviour
 	public GuildWarRegionController guildWarController;
 	public CoopRegionController coopController;
 
+	void OnEnable()
+	{
+		EventManager.addListener<RefreshBoardMessage>(OnRefreshBoard);
+	}
+
+	void OnDisable()
+	{
+		EventManager.removeListener<RefreshBoardMessage>(OnRefreshBoard);
+	}
+
+	/// <summary>
+	/// Hands the player's rift regions to the controllers that show them, each time the world map
+	/// screen loads or the map changes: a static controller the region with its regionKey (or none),
+	/// the hero rift a hero event region (it gathers the others itself), an epic controller an epic
+	/// region.
+	/// </summary>
+	void OnRefreshBoard(RefreshBoardMessage msg)
+	{
+		List<BaseRiftRegion> regions = ClientAccountData.LocalPlayer.worldMap.ActiveRegions();
+		foreach (StaticRiftRegionController controller in GetComponentsInChildren<StaticRiftRegionController>(true))
+		{
+			controller.SetRegion(regions.Find(r => r is RiftRegion && r.regionKey == controller.regionKey) as RiftRegion);
+		}
+		List<BaseRiftRegion> heroRegions = regions.FindAll(r => r is HeroEventRegion);
+		foreach (HeroEventRegionsController controller in GetComponentsInChildren<HeroEventRegionsController>(true))
+		{
+			if (heroRegions.Count > 0) controller.SetRegion((RiftRegion)heroRegions[0]);
+		}
+		List<BaseRiftRegion> epicRegions = regions.FindAll(r => r is EpicRegion);
+		EpicRegionController[] epicControllers = GetComponentsInChildren<EpicRegionController>(true);
+		for (int i = 0; i < epicControllers.Length && i < epicRegions.Count; i++)
+		{
+			epicControllers[i].SetRegion((RiftRegion)epicRegions[i]);
+		}
+	}
+
 	/// <summary>
 	/// The rift region controllers on the board showing a region with this key. With matchKeyPrefix
 	/// a region whose key starts with regionKey counts too, as the numbered regions of a hero rift
