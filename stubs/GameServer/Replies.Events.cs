@@ -114,7 +114,7 @@ namespace GameServer
 			bool firstComplete = false;
 			if (result.result == RxMission_MissionResult.Victory)
 			{
-				PayNodeRewards(ticket, rewards);
+				PayNodeRewards(m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>(), ticket.characterIDs, rewards);
 				RxWorldMap_TempleProgress progress = TempleProgress(region.regionKey);
 				int nodeIndex = RegionNodes(region).FindIndex(n => new RxGukey(n.GetString("nodeID")) == ticket.nodeID);
 				firstComplete = nodeIndex == progress.currentNodeIndex;
@@ -201,7 +201,7 @@ namespace GameServer
 			bool firstComplete = false;
 			if (result.result == RxMission_MissionResult.Victory)
 			{
-				PayNodeRewards(ticket, rewards);
+				PayNodeRewards(m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>(), ticket.characterIDs, rewards);
 				firstComplete = nodeIndex == region.highestNode;
 				if (firstComplete)
 				{
@@ -216,30 +216,6 @@ namespace GameServer
 				}
 			}
 			yield return new RxMission_MissionResultsResponse { success = true, rewards = rewards, nodeID = ticket.nodeID, result = result.result, isFirstComplete = firstComplete };
-		}
-
-		/// <summary>
-		/// A won event node's rewards (node_types: soft currency, hero xp to each hero of the ticket, account
-		/// xp), paid to the player and listed in the result's rewards.
-		/// </summary>
-		void PayNodeRewards(RxMission_Ticket ticket, RxReward_RewardDefinition rewards)
-		{
-			Dictionary<string, string> node = m_tables.Row("node_types", ticket.nodeKey) ?? new Dictionary<string, string>();
-			long softCurrency = GameTables.Number(node, "softCurrencyReward");
-			if (softCurrency > 0)
-			{
-				m_player.AlterCurrency("soft_currency", softCurrency);
-				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
-			}
-			rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
-			foreach (RxGukey id in ticket.characterIDs)
-			{
-				RxItem_HeroItem hero = m_player.Hero(id);
-				hero.xp += rewards.heroXPReward;
-				rewards.updatedHeroes.Add(hero);
-			}
-			rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
-			m_player.account.accountXp += (int)rewards.accountXPReward;
 		}
 
 		/// <summary>The temple's progress (the index of its highest open node), started at its first node.</summary>

@@ -106,21 +106,7 @@ namespace GameServer
 			bool firstComplete = false;
 			if (result.result == RxMission_MissionResult.Victory)
 			{
-				long softCurrency = GameTables.Number(node, "softCurrencyReward");
-				if (softCurrency > 0)
-				{
-					m_player.AlterCurrency("soft_currency", softCurrency);
-					rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
-				}
-				rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
-				foreach (RxGukey id in ticket.characterIDs.Where(id => !ticket.allyIDs.Contains(id)))
-				{
-					RxItem_HeroItem hero = m_player.Hero(id);
-					hero.xp += rewards.heroXPReward;
-					rewards.updatedHeroes.Add(hero);
-				}
-				rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
-				m_player.account.accountXp += (int)rewards.accountXPReward;
+				PayNodeRewards(node, ticket.characterIDs.Where(id => !ticket.allyIDs.Contains(id)), rewards);
 
 				firstComplete = nodeIndex == region.highestNode;
 				string completedDifficulty = string.Empty;
@@ -145,6 +131,29 @@ namespace GameServer
 				}
 			}
 			yield return new RxMission_MissionResultsResponse { success = true, rewards = rewards, nodeID = ticket.nodeID, result = result.result, isFirstComplete = firstComplete };
+		}
+
+		/// <summary>
+		/// A won node's rewards (node_types: soft currency, hero xp to each of these heroes, account xp),
+		/// paid to the player and listed in the result's rewards.
+		/// </summary>
+		void PayNodeRewards(Dictionary<string, string> node, IEnumerable<RxGukey> heroIDs, RxReward_RewardDefinition rewards)
+		{
+			long softCurrency = GameTables.Number(node, "softCurrencyReward");
+			if (softCurrency > 0)
+			{
+				m_player.AlterCurrency("soft_currency", softCurrency);
+				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
+			}
+			rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
+			foreach (RxGukey id in heroIDs)
+			{
+				RxItem_HeroItem hero = m_player.Hero(id);
+				hero.xp += rewards.heroXPReward;
+				rewards.updatedHeroes.Add(hero);
+			}
+			rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
+			m_player.account.accountXp += (int)rewards.accountXPReward;
 		}
 
 		static RxMission_BeginStoryMissionResponse BeginFailed(RxMission_FailReasonCode code, string reason)
