@@ -19,11 +19,11 @@ namespace Game.Tests
 	/// </summary>
 	public class ArenaTests
 	{
-		/// <summary>Taps the arena's place on the map (its button calls the place's OnClick); the screen loads the leaderboard.</summary>
+		/// <summary>Taps the arena's place on the map (its open rift's button calls the place's OnClick); the screen loads the leaderboard.</summary>
 		static ArenaScreenController OpenArena()
 		{
 			GameSession.Start();
-			Object.FindObjectsOfType<ArenaController>().Single().OnClick();
+			GameSession.Click(Object.FindObjectsOfType<ArenaController>().Single().riftOn);
 			Assert.Equal("Arena", GameSession.CurrentScreen);
 			ArenaScreenController arena = (ArenaScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => arena.scrollView.GetCells() != null && arena.scrollView.GetCells().Count == 2, 10f), "the leaderboard did not load");

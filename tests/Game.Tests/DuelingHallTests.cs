@@ -21,7 +21,7 @@ namespace Game.Tests
 		public void ARivalsCardOnTheArenaLeaderboardOffersADuelAgainstTheTeamTheServerSends()
 		{
 			GameSession.Start();
-			Object.FindObjectsOfType<ArenaController>().Single().OnClick();
+			GameSession.Click(Object.FindObjectsOfType<ArenaController>().Single().riftOn);
 			ArenaScreenController arena = (ArenaScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => arena.scrollView.GetCells() != null && arena.scrollView.GetCells().Count == 2, 10f), "the leaderboard did not load");
 

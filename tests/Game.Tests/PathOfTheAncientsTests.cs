@@ -19,8 +19,8 @@ namespace Game.Tests
 		public void ThePathShowsThePlayersPlaceAndItsNextBattleIsFoughtToTheCheckpoint()
 		{
 			GameSession.Start();
-			// The place (its button calls OnClick) opens the path, whose state the screen asks the server for.
-			Object.FindObjectsOfType<POTAController>().Single().OnClick();
+			// The place's open rift opens the path, whose state the screen asks the server for.
+			GameSession.Click(Object.FindObjectsOfType<POTAController>().Single().riftOn);
 			Assert.Equal("PathOfTheAncients", GameSession.CurrentScreen);
 			PathOfTheAncientsScreenController screen = (PathOfTheAncientsScreenController)ScreenDirector.Director.currentScreen;
 			PathOfTheAncientsNodeVis[] nodes = null;

@@ -60,9 +60,12 @@ namespace Game.Tests
 			RaidAmountDialogController amount = Assert.IsType<RaidAmountDialogController>(ScreenDirector.Director.currentDialog);
 			EngineLoop.Frame();
 			Slider slider = (Slider)typeof(RaidAmountDialogController).GetField("amountSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
+			TMPro.TextMeshProUGUI battlesText = (TMPro.TextMeshProUGUI)typeof(RaidAmountDialogController).GetField("battlesText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
 			Assert.Equal(5f, slider.maxValue);
+			Assert.Equal("5", battlesText.text);
+			// Dragging the slider updates the battles' count.
 			slider.value = battles;
-			amount.OnAmountSliderValueChanged();
+			Assert.Equal(battles.ToString(), battlesText.text);
 			GameSession.Click(amount.ConfirmButton);
 
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && ClientRegion.raidTask != null, 10f), "screen " + GameSession.CurrentScreen);
@@ -119,8 +122,8 @@ namespace Game.Tests
 			Assert.Same(raid, ScreenDirector.Director.currentDialog);
 			Assert.True(GameSession.RunUntil(() => raid.claimRewardsBtn.gameObject.activeSelf, 5f));
 
-			// Collecting (the claim button's call) ends the raid: a won battle pays the node's soft currency.
-			raid.EndRaid();
+			// Collecting (the claim button) ends the raid: a won battle pays the node's soft currency.
+			GameSession.Click(raid.claimRewardsBtn);
 			Assert.True(GameSession.RunUntil(() => ClientRegion.raidTask == null, 10f));
 			Assert.True(ServerRegion.raidTask.isNull);
 			long reward = won ? 100 : 0;
@@ -139,10 +142,10 @@ namespace Game.Tests
 			long softCurrency = player.GetCurrency("soft_currency");
 			RxRaidTask task = StartRaid(1);
 
-			// Stopping (the stop button's call) keeps only the battles over by then: none, so the raid ends at once.
+			// Stopping (the stop button) keeps only the battles over by then: none, so the raid ends at once.
 			RaidScreenController raid = OpenRaid();
 			Assert.True(raid.stopRaidBtn.gameObject.activeSelf);
-			raid.StopRaid();
+			GameSession.Click(raid.stopRaidBtn);
 			Assert.True(GameSession.RunUntil(() => ClientRegion.raidTask == null, 10f));
 			Assert.Equal(RxWorldMap_RaidState.Stopped, task.raidState);
 			Assert.False(task.HasRewards());
@@ -176,7 +179,7 @@ namespace Game.Tests
 			RaidScreenController raid = OpenRaid();
 			Assert.True(raid.claimRewardsBtn.gameObject.activeSelf);
 			Assert.False(raid.speedUpButton.gameObject.activeSelf);
-			raid.EndRaid();
+			GameSession.Click(raid.claimRewardsBtn);
 			Assert.True(GameSession.RunUntil(() => ClientRegion.raidTask == null, 10f));
 			Assert.Equal(softCurrency + (won ? 100 : 0), player.GetCurrency("soft_currency"));
 			Assert.Null(ScreenDirector.Director.currentDialog);

@@ -22,9 +22,9 @@ namespace Game.Tests
 			TournamentManager tournaments = ClientAccountData.LocalPlayer.tournamentManager;
 			Assert.True(string.IsNullOrEmpty(tournaments.activeTournamentKey));
 
-			// The place (its button calls OnClick) asks the server for the player's tournaments; none
-			// entered, it shows the open ones.
-			Object.FindObjectsOfType<TournamentRegionController>().Single().OnClick();
+			// The place's open rift asks the server for the player's tournaments; none entered, it shows
+			// the open ones.
+			GameSession.Click(Object.FindObjectsOfType<TournamentRegionController>().Single().riftOn);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Tournament", 5f), "screen " + GameSession.CurrentScreen);
 			TournamentScreenController screen = (TournamentScreenController)ScreenDirector.Director.currentScreen;
 			TournamentOpenCell cell = screen.tournamentCells[0];
@@ -32,8 +32,8 @@ namespace Game.Tests
 			Assert.Equal("<sprite name=hard_currency> 50", cell.entryCostCurrencyAmountText.text);
 			Assert.True(cell.enterTournamentButton.gameObject.activeSelf);
 
-			// Tapping the card asks to confirm the price; confirming enters.
-			GameSession.Click(cell.button);
+			// The card's enter button asks to confirm the price; confirming enters.
+			GameSession.Click(cell.enterTournamentButton);
 			BasicDialogController confirm = Assert.IsType<BasicDialogController>(ScreenDirector.Director.currentDialog);
 			Assert.Equal("Enter the Open Tournament?", confirm.DialogMessage.text);
 			EngineLoop.Frame();
