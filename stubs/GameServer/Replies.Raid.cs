@@ -38,6 +38,12 @@ namespace GameServer
 			return m_player.worldMap.storyRegions.FirstOrDefault(r => r.regionID == regionID);
 		}
 
+		/// <summary>The region a raid runs in: a story region, a temple (a daily region) or a hero event region.</summary>
+		RxWorldMap_BaseServerRegion RaidRegion(RxGukey regionID)
+		{
+			return (RxWorldMap_BaseServerRegion)StoryRegion(regionID) ?? (RxWorldMap_BaseServerRegion)m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == regionID) ?? m_player.worldMap.heroEventRegions.FirstOrDefault(r => r.regionID == regionID);
+		}
+
 		static RxGukey IDForKey(string key)
 		{
 			return new RxGukey(Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(key))).ToLowerInvariant());
@@ -124,7 +130,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxWorldMap_RaidCompletePrecomputeRequest request)
 		{
-			RxWorldMap_ServerStoryRegion region = StoryRegion(request.regionID);
+			RxWorldMap_BaseServerRegion region = RaidRegion(request.regionID);
 			if (region == null || region.raidTask.isNull || region.raidTask.raidState != RxWorldMap_RaidState.Active || request.results.Count != region.raidTask.segments.Count)
 			{
 				return Failed<RxWorldMap_RaidCompletePrecomputeResponse>("error_no_raid");
@@ -160,7 +166,7 @@ namespace GameServer
 		}
 
 		/// <summary>Ends the raid when its last segment is over, unless it has ended otherwise by then.</summary>
-		void ScheduleRaidEnd(RxWorldMap_ServerStoryRegion region, DateTime lastEnd)
+		void ScheduleRaidEnd(RxWorldMap_BaseServerRegion region, DateTime lastEnd)
 		{
 			RxWorldMap_RaidTask task = region.raidTask;
 			m_raidTimer?.Dispose();
@@ -184,7 +190,7 @@ namespace GameServer
 
 		IEnumerable<RxNetMessageBase> On(RxWorldMap_RaidSpeedUpRequest request)
 		{
-			RxWorldMap_ServerStoryRegion region = StoryRegion(request.regionID);
+			RxWorldMap_BaseServerRegion region = RaidRegion(request.regionID);
 			if (region == null || region.raidTask.isNull || region.raidTask.raidState != RxWorldMap_RaidState.Active)
 			{
 				yield return Failed<RxWorldMap_RaidSpeedUpResponse>("error_no_raid");
@@ -211,7 +217,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxWorldMap_StopRaidRegionRequest request)
 		{
-			RxWorldMap_ServerStoryRegion region = StoryRegion(request.regionID);
+			RxWorldMap_BaseServerRegion region = RaidRegion(request.regionID);
 			if (region == null || region.raidTask.isNull || region.raidTask.raidState != RxWorldMap_RaidState.Active)
 			{
 				return Failed<RxWorldMap_StopRaidRegionResponse>("error_no_raid");
@@ -224,7 +230,7 @@ namespace GameServer
 
 		IEnumerable<RxNetMessageBase> On(RxWorldMap_RaidRegionEndConfirmedRequest request)
 		{
-			RxWorldMap_ServerStoryRegion region = StoryRegion(request.regionID);
+			RxWorldMap_BaseServerRegion region = RaidRegion(request.regionID);
 			if (region == null || region.raidTask.isNull || region.raidTask.raidState == RxWorldMap_RaidState.Active)
 			{
 				yield return Failed<RxWorldMap_RaidRegionEndConfirmedResponse>("error_raid_not_over");

@@ -1,0 +1,85 @@
+// The server's answers for raids of the event regions' nodes (a temple's, a hero event region's): a
+// node beaten before is raided a number of times for its price each time (the temple's keys, or the
+// dungeon keys where the region's schedule overrides its currency; the hero event energy), without a
+// battle the player watches. The raid then runs as a story raid does (Replies.Raid): the game plays the
+// battles, the server lays them out and ends the raid, whose won battles pay the node's rewards.
+using System.Collections.Generic;
+using System.Linq;
+using Engine.Network;
+using Messages.account;
+using Messages.raid;
+using Messages.region;
+using Messages.worldmap;
+
+namespace GameServer
+{
+	public sealed partial class Replies
+	{
+		IEnumerable<RxNetMessageBase> On(RxWorldMap_RaidRegionRequest request)
+		{
+			RxWorldMap_ServerRegion temple = m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == request.regionID);
+			RxWorldMap_HeroEventRegion heroRegion = m_player.worldMap.heroEventRegions.FirstOrDefault(r => r.regionID == request.regionID);
+			RxWorldMap_ServerRegion region = (RxWorldMap_ServerRegion)temple ?? heroRegion;
+			List<JsonObject> nodes = region == null ? new List<JsonObject>() : RegionNodes(region);
+			int nodeIndex = nodes.FindIndex(n => new RxGukey(n.GetString("nodeID")) == request.startNodeID);
+			if (region == null || nodeIndex < 0)
+			{
+				yield return Failed<RxWorldMap_RaidRegionResponse>("error_no_such_node");
+				yield break;
+			}
+			// As the game offers it (TempleRegionCell, HeroEventNodeVis): a node the player has beaten, one raid at a time.
+			int beaten = temple != null ? TempleProgress(temple.regionKey).currentNodeIndex : heroRegion.highestNode;
+			if (nodeIndex >= beaten || !region.raidTask.isNull)
+			{
+				yield return Failed<RxWorldMap_RaidRegionResponse>("error_region_not_raidable");
+				yield break;
+			}
+			if (request.raidType != RxWorldMap_RaidType.NTimes || request.raidAmount < 1 || request.raidAmount > RaidAmountLimit())
+			{
+				yield return Failed<RxWorldMap_RaidRegionResponse>("error_bad_raid_amount");
+				yield break;
+			}
+			if (request.heroParticipantIDs.Count == 0 || request.heroParticipantIDs.Any(id => m_player.Hero(id) == null))
+			{
+				yield return Failed<RxWorldMap_RaidRegionResponse>("error_no_such_hero");
+				yield break;
+			}
+			// Each battle is priced as the node's battle is (its cost multiplier, whole units of the region's currency).
+			string nodeKey = nodes[nodeIndex].GetString("nodeKey");
+			Dictionary<string, string> schedule = m_tables.Row("region_schedule", region.regionKey);
+			string currency = heroRegion != null ? "hero_event_energy" : schedule != null && schedule.ContainsKey("currency_override") && schedule["currency_override"] == "dungeon_event_key" ? "dungeon_event_key" : "temple_key";
+			long cost = (long)Decimal(m_tables.Row("node_types", nodeKey) ?? new Dictionary<string, string>(), "currencyCostMult") * request.raidAmount;
+			if (!m_player.AlterCurrency(currency, -cost))
+			{
+				yield return Failed<RxWorldMap_RaidRegionResponse>(heroRegion != null ? "error_not_enough_currency" : "worldmap_not_enough_temple_keys");
+				yield break;
+			}
+
+			RxWorldMap_RaidTask task = DataBinder.Fill(new RxWorldMap_RaidTask
+			{
+				regionID = region.regionID,
+				nodeKey = nodeKey,
+				raidState = RxWorldMap_RaidState.Active,
+				maxSegments = request.raidAmount,
+				beginDate = Now(),
+				attackOrder = request.attackOrder,
+				startSessionId = ""
+			});
+			task.participantIDs = request.heroParticipantIDs;
+			foreach (RxGukey id in request.heroParticipantIDs)
+			{
+				task.heroStartXPs.Add(m_player.Hero(id).xp);
+				task.heroStartLevels.Add(HeroLevel(m_player.Hero(id)));
+			}
+			// The segments' times are laid out once the game has played the battles.
+			for (int i = 0; i < request.raidAmount; i++)
+			{
+				task.segments.Add(DataBinder.Fill(new RxWorldMap_RaidTaskSegment { nodeID = request.startNodeID, beginDate = task.beginDate, endDate = task.beginDate.AddYears(1) }));
+			}
+			region.raidTask = task;
+			region.lastUsedTeam = request.heroParticipantIDs;
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxWorldMap_RaidRegionResponse { success = true, regionID = region.regionID, participants = request.heroParticipantIDs, raidTask = task };
+		}
+	}
+}

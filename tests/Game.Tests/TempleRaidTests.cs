@@ -1,0 +1,104 @@
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.MissionLaunch;
+using Assets.Scripts.Game.Raid;
+using Example;
+using GameServer;
+using Messages.mission;
+using Messages.raid;
+using Messages.region;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Raids of a temple's node, from the elemental temples' place on the world map: a node the player
+	/// has beaten is raided from its launch screen for its keys, the game plays the battles while the
+	/// raid starts, and the temple's cell then opens the raid, which is sped up and collected.
+	/// </summary>
+	public class TempleRaidTests
+	{
+		const string Temple = "temple_nature";
+
+		[Fact]
+		public void ABeatenTempleNodeIsRaidedForItsKeysAndTheTemplesCellOpensTheRaid()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			RxWorldMap_ServerRegion serverTemple = player.worldMap.dailyRegions.Single(r => r.regionKey == Temple);
+			long keys = player.GetCurrency("temple_key");
+			long hardCurrency = player.GetCurrency("hard_currency");
+			long softCurrency = player.GetCurrency("soft_currency");
+
+			// The temple's place opens the temples; its first node, beaten before, offers a raid.
+			TempleRegionsController place = Object.FindObjectOfType<WorldMapBoard>().elementalTemplesController;
+			GameSession.Click(place.transform.Find("TempleOfThornsButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples", 10f), "the temples screen did not open; the screen is " + GameSession.CurrentScreen);
+			TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
+			TempleRegionCell cell = (TempleRegionCell)temples.scrollView.GetCells().First.Value;
+			GameSession.Click(cell.nodeVisList[cell.nodeVisList.Count - 1].button);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
+			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+			Assert.True(launch.raidAllButton.isActiveAndEnabled);
+			GameSession.Click(launch.raidAllButton);
+
+			// One battle, a key each.
+			RaidAmountDialogController amount = Assert.IsType<RaidAmountDialogController>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			Slider slider = (Slider)typeof(RaidAmountDialogController).GetField("amountSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
+			slider.value = 1;
+			GameSession.Click(amount.ConfirmButton);
+
+			// The raid starts: a loading bar while the game plays the battle, then the raid, over the temples.
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RaidStartDialogController, 10f), "the raid did not start; dialog " + ScreenDirector.Director.currentDialog);
+			Assert.Equal(keys - 1, player.GetCurrency("temple_key"));
+			Assert.Equal(keys - 1, ClientAccountData.LocalPlayer.currency.getCurrency("temple_key"));
+			Assert.Equal(RxWorldMap_RaidState.Active, serverTemple.raidTask.raidState);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RaidScreenController, 20f), "the raid dialog did not open; dialog " + ScreenDirector.Director.currentDialog);
+			Assert.Equal("Temples", GameSession.CurrentScreen);
+			DailyRegion region = ClientAccountData.LocalPlayer.worldMap.GetTempleRegionForKey(Temple);
+			RxRaidTask task = region.raidTask;
+			Assert.True(GameSession.RunUntil(() => task.GetSegments().All(s => s.result != RxMission_MissionResult.None), 60f), "the raid's battle was not played");
+			bool won = task.GetSegments()[0].result == RxMission_MissionResult.Victory;
+
+			// Closed, the raid goes on; the temple's cell shows it under way and opens it again.
+			RaidScreenController raid = (RaidScreenController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			GameSession.Click(raid.closeDialogButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			Assert.True(GameSession.RunUntil(() => cell.viewProgressButton.gameObject.activeInHierarchy, 5f), "the temple's cell does not show the raid");
+			GameSession.Click(cell.viewProgressButton);
+			raid = Assert.IsType<RaidScreenController>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			EngineLoop.Frame();
+
+			// Sped up for hard currency, it ends; the sell-all button marks what it won for sale, and collecting
+			// pays the won battle's gold.
+			Assert.True(raid.speedUpButton.gameObject.activeSelf);
+			GameSession.Click(raid.speedUpButton);
+			BasicDialogController confirm = Assert.IsType<BasicDialogController>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			GameSession.Click(confirm.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => task.IsComplete() && raid.claimRewardsBtn.gameObject.activeSelf, 10f), "the raid did not end");
+			Assert.Equal(hardCurrency - 5, player.GetCurrency("hard_currency"));
+			Assert.True(raid.sellAllBtn.gameObject.activeSelf);
+			GameSession.Click(raid.sellAllBtn);
+			Assert.False(raid.sellAllBtn.interactable);
+			GameSession.Click(raid.claimRewardsBtn);
+			Assert.True(GameSession.RunUntil(() => region.raidTask == null && ScreenDirector.Director.currentDialog == null, 10f), "the raid was not collected");
+			Assert.True(serverTemple.raidTask.isNull);
+			Assert.Equal(softCurrency + (won ? 200 : 0), player.GetCurrency("soft_currency"));
+			Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
+
+			GameSession.Click(temples.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+		}
+	}
+}
