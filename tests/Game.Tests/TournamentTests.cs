@@ -30,6 +30,8 @@ namespace Game.Tests
 			TournamentOpenCell cell = screen.tournamentCells[0];
 			Assert.Equal("Open Tournament", cell.titleLabel.text);
 			Assert.Equal("<sprite name=hard_currency> 50", cell.entryCostCurrencyAmountText.text);
+			// Its rewards, the last for its three wins.
+			Assert.Equal("Rewards for 3 wins", cell.rewardTierText.text);
 			Assert.True(cell.enterTournamentButton.gameObject.activeSelf);
 
 			// The card's enter button asks to confirm the price; confirming enters.
