@@ -25,6 +25,7 @@ namespace Example
 
 			FirstScene.Register();
 			FirstScene.Load();
+			EngineLoop.SetApplicationFocus(true);
 
 			string screen = null;
 			Stopwatch clock = Stopwatch.StartNew();
@@ -45,6 +46,8 @@ namespace Example
 				double left = frameStart + frameTime - clock.Elapsed.TotalSeconds;
 				if (left > 0) Thread.Sleep(TimeSpan.FromSeconds(left));
 			}
+			// The player leaves the game, as on a phone: the game schedules its reminders.
+			EngineLoop.SetApplicationFocus(false);
 			PlayerPrefs.Save();
 			return 0;
 		}

@@ -132,7 +132,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxAccount_DateRequest request)
 		{
-			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow), offsetSeconds_DEBUG = 0 };
+			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow.AddSeconds(m_timeOffsetSeconds)), offsetSeconds_DEBUG = m_timeOffsetSeconds };
 		}
 
 		RxNetMessageBase On(RxAccount_AccountLoginDataRequest request)

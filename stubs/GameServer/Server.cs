@@ -92,6 +92,16 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Closes every game connection, as the server going down does; the listener still takes the client's reconnect.</summary>
+		public void DropConnections()
+		{
+			lock (m_connections)
+			{
+				foreach (GameConnection c in m_connections) c.Close();
+				m_connections.Clear();
+			}
+		}
+
 		public void Dispose()
 		{
 			m_gameListener.Stop();

@@ -55,6 +55,22 @@ namespace UnityEngine
 			RunDestroys();
 		}
 
+		/// <summary>
+		/// The host says the app lost or regained focus (the player left the game or came back): every active
+		/// behaviour gets OnApplicationFocus, then OnApplicationPause, as Unity sends them.
+		/// </summary>
+		public static void SetApplicationFocus(bool focused)
+		{
+			foreach (MonoBehaviour b in Snapshot())
+			{
+				if (b.isActiveAndEnabled) Lifecycle.Send(b, "OnApplicationFocus", focused);
+			}
+			foreach (MonoBehaviour b in Snapshot())
+			{
+				if (b.isActiveAndEnabled) Lifecycle.Send(b, "OnApplicationPause", !focused);
+			}
+		}
+
 		/// <summary>Runs frames until <paramref name="done"/> holds or the time runs out; returns whether it held.</summary>
 		public static bool RunUntil(Func<bool> done, float timeoutSeconds, int sleepMilliseconds = 5)
 		{

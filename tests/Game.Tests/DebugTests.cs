@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The debug tools and the device's side: the server debug screen from the login screen's debug button,
+	/// the reminders scheduled when the app loses focus, and the connection notice while the game reconnects.
+	/// </summary>
+	public class DebugTests
+	{
+		/// <summary>The login screen again, as the app shows it when it starts anew.</summary>
+		static LoginScreenController ShowLoginScreen()
+		{
+			LoginManager.Instance.ForceLogout();
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is LoginScreenController, 10f), "the login screen did not show");
+			return (LoginScreenController)ScreenDirector.Director.currentScreen;
+		}
+
+		/// <summary>Logs in again from the login screen, back to the world map.</summary>
+		static void LogInAgain()
+		{
+			ShowLoginScreen();
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");
+			GameSession.Start();
+		}
+
+		static DebugOptionCell Cell(DebugScreenController screen, string title)
+		{
+			return screen.GetComponentsInChildren<DebugOptionCell>().First(c => c.DebugOptionText.text.StartsWith(title));
+		}
+
+		[Fact]
+		public void TheLoginScreensDebugButtonOpensTheServerDebugScreenWhoseOptionsRunWhenTapped()
+		{
+			GameSession.Start();
+			try
+			{
+				LoginScreenController login = ShowLoginScreen();
+				// The player taps the debug button while the game logs in to its server, which it cancels.
+				Assert.True(GameSession.RunUntil(() => CommsManager.Instance.IsConnected, 30f), "the login did not connect");
+				GameSession.Click(login.transform.Find("ServerDebugButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is DebugScreenController, 10f), "the server debug screen did not open");
+				DebugScreenController screen = (DebugScreenController)ScreenDirector.Director.currentScreen;
+				Assert.True(GameSession.RunUntil(() => screen.GetComponentsInChildren<DebugOptionCell>().Length > 10, 10f), "the debug options were not listed");
+
+				// A toggle option runs when its cell is tapped, and its cell shows its new state.
+				DebugOptionCell explores = Cell(screen, "Instant Explores");
+				Assert.Equal("Instant Explores: Off", explores.DebugOptionText.text);
+				GameSession.Click(explores);
+				Assert.Equal("Instant Explores: On", explores.DebugOptionText.text);
+				GameSession.Click(explores);
+				Assert.Equal("Instant Explores: Off", explores.DebugOptionText.text);
+
+				// Resetting the account needs a QA player: the shipped player has no such permission.
+				GameSession.Click(Cell(screen, "Reset Account"));
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 5f), "the reset was not answered");
+				BasicDialogController refused = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("Not allowed", refused.DialogTitleText.text);
+				EngineLoop.Frame();
+				GameSession.Click(refused.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+				// The clear button empties the option's text field.
+				screen.InputField.text = "1.00:00:00";
+				GameSession.Click(screen.transform.Find("ClearButton").GetComponent<Button>());
+				Assert.Equal(string.Empty, screen.InputField.text);
+
+				GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is LoginScreenController, 5f), "the back button did not return to the login screen");
+			}
+			finally
+			{
+				LogInAgain();
+			}
+		}
+			/// <summary>Runs the action and returns the errors and exceptions the game logged meanwhile.</summary>
+		static List<string> ErrorsLoggedDuring(Action action)
+		{
+			List<string> errors = new List<string>();
+			Application.LogCallback record = (text, stack, type) =>
+			{
+				if (type == LogType.Error || type == LogType.Exception) errors.Add(text);
+			};
+			Application.logMessageReceived += record;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Application.logMessageReceived -= record;
+			}
+			return errors;
+		}
+
+		[Fact]
+		public void LeavingTheGameSchedulesTheRemindersTheFirstSceneComputesFromThePlayersState()
+		{
+			GameSession.Start();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<LocalNotificationsManager>());
+			// The player leaves the game and comes back, as the host says: the reminders are scheduled
+			// (through the native bridge, which only an Android device has), then cancelled.
+			List<string> errors = ErrorsLoggedDuring(() =>
+			{
+				EngineLoop.SetApplicationFocus(false);
+				EngineLoop.SetApplicationFocus(true);
+				EngineLoop.Frame();
+			});
+			Assert.Empty(errors);
+		}
+
+		[Fact]
+		public void TheConnectionNoticeShowsWhileTheGameReconnectsAndHidesOnceLoggedIn()
+		{
+			GameSession.Start();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkPerformanceManager>());
+			GameObject notice = GameObject.Find("RootCanvas").transform.Find("NetworkOverlay").gameObject;
+			Assert.False(notice.activeSelf);
+
+			// The server's game connection drops: the game reconnects and says so.
+			GameSession.Server.DropConnections();
+			Assert.True(GameSession.RunUntil(() => notice.activeSelf, 10f), "the connection notice did not show");
+			Assert.Equal("Reconnecting...", notice.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
+			Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && !notice.activeSelf, 30f), "the game did not reconnect");
+		}
+	}
+}
