@@ -2240,7 +2240,7 @@ public class GameDataManager : CoroutineExecutor
                         {
                             for (int i = 0; i < response.missionXMLStringPairs.Count; ++i)
                             {
-                                CacheXMLFile(response.missionXMLStringPairs[i].value, response.missionXMLStringPairs[i].value);
+                                CacheXMLFile(response.missionXMLStringPairs[i].key, response.missionXMLStringPairs[i].value);
                             }
 
                             foreach (string filename in files)

@@ -130,5 +130,49 @@ namespace Game.Tests
 			Assert.Equal("Reconnecting...", notice.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
 			Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && !notice.activeSelf, 30f), "the game did not reconnect");
 		}
+	
+
+		/// <summary>
+		/// Runs a debug option as its cell on the server debug screen does, while the player is logged in (the
+		/// screen itself is reached from the login screen, which cancels the login), and returns the dialog it shows.
+		/// </summary>
+		static BasicDialogController RunOption(string title, string argument)
+		{
+			DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith(title)).RunDebugOption(argument);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), title + " showed nothing");
+			BasicDialogController shown = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			GameSession.Click(shown.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			return shown;
+		}
+
+		[Fact]
+		public void TheDebugOptionsCheatsChangeThePlayerOnTheServerAndTheClient()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+
+			long gold = server.GetCurrency("soft_currency");
+			Assert.Equal("You were awarded 7 soft currency.", RunOption("Add Soft Currency", "7").DialogMessage.text);
+			Assert.Equal(gold + 7, server.GetCurrency("soft_currency"));
+			Assert.Equal(gold + 7, local.currency.getCurrency("soft_currency"));
+
+			int heroes = server.heroes.Count;
+			Assert.Equal("Success", RunOption("Award a Hero", "cleric_water 4 1").DialogTitleText.text);
+			Assert.Equal(heroes + 1, server.heroes.Count);
+			Assert.Equal(4, server.heroes.Last().stars);
+			Assert.True(GameSession.RunUntil(() => local.getAllHeroes().Count == heroes + 1, 5f), "the client did not get the hero");
+
+			int equipment = server.equipment.Count;
+			Assert.Equal("Success", RunOption("Grant Equipment Item", "helm_hp 2 epic").DialogTitleText.text);
+			Assert.Equal(equipment + 1, server.equipment.Count);
+			Assert.Equal(Messages.equipment.RxEquipment_Rarity.Epic, server.equipment.Last().rarity);
+
+			// An equipment key the game data lacks is refused.
+			Assert.Equal("Error", RunOption("Grant Equipment Item", "no_such_item").DialogTitleText.text);
+			Assert.Equal(equipment + 1, server.equipment.Count);
+		}
 	}
 }
