@@ -33,7 +33,10 @@ namespace Game.Tests
 
 		static DebugOptionCell Cell(DebugScreenController screen, string title)
 		{
-			return screen.GetComponentsInChildren<DebugOptionCell>().First(c => c.DebugOptionText.text.StartsWith(title));
+			// The list makes its cells a few a frame.
+			Func<DebugOptionCell> find = () => screen.GetComponentsInChildren<DebugOptionCell>().FirstOrDefault(c => c.DebugOptionText.text.StartsWith(title));
+			Assert.True(GameSession.RunUntil(() => find() != null, 5f), "no debug option " + title);
+			return find();
 		}
 
 		[Fact]
@@ -48,7 +51,6 @@ namespace Game.Tests
 				GameSession.Click(login.transform.Find("ServerDebugButton").GetComponent<Button>());
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is DebugScreenController, 10f), "the server debug screen did not open");
 				DebugScreenController screen = (DebugScreenController)ScreenDirector.Director.currentScreen;
-				Assert.True(GameSession.RunUntil(() => screen.GetComponentsInChildren<DebugOptionCell>().Length > 10, 10f), "the debug options were not listed");
 
 				// A toggle option runs when its cell is tapped, and its cell shows its new state.
 				DebugOptionCell explores = Cell(screen, "Instant Explores");
@@ -57,6 +59,13 @@ namespace Game.Tests
 				Assert.Equal("Instant Explores: On", explores.DebugOptionText.text);
 				GameSession.Click(explores);
 				Assert.Equal("Instant Explores: Off", explores.DebugOptionText.text);
+
+				// The debug console shows over the screens, and its close button hides it.
+				GameSession.Click(Cell(screen, "Show Debug Console"));
+				GameObject console = UnityEngine.Object.FindObjectOfType<DebugConsole>().gameObject;
+				Assert.True(console.activeSelf);
+				GameSession.Click(console.GetComponent<DebugConsole>().closeButton);
+				Assert.False(console.activeSelf);
 
 				// Resetting the account needs a QA player: the shipped player has no such permission.
 				GameSession.Click(Cell(screen, "Reset Account"));
@@ -169,6 +178,14 @@ namespace Game.Tests
 			Assert.Equal("Success", RunOption("Grant Equipment Item", "helm_hp 2 epic").DialogTitleText.text);
 			Assert.Equal(equipment + 1, server.equipment.Count);
 			Assert.Equal(Messages.equipment.RxEquipment_Rarity.Epic, server.equipment.Last().rarity);
+
+			// A debug time offset moves the game's clock on, which the debug overlay shows until it is set back.
+			Text offset = GameObject.Find("RootCanvas").transform.Find("DebugOverlay/TimeOffsetText").GetComponent<Text>();
+			Assert.Equal("Success", RunOption("Set time offset", "1.00:00:00").DialogTitleText.text);
+			Assert.True(GameSession.RunUntil(() => offset.gameObject.activeSelf, 10f), "the debug overlay did not show the offset");
+			Assert.StartsWith("debug time offset\n+1.00:00:00", offset.text);
+			RunOption("Set time offset", "0:00:00");
+			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
 
 			// An equipment key the game data lacks is refused.
 			Assert.Equal("Error", RunOption("Grant Equipment Item", "no_such_item").DialogTitleText.text);
