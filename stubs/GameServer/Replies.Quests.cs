@@ -203,7 +203,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Adds account experience. Each level it reaches gives that level's reward (player_account
-		/// levelUpReward) and tells the client (a level-up message); the client then gets the new experience.
+		/// levelUpReward) and bonuses (perks: the client gets the perks) and tells the client (a level-up
+		/// message); the client then gets the new experience.
 		/// </summary>
 		void GrantAccountXp(long xp, List<RxNetMessageBase> updates)
 		{
@@ -221,10 +222,38 @@ namespace GameServer
 					levelUp.addedItems.currencyKey = reward[1];
 					levelUp.addedItems.quantity = int.Parse(reward[0]);
 				}
+				if (GrantLevelPerks(level)) updates.Add(new RxAccount_PerksMessage { perks = m_player.perks });
 				updates.Add(levelUp);
 				Debug.Log("GameServer: " + m_player.account.accountName + " reached account level " + level);
 			}
 			updates.Add(new RxAccount_AccountUpdateMessage { accountName = m_player.account.accountName, accountXp = m_player.account.accountXp, accountVIPXp = m_player.account.accountVIPXp });
+		}
+
+		/// <summary>The account bonuses a level's perks name (player_account perks: "bonus value, ..."), by the perk each raises.</summary>
+		static readonly Dictionary<string, RxAccount_PerkType> s_accountBonusPerks = new Dictionary<string, RxAccount_PerkType>
+		{
+			{ "account_bonus_max_energy", RxAccount_PerkType.MaxEnergy }
+		};
+
+		/// <summary>Gives the player a level's bonuses (player_account perks), each a mod of its perk from that level; true if any.</summary>
+		bool GrantLevelPerks(long level)
+		{
+			bool granted = false;
+			foreach (string bonus in m_tables.Row("player_account", level.ToString())["perks"].Split(','))
+			{
+				string[] parts = bonus.Trim().Split(' ');
+				RxAccount_PerkType perkType;
+				if (parts.Length != 2 || !s_accountBonusPerks.TryGetValue(parts[0], out perkType)) continue;
+				RxAccount_Perk perk = m_player.perks.FirstOrDefault(p => p.perkType == perkType);
+				if (perk == null)
+				{
+					perk = new RxAccount_Perk { perkType = perkType, mods = new List<RxAccount_PerkMod>() };
+					m_player.perks.Add(perk);
+				}
+				perk.mods.Add(new RxAccount_PerkMod { data = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), source = "account level " + level });
+				granted = true;
+			}
+			return granted;
 		}
 
 		/// <summary>The account level of an amount of experience: the highest level whose xpRequired it reaches (player_account).</summary>

@@ -1,6 +1,7 @@
 // The server's answers for story missions: a node of a story region is begun (energy paid, a ticket
 // and the mission's XML handed out), fought on the client, and its result reported against the
-// ticket; a victory grants the node's rewards from the game data and marks the node complete.
+// ticket; a victory grants the node's rewards from the game data, scores the quests of defeating the
+// node, and marks the node complete.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +11,7 @@ using Messages.account;
 using Messages.currency;
 using Messages.hero;
 using Messages.mission;
+using Messages.quest;
 using Messages.region;
 using Messages.reward;
 using Messages.worldmap;
@@ -106,7 +108,9 @@ namespace GameServer
 			bool firstComplete = false;
 			if (result.result == RxMission_MissionResult.Victory)
 			{
-				PayNodeRewards(node, ticket.characterIDs.Where(id => !ticket.allyIDs.Contains(id)), rewards);
+				List<RxNetMessageBase> updates = new List<RxNetMessageBase>();
+				PayNodeRewards(node, ticket.characterIDs.Where(id => !ticket.allyIDs.Contains(id)), rewards, updates);
+				bool questsMoved = ScoreQuests(RxQuest_ObjectiveType.NodeDefeat, ticket.nodeKey);
 
 				firstComplete = nodeIndex == region.highestNode;
 				string completedDifficulty = string.Empty;
@@ -123,7 +127,12 @@ namespace GameServer
 				}
 
 				yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
-				yield return new RxAccount_AccountUpdateMessage { accountName = m_player.account.accountName, accountXp = m_player.account.accountXp, accountVIPXp = m_player.account.accountVIPXp };
+				foreach (RxNetMessageBase update in updates) yield return update;
+				if (questsMoved)
+				{
+					QuestsDone();
+					yield return QuestStatus(false);
+				}
 				yield return new RxWorldMap_UpdateStoryProgressMessage { storyKey = region.regionKey, storyRegion = region, completedDifficulty = completedDifficulty };
 				if (firstComplete)
 				{
@@ -135,9 +144,11 @@ namespace GameServer
 
 		/// <summary>
 		/// A won node's rewards (node_types: soft currency, hero xp to each of these heroes, account xp),
-		/// paid to the player and listed in the result's rewards.
+		/// paid to the player and listed in the result's rewards. The account experience levels the account
+		/// as a quest's does; the updates that tells the client (level-ups, then the account) go to
+		/// <paramref name="updates"/>, else the caller sends the account.
 		/// </summary>
-		void PayNodeRewards(Dictionary<string, string> node, IEnumerable<RxGukey> heroIDs, RxReward_RewardDefinition rewards)
+		void PayNodeRewards(Dictionary<string, string> node, IEnumerable<RxGukey> heroIDs, RxReward_RewardDefinition rewards, List<RxNetMessageBase> updates = null)
 		{
 			long softCurrency = GameTables.Number(node, "softCurrencyReward");
 			if (softCurrency > 0)
@@ -153,7 +164,7 @@ namespace GameServer
 				rewards.updatedHeroes.Add(hero);
 			}
 			rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
-			m_player.account.accountXp += (int)rewards.accountXPReward;
+			GrantAccountXp(rewards.accountXPReward, updates ?? new List<RxNetMessageBase>());
 		}
 
 		static RxMission_BeginStoryMissionResponse BeginFailed(RxMission_FailReasonCode code, string reason)
