@@ -45,6 +45,9 @@ namespace GameServer
 		}
 
 		public int Port { get; private set; }
+
+		/// <summary>Whether the launch offers the account registry (the login screen's play and recover buttons, the profile's e-mail).</summary>
+		public bool AccountRegistryEnabled { get; set; }
 		public string LaunchUrl { get { return "http://127.0.0.1:" + Port + m_launchPath; } }
 
 		public void Start()
@@ -190,7 +193,15 @@ namespace GameServer
 						{
 							{ "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath },
 							{ "replayUploadURL", "http://127.0.0.1:" + Port + ReplayPath },
-							{ "replayDownloadURL", "http://127.0.0.1:" + Port + ReplayPath }
+							{ "replayDownloadURL", "http://127.0.0.1:" + Port + ReplayPath },
+							{ "accountRegistryEnabled", AccountRegistryEnabled },
+							{ "forumUrl", "https://forum.game-studio.example" },
+							{ "redditUrl", "https://reddit.game-studio.example" },
+							{ "twitterUrl", "https://twitter.game-studio.example" },
+							{ "facebookUrl", "https://facebook.game-studio.example" },
+							{ "youtubeUrl", "https://youtube.game-studio.example" },
+							{ "twitchUrl", "https://twitch.game-studio.example" },
+							{ "googlePlayAppStoreId", "https://store.game-studio.example/app" }
 						}
 					}
 				};

@@ -284,19 +284,6 @@ namespace GameServer
 		// Requests that change the player
 		// ---------------------------------------------------------------------------------------
 
-		RxNetMessageBase On(RxAccount_UpdateAccountNameRequest request)
-		{
-			if (string.IsNullOrEmpty(request.newAccountName)) return Failed<RxAccount_UpdateAccountNameResponse>("error_invalid_name");
-			m_player.account.accountName = request.newAccountName;
-			return new RxAccount_UpdateAccountNameResponse { success = true, accountName = request.newAccountName };
-		}
-
-		RxNetMessageBase On(RxAccount_SetAccountImageRequest request)
-		{
-			m_player.account.accountEmblemID = request.emblemID;
-			return new RxAccount_SetAccountImageResponse { success = true, emblemID = request.emblemID };
-		}
-
 		RxNetMessageBase On(RxAccount_SetRepresentativeHeroRequest request)
 		{
 			if (m_player.heroes.All(h => h.uniqueID.ToString() != request.heroID)) return Failed<RxAccount_SetRepresentativeHeroResponse>("error_no_such_hero");

@@ -28,6 +28,7 @@ namespace GameServer
 			m_gameListener.Start();
 			GamePort = ((IPEndPoint)m_gameListener.LocalEndpoint).Port;
 			m_launch = new LaunchService(settings.LaunchPort == 0 ? FreePort() : settings.LaunchPort, settings.LaunchPath, settings.TelemetryPath, GamePort, settings.ChatHost, player, settings.BundleFolder);
+			m_launch.AccountRegistryEnabled = settings.AccountRegistryEnabled;
 		}
 
 		public PlayerState Player { get; private set; }

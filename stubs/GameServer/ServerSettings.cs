@@ -18,6 +18,8 @@ namespace GameServer
 		public string ChatHost = "127.0.0.1";
 		/// <summary>The folder of the asset bundles (one folder each).</summary>
 		public string BundleFolder;
+		/// <summary>Whether the launch offers the account registry: a new player then taps play on the login screen.</summary>
+		public bool AccountRegistryEnabled;
 
 		/// <summary>Reads GAME_LAUNCH_URL, TELEMETRY_URL, GAME_SERVER_PORT and CHAT_HOST from a BuildConfig settings file.</summary>
 		public static ServerSettings FromBuildConfig(string file)

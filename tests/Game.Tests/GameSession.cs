@@ -67,6 +67,7 @@ namespace Game.Tests
 			ServerSettings settings = ServerSettings.FromBuildConfig(ServerSettings.FindBuildConfig());
 			settings.LaunchPort = 0;
 			settings.GamePort = 0;
+			settings.AccountRegistryEnabled = true;
 			Server server = new Server(PlayerState.Load(Path.Combine(AppContext.BaseDirectory, "player.json")), settings);
 			server.Start();
 			s_server = server;
@@ -77,6 +78,13 @@ namespace Game.Tests
 
 			FirstScene.Register();
 			FirstScene.Load();
+			// The launch offers the account registry, so the new player enters from the login screen's play button.
+			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey || LoginPlayButton() != null, 120f), "the login screen offered no play button; the screen is " + CurrentScreen);
+			if (LoginPlayButton() != null)
+			{
+				EnteredByPlayButton = true;
+				Click(LoginPlayButton());
+			}
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
 
 			// What the login brings over the map: the new player's intro tutorial plays out, then the notices
@@ -103,6 +111,16 @@ namespace Game.Tests
 			ClientNotificationsManager queue = ClientAccountData.LocalPlayer.clientNotifsManager;
 			List<EventManagerEvent>[] queued = new[] { "_normalNotifs", "_lowNotifs" }.Select(list => (List<EventManagerEvent>)typeof(ClientNotificationsManager).GetField(list, Private).GetValue(queue)).ToArray();
 			Assert.True(RunUntil(() => !queued.Any(list => list.Any(n => mapNotices.Contains(n.GetType()))), 10f), "the world map did not take the notices queued for it");
+		}
+
+		/// <summary>Whether the start entered the game from the login screen's play button, as a new player does.</summary>
+		public static bool EnteredByPlayButton { get; private set; }
+
+		/// <summary>The login screen's play button once it shows, else null.</summary>
+		static Button LoginPlayButton()
+		{
+			LoginScreenController login = ScreenDirector.ScreenDirectorIsInitialized ? ScreenDirector.Director.currentScreen as LoginScreenController : null;
+			return login != null && login.PlayButton.gameObject.activeInHierarchy ? login.PlayButton : null;
 		}
 
 		/// <summary>The keys of the dialogs the start showed over the world map, in order; they are closed before the tests run.</summary>

@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Example;
+using GameServer;
+using Messages.account;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The account from the login screen and the world map's profile button: entering the game, the player's
+	/// name, the settings and links, the emblem, the registered e-mail and the account's recovery.
+	/// </summary>
+	public class AccountTests
+	{
+		[Fact]
+		public void ANewPlayerEntersTheGameFromTheLoginScreensPlayButton()
+		{
+			GameSession.Start();
+			// The launch offers the account registry: the login screen waited with its play button, which
+			// the session tapped as the new player, and the game went on to the world map.
+			Assert.True(GameSession.EnteredByPlayButton);
+			Assert.True(LoginManager.Instance.lastGameLaunch.AccountRegistryEnabled);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void ThePlayerRenamesFromTheProfileAndTheServerKeepsTheName()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			string name = player.account.accountName;
+			try
+			{
+				ProfileScreenDialogController profile = OpenProfile();
+				BasicDialogController edit = EditName(profile, "Wanderer Two");
+				GameSession.Click(edit.ConfirmButton);
+				BasicDialogController confirm = WaitForDialog("Rename");
+				Assert.Equal("Change your name to Wanderer Two?", confirm.DialogMessage.text);
+				GameSession.Click(confirm.ConfirmButton);
+
+				// The server keeps the name, the edit dialog closes and the profile shows it.
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == profile && profile.PlayernameLabel.text == "Wanderer Two", 10f), "the profile does not show the new name");
+				Assert.Equal("Wanderer Two", player.account.accountName);
+				Assert.Equal("Wanderer Two", ClientAccountData.LocalPlayer.AccountName);
+				CloseDialogs();
+			}
+			finally
+			{
+				Rename(player, name);
+			}
+		}
+
+		[Fact]
+		public void ANameTheGameRefusesIsNotSentAndOneAnotherPlayerHoldsIsRefusedByTheServer()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			string name = player.account.accountName;
+			ProfileScreenDialogController profile = OpenProfile();
+			// An empty name cannot be confirmed, and a name past 24 characters stops at 24.
+			BasicDialogController edit = EditName(profile, "");
+			Assert.False(edit.ConfirmButton.interactable);
+			edit.InputField.text = new string('a', 30);
+			Assert.Equal(24, edit.InputField.text.Length);
+
+			// The name of another player the server knows is refused, and the game says so.
+			edit.InputField.text = "Aria";
+			GameSession.Click(edit.ConfirmButton);
+			GameSession.Click(WaitForDialog("Rename").ConfirmButton);
+			BasicDialogController refused = WaitForDialog("The name could not be changed.");
+			Assert.Equal("That name is taken. Try another.", refused.DialogMessage.text);
+			Assert.Equal(name, player.account.accountName);
+			CloseDialogs();
+			// The game showed the name it asked for until the refusal; the account's update puts it back.
+			Rename(player, name);
+		}
+
+		[Fact]
+		public void TheProfilesSettingsAreKeptOnTheDeviceAndItsLinksOpen()
+		{
+			GameSession.Start();
+			ProfileScreenDialogController profile = OpenProfile();
+			bool actionCam = MissionManager.actionCamEnabled;
+			bool deselect = ClientAccountData.LocalPlayer.AutoDeselectAfterEvolution;
+
+			// Each toggle changes its setting and keeps it for the next start (PlayerPrefs); a second tap puts it back.
+			GameSession.Click(profile.ActionCamToggle);
+			Assert.Equal(!actionCam, MissionManager.actionCamEnabled);
+			Assert.Equal(actionCam ? 0 : 1, PlayerPrefs.GetInt("actioncam_enabled", -1));
+			GameSession.Click(profile.AutoDeselectAfterEvolutionToggle);
+			Assert.Equal(!deselect, ClientAccountData.LocalPlayer.AutoDeselectAfterEvolution);
+			Assert.Equal(deselect ? 0 : 1, PlayerPrefs.GetInt("autodeselectafterevolution", -1));
+			GameSession.Click(profile.DownloadingToggle);
+			Assert.True(AssetBundles.AssetBundleManager.ShouldRequestFullDownload);
+			Assert.Equal(1, PlayerPrefs.GetInt("ShouldRequestFullDownload", -1));
+			GameSession.Click(profile.ActionCamToggle);
+			GameSession.Click(profile.AutoDeselectAfterEvolutionToggle);
+			GameSession.Click(profile.DownloadingToggle);
+			Assert.Equal(actionCam, MissionManager.actionCamEnabled);
+			Assert.Equal(deselect, ClientAccountData.LocalPlayer.AutoDeselectAfterEvolution);
+			Assert.False(AssetBundles.AssetBundleManager.ShouldRequestFullDownload);
+
+			// The language arrows go round the game's one locale: English stays, with no warning.
+			GameSession.Click(Button(profile, "languageForwardButton"));
+			GameSession.Click(Button(profile, "languageBackButton"));
+			Assert.Equal("English", profile.currentLocaleText.text);
+			Assert.False(profile.warningmessage.gameObject.activeSelf);
+
+			// The user id: the first tap warns, the next shows it.
+			GameSession.Click(Button(profile, "userIDButton"));
+			BasicDialogController warning = WaitForDialog("Your User ID");
+			GameSession.Click(warning.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == profile, 5f));
+			GameSession.Click(Button(profile, "userIDButton"));
+			Assert.Equal("User ID: n/a", profile.UserIDText.text);
+			GameSession.Click(Button(profile, "userIDButton"));
+			Assert.Equal("User ID: ******", profile.UserIDText.text);
+
+			// The links open their addresses (the engine logs each); export mails the barracks with the reserve heroes the server loads.
+			List<string> opened = new List<string>();
+			Application.LogCallback log = (message, stack, type) => { if (message.StartsWith("Application.OpenURL ")) opened.Add(message.Substring("Application.OpenURL ".Length)); };
+			Application.logMessageReceived += log;
+			try
+			{
+				GameSession.Click(profile.TwitterLinkButton);
+				GameSession.Click(profile.FacebookLinkButton);
+				GameSession.Click(profile.YoutubeLinkButton);
+				GameSession.Click(profile.TwitchLinkButton);
+				GameSession.Click(Button(profile, "supportButton"));
+				GameSession.Click(Button(profile, "forumButton"));
+				GameSession.Click(Button(profile, "redditButton"));
+				GameSession.Click(Button(profile, "exportBarracksButton"));
+				Assert.True(GameSession.RunUntil(() => opened.Any(u => u.StartsWith("mailto:")), 10f), "the barracks were not mailed");
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+			}
+			Assert.Equal(new[] { "https://twitter.game-studio.example", "https://facebook.game-studio.example", "https://youtube.game-studio.example", "https://twitch.game-studio.example" }, opened.Take(4));
+			Assert.Contains("knight_nature", System.Uri.UnescapeDataString(opened.Last()));
+			CloseDialogs();
+		}
+
+		/// <summary>The HUD's profile button opens the profile.</summary>
+		internal static ProfileScreenDialogController OpenProfile()
+		{
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("MainHUD/ProfileButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ProfileScreenDialogController, 10f), "the profile did not open");
+			EngineLoop.Frame();
+			return (ProfileScreenDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>The profile's name edit button, then the name typed in the dialog it opens.</summary>
+		static BasicDialogController EditName(ProfileScreenDialogController profile, string name)
+		{
+			Assert.True(profile.PlayernameEditButton.gameObject.activeSelf);
+			GameSession.Click(profile.PlayernameEditButton);
+			BasicDialogController edit = WaitForDialog("Player Name");
+			Assert.False(edit.ConfirmButton.interactable);
+			edit.InputField.text = name;
+			return edit;
+		}
+
+		/// <summary>Sets the account's name back on the server and tells the game, as the server does.</summary>
+		static void Rename(PlayerState player, string name)
+		{
+			RxAccount_AccountUpdateMessage update;
+			lock (player)
+			{
+				player.account.accountName = name;
+				update = new RxAccount_AccountUpdateMessage { accountName = name, accountXp = player.account.accountXp, accountVIPXp = player.account.accountVIPXp };
+			}
+			GameSession.Server.Send(update);
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.AccountName == name, 5f));
+		}
+
+		internal static Button Button(Component view, string name)
+		{
+			return view.transform.Find(name).GetComponent<Button>();
+		}
+
+		/// <summary>Waits for a basic dialog of that title on top, started (its buttons wired).</summary>
+		internal static BasicDialogController WaitForDialog(string title)
+		{
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController && ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogTitleText.text == title, 10f),
+				"no dialog " + title + "; the dialog is " + (ScreenDirector.Director.currentDialog == null ? "none" : ScreenDirector.Director.currentDialog.ScreenKey));
+			EngineLoop.Frame();
+			return (BasicDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>
+		/// The back key closes the dialogs over the world map, one at a time; a dialog the back key does not
+		/// close (the name's edit) closes from its cancel button.
+		/// </summary>
+		internal static void CloseDialogs()
+		{
+			for (int i = 0; i < 6 && ScreenDirector.Director.currentDialog != null; i++)
+			{
+				ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
+				if (dialog.CancelOnDialogDividerClick) dialog.OnBackButtonClicked();
+				else GameSession.Click(((BasicDialogController)dialog).CancelButton);
+				Assert.True(GameSession.RunUntil(() => dialog == null, 5f), "the dialog " + dialog.ScreenKey + " did not close");
+			}
+			Assert.Null(ScreenDirector.Director.currentDialog);
+		}
+	}
+}
