@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Barracks;
+using Assets.Scripts.Game.HeroCollection;
+using Example;
+using GameServer;
+using Messages.hero;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The hero screens beside the barracks' info and equipment: a collected hero's info from the hero
+	/// collection, a hero's summary, the info tab's rating and lock, ascension, the reserve barracks,
+	/// the hero list, rank-ups, hero shards and hero crafting.
+	/// </summary>
+	public class HeroScreensTests
+	{
+		[Fact]
+		public void AHeroOfTheCollectionOpensItsInfo()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroCollectionDialogController collection = OpenCollection(barracks);
+			HeroCollectionContentCell cell = CollectionCells(collection).First();
+			string xmlName = cell.template.xmlName;
+
+			// The cell's tap shows the hero's info over the collection.
+			GameSession.Click(cell);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is HeroCollectionCharacterSummaryDialog, 5f), "the hero's info did not open");
+			HeroCollectionCharacterSummaryDialog info = (HeroCollectionCharacterSummaryDialog)ScreenDirector.Director.currentDialog;
+			Assert.Equal("HeroCollectionHeroInfo", info.ScreenKey);
+			Assert.Equal(GameDataManager.getLocalizedString((string)GameDataManager.heroData[xmlName]["heroName"]), info.heroInfo.characterNameText.text);
+			Assert.Equal(GameDataManager.getLocalizedString("heroinfo_level", 1), info.heroInfo.levelText.text);
+			AssertNoRawKeys(info.heroInfo);
+			Assert.True(info.previousButton.gameObject.activeSelf);
+
+			EngineLoop.Frame();
+			GameSession.Click(info.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Same(collection, ScreenDirector.Director.currentDialog);
+			CloseCollection(collection);
+			HeroTests.Back(barracks);
+		}
+
+		/// <summary>Taps the barracks' hero collection button.</summary>
+		static HeroCollectionDialogController OpenCollection(BarracksScreenController barracks)
+		{
+			GameSession.Click(barracks.heroCollectionButton);
+			return Assert.IsType<HeroCollectionDialogController>(ScreenDirector.Director.currentDialog);
+		}
+
+		static void CloseCollection(HeroCollectionDialogController collection)
+		{
+			EngineLoop.Frame();
+			GameSession.Click(collection.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+		}
+
+		/// <summary>The collection's cells of the shown tab, once they show their heroes.</summary>
+		static List<HeroCollectionContentCell> CollectionCells(HeroCollectionDialogController collection)
+		{
+			List<HeroCollectionContentCell> cells = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var all = collection.scrollView.GetCells();
+				cells = all == null ? null : all.Cast<HeroCollectionContentCell>().ToList();
+				return cells != null && cells.Count > 0 && cells.All(c => c.template != null && c.heroImage.gameObject.activeSelf);
+			}, 10f), "the collection does not show its heroes");
+			return cells;
+		}
+
+		/// <summary>No text of the part shows a string key: the shipped strings have every key it reads.</summary>
+		internal static void AssertNoRawKeys(Component part)
+		{
+			foreach (TMPro.TMP_Text text in part.GetComponentsInChildren<TMPro.TMP_Text>(true))
+			{
+				Assert.False(text.text != null && System.Text.RegularExpressions.Regex.IsMatch(text.text, @"^[a-z]+(_[a-z0-9]+)+$"), text.name + " shows the raw key " + text.text);
+			}
+		}
+	}
+}
