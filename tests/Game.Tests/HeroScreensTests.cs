@@ -3,10 +3,13 @@ using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Barracks;
 using Assets.Scripts.Game.HeroCollection;
+using Assets.Scripts.Game.MissionLaunch;
+using Assets.Scripts.Game.WorldMapScreen;
 using Example;
 using GameServer;
 using Messages.hero;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -43,6 +46,43 @@ namespace Game.Tests
 			Assert.Same(collection, ScreenDirector.Director.currentDialog);
 			CloseCollection(collection);
 			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void ALongPressOnATeamPortraitShowsTheHerosSummary()
+		{
+			GameSession.Start();
+			StoryRegionController place = Object.FindObjectsOfType<StoryRegionController>().Single(c => c.storyKey == "story1");
+			GameSession.Click(place.riftOn);
+			WorldMapScreenController map = (WorldMapScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => map.storyRegionView.gameObject.activeSelf && map.storyRegionView.scrollView.GetCells() != null && map.storyRegionView.scrollView.GetCells().Count > 0, 10f), "the story region panel did not show its missions");
+			GameSession.Click(map.storyRegionView.scrollView.GetCells().First().button);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
+			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count > 0, 10f), "the saved team is not listed");
+			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+			CharacterPortraitContainer_Clickable_MissionLaunch portrait = launch.playerContainers.First(p => p.character != null);
+			Character hero = portrait.character;
+
+			// Held past a long press, the portrait shows the hero's summary.
+			ExecuteEvents.Execute(portrait.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is CharacterSummaryDialog, 5f), "the summary did not open");
+			ExecuteEvents.Execute(portrait.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+			CharacterSummaryDialog summary = (CharacterSummaryDialog)ScreenDirector.Director.currentDialog;
+			Assert.Equal("CharacterSummaryDialog", summary.ScreenKey);
+			Assert.Equal(hero.localizedName, summary.heroInfo.characterNameText.text);
+			Assert.Equal(GameDataManager.getLocalizedString("heroinfo_level", hero.level), summary.heroInfo.levelText.text);
+			AssertNoRawKeys(summary.heroInfo);
+
+			EngineLoop.Frame();
+			GameSession.Click(summary.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			launch.OnBackButtonClicked();
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f));
+			map.OnBackButtonClicked();
+			Assert.False(map.storyRegionView.gameObject.activeSelf);
 		}
 
 		/// <summary>Taps the barracks' hero collection button.</summary>
