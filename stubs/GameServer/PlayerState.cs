@@ -67,6 +67,10 @@ namespace GameServer
 		public int maxHeroUsage;
 		public Messages.tournament.RxTournamentStatusMessage tournaments;
 		public Messages.pathoftheancients.RxPathOfTheAncients_PlayerData pathOfTheAncients;
+		// The player's vote on each hero rated (the hero's key and its rating), and the votes of all
+		// players on each hero, keyed "heroKey/rating".
+		public List<RxTextProperty> heroRatings;
+		public List<RxProperty> heroRatingCounts;
 
 		// The other players the server knows (their summaries and shared heroes) and, by their player
 		// ids, the player's friends, the players who invited the player and those the player invited.

@@ -70,12 +70,6 @@ namespace GameServer
 			yield return new RxHero_FusionResponse { success = true, bonusXPMultiplier = 0f };
 		}
 
-		RxNetMessageBase On(RxHero_GetHeroRatingRequest request)
-		{
-			// The hero info's rating panel asks for a hero's votes; this server records none.
-			return new RxHero_GetHeroRatingResponse { success = true, rating = new RxHero_HeroRating() };
-		}
-
 		IEnumerable<RxNetMessageBase> On(RxHero_EvolveRequest request)
 		{
 			RxItem_HeroItem target = m_player.Hero(request.targetHeroId);

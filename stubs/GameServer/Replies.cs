@@ -243,11 +243,6 @@ namespace GameServer
 			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = TimedDialogs(m_player) };
 		}
 
-		RxNetMessageBase On(RxHero_GetPlayerHeroRatingsRequest request)
-		{
-			return new RxHero_GetPlayerHeroRatingsResponse { success = true };
-		}
-
 		RxNetMessageBase On(RxFriendsReferral_GetRewardsStatusRequest request)
 		{
 			return new RxFriendsReferral_GetRewardsStatusResponse { success = true, rewardStatus = new List<RxFriendsReferral_RewardStatus>() };

@@ -22,6 +22,7 @@ namespace Game.Tests
 	/// </summary>
 	public class HeroScreensTests
 	{
+		const string Knight = "knight_nature";
 		[Fact]
 		public void AHeroOfTheCollectionOpensItsInfo()
 		{
@@ -85,6 +86,110 @@ namespace Game.Tests
 			Assert.False(map.storyRegionView.gameObject.activeSelf);
 		}
 
+		[Fact]
+		public void TheInfoTabLocksTheHeroAndRatesItAsTheServerKeeps()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			Character knight = HeroTests.ShowHero(barracks, Knight);
+			Barracks_InfoPanel info = barracks.tabButtonGroup.tabButtonList[0].tabContentObject.GetComponent<Barracks_InfoPanel>();
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem hero = player.Hero(knight.uniqueID);
+			Assert.False(info.lockedToggle.isOn);
+
+			// The lock toggle locks the hero on both sides, and unlocks it.
+			GameSession.Click(info.lockedToggle);
+			Assert.True(GameSession.RunUntil(() => knight.IsLocked, 5f), "the lock was not answered");
+			Assert.True(hero.isLocked);
+			Assert.True(info.lockedToggle.isOn);
+			GameSession.Click(info.lockedToggle);
+			Assert.True(GameSession.RunUntil(() => !knight.IsLocked, 5f), "the unlock was not answered");
+			Assert.False(hero.isLocked);
+			Assert.False(info.lockedToggle.isOn);
+
+			// The rate button opens the hero's rating: the players' shares, then the player's vote.
+			Assert.True(info.rateButton.interactable);
+			GameSession.Click(info.rateButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != null && ScreenDirector.Director.currentDialog.ScreenKey == "HeroRating", 5f), "the rating did not open");
+			ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
+			HeroRatingPanel rating = dialog.GetComponent<HeroRatingPanel>();
+			TMPro.TMP_Text status = Part<TMPro.TMP_Text>(rating, "currentRatingStatusLabel");
+			Assert.True(GameSession.RunUntil(() => status.text == GameDataManager.getLocalizedString("heroRating_currentRating"), 5f), "the rating shows " + status.text);
+			int high, votes;
+			lock (player)
+			{
+				high = player.heroRatingCounts.Where(c => c.key == Knight + "/global_high_hero_ratings").Sum(c => c.value);
+				votes = player.heroRatingCounts.Where(c => c.key.StartsWith(Knight + "/")).Sum(c => c.value);
+			}
+			Assert.Equal(GameDataManager.getLocalizedString("heroRating_percentage", Mathf.RoundToInt(100f * high / votes)), Part<TMPro.TMP_Text>(rating, "highAmount").text);
+			AssertNoRawKeys(rating);
+			Button send = Part<Button>(rating, "rateHeroButton");
+			Assert.False(send.interactable);
+			GameSession.Click(Part<Button>(rating, "lowRatingButton"));
+			Assert.True(send.interactable);
+			GameSession.Click(send);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f), "the vote was not answered");
+			lock (player)
+			{
+				Assert.Contains(player.heroRatings, r => r.key == Knight && r.value == "global_low_hero_ratings");
+				Assert.Equal(1, player.heroRatingCounts.Where(c => c.key == Knight + "/global_low_hero_ratings").Sum(c => c.value));
+			}
+			Assert.Equal("global_low_hero_ratings", ClientAccountData.LocalPlayer.heroRatingManager.GetPlayerRatingForHero(Knight));
+
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void TheBarracksOtherTabsShowTheHerosAbilitiesAndAscension()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			Character knight = HeroTests.ShowHero(barracks, Knight);
+
+			// The abilities tab shows the hero's first ability.
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList.First(t => t.tabData == "abilities"));
+			AbilityPanel abilities = barracks.tabButtonGroup.CurrentlySelectedTabButton.tabContentObject.GetComponent<AbilityPanel>();
+			Assert.True(abilities.gameObject.activeInHierarchy);
+			Assert.Equal(knight.abilities.Count(a => a.showInAbilityPanel), abilities.abilityPanelButtons.Count(b => b.gameObject.activeSelf));
+			Assert.Equal(knight.abilities.First(a => a.showInAbilityPanel && !a.isPassive()).name, abilities.abilityNameText.text);
+			Assert.DoesNotContain("ability_upgrade", abilities.abilityDescText.text);
+			AssertNoRawKeys(abilities);
+
+			// The ascension tab: a hero with no ascended form cannot awaken.
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList.First(t => t.tabData == "ascension"));
+			AscensionBasePanel ascension = barracks.tabButtonGroup.CurrentlySelectedTabButton.tabContentObject.GetComponent<AscensionBasePanel>();
+			Assert.True(ascension.ascensionPanel.gameObject.activeInHierarchy);
+			Assert.False(ascension.statAscensionPanel.gameObject.activeSelf);
+			Assert.True(ascension.ascensionPanel.noAscendText.gameObject.activeSelf);
+			Assert.False(ascension.ascensionPanel.awakenButton.gameObject.activeSelf);
+
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList[0]);
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void TheCollectionsShowAscendedButtonSwitchesTheGridToTheAscendedForms()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroCollectionDialogController collection = OpenCollection(barracks);
+			Button toggle = collection.transform.Find("ShowAscendedButton").GetComponent<Button>();
+			Assert.Equal(GameDataManager.getLocalizedString("hero_collection_show_ascended"), collection.showAscendedText.text);
+			int count = CollectionCells(collection).Count;
+
+			GameSession.Click(toggle);
+			Assert.Equal(GameDataManager.getLocalizedString("hero_collection_show_base"), collection.showAscendedText.text);
+			Assert.Equal(count, CollectionCells(collection).Count);
+			GameSession.Click(toggle);
+			Assert.Equal(GameDataManager.getLocalizedString("hero_collection_show_ascended"), collection.showAscendedText.text);
+
+			CloseCollection(collection);
+			HeroTests.Back(barracks);
+		}
+
+		/// <summary>A part of a view that a private field holds: its placeholder, named after the field.</summary>
+		static T Part<T>(Component view, string field) where T : Component
+		{
+			return view.transform.Find(field).GetComponent<T>();
+		}
+
 		/// <summary>Taps the barracks' hero collection button.</summary>
 		static HeroCollectionDialogController OpenCollection(BarracksScreenController barracks)
 		{
@@ -118,7 +223,7 @@ namespace Game.Tests
 		{
 			foreach (TMPro.TMP_Text text in part.GetComponentsInChildren<TMPro.TMP_Text>(true))
 			{
-				Assert.False(text.text != null && System.Text.RegularExpressions.Regex.IsMatch(text.text, @"^[a-z]+(_[a-z0-9]+)+$"), text.name + " shows the raw key " + text.text);
+				Assert.False(text.text != null && System.Text.RegularExpressions.Regex.IsMatch(text.text, @"^[a-zA-Z]+(_[a-zA-Z0-9]+)+$"), text.name + " shows the raw key " + text.text);
 			}
 		}
 	}
