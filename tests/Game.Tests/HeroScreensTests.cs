@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Barracks;
 using Assets.Scripts.Game.HeroCollection;
 using Assets.Scripts.Game.MissionLaunch;
@@ -23,6 +24,8 @@ namespace Game.Tests
 	public class HeroScreensTests
 	{
 		const string Knight = "knight_nature";
+		// Brannoc ascended, at the top of six stars.
+		const string RankedKnight = "a100000000000000000000000000000a";
 		[Fact]
 		public void AHeroOfTheCollectionOpensItsInfo()
 		{
@@ -182,6 +185,85 @@ namespace Game.Tests
 
 			CloseCollection(collection);
 			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void AVisitToAnInvitersBarracksListsTheHeroesTheServerSends()
+		{
+			GameSession.Start();
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).friendsButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Friends", 10f), "the friends screen did not open; the screen is " + GameSession.CurrentScreen);
+			FriendsScreenController friends = (FriendsScreenController)ScreenDirector.Director.currentScreen;
+			PlayerState player = GameSession.Server.Player;
+			Messages.friends.RxFriends_FriendInfo inviter;
+			lock (player) inviter = player.Player(player.receivedInvitations[0]);
+
+			// The invitations tab lists the inviter; the cell's visit button opens their barracks.
+			Assets.Scripts.Game.Shared.TabButton tab = friends.tabButtonGroup.tabButtonList.First(t => t.tabData == "requests");
+			GameSession.Click(tab);
+			FriendsRequestPanel requests = tab.tabContentObject.GetComponent<FriendsRequestPanel>();
+			FriendRequestContentCell cell = null;
+			Assert.True(GameSession.RunUntil(() => (cell = requests.friendsRequestScrollViewContentController.GetCells()?.OfType<FriendRequestContentCell>().FirstOrDefault(c => c.playerInfo.playerNameText.text == inviter.accountSummary.accountName)) != null, 10f), "the inviter is not listed");
+			GameSession.Click(cell.visitButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Barracks", 10f), "the barracks did not open; the screen is " + GameSession.CurrentScreen);
+			BarracksScreenController barracks = (BarracksScreenController)ScreenDirector.Director.currentScreen;
+			Assert.False(BarrackManager.Instance.ViewingLocalPlayer());
+			Assert.True(GameSession.RunUntil(() => barracks.chooser.scrollView.GetCells() != null && barracks.chooser.scrollView.GetCells().Count == 1, 10f), "the barracks did not list the inviter's heroes");
+			Character hero = barracks.chooser.scrollView.GetCells().Cast<CharacterChooserScrollViewContentCell>().Single().characterPortraitContainer.character;
+			Assert.Equal(inviter.platformHero.hero.heroKey, hero.baseXMLName);
+			Assert.Equal(inviter.platformHero.hero.stars, hero.stars);
+			Assert.False(barracks.heroCollectionButton.gameObject.activeSelf);
+
+			HeroTests.Back(barracks);
+			Assert.True(BarrackManager.Instance.ViewingLocalPlayer());
+			Assert.Equal("Friends", GameSession.CurrentScreen);
+			HeroTests.Back(friends);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void AnIdolOfRankRanksUpAnAscendedHeroAtItsTop()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem target;
+			RxItem_HeroItem idol;
+			long soft;
+			lock (player)
+			{
+				target = player.Hero(new RxGukey(RankedKnight));
+				idol = player.heroes.First(h => h.heroKey == "rankidol_water");
+				soft = player.GetCurrency("soft_currency");
+			}
+			int rank = target.rank;
+			long price = player.offers.First(o => o.offerID == Character.GetRankupOfferID(rank)).price.currencyPairs[0].currencyAmount;
+
+			// The info tab's power-up button takes the hero to fusion, where it can only rank up.
+			Character hero = HeroTests.ShowHero(barracks, c => c.uniqueID == target.uniqueID);
+			Barracks_InfoPanel info = barracks.tabButtonGroup.tabButtonList[0].tabContentObject.GetComponent<Barracks_InfoPanel>();
+			GameSession.Click(info.powerUpButton);
+			Assets.Scripts.Game.Fusion.FusionScreenController fusion = (Assets.Scripts.Game.Fusion.FusionScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(fusion.powerupPanel.activeSelf);
+			Assert.False(fusion.trainingButton.gameObject.activeSelf);
+
+			// The idol's cell puts it in the slot; the rank-up button spends it and the offer's price.
+			CharacterChooserScrollViewContentCell cell = null;
+			Assert.True(GameSession.RunUntil(() => (cell = fusion.characterChooser.scrollView.GetCells()?.Cast<CharacterChooserScrollViewContentCell>().FirstOrDefault(c => c.characterPortraitContainer.character != null && c.characterPortraitContainer.character.uniqueID == idol.uniqueID)) != null, 10f), "the chooser does not list the idol");
+			GameSession.Click(cell);
+			Assert.True(fusion.trainingButton.gameObject.activeSelf);
+			Assert.Equal(GameDataManager.getLocalizedString("fusion_rankup_button_with_price", GameDataManager.getLocalizedString((string)GameDataManager.currencyData["soft_currency"]["iconString"]), price), fusion.trainingButtonText.text);
+			GameSession.Click(fusion.trainingButton);
+
+			Assert.True(GameSession.RunUntil(() => hero.rank == rank + 1, 10f), "the hero did not rank up");
+			Assert.Equal(rank + 1, target.rank);
+			Assert.DoesNotContain(idol, player.heroes);
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.getAllHeroes().All(h => h.uniqueID != idol.uniqueID), 5f), "the idol stayed");
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
+			HeroTests.Back(fusion);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
 		}
 
 		/// <summary>A part of a view that a private field holds: its placeholder, named after the field.</summary>
