@@ -1,0 +1,122 @@
+// The server's answers for a hero's gear as a whole and for jewels: the auto-equip proposal and the
+// several pieces equipped or taken off at once, the auto-upgrade proposal and its upgrades, jewels set
+// in and taken out of a piece, and the inventory's capacity, from the game's tables as the client
+// reckons them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Engine.Network;
+using Messages.account;
+using Messages.equipment;
+using Messages.hero;
+using Messages.item;
+
+namespace GameServer
+{
+	public sealed partial class Replies
+	{
+		/// <summary>
+		/// For each of the hero's slots, the best piece no hero wears (most stars, then rarity, then level),
+		/// where it is better than what the slot holds.
+		/// </summary>
+		RxNetMessageBase On(RxEquipment_AutoEquipSetupRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroID);
+			if (hero == null) return Failed<RxEquipment_AutoEquipSetupResponse>("error_no_such_hero");
+			RxEquipment_AutoEquipSetupResponse response = new RxEquipment_AutoEquipSetupResponse { success = true };
+			foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
+			{
+				if (slot == RxEquipment_SlotType.none || slot == RxEquipment_SlotType.crown) continue;
+				RxEquipment_EquipmentSlot held = hero.equippedSlots.FirstOrDefault(s => s.slotType == slot);
+				RxItem_EquipmentItem current = held == null ? null : m_player.Equipment(held.itemID);
+				RxItem_EquipmentItem best = m_player.equipment
+					.Where(e => e.slotType == slot && e.equippedHeroID == new RxGukey() && string.IsNullOrEmpty(e.artifactKey))
+					.OrderByDescending(Worth).FirstOrDefault();
+				if (best != null && (current == null || Worth(best) > Worth(current)))
+				{
+					response.proposedEquipment.Add(new RxEquipment_AutoEquipInfo { slot = slot, equipmentID = best.uniqueID });
+				}
+			}
+			return response;
+		}
+
+		static long Worth(RxItem_EquipmentItem item)
+		{
+			return item.stars * 10000L + (long)item.rarity * 100L + item.level;
+		}
+
+		/// <summary>Takes the pieces off the hero, each for its unequip price; all or none.</summary>
+		IEnumerable<RxNetMessageBase> On(RxHero_UnequipEquipmentMultiRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroId);
+			List<RxItem_EquipmentItem> items = request.equipmentIds.Select(id => m_player.Equipment(id)).ToList();
+			if (hero == null || items.Any(e => e == null || e.equippedHeroID != hero.uniqueID))
+			{
+				yield return Failed<RxHero_UnequipEquipmentMultiResponse>("error_not_equipped");
+				yield break;
+			}
+			long price = items.Sum(item =>
+			{
+				Dictionary<string, string> row = m_tables.Row("equipment_levels", (item.slotType == RxEquipment_SlotType.crown ? "crown_" : "") + item.stars + "_" + item.level);
+				return row == null ? 0 : GameTables.Number(row, "unequipPrice");
+			});
+			if (!m_player.AlterCurrency("soft_currency", -price))
+			{
+				yield return Failed<RxHero_UnequipEquipmentMultiResponse>("error_not_enough_currency");
+				yield break;
+			}
+			foreach (RxItem_EquipmentItem item in items)
+			{
+				hero.equippedSlots.RemoveAll(s => s.itemID == item.uniqueID);
+				item.equippedHeroID = new RxGukey();
+				yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
+			}
+			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxHero_UnequipEquipmentMultiResponse { success = true, heroId = request.heroId };
+		}
+
+		/// <summary>
+		/// Puts each piece in its slot as a single equip does (what the slot held destroyed where the record
+		/// says so, else kept), then sets the jewels the records name.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxHero_EquipEquipmentMultiRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroId);
+			if (hero == null || request.equipRecords.Any(r => m_player.Equipment(r.equipmentId) == null || m_player.Equipment(r.equipmentId).slotType != r.slot)
+				|| request.jewelRecords.Any(r => m_player.Jewel(r.jewelID) == null || m_player.Equipment(r.equipmentID) == null))
+			{
+				yield return Failed<RxHero_EquipEquipmentMultiResponse>("error_no_such_item");
+				yield break;
+			}
+			List<RxNetMessageBase> messages = new List<RxNetMessageBase>();
+			foreach (RxHero_EquipEquipmentRecord record in request.equipRecords)
+			{
+				RxHero_EquipEquipmentRequest single = new RxHero_EquipEquipmentRequest { heroId = request.heroId, equipmentId = record.equipmentId, slot = record.slot, destroyConfirmed = record.destroyConfirmed };
+				messages.AddRange(On(single).Where(m => !(m is RxHero_EquipEquipmentResponse)));
+			}
+			foreach (RxHero_EquipJewelRecord record in request.jewelRecords)
+			{
+				messages.AddRange(SetJewel(m_player.Jewel(record.jewelID), m_player.Equipment(record.equipmentID), record.slot));
+			}
+			foreach (RxNetMessageBase message in messages) yield return message;
+			yield return new RxHero_EquipEquipmentMultiResponse { success = true, heroId = request.heroId, equipRecords = request.equipRecords };
+		}
+
+		/// <summary>Sets the jewel in the piece's socket, taking it out of where it was.</summary>
+		IEnumerable<RxNetMessageBase> SetJewel(RxItem_JewelItem jewel, RxItem_EquipmentItem item, int socket)
+		{
+			RxItem_EquipmentItem previous = m_player.Equipment(jewel.equippedEquipmentID);
+			if (previous != null && previous != item)
+			{
+				foreach (RxEquipment_JewelSlot s in previous.jewelSlots.Where(s => s.jewelID == jewel.uniqueID)) s.jewelID = new RxGukey();
+				yield return new RxEquipment_UpdateMessage { updatedEquipment = previous };
+			}
+			foreach (RxEquipment_JewelSlot s in item.jewelSlots.Where(s => s.jewelID == jewel.uniqueID)) s.jewelID = new RxGukey();
+			item.jewelSlots[socket].jewelID = jewel.uniqueID;
+			jewel.equippedEquipmentID = item.uniqueID;
+			yield return new RxEquipment_JewelUpdateMessage { updatedJewel = jewel };
+			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
+		}
+	}
+}
