@@ -81,6 +81,101 @@ namespace Game.Tests
 			HeroTests.Back(barracks);
 		}
 
+		[Fact]
+		public void TheEquipmentScreensTabsShowEachListItsAutoEquipButtonTheProposalAndTheSellDialogsSlotsFilter()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentDialogControllerV2 screen = HeroTests.OpenSlot(barracks, RxEquipment_SlotType.weapon);
+			PlayerState player = GameSession.Server.Player;
+			EngineLoop.Frame();
+
+			// Each type tab shows its own list and hides the others; the cap text counts the loose jewels
+			// on the jewel tab, the pieces no hero wears on the others.
+			var tabs = screen.equipmentTypeTabGroup.tabButtonList;
+			Component[] lists = { screen.inventoryEquipmentScrollView, screen.inventoryJewelScrollView, screen.inventoryArtifactScrollView, screen.inventoryCrownScrollView };
+			foreach (int i in new[] { 1, 2, 3, 0 })
+			{
+				GameSession.Click(tabs[i]);
+				EngineLoop.Frame();
+				Assert.Same(tabs[i], screen.equipmentTypeTabGroup.CurrentlySelectedTabButton);
+				for (int j = 0; j < lists.Length; j++) Assert.Equal(i == j, lists[j].gameObject.activeSelf);
+				if (i == 1) Assert.Equal(GameDataManager.getLocalizedString("jewel_max", player.jewels.Count(j => j.equippedEquipmentID == new RxGukey()), ClientAccountData.LocalPlayer.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Jewel)), screen.equipmentCapText.text);
+				else Assert.StartsWith("Equipment " + player.equipment.Count(e => e.equippedHeroID == new RxGukey()) + "/", screen.equipmentCapText.text);
+			}
+
+			// The screen's auto-equip button shows the server's proposal for the hero: the epic sword
+			// unless the hero wears it already.
+			GameSession.Click(screen.transform.Find("AutoEquipButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is AutoEquipConfirmDialogController_Old, 10f), "the auto-equip proposal did not show");
+			AutoEquipConfirmDialogController_Old proposal = (AutoEquipConfirmDialogController_Old)ScreenDirector.Director.currentDialog;
+			bool wearsEpic = player.Hero(new RxGukey(GearHero)).equippedSlots.Any(s => s.itemID.ToString() == EpicSword);
+			Equipment proposedSword = proposal.proposedEquipment[(int)RxEquipment_SlotType.weapon - 1].GetEquipment();
+			Assert.Equal(wearsEpic ? null : EpicSword, proposedSword == null ? null : proposedSword.uniqueID.ToString());
+			EngineLoop.Frame();
+			GameSession.Click(proposal.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
+			// The sell dialog's slot buttons list that kind's pieces.
+			GameSession.Click(screen.sellItemsModeButton);
+			EquipmentSellDialogController sell = Assert.IsType<EquipmentSellDialogController>(ScreenDirector.Director.currentDialog);
+			foreach (var slot in new[] { RxEquipment_SlotType.helm, RxEquipment_SlotType.weapon })
+			{
+				EngineLoop.Frame();
+				GameSession.Click(sell.transform.Find(slot == RxEquipment_SlotType.helm ? "HelmSlot" : "WeaponSlot").GetComponent<Button>());
+				int count = player.equipment.Count(e => e.slotType == slot && e.equippedHeroID == new RxGukey());
+				Assert.True(GameSession.RunUntil(() =>
+				{
+					var cells = sell.inventoryEquipmentScrollView.scrollView.GetCells();
+					return cells != null && cells.Cast<EquipmentScrollViewCell>().Count(c => c.GetItem() != null) == count && cells.Cast<EquipmentScrollViewCell>().All(c => c.GetItem() == null || c.GetItem().slot == slot);
+				}, 10f), "the sell dialog does not list the " + slot + " pieces: " + count + " " + string.Join(",", (sell.inventoryEquipmentScrollView.scrollView.GetCells() ?? new System.Collections.Generic.LinkedList<Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentCell>()).Cast<EquipmentScrollViewCell>().Select(c => c.GetItem() == null ? "-" : c.GetItem().slot + ":" + c.GetItem().equippedHeroID)));
+			}
+			EngineLoop.Frame();
+			GameSession.Click(sell.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			HeroTests.Back(screen);
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void TheEquipmentSummonsDustButtonSellsTheSummonedPieceForItsPrice()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+			EngineLoop.Frame();
+			var summon = (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+			GameSession.Click(summon.summon1Button);
+			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.GetCurrentItem() != null, 10f), "nothing summoned was shown");
+			Equipment piece = (Equipment)summon.resultsPanel.GetCurrentItem();
+			Assert.NotNull(player.Equipment(piece.uniqueID));
+			Assert.True(summon.convertToDustButton.gameObject.activeSelf);
+			int price = piece.getSellPrice()["soft_currency"];
+			long soft = player.GetCurrency("soft_currency");
+
+			// The dust button asks in the second default dialog, whose confirm sells the piece.
+			GameSession.Click(summon.convertToDustButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 5f), "the dust was not asked");
+			BasicDialogController ask = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal("BasicDialog02", ask.ScreenKey);
+			Assert.Equal(GameDataManager.getLocalizedString("convert_to_dust"), ask.DialogTitleText.text);
+			EngineLoop.Frame();
+			GameSession.Click(ask.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => !summon.convertToDustButton.gameObject.activeSelf, 10f), "the dust was not answered");
+			Assert.Null(player.Equipment(piece.uniqueID));
+			Assert.Null(ClientAccountData.LocalPlayer.getEquipmentByID(piece.uniqueID));
+			Assert.Equal(soft + price, player.GetCurrency("soft_currency"));
+			Assert.False(summon.resultsPanel.gameObject.activeSelf);
+
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			GameSession.Click(summon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+		}
+
 		/// <summary>Taps the barracks' equipment tab.</summary>
 		static EquipmentPanel EquipmentTab(BarracksScreenController barracks)
 		{

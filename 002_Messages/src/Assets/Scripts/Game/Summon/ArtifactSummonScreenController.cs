@@ -581,7 +581,7 @@ namespace Assets.Scripts.Game.Summon
                 {
                     string sellPrice = item.GetSellPriceString();
                     string confirmText = GameDataManager.getLocalizedString("dust_crown_confirm", sellPrice);
-                    string details = null;
+                    string details = string.Empty;
                     if (item is Equipment)
                     {
                         Equipment e = item as Equipment;
