@@ -103,6 +103,59 @@ namespace GameServer
 			yield return new RxHero_EquipEquipmentMultiResponse { success = true, heroId = request.heroId, equipRecords = request.equipRecords };
 		}
 
+		/// <summary>
+		/// Sets a loose jewel in a socket of its type; a jewel the socket held is destroyed (the player chose
+		/// so in JewelDestroyConfirmDialog, else the game takes it out first).
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxEquipment_EquipJewelRequest request)
+		{
+			RxItem_JewelItem jewel = m_player.Jewel(request.jewelID);
+			RxItem_EquipmentItem item = m_player.Equipment(request.equipmentID);
+			if (jewel == null || item == null || request.slot < 0 || request.slot >= item.jewelSlots.Count)
+			{
+				yield return Failed<RxEquipment_EquipJewelResponse>("error_no_such_item");
+				yield break;
+			}
+			if (jewel.equippedEquipmentID != new RxGukey() || item.jewelSlots[request.slot].jewelType != jewel.jewelType)
+			{
+				yield return Failed<RxEquipment_EquipJewelResponse>("error_invalid_jewel");
+				yield break;
+			}
+			RxItem_JewelItem held = m_player.Jewel(item.jewelSlots[request.slot].jewelID);
+			if (held != null)
+			{
+				m_player.jewels.Remove(held);
+				yield return new RxEquipment_ItemsRemovedMessage { itemIDs = new List<RxGukey> { held.uniqueID } };
+			}
+			foreach (RxNetMessageBase message in SetJewel(jewel, item, request.slot)) yield return message;
+			yield return new RxEquipment_EquipJewelResponse { success = true, jewelID = request.jewelID, equipmentID = request.equipmentID, slot = request.slot };
+		}
+
+		/// <summary>Takes the jewel out of its piece for its level's unequip price.</summary>
+		IEnumerable<RxNetMessageBase> On(RxEquipment_UnequipJewelRequest request)
+		{
+			RxItem_JewelItem jewel = m_player.Jewel(request.jewelID);
+			RxItem_EquipmentItem item = m_player.Equipment(request.equipmentID);
+			if (jewel == null || item == null || jewel.equippedEquipmentID != item.uniqueID)
+			{
+				yield return Failed<RxEquipment_UnequipJewelResponse>("error_not_equipped");
+				yield break;
+			}
+			// Priced as the client prices it (GameDataManager.getUnequipCostForJewel).
+			Dictionary<string, string> row = m_tables.Row("jewel_levels", jewel.stars + "_" + jewel.level);
+			if (!m_player.AlterCurrency("soft_currency", -(row == null ? 0 : GameTables.Number(row, "unequipPrice"))))
+			{
+				yield return Failed<RxEquipment_UnequipJewelResponse>("error_not_enough_currency");
+				yield break;
+			}
+			foreach (RxEquipment_JewelSlot s in item.jewelSlots.Where(s => s.jewelID == jewel.uniqueID)) s.jewelID = new RxGukey();
+			jewel.equippedEquipmentID = new RxGukey();
+			yield return new RxEquipment_JewelUpdateMessage { updatedJewel = jewel };
+			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxEquipment_UnequipJewelResponse { success = true, jewelID = request.jewelID, equipmentID = request.equipmentID };
+		}
+
 		/// <summary>Sets the jewel in the piece's socket, taking it out of where it was.</summary>
 		IEnumerable<RxNetMessageBase> SetJewel(RxItem_JewelItem jewel, RxItem_EquipmentItem item, int socket)
 		{

@@ -24,6 +24,7 @@ namespace Game.Tests
 		const string RareSword = "c1500000000000000000000000000001";
 		const string EpicSword = "c1500000000000000000000000000002";
 		const string EpicHelm = "c1500000000000000000000000000003";
+		const string PlainHelm = "c1500000000000000000000000000004";
 
 		[Fact]
 		public void AutoEquipProposesTheBestFreePiecesAndEquipsThemSwappingTheHeldSwordForItsPrice()
@@ -174,6 +175,86 @@ namespace Game.Tests
 			Assert.Null(ScreenDirector.Director.currentDialog);
 			GameSession.Click(summon.closeButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+		}
+
+		[Fact]
+		public void AHelmsJewelSocketsSetALooseJewelReplaceTheHeldOneKeepingItAndTakeOneOutForItsPrice()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentDialogControllerV2 screen = HeroTests.OpenSlot(barracks, RxEquipment_SlotType.helm);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem helm = player.Equipment(new RxGukey(PlainHelm));
+			RxItem_JewelItem held = player.Jewel(new RxGukey("d1500000000000000000000000000004"));
+			RxItem_JewelItem looseHp = player.Jewel(new RxGukey("d1500000000000000000000000000002"));
+			RxItem_JewelItem loosePower = player.Jewel(new RxGukey("d1500000000000000000000000000003"));
+			long soft = player.GetCurrency("soft_currency");
+
+			// The plain helm's info view shows its two sockets: the power jewel it holds, and an empty
+			// health socket whose equip button opens the picker of loose health jewels.
+			GameSession.Click(HeroTests.InventoryCell(screen, PlainHelm));
+			EngineLoop.Frame();
+			ItemInfoView info = screen.inventoryItemInfoView;
+			Assert.True(info.gameObject.activeSelf);
+			ItemInfoViewJewelCell powerSocket = info.jewelCells[0];
+			ItemInfoViewJewelCell hpSocket = info.jewelCells[1];
+			Assert.Same(ClientAccountData.LocalPlayer.getJewelByID(held.uniqueID), powerSocket.jewel);
+			Assert.Null(hpSocket.jewel);
+			Assert.True(hpSocket.equipButton.gameObject.activeSelf && hpSocket.equipButton.interactable);
+			GameSession.Click(hpSocket.equipButton);
+			JewelScrollViewCell pick = PickerCell(screen, looseHp.uniqueID);
+			GameSession.Click(pick.equipButton);
+			Assert.True(GameSession.RunUntil(() => !screen.equipJewelsScrollView.gameObject.activeSelf, 10f), "the jewel was not set");
+			Assert.Equal(helm.uniqueID, looseHp.equippedEquipmentID);
+			Assert.Equal(looseHp.uniqueID, helm.jewelSlots[1].jewelID);
+			Assert.Equal(looseHp.uniqueID, ClientAccountData.LocalPlayer.getEquipmentByID(helm.uniqueID).jewelSlots[1].jewel.uniqueID);
+
+			// The held power jewel's replace button: the picker's loose power jewel goes in, and the player
+			// keeps the held one, taken out for its price.
+			int price = GameDataManager.getUnequipCostForJewel(held.stars, held.level);
+			EngineLoop.Frame();
+			GameSession.Click(powerSocket.replaceButton);
+			GameSession.Click(PickerCell(screen, loosePower.uniqueID).equipButton);
+			JewelDestroyConfirmDialog ask = Assert.IsType<JewelDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
+			Assert.Equal(price.ToString(), ask.replacementCostText.text);
+			EngineLoop.Frame();
+			GameSession.Click(ask.replacementButton);
+			Assert.True(GameSession.RunUntil(() => helm.jewelSlots[0].jewelID == loosePower.uniqueID && !screen.equipJewelsScrollView.gameObject.activeSelf, 10f), "the jewel was not replaced");
+			Assert.Equal(new RxGukey(), held.equippedEquipmentID);
+			Assert.Contains(held, player.jewels);
+			Assert.Equal(helm.uniqueID, loosePower.equippedEquipmentID);
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
+			// The health jewel's unequip button asks for its price, then takes it out.
+			int hpPrice = GameDataManager.getUnequipCostForJewel(looseHp.stars, looseHp.level);
+			EngineLoop.Frame();
+			GameSession.Click(hpSocket.unequipButton);
+			UnequipConfirmDialog confirm = Assert.IsType<UnequipConfirmDialog>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			GameSession.Click(confirm.confirmButton);
+			Assert.True(GameSession.RunUntil(() => helm.jewelSlots[1].jewelID == new RxGukey() && ClientAccountData.LocalPlayer.getEquipmentByID(helm.uniqueID).jewelSlots[1].jewel == null, 10f), "the jewel was not taken out");
+			Assert.Equal(new RxGukey(), looseHp.equippedEquipmentID);
+			Assert.Equal(soft - price - hpPrice, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price - hpPrice, 5f));
+
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			HeroTests.Back(screen);
+			HeroTests.Back(barracks);
+		}
+
+		/// <summary>The jewel picker's cell of the jewel, once the picker lists it.</summary>
+		static JewelScrollViewCell PickerCell(EquipmentDialogControllerV2 screen, RxGukey jewelId)
+		{
+			JewelScrollViewCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = screen.equipJewelsScrollView.gameObject.activeSelf ? screen.equipJewelsScrollView.scrollView.GetCells() : null;
+				cell = cells == null ? null : cells.Cast<JewelScrollViewCell>().FirstOrDefault(c => c.GetJewel() != null && c.GetJewel().uniqueID == jewelId);
+				return cell != null;
+			}, 10f), "the jewel picker does not list " + jewelId);
+			EngineLoop.Frame();
+			return cell;
 		}
 
 		/// <summary>Taps the barracks' equipment tab.</summary>
