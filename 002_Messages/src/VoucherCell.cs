@@ -154,6 +154,7 @@ public class VoucherCell : ScrollViewContentCell, IScrollViewCellTimeSensitiveCo
             case RxVoucher_VoucherType.Currency:
             {
                 JsonObject currencyObject = new Engine.Network.JsonObject(_voucher.serializedItemJSON);
+                _inventoryType = RxItem_InventoryType.FAKEITEM_CURRENCY_ITEM;
                 itemQuantity = currencyObject.GetInt("quantity");
 
                 string curr_key = currencyObject.GetString("currencyKey");

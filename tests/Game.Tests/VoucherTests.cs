@@ -74,6 +74,58 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACurrencyVoucherRedeemedFromTheInboxGrantsItsCurrencyAndFloatsItUp()
+		{
+			PlayerState server = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long scrolls = server.GetCurrency("summon_scroll");
+
+			// A gift of 4 summon scrolls arrives in the server's list; the inbox's refresh button fetches it.
+			RxItem_VoucherItem gift = CurrencyGift("summon_scroll", 4);
+			lock (server)
+			{
+				server.vouchers.Add(gift);
+			}
+			VoucherScreenDialogController inbox = OpenInbox();
+			GameSession.Click(inbox.refreshButton);
+			Assert.True(GameSession.RunUntil(() => Cell(inbox, gift.uniqueID) != null, 10f), "the new gift did not show");
+			EngineLoop.Frame();
+			Assert.Equal("A welcome gift: Summon Scrolls", Cell(inbox, gift.uniqueID).subjectText.text);
+
+			// The scrolls float up over the inbox, and the reward dialog closes by itself.
+			GameSession.Click(Cell(inbox, gift.uniqueID).redeemButton);
+			Assert.True(GameSession.RunUntil(() => UnityEngine.Object.FindObjectsOfType<FloatyTextPrefab>().Any(f => f.type == FloatyTextManager.FloatyTextType.Reward && f.texts.Any(t => t.text == "Summon Scroll x4")), 10f), "the scrolls did not float up");
+			Assert.Equal(scrolls + 4, server.GetCurrency("summon_scroll"));
+			Assert.Equal(scrolls + 4, local.currency.getCurrency("summon_scroll"));
+			Assert.DoesNotContain(server.vouchers, v => v.uniqueID == gift.uniqueID);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == inbox, 5f), "the reward dialog did not close");
+			Assert.Null(Cell(inbox, gift.uniqueID));
+
+			GameSession.Click(inbox.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+		}
+
+		/// <summary>A voucher of currency, as the server sends one.</summary>
+		static RxItem_VoucherItem CurrencyGift(string currencyKey, int quantity)
+		{
+			return DataBinder.Fill(new RxItem_VoucherItem
+			{
+				type = Messages.item.RxItem_InventoryType.Voucher,
+				uniqueID = RxGukey.NewRandom(),
+				quantity = 1,
+				senderAccountName = "",
+				voucherType = RxVoucher_VoucherType.Currency,
+				itemQuantity = quantity,
+				serializedItemJSON = "{\"currencyKey\":\"" + currencyKey + "\",\"quantity\":" + quantity + "}",
+				expirationTime = DateTime.UtcNow.AddDays(7),
+				iconName = "inboxGift",
+				subjectStringID = "voucher_subject_welcome_gift",
+				offerDisplayID = ""
+			});
+		}
+
+		[Fact]
 		public void AVoucherTheServerNoLongerHoldsIsRefusedAndTheGameSaysTheClaimFailed()
 		{
 			PlayerState server = GameSession.Server.Player;
