@@ -79,6 +79,8 @@ namespace GameServer
 		// one whose members name the player. A guild the player founds takes guildMaxMembers.
 		public List<RxGuild> guilds;
 		public int guildMaxMembers;
+		// The requests to join closed guilds, the player's and other players'.
+		public List<RxGuildRequest> guildRequests;
 
 		// The multiplayer session the player is in, or null (a property: the data file's blank messages
 		// are fields).

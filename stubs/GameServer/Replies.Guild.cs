@@ -46,10 +46,12 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>The requests to join the player's guild: none are kept.</summary>
+		/// <summary>The pending requests to join the player's guild.</summary>
 		RxNetMessageBase On(RxGuild_GetGuildRequestsRequest request)
 		{
-			return new RxGuild_GetGuildRequestsResponse { success = true };
+			RxGuild guild = m_player.Guild();
+			string guildID = guild == null ? null : guild.guildID.ToString();
+			return new RxGuild_GetGuildRequestsResponse { success = true, requests = m_player.guildRequests.Where(r => r.guildID == guildID).ToList() };
 		}
 
 		/// <summary>Joins an open guild with room, as a member, unless the player is in a guild.</summary>

@@ -50,13 +50,20 @@ namespace GameServer
 		/// <summary>
 		/// The manage dialog's save: motto, announcement and openness from an owner or officer; a name,
 		/// sent only when the owner changed it, must be free and not empty ("nameUnavailable") and costs
-		/// the "guild_change_name" offer's price.
+		/// the "guild_change_name" offer's price. The members screen's save sends a new owner (a member),
+		/// from the owner only.
 		/// </summary>
 		IEnumerable<RxNetMessageBase> On(RxGuild_UpdateGuildRequest request)
 		{
 			RxGuild guild = m_player.Guild();
 			int grade = MyGrade(guild);
 			if (grade < (int)RxGuild_Grade.officer || (request.name != null && grade != (int)RxGuild_Grade.owner))
+			{
+				yield return Failed<RxGuild_UpdateGuildResponse>("notAllowed");
+				yield break;
+			}
+			RxGuildMembership newOwner = string.IsNullOrEmpty(request.owner) ? null : guild.members.FirstOrDefault(m => m.playerID == request.owner && m.playerID != m_player.playerGukey);
+			if (!string.IsNullOrEmpty(request.owner) && (grade != (int)RxGuild_Grade.owner || newOwner == null))
 			{
 				yield return Failed<RxGuild_UpdateGuildResponse>("notAllowed");
 				yield break;
@@ -80,6 +87,12 @@ namespace GameServer
 			guild.motto = request.motto ?? "";
 			guild.announcement = request.announcement ?? "";
 			guild.open = request.open;
+			if (newOwner != null)
+			{
+				// The owner hands the guild over and stays as an officer.
+				newOwner.grade = RxGuild_Grade.owner.convertToString();
+				guild.members.First(m => m.playerID == m_player.playerGukey).grade = RxGuild_Grade.officer.convertToString();
+			}
 			if (rename != null)
 			{
 				m_player.Pay(rename.price.currencyPairs);

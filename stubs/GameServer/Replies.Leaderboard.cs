@@ -17,9 +17,10 @@ namespace GameServer
 		List<RxLeaderboardRank> Standings(string leaderboardID, int periodOffset)
 		{
 			List<RxLeaderboardRank> ranks = new List<RxLeaderboardRank>();
-			Dictionary<string, string> board = m_tables.Row("leaderboard_data", leaderboardID);
+			Dictionary<string, string> board = LeaderboardRow(leaderboardID);
 			if (board == null || periodOffset != 0) return ranks;
 			string currency = board["currencyWatches"];
+			if (board["appendGuildToLeaderboardID"] == "true") return GuildStandings(leaderboardID, currency);
 			ranks.Add(new RxLeaderboardRank { entityID = m_player.Gukey.ToString(), score = (int)m_player.GetCurrency(currency) });
 			foreach (Dictionary<string, string> row in m_tables.Rows("players").Where(r => r.ContainsKey(currency)))
 			{
@@ -49,7 +50,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxLeaderboard_GetStatsRequest request)
 		{
-			Dictionary<string, string> board = m_tables.Row("leaderboard_data", request.leaderboardID);
+			Dictionary<string, string> board = LeaderboardRow(request.leaderboardID);
 			if (board == null) return Failed<RxLeaderboard_GetStatsResponse>("error_no_such_leaderboard");
 			List<RxLeaderboardRank> ranks = Standings(request.leaderboardID, request.periodOffset);
 			DateTime start, end;
@@ -67,7 +68,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxLeaderboard_GetRankRequest request)
 		{
-			if (m_tables.Row("leaderboard_data", request.leaderboardID) == null) return Failed<RxLeaderboard_GetRankResponse>("error_no_such_leaderboard");
+			if (LeaderboardRow(request.leaderboardID) == null) return Failed<RxLeaderboard_GetRankResponse>("error_no_such_leaderboard");
 			List<RxLeaderboardRank> ranks = Standings(request.leaderboardID, request.periodOffset);
 			// Asked for an entity, the entity's own rank comes with the ranks; else the top ranks alone.
 			RxLeaderboardRank own = string.IsNullOrEmpty(request.entityID) ? null : ranks.FirstOrDefault(r => r.entityID == request.entityID);

@@ -147,7 +147,9 @@ namespace Assets.Scripts.Core_Library.UI_Elements
 		{
 			var storyKeyUnlock = GameDataManager.gameDefs.GetString("main_hud_alliance_unlock_story_key");
 			var nodeIndexUnlock = GameDataManager.gameDefs.GetInt("main_hud_alliance_unlock_node_index"); //Defaults to story req 0 or navigate to the same screen that you currently see and do not display.
-			var curScreen = ScreenDirector.Director.currentScreen;
+			// The screen this HUD is part of (a HUD of no screen: the current one), so a screen's HUD that
+			// hears of a guild change under a guild screen is not left without its guild buttons.
+			var curScreen = GetComponentInParent<ScreenController>() ?? ScreenDirector.Director.currentScreen;
 			
 			if (curScreen is GuildMainScreenController || curScreen is ViewGuildContributionScreenController || curScreen is ViewGuildMembersScreenController ||
 				!ClientAccountData.LocalPlayer.HasGuild && !ClientAccountData.LocalPlayer.worldMap.HasStoryNodeUnlocked(storyKeyUnlock, nodeIndexUnlock))
