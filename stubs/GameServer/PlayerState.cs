@@ -87,6 +87,20 @@ namespace GameServer
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
 
+		// Friends' search, gifts and referrals: whether other players' searches find the player (and in which
+		// language), whether the launch reply allows gifts, the friends gifted since the last daily reset, who
+		// referred the player and whom the player referred (player ids), the referral rewards claimed, and the
+		// addresses the player's referral e-mails went to.
+		public bool friendSearchEnabled;
+		public string friendSearchLocale;
+		public bool allowFriendGifting;
+		public DateTime lastGiftRollover;
+		public List<string> giftsRecipientsForDay;
+		public string referredBy;
+		public List<string> referrals;
+		public List<RxFriendsReferral_RewardStatus> referralRewardsClaimed;
+		public List<string> referralEmails;
+
 		/// <summary>Reads the player from a data file: a JSON object naming the fields above.</summary>
 		public static PlayerState Load(string file)
 		{
