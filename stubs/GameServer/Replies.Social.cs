@@ -27,5 +27,22 @@ namespace GameServer
 			m_player.friendSearchEnabled = false;
 			return null;
 		}
+
+		/// <summary>
+		/// Ends the friendships with the friends named, all or none: a player who is no friend (any more) refuses
+		/// the whole request. The game lists its friends again on the friend-deleted message.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxFriends_DeleteFriendshipMultiRequest request)
+		{
+			List<string> ids = request.friendAccountGukeys.Select(g => g.ToString()).Distinct().ToList();
+			if (ids.Count == 0 || ids.Any(id => !m_player.friends.Contains(id)))
+			{
+				yield return Failed<RxFriends_DeleteFriendshipMultiResponse>("error_not_friend");
+				yield break;
+			}
+			m_player.friends.RemoveAll(ids.Contains);
+			yield return new RxFriends_FriendDeletedMessage();
+			yield return new RxFriends_DeleteFriendshipMultiResponse { success = true, failReasonStr = "" };
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Shared;
 using Assets.Scripts.Logic;
 using Example;
@@ -30,6 +31,150 @@ namespace Game.Tests
 				Assert.True(server.friendSearchEnabled);
 				Assert.Equal(GameDataManager.GetCurrentLocale(), server.friendSearchLocale);
 			}
+		}
+
+		[Fact]
+		public void SeveralFriendsAreRemovedAtOnceFromTheManagedList()
+		{
+			PlayerState server = GameSession.Server.Player;
+			using (new ExtraFriends(Bryn, Cole))
+			{
+				FriendsScreenController screen = OpenFriendsScreen();
+				FriendsListPanel list = Panel<FriendsListPanel>(screen);
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 3, 10f), "the list shows " + Cells(list).Count + " friends");
+
+				// Manage: each friend's delete button marks them; save asks to confirm the two.
+				GameSession.Click(list.manageButton);
+				Assert.False(list.saveButton.interactable);
+				GameSession.Click(Cell(list, "Bryn").deleteButton);
+				GameSession.Click(Cell(list, "Cole").deleteButton);
+				Assert.True(list.saveButton.interactable);
+				GameSession.Click(list.saveButton);
+				BasicDialogController confirm = WaitForDialog("panel_friends_delete_confirm_title");
+				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_delete_multi_confirm_message", 2), confirm.DialogMessage.text);
+				GameSession.Click(confirm.ConfirmButton);
+
+				BasicDialogController removed = WaitForDialog("panel_friends_delete_success_title");
+				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_delete_multi_success_message", 2), removed.DialogMessage.text);
+				lock (server) Assert.Equal(new[] { Aria }, server.friends);
+				// The server's friend-deleted message lists the friends again.
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 1, 10f), "the list shows " + Cells(list).Count + " friends");
+				Assert.Equal(new[] { Aria }, ClientAccountData.LocalPlayer.GetFriendsManager().GetFriends().Select(f => f.accountSummary.playerID));
+				Assert.True(list.manageButton.gameObject.activeSelf);
+				GameSession.Click(removed.ConfirmButton);
+				Leave(screen);
+			}
+		}
+
+		[Fact]
+		public void RemovingAFriendWhoIsNoFriendAnyMoreIsRefusedAndRemovesNone()
+		{
+			PlayerState server = GameSession.Server.Player;
+			using (new ExtraFriends(Bryn, Cole))
+			{
+				FriendsScreenController screen = OpenFriendsScreen();
+				FriendsListPanel list = Panel<FriendsListPanel>(screen);
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 3, 10f));
+				GameSession.Click(list.manageButton);
+				GameSession.Click(Cell(list, "Bryn").deleteButton);
+				GameSession.Click(Cell(list, "Cole").deleteButton);
+				// Meanwhile Cole ended the friendship on his side.
+				lock (server) server.friends.Remove(Cole);
+				GameSession.Click(list.saveButton);
+				GameSession.Click(WaitForDialog("panel_friends_delete_confirm_title").ConfirmButton);
+
+				BasicDialogController refused = WaitForDialog("panel_friends_delete_failure_title");
+				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_delete_multi_failure_message", 2), refused.DialogMessage.text);
+				lock (server) Assert.Contains(Bryn, server.friends);
+				// The marks stay for another try.
+				Assert.True(list.saveButton.gameObject.activeSelf && list.saveButton.interactable);
+				GameSession.Click(refused.ConfirmButton);
+				GameSession.Click(list.cancelButton);
+				Leave(screen);
+			}
+		}
+
+		const string Aria = "e1000000000000000000000000000001";
+		const string Bryn = "e1000000000000000000000000000002";
+		const string Cole = "e1000000000000000000000000000003";
+
+		/// <summary>
+		/// Players the server makes friends of the player for a test (Bryn's invitation taken as accepted); at
+		/// the end the server's friends and invitations are as before.
+		/// </summary>
+		sealed class ExtraFriends : System.IDisposable
+		{
+			readonly List<string> m_friends;
+			readonly List<string> m_invitations;
+
+			public ExtraFriends(params string[] ids)
+			{
+				PlayerState server = GameSession.Server.Player;
+				lock (server)
+				{
+					m_friends = server.friends.ToList();
+					m_invitations = server.receivedInvitations.ToList();
+					server.receivedInvitations.RemoveAll(ids.Contains);
+					server.friends.AddRange(ids.Where(id => !server.friends.Contains(id)));
+				}
+			}
+
+			public void Dispose()
+			{
+				PlayerState server = GameSession.Server.Player;
+				lock (server)
+				{
+					server.friends.Clear();
+					server.friends.AddRange(m_friends);
+					server.receivedInvitations.Clear();
+					server.receivedInvitations.AddRange(m_invitations);
+				}
+				// The game lists its friends again as the server tells it.
+				ClientAccountData.LocalPlayer.GetFriendsManager().RequestListFriends(null);
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.GetFriendsManager().GetNumFriends() == m_friends.Count, 10f));
+			}
+		}
+
+		/// <summary>The friends screen, from the world map HUD's friends button.</summary>
+		static FriendsScreenController OpenFriendsScreen()
+		{
+			GameSession.Start();
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).friendsButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Friends", 10f), "the friends screen did not open; the screen is " + GameSession.CurrentScreen);
+			return (FriendsScreenController)ScreenDirector.Director.currentScreen;
+		}
+
+		static T Panel<T>(FriendsScreenController screen) where T : FriendsScreenController.FriendsBasePanel
+		{
+			return screen.tabButtonGroup.tabButtonList.Select(t => t.tabContentObject.GetComponent<T>()).First(p => p != null);
+		}
+
+		/// <summary>The friend list's shown cells.</summary>
+		static List<FriendContentCell> Cells(FriendsListPanel list)
+		{
+			if (list.friendsListScrollViewContentController.GetCells() == null) return new List<FriendContentCell>();
+			return list.friendsListScrollViewContentController.GetCells().OfType<FriendContentCell>().Where(c => c.gameObject.activeSelf).ToList();
+		}
+
+		static FriendContentCell Cell(FriendsListPanel list, string name)
+		{
+			return Cells(list).Single(c => c.playerInfo.playerNameText.text == name);
+		}
+
+		/// <summary>The default dialog with the title of <paramref name="titleKey"/>, once it shows.</summary>
+		static BasicDialogController WaitForDialog(string titleKey)
+		{
+			string title = GameDataManager.getLocalizedString(titleKey);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController && ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogTitleText.text == title, 10f), "no dialog " + titleKey + " showed; the dialog is " + ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			return (BasicDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>The screen's back button: back to the world map.</summary>
+		static void Leave(ScreenController screen)
+		{
+			GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "not back on the world map: " + GameSession.CurrentScreen);
 		}
 	}
 }
