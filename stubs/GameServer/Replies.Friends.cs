@@ -20,9 +20,9 @@ namespace GameServer
 				friends = m_player.friends.Select(m_player.Player).Where(p => p != null).ToList(),
 				maxNumFriends = m_player.maxNumFriends,
 				maxHeroUsage = m_player.maxHeroUsage,
-				lastGiftRollover = today,
+				lastGiftRollover = GiftRollover(),
 				lastHeroUsedRollover = today,
-				giftsRecipientsForDay = new List<string>(),
+				giftsRecipientsForDay = m_player.giftsRecipientsForDay.ToList(),
 				heroUsedFriendIDsForDay = new List<string>()
 			};
 		}

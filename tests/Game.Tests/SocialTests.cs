@@ -94,6 +94,69 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void AFriendIsGiftedOnceADayAndGiftAllGiftsTheOthers()
+		{
+			PlayerState server = GameSession.Server.Player;
+			using (new ExtraFriends(Cole))
+			{
+				try
+				{
+					FriendsScreenController screen = OpenFriendsScreen();
+					FriendsListPanel list = Panel<FriendsListPanel>(screen);
+					Assert.True(GameSession.RunUntil(() => Cells(list).Count == 2, 10f));
+					// The launch reply allows gifts: each friend's gift button and the gift-all button show.
+					Assert.True(list.giftAllButton.gameObject.activeSelf && list.giftAllButton.interactable);
+					Assert.True(Cell(list, "Aria").giftButton.gameObject.activeSelf);
+
+					GameSession.Click(Cell(list, "Aria").giftButton);
+					BasicDialogController sent = WaitForDialog("panel_friends_gift_success_title");
+					lock (server) Assert.Equal(new[] { Aria }, server.giftsRecipientsForDay);
+					Assert.True(GameSession.RunUntil(() => !Cell(list, "Aria").giftButton.gameObject.activeSelf && Cell(list, "Aria").giftSent.activeSelf, 5f), "Aria's gift button still shows");
+					Assert.True(Cell(list, "Cole").giftButton.gameObject.activeSelf);
+					GameSession.Click(sent.ConfirmButton);
+
+					// Gift all: the friends not gifted today (Cole).
+					Assert.True(list.giftAllButton.interactable);
+					GameSession.Click(list.giftAllButton);
+					sent = WaitForDialog("panel_friends_gift_success_title");
+					lock (server) Assert.Equal(new[] { Aria, Cole }, server.giftsRecipientsForDay);
+					Assert.True(GameSession.RunUntil(() => !list.giftAllButton.interactable && !Cell(list, "Cole").giftButton.gameObject.activeSelf, 5f), "the gift buttons are still on");
+					GameSession.Click(sent.ConfirmButton);
+					Leave(screen);
+				}
+				finally
+				{
+					lock (server) server.giftsRecipientsForDay.Clear();
+				}
+			}
+		}
+
+		[Fact]
+		public void ASecondGiftTheSameDayIsRefused()
+		{
+			PlayerState server = GameSession.Server.Player;
+			try
+			{
+				FriendsScreenController screen = OpenFriendsScreen();
+				FriendsListPanel list = Panel<FriendsListPanel>(screen);
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 1 && Cell(list, "Aria").giftButton.gameObject.activeSelf, 10f));
+				// Meanwhile the player gifted Aria from another device.
+				lock (server) server.giftsRecipientsForDay.Add(Aria);
+
+				GameSession.Click(Cell(list, "Aria").giftButton);
+				BasicDialogController refused = WaitForDialog("panel_friends_gift_failure_title");
+				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_gift_failure_message"), refused.DialogMessage.text);
+				lock (server) Assert.Equal(new[] { Aria }, server.giftsRecipientsForDay);
+				GameSession.Click(refused.ConfirmButton);
+				Leave(screen);
+			}
+			finally
+			{
+				lock (server) server.giftsRecipientsForDay.Clear();
+			}
+		}
+
 		const string Aria = "e1000000000000000000000000000001";
 		const string Bryn = "e1000000000000000000000000000002";
 		const string Cole = "e1000000000000000000000000000003";
