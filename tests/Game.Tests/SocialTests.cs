@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.Shared;
+using Assets.Scripts.Gameplay.UI.Panels.Friends;
 using Assets.Scripts.Logic;
 using Example;
 using GameServer;
@@ -154,6 +155,45 @@ namespace Game.Tests
 			finally
 			{
 				lock (server) server.giftsRecipientsForDay.Clear();
+			}
+		}
+
+		[Fact]
+		public void TheHeroChosenToShareIsKeptOnTheServerAndShownOnTheFriendsScreen()
+		{
+			PlayerState server = GameSession.Server.Player;
+			string before;
+			lock (server) before = server.representativeHeroID;
+			try
+			{
+				FriendsScreenController screen = OpenFriendsScreen();
+				FriendsRepresentativeHeroPanel panel = screen.GetComponentInChildren<FriendsRepresentativeHeroPanel>(true);
+				RxGukey chosen = ClientAccountData.LocalPlayer.getAllHeroes().Select(h => h.uniqueID).First(id => id.ToString() != before && id != ClientAccountData.LocalPlayer.GetFriendsManager().GetLocalRepresentativeHeroGukey());
+
+				EngineLoop.Frame();
+				// The share-hero button opens the chooser of the player's heroes; a hero tapped and confirmed is shared.
+				GameSession.Click(panel.setRepHeroButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is FriendsRepresentativeHeroChooser, 10f), "the chooser did not open; the dialog is " + ScreenDirector.Director.currentDialog);
+				FriendsRepresentativeHeroChooser chooser = (FriendsRepresentativeHeroChooser)ScreenDirector.Director.currentDialog;
+				CharacterChooserScrollViewContentCell cell = null;
+				Assert.True(GameSession.RunUntil(() => (cell = chooser.characterChooser.scrollView.GetCells()?.Cast<CharacterChooserScrollViewContentCell>().FirstOrDefault(c => c.characterPortraitContainer.character != null && c.characterPortraitContainer.character.uniqueID == chosen)) != null, 10f), "the chooser does not list the hero");
+				GameSession.Click(cell);
+				GameSession.Click(chooser.transform.Find("ConfirmButton").GetComponent<Button>());
+
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.GetFriendsManager().GetLocalRepresentativeHeroGukey() == chosen, 10f), "the game did not keep the shared hero");
+				lock (server)
+				{
+					Assert.Equal(chosen.ToString(), server.representativeHeroID);
+					// Other players' cards read it from the player's summary.
+					Assert.Equal(chosen.ToString(), server.Summary().representativeHeroID);
+				}
+				Assert.Equal(chosen, panel.characterPortrait.character.uniqueID);
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				Leave(screen);
+			}
+			finally
+			{
+				lock (server) server.representativeHeroID = before;
 			}
 		}
 
