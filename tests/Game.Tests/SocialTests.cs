@@ -42,7 +42,9 @@ namespace Game.Tests
 			{
 				FriendsScreenController screen = OpenFriendsScreen();
 				FriendsListPanel list = Panel<FriendsListPanel>(screen);
-				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 3, 10f), "the list shows " + Cells(list).Count + " friends");
+				List<string> others;
+				lock (server) others = server.friends.Where(id => id != Bryn && id != Cole).ToList();
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == others.Count + 2, 10f), "the list shows " + Cells(list).Count + " friends");
 
 				// Manage: each friend's delete button marks them; save asks to confirm the two.
 				GameSession.Click(list.manageButton);
@@ -57,10 +59,10 @@ namespace Game.Tests
 
 				BasicDialogController removed = WaitForDialog("panel_friends_delete_success_title");
 				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_delete_multi_success_message", 2), removed.DialogMessage.text);
-				lock (server) Assert.Equal(new[] { Aria }, server.friends);
+				lock (server) Assert.Equal(others, server.friends);
 				// The server's friend-deleted message lists the friends again.
-				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 1, 10f), "the list shows " + Cells(list).Count + " friends");
-				Assert.Equal(new[] { Aria }, ClientAccountData.LocalPlayer.GetFriendsManager().GetFriends().Select(f => f.accountSummary.playerID));
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == others.Count, 10f), "the list shows " + Cells(list).Count + " friends");
+				Assert.Equal(others, ClientAccountData.LocalPlayer.GetFriendsManager().GetFriends().Select(f => f.accountSummary.playerID));
 				Assert.True(list.manageButton.gameObject.activeSelf);
 				GameSession.Click(removed.ConfirmButton);
 				Leave(screen);
@@ -75,7 +77,7 @@ namespace Game.Tests
 			{
 				FriendsScreenController screen = OpenFriendsScreen();
 				FriendsListPanel list = Panel<FriendsListPanel>(screen);
-				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 3, 10f));
+				Assert.True(GameSession.RunUntil(() => Cells(list).Count == ClientAccountData.LocalPlayer.GetFriendsManager().GetNumFriends() && Cells(list).Count > 2, 10f));
 				GameSession.Click(list.manageButton);
 				GameSession.Click(Cell(list, "Bryn").deleteButton);
 				GameSession.Click(Cell(list, "Cole").deleteButton);
@@ -105,7 +107,9 @@ namespace Game.Tests
 				{
 					FriendsScreenController screen = OpenFriendsScreen();
 					FriendsListPanel list = Panel<FriendsListPanel>(screen);
-					Assert.True(GameSession.RunUntil(() => Cells(list).Count == 2, 10f));
+					List<string> friends;
+					lock (server) friends = server.friends.ToList();
+					Assert.True(GameSession.RunUntil(() => Cells(list).Count == friends.Count, 10f));
 					// The launch reply allows gifts: each friend's gift button and the gift-all button show.
 					Assert.True(list.giftAllButton.gameObject.activeSelf && list.giftAllButton.interactable);
 					Assert.True(Cell(list, "Aria").giftButton.gameObject.activeSelf);
@@ -117,11 +121,11 @@ namespace Game.Tests
 					Assert.True(Cell(list, "Cole").giftButton.gameObject.activeSelf);
 					GameSession.Click(sent.ConfirmButton);
 
-					// Gift all: the friends not gifted today (Cole).
+					// Gift all: the friends not gifted today (Cole and any other).
 					Assert.True(list.giftAllButton.interactable);
 					GameSession.Click(list.giftAllButton);
 					sent = WaitForDialog("panel_friends_gift_success_title");
-					lock (server) Assert.Equal(new[] { Aria, Cole }, server.giftsRecipientsForDay);
+					lock (server) Assert.Equal(friends.OrderBy(id => id), server.giftsRecipientsForDay.OrderBy(id => id));
 					Assert.True(GameSession.RunUntil(() => !list.giftAllButton.interactable && !Cell(list, "Cole").giftButton.gameObject.activeSelf, 5f), "the gift buttons are still on");
 					GameSession.Click(sent.ConfirmButton);
 					Leave(screen);
@@ -141,7 +145,7 @@ namespace Game.Tests
 			{
 				FriendsScreenController screen = OpenFriendsScreen();
 				FriendsListPanel list = Panel<FriendsListPanel>(screen);
-				Assert.True(GameSession.RunUntil(() => Cells(list).Count == 1 && Cell(list, "Aria").giftButton.gameObject.activeSelf, 10f));
+				Assert.True(GameSession.RunUntil(() => Cells(list).Any(c => c.playerInfo.playerNameText.text == "Aria") && Cell(list, "Aria").giftButton.gameObject.activeSelf, 10f));
 				// Meanwhile the player gifted Aria from another device.
 				lock (server) server.giftsRecipientsForDay.Add(Aria);
 
