@@ -201,6 +201,76 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void AFriendsCardBlocksAndUnblocksThemAndVisitsTheirHeroes()
+		{
+			PlayerState server = GameSession.Server.Player;
+			FriendsScreenController screen = OpenFriendsScreen();
+			FriendsListPanel list = Panel<FriendsListPanel>(screen);
+			Assert.True(GameSession.RunUntil(() => Cells(list).Any(c => c.playerInfo.playerNameText.text == "Aria"), 10f));
+			ChatPlayerInfoDialog card = OpenCard(Cell(list, "Aria").playerInfo, "Aria");
+			// A friend is not invited again.
+			Assert.False(card.InviteFriendButton.interactable);
+
+			// Block, then unblock: the server's ignore list follows, and the button's text with it.
+			GameSession.Click(card.BlockButton);
+			Assert.Equal(GameDataManager.getLocalizedString("chat_unblock"), card.BlockButtonText.text);
+			Assert.True(GameSession.RunUntil(() => { lock (server) return server.ignoreList.Contains(new RxGukey(Aria)); }, 10f), "the server did not block Aria");
+			GameSession.Click(card.BlockButton);
+			Assert.Equal(GameDataManager.getLocalizedString("chat_block"), card.BlockButtonText.text);
+			Assert.True(GameSession.RunUntil(() => { lock (server) return !server.ignoreList.Contains(new RxGukey(Aria)); }, 10f), "the server still blocks Aria");
+
+			// Visit: Aria's barracks with the heroes the server sends (the hero she shares).
+			GameSession.Click(card.VisitBarracksButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Barracks", 10f), "the barracks did not open; the screen is " + GameSession.CurrentScreen);
+			Assets.Scripts.Game.Barracks.BarracksScreenController barracks = (Assets.Scripts.Game.Barracks.BarracksScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => barracks.chooser.scrollView.GetCells() != null && barracks.chooser.scrollView.GetCells().Count > 0, 10f));
+			Assert.Equal(new[] { "cleric_water" }, barracks.chooser.scrollView.GetCells().Cast<CharacterChooserScrollViewContentCell>().Where(c => c.gameObject.activeSelf).Select(c => c.characterPortraitContainer.character.baseXMLName));
+			GameSession.Click(barracks.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Friends", 10f), "not back on the friends screen: " + GameSession.CurrentScreen);
+			if (ScreenDirector.Director.currentDialog != null) GameSession.TapBesideDialog();
+			Leave(screen);
+		}
+
+		[Fact]
+		public void AStrangersCardInvitesThemToBeAFriend()
+		{
+			PlayerState server = GameSession.Server.Player;
+			List<string> sentBefore;
+			lock (server)
+			{
+				sentBefore = server.sentInvitations.ToList();
+				server.sentInvitations.Remove(Cole);
+			}
+			try
+			{
+				FriendsScreenController screen = OpenFriendsScreen();
+				// The add tab suggests Cole; his card's invite button invites him.
+				GameSession.Click(screen.tabButtonGroup.tabButtonList.First(t => t.tabContentObject.GetComponent<FriendsAddPanel>() != null).GetComponent<Button>());
+				ScrollViewContentController add = Panel<FriendsAddPanel>(screen).friendsAddScrollViewContentController;
+				FriendAddContentCell cole = null;
+				Assert.True(GameSession.RunUntil(() => (cole = add.GetCells()?.OfType<FriendAddContentCell>().FirstOrDefault(c => c.gameObject.activeSelf && c.playerInfo.playerNameText.text == "Cole")) != null, 10f), "the add tab does not suggest Cole");
+				ChatPlayerInfoDialog card = OpenCard(cole.playerInfo, "Cole");
+				Assert.True(card.InviteFriendButton.interactable);
+				GameSession.Click(card.InviteFriendButton);
+				Assert.False(card.InviteFriendButton.interactable);
+				BasicDialogController invited = WaitForDialog("panel_friends_invite_success_title");
+				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_invite_success_message", "Cole"), invited.DialogMessage.text);
+				lock (server) Assert.Contains(Cole, server.sentInvitations);
+				GameSession.Click(invited.ConfirmButton);
+				if (ScreenDirector.Director.currentDialog != null) GameSession.TapBesideDialog();
+				Leave(screen);
+			}
+			finally
+			{
+				lock (server)
+				{
+					server.sentInvitations.Clear();
+					server.sentInvitations.AddRange(sentBefore);
+				}
+			}
+		}
+
 		const string Aria = "e1000000000000000000000000000001";
 		const string Bryn = "e1000000000000000000000000000002";
 		const string Cole = "e1000000000000000000000000000003";
@@ -266,6 +336,19 @@ namespace Game.Tests
 		static FriendContentCell Cell(FriendsListPanel list, string name)
 		{
 			return Cells(list).Single(c => c.playerInfo.playerNameText.text == name);
+		}
+
+		/// <summary>A player's card, from a long press on their portrait, once it shows their name.</summary>
+		static ChatPlayerInfoDialog OpenCard(Assets.Scripts.Game.MissionLaunch.PlayerInfoPanel player, string name)
+		{
+			GameObject portrait = player.playerAccountImage.gameObject;
+			UnityEngine.EventSystems.ExecuteEvents.Execute(portrait, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatPlayerInfoDialog, 5f), "the player's card did not open");
+			UnityEngine.EventSystems.ExecuteEvents.Execute(portrait, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+			ChatPlayerInfoDialog card = (ChatPlayerInfoDialog)ScreenDirector.Director.currentDialog;
+			Assert.True(GameSession.RunUntil(() => card.PlayerNameText.text == name, 5f), "the card shows " + card.PlayerNameText.text);
+			EngineLoop.Frame();
+			return card;
 		}
 
 		/// <summary>The default dialog with the title of <paramref name="titleKey"/>, once it shows.</summary>
