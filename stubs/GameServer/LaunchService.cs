@@ -201,7 +201,8 @@ namespace GameServer
 							{ "facebookUrl", "https://facebook.game-studio.example" },
 							{ "youtubeUrl", "https://youtube.game-studio.example" },
 							{ "twitchUrl", "https://twitch.game-studio.example" },
-							{ "googlePlayAppStoreId", "https://store.game-studio.example/app" }
+							{ "googlePlayAppStoreId", "https://store.game-studio.example/app" },
+							{ "allowFriendGifting", m_player.allowFriendGifting }
 						}
 					}
 				};
