@@ -58,7 +58,18 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 
 				GameSession.Click(hud.lapsedPlayerCalendarButton);
-				AssertShowsCalendar(Shown<LapsedPlayerRewardsScreenDialogController>(), "lapsed_player", 1);
+				LapsedPlayerRewardsScreenDialogController lapsed = Shown<LapsedPlayerRewardsScreenDialogController>();
+				AssertShowsCalendar(lapsed, "lapsed_player", 1);
+
+				// A tap on a day's reward shows its details.
+				GameSession.Click(lapsed.dayRewards[1].GetComponent<UnityEngine.UI.Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardInfoPopUpDialogController, 5f), "the reward's details did not show");
+				RewardInfoPopUpDialogController info = (RewardInfoPopUpDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal(lapsed.dayRewards[1].rewardQuantity.text, info.rewardVis.rewardQuantity.text);
+				Assert.Equal(lapsed.dayRewards[1].rewardName.text, info.rewardVis.rewardName.text);
+				UnityEngine.EngineLoop.Frame();
+				GameSession.Click(info.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == lapsed, 5f), "the reward's details did not close");
 				GameSession.TapBesideDialog();
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 			}
