@@ -17,9 +17,46 @@ public class WorldMapBoard : MonoBehaviour
 	public GuildWarRegionController guildWarController;
 	public CoopRegionController coopController;
 
+	/// <summary>
+	/// The node a node place on the board shows: a rift region's nodes, revealed once it is explored,
+	/// go to the node places under its place, in order.
+	/// </summary>
+	private readonly Dictionary<RiftNodeController, RiftNode> _placedNodes = new Dictionary<RiftNodeController, RiftNode>();
+
 	void OnEnable()
 	{
 		EventManager.addListener<RefreshBoardMessage>(OnRefreshBoard);
+	}
+
+	/// <summary>
+	/// The node places follow their region's nodes as they are revealed and claimed; each shown node
+	/// checks every frame whether its region lets it be played.
+	/// </summary>
+	void Update()
+	{
+		foreach (StaticRiftRegionController place in GetComponentsInChildren<StaticRiftRegionController>(true))
+		{
+			List<BaseRiftNode> nodes = place.Region != null ? place.Region.GetNodes() : new List<BaseRiftNode>();
+			RiftNodeController[] nodePlaces = place.GetComponentsInChildren<RiftNodeController>(true);
+			for (int i = 0; i < nodePlaces.Length; i++)
+			{
+				RiftNode node = i < nodes.Count ? nodes[i] as RiftNode : null;
+				RiftNode placed;
+				if (node == null)
+				{
+					_placedNodes.Remove(nodePlaces[i]);
+					nodePlaces[i].gameObject.SetActive(false);
+					continue;
+				}
+				if (!_placedNodes.TryGetValue(nodePlaces[i], out placed) || placed != node)
+				{
+					nodePlaces[i].setNode(node);
+					_placedNodes[nodePlaces[i]] = node;
+				}
+				nodePlaces[i].gameObject.SetActive(true);
+				nodePlaces[i].tick();
+			}
+		}
 	}
 
 	void OnDisable()
