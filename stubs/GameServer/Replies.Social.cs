@@ -89,31 +89,5 @@ namespace GameServer
 			Debug.Log("GameServer: gifts to " + string.Join(", ", recipients.Select(id => m_player.Player(id).accountSummary.accountName)));
 			return new RxFriends_GiftAllResponse { success = true, failReasonStr = "", lastGiftRollover = rollover, giftsRecipientsForDay = m_player.giftsRecipientsForDay.ToList() };
 		}
-
-		/// <summary>
-		/// A player's heroes as a visit to their barracks shows them: the player's own, another player's the hero
-		/// they share (the only one the server knows of theirs); none for an unknown player.
-		/// </summary>
-		RxNetMessageBase On(RxHero_GetHeroListRequest request)
-		{
-			string id = request.playerGukey.ToString();
-			if (id == m_player.playerGukey) return new RxHero_GetHeroListResponse { success = true, failReasonStr = "", platformHeroes = m_player.heroes.Select(PlatformHero).ToList() };
-			RxFriends_FriendInfo other = m_player.Player(id);
-			if (other == null) return Failed<RxHero_GetHeroListResponse>("error_no_such_player");
-			return new RxHero_GetHeroListResponse { success = true, failReasonStr = "", platformHeroes = new List<RxItem_PlatformHeroItem> { other.platformHero } };
-		}
-
-		/// <summary>One of the player's heroes as other players see it, with the equipment it wears.</summary>
-		RxItem_PlatformHeroItem PlatformHero(RxItem_HeroItem hero)
-		{
-			return new RxItem_PlatformHeroItem
-			{
-				type = hero.type,
-				uniqueID = hero.uniqueID,
-				quantity = hero.quantity,
-				hero = hero,
-				equippedEquipment = m_player.equipment.Where(e => e.equippedHeroID == hero.uniqueID).Select(e => new RxItem_PlatformEquipmentItem { type = e.type, uniqueID = e.uniqueID, quantity = e.quantity, equipment = e }).ToList()
-			};
-		}
 	}
 }
