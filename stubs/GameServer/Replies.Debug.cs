@@ -153,5 +153,35 @@ namespace GameServer
 			m_player.pathOfTheAncients.currentPhaseType = phaseType;
 			return new RxDebug_SetPOTAProgressResponse { success = true };
 		}
+	
+
+		/// <summary>
+		/// Raises the account by the levels asked (to the last level the table has), as the experience those
+		/// levels need would: each level's reward and bonuses, and the level-up the client shows.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxDebug_CheatLevelUpAccountRequest request)
+		{
+			long target = AccountLevel(m_player.account.accountXp) + Math.Max(1, request.numLevels);
+			Dictionary<string, string> row = m_tables.Rows("player_account").LastOrDefault(r => GameTables.Number(r, "accountLevel") <= target);
+			List<RxNetMessageBase> updates = new List<RxNetMessageBase>();
+			GrantAccountXp(Math.Max(0, GameTables.Number(row, "xpRequired") - m_player.account.accountXp), updates);
+			updates.Add(new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() });
+			foreach (RxNetMessageBase update in updates) yield return update;
+			yield return new RxDebug_CheatLevelUpAccountResponse { success = true };
+		}
+
+		/// <summary>Starts the player's running login calendars anew: the next request grants their first day again.</summary>
+		RxNetMessageBase On(RxDebug_ResetDailyLoginRewardsRequest request)
+		{
+			DateTime now = DateTime.UtcNow;
+			foreach (Messages.dailyloginrewards.RxDailyLoginRewards_CalendarData calendar in new[] { m_player.dailyLoginRewards.dailyLoginCalendar, m_player.dailyLoginRewards.newPlayerCalendar, m_player.dailyLoginRewards.lapsedLoginCalendar })
+			{
+				if (calendar == null || string.IsNullOrEmpty(calendar.currentCalendarId)) continue;
+				calendar.numGranted = 0;
+				calendar.startDate = now;
+				calendar.nextGrantingDate = now;
+			}
+			return new RxDebug_ResetDailyLoginRewardsResponse { success = true };
+		}
 	}
 }
