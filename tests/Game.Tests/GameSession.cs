@@ -48,7 +48,23 @@ namespace Game.Tests
 		public static void Start()
 		{
 			Begin();
+			ReturnToWorldMap();
 			HandleMapNotices();
+		}
+
+		/// <summary>
+		/// Back to the world map after a test that failed away from it, so that the next test starts there: its
+		/// dialogs closed and its screens popped, as the player's back buttons do.
+		/// </summary>
+		static void ReturnToWorldMap()
+		{
+			ScreenDirector director = ScreenDirector.Director;
+			for (int i = 0; i < 10 && (CurrentScreen != Program.WorldMapScreenKey || director.currentDialog != null); i++)
+			{
+				if (director.currentDialog != null) director.PopAllDialogs();
+				else director.PopScreen();
+				RunUntil(() => false, 0.5f);
+			}
 		}
 
 		/// <summary>Starts the server and the game, and runs frames until the world map shows, unless done before.</summary>
