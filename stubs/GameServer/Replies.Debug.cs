@@ -183,5 +183,64 @@ namespace GameServer
 			}
 			return new RxDebug_ResetDailyLoginRewardsResponse { success = true };
 		}
+	
+
+		/// <summary>The sum of the perk's mods that run now (begun and not expired; 0 for either means always).</summary>
+		double ActivePerk(RxAccount_PerkType type)
+		{
+			long now = JavaMilliseconds(DateTime.UtcNow.AddSeconds(m_timeOffsetSeconds));
+			return m_player.perks.Where(p => p.perkType == type).SelectMany(p => p.mods).Where(m => (m.begins == 0 || m.begins <= now) && (m.expires == 0 || m.expires >= now)).Sum(m => (double)m.data);
+		}
+
+		/// <summary>Doubles the heroes' mission experience for the minutes asked: a mission XP perk (100%) from now, as a voucher's.</summary>
+		IEnumerable<RxNetMessageBase> On(RxDebug_CheatDoubleXPRequest request)
+		{
+			if (request.durationInMinutes <= 0)
+			{
+				yield return Failed<RxDebug_CheatDoubleXPResponse>("error_invalid_duration");
+				yield break;
+			}
+			RxAccount_Perk perk = m_player.perks.FirstOrDefault(p => p.perkType == RxAccount_PerkType.MissionXPIncrease);
+			if (perk == null)
+			{
+				perk = new RxAccount_Perk { perkType = RxAccount_PerkType.MissionXPIncrease };
+				m_player.perks.Add(perk);
+			}
+			long now = JavaMilliseconds(DateTime.UtcNow.AddSeconds(m_timeOffsetSeconds));
+			perk.mods.RemoveAll(m => m.source == "voucher perk MissionXPIncrease");
+			perk.mods.Add(new RxAccount_PerkMod { data = 100, source = "voucher perk MissionXPIncrease", begins = now, expires = now + request.durationInMinutes * 60000L });
+			yield return new RxAccount_PerksMessage { perks = m_player.perks };
+			yield return new RxDebug_CheatDoubleXPResponse { success = true };
+		}
+
+		/// <summary>As many loose jewels of the stat asked as asked, at its stars; the jewel's kind follows its stat.</summary>
+		IEnumerable<RxNetMessageBase> On(RxDebug_GrantJewelRequest request)
+		{
+			RxEquipment_JewelType kind = Enum.GetValues(typeof(RxEquipment_JewelType)).Cast<RxEquipment_JewelType>()
+				.FirstOrDefault(t => request.jewelStat.ToString().StartsWith(t.ToString(), StringComparison.OrdinalIgnoreCase));
+			if (request.jewelStat == RxEquipment_StatType.Unknown)
+			{
+				yield return Failed<RxDebug_GrantJewelResponse>("error_unknown_stat");
+				yield break;
+			}
+			for (int i = 0; i < Math.Max(1, request.count); i++)
+			{
+				JsonObject json = new JsonObject();
+				json.PutString("type", RxItem_InventoryType.Jewel.ToString());
+				json.PutString("uniqueID", RxGukey.NewRandom().ToString());
+				json.PutInt("quantity", 1);
+				json.PutString("jewelType", kind.ToString());
+				json.PutString("equippedEquipmentID", "");
+				json.PutInt("stars", Math.Max(1, request.stars));
+				json.PutInt("level", 1);
+				json.PutString("primaryStat", request.jewelStat.ToString());
+				json.PutString("abilityKey", "");
+				RxItem_JewelItem jewel = new RxItem_JewelItem();
+				Jewel.PopulateJewelItemFieldsFromJSON(jewel, json);
+				m_player.jewels.Add(DataBinder.Fill(jewel));
+				yield return new RxItem_AddMessage { itemJson = json.ToJson() };
+			}
+			yield return new RxDebug_GrantJewelResponse { success = true };
+		}
 	}
 }

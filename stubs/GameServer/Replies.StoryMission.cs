@@ -156,7 +156,8 @@ namespace GameServer
 				m_player.AlterCurrency("soft_currency", softCurrency);
 				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = softCurrency });
 			}
-			rewards.heroXPReward = GameTables.Number(node, "heroXpReward");
+			// A mission experience bonus (double XP) raises the heroes' experience by its percent.
+			rewards.heroXPReward = GameTables.Number(node, "heroXpReward") * (100 + (long)ActivePerk(RxAccount_PerkType.MissionXPIncrease)) / 100;
 			foreach (RxGukey id in heroIDs)
 			{
 				RxItem_HeroItem hero = m_player.Hero(id);

@@ -179,17 +179,34 @@ namespace Game.Tests
 			Assert.Equal(equipment + 1, server.equipment.Count);
 			Assert.Equal(Messages.equipment.RxEquipment_Rarity.Epic, server.equipment.Last().rarity);
 
-			// A debug time offset moves the game's clock on, which the debug overlay shows until it is set back.
-			Text offset = GameObject.Find("RootCanvas").transform.Find("DebugOverlay/TimeOffsetText").GetComponent<Text>();
-			Assert.Equal("Success", RunOption("Set time offset", "1.00:00:00").DialogTitleText.text);
-			Assert.True(GameSession.RunUntil(() => offset.gameObject.activeSelf, 10f), "the debug overlay did not show the offset");
-			Assert.StartsWith("debug time offset\n+1.00:00:00", offset.text);
-			RunOption("Set time offset", "0:00:00");
-			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
+			int jewels = server.jewels.Count;
+			Assert.Equal("Success", RunOption("Grant Jewel", "hpFlat 2").DialogTitleText.text);
+			Assert.Equal(jewels + 1, server.jewels.Count);
+			Assert.Equal(Messages.equipment.RxEquipment_JewelType.HP, server.jewels.Last().jewelType);
+
+			// Double XP runs for the minutes asked, which the HUD's banner counts down.
+			MainHUDController hud = StoreTests.Hud();
+			Assert.Equal("Success", RunOption("Add Double XP", "30").DialogTitleText.text);
+			Assert.True(GameSession.RunUntil(() => hud.eventBanner.activeSelf, 5f), "the double XP banner did not show");
+			Assert.StartsWith("Double XP! ", hud.eventBannerText.text);
+			lock (server)
+			{
+				server.perks.RemoveAll(p => p.perkType == Messages.account.RxAccount_PerkType.MissionXPIncrease);
+			}
+			GameSession.Server.Send(new Messages.account.RxAccount_PerksMessage { perks = server.perks });
 
 			// An equipment key the game data lacks is refused.
 			Assert.Equal("Error", RunOption("Grant Equipment Item", "no_such_item").DialogTitleText.text);
 			Assert.Equal(equipment + 1, server.equipment.Count);
+
+			// A debug time offset moves the game's clock on, which the debug overlay shows until it is set back
+			// (a few seconds: what the game times by its clock waits that long once it is set back).
+			Text offset = GameObject.Find("RootCanvas").transform.Find("DebugOverlay/TimeOffsetText").GetComponent<Text>();
+			Assert.Equal("Success", RunOption("Set time offset", "0:00:03").DialogTitleText.text);
+			Assert.True(GameSession.RunUntil(() => offset.gameObject.activeSelf, 10f), "the debug overlay did not show the offset");
+			Assert.StartsWith("debug time offset\n+00:00:03", offset.text);
+			RunOption("Set time offset", "0:00:00");
+			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
 		}
 	}
 }
