@@ -75,7 +75,7 @@ namespace GameServer
 		RxAccount_PlayerSummary OtherPlayer(Dictionary<string, string> row)
 		{
 			Dictionary<string, string> level = m_tables.Row("player_account", row["accountLevel"]);
-			return new RxAccount_PlayerSummary
+			RxAccount_PlayerSummary summary = new RxAccount_PlayerSummary
 			{
 				playerID = IDForKey(row["playerKey"]).ToString(),
 				accountName = row["accountName"],
@@ -86,6 +86,24 @@ namespace GameServer
 				lastSessionStartDate = DateTime.UtcNow,
 				representativeHeroID = ""
 			};
+			// The team the leaderboards show them with: their arena team.
+			foreach (RxItem_PlatformHeroItem member in OtherPlayerTeam(row).heroes)
+			{
+				summary.lastArenaTeam.Add(new RxAccount_ArenaHeroSummary { heroKey = member.hero.heroKey, stars = member.hero.stars, isAscended = member.hero.isAscended, rank = member.hero.rank, xp = member.hero.xp });
+			}
+			return summary;
+		}
+
+		/// <summary>A member of one of the server's other players' arena team, as a leaderboard's long press on it asks.</summary>
+		RxNetMessageBase On(RxAccount_GetPlayerArenaTeamMemberRequest request)
+		{
+			Dictionary<string, string> row = m_tables.Rows("players").FirstOrDefault(r => IDForKey(r["playerKey"]).ToString() == request.playerID);
+			List<RxItem_PlatformHeroItem> team = row == null ? new List<RxItem_PlatformHeroItem>() : OtherPlayerTeam(row).heroes;
+			if (request.teamMemberIndex < 0 || request.teamMemberIndex >= team.Count)
+			{
+				return new RxAccount_GetPlayerArenaTeamMemberResponse { success = false };
+			}
+			return new RxAccount_GetPlayerArenaTeamMemberResponse { success = true, memberInfo = team[request.teamMemberIndex] };
 		}
 
 		/// <summary>The team of the players table, "heroKey stars level ascended" a hero.</summary>
