@@ -63,9 +63,12 @@ namespace Game.Tests
 			TMPro.TextMeshProUGUI battlesText = (TMPro.TextMeshProUGUI)typeof(RaidAmountDialogController).GetField("battlesText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
 			Assert.Equal(5f, slider.maxValue);
 			Assert.Equal("5", battlesText.text);
-			// Dragging the slider updates the battles' count.
+			// Dragging the slider updates the battles' count and their price (6 energy a battle).
+			TMPro.TextMeshProUGUI amountText = (TMPro.TextMeshProUGUI)typeof(RaidAmountDialogController).GetField("amountText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
+			Assert.Equal("<sprite name=energy> 30", amountText.text);
 			slider.value = battles;
 			Assert.Equal(battles.ToString(), battlesText.text);
+			Assert.Equal("<sprite name=energy> " + (6 * battles), amountText.text);
 			GameSession.Click(amount.ConfirmButton);
 
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && ClientRegion.raidTask != null, 10f), "screen " + GameSession.CurrentScreen);
