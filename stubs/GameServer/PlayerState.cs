@@ -86,6 +86,9 @@ namespace GameServer
 		// are fields).
 		public RxMultiplayer_State coopSession { get; set; }
 
+		// The guild wars the player's guilds are in, by guild id (properties, kept in memory only).
+		public Dictionary<string, Messages.guildwar.RxGuildWar_RefreshStateMessage> guildWars { get; } = new Dictionary<string, Messages.guildwar.RxGuildWar_RefreshStateMessage>();
+
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
 

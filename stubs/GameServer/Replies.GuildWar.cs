@@ -24,6 +24,21 @@ namespace GameServer
 		{
 			RxGuild mine = m_player.Guild();
 			if (mine == null) return Failed<RxGuildWar_RefreshStateMessage>("guildwar_no_guild");
+			RxGuildWar_RefreshStateMessage state;
+			if (!m_player.guildWars.TryGetValue(mine.guildID.ToString(), out state))
+			{
+				state = NewWar(mine);
+				m_player.guildWars[mine.guildID.ToString()] = state;
+			}
+			return state;
+		}
+
+		/// <summary>
+		/// A new war of the guild: the other guilds' home nodes are defended by their owners (the first
+		/// node, with the owner's shared hero).
+		/// </summary>
+		RxGuildWar_RefreshStateMessage NewWar(RxGuild mine)
+		{
 
 			List<RxGuild> guilds = new List<RxGuild> { mine };
 			guilds.AddRange(m_player.guilds.Where(g => g != mine).Take(2));
@@ -50,7 +65,8 @@ namespace GameServer
 				RxGuildWar_Territory territory = new RxGuildWar_Territory { territoryID = territoryID, nodeTypeID = "", lastTickTime = DateTime.UtcNow, controllingGuildID = home, homeGuildID = home };
 				for (int i = 1; i <= NodesPerTerritory; i++)
 				{
-					territory.nodes.Add(new RxGuildWar_Node
+					RxGuildWar_Node node;
+					territory.nodes.Add(node = new RxGuildWar_Node
 					{
 						territoryID = territoryID,
 						nodeID = territoryID + "_node" + i,
@@ -64,6 +80,13 @@ namespace GameServer
 						energyCost = 1,
 						health = 1f
 					});
+					RxGuildMembership owner = home == default(RxGukey) || home == mine.guildID || i > 1 ? null : guilds.First(g => g.guildID == home).members.FirstOrDefault(m => m.grade == RxGuild_Grade.owner.convertToString());
+					Messages.friends.RxFriends_FriendInfo defender = owner == null ? null : m_player.Player(owner.playerID);
+					if (defender != null)
+					{
+						node.controllingPlayerID = new RxGukey(owner.playerID);
+						node.controllingTeamIDs.Add(defender.platformHero.uniqueID);
+					}
 				}
 				war.territories.Add(territory);
 			}

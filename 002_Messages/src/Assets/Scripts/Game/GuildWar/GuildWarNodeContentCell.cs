@@ -129,7 +129,7 @@ namespace Assets.Scripts.Game.GuildWar {
             }
 
             if (nodeNumberText.NonNull()) {
-                nodeNumberText.text = GameDataManager.getLocalizedString("guildwar_territory_node_title", nodeNumber + 1);
+                nodeNumberText.text = GameDataManager.getLocalizedString("guildwar_territory_node_title", nodeNumber);
             }
             
             battleButton.NullSafeSetActive(true);
