@@ -48,6 +48,79 @@ namespace Game.Tests
 			CloseWar();
 		}
 
+		[Fact]
+		public void AMemberDefendsTheirGuildsNodeAndTakesTheTeamOffFromTheirDefenses()
+		{
+			OpenWar();
+			RxGuildWar_Node node = ServerWar().war.territories.Single(t => t.territoryID == "home_1").nodes[0];
+			RxGukey me = ClientAccountData.LocalPlayer.RumplayerGukey;
+
+			// The guild's own undefended node says what defending it earns; its defense button opens the
+			// launch screen, where the player's saved team is sent to defend it.
+			GuildWarTerritoryDialog territory = OpenTerritory("home_1");
+			GuildWarNodeContentCell cell = NodeCells(territory)[0];
+			Assert.Equal(GameDataManager.getLocalizedString("guildwar_node_banner_undefended", node.bannersPerTick), cell.bannerDefenseText.text);
+			Assert.NotEqual("guildwar_node_banner_undefended", cell.bannerDefenseText.text);
+			Assert.True(GameSession.RunUntil(() => cell.defenseButton.gameObject.activeSelf && cell.defenseButton.interactable, 5f));
+			GameSession.Click(cell.defenseButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
+			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			PickSavedTeam(launch);
+			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2" && ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNodeByID(node.nodeID).controllingPlayerID == me, 10f), "the node is not defended");
+			List<RxGukey> team;
+			lock (GameSession.Server.Player)
+			{
+				Assert.Equal(me, node.controllingPlayerID);
+				team = new List<RxGukey>(node.controllingTeamIDs);
+			}
+			Assert.NotEmpty(team);
+			Assert.All(team, id => Assert.NotNull(GameSession.Server.Player.Hero(id)));
+			while (ScreenDirector.Director.currentDialog != null)
+			{
+				ScreenDialogController top = ScreenDirector.Director.currentDialog;
+				GameSession.Click(top.transform.Find("CloseButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != top, 5f));
+			}
+
+			// The teams button lists the player's defense; its remove button takes the team off.
+			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("TeamsButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildWarTeamManagerDialog, 10f), "the defenses did not open");
+			GuildWarTeamManagerDialog defenses = (GuildWarTeamManagerDialog)ScreenDirector.Director.currentDialog;
+			ScrollViewList list = new ScrollViewList(defenses);
+			Assert.True(GameSession.RunUntil(() => list.Cells.Count == 1, 5f));
+			GuildWarTeamManagerContentCell row = list.Cells[0];
+			Assert.Equal(ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNameForTerritory("home_1"), row.territoryNameText.text);
+			Assert.True(GameSession.RunUntil(() => row.characterPortraits[0].gameObject.activeSelf && row.removeTeamButton.interactable, 5f));
+			GameSession.Click(row.removeTeamButton);
+			Assert.True(GameSession.RunUntil(() => list.Cells.Count == 0, 10f), "the defense is still listed");
+			lock (GameSession.Server.Player)
+			{
+				Assert.Equal(default(RxGukey), node.controllingPlayerID);
+				Assert.Empty(node.controllingTeamIDs);
+			}
+			CloseWar();
+		}
+
+		/// <summary>The rows of the defenses dialog (its list is not public).</summary>
+		class ScrollViewList
+		{
+			readonly Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentController m_list;
+			public ScrollViewList(GuildWarTeamManagerDialog dialog)
+			{
+				m_list = (Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentController)typeof(GuildWarTeamManagerDialog).GetField("scrollView", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+			}
+			public List<GuildWarTeamManagerContentCell> Cells { get { return GuildManageTests.Cells<GuildWarTeamManagerContentCell>(m_list); } }
+		}
+
+		/// <summary>The launch screen's saved team.</summary>
+		static void PickSavedTeam(Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch)
+		{
+			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
+			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+		}
+
 		/// <summary>Joins Emberfall and opens the guild war screen from the world map's guild war place.</summary>
 		internal static GuildWarScreenController OpenWar()
 		{
