@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.GuildWar;
 using Example;
 using GameServer;
@@ -100,6 +101,119 @@ namespace Game.Tests
 				Assert.Empty(node.controllingTeamIDs);
 			}
 			CloseWar();
+		}
+
+		[Fact]
+		public void AMemberTakesANeutralNodeForGuildWarEnergyAndClaimsItsBanners()
+		{
+			OpenWar();
+			PlayerState server = GameSession.Server.Player;
+			RxGuildWar_RefreshStateMessage war = ServerWar();
+			RxGuildWar_Node node = war.war.territories.Single(t => t.territoryID == "center").nodes[0];
+			RxGukey mine = ClientAccountData.LocalPlayer.guildData.guildID;
+			long energy;
+			int score;
+			lock (server)
+			{
+				energy = server.GetCurrency("guild_war_energy");
+				score = war.war.guilds.Single(g => g.guildID == mine).score;
+			}
+
+			// The center, next to the guild's home, is attacked from its first node's battle button.
+			GuildWarTerritoryDialog territory = OpenTerritory("center");
+			GuildWarNodeContentCell cell = NodeCells(territory)[0];
+			Assert.True(GameSession.RunUntil(() => cell.battleButton.interactable && cell.characterPortraits[0].gameObject.activeSelf, 10f), "the node's enemies did not show");
+			GameSession.Click(cell.battleButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
+			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			PickSavedTeam(launch);
+			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+			lock (server) Assert.Equal(energy - node.energyCost, server.GetCurrency("guild_war_energy"));
+			Fight();
+			RewardDialogController result = (RewardDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			GameSession.Click(result.rewardPanel.GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2" && !(ScreenDirector.Director.currentDialog is RewardDialogController), 60f), "the game did not go back to the war; the screen is " + GameSession.CurrentScreen);
+
+			// Won: the node is the guild's, the guild scored the win, and the node's banner waits for the player.
+			lock (server)
+			{
+				Assert.Equal(mine, node.controllingGuildID);
+				Assert.Equal(score + 4, war.war.guilds.Single(g => g.guildID == mine).score);
+				Assert.Equal(node.bannersPerTick, node.unclaimedBanners.Single(b => b.playerID == server.Gukey).banners);
+			}
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNodeByID(node.nodeID).controllingGuildID == mine, 10f));
+			Assert.Equal(energy - node.energyCost, ClientAccountData.LocalPlayer.currency.getCurrency("guild_war_energy"));
+
+			// The territory's claim button turns the banner into the guild's score.
+			while (ScreenDirector.Director.currentDialog != null && !(ScreenDirector.Director.currentDialog is GuildWarTerritoryDialog))
+			{
+				ScreenDialogController top = ScreenDirector.Director.currentDialog;
+				GameSession.Click(top.transform.Find("CloseButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != top, 5f));
+			}
+			territory = ScreenDirector.Director.currentDialog as GuildWarTerritoryDialog ?? OpenTerritory("center");
+			GameSession.Click(territory.transform.Find("ClaimButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => { lock (server) return node.unclaimedBanners.Count == 0; }, 10f), "the banner was not claimed");
+			lock (server) Assert.Equal(score + 4 + node.bannersPerTick, war.war.guilds.Single(g => g.guildID == mine).score);
+			CloseWar();
+		}
+
+		[Fact]
+		public void WithoutGuildWarEnergyTheServerRefusesTheAttack()
+		{
+			OpenWar();
+			PlayerState server = GameSession.Server.Player;
+			// The server's energy ran out (spent elsewhere); the game still shows what it last heard.
+			long energy;
+			lock (server)
+			{
+				energy = server.GetCurrency("guild_war_energy");
+				server.AlterCurrency("guild_war_energy", -energy);
+			}
+			try
+			{
+				GuildWarTerritoryDialog territory = OpenTerritory("center");
+				GuildWarNodeContentCell cell = NodeCells(territory).First(c => c.battleButton.gameObject.activeSelf);
+				Assert.True(GameSession.RunUntil(() => cell.battleButton.interactable && cell.characterPortraits[0].gameObject.activeSelf, 10f));
+				GameSession.Click(cell.battleButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
+				Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+				PickSavedTeam(launch);
+				GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+				BasicDialogController error = GuildManageTests.WaitForDialog(null);
+				Assert.Equal(GameDataManager.getLocalizedString("error_not_enough_guild_war_energy"), error.DialogMessage.text);
+				Assert.Equal("MissionLaunch", GameSession.CurrentScreen);
+				Assert.Null(MissionInstanceVisualizer.currentInstance);
+				GameSession.Click(error.ConfirmButton);
+				EngineLoop.Frame();
+				launch.OnBackButtonClicked();
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2", 10f));
+				CloseWar();
+			}
+			finally
+			{
+				lock (server) server.AlterCurrency("guild_war_energy", energy - server.GetCurrency("guild_war_energy"));
+			}
+		}
+
+		static void Fight()
+		{
+			MissionManager missions = ClientAccountData.LocalPlayer.MissionManager;
+			BaseMissionData.AutoplayState chosenAutoplay = missions.DefaultAutoplayState;
+			BaseMissionData.AutoplaySpeedSettings chosenSpeed = MissionManager.defaultAutoplaySpeed;
+			try
+			{
+				MissionInstance mission = MissionInstanceVisualizer.currentInstance.getMissionInstance();
+				Autoplay.Fastest(MissionInstanceVisualizer.currentInstance.autoplayHUD, mission);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
+			}
+			finally
+			{
+				missions.DefaultAutoplayState = chosenAutoplay;
+				MissionManager.defaultAutoplaySpeed = chosenSpeed;
+			}
 		}
 
 		/// <summary>The rows of the defenses dialog (its list is not public).</summary>
