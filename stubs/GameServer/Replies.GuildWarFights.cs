@@ -75,8 +75,8 @@ namespace GameServer
 			node.controllingTeamIDs = defending ? new List<RxGukey>(request.characterIDs) : new List<RxGukey>();
 			node.controllingAirshipID = defending ? request.airshipID : default(RxGukey);
 			node.versionNumber++;
-			yield return new RxGuildWar_RefreshNodeMessage { success = true, node = node };
 			yield return new RxGuildWar_SetDefenseResponse { success = true };
+			yield return state;
 		}
 
 		/// <summary>

@@ -216,6 +216,118 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void AMemberReadsTheWarsToastsClaimsTheirBannersAndSeesTheirDefensesReplays()
+		{
+			GuildWarScreenController screen = OpenWar();
+			PlayerState server = GameSession.Server.Player;
+			RxGuildWar_RefreshStateMessage war = ServerWar();
+			RxGukey mine = ClientAccountData.LocalPlayer.guildData.guildID;
+			RxGuildWar_Node held, defended;
+			int score;
+			RxGukey messageID = RxGukey.NewRandom();
+			lock (server)
+			{
+				held = war.war.territories.Single(t => t.territoryID == "home_1").nodes[1];
+				defended = war.war.territories.Single(t => t.territoryID == "home_1").nodes[2];
+				score = war.war.guilds.Single(g => g.guildID == mine).score;
+				// Meanwhile, Aria attacked the player's guild's node and lost, and the node held earned the player a banner.
+				war.events.Add(new RxGuildWar_DefenseEvent { messageID = messageID, nodeID = held.nodeID, timestamp = System.DateTime.UtcNow, attackerReplayID = RxGukey.NewRandom(), attackerAccountID = new RxGukey("e1000000000000000000000000000001"), defenseSuccess = true });
+				held.unclaimedBanners.Add(new RxGuildWar_Node_UnclaimedBanners { playerID = server.Gukey, banners = 2 });
+			}
+
+			// Setting a defense brings the war's news: a toast of the defense and one of the banners.
+			GuildWarTerritoryDialog territory = OpenTerritory("home_1");
+			GuildWarNodeContentCell cell = NodeCells(territory)[2];
+			Assert.True(GameSession.RunUntil(() => cell.defenseButton.gameObject.activeSelf && cell.defenseButton.interactable, 5f));
+			GameSession.Click(cell.defenseButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
+			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			PickSavedTeam(launch);
+			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2" && Toasts(screen).Count == 2, 10f), "the toasts did not show");
+			while (ScreenDirector.Director.currentDialog != null)
+			{
+				ScreenDialogController top = ScreenDirector.Director.currentDialog;
+				GameSession.Click(top.transform.Find("CloseButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != top, 5f));
+			}
+
+			// The defense replays button lists the defense.
+			GameSession.Click(screen.ReplaysButton.GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Replay.ReplayListDialogController, 10f), "the defense replays did not open");
+			Assets.Scripts.Game.Replay.ReplayListDialogController replays = (Assets.Scripts.Game.Replay.ReplayListDialogController)ScreenDirector.Director.currentDialog;
+			Assert.True(GameSession.RunUntil(() => replays.scrollView.GetCells() != null && replays.scrollView.GetCells().Count(c => c.gameObject.activeSelf) >= 1, 5f), "the defense is not listed");
+			GameSession.TapBesideDialog();
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+			// A tap on each toast: the defense message is read (gone on the server), the banners claimed.
+			while (Toasts(screen).Count > 0)
+			{
+				int left = Toasts(screen).Count;
+				GameSession.Click(Toasts(screen)[0]);
+				Assert.True(GameSession.RunUntil(() => Toasts(screen).Count < left, 5f));
+			}
+			Assert.True(GameSession.RunUntil(() => { lock (server) return war.events.Count == 0 && held.unclaimedBanners.Count == 0; }, 10f), "the toasts were not cleared on the server");
+			lock (server) Assert.Equal(score + 2, war.war.guilds.Single(g => g.guildID == mine).score);
+
+			// The defense set is taken off again from the player's defenses.
+			GameSession.Click(screen.transform.Find("TeamsButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildWarTeamManagerDialog, 10f));
+			ScrollViewList list = new ScrollViewList((GuildWarTeamManagerDialog)ScreenDirector.Director.currentDialog);
+			Assert.True(GameSession.RunUntil(() => list.Cells.Count == 1 && list.Cells[0].removeTeamButton.interactable, 5f));
+			GameSession.Click(list.Cells[0].removeTeamButton);
+			Assert.True(GameSession.RunUntil(() => list.Cells.Count == 0, 10f));
+			CloseWar();
+		}
+
+		[Fact]
+		public void AWarInItsLastPhaseOpensWithItsEnd()
+		{
+			GuildContributionTests.JoinGuildNamed("Emberfall");
+			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f));
+			// The war, once opened, is known to the server; then its day all but passes.
+			RxGuildWar_RefreshStateMessage war;
+			System.DateTime start, end;
+			GameSession.Click(GameObject.Find("WorldMapBoard").GetComponent<WorldMapBoard>().guildWarController.GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2", 10f));
+			war = ServerWar();
+			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f));
+			lock (GameSession.Server.Player)
+			{
+				start = war.startTime;
+				end = war.endTime;
+				war.endTime = System.DateTime.UtcNow.AddMinutes(war.postTimeInMins / 2);
+				war.startTime = war.endTime.AddDays(-1);
+			}
+			try
+			{
+				GameSession.Click(GameObject.Find("WorldMapBoard").GetComponent<WorldMapBoard>().guildWarController.GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2" && ScreenDirector.Director.currentDialog is GuildWarStartDialogController, 10f), "the war's end did not show");
+				GuildWarStartDialogController ended = (GuildWarStartDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("GuildWarEnd", ended.ScreenKey);
+				Assert.True(GameSession.RunUntil(() => ended.guildInfos.All(g => g.gameObject.activeSelf), 5f));
+				Assert.True(ClientAccountData.LocalPlayer.guildWarManager.guildWar.inPostPhase());
+				CloseWar();
+			}
+			finally
+			{
+				lock (GameSession.Server.Player)
+				{
+					war.startTime = start;
+					war.endTime = end;
+				}
+			}
+		}
+
+		/// <summary>The war screen's toasts.</summary>
+		static List<Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentCell> Toasts(GuildWarScreenController screen)
+		{
+			return GuildManageTests.Cells<Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentCell>(screen.toastScrollView.scrollView);
+		}
+
 		/// <summary>The rows of the defenses dialog (its list is not public).</summary>
 		class ScrollViewList
 		{
