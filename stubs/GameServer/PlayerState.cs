@@ -88,6 +88,8 @@ namespace GameServer
 
 		// The guild wars the player's guilds are in, by guild id (properties, kept in memory only).
 		public Dictionary<string, Messages.guildwar.RxGuildWar_RefreshStateMessage> guildWars { get; } = new Dictionary<string, Messages.guildwar.RxGuildWar_RefreshStateMessage>();
+		// The player's pvp teams by their type (the guild's friendly duel team, ...), kept in memory only.
+		public Dictionary<Messages.pvp.RxPVP_TeamType, List<RxGukey>> pvpTeams { get; } = new Dictionary<Messages.pvp.RxPVP_TeamType, List<RxGukey>>();
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
