@@ -1,6 +1,7 @@
 // The server's guild leaderboards: a leaderboard of leaderboard_data whose appendGuildToLeaderboardID
 // is true is kept for each guild, its id the guild's id, "-" and the row's leaderboardID; it ranks the
-// guild's members by the currency it watches (the player's from their state, the others' 0).
+// guild's members by the currency it watches (the player's from their state, the others' 0). A
+// leaderboard of guilds (keyType guild) ranks the guilds.
 using System.Collections.Generic;
 using System.Linq;
 using Messages.guild;
@@ -25,6 +26,14 @@ namespace GameServer
 		{
 			int dash = leaderboardID.IndexOf('-');
 			return dash < 0 ? null : m_player.guilds.FirstOrDefault(g => g.guildID.ToString() == leaderboardID.Substring(0, dash));
+		}
+
+		/// <summary>A leaderboard of guilds (keyType guild): the guilds the server knows, none of which has scored yet.</summary>
+		List<RxLeaderboardRank> GuildsStandings()
+		{
+			List<RxLeaderboardRank> ranks = m_player.guilds.Select(g => new RxLeaderboardRank { entityID = g.guildID.ToString(), score = 0 }).ToList();
+			for (int i = 0; i < ranks.Count; i++) ranks[i].rank = i + 1;
+			return ranks;
 		}
 
 		/// <summary>The guild's members by the watched currency, best first.</summary>

@@ -36,5 +36,34 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
 			GuildTests.LeaveGuild();
 		}
+
+		[Fact]
+		public void AGuildTempleMessageInTheChatOpensTheGuildsTempleRewards()
+		{
+			GuildTests.JoinSuggestedGuild();
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			Assert.True(GameSession.RunUntil(() => chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild) != null && chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild).CanSendMessages, 10f));
+			// A battle's temple points passed the guild's first threshold, which the game tells the guild's chat.
+			chat.SendSpecialEventToGuildChat(ChatSpecialEvent.FactorySpecialEventForGuildConquestThreshold(ClientAccountData.LocalPlayer.AccountName, ClientAccountData.LocalPlayer.RumplayerGukey.ToString(), 1));
+
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<Assets.Scripts.Core_Library.UI_Elements.MainHUDController>(true).chatHudButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat did not open");
+			ChatDialogController dialog = (ChatDialogController)ScreenDirector.Director.currentDialog;
+			GameSession.Click(dialog._tabButtonGroup.tabButtonList[1]);
+			ChatMessageScrollViewCell message = null;
+			Assert.True(GameSession.RunUntil(() => (message = dialog._guildChatScrollView.GetCells() == null ? null : dialog._guildChatScrollView.GetCells().OfType<ChatMessageScrollViewCell>().LastOrDefault(c => c.gameObject.activeSelf)) != null, 10f), "the guild's message is not listed");
+			GameSession.Click(message);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ViewGuildTempleLeaderboardDialog, 10f), "the temple rewards did not open");
+			ViewGuildTempleLeaderboardDialog rewards = (ViewGuildTempleLeaderboardDialog)ScreenDirector.Director.currentDialog;
+			Assert.True(GameSession.RunUntil(() => GuildManageTests.Cells<GuildTempleRewardContentCell>(rewards.rewardsScrollViewContentController).Count == 3, 10f), "the thresholds are not listed");
+			Assert.True(GameSession.RunUntil(() => rewards.playerRankText.text.Length > 0 && rewards.guildPointsText.text.Length > 0, 10f));
+
+			GameSession.Click(rewards.transform.Find("CloseButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
+			GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			GuildTests.OpenHall();
+			GuildTests.LeaveGuild();
+		}
 	}
 }
