@@ -104,6 +104,92 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// One level more for each piece the hero wears below its top level (crowns and artifacts aside,
+		/// which other currencies pay), and for each jewel set in them below its top; a piece at its top
+		/// whose jewels can rise is proposed at its own level.
+		/// </summary>
+		RxNetMessageBase On(RxEquipment_AutoUpgradeSetupRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroID);
+			if (hero == null) return Failed<RxEquipment_AutoUpgradeSetupResponse>("error_no_such_hero");
+			RxEquipment_AutoUpgradeSetupResponse response = new RxEquipment_AutoUpgradeSetupResponse { success = true };
+			foreach (RxEquipment_EquipmentSlot slot in hero.equippedSlots)
+			{
+				RxItem_EquipmentItem item = m_player.Equipment(slot.itemID);
+				if (item == null || item.slotType == RxEquipment_SlotType.crown || !string.IsNullOrEmpty(item.artifactKey)) continue;
+				List<RxItem_JewelItem> jewels = item.jewelSlots.Select(s => m_player.Jewel(s.jewelID))
+					.Where(j => j != null && j.jewelType != RxEquipment_JewelType.Ability && m_tables.Row("jewel_levels", j.stars + "_" + (j.level + 1)) != null).ToList();
+				bool rises = m_tables.Row("equipment_levels", item.stars + "_" + (item.level + 1)) != null;
+				if (!rises && jewels.Count == 0) continue;
+				response.proposedEquipmentUpgrades.Add(new RxEquipment_AutoUpgradeInfo { slot = item.slotType, equipmentID = item.uniqueID, level = rises ? item.level + 1 : item.level });
+				foreach (RxItem_JewelItem jewel in jewels)
+				{
+					response.proposedJewelUpgrades.Add(new RxEquipment_AutoUpgradeInfo { slot = item.slotType, equipmentID = jewel.uniqueID, level = jewel.level + 1 });
+				}
+			}
+			return response;
+		}
+
+		/// <summary>
+		/// Raises each piece and jewel to the level its record names, for the sum of the levels' prices in
+		/// gold (equipment_levels, jewel_levels); all or none, refused if the player cannot pay the sum.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxEquipment_UpgradeMultiEquipmentAndJewelsRequest request)
+		{
+			List<RxItem_EquipmentItem> items = request.equipmentUpgrades.Select(u => m_player.Equipment(u.equipmentID)).ToList();
+			List<RxItem_JewelItem> jewels = request.jewelUpgrades.Select(u => m_player.Jewel(u.equipmentID)).ToList();
+			if (items.Contains(null) || jewels.Contains(null))
+			{
+				yield return Failed<RxEquipment_UpgradeMultiEquipmentAndJewelsResponse>("error_no_such_item");
+				yield break;
+			}
+			long cost = 0;
+			for (int i = 0; i < items.Count; i++)
+			{
+				for (int level = items[i].level + 1; level <= request.equipmentUpgrades[i].level; level++)
+				{
+					Dictionary<string, string> row = m_tables.Row("equipment_levels", items[i].stars + "_" + level);
+					if (row == null)
+					{
+						yield return Failed<RxEquipment_UpgradeMultiEquipmentAndJewelsResponse>("error_max_level");
+						yield break;
+					}
+					cost += GameTables.Number(row, "soft_currencyRequired");
+				}
+			}
+			for (int i = 0; i < jewels.Count; i++)
+			{
+				for (int level = jewels[i].level + 1; level <= request.jewelUpgrades[i].level; level++)
+				{
+					Dictionary<string, string> row = m_tables.Row("jewel_levels", jewels[i].stars + "_" + level);
+					if (row == null)
+					{
+						yield return Failed<RxEquipment_UpgradeMultiEquipmentAndJewelsResponse>("error_max_level");
+						yield break;
+					}
+					cost += GameTables.Number(row, "soft_currencyRequired");
+				}
+			}
+			if (!m_player.AlterCurrency("soft_currency", -cost))
+			{
+				yield return Failed<RxEquipment_UpgradeMultiEquipmentAndJewelsResponse>("error_not_enough_currency");
+				yield break;
+			}
+			for (int i = 0; i < jewels.Count; i++)
+			{
+				jewels[i].level = Math.Max(jewels[i].level, request.jewelUpgrades[i].level);
+				yield return new RxEquipment_JewelUpdateMessage { updatedJewel = jewels[i] };
+			}
+			for (int i = 0; i < items.Count; i++)
+			{
+				items[i].level = Math.Max(items[i].level, request.equipmentUpgrades[i].level);
+				yield return new RxEquipment_UpdateMessage { updatedEquipment = items[i] };
+			}
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxEquipment_UpgradeMultiEquipmentAndJewelsResponse { success = true };
+		}
+
+		/// <summary>
 		/// Sets a loose jewel in a socket of its type; a jewel the socket held is destroyed (the player chose
 		/// so in JewelDestroyConfirmDialog, else the game takes it out first).
 		/// </summary>

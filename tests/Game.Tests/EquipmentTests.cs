@@ -257,6 +257,94 @@ namespace Game.Tests
 			return cell;
 		}
 
+		[Fact]
+		public void AutoUpgradeRaisesEachWornPieceAndItsJewelsALevelForTheirPricesAndIsRefusedWithoutTheGold()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentPanel panel = EquipmentTab(barracks);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem hero = player.Hero(new RxGukey(GearHero));
+			// What the hero wears and the jewels set in it, each a level up, priced by the game's tables.
+			var pieces = hero.equippedSlots.Select(s => player.Equipment(s.itemID)).ToList();
+			var jewels = pieces.SelectMany(p => p.jewelSlots).Select(s => player.Jewel(s.jewelID)).Where(j => j != null).ToList();
+			Assert.NotEmpty(pieces);
+			int price = pieces.Sum(p => GameDataManager.getUpgradeCostForEquipment(p.stars, p.level)) + jewels.Sum(j => GameDataManager.getUpgradeCostForJewel(j.stars, j.level, false));
+			var levels = pieces.Select(p => p.level).Concat(jewels.Select(j => j.level)).ToList();
+
+			// Refused: the gold is spent elsewhere while the proposal is open; nothing rises.
+			AutoUpgradeEquipmentAndJewelsConfirmDialogController dialog = OpenAutoUpgrade(panel, pieces);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			ChangeGold(-spent);
+			try
+			{
+				GameSession.Click(dialog.confirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the refusal was not answered");
+				BasicDialogController refused = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal(GameDataManager.getLocalizedString("equipment_inventory_auto_equip_failure_message"), refused.DialogMessage.text);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				Assert.Equal(levels, pieces.Select(p => p.level).Concat(jewels.Select(j => j.level)));
+				EngineLoop.Frame();
+				GameSession.Click(refused.ConfirmButton);
+				EngineLoop.Frame();
+				Assert.Same(dialog, ScreenDirector.Director.currentDialog);
+				GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<Button>());
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
+
+			// With the gold: each piece and jewel rises a level for the sum of their prices.
+			long soft = player.GetCurrency("soft_currency");
+			dialog = OpenAutoUpgrade(panel, pieces);
+			Assert.True(dialog.confirmButton.interactable);
+			GameSession.Click(dialog.confirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the auto-upgrade was not answered");
+			BasicDialogController done = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal(GameDataManager.getLocalizedString("equipment_inventory_auto_upgrade_success_title"), done.DialogTitleText.text);
+			Assert.Equal(levels.Select(l => l + 1), pieces.Select(p => p.level).Concat(jewels.Select(j => j.level)));
+			Assert.All(pieces, p => Assert.Equal(p.level, ClientAccountData.LocalPlayer.getEquipmentByID(p.uniqueID).level));
+			Assert.All(jewels, j => Assert.Equal(j.level, ClientAccountData.LocalPlayer.getJewelByID(j.uniqueID).level));
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			EngineLoop.Frame();
+			GameSession.Click(done.ConfirmButton);
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			HeroTests.Back(barracks);
+		}
+
+		/// <summary>Taps the tab's auto-upgrade button and waits for the proposal, one upgrade for each worn piece.</summary>
+		static AutoUpgradeEquipmentAndJewelsConfirmDialogController OpenAutoUpgrade(EquipmentPanel panel, System.Collections.Generic.List<RxItem_EquipmentItem> pieces)
+		{
+			Assert.True(panel.autoUpgradeButton.gameObject.activeSelf);
+			GameSession.Click(panel.autoUpgradeButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is AutoUpgradeEquipmentAndJewelsConfirmDialogController, 10f), "the auto-upgrade proposal did not show");
+			var dialog = (AutoUpgradeEquipmentAndJewelsConfirmDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			Assert.Equal(pieces.Select(p => p.slotType).OrderBy(s => s), dialog.proposedEquipments.Where(c => c.gameObject.activeSelf).Select(c => c.slot).OrderBy(s => s));
+			Assert.All(dialog.proposedEquipments.Where(c => c.gameObject.activeSelf), c => Assert.True(c.upgradeButton.isOn));
+			return dialog;
+		}
+
+		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>
+		static void ChangeGold(long amount)
+		{
+			PlayerState player = GameSession.Server.Player;
+			Messages.currency.RxCurrency_Data data;
+			lock (player)
+			{
+				Assert.True(player.AlterCurrency("soft_currency", amount));
+				data = player.CurrencyData();
+			}
+			GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = data });
+			long gold = player.GetCurrency("soft_currency");
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == gold, 5f), "the game did not take the gold update");
+		}
+
 		/// <summary>Taps the barracks' equipment tab.</summary>
 		static EquipmentPanel EquipmentTab(BarracksScreenController barracks)
 		{
