@@ -9,6 +9,7 @@ using Engine.Network;
 using Messages.account;
 using Messages.equipment;
 using Messages.hero;
+using Messages.inventory;
 using Messages.item;
 
 namespace GameServer
@@ -240,6 +241,22 @@ namespace GameServer
 			yield return new RxEquipment_UpdateMessage { updatedEquipment = item };
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxEquipment_UnequipJewelResponse { success = true, jewelID = request.jewelID, equipmentID = request.equipmentID };
+		}
+
+		/// <summary>
+		/// The player's inventory whose current level's row (hero_inventory, hero_inactive_inventory,
+		/// equipment_inventory, jewel_inventory) sells its next level for the offer, or null.
+		/// </summary>
+		RxInventory_InventoryLevelRecord InventorySelling(string offerID)
+		{
+			foreach (RxInventory_InventoryLevelRecord record in m_player.inventory.levels)
+			{
+				string table = record.itemType == RxItem_InventoryType.HeroInactive.ToString() ? "hero_inactive_inventory" : record.itemType.ToLowerInvariant() + "_inventory";
+				Dictionary<string, string> row = m_tables.Row(table, record.inventoryLevel.ToString());
+				string offers;
+				if (row != null && row.TryGetValue("upgradeCostOffers", out offers) && offers.Split(',').Select(o => o.Trim()).Contains(offerID)) return record;
+			}
+			return null;
 		}
 
 		/// <summary>Sets the jewel in the piece's socket, taking it out of where it was.</summary>

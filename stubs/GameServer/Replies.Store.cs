@@ -47,9 +47,21 @@ namespace GameServer
 				yield return Failed<RxStore_PurchaseOfferResponse>("error_not_enough_currency");
 				yield break;
 			}
+			// An inventory's capacity is bought from the offer its level sells (Replies.Equipment.cs).
+			Messages.inventory.RxInventory_InventoryLevelRecord inventory = request.transactionType == RxItem_TransactionType.InventoryCapacityUpgrade ? InventorySelling(offer.offerID) : null;
+			if (request.transactionType == RxItem_TransactionType.InventoryCapacityUpgrade && inventory == null)
+			{
+				yield return Failed<RxStore_PurchaseOfferResponse>("error_offer_not_available");
+				yield break;
+			}
 			m_player.Pay(offer.price.currencyPairs);
 			RxReward_RewardDefinition rewards = DataBinder.Fill(new RxReward_RewardDefinition());
 			List<RxNetMessageBase> added = new List<RxNetMessageBase>();
+			if (inventory != null)
+			{
+				inventory.inventoryLevel++;
+				added.Add(new Messages.inventory.RxInventory_InventoryDataMessage { inventoryData = m_player.inventory });
+			}
 			foreach (RxItem_ItemDefinition item in offer.items)
 			{
 				Grant(item, rewards, added);

@@ -6,6 +6,7 @@ using Example;
 using GameServer;
 using Messages.equipment;
 using Messages.hero;
+using Messages.store;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -343,6 +344,70 @@ namespace Game.Tests
 			GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = data });
 			long gold = player.GetCurrency("soft_currency");
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == gold, 5f), "the game did not take the gold update");
+		}
+
+		[Fact]
+		public void WithTheEquipmentInventoryFullTheSummonOffersMoreSpaceWhichTheServerSellsForItsLevelsOffer()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			Messages.inventory.RxInventory_InventoryLevelRecord inventory = player.inventory.levels.First(l => l.itemType == "Equipment");
+			int level = inventory.inventoryLevel;
+			int limit = local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment);
+			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "equipment_inventory_upgrade_" + (level + 1));
+			long price = offer.price.currencyPairs[0].currencyAmount;
+			// The player's inventory has filled up with swords (put in the server's state as loot would).
+			var filler = Enumerable.Range(0, limit - InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment))
+				.Select(i => new RxItem_EquipmentItem { type = Messages.item.RxItem_InventoryType.Equipment, uniqueID = new RxGukey("c15f" + i.ToString("x28")), quantity = 1, equipmentKey = "sword_power", setType = RxEquipment_SetType.power, statType = RxEquipment_StatType.powerFlat, slotType = RxEquipment_SlotType.weapon, stars = 1, level = 1, artifactKey = "", abilityKey = "" }).ToList();
+			lock (player) player.equipment.AddRange(filler);
+			foreach (RxItem_EquipmentItem sword in filler)
+			{
+				GameSession.Server.Send(new Messages.item.RxItem_AddMessage { itemJson = "{\"type\":\"Equipment\",\"uniqueID\":\"" + sword.uniqueID + "\",\"quantity\":1,\"equipmentKey\":\"sword_power\",\"artifactKey\":\"\",\"equippedHeroID\":\"\",\"level\":1,\"stars\":1,\"slotType\":\"weapon\",\"setType\":\"power\",\"rarity\":\"Normal\",\"statType\":\"powerFlat\"}" });
+			}
+			try
+			{
+				Assert.True(GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == limit, 5f), "the game did not take the swords");
+				int pieces = player.equipment.Count;
+				long soft = player.GetCurrency("soft_currency");
+
+				// The equipment summon's button offers the next level of space instead of summoning.
+				Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+				GameSession.Click(summonButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+				EngineLoop.Frame();
+				var summon = (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+				GameSession.Click(summon.summon1Button);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BuyInventoryCapacityDialogController, 5f), "no space was offered");
+				var buy = (BuyInventoryCapacityDialogController)ScreenDirector.Director.currentDialog;
+				EngineLoop.Frame();
+				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_equipment_title"), buy.dialogTitleText.text);
+				Assert.True(buy.buy0Button.gameObject.activeSelf);
+				Assert.False(buy.buy1Button.gameObject.activeSelf);
+				Assert.Contains(price.ToString(), buy.buy0Text.text);
+
+				GameSession.Click(buy.buy0Button);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the space was not sold");
+				BasicDialogController done = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				int added = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.equipmentInventoryData[level + 1], "addedCapacity");
+				Assert.Equal(level + 1, inventory.inventoryLevel);
+				Assert.Equal(limit + added, local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment));
+				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_success_equipment_message", limit + added), done.DialogMessage.text);
+				Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+				Assert.Equal(pieces, player.equipment.Count);
+				EngineLoop.Frame();
+				GameSession.Click(done.ConfirmButton);
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				GameSession.Click(summon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				lock (player) player.equipment.RemoveAll(filler.Contains);
+				GameSession.Server.Send(new RxEquipment_ItemsRemovedMessage { itemIDs = filler.Select(e => e.uniqueID).ToList() });
+				GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == limit - filler.Count, 5f);
+			}
 		}
 
 		/// <summary>Taps the barracks' equipment tab.</summary>
