@@ -410,6 +410,56 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheEquipmentSummonsShardsDialogSummonsASwordForTheSwordsShards()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			const string Shards = "equipment_shard_sword_power";
+			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "summon_" + Shards);
+			long price = offer.price.currencyPairs[0].currencyAmount;
+			long shards = player.GetCurrency(Shards);
+			Assert.True(shards >= price);
+			int pieces = player.equipment.Count;
+
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+			EngineLoop.Frame();
+			var summon = (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(summon.itemsPanel.equipmentShardButton.gameObject.activeSelf);
+
+			// The shards button lists the shards held, each against its summon's price.
+			GameSession.Click(summon.itemsPanel.equipmentShardButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EquipmentShardsDialogController, 5f), "the shards did not show");
+			var dialog = (EquipmentShardsDialogController)ScreenDirector.Director.currentDialog;
+			EquipmentShardsContentCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = dialog.scrollViewContentController.GetCells();
+				cell = cells == null ? null : cells.Cast<EquipmentShardsContentCell>().SingleOrDefault();
+				return cell != null;
+			}, 5f), "the shards dialog lists no shard");
+			Assert.Equal(GameDataManager.getLocalizedString("currency_" + Shards + "_singular"), cell.titleText.text);
+			Assert.Equal(shards + "/" + price, cell.quantityText.text);
+			Assert.True(cell.selectButton.interactable);
+
+			// Its select button summons with them: the shards paid, a sword rolled from the shards' table.
+			EngineLoop.Frame();
+			GameSession.Click(cell.selectButton);
+			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.GetCurrentItem() != null, 10f), "nothing summoned was shown");
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			Assert.Equal(pieces + 1, player.equipment.Count);
+			RxItem_EquipmentItem sword = player.equipment.Last();
+			Assert.Equal("sword_power", sword.equipmentKey);
+			Assert.Equal(sword.uniqueID, summon.resultsPanel.GetCurrentItem().uniqueID);
+			Assert.Equal(shards - price, player.GetCurrency(Shards));
+			Assert.Equal(shards - price, ClientAccountData.LocalPlayer.currency.getCurrency(Shards));
+
+			GameSession.Click(summon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+		}
+
 		/// <summary>Taps the barracks' equipment tab.</summary>
 		static EquipmentPanel EquipmentTab(BarracksScreenController barracks)
 		{
