@@ -460,6 +460,54 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
 		}
 
+		[Fact]
+		public void QuittingABattleWithAnUnequippedHeroOffersItsEquipmentWhichTheDialogOpens()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			long energy = player.GetCurrency("energy");
+			try
+			{
+				// The first story node, launched with the saved team (whose heroes wear little).
+				var place = Object.FindObjectsOfType<StoryRegionController>().Single(c => c.storyKey == "story1");
+				GameSession.Click(place.riftOn);
+				var map = (Assets.Scripts.Game.WorldMapScreen.WorldMapScreenController)ScreenDirector.Director.currentScreen;
+				Assert.True(GameSession.RunUntil(() => map.storyRegionView.gameObject.activeSelf && map.storyRegionView.scrollView.GetCells() != null && map.storyRegionView.scrollView.GetCells().Count > 0, 10f), "the story region panel did not show its missions");
+				GameSession.Click(map.storyRegionView.scrollView.GetCells().First().button);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
+				var launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+				var teams = launch.GetComponentInChildren<TeamChooser>();
+				Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+				GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+				Character unequipped = launch.currentTeam.First(c => c != null && c.getEquipmentInSlot(RxEquipment_SlotType.boots) == null);
+				GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+
+				// The autoplay HUD's quit button loses the battle; the game over window names the first
+				// hero with an empty slot.
+				MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
+				EngineLoop.Frame();
+				GameSession.Click(combat.autoplayHUD.quitButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.NoEquipmentDialog, 30f), "no equipment hint; the dialog is " + ScreenDirector.Director.currentDialog);
+				var hint = (Assets.Scripts.Game.Combat.NoEquipmentDialog)ScreenDirector.Director.currentDialog;
+				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_title"), hint.DialogTitleText.text);
+				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_message", unequipped.localizedName), hint.DialogMessage.text);
+
+				// Its confirm ends the battle and opens the equipment screen on that hero.
+				EngineLoop.Frame();
+				GameSession.Click(hint.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Equipment" && ScreenDirector.Director.currentDialog == null, 30f), "the equipment screen did not open; the screen is " + GameSession.CurrentScreen);
+				var screen = (EquipmentDialogControllerV2)ScreenDirector.Director.currentScreen;
+				Assert.Same(unequipped, screen.characterContainer.character);
+				HeroTests.Back(screen);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f));
+			}
+			finally
+			{
+				lock (player) player.AlterCurrency("energy", energy - player.GetCurrency("energy"));
+			}
+		}
+
 		/// <summary>Taps the barracks' equipment tab.</summary>
 		static EquipmentPanel EquipmentTab(BarracksScreenController barracks)
 		{
