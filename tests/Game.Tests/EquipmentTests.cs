@@ -244,6 +244,46 @@ namespace Game.Tests
 			HeroTests.Back(barracks);
 		}
 
+		[Fact]
+		public void WithoutTheGoldToTakeAJewelOutItsUnequipCannotBeConfirmedAndTheJewelStays()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentDialogControllerV2 screen = HeroTests.OpenSlot(barracks, RxEquipment_SlotType.helm);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem helm = player.Equipment(new RxGukey(PlainHelm));
+			GameSession.Click(HeroTests.InventoryCell(screen, PlainHelm));
+			EngineLoop.Frame();
+			ItemInfoViewJewelCell socket = screen.inventoryItemInfoView.jewelCells[0];
+			Jewel jewel = socket.jewel;
+			Assert.NotNull(jewel);
+			int price = GameDataManager.getUnequipCostForJewel(jewel.stars, jewel.level);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			ChangeGold(-spent);
+			try
+			{
+				// The unequip asks for the price, which the player cannot pay: its confirm cannot be tapped.
+				GameSession.Click(socket.unequipButton);
+				UnequipConfirmDialog confirm = Assert.IsType<UnequipConfirmDialog>(ScreenDirector.Director.currentDialog);
+				EngineLoop.Frame();
+				Assert.False(confirm.confirmButton.interactable);
+				GameSession.Click(confirm.confirmButton);
+				for (int i = 0; i < 5; i++) EngineLoop.Frame();
+				Assert.Same(confirm, ScreenDirector.Director.currentDialog);
+				Assert.Equal(helm.uniqueID, player.Jewel(jewel.uniqueID).equippedEquipmentID);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				GameSession.TapBesideDialog();
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
+			HeroTests.Back(screen);
+			HeroTests.Back(barracks);
+		}
+
 		/// <summary>The jewel picker's cell of the jewel, once the picker lists it.</summary>
 		static JewelScrollViewCell PickerCell(EquipmentDialogControllerV2 screen, RxGukey jewelId)
 		{
@@ -334,16 +374,21 @@ namespace Game.Tests
 		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>
 		static void ChangeGold(long amount)
 		{
+			ChangeCurrency("soft_currency", amount);
+		}
+
+		static void ChangeCurrency(string key, long amount)
+		{
 			PlayerState player = GameSession.Server.Player;
 			Messages.currency.RxCurrency_Data data;
 			lock (player)
 			{
-				Assert.True(player.AlterCurrency("soft_currency", amount));
+				Assert.True(player.AlterCurrency(key, amount));
 				data = player.CurrencyData();
 			}
 			GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = data });
-			long gold = player.GetCurrency("soft_currency");
-			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == gold, 5f), "the game did not take the gold update");
+			long held = player.GetCurrency(key);
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency(key) == held, 5f), "the game did not take the currency update");
 		}
 
 		[Fact]
@@ -354,29 +399,18 @@ namespace Game.Tests
 			ClientAccountData local = ClientAccountData.LocalPlayer;
 			Messages.inventory.RxInventory_InventoryLevelRecord inventory = player.inventory.levels.First(l => l.itemType == "Equipment");
 			int level = inventory.inventoryLevel;
-			int limit = local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment);
 			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "equipment_inventory_upgrade_" + (level + 1));
+			string currency = offer.price.currencyPairs[0].currencyKey;
 			long price = offer.price.currencyPairs[0].currencyAmount;
-			// The player's inventory has filled up with swords (put in the server's state as loot would).
-			var filler = Enumerable.Range(0, limit - InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment))
-				.Select(i => new RxItem_EquipmentItem { type = Messages.item.RxItem_InventoryType.Equipment, uniqueID = new RxGukey("c15f" + i.ToString("x28")), quantity = 1, equipmentKey = "sword_power", setType = RxEquipment_SetType.power, statType = RxEquipment_StatType.powerFlat, slotType = RxEquipment_SlotType.weapon, stars = 1, level = 1, artifactKey = "", abilityKey = "" }).ToList();
-			lock (player) player.equipment.AddRange(filler);
-			foreach (RxItem_EquipmentItem sword in filler)
-			{
-				GameSession.Server.Send(new Messages.item.RxItem_AddMessage { itemJson = "{\"type\":\"Equipment\",\"uniqueID\":\"" + sword.uniqueID + "\",\"quantity\":1,\"equipmentKey\":\"sword_power\",\"artifactKey\":\"\",\"equippedHeroID\":\"\",\"level\":1,\"stars\":1,\"slotType\":\"weapon\",\"setType\":\"power\",\"rarity\":\"Normal\",\"statType\":\"powerFlat\"}" });
-			}
+			int limit = local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment);
+			var filler = FillEquipment();
 			try
 			{
-				Assert.True(GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == limit, 5f), "the game did not take the swords");
 				int pieces = player.equipment.Count;
-				long soft = player.GetCurrency("soft_currency");
+				long paid = player.GetCurrency(currency);
 
 				// The equipment summon's button offers the next level of space instead of summoning.
-				Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
-				GameSession.Click(summonButton);
-				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
-				EngineLoop.Frame();
-				var summon = (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+				var summon = OpenEquipmentSummon();
 				GameSession.Click(summon.summon1Button);
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BuyInventoryCapacityDialogController, 5f), "no space was offered");
 				var buy = (BuyInventoryCapacityDialogController)ScreenDirector.Director.currentDialog;
@@ -393,7 +427,8 @@ namespace Game.Tests
 				Assert.Equal(level + 1, inventory.inventoryLevel);
 				Assert.Equal(limit + added, local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment));
 				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_success_equipment_message", limit + added), done.DialogMessage.text);
-				Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+				Assert.Equal(paid - price, player.GetCurrency(currency));
+				Assert.Equal(paid - price, local.currency.getCurrency(currency));
 				Assert.Equal(pieces, player.equipment.Count);
 				EngineLoop.Frame();
 				GameSession.Click(done.ConfirmButton);
@@ -404,10 +439,90 @@ namespace Game.Tests
 			}
 			finally
 			{
-				lock (player) player.equipment.RemoveAll(filler.Contains);
-				GameSession.Server.Send(new RxEquipment_ItemsRemovedMessage { itemIDs = filler.Select(e => e.uniqueID).ToList() });
-				GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == limit - filler.Count, 5f);
+				Unfill(filler);
 			}
+		}
+
+		[Fact]
+		public void WithoutTheGemsForMoreSpaceTheBuyDialogOffersTheStoreInsteadAndNothingIsSold()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			Messages.inventory.RxInventory_InventoryLevelRecord inventory = player.inventory.levels.First(l => l.itemType == "Equipment");
+			int level = inventory.inventoryLevel;
+			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "equipment_inventory_upgrade_" + (level + 1));
+			string currency = offer.price.currencyPairs[0].currencyKey;
+			long spent = player.GetCurrency(currency) - (offer.price.currencyPairs[0].currencyAmount - 1);
+			var filler = FillEquipment();
+			ChangeCurrency(currency, -spent);
+			try
+			{
+				var summon = OpenEquipmentSummon();
+				GameSession.Click(summon.summon1Button);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BuyInventoryCapacityDialogController, 5f), "no space was offered");
+				var buy = (BuyInventoryCapacityDialogController)ScreenDirector.Director.currentDialog;
+				EngineLoop.Frame();
+				// The buy button gives way to the one that sends the player to the store.
+				Assert.False(buy.buy0Button.gameObject.activeSelf);
+				Assert.True(buy.undeadBuy0Button.gameObject.activeSelf);
+				GameSession.Click(buy.undeadBuy0Button);
+				EngineLoop.Frame();
+				Assert.Equal(level, inventory.inventoryLevel);
+				Assert.Equal(offer.price.currencyPairs[0].currencyAmount - 1, player.GetCurrency(currency));
+				// Whatever the store shows is closed, then the dialog.
+				while (ScreenDirector.Director.currentDialog != null)
+				{
+					ScreenDialogController open = ScreenDirector.Director.currentDialog;
+					open.DialogDidCancel();
+					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != open, 5f), "a dialog did not close");
+				}
+				GameSession.Click(summon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				ChangeCurrency(currency, spent);
+				Unfill(filler);
+			}
+		}
+
+		/// <summary>
+		/// Fills the equipment inventory to its limit with swords, put in the server's state and told to the
+		/// game as loot is.
+		/// </summary>
+		static System.Collections.Generic.List<RxItem_EquipmentItem> FillEquipment()
+		{
+			PlayerState player = GameSession.Server.Player;
+			int limit = ClientAccountData.LocalPlayer.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment);
+			var filler = Enumerable.Range(0, limit - InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment))
+				.Select(i => new RxItem_EquipmentItem { type = Messages.item.RxItem_InventoryType.Equipment, uniqueID = RxGukey.NewRandom(), quantity = 1, equipmentKey = "sword_power", setType = RxEquipment_SetType.power, statType = RxEquipment_StatType.powerFlat, slotType = RxEquipment_SlotType.weapon, stars = 1, level = 1, artifactKey = "", abilityKey = "" }).ToList();
+			lock (player) player.equipment.AddRange(filler);
+			foreach (RxItem_EquipmentItem sword in filler)
+			{
+				GameSession.Server.Send(new Messages.item.RxItem_AddMessage { itemJson = "{\"type\":\"Equipment\",\"uniqueID\":\"" + sword.uniqueID + "\",\"quantity\":1,\"equipmentKey\":\"sword_power\",\"artifactKey\":\"\",\"equippedHeroID\":\"\",\"level\":1,\"stars\":1,\"slotType\":\"weapon\",\"setType\":\"power\",\"rarity\":\"Normal\",\"statType\":\"powerFlat\"}" });
+			}
+			Assert.True(GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == limit, 5f), "the game did not take the swords");
+			return filler;
+		}
+
+		/// <summary>Takes the swords FillEquipment added away again.</summary>
+		static void Unfill(System.Collections.Generic.List<RxItem_EquipmentItem> filler)
+		{
+			PlayerState player = GameSession.Server.Player;
+			int count = InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment);
+			lock (player) player.equipment.RemoveAll(filler.Contains);
+			GameSession.Server.Send(new RxEquipment_ItemsRemovedMessage { itemIDs = filler.Select(e => e.uniqueID).ToList() });
+			GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == count - filler.Count, 5f);
+		}
+
+		/// <summary>The HUD's equipment summon button, and the summon screen it opens.</summary>
+		static Assets.Scripts.Game.Summon.ArtifactSummonScreenController OpenEquipmentSummon()
+		{
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+			EngineLoop.Frame();
+			return (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
 		}
 
 		[Fact]
