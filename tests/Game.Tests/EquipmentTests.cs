@@ -84,6 +84,48 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithoutTheGoldForASwapAutoEquipOffersTheStoreInsteadOfItsConfirmAndNothingChanges()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == "a1500000000000000000000000000002");
+			EquipmentPanel panel = EquipmentTab(barracks);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem held = player.Equipment(new RxGukey("c1500000000000000000000000000005"));
+			int price = GameDataManager.getUnequipCostForEquipment(held.stars, held.level, false);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			ChangeGold(-spent);
+			try
+			{
+				// A free helm beats the held one; swapping it would cost more gold than the player has.
+				GameSession.Click(panel.autoEquipButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is AutoEquipConfirmDialogController, 10f), "the auto-equip proposal did not show");
+				AutoEquipConfirmDialogController dialog = (AutoEquipConfirmDialogController)ScreenDirector.Director.currentDialog;
+				EngineLoop.Frame();
+				AutoEquipConfirmItemCell helm = dialog.proposedEquipment.First(c => c.slot == RxEquipment_SlotType.helm);
+				Assert.True(helm.gameObject.activeSelf);
+				GameSession.Click(helm.swapButton);
+				Assert.False(dialog.confirmButton.gameObject.activeSelf);
+				Assert.True(dialog.undeadConfirmButton.gameObject.activeSelf);
+				GameSession.Click(dialog.undeadConfirmButton);
+				EngineLoop.Frame();
+				Assert.Equal(held.uniqueID, player.Hero(new RxGukey("a1500000000000000000000000000002")).equippedSlots.Single(s => s.slotType == RxEquipment_SlotType.helm).itemID);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				// Whatever the store shows is closed, then the proposal.
+				while (ScreenDirector.Director.currentDialog != null)
+				{
+					ScreenDialogController open = ScreenDirector.Director.currentDialog;
+					open.DialogDidCancel();
+					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != open, 5f), "a dialog did not close");
+				}
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
 		public void TheEquipmentScreensTabsShowEachListItsAutoEquipButtonTheProposalAndTheSellDialogsSlotsFilter()
 		{
 			BarracksScreenController barracks = HeroTests.OpenBarracks();
