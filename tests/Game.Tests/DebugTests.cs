@@ -29,6 +29,8 @@ namespace Game.Tests
 			ShowLoginScreen();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");
 			GameSession.Start();
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			Assert.True(GameSession.RunUntil(() => chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global) != null && chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global).CanSendMessages, 10f), "the login did not join the chat again");
 		}
 
 		static DebugOptionCell Cell(DebugScreenController screen, string title)
@@ -138,6 +140,9 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => notice.activeSelf, 10f), "the connection notice did not show");
 			Assert.Equal("Reconnecting...", notice.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
 			Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && !notice.activeSelf, 30f), "the game did not reconnect");
+			// The reconnect keeps the player's data but not its chat rooms here: a fresh login gives the next
+			// tests their chat back.
+			LogInAgain();
 		}
 	
 
