@@ -1,6 +1,9 @@
 // The currencies' answers: the refills the mission launches offer (the gems the game's definitions price
-// for each unit missing up to the currency's maximum, then the currency filled to it).
+// for each unit missing up to the currency's maximum, then the currency filled to it), and the fusions
+// of one currency into another by the recipes of the game's data (essence_fusion).
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Engine.Network;
 using Messages.account;
@@ -14,17 +17,17 @@ namespace GameServer
 	{
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillEnergyRequest request)
 		{
-			return Refill<RxCurrency_RefillEnergyResponse>("energy", PerkTotal(RxAccount_PerkType.MaxEnergy), "energy_gem_cost_per_currency", 0);
+			return Refill<RxCurrency_RefillEnergyResponse>("energy", (long)PerkTotal(RxAccount_PerkType.MaxEnergy), "energy_gem_cost_per_currency", 0);
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillArenaEnergyRequest request)
 		{
-			return Refill<RxCurrency_RefillArenaEnergyResponse>("arena_energy", PerkTotal(RxAccount_PerkType.MaxArenaTokens), "arena_energy_gem_cost_per_currency", 0);
+			return Refill<RxCurrency_RefillArenaEnergyResponse>("arena_energy", (long)PerkTotal(RxAccount_PerkType.MaxArenaTokens), "arena_energy_gem_cost_per_currency", 0);
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillGuildWarEnergyRequest request)
 		{
-			return Refill<RxCurrency_RefillGuildWarEnergyResponse>("guild_war_energy", PerkTotal(RxAccount_PerkType.MaxGuildWarEnergy), "guildwar_energy_gem_cost_per_currency", 1);
+			return Refill<RxCurrency_RefillGuildWarEnergyResponse>("guild_war_energy", (long)PerkTotal(RxAccount_PerkType.MaxGuildWarEnergy), "guildwar_energy_gem_cost_per_currency", 1);
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillHeroEventEnergyRequest request)
@@ -34,12 +37,43 @@ namespace GameServer
 
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillTempleKeyRequest request)
 		{
-			return Refill<RxCurrency_RefillTempleKeyResponse>("temple_key", PerkTotal(RxAccount_PerkType.MaxKeys), "temple_key_gem_cost_per_currency", 0);
+			return Refill<RxCurrency_RefillTempleKeyResponse>("temple_key", (long)PerkTotal(RxAccount_PerkType.MaxKeys), "temple_key_gem_cost_per_currency", 0);
 		}
 
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillCoopDungeonEnergyRequest request)
 		{
 			return Refill<RxCurrency_RefillCoopDungeonEnergyResponse>("coop_dungeon_energy", (long)m_tables.Definition("maxCoopDungeonEnergy", 0), "coop_dungeon_energy_gem_cost_per_currency", 0);
+		}
+
+		/// <summary>
+		/// A recipe done as many times as asked: its source and its price (less the player's fusion cost
+		/// perk, rounded as the game shows it) taken that many times, its destination given; refused if the
+		/// player cannot pay it all.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxCurrency_CurrencyFusionRequest request)
+		{
+			Dictionary<string, string> recipe = request.fusionRecipeID == null ? null : m_tables.Row("essence_fusion", request.fusionRecipeID);
+			int times = Math.Max(1, request.operationCount);
+			if (recipe == null)
+			{
+				yield return Failed<RxCurrency_CurrencyFusionResponse>("error_no_such_recipe");
+				yield break;
+			}
+			long cost = Mathf.RoundToInt(float.Parse(recipe["cost_currency_count"], CultureInfo.InvariantCulture) * (1.0f - PerkTotal(RxAccount_PerkType.EssenceFusionCostDecrease)));
+			List<RxCurrency_Pair> price = new List<RxCurrency_Pair>
+			{
+				new RxCurrency_Pair { currencyKey = recipe["source_currency_key"], currencyAmount = GameTables.Number(recipe, "source_currency_count") * times },
+				new RxCurrency_Pair { currencyKey = recipe["cost_currency_key"], currencyAmount = cost * times }
+			};
+			if (price[0].currencyKey == price[1].currencyKey || !m_player.CanAfford(price))
+			{
+				yield return Failed<RxCurrency_CurrencyFusionResponse>("error_not_enough_currency");
+				yield break;
+			}
+			m_player.Pay(price);
+			m_player.AlterCurrency(recipe["destination_currency_key"], GameTables.Number(recipe, "destination_currency_count") * times);
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxCurrency_CurrencyFusionResponse { success = true };
 		}
 
 		/// <summary>
@@ -65,9 +99,9 @@ namespace GameServer
 		}
 
 		/// <summary>The player's amount of a perk: the sum of its mods, as the game's perk manager counts it.</summary>
-		long PerkTotal(RxAccount_PerkType perkType)
+		float PerkTotal(RxAccount_PerkType perkType)
 		{
-			return (long)m_player.perks.Where(p => p.perkType == perkType).SelectMany(p => p.mods).Sum(m => m.data);
+			return m_player.perks.Where(p => p.perkType == perkType).SelectMany(p => p.mods).Sum(m => m.data);
 		}
 	}
 }
