@@ -81,6 +81,12 @@ namespace GameServer
 			return Failed<RxInAppPurchases_PurchaseValidatedWithResult>("error_purchase_not_validated");
 		}
 
+		RxNetMessageBase On(RxInAppPurchases_LoadTransactionHistoryRequest request)
+		{
+			// No receipt is ever accepted, so the player has paid for nothing.
+			return new RxInAppPurchases_LoadTransactionHistoryResponse { success = true };
+		}
+
 		IEnumerable<RxNetMessageBase> On(RxVoucher_VoucherDataRequest request)
 		{
 			foreach (RxItem_VoucherItem voucher in m_player.vouchers)

@@ -92,5 +92,31 @@ namespace Game.Tests
 			GameSession.Click(store.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
 		}
+
+		[Fact]
+		public void TheHudsSaleIconOpensItsOfferInThePopupWhichThePlatformStoreNeverPays()
+		{
+			PlayerState server = GameSession.Server.Player;
+			long gems = server.GetCurrency("hard_currency");
+			StoreOfferHudIcon icon = StoreTests.Hud().saleHudIcons[0];
+			Assert.True(GameSession.RunUntil(() => icon.gameObject.activeSelf, 10f), "the HUD shows no sale icon");
+			Assert.Equal("Gem Sale", icon.label.text);
+
+			GameSession.Click(icon.button);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is StorePurchaseConfirmDialog, 10f), "the popup offer did not open");
+			EngineLoop.Frame();
+			StorePurchaseConfirmDialog popup = (StorePurchaseConfirmDialog)ScreenDirector.Director.currentDialog;
+			Assert.Equal("PopupOffer", popup.ScreenKey);
+			Assert.Equal("500 Gems", popup.offerTitleText.text);
+
+			GameSession.Click(popup.offerPurchaseButton);
+			BasicDialogController failed = StoreTests.WaitForDialog("Purchase Failed");
+			Assert.Equal("Purchases are not available on this device.", failed.DialogMessage.text);
+			Assert.Equal(gems, server.GetCurrency("hard_currency"));
+			Assert.Equal(gems, ClientAccountData.LocalPlayer.currency.getCurrency("hard_currency"));
+			GameSession.Click(failed.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
 	}
 }
