@@ -60,12 +60,12 @@ namespace GameServer
 				yield break;
 			}
 			long cost = Mathf.RoundToInt(float.Parse(recipe["cost_currency_count"], CultureInfo.InvariantCulture) * (1.0f - PerkTotal(RxAccount_PerkType.EssenceFusionCostDecrease)));
-			List<RxCurrency_Pair> price = new List<RxCurrency_Pair>
+			List<RxCurrency_Pair> price = new[]
 			{
 				new RxCurrency_Pair { currencyKey = recipe["source_currency_key"], currencyAmount = GameTables.Number(recipe, "source_currency_count") * times },
 				new RxCurrency_Pair { currencyKey = recipe["cost_currency_key"], currencyAmount = cost * times }
-			};
-			if (price[0].currencyKey == price[1].currencyKey || !m_player.CanAfford(price))
+			}.GroupBy(p => p.currencyKey).Select(g => new RxCurrency_Pair { currencyKey = g.Key, currencyAmount = g.Sum(p => p.currencyAmount) }).ToList();
+			if (!m_player.CanAfford(price))
 			{
 				yield return Failed<RxCurrency_CurrencyFusionResponse>("error_not_enough_currency");
 				yield break;
