@@ -191,7 +191,9 @@ namespace GameServer
 							{ "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath },
 							{ "replayUploadURL", "http://127.0.0.1:" + Port + ReplayPath },
 							{ "replayDownloadURL", "http://127.0.0.1:" + Port + ReplayPath },
-							{ "allowFriendGifting", m_player.allowFriendGifting }
+							{ "allowFriendGifting", m_player.allowFriendGifting },
+							// The English global chat has two channels beside the default one.
+							{ "chatChannelCount:en_us", 2 }
 						}
 					}
 				};

@@ -115,5 +115,23 @@ namespace GameServer
 				equippedEquipment = m_player.equipment.Where(e => e.equippedHeroID == hero.uniqueID).Select(e => new RxItem_PlatformEquipmentItem { type = e.type, uniqueID = e.uniqueID, quantity = e.quantity, equipment = e }).ToList()
 			};
 		}
+
+		/// <summary>
+		/// Heroes by their ids as their owners have them now (a card's representative hero, a hero shown in chat):
+		/// the other players' shared heroes and the player's own; refused when none is known.
+		/// </summary>
+		RxNetMessageBase On(RxFriends_GetPlatformHeroesRequest request)
+		{
+			List<RxItem_PlatformHeroItem> found = new List<RxItem_PlatformHeroItem>();
+			foreach (string id in request.heroGukeys)
+			{
+				RxFriends_FriendInfo owner = m_player.players.FirstOrDefault(p => p.platformHero.uniqueID.ToString() == id);
+				RxItem_HeroItem own = m_player.heroes.FirstOrDefault(h => h.uniqueID.ToString() == id);
+				if (owner != null) found.Add(owner.platformHero);
+				else if (own != null) found.Add(PlatformHero(own));
+			}
+			if (found.Count == 0) return Failed<RxFriends_GetPlatformHeroesResponse>("error_no_such_hero");
+			return new RxFriends_GetPlatformHeroesResponse { success = true, failReasonStr = "", platformHeroes = found };
+		}
 	}
 }

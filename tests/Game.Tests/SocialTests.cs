@@ -233,7 +233,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStrangersCardInvitesThemToBeAFriend()
+		public void AStrangersCardShowsTheirHeroAndInvitesThemToBeAFriend()
 		{
 			PlayerState server = GameSession.Server.Player;
 			List<string> sentBefore;
@@ -251,6 +251,9 @@ namespace Game.Tests
 				FriendAddContentCell cole = null;
 				Assert.True(GameSession.RunUntil(() => (cole = add.GetCells()?.OfType<FriendAddContentCell>().FirstOrDefault(c => c.gameObject.activeSelf && c.playerInfo.playerNameText.text == "Cole")) != null, 10f), "the add tab does not suggest Cole");
 				ChatPlayerInfoDialog card = OpenCard(cole.playerInfo, "Cole");
+				// The card shows the hero Cole shares, which the server sends.
+				Assert.True(GameSession.RunUntil(() => card.repHero.character != null, 10f), "the card shows no representative hero");
+				Assert.Equal("pistoleer_fire", card.repHero.character.baseXMLName);
 				Assert.True(card.InviteFriendButton.interactable);
 				GameSession.Click(card.InviteFriendButton);
 				Assert.False(card.InviteFriendButton.interactable);

@@ -1,0 +1,191 @@
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
+using Matrix;
+using Matrix.Xmpp;
+using Matrix.Xmpp.Client;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The chat dialog's settings, and what other players share in chat: a hero or a piece of equipment in a
+	/// message, which a tap shows. The other player is a second chat client of the chat host (Bryn).
+	/// </summary>
+	public class ChatSharingTests
+	{
+		const string Bryn = "e1000000000000000000000000000002";
+		const string BrynsHero = "f1000000000000000000000000000002";
+
+		[Fact]
+		public void TheChatSettingsMoveTheGlobalChatToAnotherChannel()
+		{
+			GlobalRoom();
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			int before = chat.SelectedGlobalChannelIndex;
+			int channels = chat.AvailableChatChannelsForRegion(chat.SelectedChatRegion);
+			Assert.True(channels > 0, "the launch reply names no channels");
+			ChatDialogController dialog = OpenChatDialog();
+
+			// Next channel, confirmed: the global chat is joined again, in that channel's room.
+			int next = before == channels ? ChatManager.GLOBAL_CHAT_DEFAULT_CHANNEL : before + 1;
+			ChatSettingsDialogController settings = OpenSettings(dialog);
+			Assert.Equal(GameDataManager.getLocalizedString("English"), settings.SelectedChatLanguage.text);
+			Assert.Equal(Label(before), settings.SelectedChatChannel.text);
+			GameSession.Click(settings.transform.Find("ChannelNextButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.Equal(Label(next), settings.SelectedChatChannel.text);
+			GameSession.Click(settings.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
+			Assert.Equal(next, chat.SelectedGlobalChannelIndex);
+			ChatRoom room = GlobalRoom();
+			Assert.Equal(next != ChatManager.GLOBAL_CHAT_DEFAULT_CHANNEL, room.RoomName.Split('@')[0].EndsWith("-" + next));
+
+			// Back to the channel the player had, through the next channel button.
+			settings = OpenSettings(dialog);
+			while (settings.SelectedChatChannel.text != Label(before)) GameSession.Click(settings.transform.Find("ChannelNextButton").GetComponent<UnityEngine.UI.Button>());
+			GameSession.Click(settings.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
+			Assert.Equal(before, chat.SelectedGlobalChannelIndex);
+			GlobalRoom();
+			CloseDialog(dialog);
+		}
+
+		[Fact]
+		public void AHeroSharedInChatShowsAsItsOwnerHasItNow()
+		{
+			ChatRoom global = GlobalRoom();
+			ChatDialogController dialog = OpenChatDialog();
+			XmppClient bryn = Enter(global, "Bryn");
+			try
+			{
+				// Bryn tells the chat his knight is maxed out; the message carries a snapshot (2 stars) and his hero's id.
+				ChatSpecialEvent maxed = ChatSpecialEvent.FactorySpecialEventForHeroMax(Character.factoryBaseCharacterWithLevel("knight_nature", 2, 1, false, 1), "Bryn", Bryn);
+				maxed.SpecialEventData.PutString("igk", BrynsHero);
+				Send(bryn, global, maxed);
+				ChatMessageScrollViewCell cell = ShownCell(dialog, ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.HeroMax, "Bryn", maxed.SpecialEventData));
+
+				// A tap shows the hero's summary, which the server's answer brings up to date (3 stars, as Bryn has him).
+				GameSession.Click(cell);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is CharacterSummaryDialog, 5f), "the hero's summary did not open; the dialog is " + ScreenDirector.Director.currentDialog);
+				CharacterSummaryDialog summary = (CharacterSummaryDialog)ScreenDirector.Director.currentDialog;
+				FieldInfo shown = typeof(CharacterSummaryDialog).GetField("_character", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(GameSession.RunUntil(() => ((Character)shown.GetValue(summary)).stars == 3, 10f), "the summary shows no hero of the server's");
+				Assert.Equal("knight_nature", ((Character)shown.GetValue(summary)).baseXMLName);
+				GameSession.Click(summary.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
+			}
+			finally
+			{
+				bryn.Close();
+			}
+			CloseDialog(dialog);
+		}
+
+		[Fact]
+		public void EquipmentSharedInChatShowsWithItsJewelSlots()
+		{
+			ChatRoom global = GlobalRoom();
+			ChatDialogController dialog = OpenChatDialog();
+			XmppClient bryn = Enter(global, "Bryn");
+			try
+			{
+				Equipment equipment = ClientAccountData.LocalPlayer.getAllEquipment().First();
+				ChatSpecialEvent maxed = ChatSpecialEvent.FactorySpecialEventforEquipmentMax(equipment, "Bryn", Bryn);
+				Send(bryn, global, maxed);
+				ChatMessageScrollViewCell cell = ShownCell(dialog, ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.EquipmentMax, "Bryn", maxed.SpecialEventData));
+
+				GameSession.Click(cell);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatItemInfoDialog, 5f), "the item's info did not open; the dialog is " + ScreenDirector.Director.currentDialog);
+				ChatItemInfoDialog info = (ChatItemInfoDialog)ScreenDirector.Director.currentDialog;
+				Assert.Equal(equipment.equipmentKey, info.equipment.equipmentKey);
+				Assert.Equal(equipment.stars, info.equipment.stars);
+				// One stat line shows for each jewel slot.
+				Assert.Equal(equipment.jewelSlots.Count, info.jewelStats.Count(t => t.gameObject.activeSelf));
+				GameSession.Click(info.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
+			}
+			finally
+			{
+				bryn.Close();
+			}
+			CloseDialog(dialog);
+		}
+
+		static string Label(int channel)
+		{
+			return channel == ChatManager.GLOBAL_CHAT_DEFAULT_CHANNEL ? GameDataManager.getLocalizedString("chat_default_chat_channel") : channel.ToString();
+		}
+
+		/// <summary>The chat dialog's settings button's dialog.</summary>
+		static ChatSettingsDialogController OpenSettings(ChatDialogController dialog)
+		{
+			GameSession.Click(dialog.transform.Find("SettingsButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatSettingsDialogController, 5f), "the chat settings did not open");
+			return (ChatSettingsDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>The global room the login joined, once it can take messages.</summary>
+		static ChatRoom GlobalRoom()
+		{
+			GameSession.Start();
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				IChatRoom room = chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+				return room != null && room.CanSendMessages;
+			}, 10f), "the game is in no global chat room");
+			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+		}
+
+		/// <summary>The chat dialog, from the world map HUD's chat button, on its global tab.</summary>
+		static ChatDialogController OpenChatDialog()
+		{
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).chatHudButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat dialog did not open");
+			ChatDialogController dialog = (ChatDialogController)ScreenDirector.Director.currentDialog;
+			GameSession.Click(dialog._tabButtonGroup.tabButtonList[0].GetComponent<UnityEngine.UI.Button>());
+			return dialog;
+		}
+
+		/// <summary>Bryn's chat client in the room.</summary>
+		static XmppClient Enter(ChatRoom room, string nickname)
+		{
+			XmppClient other = new XmppClient { SetUsername = Bryn, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
+			bool joined = false;
+			other.OnPresence += (sender, e) => joined |= e.Presence.MucUser != null && e.Presence.MucUser.HasStatus(Matrix.Xmpp.Muc.User.StatusCode.SelfPresence);
+			other.Open();
+			new MucManager(other).EnterRoom(new Jid(room.RoomName), nickname, null);
+			Assert.True(GameSession.RunUntil(() => joined, 10f), "Bryn did not enter " + room.RoomName);
+			return other;
+		}
+
+		/// <summary>A special event into the room, as another player's game sends it.</summary>
+		static void Send(XmppClient client, ChatRoom room, ChatSpecialEvent specialEvent)
+		{
+			client.Send(new Message
+			{
+				Type = MessageType.groupchat,
+				To = new Jid(room.RoomName),
+				Body = ChatMessage.JSONChatMessageForParams(string.Empty, specialEvent.PlayerName, specialEvent.PlayerGukey, false, false, specialEvent.SpecialEventData)
+			});
+		}
+
+		/// <summary>The last shown message cell of the global list whose text holds <paramref name="text"/>.</summary>
+		static ChatMessageScrollViewCell ShownCell(ChatDialogController dialog, string text)
+		{
+			ChatMessageScrollViewCell cell = null;
+			Assert.True(GameSession.RunUntil(() => (cell = dialog._globalChatScrollView.GetCells().OfType<ChatMessageScrollViewCell>().LastOrDefault(c => c.gameObject.activeSelf && c.messageText.text.Contains(text))) != null, 10f), "the dialog shows no message " + text);
+			EngineLoop.Frame();
+			return cell;
+		}
+
+		/// <summary>The dialog's close button.</summary>
+		static void CloseDialog(ChatDialogController dialog)
+		{
+			GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+		}
+	}
+}
