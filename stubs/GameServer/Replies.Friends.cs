@@ -36,12 +36,12 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>Players whose name holds the search key (any case); without a key, every player who is not a friend yet.</summary>
+		/// <summary>Players whose name holds the search key (any case) or whose id (a referral code) it is; without a key, every player who is not a friend yet.</summary>
 		RxNetMessageBase On(RxFriends_FindAccountsRequest request)
 		{
 			IEnumerable<RxFriends_FriendInfo> found = string.IsNullOrEmpty(request.searchKey)
 				? m_player.players.Where(p => !m_player.friends.Contains(p.accountSummary.playerID))
-				: m_player.players.Where(p => p.accountSummary.accountName.IndexOf(request.searchKey, StringComparison.OrdinalIgnoreCase) >= 0);
+				: m_player.players.Where(p => p.accountSummary.accountName.IndexOf(request.searchKey, StringComparison.OrdinalIgnoreCase) >= 0 || p.accountSummary.playerID == request.searchKey);
 			return new RxFriends_FindAccountsResponse { success = true, accountInfos = found.ToList() };
 		}
 

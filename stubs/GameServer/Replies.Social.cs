@@ -6,10 +6,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Engine.Network;
+using Messages.account;
+using Messages.currency;
 using Messages.equipment;
 using Messages.friends;
 using Messages.hero;
 using Messages.item;
+using Messages.reward;
 using UnityEngine;
 
 namespace GameServer
@@ -106,6 +109,91 @@ namespace GameServer
 			}
 			if (found.Count == 0) return Failed<RxFriends_GetPlatformHeroesResponse>("error_no_such_hero");
 			return new RxFriends_GetPlatformHeroesResponse { success = true, failReasonStr = "", platformHeroes = found };
+		}
+
+		/// <summary>Who referred the player and the players the player referred (player.json).</summary>
+		RxNetMessageBase On(RxFriendsReferral_ListReferralsRequest request)
+		{
+			return new RxFriendsReferral_ListReferralsResponse { success = true, failReasonStr = "", referredBy = m_player.referredBy ?? "", referredFriends = m_player.referrals.ToList() };
+		}
+
+		/// <summary>
+		/// The player names the player who referred them by their referral code (the referrer's player id): an
+		/// unknown code is refused, as is a second referrer and a player past game_defs' refer_a_friend_maxLevel.
+		/// </summary>
+		RxNetMessageBase On(RxFriendsReferral_SetReferredByRequest request)
+		{
+			if (!string.IsNullOrEmpty(m_player.referredBy)) return Failed<RxFriendsReferral_SetReferredByResponse>("alreadyReferred");
+			if (AccountLevel(m_player.account.accountXp) >= (long)m_tables.Definition("refer_a_friend_maxLevel", 20)) return Failed<RxFriendsReferral_SetReferredByResponse>("reachedMaxLevel");
+			if (request.referralCode == null || m_player.Player(request.referralCode) == null) return Failed<RxFriendsReferral_SetReferredByResponse>("couldntfind");
+			m_player.referredBy = request.referralCode;
+			Debug.Log("GameServer: " + m_player.account.accountName + " was referred by " + m_player.Player(request.referralCode).accountSummary.accountName);
+			return new RxFriendsReferral_SetReferredByResponse { success = true, failReasonStr = "", referredByGukey = request.referralCode };
+		}
+
+		/// <summary>The referral e-mails: the server logs and keeps the addresses (comma-separated), refusing one that is no address.</summary>
+		RxNetMessageBase On(RxFriendsReferral_SendEmailsRequest request)
+		{
+			List<string> emails = (request.emails ?? "").Split(',').Select(e => e.Trim()).Where(e => e.Length > 0).ToList();
+			if (emails.Count == 0 || emails.Any(e => e.IndexOf('@') <= 0)) return Failed<RxFriendsReferral_SendEmailsResponse>("_invalid");
+			m_player.referralEmails.AddRange(emails);
+			Debug.Log("GameServer: referral e-mails (" + request.locale + ") to " + string.Join(", ", emails));
+			return new RxFriendsReferral_SendEmailsResponse { success = true, failReasonStr = "" };
+		}
+
+		/// <summary>
+		/// Each referral reward of the game data (referafriend) with the referrals that count toward it (all the
+		/// player's referrals) and the times it was claimed, in the table's order.
+		/// </summary>
+		List<RxFriendsReferral_RewardStatus> ReferralRewardStatus()
+		{
+			return m_tables.Rows("referafriend").Select(row =>
+			{
+				RxFriendsReferral_RewardStatus claimed = m_player.referralRewardsClaimed.FirstOrDefault(c => c.rewardId == row["rewardID"]);
+				return new RxFriendsReferral_RewardStatus { rewardId = row["rewardID"], completeCount = m_player.referrals.Count, claimedCount = claimed == null ? 0 : claimed.claimedCount };
+			}).ToList();
+		}
+
+		/// <summary>
+		/// A referral reward's items, once the player has referred its friendCount players: once, or up to
+		/// maxRepeatable times for a repeatable reward (each claim using friendCount referrals up).
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxFriendsReferral_ClaimRewardsRequest request)
+		{
+			Dictionary<string, string> row = m_tables.Rows("referafriend").FirstOrDefault(r => r["rewardID"] == request.rewardID);
+			if (row == null)
+			{
+				yield return Failed<RxFriendsReferral_ClaimRewardsResponse>("error_no_such_reward");
+				yield break;
+			}
+			RxFriendsReferral_RewardStatus status = ReferralRewardStatus().First(r => r.rewardId == request.rewardID);
+			long friendCount = GameTables.Number(row, "friendCount");
+			string cell;
+			bool repeatable = row.TryGetValue("repeatable", out cell) && (cell.ToLower() == "true" || cell == "1");
+			bool claimable = repeatable
+				? status.claimedCount < GameTables.Number(row, "maxRepeatable") && status.completeCount - status.claimedCount * friendCount >= friendCount
+				: status.claimedCount == 0 && status.completeCount >= friendCount;
+			if (!claimable)
+			{
+				RxFriendsReferral_ClaimRewardsResponse refused = Failed<RxFriendsReferral_ClaimRewardsResponse>("error_cannot_claim");
+				refused.rewardStatus = ReferralRewardStatus();
+				yield return refused;
+				yield break;
+			}
+			RxFriendsReferral_RewardStatus claimed = m_player.referralRewardsClaimed.FirstOrDefault(c => c.rewardId == request.rewardID);
+			if (claimed == null) m_player.referralRewardsClaimed.Add(claimed = new RxFriendsReferral_RewardStatus { rewardId = request.rewardID });
+			claimed.claimedCount++;
+			RxReward_RewardDefinition rewards = DataBinder.Fill(new RxReward_RewardDefinition());
+			foreach (string item in row["rewardItems"].Split(',').Select(i => i.Trim()).Where(i => i.Length > 0))
+			{
+				string[] parts = item.Split(' ');
+				long amount = parts.Length == 2 ? long.Parse(parts[0]) : 1;
+				string currency = parts[parts.Length - 1];
+				m_player.AlterCurrency(currency, amount);
+				rewards.currencyAwarded.Add(new RxCurrency_Pair { currencyKey = currency, currencyAmount = amount });
+			}
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxFriendsReferral_ClaimRewardsResponse { success = true, failReasonStr = "", rewardStatus = ReferralRewardStatus(), rewards = rewards };
 		}
 	}
 }

@@ -245,7 +245,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxFriendsReferral_GetRewardsStatusRequest request)
 		{
-			return new RxFriendsReferral_GetRewardsStatusResponse { success = true, rewardStatus = new List<RxFriendsReferral_RewardStatus>() };
+			return new RxFriendsReferral_GetRewardsStatusResponse { success = true, rewardStatus = ReferralRewardStatus() };
 		}
 
 		RxNetMessageBase On(RxIgnoreList_GetIgnoreListRequest request)
