@@ -90,6 +90,9 @@ namespace GameServer
 		// are fields).
 		public RxMultiplayer_State coopSession { get; set; }
 
+		// The co-op sessions other players lead and the player may join (open rooms), by their leaders.
+		public List<RxMultiplayer_State> openCoopSessions { get; set; } = new List<RxMultiplayer_State>();
+
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
 

@@ -53,9 +53,9 @@ namespace GameServer
 				indices = new List<int>(report.indices)
 			};
 			DataBinder.Fill(team);
-			session.teams[0] = team;
+			session.teams[session.teams.FindIndex(t => t.ownerGukey == m_player.Gukey)] = team;
 			session.reportID = report.reportID;
-			RxMultiplayer_Team partner = CoopPartner();
+			RxMultiplayer_Team partner = session.leaderGukey == m_player.Gukey ? CoopPartner() : null;
 			if (partner != null && !session.teams.Any(t => t.ownerGukey == partner.ownerGukey))
 			{
 				session.teams.Add(partner);
@@ -65,6 +65,8 @@ namespace GameServer
 
 		RxNetMessageBase On(RxMultiplayer_LeaveCurrentMultiplayerSessionRequest request)
 		{
+			// A guildmate's session the player joined stays open to others, without the player's team.
+			if (m_player.coopSession != null) m_player.coopSession.teams.RemoveAll(t => t.ownerGukey == m_player.Gukey && m_player.coopSession.leaderGukey != m_player.Gukey);
 			m_player.coopSession = null;
 			return new RxMultiplayer_LeaveCurrentMultiplayerSessionResponse { success = true, failReasonStr = "" };
 		}

@@ -12,6 +12,7 @@ using Messages.equipment;
 using Messages.friends;
 using Messages.hero;
 using Messages.item;
+using Messages.multiplayer;
 using Messages.reward;
 using UnityEngine;
 
@@ -194,6 +195,30 @@ namespace GameServer
 			}
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxFriendsReferral_ClaimRewardsResponse { success = true, failReasonStr = "", rewardStatus = ReferralRewardStatus(), rewards = rewards };
+		}
+
+		/// <summary>The open co-op rooms the player could join: the sessions the player's guildmates lead, by their leaders.</summary>
+		RxNetMessageBase On(RxMultiplayer_RoomStatusRequest request)
+		{
+			Messages.guild.RxGuild guild = m_player.Guild();
+			return new RxMultiplayer_RoomStatusResponse { openRooms = m_player.openCoopSessions.Where(s => guild != null && guild.members.Any(m => m.playerID == s.leaderGukey.ToString())).Select(s => s.leaderGukey).ToList() };
+		}
+
+		/// <summary>
+		/// The player joins the co-op session a guildmate leads (announced in the guild chat) with a team still
+		/// empty, which the player's report fills; refused while the player is in a session, when the leader has
+		/// none open (any more) or is no guildmate, and when the session is full (two players).
+		/// </summary>
+		RxNetMessageBase On(RxMultiplayer_JoinMultiplayerWithLeaderRequest request)
+		{
+			if (m_player.coopSession != null) return Failed<RxMultiplayer_MultiplayerSessionReadyResponse>("multiplayer_err_already_in_session");
+			RxMultiplayer_State session = m_player.openCoopSessions.FirstOrDefault(s => s.leaderGukey == request.leaderGukey);
+			Messages.guild.RxGuild guild = m_player.Guild();
+			if (session == null || guild == null || !guild.members.Any(m => m.playerID == request.leaderGukey.ToString())) return Failed<RxMultiplayer_MultiplayerSessionReadyResponse>("coop_dungeon_err_leader_has_left_desc");
+			if (session.teams.Count >= 2) return Failed<RxMultiplayer_MultiplayerSessionReadyResponse>("coop_dungeon_err_session_full");
+			session.teams.Add(DataBinder.Fill(new RxMultiplayer_Team { ownerGukey = m_player.Gukey }));
+			m_player.coopSession = session;
+			return new RxMultiplayer_MultiplayerSessionReadyResponse { success = true, failReasonStr = "", state = session };
 		}
 	}
 }

@@ -1,0 +1,142 @@
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
+using Engine.Network;
+using Example;
+using GameServer;
+using Matrix;
+using Matrix.Xmpp;
+using Matrix.Xmpp.Client;
+using Messages.guild;
+using Messages.multiplayer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Co-op from the guild chat: a guildmate opens a co-op session (the server plays them) and their game
+	/// announces it in the guild chat; the player taps the announcement and joins the session from the co-op
+	/// launch screen, as its second player.
+	/// </summary>
+	public class CoopChatTests
+	{
+		[Fact]
+		public void AGuildmatesSessionAnnouncedInTheGuildChatIsJoinedFromIt()
+		{
+			RxGuild guild = GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			string leader;
+			lock (player) leader = player.Guild().members.First(m => m.playerID != player.playerGukey).playerID;
+			XmppClient guildmate = null;
+			ChatDialogController chat = null;
+			try
+			{
+				RxMultiplayer_State session = GameSession.Server.OpenGuildmateCoopSession(leader, 1);
+				Assert.NotNull(session);
+
+				// The open rooms the server lists (the dungeon's debug key asks for them; this build binds no key).
+				RxMultiplayer_RoomStatusResponse rooms = null;
+				Listener<RxMultiplayer_RoomStatusResponse> listener = CommsManager.Instance.AddServerMessageListener<RxMultiplayer_RoomStatusResponse>(r => rooms = r);
+				CommsManager.Instance.SendServerMessage(new RxMultiplayer_RoomStatusRequest());
+				Assert.True(GameSession.RunUntil(() => rooms != null, 10f), "the server did not list the open rooms");
+				CommsManager.Instance.RemoveServerMessageListener(listener);
+				Assert.Equal(new[] { new RxGukey(leader) }, rooms.openRooms);
+
+				// The guildmate's game announces the session in the guild chat.
+				ChatRoom room = GuildRoom();
+				guildmate = Enter(room, leader);
+				ChatSpecialEvent invite = ChatSpecialEvent.FactorySpecialEventForMultiplayerInvite("Aria", leader, 1);
+				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, invite.PlayerName, invite.PlayerGukey, false, false, invite.SpecialEventData) });
+
+				// The player taps it in the chat dialog's guild tab: the launch screen opens on the guildmate's session.
+				chat = OpenChatDialog();
+				GameSession.Click(chat._tabButtonGroup.tabButtonList[1].GetComponent<UnityEngine.UI.Button>());
+				string text = ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.MultiplayerInvite, "Aria", invite.SpecialEventData);
+				ChatMessageScrollViewCell cell = null;
+				Assert.True(GameSession.RunUntil(() => (cell = chat._guildChatScrollView.GetCells()?.OfType<ChatMessageScrollViewCell>().LastOrDefault(c => c.gameObject.activeSelf && c.messageText.text.Contains(text))) != null, 10f), "the guild chat does not show the invitation");
+				EngineLoop.Frame();
+				GameSession.Click(cell);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunchCoop2VBoss", 20f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen + ", the dialog " + ScreenDirector.Director.currentDialog);
+				MissionLaunch2VBossScreenController launch = (MissionLaunch2VBossScreenController)ScreenDirector.Director.currentScreen;
+				Assert.False(launch.IsLocalPlayerLeader());
+				lock (player)
+				{
+					Assert.Same(session, player.coopSession);
+					Assert.Equal(new[] { new RxGukey(leader), player.Gukey }, session.teams.Select(t => t.ownerGukey));
+				}
+
+				// The player picks a hero: the server's session holds the player's team beside the leader's.
+				CharacterChooserCoopScrollViewController chooser = launch.GetComponentInChildren<CharacterChooserCoopScrollViewController>();
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count > 0, 10f), "the barracks list no heroes");
+				// (The launch screen may have chosen the team the player last took again.)
+				if (chooser.SelectedCharacterIDs.Count == 0) GameSession.Click(chooser.scrollView.GetCells().First().button);
+				Assert.NotEmpty(chooser.SelectedCharacterIDs);
+				Assert.True(GameSession.RunUntil(() => { lock (player) return session.teams[1].heroes.Select(h => h.uniqueID).SequenceEqual(chooser.SelectedCharacterIDs); }, 10f), "the server did not take the player's team");
+
+				// Back: the player leaves the session, which stays open for others.
+				launch.OnBackButtonClicked();
+				Assert.True(GameSession.RunUntil(() => { lock (player) return player.coopSession == null; }, 10f), "the player did not leave the session");
+				lock (player) Assert.Single(session.teams);
+			}
+			finally
+			{
+				if (guildmate != null) guildmate.Close();
+				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++) ScreenDirector.Director.PopScreen();
+				GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f);
+				for (int i = 0; i < 3 && ScreenDirector.Director.currentDialog != null; i++)
+				{
+					ScreenDirector.Director.PopDialog();
+					EngineLoop.Frame();
+				}
+				// The chat dialog opens on the tab it last showed: back to the global one, as the player found it.
+				if (ScreenDirector.Director.currentDialog == null && GameSession.CurrentScreen == Program.WorldMapScreenKey)
+				{
+					chat = OpenChatDialog();
+					GameSession.Click(chat._tabButtonGroup.tabButtonList[0].GetComponent<UnityEngine.UI.Button>());
+					GameSession.Click(chat.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+					GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f);
+				}
+				lock (player) player.openCoopSessions.Clear();
+				GameSession.RunUntil(() => player.coopSession == null, 5f);
+				if (ClientAccountData.LocalPlayer.HasGuild)
+				{
+					GuildTests.OpenHall();
+					GuildTests.LeaveGuild();
+				}
+			}
+		}
+
+		/// <summary>The guild chat room the game joined with the guild, once it can take messages.</summary>
+		static ChatRoom GuildRoom()
+		{
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				IChatRoom room = chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
+				return room != null && room.CanSendMessages;
+			}, 10f), "the game is in no guild chat room");
+			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
+		}
+
+		/// <summary>The chat dialog, from the world map HUD's chat button.</summary>
+		static ChatDialogController OpenChatDialog()
+		{
+			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).chatHudButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat dialog did not open");
+			return (ChatDialogController)ScreenDirector.Director.currentDialog;
+		}
+
+		/// <summary>A guildmate's chat client in the room.</summary>
+		static XmppClient Enter(ChatRoom room, string gukey)
+		{
+			XmppClient other = new XmppClient { SetUsername = gukey, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
+			bool joined = false;
+			other.OnPresence += (sender, e) => joined |= e.Presence.MucUser != null && e.Presence.MucUser.HasStatus(Matrix.Xmpp.Muc.User.StatusCode.SelfPresence);
+			other.Open();
+			new MucManager(other).EnterRoom(new Jid(room.RoomName), "Aria", null);
+			Assert.True(GameSession.RunUntil(() => joined, 10f), "the guildmate did not enter " + room.RoomName);
+			return other;
+		}
+	}
+}
