@@ -107,6 +107,34 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheDungeonsCrownRewardAndItsHelpShowFromTheDungeon()
+		{
+			GameSession.Start();
+			GameSession.Click(Object.FindObjectOfType<CoopRegionController>().riftOn);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "TempleCoop2vBoss", 10f), "the co-op dungeon did not open; the screen is " + GameSession.CurrentScreen);
+			CoopRegionsView dungeon = (CoopRegionsView)ScreenDirector.Director.currentScreen;
+
+			// The dungeon's cell shows the crown it rewards (coopdungeon_data's item1); its button shows the crown's info.
+			CoopRewardItemVis crown = dungeon.GetComponentInChildren<CoopRegionCell>().GetComponentsInChildren<CoopRewardItemVis>(true).First();
+			Assert.True(GameSession.RunUntil(() => crown.rewardName.text == GameDataManager.getLocalizedString("knight_bulwark"), 10f), "the cell shows no crown: " + crown.rewardName.text);
+			GameSession.Click(crown.GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardInfoPopUpDialogController && ScreenDirector.Director.currentDialog.ScreenKey == "CoopRewardInfo", 5f), "the crown's info did not open; the dialog is " + ScreenDirector.Director.currentDialog);
+			RewardInfoPopUpDialogController info = (RewardInfoPopUpDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal(GameDataManager.getLocalizedString("knight_bulwark"), info.rewardVis.rewardName.text);
+			GameSession.Click(info.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+			// The help button shows the co-op dungeon's help.
+			GameSession.Click(dungeon.transform.Find("HelpButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is CoopHelpDialogController, 5f), "the help did not open");
+			GameSession.Click(ScreenDirector.Director.currentDialog.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+			GameSession.Click(dungeon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "the map did not come back; the screen is " + GameSession.CurrentScreen);
+		}
+
 		/// <summary>The guild chat room the game joined with the guild, once it can take messages.</summary>
 		static ChatRoom GuildRoom()
 		{
