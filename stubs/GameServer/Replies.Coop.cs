@@ -68,7 +68,8 @@ namespace GameServer
 			// A guildmate's session the player joined stays open to others, without the player's team.
 			if (m_player.coopSession != null) m_player.coopSession.teams.RemoveAll(t => t.ownerGukey == m_player.Gukey && m_player.coopSession.leaderGukey != m_player.Gukey);
 			m_player.coopSession = null;
-			return new RxMultiplayer_LeaveCurrentMultiplayerSessionResponse { success = true, failReasonStr = "" };
+			// The game sends it as the launch screen ends and waits for no answer.
+			return null;
 		}
 
 		/// <summary>The leader is ready: so is the partner, and the battle starts in two seconds.</summary>

@@ -108,6 +108,59 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASessionItsLeaderHasLeftIsNotJoined()
+		{
+			GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			string leader;
+			lock (player) leader = player.Guild().members.First(m => m.playerID != player.playerGukey).playerID;
+			XmppClient guildmate = null;
+			try
+			{
+				// The guildmate announced a session, then closed it before the player tapped the announcement.
+				ChatRoom room = GuildRoom();
+				guildmate = Enter(room, leader);
+				ChatSpecialEvent invite = ChatSpecialEvent.FactorySpecialEventForMultiplayerInvite("Aria", leader, 1);
+				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, invite.PlayerName, invite.PlayerGukey, false, false, invite.SpecialEventData) });
+				lock (player) Assert.Empty(player.openCoopSessions);
+
+				ChatDialogController chat = OpenChatDialog();
+				GameSession.Click(chat._tabButtonGroup.tabButtonList[1].GetComponent<UnityEngine.UI.Button>());
+				string text = ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.MultiplayerInvite, "Aria", invite.SpecialEventData);
+				ChatMessageScrollViewCell cell = null;
+				Assert.True(GameSession.RunUntil(() => (cell = chat._guildChatScrollView.GetCells()?.OfType<ChatMessageScrollViewCell>().LastOrDefault(c => c.gameObject.activeSelf && c.messageText.text.Contains(text))) != null, 10f), "the guild chat does not show the invitation");
+				EngineLoop.Frame();
+				GameSession.Click(cell);
+
+				// The server refuses: the game says the leader has left, and no launch screen opens.
+				string left = GameDataManager.getLocalizedString("coop_dungeon_err_leader_has_left_desc");
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController && ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogMessage.text == left, 10f), "no refusal shown; the dialog is " + ScreenDirector.Director.currentDialog);
+				Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+				lock (player) Assert.Null(player.coopSession);
+				EngineLoop.Frame();
+				GameSession.Click(((BasicDialogController)ScreenDirector.Director.currentDialog).ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == chat, 5f), "the dialog is " + ScreenDirector.Director.currentDialog);
+				GameSession.Click(chat._tabButtonGroup.tabButtonList[0].GetComponent<UnityEngine.UI.Button>());
+				GameSession.Click(chat.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			}
+			finally
+			{
+				if (guildmate != null) guildmate.Close();
+				for (int i = 0; i < 3 && ScreenDirector.Director.currentDialog != null; i++)
+				{
+					ScreenDirector.Director.PopDialog();
+					EngineLoop.Frame();
+				}
+				if (ClientAccountData.LocalPlayer.HasGuild)
+				{
+					GuildTests.OpenHall();
+					GuildTests.LeaveGuild();
+				}
+			}
+		}
+
+		[Fact]
 		public void TheDungeonsCrownRewardAndItsHelpShowFromTheDungeon()
 		{
 			GameSession.Start();
