@@ -113,6 +113,41 @@ namespace Game.Tests
 			CloseDialog(dialog);
 		}
 
+		[Fact]
+		public void PressingTheTextFieldBringsTheListToItsEndAndLeavingItSendsTheText()
+		{
+			ChatRoom global = GlobalRoom();
+			ChatDialogController dialog = OpenChatDialog();
+			XmppClient bryn = Enter(global, "Bryn");
+			System.Collections.Concurrent.ConcurrentQueue<Message> heard = new System.Collections.Concurrent.ConcurrentQueue<Message>();
+			bryn.OnMessage += (sender, e) => heard.Enqueue(e.Message);
+			// The scene's event system, which keeps what a press selects (the host's first scene makes none).
+			GameObject events = new GameObject("EventSystem");
+			events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+			try
+			{
+				// The player had scrolled up the list; a press on the text field selects it, and the dialog brings the list back to its end.
+				FieldInfo away = typeof(ScrollViewContentController).GetField("_userDraggedAwayFromBottom", BindingFlags.Instance | BindingFlags.NonPublic);
+				away.SetValue(dialog._globalChatScrollView, true);
+				UnityEngine.EventSystems.ExecuteEvents.Execute(dialog.inputField.gameObject, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+				Assert.True(dialog.inputField.isFocused);
+				Assert.False((bool)away.GetValue(dialog._globalChatScrollView));
+
+				// Typed, then a press elsewhere ends the edit: the text goes to the room.
+				dialog.inputField.text = "Over to you, Bryn";
+				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+				Assert.Equal(string.Empty, dialog.inputField.text);
+				Assert.True(GameSession.RunUntil(() => heard.Any(m => m.Body != null && m.Body.Contains("Over to you, Bryn")), 10f), "Bryn heard nothing");
+			}
+			finally
+			{
+				Object.DestroyImmediate(events);
+				bryn.Close();
+			}
+			Assert.Null(UnityEngine.EventSystems.EventSystem.current);
+			CloseDialog(dialog);
+		}
+
 		static string Label(int channel)
 		{
 			return channel == ChatManager.GLOBAL_CHAT_DEFAULT_CHANNEL ? GameDataManager.getLocalizedString("chat_default_chat_channel") : channel.ToString();
