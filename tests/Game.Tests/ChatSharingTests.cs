@@ -39,7 +39,7 @@ namespace Game.Tests
 			GameSession.Click(settings.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
 			Assert.Equal(next, chat.SelectedGlobalChannelIndex);
-			ChatRoom room = GlobalRoom();
+			ChatRoom room = CurrentGlobalRoom();
 			Assert.Equal(next != ChatManager.GLOBAL_CHAT_DEFAULT_CHANNEL, room.RoomName.Split('@')[0].EndsWith("-" + next));
 
 			// Back to the channel the player had, through the next channel button.
@@ -48,7 +48,7 @@ namespace Game.Tests
 			GameSession.Click(settings.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
 			Assert.Equal(before, chat.SelectedGlobalChannelIndex);
-			GlobalRoom();
+			CurrentGlobalRoom();
 			CloseDialog(dialog);
 		}
 
@@ -161,10 +161,16 @@ namespace Game.Tests
 			return (ChatSettingsDialogController)ScreenDirector.Director.currentDialog;
 		}
 
-		/// <summary>The global room the login joined, once it can take messages.</summary>
+		/// <summary>The global room the login joined, once it can take messages, from the world map.</summary>
 		static ChatRoom GlobalRoom()
 		{
 			GameSession.Start();
+			return CurrentGlobalRoom();
+		}
+
+		/// <summary>The global room the game is in, once it can take messages.</summary>
+		static ChatRoom CurrentGlobalRoom()
+		{
 			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
 			Assert.True(GameSession.RunUntil(() =>
 			{
