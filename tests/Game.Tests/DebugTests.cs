@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The debug tools and the device's side: the server debug screen from the login screen's debug button,
+	/// the reminders scheduled when the app loses focus, and the connection notice while the game reconnects.
+	/// </summary>
+	public class DebugTests
+	{
+		/// <summary>The login screen again, as the app shows it when it starts anew.</summary>
+		static LoginScreenController ShowLoginScreen()
+		{
+			LoginManager.Instance.ForceLogout();
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is LoginScreenController, 10f), "the login screen did not show");
+			return (LoginScreenController)ScreenDirector.Director.currentScreen;
+		}
+
+		/// <summary>Logs in again from the login screen, back to the world map.</summary>
+		static void LogInAgain()
+		{
+			ShowLoginScreen();
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");
+			GameSession.Start();
+			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
+			Assert.True(GameSession.RunUntil(() => chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global) != null && chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global).CanSendMessages, 10f), "the login did not join the chat again");
+		}
+
+		static DebugOptionCell Cell(DebugScreenController screen, string title)
+		{
+			// The list makes its cells a few a frame.
+			Func<DebugOptionCell> find = () => screen.GetComponentsInChildren<DebugOptionCell>().FirstOrDefault(c => c.DebugOptionText.text.StartsWith(title));
+			Assert.True(GameSession.RunUntil(() => find() != null, 5f), "no debug option " + title);
+			return find();
+		}
+
+		[Fact]
+		public void TheLoginScreensDebugButtonOpensTheServerDebugScreenWhoseOptionsRunWhenTapped()
+		{
+			GameSession.Start();
+			try
+			{
+				LoginScreenController login = ShowLoginScreen();
+				// The player taps the debug button while the game logs in to its server, which it cancels.
+				Assert.True(GameSession.RunUntil(() => CommsManager.Instance.IsConnected, 30f), "the login did not connect");
+				GameSession.Click(login.transform.Find("ServerDebugButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is DebugScreenController, 10f), "the server debug screen did not open");
+				DebugScreenController screen = (DebugScreenController)ScreenDirector.Director.currentScreen;
+
+				// A toggle option runs when its cell is tapped, and its cell shows its new state.
+				DebugOptionCell explores = Cell(screen, "Instant Explores");
+				Assert.Equal("Instant Explores: Off", explores.DebugOptionText.text);
+				GameSession.Click(explores);
+				Assert.Equal("Instant Explores: On", explores.DebugOptionText.text);
+				GameSession.Click(explores);
+				Assert.Equal("Instant Explores: Off", explores.DebugOptionText.text);
+
+				// The debug console shows over the screens, and its close button hides it.
+				GameSession.Click(Cell(screen, "Show Debug Console"));
+				GameObject console = UnityEngine.Object.FindObjectOfType<DebugConsole>().gameObject;
+				Assert.True(console.activeSelf);
+				GameSession.Click(console.GetComponent<DebugConsole>().closeButton);
+				Assert.False(console.activeSelf);
+
+				// Resetting the account needs a QA player: the shipped player has no such permission.
+				GameSession.Click(Cell(screen, "Reset Account"));
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 5f), "the reset was not answered");
+				BasicDialogController refused = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("Not allowed", refused.DialogTitleText.text);
+				EngineLoop.Frame();
+				GameSession.Click(refused.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+				// The clear button empties the option's text field.
+				screen.InputField.text = "1.00:00:00";
+				GameSession.Click(screen.transform.Find("ClearButton").GetComponent<Button>());
+				Assert.Equal(string.Empty, screen.InputField.text);
+
+				GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is LoginScreenController, 5f), "the back button did not return to the login screen");
+			}
+			finally
+			{
+				LogInAgain();
+			}
+		}
+			/// <summary>Runs the action and returns the errors and exceptions the game logged meanwhile.</summary>
+		static List<string> ErrorsLoggedDuring(Action action)
+		{
+			List<string> errors = new List<string>();
+			Application.LogCallback record = (text, stack, type) =>
+			{
+				if (type == LogType.Error || type == LogType.Exception) errors.Add(text);
+			};
+			Application.logMessageReceived += record;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Application.logMessageReceived -= record;
+			}
+			return errors;
+		}
+
+		[Fact]
+		public void LeavingTheGameSchedulesTheRemindersTheFirstSceneComputesFromThePlayersState()
+		{
+			GameSession.Start();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<LocalNotificationsManager>());
+			// The player leaves the game and comes back, as the host says: the reminders are scheduled
+			// (through the native bridge, which only an Android device has), then cancelled.
+			List<string> errors = ErrorsLoggedDuring(() =>
+			{
+				EngineLoop.SetApplicationFocus(false);
+				EngineLoop.SetApplicationFocus(true);
+				EngineLoop.Frame();
+			});
+			Assert.Empty(errors);
+		}
+
+		[Fact]
+		public void TheConnectionNoticeShowsWhileTheGameReconnectsAndHidesOnceLoggedIn()
+		{
+			GameSession.Start();
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<NetworkPerformanceManager>());
+			GameObject notice = GameObject.Find("RootCanvas").transform.Find("NetworkOverlay").gameObject;
+			Assert.False(notice.activeSelf);
+
+			// The server's game connection drops: the game reconnects and says so.
+			GameSession.Server.DropConnections();
+			Assert.True(GameSession.RunUntil(() => notice.activeSelf, 10f), "the connection notice did not show");
+			Assert.Equal("Reconnecting...", notice.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
+			Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && !notice.activeSelf, 30f), "the game did not reconnect");
+			// The reconnect keeps the player's data but not its chat rooms here: a fresh login gives the next
+			// tests their chat back.
+			LogInAgain();
+		}
+	
+
+		/// <summary>
+		/// Runs a debug option as its cell on the server debug screen does, while the player is logged in (the
+		/// screen itself is reached from the login screen, which cancels the login), and returns the dialog it shows.
+		/// </summary>
+		static BasicDialogController RunOption(string title, string argument)
+		{
+			DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith(title)).RunDebugOption(argument);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), title + " showed nothing");
+			BasicDialogController shown = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			GameSession.Click(shown.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			return shown;
+		}
+
+		[Fact]
+		public void TheDebugOptionsCheatsChangeThePlayerOnTheServerAndTheClient()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+
+			long gold = server.GetCurrency("soft_currency");
+			Assert.Equal("You were awarded 7 soft currency.", RunOption("Add Soft Currency", "7").DialogMessage.text);
+			Assert.Equal(gold + 7, server.GetCurrency("soft_currency"));
+			Assert.Equal(gold + 7, local.currency.getCurrency("soft_currency"));
+
+			int heroes = server.heroes.Count;
+			Assert.Equal("Success", RunOption("Award a Hero", "cleric_water 4 1").DialogTitleText.text);
+			Assert.Equal(heroes + 1, server.heroes.Count);
+			Assert.Equal(4, server.heroes.Last().stars);
+			Assert.True(GameSession.RunUntil(() => local.getAllHeroes().Count == heroes + 1, 5f), "the client did not get the hero");
+
+			int equipment = server.equipment.Count;
+			Assert.Equal("Success", RunOption("Grant Equipment Item", "helm_hp 2 epic").DialogTitleText.text);
+			Assert.Equal(equipment + 1, server.equipment.Count);
+			Assert.Equal(Messages.equipment.RxEquipment_Rarity.Epic, server.equipment.Last().rarity);
+
+			int jewels = server.jewels.Count;
+			Assert.Equal("Success", RunOption("Grant Jewel", "hpFlat 2").DialogTitleText.text);
+			Assert.Equal(jewels + 1, server.jewels.Count);
+			Assert.Equal(Messages.equipment.RxEquipment_JewelType.HP, server.jewels.Last().jewelType);
+
+			// Double XP runs for the minutes asked, which the HUD's banner counts down.
+			MainHUDController hud = StoreTests.Hud();
+			Assert.Equal("Success", RunOption("Add Double XP", "30").DialogTitleText.text);
+			Assert.True(GameSession.RunUntil(() => hud.eventBanner.activeSelf, 5f), "the double XP banner did not show");
+			Assert.StartsWith("Double XP! ", hud.eventBannerText.text);
+			lock (server)
+			{
+				server.perks.RemoveAll(p => p.perkType == Messages.account.RxAccount_PerkType.MissionXPIncrease);
+			}
+			GameSession.Server.Send(new Messages.account.RxAccount_PerksMessage { perks = server.perks });
+
+			// An equipment key the game data lacks is refused.
+			Assert.Equal("Error", RunOption("Grant Equipment Item", "no_such_item").DialogTitleText.text);
+			Assert.Equal(equipment + 1, server.equipment.Count);
+
+			// A debug time offset moves the game's clock on, which the debug overlay shows until it is set back
+			// (a few seconds: what the game times by its clock waits that long once it is set back).
+			Text offset = GameObject.Find("RootCanvas").transform.Find("DebugOverlay/TimeOffsetText").GetComponent<Text>();
+			Assert.Equal("Success", RunOption("Set time offset", "0:00:03").DialogTitleText.text);
+			Assert.True(GameSession.RunUntil(() => offset.gameObject.activeSelf, 10f), "the debug overlay did not show the offset");
+			Assert.StartsWith("debug time offset\n+00:00:03", offset.text);
+			RunOption("Set time offset", "0:00:00");
+			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
+		}
+	}
+}
