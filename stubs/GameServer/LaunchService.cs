@@ -202,7 +202,9 @@ namespace GameServer
 							{ "youtubeUrl", "https://youtube.game-studio.example" },
 							{ "twitchUrl", "https://twitch.game-studio.example" },
 							{ "googlePlayAppStoreId", "https://store.game-studio.example/app" },
-							{ "allowFriendGifting", m_player.allowFriendGifting }
+							{ "allowFriendGifting", m_player.allowFriendGifting },
+							// The English global chat has two channels beside the default one.
+							{ "chatChannelCount:en_us", 2 }
 						}
 					}
 				};

@@ -6,6 +6,7 @@ using Example;
 using GameServer;
 using Messages.equipment;
 using Messages.hero;
+using Messages.store;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -79,6 +80,48 @@ namespace Game.Tests
 			GameSession.Click(done.ConfirmButton);
 			EngineLoop.Frame();
 			Assert.Null(ScreenDirector.Director.currentDialog);
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void WithoutTheGoldForASwapAutoEquipOffersTheStoreInsteadOfItsConfirmAndNothingChanges()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == "a1500000000000000000000000000002");
+			EquipmentPanel panel = EquipmentTab(barracks);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem held = player.Equipment(new RxGukey("c1500000000000000000000000000005"));
+			int price = GameDataManager.getUnequipCostForEquipment(held.stars, held.level, false);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			ChangeGold(-spent);
+			try
+			{
+				// A free helm beats the held one; swapping it would cost more gold than the player has.
+				GameSession.Click(panel.autoEquipButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is AutoEquipConfirmDialogController, 10f), "the auto-equip proposal did not show");
+				AutoEquipConfirmDialogController dialog = (AutoEquipConfirmDialogController)ScreenDirector.Director.currentDialog;
+				EngineLoop.Frame();
+				AutoEquipConfirmItemCell helm = dialog.proposedEquipment.First(c => c.slot == RxEquipment_SlotType.helm);
+				Assert.True(helm.gameObject.activeSelf);
+				GameSession.Click(helm.swapButton);
+				Assert.False(dialog.confirmButton.gameObject.activeSelf);
+				Assert.True(dialog.undeadConfirmButton.gameObject.activeSelf);
+				GameSession.Click(dialog.undeadConfirmButton);
+				EngineLoop.Frame();
+				Assert.Equal(held.uniqueID, player.Hero(new RxGukey("a1500000000000000000000000000002")).equippedSlots.Single(s => s.slotType == RxEquipment_SlotType.helm).itemID);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				// Whatever the store shows is closed, then the proposal.
+				while (ScreenDirector.Director.currentDialog != null)
+				{
+					ScreenDialogController open = ScreenDirector.Director.currentDialog;
+					open.DialogDidCancel();
+					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != open, 5f), "a dialog did not close");
+				}
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
 			HeroTests.Back(barracks);
 		}
 
@@ -243,6 +286,46 @@ namespace Game.Tests
 			HeroTests.Back(barracks);
 		}
 
+		[Fact]
+		public void WithoutTheGoldToTakeAJewelOutItsUnequipCannotBeConfirmedAndTheJewelStays()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentDialogControllerV2 screen = HeroTests.OpenSlot(barracks, RxEquipment_SlotType.helm);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_EquipmentItem helm = player.Equipment(new RxGukey(PlainHelm));
+			GameSession.Click(HeroTests.InventoryCell(screen, PlainHelm));
+			EngineLoop.Frame();
+			ItemInfoViewJewelCell socket = screen.inventoryItemInfoView.jewelCells[0];
+			Jewel jewel = socket.jewel;
+			Assert.NotNull(jewel);
+			int price = GameDataManager.getUnequipCostForJewel(jewel.stars, jewel.level);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			ChangeGold(-spent);
+			try
+			{
+				// The unequip asks for the price, which the player cannot pay: its confirm cannot be tapped.
+				GameSession.Click(socket.unequipButton);
+				UnequipConfirmDialog confirm = Assert.IsType<UnequipConfirmDialog>(ScreenDirector.Director.currentDialog);
+				EngineLoop.Frame();
+				Assert.False(confirm.confirmButton.interactable);
+				GameSession.Click(confirm.confirmButton);
+				for (int i = 0; i < 5; i++) EngineLoop.Frame();
+				Assert.Same(confirm, ScreenDirector.Director.currentDialog);
+				Assert.Equal(helm.uniqueID, player.Jewel(jewel.uniqueID).equippedEquipmentID);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				GameSession.TapBesideDialog();
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
+			HeroTests.Back(screen);
+			HeroTests.Back(barracks);
+		}
+
 		/// <summary>The jewel picker's cell of the jewel, once the picker lists it.</summary>
 		static JewelScrollViewCell PickerCell(EquipmentDialogControllerV2 screen, RxGukey jewelId)
 		{
@@ -255,6 +338,331 @@ namespace Game.Tests
 			}, 10f), "the jewel picker does not list " + jewelId);
 			EngineLoop.Frame();
 			return cell;
+		}
+
+		[Fact]
+		public void AutoUpgradeRaisesEachWornPieceAndItsJewelsALevelForTheirPricesAndIsRefusedWithoutTheGold()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentPanel panel = EquipmentTab(barracks);
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem hero = player.Hero(new RxGukey(GearHero));
+			// What the hero wears and the jewels set in it, each a level up, priced by the game's tables.
+			var pieces = hero.equippedSlots.Select(s => player.Equipment(s.itemID)).ToList();
+			var jewels = pieces.SelectMany(p => p.jewelSlots).Select(s => player.Jewel(s.jewelID)).Where(j => j != null).ToList();
+			Assert.NotEmpty(pieces);
+			int price = pieces.Sum(p => GameDataManager.getUpgradeCostForEquipment(p.stars, p.level)) + jewels.Sum(j => GameDataManager.getUpgradeCostForJewel(j.stars, j.level, false));
+			var levels = pieces.Select(p => p.level).Concat(jewels.Select(j => j.level)).ToList();
+
+			// Refused: the gold is spent elsewhere while the proposal is open; nothing rises.
+			AutoUpgradeEquipmentAndJewelsConfirmDialogController dialog = OpenAutoUpgrade(panel, pieces);
+			long spent = player.GetCurrency("soft_currency") - (price - 1);
+			ChangeGold(-spent);
+			try
+			{
+				GameSession.Click(dialog.confirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the refusal was not answered");
+				BasicDialogController refused = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal(GameDataManager.getLocalizedString("equipment_inventory_auto_equip_failure_message"), refused.DialogMessage.text);
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+				Assert.Equal(levels, pieces.Select(p => p.level).Concat(jewels.Select(j => j.level)));
+				EngineLoop.Frame();
+				GameSession.Click(refused.ConfirmButton);
+				EngineLoop.Frame();
+				Assert.Same(dialog, ScreenDirector.Director.currentDialog);
+				GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<Button>());
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+			}
+			finally
+			{
+				ChangeGold(spent);
+			}
+
+			// With the gold: each piece and jewel rises a level for the sum of their prices.
+			long soft = player.GetCurrency("soft_currency");
+			dialog = OpenAutoUpgrade(panel, pieces);
+			Assert.True(dialog.confirmButton.interactable);
+			GameSession.Click(dialog.confirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the auto-upgrade was not answered");
+			BasicDialogController done = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal(GameDataManager.getLocalizedString("equipment_inventory_auto_upgrade_success_title"), done.DialogTitleText.text);
+			Assert.Equal(levels.Select(l => l + 1), pieces.Select(p => p.level).Concat(jewels.Select(j => j.level)));
+			Assert.All(pieces, p => Assert.Equal(p.level, ClientAccountData.LocalPlayer.getEquipmentByID(p.uniqueID).level));
+			Assert.All(jewels, j => Assert.Equal(j.level, ClientAccountData.LocalPlayer.getJewelByID(j.uniqueID).level));
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			EngineLoop.Frame();
+			GameSession.Click(done.ConfirmButton);
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			HeroTests.Back(barracks);
+		}
+
+		/// <summary>Taps the tab's auto-upgrade button and waits for the proposal, one upgrade for each worn piece.</summary>
+		static AutoUpgradeEquipmentAndJewelsConfirmDialogController OpenAutoUpgrade(EquipmentPanel panel, System.Collections.Generic.List<RxItem_EquipmentItem> pieces)
+		{
+			Assert.True(panel.autoUpgradeButton.gameObject.activeSelf);
+			GameSession.Click(panel.autoUpgradeButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is AutoUpgradeEquipmentAndJewelsConfirmDialogController, 10f), "the auto-upgrade proposal did not show");
+			var dialog = (AutoUpgradeEquipmentAndJewelsConfirmDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			Assert.Equal(pieces.Select(p => p.slotType).OrderBy(s => s), dialog.proposedEquipments.Where(c => c.gameObject.activeSelf).Select(c => c.slot).OrderBy(s => s));
+			Assert.All(dialog.proposedEquipments.Where(c => c.gameObject.activeSelf), c => Assert.True(c.upgradeButton.isOn));
+			return dialog;
+		}
+
+		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>
+		static void ChangeGold(long amount)
+		{
+			ChangeCurrency("soft_currency", amount);
+		}
+
+		static void ChangeCurrency(string key, long amount)
+		{
+			PlayerState player = GameSession.Server.Player;
+			Messages.currency.RxCurrency_Data data;
+			lock (player)
+			{
+				Assert.True(player.AlterCurrency(key, amount));
+				data = player.CurrencyData();
+			}
+			GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = data });
+			long held = player.GetCurrency(key);
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency(key) == held, 5f), "the game did not take the currency update");
+		}
+
+		[Fact]
+		public void WithTheEquipmentInventoryFullTheSummonOffersMoreSpaceWhichTheServerSellsForItsLevelsOffer()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			Messages.inventory.RxInventory_InventoryLevelRecord inventory = player.inventory.levels.First(l => l.itemType == "Equipment");
+			int level = inventory.inventoryLevel;
+			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "equipment_inventory_upgrade_" + (level + 1));
+			string currency = offer.price.currencyPairs[0].currencyKey;
+			long price = offer.price.currencyPairs[0].currencyAmount;
+			int limit = local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment);
+			var filler = FillEquipment();
+			try
+			{
+				int pieces = player.equipment.Count;
+				long paid = player.GetCurrency(currency);
+
+				// The equipment summon's button offers the next level of space instead of summoning.
+				var summon = OpenEquipmentSummon();
+				GameSession.Click(summon.summon1Button);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BuyInventoryCapacityDialogController, 5f), "no space was offered");
+				var buy = (BuyInventoryCapacityDialogController)ScreenDirector.Director.currentDialog;
+				EngineLoop.Frame();
+				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_equipment_title"), buy.dialogTitleText.text);
+				Assert.True(buy.buy0Button.gameObject.activeSelf);
+				Assert.False(buy.buy1Button.gameObject.activeSelf);
+				Assert.Contains(price.ToString(), buy.buy0Text.text);
+
+				GameSession.Click(buy.buy0Button);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the space was not sold");
+				BasicDialogController done = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				int added = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.equipmentInventoryData[level + 1], "addedCapacity");
+				Assert.Equal(level + 1, inventory.inventoryLevel);
+				Assert.Equal(limit + added, local.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment));
+				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_success_equipment_message", limit + added), done.DialogMessage.text);
+				Assert.Equal(paid - price, player.GetCurrency(currency));
+				Assert.Equal(paid - price, local.currency.getCurrency(currency));
+				Assert.Equal(pieces, player.equipment.Count);
+				EngineLoop.Frame();
+				GameSession.Click(done.ConfirmButton);
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				GameSession.Click(summon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				Unfill(filler);
+			}
+		}
+
+		[Fact]
+		public void WithoutTheGemsForMoreSpaceTheBuyDialogOffersTheStoreInsteadAndNothingIsSold()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			Messages.inventory.RxInventory_InventoryLevelRecord inventory = player.inventory.levels.First(l => l.itemType == "Equipment");
+			int level = inventory.inventoryLevel;
+			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "equipment_inventory_upgrade_" + (level + 1));
+			string currency = offer.price.currencyPairs[0].currencyKey;
+			long spent = player.GetCurrency(currency) - (offer.price.currencyPairs[0].currencyAmount - 1);
+			var filler = FillEquipment();
+			ChangeCurrency(currency, -spent);
+			try
+			{
+				var summon = OpenEquipmentSummon();
+				GameSession.Click(summon.summon1Button);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BuyInventoryCapacityDialogController, 5f), "no space was offered");
+				var buy = (BuyInventoryCapacityDialogController)ScreenDirector.Director.currentDialog;
+				EngineLoop.Frame();
+				// The buy button gives way to the one that sends the player to the store.
+				Assert.False(buy.buy0Button.gameObject.activeSelf);
+				Assert.True(buy.undeadBuy0Button.gameObject.activeSelf);
+				GameSession.Click(buy.undeadBuy0Button);
+				EngineLoop.Frame();
+				Assert.Equal(level, inventory.inventoryLevel);
+				Assert.Equal(offer.price.currencyPairs[0].currencyAmount - 1, player.GetCurrency(currency));
+				// Whatever the store shows is closed, then the dialog.
+				while (ScreenDirector.Director.currentDialog != null)
+				{
+					ScreenDialogController open = ScreenDirector.Director.currentDialog;
+					open.DialogDidCancel();
+					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != open, 5f), "a dialog did not close");
+				}
+				GameSession.Click(summon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				ChangeCurrency(currency, spent);
+				Unfill(filler);
+			}
+		}
+
+		/// <summary>
+		/// Fills the equipment inventory to its limit with swords, put in the server's state and told to the
+		/// game as loot is.
+		/// </summary>
+		static System.Collections.Generic.List<RxItem_EquipmentItem> FillEquipment()
+		{
+			PlayerState player = GameSession.Server.Player;
+			int limit = ClientAccountData.LocalPlayer.GetInventoryData().GetInventoryLimit(Messages.item.RxItem_InventoryType.Equipment);
+			var filler = Enumerable.Range(0, limit - InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment))
+				.Select(i => new RxItem_EquipmentItem { type = Messages.item.RxItem_InventoryType.Equipment, uniqueID = RxGukey.NewRandom(), quantity = 1, equipmentKey = "sword_power", setType = RxEquipment_SetType.power, statType = RxEquipment_StatType.powerFlat, slotType = RxEquipment_SlotType.weapon, stars = 1, level = 1, artifactKey = "", abilityKey = "" }).ToList();
+			lock (player) player.equipment.AddRange(filler);
+			foreach (RxItem_EquipmentItem sword in filler)
+			{
+				GameSession.Server.Send(new Messages.item.RxItem_AddMessage { itemJson = "{\"type\":\"Equipment\",\"uniqueID\":\"" + sword.uniqueID + "\",\"quantity\":1,\"equipmentKey\":\"sword_power\",\"artifactKey\":\"\",\"equippedHeroID\":\"\",\"level\":1,\"stars\":1,\"slotType\":\"weapon\",\"setType\":\"power\",\"rarity\":\"Normal\",\"statType\":\"powerFlat\"}" });
+			}
+			Assert.True(GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == limit, 5f), "the game did not take the swords");
+			return filler;
+		}
+
+		/// <summary>Takes the swords FillEquipment added away again.</summary>
+		static void Unfill(System.Collections.Generic.List<RxItem_EquipmentItem> filler)
+		{
+			PlayerState player = GameSession.Server.Player;
+			int count = InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment);
+			lock (player) player.equipment.RemoveAll(filler.Contains);
+			GameSession.Server.Send(new RxEquipment_ItemsRemovedMessage { itemIDs = filler.Select(e => e.uniqueID).ToList() });
+			GameSession.RunUntil(() => InventoryData.GetCurrentNumItems(Messages.item.RxItem_InventoryType.Equipment) == count - filler.Count, 5f);
+		}
+
+		/// <summary>The HUD's equipment summon button, and the summon screen it opens.</summary>
+		static Assets.Scripts.Game.Summon.ArtifactSummonScreenController OpenEquipmentSummon()
+		{
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+			EngineLoop.Frame();
+			return (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+		}
+
+		[Fact]
+		public void TheEquipmentSummonsShardsDialogSummonsASwordForTheSwordsShards()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			const string Shards = "equipment_shard_sword_power";
+			RxStore_OfferItem offer = player.offers.First(o => o.offerID == "summon_" + Shards);
+			long price = offer.price.currencyPairs[0].currencyAmount;
+			long shards = player.GetCurrency(Shards);
+			Assert.True(shards >= price);
+			int pieces = player.equipment.Count;
+
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "ArtifactSummon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.ArtifactSummonScreenController, 10f), "the equipment summon did not open");
+			EngineLoop.Frame();
+			var summon = (Assets.Scripts.Game.Summon.ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(summon.itemsPanel.equipmentShardButton.gameObject.activeSelf);
+
+			// The shards button lists the shards held, each against its summon's price.
+			GameSession.Click(summon.itemsPanel.equipmentShardButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EquipmentShardsDialogController, 5f), "the shards did not show");
+			var dialog = (EquipmentShardsDialogController)ScreenDirector.Director.currentDialog;
+			EquipmentShardsContentCell cell = null;
+			Assert.True(GameSession.RunUntil(() =>
+			{
+				var cells = dialog.scrollViewContentController.GetCells();
+				cell = cells == null ? null : cells.Cast<EquipmentShardsContentCell>().SingleOrDefault();
+				return cell != null;
+			}, 5f), "the shards dialog lists no shard");
+			Assert.Equal(GameDataManager.getLocalizedString("currency_" + Shards + "_singular"), cell.titleText.text);
+			Assert.Equal(shards + "/" + price, cell.quantityText.text);
+			Assert.True(cell.selectButton.interactable);
+
+			// Its select button summons with them: the shards paid, a sword rolled from the shards' table.
+			EngineLoop.Frame();
+			GameSession.Click(cell.selectButton);
+			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.GetCurrentItem() != null, 10f), "nothing summoned was shown");
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			Assert.Equal(pieces + 1, player.equipment.Count);
+			RxItem_EquipmentItem sword = player.equipment.Last();
+			Assert.Equal("sword_power", sword.equipmentKey);
+			Assert.Equal(sword.uniqueID, summon.resultsPanel.GetCurrentItem().uniqueID);
+			Assert.Equal(shards - price, player.GetCurrency(Shards));
+			Assert.Equal(shards - price, ClientAccountData.LocalPlayer.currency.getCurrency(Shards));
+
+			GameSession.Click(summon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+		}
+
+		[Fact]
+		public void QuittingABattleWithAnUnequippedHeroOffersItsEquipmentWhichTheDialogOpens()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			long energy = player.GetCurrency("energy");
+			try
+			{
+				// The first story node, launched with the saved team (whose heroes wear little).
+				var place = Object.FindObjectsOfType<StoryRegionController>().Single(c => c.storyKey == "story1");
+				GameSession.Click(place.riftOn);
+				var map = (Assets.Scripts.Game.WorldMapScreen.WorldMapScreenController)ScreenDirector.Director.currentScreen;
+				Assert.True(GameSession.RunUntil(() => map.storyRegionView.gameObject.activeSelf && map.storyRegionView.scrollView.GetCells() != null && map.storyRegionView.scrollView.GetCells().Count > 0, 10f), "the story region panel did not show its missions");
+				GameSession.Click(map.storyRegionView.scrollView.GetCells().First().button);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
+				var launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+				var teams = launch.GetComponentInChildren<TeamChooser>();
+				Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+				GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+				Character unequipped = launch.currentTeam.First(c => c != null && c.getEquipmentInSlot(RxEquipment_SlotType.boots) == null);
+				GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+
+				// The autoplay HUD's quit button loses the battle; the game over window names the first
+				// hero with an empty slot.
+				MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
+				EngineLoop.Frame();
+				GameSession.Click(combat.autoplayHUD.quitButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.NoEquipmentDialog, 30f), "no equipment hint; the dialog is " + ScreenDirector.Director.currentDialog);
+				var hint = (Assets.Scripts.Game.Combat.NoEquipmentDialog)ScreenDirector.Director.currentDialog;
+				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_title"), hint.DialogTitleText.text);
+				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_message", unequipped.localizedName), hint.DialogMessage.text);
+
+				// Its confirm ends the battle and opens the equipment screen on that hero.
+				EngineLoop.Frame();
+				GameSession.Click(hint.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Equipment" && ScreenDirector.Director.currentDialog == null, 30f), "the equipment screen did not open; the screen is " + GameSession.CurrentScreen);
+				var screen = (EquipmentDialogControllerV2)ScreenDirector.Director.currentScreen;
+				Assert.Same(unequipped, screen.characterContainer.character);
+				HeroTests.Back(screen);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f));
+			}
+			finally
+			{
+				lock (player) player.AlterCurrency("energy", energy - player.GetCurrency("energy"));
+			}
 		}
 
 		/// <summary>Taps the barracks' equipment tab.</summary>
