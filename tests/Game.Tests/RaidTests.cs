@@ -61,11 +61,14 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			Slider slider = (Slider)typeof(RaidAmountDialogController).GetField("amountSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
 			TMPro.TextMeshProUGUI battlesText = (TMPro.TextMeshProUGUI)typeof(RaidAmountDialogController).GetField("battlesText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
-			Assert.Equal(5f, slider.maxValue);
-			Assert.Equal("5", battlesText.text);
+			// (6 energy a battle, up to the raid perk's 5; earlier battles may have spent some energy.)
+			int most = (int)System.Math.Min(ClientAccountData.LocalPlayer.currency.getCurrency("energy") / 6, 5);
+			Assert.True(most >= battles, "too little energy for the raid");
+			Assert.Equal(most, slider.maxValue);
+			Assert.Equal(most.ToString(), battlesText.text);
 			// Dragging the slider updates the battles' count and their price (6 energy a battle).
 			TMPro.TextMeshProUGUI amountText = (TMPro.TextMeshProUGUI)typeof(RaidAmountDialogController).GetField("amountText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
-			Assert.Equal("<sprite name=energy> 30", amountText.text);
+			Assert.Equal("<sprite name=energy> " + (6 * most), amountText.text);
 			slider.value = battles;
 			Assert.Equal(battles.ToString(), battlesText.text);
 			Assert.Equal("<sprite name=energy> " + (6 * battles), amountText.text);
