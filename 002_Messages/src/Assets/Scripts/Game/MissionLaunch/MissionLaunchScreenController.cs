@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.MissionLaunch
             {
                 CheckRequirements(CheckRaidRequirements);
             });
-            arenaLaunchButton.GetComponentInChildren<TextMeshProUGUI>().text = GameDataManager.getLocalizedString("raid_currency_cost_button_label", "arenaCoin", 1);
+            arenaLaunchButton.GetComponentInChildren<TextMeshProUGUI>().text = GameDataManager.getLocalizedString("raid_currency_cost_button_label", "<sprite name=arenaCoin>", 1);
             arenaLaunchButton.onClick.AddListener(() =>
             {
                 CheckRequirements(LaunchMission);
