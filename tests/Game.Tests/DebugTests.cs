@@ -205,13 +205,14 @@ namespace Game.Tests
 			Assert.Equal(equipment + 1, server.equipment.Count);
 
 			// A debug time offset moves the game's clock on, which the debug overlay shows until it is set back
-			// (a few seconds: what the game times by its clock waits that long once it is set back).
+			// (a second: what the game times by its clock waits that long once it is set back, so the test waits too).
 			Text offset = GameObject.Find("RootCanvas").transform.Find("DebugOverlay/TimeOffsetText").GetComponent<Text>();
-			Assert.Equal("Success", RunOption("Set time offset", "0:00:03").DialogTitleText.text);
+			Assert.Equal("Success", RunOption("Set time offset", "0:00:01").DialogTitleText.text);
 			Assert.True(GameSession.RunUntil(() => offset.gameObject.activeSelf, 10f), "the debug overlay did not show the offset");
-			Assert.StartsWith("debug time offset\n+00:00:03", offset.text);
+			Assert.StartsWith("debug time offset\n+00:00:01", offset.text);
 			RunOption("Set time offset", "0:00:00");
 			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
+			GameSession.RunUntil(() => false, 1.5f);
 		}
 	}
 }
