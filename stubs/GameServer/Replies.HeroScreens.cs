@@ -1,6 +1,6 @@
 // The server's answers for the hero screens beside the barracks' info and equipment: the players'
-// ratings of a hero and the player's own vote, a player's heroes (a visit to their barracks) and the
-// rank-up of a hero.
+// ratings of a hero and the player's own vote, a player's heroes (a visit to their barracks), the
+// rank-up of a hero and its ascension (its awakening, then each stat's).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -163,6 +163,89 @@ namespace GameServer
 				if (heroRow != null && GameTables.Number(heroRow, "ability" + (i + 1) + "upgrades" + (hero.isAscended ? "A" : "")) > hero.abilityUpgradeCount[i]) return false;
 			}
 			return true;
+		}
+	
+		/// <summary>
+		/// With no stat, the awakening of a hero that has an ascended form, for the first row of its ascension
+		/// cost table (AscensionPanel); with a stat, a level more of that stat's ascension for an ascended hero,
+		/// below the stat's top in the ascension data and the player's ascension level perk, for the row of the
+		/// level it reaches (ScrollViewCellStatAscension).
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxHero_AscendStatRequest request)
+		{
+			RxItem_HeroItem hero = m_player.Hero(request.heroId);
+			Dictionary<string, string> row = hero == null ? null : m_tables.Row("heroes", hero.heroKey);
+			if (hero == null || row == null)
+			{
+				yield return Failed<RxHero_AscendStatResponse>("error_no_such_hero");
+				yield break;
+			}
+			string stat = string.IsNullOrEmpty(request.stat) ? null : request.stat;
+			int level = 0;
+			RxFloatProperty count = null;
+			if (stat == null)
+			{
+				if (hero.isAscended || string.IsNullOrEmpty(row["ascendedXmlName"]))
+				{
+					yield return Failed<RxHero_AscendStatResponse>("error_cannot_ascend");
+					yield break;
+				}
+			}
+			else
+			{
+				Dictionary<string, string> data = m_tables.Rows("hero_ascension_data").FirstOrDefault(r => r["statType"] == stat);
+				count = hero.statAscensionCount.FirstOrDefault(c => c.key == stat);
+				level = count == null ? 0 : (int)count.value;
+				if (!hero.isAscended || data == null)
+				{
+					yield return Failed<RxHero_AscendStatResponse>("error_cannot_ascend");
+					yield break;
+				}
+				if (level >= GameTables.Number(data, "maxLevel") || level >= PerkData(RxAccount_PerkType.MaxAscensionLevel))
+				{
+					yield return Failed<RxHero_AscendStatResponse>("error_max_level");
+					yield break;
+				}
+				level++;
+			}
+			List<Dictionary<string, string>> costs = m_tables.Group("hero_ascension_costs", row["ascensionCostTable"]);
+			if (level >= costs.Count)
+			{
+				yield return Failed<RxHero_AscendStatResponse>("error_max_level");
+				yield break;
+			}
+			List<Messages.currency.RxCurrency_Pair> price = costs[level]["cost"].Split(',').Select(p => p.Trim().Split(' '))
+				.Select(p => new Messages.currency.RxCurrency_Pair { currencyAmount = long.Parse(p[0], CultureInfo.InvariantCulture), currencyKey = p[1] }).ToList();
+			if (!m_player.CanAfford(price))
+			{
+				yield return Failed<RxHero_AscendStatResponse>("error_not_enough_currency");
+				yield break;
+			}
+			m_player.Pay(price);
+
+			if (stat == null)
+			{
+				hero.isAscended = true;
+			}
+			else
+			{
+				if (count == null)
+				{
+					count = new RxFloatProperty { key = stat };
+					hero.statAscensionCount.Add(count);
+				}
+				count.value = level;
+			}
+			yield return new RxHero_UpdateMessage { hero = hero };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxHero_AscendStatResponse { success = true, hero = hero };
+		}
+
+		/// <summary>The sum of the player's perk's mods (PerkManager.getPerkData), none expiring here.</summary>
+		float PerkData(RxAccount_PerkType type)
+		{
+			RxAccount_Perk perk = m_player.perks.FirstOrDefault(p => p.perkType == type);
+			return perk == null ? 0 : perk.mods.Sum(m => m.data);
 		}
 	}
 }

@@ -26,6 +26,8 @@ namespace Game.Tests
 		const string Knight = "knight_nature";
 		// Brannoc ascended, at the top of six stars.
 		const string RankedKnight = "a100000000000000000000000000000a";
+		// Brannoc, who can ascend.
+		const string AscendingKnight = "a1000000000000000000000000000009";
 		[Fact]
 		public void AHeroOfTheCollectionOpensItsInfo()
 		{
@@ -264,6 +266,179 @@ namespace Game.Tests
 
 			HeroTests.Back(fusion);
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+		}
+
+		[Fact]
+		public void TheAwakenButtonAscendsAHeroForItsCostAndShowsItAscended()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem target;
+			long soft;
+			lock (player)
+			{
+				target = player.Hero(new RxGukey(AscendingKnight));
+				soft = player.GetCurrency("soft_currency");
+			}
+			Assert.False(target.isAscended);
+			long price = GameDataManager.getCurrencyPairsFromString((string)GameDataManager.statAscensionCosts["standard"][0]["cost"]).Single(p => p.currencyKey == "soft_currency").currencyAmount;
+
+			// The ascension tab offers the hero's awakening; its button ascends the hero.
+			Character hero = HeroTests.ShowHero(barracks, c => c.uniqueID == target.uniqueID);
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList.First(t => t.tabData == "ascension"));
+			AscensionBasePanel ascension = barracks.tabButtonGroup.CurrentlySelectedTabButton.tabContentObject.GetComponent<AscensionBasePanel>();
+			AscensionPanel awaken = ascension.ascensionPanel;
+			Assert.True(awaken.gameObject.activeInHierarchy);
+			Assert.True(awaken.awakenButton.gameObject.activeSelf);
+			Assert.True(awaken.awakenButton.interactable);
+			Assert.Equal(GameDataManager.getLocalizedString(hero.getName(true, false)), awaken.ascendsTo.text);
+			Assert.True(awaken.abilityPanel.gameObject.activeSelf);
+			AssertNoRawKeys(awaken);
+			GameSession.Click(awaken.awakenButton);
+
+			// The server ascends the hero for the cost table's first row; the ascension screen shows it.
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "HeroAscend", 10f), "the ascension screen did not show; the screen is " + GameSession.CurrentScreen);
+			AscensionCompleteController complete = (AscensionCompleteController)ScreenDirector.Director.currentScreen;
+			Assert.True(target.isAscended);
+			Assert.True(hero.isAscended);
+			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+			Assert.Equal(GameDataManager.getLocalizedString("heroname_knight_water_water_a"), complete.heroInfo.characterNameText.text);
+			Assert.Equal(hero.abilities[2].name, complete.ascensionAbility.abilityNameText.text);
+			AssertNoRawKeys(complete.heroInfo);
+
+			HeroTests.Back(complete);
+			Assert.Same(barracks, ScreenDirector.Director.currentScreen);
+			// The ascended hero's ascension tab now offers the ascension of its stats.
+			Assert.True(ascension.statAscensionPanel.gameObject.activeInHierarchy);
+			Assert.False(ascension.ascensionPanel.gameObject.activeSelf);
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList[0]);
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
+		public void AGuildMembersAscendButtonRaisesAStatForTheCostOfItsNextLevel()
+		{
+			Messages.guild.RxGuild guild = GuildTests.JoinSuggestedGuild();
+			try
+			{
+				BarracksScreenController barracks = HeroTests.OpenBarracks();
+				PlayerState player = GameSession.Server.Player;
+				RxItem_HeroItem target;
+				long soft;
+				lock (player)
+				{
+					target = player.Hero(new RxGukey(RankedKnight));
+					soft = player.GetCurrency("soft_currency");
+				}
+				ScrollViewCellStatAscension cell = OpenStatAscension(barracks, target, Character.StatType.Power);
+				Character hero = ClientAccountData.LocalPlayer.getHeroByID(target.uniqueID);
+				int level = hero.getAscensionLevelForStat(Character.StatType.Power);
+				long price = GameDataManager.getCurrencyPairsFromString((string)GameDataManager.statAscensionCosts["standard"][level + 1]["cost"]).Single(p => p.currencyKey == "soft_currency").currencyAmount;
+				Assert.True(cell.ascendButton.gameObject.activeSelf);
+				Assert.False(cell.undeadAscendButton.gameObject.activeSelf);
+				AssertNoRawKeys(cell);
+				GameSession.Click(cell.ascendButton);
+
+				Assert.True(GameSession.RunUntil(() => hero.getAscensionLevelForStat(Character.StatType.Power) == level + 1, 10f), "the stat did not ascend");
+				Assert.Equal(level + 1, target.statAscensionCount.Single(c => c.key == "power").value);
+				Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
+				Assert.Equal(GameDataManager.getLocalizedString("ascension_stat_name", GameDataManager.getLocalizedString("statname_Power"), level + 1, 4, 4), cell.statNameText.text);
+				Assert.Null(ScreenDirector.Director.currentDialog);
+
+				GameSession.Click(barracks.tabButtonGroup.tabButtonList[0]);
+				HeroTests.Back(barracks);
+			}
+			finally
+			{
+				LeaveGuild(guild);
+			}
+		}
+
+		[Fact]
+		public void WithoutTheMaterialsForAStatsNextLevelTheGameSaysSoAndNothingIsSpent()
+		{
+			Messages.guild.RxGuild guild = GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			long spent = 0;
+			try
+			{
+				BarracksScreenController barracks = HeroTests.OpenBarracks();
+				RxItem_HeroItem target;
+				lock (player) target = player.Hero(new RxGukey(RankedKnight));
+				Character hero = ClientAccountData.LocalPlayer.getHeroByID(target.uniqueID);
+				int level = hero.getAscensionLevelForStat(Character.StatType.Armor);
+				long price = GameDataManager.getCurrencyPairsFromString((string)GameDataManager.statAscensionCosts["standard"][level + 1]["cost"]).Single(p => p.currencyKey == "soft_currency").currencyAmount;
+				// The player's gold is spent elsewhere, down to one short of the next level.
+				spent = player.GetCurrency("soft_currency") - (price - 1);
+				ChangeGold(-spent);
+
+				ScrollViewCellStatAscension cell = OpenStatAscension(barracks, target, Character.StatType.Armor);
+				Assert.False(cell.ascendButton.gameObject.activeSelf);
+				Assert.True(cell.undeadAscendButton.gameObject.activeSelf);
+				GameSession.Click(cell.undeadAscendButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 5f), "no dialog showed");
+				BasicDialogController dialog = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal(GameDataManager.getLocalizedString("ascension_stat_insufficient_materials_title"), dialog.DialogTitleText.text);
+				Assert.Equal(GameDataManager.getLocalizedString("ascension_stat_insufficient_materials_message"), dialog.DialogMessage.text);
+				AssertNoRawKeys(dialog);
+				EngineLoop.Frame();
+				GameSession.Click(dialog.ConfirmButton);
+				EngineLoop.Frame();
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				Assert.Equal(level, hero.getAscensionLevelForStat(Character.StatType.Armor));
+				Assert.Equal(price - 1, player.GetCurrency("soft_currency"));
+
+				GameSession.Click(barracks.tabButtonGroup.tabButtonList[0]);
+				HeroTests.Back(barracks);
+			}
+			finally
+			{
+				if (spent > 0) ChangeGold(spent);
+				LeaveGuild(guild);
+			}
+		}
+
+		/// <summary>Shows the hero's ascension tab and taps the stat's cell, which opens its materials and ascend button.</summary>
+		static ScrollViewCellStatAscension OpenStatAscension(BarracksScreenController barracks, RxItem_HeroItem target, Character.StatType stat)
+		{
+			HeroTests.ShowHero(barracks, c => c.uniqueID == target.uniqueID);
+			GameSession.Click(barracks.tabButtonGroup.tabButtonList.First(t => t.tabData == "ascension"));
+			StatAscensionPanel panel = barracks.tabButtonGroup.CurrentlySelectedTabButton.tabContentObject.GetComponent<AscensionBasePanel>().statAscensionPanel;
+			Assert.True(panel.gameObject.activeInHierarchy);
+			List<ScrollViewCellStatAscension> cells = null;
+			Assert.True(GameSession.RunUntil(() => (cells = panel.scrollView.GetCells()?.Cast<ScrollViewCellStatAscension>().ToList()) != null && cells.Count == 6, 5f), "the stats are not listed");
+			int index = new[] { Character.StatType.Power, Character.StatType.HP, Character.StatType.Armor, Character.StatType.Amp, Character.StatType.Aim, Character.StatType.Dodge }.ToList().IndexOf(stat);
+			GameSession.Click(cells[index]);
+			return cells[index];
+		}
+
+		/// <summary>Leaves the guild from its hall, if the player is still in it.</summary>
+		static void LeaveGuild(Messages.guild.RxGuild guild)
+		{
+			while (ScreenDirector.Director.currentDialog != null) ScreenDirector.Director.PopDialog();
+			while (GameSession.CurrentScreen != Program.WorldMapScreenKey) ScreenDirector.Director.currentScreen.OnBackButtonClicked();
+			if (ClientAccountData.LocalPlayer.HasGuild)
+			{
+				GuildTests.OpenHall();
+				GuildTests.LeaveGuild();
+			}
+		}
+
+		/// <summary>Changes the player's gold on the server, which tells the game as it does after a purchase.</summary>
+		static void ChangeGold(long amount)
+		{
+			PlayerState player = GameSession.Server.Player;
+			Messages.currency.RxCurrency_Data data;
+			lock (player)
+			{
+				Assert.True(player.AlterCurrency("soft_currency", amount));
+				data = player.CurrencyData();
+			}
+			GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = data });
+			long gold = player.GetCurrency("soft_currency");
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == gold, 5f), "the game did not take the gold update");
 		}
 
 		/// <summary>A part of a view that a private field holds: its placeholder, named after the field.</summary>

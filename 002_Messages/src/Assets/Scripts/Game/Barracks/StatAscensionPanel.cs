@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Barracks
             if (contributeButton.NonNull())
             {
                 contributeButton.NullSafeSetActive(false);
-                contributeButton.GetComponentInChildren<TextMeshProUGUI>().text = GameDataManager.getLocalizedString("stat_ascension_contribute_has_guild");
+                contributeButton.GetComponentInChildren<TextMeshProUGUI>(true).text = GameDataManager.getLocalizedString("stat_ascension_contribute_has_guild");
                 // The guild is checked again at click time because membership can change after the
                 // buttons were set up.
                 contributeButton.onClick.AddListener(() =>
@@ -78,7 +78,7 @@ namespace Assets.Scripts.Game.Barracks
             if (joinGuildButton.NonNull())
             {
                 joinGuildButton.NullSafeSetActive(false);
-                joinGuildButton.GetComponentInChildren<TextMeshProUGUI>().text = GameDataManager.getLocalizedString("stat_ascension_contribute_no_guild");
+                joinGuildButton.GetComponentInChildren<TextMeshProUGUI>(true).text = GameDataManager.getLocalizedString("stat_ascension_contribute_no_guild");
                 joinGuildButton.onClick.AddListener(() => 
                 {
                     if (ClientAccountData.LocalPlayer.guildData == null)
