@@ -265,7 +265,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxHero_GetHeroCollectionRequest request)
 		{
-			return new RxHero_GetHeroCollectionResponse { success = true, heroCollectionString = Collection(m_player.heroes.Select(h => h.heroKey)), unseenHeroCollectionString = Collection(m_player.unseenHeroes) };
+			return new RxHero_GetHeroCollectionResponse { success = true, heroCollectionString = Collection(m_player.heroes.SelectMany(h => h.isAscended ? new[] { h.heroKey, m_tables.Row("heroes", h.heroKey)["ascendedXmlName"] } : new[] { h.heroKey })), unseenHeroCollectionString = Collection(m_player.unseenHeroes) };
 		}
 
 		/// <summary>Hero keys as the client keeps them: ",a,b," (ClientAccountData.isHeroInCollection), or empty.</summary>

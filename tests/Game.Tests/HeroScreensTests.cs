@@ -179,6 +179,8 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("hero_collection_show_ascended"), collection.showAscendedText.text);
 			int count = CollectionCells(collection).Count;
 
+			// The player's ascended Brannoc is collected in his ascended form.
+			Assert.True(ClientAccountData.LocalPlayer.isHeroInCollection("knight_water_a"));
 			GameSession.Click(toggle);
 			Assert.Equal(GameDataManager.getLocalizedString("hero_collection_show_base"), collection.showAscendedText.text);
 			Assert.Equal(count, CollectionCells(collection).Count);
