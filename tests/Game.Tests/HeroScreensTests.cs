@@ -402,6 +402,64 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheSummonScreensShardButtonSummonsAHeroWhoseShardsThePlayerHolds()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			long shards, otherShards;
+			int heroes;
+			lock (player)
+			{
+				shards = player.GetCurrency("shard_cleric_water");
+				otherShards = player.GetCurrency("shard_pistoleer_fire");
+				heroes = player.heroes.Count;
+			}
+			long price = player.offers.First(o => o.offerID == "summon_shard_cleric_water").price.currencyPairs[0].currencyAmount;
+			Assert.True(shards >= price);
+
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "Summon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.SummonScreenController, 10f), "the summon screen did not open");
+			Assets.Scripts.Game.Summon.SummonScreenController summon = (Assets.Scripts.Game.Summon.SummonScreenController)ScreenDirector.Director.currentScreen;
+			EngineLoop.Frame();
+
+			// The shard button lists the heroes whose shards the player holds, those ready to summon first.
+			Assert.True(summon.itemsPanel.heroShardButton.gameObject.activeSelf);
+			GameSession.Click(summon.itemsPanel.heroShardButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is HeroShardsDialogController, 5f), "the shards did not open");
+			HeroShardsDialogController dialog = (HeroShardsDialogController)ScreenDirector.Director.currentDialog;
+			List<HeroShardsContentCell> cells = null;
+			Assert.True(GameSession.RunUntil(() => (cells = dialog.scrollViewContentController.GetCells()?.Cast<HeroShardsContentCell>().ToList()) != null && cells.Count == 2, 5f), "the shards are not listed");
+			Assert.Equal(GameDataManager.getLocalizedString("currency_shard_cleric_water_singular"), cells[0].titleText.text);
+			Assert.Equal(GameDataManager.getLocalizedString("summon_shard_quantity", shards, price), cells[0].quantityText.text);
+			Assert.True(cells[0].selectButton.interactable);
+			// Too few shards: the game offers no summon.
+			Assert.Equal(GameDataManager.getLocalizedString("currency_shard_pistoleer_fire_singular"), cells[1].titleText.text);
+			Assert.False(cells[1].selectButton.interactable);
+			AssertNoRawKeys(dialog);
+
+			// The ready hero's button closes the shards and summons the hero for them.
+			GameSession.Click(cells[0].selectButton);
+			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.heroNameText.text != "", 10f), "no summoned hero was shown");
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			RxItem_HeroItem hero;
+			lock (player)
+			{
+				Assert.Equal(heroes + 1, player.heroes.Count);
+				hero = player.heroes.Last();
+				Assert.Equal(shards - price, player.GetCurrency("shard_cleric_water"));
+				Assert.Equal(otherShards, player.GetCurrency("shard_pistoleer_fire"));
+			}
+			Assert.Equal("cleric_water", hero.heroKey);
+			Assert.Equal(GameDataManager.getLocalizedString("heroname_cleric_water"), summon.resultsPanel.heroNameText.text);
+			Assert.NotNull(ClientAccountData.LocalPlayer.getHeroByID(hero.uniqueID));
+			Assert.Equal(shards - price, ClientAccountData.LocalPlayer.currency.getCurrency("shard_cleric_water"));
+
+			GameSession.Click(summon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+		}
+
 		/// <summary>Shows the hero's ascension tab and taps the stat's cell, which opens its materials and ascend button.</summary>
 		static ScrollViewCellStatAscension OpenStatAscension(BarracksScreenController barracks, RxItem_HeroItem target, Character.StatType stat)
 		{
