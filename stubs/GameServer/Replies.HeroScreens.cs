@@ -1,6 +1,6 @@
 // The server's answers for the hero screens beside the barracks' info and equipment: the players'
 // ratings of a hero and the player's own vote, a player's heroes (a visit to their barracks), the
-// rank-up of a hero and its ascension (its awakening, then each stat's).
+// rank-up of a hero, its ascension (its awakening, then each stat's) and the reserve barracks.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -246,6 +246,17 @@ namespace GameServer
 		{
 			RxAccount_Perk perk = m_player.perks.FirstOrDefault(p => p.perkType == type);
 			return perk == null ? 0 : perk.mods.Sum(m => m.data);
+		}
+	
+		/// <summary>The heroes the player keeps in the reserve, with the items they wear, which the login leaves out.</summary>
+		IEnumerable<RxNetMessageBase> On(RxHero_LoadReserveBarracksRequest request)
+		{
+			List<RxItem_HeroItem> reserve = m_player.heroes.Where(h => !h.isActive).ToList();
+			List<RxItem_EquipmentItem> equipment = reserve.SelectMany(h => h.equippedSlots).Select(slot => m_player.Equipment(slot.itemID)).Where(e => e != null).ToList();
+			yield return new RxHero_BatchUpdateMessage { heros = reserve };
+			yield return new RxEquipment_BatchUpdateMessage { updatedEquipmentBatch = equipment };
+			yield return new RxEquipment_BatchJewelUpdateMessage { updatedJewelBatch = equipment.SelectMany(e => e.jewelSlots).Select(j => m_player.Jewel(j.jewelID)).Where(j => j != null).ToList() };
+			yield return new RxHero_LoadReserveBarracksResponse { success = true };
 		}
 	}
 }

@@ -172,7 +172,8 @@ namespace GameServer
 
 		IEnumerable<RxNetMessageBase> On(RxHero_HeroLoginDataRequest request)
 		{
-			yield return new RxHero_BatchUpdateMessage { heros = m_player.heroes };
+			// The heroes in the reserve come with the reserve barracks (RxHero_LoadReserveBarracksRequest).
+			yield return new RxHero_BatchUpdateMessage { heros = m_player.heroes.Where(h => h.isActive).ToList() };
 			yield return new RxHero_HeroLoginDataResponse { success = true, teams = m_player.teams };
 		}
 

@@ -460,6 +460,65 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
 		}
 
+		[Fact]
+		public void TheReserveBarracksMoveAHeroToTheReserveAndBack()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			PlayerState player = GameSession.Server.Player;
+			RxItem_HeroItem reserved, moved;
+			lock (player)
+			{
+				reserved = player.heroes.Single(h => !h.isActive);
+				moved = player.Hero(new RxGukey(AscendingKnight));
+			}
+			Assert.True(moved.isActive);
+
+			// The barracks' reserve button opens the reserve barracks, which loads the heroes kept there.
+			GameSession.Click(barracks.transform.Find("ReserveBarracksButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ReserveBarracks", 10f), "the reserve barracks did not open; the screen is " + GameSession.CurrentScreen);
+			Assets.Scripts.Game.ReserveBarracks.ReserveBarracksScreenController reserve = (Assets.Scripts.Game.ReserveBarracks.ReserveBarracksScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => Listed(reserve.inactiveChooser).Contains(reserved.uniqueID) && Listed(reserve.activeChooser).Count == ClientAccountData.LocalPlayer.getAllHeroes().Count, 10f), "the lists do not show the heroes: " + Listed(reserve.activeChooser).Count);
+			Assert.Contains(moved.uniqueID, Listed(reserve.activeChooser));
+			Assert.DoesNotContain(reserved.uniqueID, Listed(reserve.activeChooser));
+			Assert.Equal(GameDataManager.getLocalizedString("reserve_barracks_inactive_hero_count", 1, 30), reserve.inactiveChooser.heroCountText.text);
+			Assert.False(reserve.deactivateButton.gameObject.activeSelf);
+
+			// A hero chosen in the active list goes to the reserve.
+			GameSession.Click(Cell(reserve.activeChooser, moved.uniqueID));
+			Assert.True(reserve.deactivateButton.gameObject.activeSelf);
+			GameSession.Click(reserve.deactivateButton);
+			Assert.True(GameSession.RunUntil(() => Listed(reserve.inactiveChooser).Contains(moved.uniqueID), 10f), "the hero did not go to the reserve");
+			Assert.False(moved.isActive);
+			Assert.DoesNotContain(moved.uniqueID, Listed(reserve.activeChooser));
+			Assert.Null(ClientAccountData.LocalPlayer.getAllHeroes().FirstOrDefault(c => c.uniqueID == moved.uniqueID));
+			Assert.Equal(GameDataManager.getLocalizedString("reserve_barracks_inactive_hero_count", 2, 30), reserve.inactiveChooser.heroCountText.text);
+
+			// Chosen in the reserve, it comes back.
+			GameSession.Click(Cell(reserve.inactiveChooser, moved.uniqueID));
+			Assert.True(reserve.activateButton.gameObject.activeSelf);
+			GameSession.Click(reserve.activateButton);
+			Assert.True(GameSession.RunUntil(() => Listed(reserve.activeChooser).Contains(moved.uniqueID), 10f), "the hero did not come back");
+			Assert.True(moved.isActive);
+			Assert.False(reserved.isActive);
+			Assert.DoesNotContain(moved.uniqueID, Listed(reserve.inactiveChooser));
+
+			HeroTests.Back(reserve);
+			Assert.Same(barracks, ScreenDirector.Director.currentScreen);
+			HeroTests.Back(barracks);
+		}
+
+		/// <summary>The ids of the heroes a chooser lists.</summary>
+		static List<RxGukey> Listed(CharacterChooserScrollViewController chooser)
+		{
+			var cells = chooser.scrollView.GetCells();
+			return cells == null ? new List<RxGukey>() : cells.Cast<CharacterChooserScrollViewContentCell>().Where(c => c.characterPortraitContainer.character != null).Select(c => c.characterPortraitContainer.character.uniqueID).ToList();
+		}
+
+		static CharacterChooserScrollViewContentCell Cell(CharacterChooserScrollViewController chooser, RxGukey id)
+		{
+			return chooser.scrollView.GetCells().Cast<CharacterChooserScrollViewContentCell>().First(c => c.characterPortraitContainer.character != null && c.characterPortraitContainer.character.uniqueID == id);
+		}
+
 		/// <summary>Shows the hero's ascension tab and taps the stat's cell, which opens its materials and ascend button.</summary>
 		static ScrollViewCellStatAscension OpenStatAscension(BarracksScreenController barracks, RxItem_HeroItem target, Character.StatType stat)
 		{
