@@ -1,6 +1,7 @@
 // The server's answers for the hero screens beside the barracks' info and equipment: the players'
 // ratings of a hero and the player's own vote, a player's heroes (a visit to their barracks), the
-// rank-up of a hero, its ascension (its awakening, then each stat's) and the reserve barracks.
+// rank-up of a hero, its ascension (its awakening, then each stat's), the reserve barracks and the
+// crafting of a hero by its recipe.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -9,6 +10,7 @@ using Messages.@base;
 using Messages.account;
 using Messages.equipment;
 using Messages.hero;
+using Messages.inventory;
 using Messages.item;
 using Messages.store;
 
@@ -257,6 +259,72 @@ namespace GameServer
 			yield return new RxEquipment_BatchUpdateMessage { updatedEquipmentBatch = equipment };
 			yield return new RxEquipment_BatchJewelUpdateMessage { updatedJewelBatch = equipment.SelectMany(e => e.jewelSlots).Select(j => m_player.Jewel(j.jewelID)).Where(j => j != null).ToList() };
 			yield return new RxHero_LoadReserveBarracksResponse { success = true };
+		}
+	
+		/// <summary>
+		/// A hero made by its recipe (the game data's hero crafting table): the player's heroes given, one a
+		/// needed hero in the recipe's order, each of that hero at least of the needed stars and level (its
+		/// ascension too where needed; Character.meetsOrExceedsTemplate) and not locked, are used up with the
+		/// recipe's gold, for the recipe's hero.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxInventory_CraftHeroRequest request)
+		{
+			Dictionary<string, string> recipe = m_tables.Row("hero_crafting", request.recipeID ?? "");
+			if (recipe == null)
+			{
+				yield return Failed<RxInventory_CraftHeroResponse>("error_no_such_recipe");
+				yield break;
+			}
+			List<string[]> needed = Enumerable.Range(1, 4).Select(i => recipe["hero" + i]).Where(h => h.Length > 0).Select(h => h.Split(' ')).ToList();
+			List<RxItem_HeroItem> heroes = request.heroIDs.Select(id => m_player.Hero(id)).ToList();
+			if (heroes.Count != needed.Count || heroes.Contains(null) || heroes.Distinct().Count() != heroes.Count
+				|| heroes.Where((h, i) => !h.isActive || h.isLocked || !MeetsTemplate(h, needed[i])).Any())
+			{
+				yield return Failed<RxInventory_CraftHeroResponse>("error_missing_recipe_heroes");
+				yield break;
+			}
+			List<Messages.currency.RxCurrency_Pair> price = new List<Messages.currency.RxCurrency_Pair> { new Messages.currency.RxCurrency_Pair { currencyKey = "soft_currency", currencyAmount = GameTables.Number(recipe, "cost") } };
+			if (!m_player.CanAfford(price))
+			{
+				yield return Failed<RxInventory_CraftHeroResponse>("error_not_enough_currency");
+				yield break;
+			}
+			m_player.Pay(price);
+
+			foreach (RxItem_HeroItem hero in heroes)
+			{
+				m_player.heroes.Remove(hero);
+				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(hero.uniqueID);
+				yield return new RxHero_RemovedMessage { uniqueID = hero.uniqueID };
+			}
+			// The recipe's hero as its string says: key, stars, level, ascended (Character.factoryFromHeroString).
+			string[] output = recipe["output_hero"].Split(' ');
+			int stars = int.Parse(output[1], CultureInfo.InvariantCulture);
+			RxItem_HeroItem made = DataBinder.Fill(new RxItem_HeroItem
+			{
+				type = RxItem_InventoryType.Hero,
+				uniqueID = RxGukey.NewRandom(),
+				quantity = 1,
+				heroKey = output[0],
+				stars = stars,
+				xp = XpRequired(int.Parse(output[2], CultureInfo.InvariantCulture), stars),
+				isAscended = output[3] == "true",
+				rank = output.Length >= 5 ? int.Parse(output[4], CultureInfo.InvariantCulture) : 1,
+				isActive = true
+			});
+			m_player.heroes.Add(made);
+			yield return new RxItem_AddMessage { itemJson = HeroJson(made) };
+			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			yield return new RxInventory_CraftHeroResponse { success = true };
+		}
+
+		/// <summary>Whether a hero is at least the hero a recipe's string names (Character.meetsOrExceedsTemplate).</summary>
+		bool MeetsTemplate(RxItem_HeroItem hero, string[] template)
+		{
+			int stars = int.Parse(template[1], CultureInfo.InvariantCulture);
+			if (hero.heroKey != template[0] || hero.stars < stars) return false;
+			if (hero.stars == stars && Level(hero) < int.Parse(template[2], CultureInfo.InvariantCulture)) return false;
+			return template[3] != "true" || hero.isAscended;
 		}
 	}
 }

@@ -507,6 +507,73 @@ namespace Game.Tests
 			HeroTests.Back(barracks);
 		}
 
+		[Fact]
+		public void ARecipeBesideTheSummonsCraftsItsHeroFromTheHeroesItNeeds()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			List<RxItem_HeroItem> needed;
+			long soft;
+			int heroes;
+			lock (player)
+			{
+				needed = new[] { "goblin_fire", "goblin_nature" }.Select(key => player.heroes.First(h => h.heroKey == key)).ToList();
+				soft = player.GetCurrency("soft_currency");
+				heroes = player.heroes.Count;
+			}
+			Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipe recipe = GameDataManager.heroCraftingRecipes.Single(r => r.recipeID == "craft_knight_water");
+
+			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "Summon");
+			GameSession.Click(summonButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is Assets.Scripts.Game.Summon.SummonScreenController, 10f), "the summon screen did not open");
+			Assets.Scripts.Game.Summon.SummonScreenController summon = (Assets.Scripts.Game.Summon.SummonScreenController)ScreenDirector.Director.currentScreen;
+
+			// The recipe's row shows the hero it makes and, while the player has the heroes it needs, its craft button.
+			Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipesPanel recipes = summon.transform.Find("HeroCraftingPanel").GetComponent<Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipesPanel>();
+			Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipeContentCell row = null;
+			Assert.True(GameSession.RunUntil(() => (row = recipes.scrollView.GetCells()?.Cast<Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipeContentCell>().SingleOrDefault()) != null, 5f), "the recipes are not listed");
+			Assert.Equal("knight_water", row.heroContainer.character.baseXMLName);
+			Assert.Equal(GameDataManager.getLocalizedString("herocrafting_needed_label", GameDataManager.getLocalizedString("heroname_knight_water")), row.openUpHeaderText.text);
+			Assert.True(row.craftHeroButton.gameObject.activeSelf);
+			Assert.False(row.missingHeroesButton.gameObject.activeSelf);
+			GameSession.Click(row.craftHeroButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "HeroCrafting", 10f), "the crafting screen did not open; the screen is " + GameSession.CurrentScreen);
+			Assets.Scripts.Game.HeroCrafting.HeroCraftingScreenController crafting = (Assets.Scripts.Game.HeroCrafting.HeroCraftingScreenController)ScreenDirector.Director.currentScreen;
+			Assert.Equal(recipe.goldCost.ToString(), crafting.goldCostText.text);
+
+			// The chooser lists only the heroes that fit the recipe; each chosen fills its slot, then the craft button shows.
+			List<CharacterChooserScrollViewContentCell> cells = null;
+			Assert.True(GameSession.RunUntil(() => (cells = crafting.characterChooser.scrollView.GetCells()?.Cast<CharacterChooserScrollViewContentCell>().Where(c => c.characterPortraitContainer.character != null).ToList()) != null && cells.Count == needed.Count, 5f), "the chooser does not list the recipe's heroes");
+			foreach (RxItem_HeroItem hero in needed)
+			{
+				Assert.False(crafting.craftButton.gameObject.activeSelf);
+				GameSession.Click(cells.First(c => c.characterPortraitContainer.character.uniqueID == hero.uniqueID));
+			}
+			Assert.True(crafting.craftButton.gameObject.activeSelf);
+			GameSession.Click(crafting.craftButton);
+
+			// The server uses up the heroes and the gold for the recipe's hero; the game goes back to the summons.
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Summon", 10f), "the crafting was not answered; the screen is " + GameSession.CurrentScreen);
+			RxItem_HeroItem made;
+			lock (player)
+			{
+				Assert.All(needed, h => Assert.DoesNotContain(h, player.heroes));
+				Assert.Equal(heroes - needed.Count + 1, player.heroes.Count);
+				made = player.heroes.Last();
+				Assert.Equal(soft - recipe.goldCost, player.GetCurrency("soft_currency"));
+			}
+			Assert.Equal("knight_water", made.heroKey);
+			Assert.Equal(3, made.stars);
+			Assert.NotNull(ClientAccountData.LocalPlayer.getHeroByID(made.uniqueID));
+			Assert.All(needed, h => Assert.Null(ClientAccountData.LocalPlayer.getAllHeroes().FirstOrDefault(c => c.uniqueID == h.uniqueID)));
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - recipe.goldCost, 5f));
+			// Without the heroes it needs, the recipe offers no craft, only what is missing.
+			Assert.True(GameSession.RunUntil(() => !row.craftHeroButton.gameObject.activeSelf && row.missingHeroesButton.gameObject.activeSelf, 5f), "the recipe still offers a craft");
+
+			GameSession.Click(summon.closeButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+		}
+
 		/// <summary>The ids of the heroes a chooser lists.</summary>
 		static List<RxGukey> Listed(CharacterChooserScrollViewController chooser)
 		{
