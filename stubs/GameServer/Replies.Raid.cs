@@ -235,7 +235,7 @@ namespace GameServer
 			foreach (RxWorldMap_RaidTaskSegment segment in task.segments.Where(s => s.endDate < task.stoppedDate && s.result == RxMission_MissionResult.Victory))
 			{
 				foreach (RxCurrency_Pair pair in segment.rewards.currencyAwarded) m_player.AlterCurrency(pair.currencyKey, pair.currencyAmount);
-				foreach (RxGukey id in task.participantIDs) m_player.Hero(id).xp += segment.rewards.heroXPReward;
+				foreach (RxGukey id in task.participantIDs) m_player.Hero(id).xp = Math.Min(m_player.Hero(id).xp + segment.rewards.heroXPReward, XpRequired(MaxLevel(m_player.Hero(id).stars), m_player.Hero(id).stars));
 			}
 			region.raidTask = DataBinder.Fill(new RxWorldMap_RaidTask());
 			region.raidTask.isNull = true;

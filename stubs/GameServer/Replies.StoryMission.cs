@@ -149,7 +149,7 @@ namespace GameServer
 			foreach (RxGukey id in heroIDs)
 			{
 				RxItem_HeroItem hero = m_player.Hero(id);
-				hero.xp += rewards.heroXPReward;
+				hero.xp = Math.Min(hero.xp + rewards.heroXPReward, XpRequired(MaxLevel(hero.stars), hero.stars));
 				rewards.updatedHeroes.Add(hero);
 			}
 			rewards.accountXPReward = GameTables.Number(node, "accountXpReward");
