@@ -256,6 +256,7 @@ namespace Game.Tests
 			GameSession.Click(cell);
 			Assert.True(fusion.trainingButton.gameObject.activeSelf);
 			Assert.Equal(GameDataManager.getLocalizedString("fusion_rankup_button_with_price", GameDataManager.getLocalizedString((string)GameDataManager.currencyData["soft_currency"]["iconString"]), price), fusion.trainingButtonText.text);
+			AssertNoRawKeys(fusion);
 			GameSession.Click(fusion.trainingButton);
 
 			Assert.True(GameSession.RunUntil(() => hero.rank == rank + 1, 10f), "the hero did not rank up");
