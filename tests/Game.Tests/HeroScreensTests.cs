@@ -28,12 +28,19 @@ namespace Game.Tests
 		const string RankedKnight = "a100000000000000000000000000000a";
 		// Brannoc, who can ascend.
 		const string AscendingKnight = "a1000000000000000000000000000009";
+
 		[Fact]
 		public void AHeroOfTheCollectionOpensItsInfo()
 		{
 			BarracksScreenController barracks = HeroTests.OpenBarracks();
 			HeroCollectionDialogController collection = OpenCollection(barracks);
-			HeroCollectionContentCell cell = CollectionCells(collection).First();
+			// The water heroes: Maren and Brannoc.
+			EngineLoop.Frame();
+			GameSession.Click(collection.tabGroup.tabButtonList.First(t => t.tabData == "water"));
+			List<HeroCollectionContentCell> cells = null;
+			Assert.True(GameSession.RunUntil(() => (cells = CollectionCells(collection)).Count == GameDataManager.heroCollectionTemplates[Character.Element.Water].Count && cells.All(c => c.template.element == Character.Element.Water), 5f), "the water tab does not show its heroes");
+			Assert.True(cells.Count >= 2);
+			HeroCollectionContentCell cell = cells.First();
 			string xmlName = cell.template.xmlName;
 
 			// The cell's tap shows the hero's info over the collection.
@@ -44,7 +51,14 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString((string)GameDataManager.heroData[xmlName]["heroName"]), info.heroInfo.characterNameText.text);
 			Assert.Equal(GameDataManager.getLocalizedString("heroinfo_level", 1), info.heroInfo.levelText.text);
 			AssertNoRawKeys(info.heroInfo);
-			Assert.True(info.previousButton.gameObject.activeSelf);
+
+			// Its arrows step through the element's heroes.
+			Assert.True(info.nextButton.gameObject.activeSelf);
+			EngineLoop.Frame();
+			GameSession.Click(info.nextButton);
+			Assert.Equal(GameDataManager.getLocalizedString((string)GameDataManager.heroData[cells[1].template.xmlName]["heroName"]), info.heroInfo.characterNameText.text);
+			GameSession.Click(info.previousButton);
+			Assert.Equal(GameDataManager.getLocalizedString((string)GameDataManager.heroData[xmlName]["heroName"]), info.heroInfo.characterNameText.text);
 
 			EngineLoop.Frame();
 			GameSession.Click(info.transform.Find("CloseButton").GetComponent<Button>());
