@@ -250,7 +250,10 @@ namespace GameServer
 			return perk == null ? 0 : perk.mods.Sum(m => m.data);
 		}
 	
-		/// <summary>The heroes the player keeps in the reserve, with the items they wear, which the login leaves out.</summary>
+		/// <summary>
+		/// The heroes the player keeps in the reserve, with the items they wear, which the login leaves out (the
+		/// reserve barracks, and the profile's export of the barracks).
+		/// </summary>
 		IEnumerable<RxNetMessageBase> On(RxHero_LoadReserveBarracksRequest request)
 		{
 			List<RxItem_HeroItem> reserve = m_player.heroes.Where(h => !h.isActive).ToList();

@@ -132,7 +132,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxAccount_DateRequest request)
 		{
-			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow), offsetSeconds_DEBUG = 0 };
+			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow.AddSeconds(m_timeOffsetSeconds)), offsetSeconds_DEBUG = m_timeOffsetSeconds };
 		}
 
 		RxNetMessageBase On(RxAccount_AccountLoginDataRequest request)
@@ -279,19 +279,6 @@ namespace GameServer
 		// ---------------------------------------------------------------------------------------
 		// Requests that change the player
 		// ---------------------------------------------------------------------------------------
-
-		RxNetMessageBase On(RxAccount_UpdateAccountNameRequest request)
-		{
-			if (string.IsNullOrEmpty(request.newAccountName)) return Failed<RxAccount_UpdateAccountNameResponse>("error_invalid_name");
-			m_player.account.accountName = request.newAccountName;
-			return new RxAccount_UpdateAccountNameResponse { success = true, accountName = request.newAccountName };
-		}
-
-		RxNetMessageBase On(RxAccount_SetAccountImageRequest request)
-		{
-			m_player.account.accountEmblemID = request.emblemID;
-			return new RxAccount_SetAccountImageResponse { success = true, emblemID = request.emblemID };
-		}
 
 		RxNetMessageBase On(RxAccount_SetRepresentativeHeroRequest request)
 		{

@@ -28,6 +28,7 @@ namespace GameServer
 			m_gameListener.Start();
 			GamePort = ((IPEndPoint)m_gameListener.LocalEndpoint).Port;
 			m_launch = new LaunchService(settings.LaunchPort == 0 ? FreePort() : settings.LaunchPort, settings.LaunchPath, settings.TelemetryPath, GamePort, settings.ChatHost, player, settings.BundleFolder);
+			m_launch.AccountRegistryEnabled = settings.AccountRegistryEnabled;
 		}
 
 		public PlayerState Player { get; private set; }
@@ -89,6 +90,16 @@ namespace GameServer
 					{
 					}
 				}
+			}
+		}
+
+		/// <summary>Closes every game connection, as the server going down does; the listener still takes the client's reconnect.</summary>
+		public void DropConnections()
+		{
+			lock (m_connections)
+			{
+				foreach (GameConnection c in m_connections) c.Close();
+				m_connections.Clear();
 			}
 		}
 
