@@ -108,13 +108,6 @@ namespace GameServer
 			return new RxAccount_RecoverAccountResponse { success = true, email = m_player.registeredEmail };
 		}
 
-		/// <summary>The reserve barracks (the heroes not active) the game loads before it exports the barracks.</summary>
-		IEnumerable<RxNetMessageBase> On(Messages.hero.RxHero_LoadReserveBarracksRequest request)
-		{
-			yield return new Messages.hero.RxHero_BatchUpdateMessage { heros = m_player.heroes.Where(h => !h.isActive).ToList() };
-			yield return new Messages.hero.RxHero_LoadReserveBarracksResponse { success = true };
-		}
-
 		/// <summary>The recovery code last mailed to an e-mail, as the player reads it from the mail; null if none.</summary>
 		public static string MailedRecoveryCode(string email)
 		{

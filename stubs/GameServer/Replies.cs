@@ -172,7 +172,8 @@ namespace GameServer
 
 		IEnumerable<RxNetMessageBase> On(RxHero_HeroLoginDataRequest request)
 		{
-			yield return new RxHero_BatchUpdateMessage { heros = m_player.heroes };
+			// The heroes in the reserve come with the reserve barracks (RxHero_LoadReserveBarracksRequest).
+			yield return new RxHero_BatchUpdateMessage { heros = m_player.heroes.Where(h => h.isActive).ToList() };
 			yield return new RxHero_HeroLoginDataResponse { success = true, teams = m_player.teams };
 		}
 
@@ -265,7 +266,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxHero_GetHeroCollectionRequest request)
 		{
-			return new RxHero_GetHeroCollectionResponse { success = true, heroCollectionString = Collection(m_player.heroes.Select(h => h.heroKey)), unseenHeroCollectionString = Collection(m_player.unseenHeroes) };
+			return new RxHero_GetHeroCollectionResponse { success = true, heroCollectionString = Collection(m_player.heroes.SelectMany(h => h.isAscended ? new[] { h.heroKey, m_tables.Row("heroes", h.heroKey)["ascendedXmlName"] } : new[] { h.heroKey })), unseenHeroCollectionString = Collection(m_player.unseenHeroes) };
 		}
 
 		/// <summary>Hero keys as the client keeps them: ",a,b," (ClientAccountData.isHeroInCollection), or empty.</summary>

@@ -174,10 +174,11 @@ namespace Game.Tests
 			Assert.Equal(gold + 7, local.currency.getCurrency("soft_currency"));
 
 			int heroes = server.heroes.Count;
+			int roster = local.getAllHeroes().Count;
 			Assert.Equal("Success", RunOption("Award a Hero", "cleric_water 4 1").DialogTitleText.text);
 			Assert.Equal(heroes + 1, server.heroes.Count);
 			Assert.Equal(4, server.heroes.Last().stars);
-			Assert.True(GameSession.RunUntil(() => local.getAllHeroes().Count == heroes + 1, 5f), "the client did not get the hero");
+			Assert.True(GameSession.RunUntil(() => local.getAllHeroes().Count == roster + 1, 5f), "the client did not get the hero");
 
 			int equipment = server.equipment.Count;
 			Assert.Equal("Success", RunOption("Grant Equipment Item", "helm_hp 2 epic").DialogTitleText.text);
