@@ -26,6 +26,11 @@ namespace GameServer
 		IEnumerable<RxNetMessageBase> On(RxMission_BeginNodeMissionRequest request)
 		{
 			RxWorldMap_ServerRegion region = m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == request.regionID);
+			if (region == null && m_player.worldMap.epicRegions.Any(r => r.regionID == request.regionID))
+			{
+				foreach (RxNetMessageBase answer in BeginEpicNode(request)) yield return answer;
+				yield break;
+			}
 			List<JsonObject> nodes = region == null ? new List<JsonObject>() : RegionNodes(region);
 			int nodeIndex = nodes.FindIndex(n => new RxGukey(n.GetString("nodeID")) == request.nodeID);
 			if (region == null || nodeIndex < 0)

@@ -260,7 +260,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxWorldMap_EpicTimesRequest request)
 		{
-			return new RxWorldMap_EpicTimesResponse { success = true, startTimes = new List<DateTime>() };
+			return new RxWorldMap_EpicTimesResponse { success = true, startTimes = EpicStartTimes() };
 		}
 
 		RxNetMessageBase On(RxPerformance_PingRequest request)

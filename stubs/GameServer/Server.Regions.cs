@@ -1,5 +1,6 @@
-// What the operators open and close on the world map without the game asking: the gem mine, which
-// the players online are told of by messages pushed over their game connections.
+// What the operators open and close on the world map without the game asking: the gem mine, and an
+// epic region when its time comes, which the players online are told of by messages pushed over their
+// game connections.
 using System;
 using Messages.mine;
 using Messages.region;
@@ -33,6 +34,19 @@ namespace GameServer
 			}
 			Debug.Log("GameServer: the gem mine closed");
 			Send(new RxWorldMap_RemoveRegionMessage { regionID = regionID, riftLocation = 0, cleared = false });
+		}
+
+		/// <summary>An epic region's time has come: the operators open it for the player, and the game is told.</summary>
+		public void OpenEpic()
+		{
+			RxWorldMap_ServerRegion epic;
+			lock (Player)
+			{
+				epic = Replies.OpenedEpic(DateTime.UtcNow);
+				Player.worldMap.epicRegions.Add(epic);
+			}
+			Debug.Log("GameServer: an epic region opened");
+			Send(new RxWorldMap_AddRegionMessage { type = RxWorldMap_RiftRegionType.EpicRegion, region = epic });
 		}
 	}
 }

@@ -18,8 +18,8 @@ public class WorldMapBoard : MonoBehaviour
 	public CoopRegionController coopController;
 
 	/// <summary>
-	/// The node a node place on the board shows: a rift region's nodes, revealed once it is explored,
-	/// go to the node places under its place, in order.
+	/// The node a node place on the board shows: a rift region's nodes (revealed once it is explored, or
+	/// an epic region's boss) go to the node places under its place, in order.
 	/// </summary>
 	private readonly Dictionary<RiftNodeController, RiftNode> _placedNodes = new Dictionary<RiftNodeController, RiftNode>();
 
@@ -34,9 +34,11 @@ public class WorldMapBoard : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		foreach (StaticRiftRegionController place in GetComponentsInChildren<StaticRiftRegionController>(true))
+		foreach (RiftRegionController place in GetComponentsInChildren<RiftRegionController>(true))
 		{
-			List<BaseRiftNode> nodes = place.Region != null ? place.Region.GetNodes() : new List<BaseRiftNode>();
+			// A place may still hold a region the map has since removed (an epic region cleared).
+			bool active = place.Region != null && ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(place.Region.regionID) != null;
+			List<BaseRiftNode> nodes = active ? place.Region.GetNodes() : new List<BaseRiftNode>();
 			RiftNodeController[] nodePlaces = place.GetComponentsInChildren<RiftNodeController>(true);
 			for (int i = 0; i < nodePlaces.Length; i++)
 			{
