@@ -486,13 +486,32 @@ namespace GameServer
 		IEnumerable<RxNetMessageBase> On(RxBuilding_UpgradeRequest request)
 		{
 			RxItem_BuildingItem building = m_player.buildings.FirstOrDefault(b => b.uniqueID == request.targetId);
-			if (building == null || m_tables.Row("building_levels", building.buildingKey + "_" + (building.level + 1)) == null)
+			Dictionary<string, string> next = building == null ? null : m_tables.Row("building_levels", building.buildingKey + "_" + (building.level + 1));
+			if (building == null || next == null)
 			{
 				yield return Failed<RxBuilding_UpgradeResponse>(building == null ? "error_no_such_item" : "error_max_level");
 				yield break;
 			}
+			// The level's upgrade offer names its price (BuildingUpgradeDialogController shows it).
+			string offerID;
+			RxStore_OfferItem offer = next.TryGetValue("upgradeOffer", out offerID) ? m_player.offers.FirstOrDefault(o => o.offerID == offerID) : null;
+			if (offer != null && !m_player.CanAfford(offer.price.currencyPairs))
+			{
+				yield return Failed<RxBuilding_UpgradeResponse>("error_not_enough_currency");
+				yield break;
+			}
+			if (offer != null)
+			{
+				m_player.Pay(offer.price.currencyPairs);
+				yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
+			}
 			building.level++;
 			yield return new RxBuilding_UpdateMessage { building = building };
+			if (ScoreQuests(RxQuest_ObjectiveType.BuildingLevel, building.buildingKey))
+			{
+				QuestsDone();
+				yield return QuestStatus(false);
+			}
 			yield return new RxBuilding_UpgradeResponse { success = true };
 		}
 	}
