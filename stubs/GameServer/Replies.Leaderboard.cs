@@ -19,6 +19,7 @@ namespace GameServer
 			List<RxLeaderboardRank> ranks = new List<RxLeaderboardRank>();
 			Dictionary<string, string> board = m_tables.Row("leaderboard_data", leaderboardID);
 			if (board == null || periodOffset != 0) return ranks;
+			if (board["keyType"] == "guild") return GuildStandings(board["currencyWatches"]);
 			string currency = board["currencyWatches"];
 			ranks.Add(new RxLeaderboardRank { entityID = m_player.Gukey.ToString(), score = (int)m_player.GetCurrency(currency) });
 			foreach (Dictionary<string, string> row in m_tables.Rows("players").Where(r => r.ContainsKey(currency)))
