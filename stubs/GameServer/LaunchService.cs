@@ -190,7 +190,8 @@ namespace GameServer
 						{
 							{ "braredexTrackerURL", "http://127.0.0.1:" + Port + TrackerPath },
 							{ "replayUploadURL", "http://127.0.0.1:" + Port + ReplayPath },
-							{ "replayDownloadURL", "http://127.0.0.1:" + Port + ReplayPath }
+							{ "replayDownloadURL", "http://127.0.0.1:" + Port + ReplayPath },
+							{ "airshipsFeatureEnabled", true }
 						}
 					}
 				};

@@ -40,6 +40,7 @@ namespace GameServer
 		public RxPermissions_PermissionsData permissions;
 		public List<RxCurrency_Pair> currencies;
 		public List<RxItem_BuildingItem> buildings;
+		public List<Messages.battleship.RxItem_BattleshipItem> battleships;
 		public List<RxItem_HeroItem> heroes;
 		public List<RxTeam_TeamData> teams;
 		public List<RxItem_EquipmentItem> equipment;
