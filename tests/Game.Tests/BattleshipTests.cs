@@ -11,7 +11,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The aerodrome's battleships: the login brings the player's battleships; the aerodrome's blueprints
-	/// button opens the blueprints, whose build button has the server build a battleship from one.
+	/// button opens the blueprints, whose build button has the server build a battleship from one, and its
+	/// barracks button opens the battleships' barracks.
 	/// </summary>
 	public class BattleshipTests
 	{
@@ -43,6 +44,17 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 
 			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+
+			// The aerodrome's barracks list the player's battleships, the new one among them.
+			GameSession.Click(Object.FindObjectOfType<AerodromeController>().transform.Find("BarracksButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "BattleshipBarracks", 10f), "the barracks did not open; the screen is " + GameSession.CurrentScreen);
+			BattleshipBarracksScreenController barracks = (BattleshipBarracksScreenController)ScreenDirector.Director.currentScreen;
+			BattleshipChooserScrollViewController chooser = barracks.GetComponentInChildren<BattleshipChooserScrollViewController>(true);
+			Assert.True(GameSession.RunUntil(() => chooser.NumberOfCellsInTable() == ships + 1, 5f), "the barracks do not list the battleships");
+			Assert.Contains(chooser.GetBattleshipAtIndex(0).uniqueID, player.battleships.Select(b => b.uniqueID));
+			Assert.True(GameSession.RunUntil(() => barracks.GetComponentsInChildren<BattleshipChooserScrollViewContentCell>().Length == ships + 1, 5f), "the battleships' cells were not made");
+			GameSession.Click(barracks.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
 		}
 	}
