@@ -204,7 +204,8 @@ namespace GameServer
 							{ "googlePlayAppStoreId", "https://store.game-studio.example/app" },
 							{ "allowFriendGifting", m_player.allowFriendGifting },
 							// The English global chat has two channels beside the default one.
-							{ "chatChannelCount:en_us", 2 }
+							{ "chatChannelCount:en_us", 2 },
+							{ "airshipsFeatureEnabled", true }
 						}
 					}
 				};

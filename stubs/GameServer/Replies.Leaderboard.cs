@@ -19,6 +19,7 @@ namespace GameServer
 			List<RxLeaderboardRank> ranks = new List<RxLeaderboardRank>();
 			Dictionary<string, string> board = LeaderboardRow(leaderboardID);
 			if (board == null || periodOffset != 0) return ranks;
+			if (board["keyType"] == "guild") return GuildStandings(board["currencyWatches"]);
 			string currency = board["currencyWatches"];
 			if (board["appendGuildToLeaderboardID"] == "true") return GuildStandings(leaderboardID, currency);
 			if (board["keyType"] == "guild") return GuildsStandings();
