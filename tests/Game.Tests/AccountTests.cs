@@ -145,6 +145,43 @@ namespace Game.Tests
 			CloseDialogs();
 		}
 
+		[Fact]
+		public void ThePlayerChoosesAHerosEmblemAndTheServerKeepsIt()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			string emblem = player.account.accountEmblemID;
+			try
+			{
+				ProfileScreenDialogController profile = OpenProfile();
+				GameSession.Click(profile.editAvatarButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChooseEmblemDialogController, 10f), "the emblems did not open");
+				ChooseEmblemDialogController chooser = (ChooseEmblemDialogController)ScreenDirector.Director.currentDialog;
+
+				// The one-star tab holds the default emblem; the three-star tab an emblem for each three-star hero
+				// in the player's collection.
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count == 1, 10f), "the default emblem is not listed");
+				Assert.Equal("player_default", ((ChooseEmblemContentCell)chooser.scrollView.GetCells().First.Value).GetEmblemID());
+				GameSession.Click(chooser.tabGroup.tabButtonList[2].GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells().Count == 3, 10f), "the heroes' emblems are not listed");
+				ChooseEmblemContentCell knight = chooser.scrollView.GetCells().Cast<ChooseEmblemContentCell>().Single(c => c.GetEmblemID() == "hero|knight_nature");
+				GameSession.Click(knight.button);
+				Assert.Equal("hero|knight_nature", chooser.GetChosenEmblemID());
+				GameSession.Click(Button(chooser, "ConfirmButton"));
+
+				// The server keeps the emblem, and the game shows it.
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.AccountEmblemID == "hero|knight_nature", 10f), "the game did not take the emblem");
+				Assert.Equal("hero|knight_nature", player.account.accountEmblemID);
+				Assert.Equal(profile, ScreenDirector.Director.currentDialog);
+				CloseDialogs();
+			}
+			finally
+			{
+				lock (player) player.account.accountEmblemID = emblem;
+				ClientAccountData.LocalPlayer.AccountEmblemID = emblem;
+			}
+		}
+
 		/// <summary>The HUD's profile button opens the profile.</summary>
 		internal static ProfileScreenDialogController OpenProfile()
 		{
