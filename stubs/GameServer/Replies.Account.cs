@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Engine.Network;
 using Messages.account;
+using Messages.hero;
 using UnityEngine;
 
 namespace GameServer
@@ -109,10 +110,10 @@ namespace GameServer
 		}
 
 		/// <summary>The reserve barracks (the heroes not active) the game loads before it exports the barracks.</summary>
-		IEnumerable<RxNetMessageBase> On(Messages.hero.RxHero_LoadReserveBarracksRequest request)
+		IEnumerable<RxNetMessageBase> On(RxHero_LoadReserveBarracksRequest request)
 		{
-			yield return new Messages.hero.RxHero_BatchUpdateMessage { heros = m_player.heroes.Where(h => !h.isActive).ToList() };
-			yield return new Messages.hero.RxHero_LoadReserveBarracksResponse { success = true };
+			yield return new RxHero_BatchUpdateMessage { heros = m_player.heroes.Where(h => !h.isActive).ToList() };
+			yield return new RxHero_LoadReserveBarracksResponse { success = true };
 		}
 
 		/// <summary>The recovery code last mailed to an e-mail, as the player reads it from the mail; null if none.</summary>
