@@ -649,6 +649,7 @@ public class ClientAccountData
         referAFriendManager.PlayerDidLogout();
         _friendsManager.UnsubscribeToServerMessages();
         timedDialogsManager.PlayerDidLogout();
+        dailyLoginRewardsManager.PlayerDidLogout();
         AdSDKManager.Instance.PlayerDidLogout();
 
         DefeatScreenManager.Instance.SubscribeToEventMessages();

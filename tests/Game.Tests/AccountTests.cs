@@ -182,6 +182,87 @@ namespace Game.Tests
 			}
 		}
 
+		const string Email = "wanderer@mail.example";
+
+		[Fact]
+		public void ThePlayerRegistersAnEmailAndRecoversTheAccountWithTheCodeMailedToIt()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			lock (player) player.registeredEmail = null;
+
+			// The profile offers to register an e-mail; the server keeps it, and the game restarts to finish.
+			ProfileScreenDialogController profile = OpenProfile();
+			Assert.Equal("Register", profile.registerEmailButtonLabel.text);
+			GameSession.Click(profile.registerEmailButton);
+			BasicDialogController register = WaitForDialog("Register E-mail");
+			register.InputField.text = Email;
+			GameSession.Click(register.ConfirmButton);
+			BasicDialogController registered = WaitForDialog("E-mail Registered");
+			Assert.Equal(Email, player.registeredEmail);
+			GameSession.Click(registered.ConfirmButton);
+			Relogin();
+
+			// The next launch names the e-mail, masked.
+			profile = OpenProfile();
+			Assert.Equal("Change", profile.registerEmailButtonLabel.text);
+			Assert.Equal("w******r@mail.example", profile.registerEmailLabel.text);
+
+			// Recovering the account: the e-mail, then the code the server mailed to it; the game logs in to the account.
+			GameSession.Click(profile.recoverAccountButton);
+			BasicDialogController recover = WaitForDialog("Recover Account");
+			recover.InputField.text = Email;
+			GameSession.Click(recover.ConfirmButton);
+			BasicDialogController code = WaitForDialog("Enter Code");
+			Assert.Equal("Enter the code we sent to w******r@mail.example.", code.DialogMessage.text);
+			code.InputField.text = Replies.MailedRecoveryCode(Email);
+			GameSession.Click(code.ConfirmButton);
+			Relogin();
+			Assert.Null(Replies.MailedRecoveryCode(Email));
+			Assert.Equal(player.playerGukey, ClientAccountData.LocalPlayer.RumplayerGukey.ToString());
+		}
+
+		[Fact]
+		public void AWrongRecoveryCodeOrAnEmailNoAccountHoldsIsRefused()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			lock (player) player.registeredEmail = Email;
+
+			// An e-mail no account is registered to gets no code.
+			ProfileScreenDialogController profile = OpenProfile();
+			GameSession.Click(profile.recoverAccountButton);
+			BasicDialogController recover = WaitForDialog("Recover Account");
+			recover.InputField.text = "stranger@mail.example";
+			GameSession.Click(recover.ConfirmButton);
+			Assert.Equal("No account is registered to that e-mail.", WaitForDialog("Recovery Failed").DialogMessage.text);
+			CloseDialogs();
+
+			// The registered e-mail gets a code, but another code is refused.
+			profile = OpenProfile();
+			GameSession.Click(profile.recoverAccountButton);
+			recover = WaitForDialog("Recover Account");
+			recover.InputField.text = Email;
+			GameSession.Click(recover.ConfirmButton);
+			BasicDialogController code = WaitForDialog("Enter Code");
+			string mailed = Replies.MailedRecoveryCode(Email);
+			code.InputField.text = mailed == "123456" ? "654321" : "123456";
+			GameSession.Click(code.ConfirmButton);
+			WaitForDialog("Recovery Failed");
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			Assert.Equal(mailed, Replies.MailedRecoveryCode(Email));
+			CloseDialogs();
+		}
+
+		/// <summary>The game logs out to the login screen, and logs in again to the world map (the intro done, at once).</summary>
+		static void Relogin()
+		{
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == LoginScreenController.LOGIN_SCREEN_CONTROLLER_SCREEN_KEY, 10f), "the game did not log out; the screen is " + GameSession.CurrentScreen);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 120f), "the game did not log in again; the screen is " + GameSession.CurrentScreen);
+			GameSession.Start();
+			CloseDialogs();
+		}
+
 		/// <summary>The HUD's profile button opens the profile.</summary>
 		internal static ProfileScreenDialogController OpenProfile()
 		{
