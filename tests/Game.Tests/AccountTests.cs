@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Example;
 using GameServer;
 using Messages.account;
+using Messages.timeddialogs;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -142,7 +144,13 @@ namespace Game.Tests
 			}
 			Assert.Equal(new[] { "https://twitter.game-studio.example", "https://facebook.game-studio.example", "https://youtube.game-studio.example", "https://twitch.game-studio.example" }, opened.Take(4));
 			Assert.Contains("knight_nature", System.Uri.UnescapeDataString(opened.Last()));
-			CloseDialogs();
+			GameSession.Click(Button(profile, "rateGameButton"));
+
+			// Clearing the data logs out, clears the downloaded bundles and logs in again.
+			GameSession.Click(Button(profile, "clearDataButton"));
+			Assert.True(AssetBundles.AssetBundleManager._userRequestedToClearCache);
+			Relogin();
+			Assert.False(AssetBundles.AssetBundleManager._userRequestedToClearCache);
 		}
 
 		[Fact]
@@ -253,6 +261,46 @@ namespace Game.Tests
 			Assert.Equal(mailed, Replies.MailedRecoveryCode(Email));
 			CloseDialogs();
 		}
+
+		[Fact]
+		public void TheRateGameDialogTheServerSchedulesShowsOnTheMapAfterTheNextLogin()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			FieldInfo lastShown = typeof(TimedDialogManager).GetField("lastDialogShownTime", BindingFlags.Instance | BindingFlags.NonPublic);
+			object lastShownBefore = lastShown.GetValue(ClientAccountData.LocalPlayer.timedDialogsManager);
+			if (!player.timedDialogs.Any(d => d.dialogID == RateGame)) GameSession.Server.ScheduleTimedDialog(RateGame);
+			RxTimedDialogs_DialogData scheduled = player.timedDialogs.Single(d => d.dialogID == RateGame);
+			lock (player) scheduled.numShown = 0;
+			try
+			{
+				// The profile's switch account button logs out; the login brings the player back to the map,
+				// where the timed dialog scheduled shows and the server hears it was shown.
+				GameSession.Click(Button(OpenProfile(), "switchAccountButton"));
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == LoginScreenController.LOGIN_SCREEN_CONTROLLER_SCREEN_KEY, 10f), "the game did not log out; the screen is " + GameSession.CurrentScreen);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RateGameDialogController, 120f), "the rate game dialog did not show; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+				EngineLoop.Frame();
+				RateGameDialogController rate = (RateGameDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("Enjoying the Game?", rate.DialogTitleText.text);
+				Assert.Equal("Rate the game and tell us what you think!", rate.DialogMessage.text);
+				Assert.Equal("Rate", rate.ConfirmButtonText.text);
+				Assert.Equal("Not now", rate.CancelButtonText.text);
+				Assert.True(GameSession.RunUntil(() => scheduled.numShown == 1, 5f), "the server did not hear the dialog was shown");
+
+				// Rating opens the game's store page and closes the dialog.
+				GameSession.Click(rate.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+				GameSession.Start();
+				CloseDialogs();
+			}
+			finally
+			{
+				lastShown.SetValue(ClientAccountData.LocalPlayer.timedDialogsManager, lastShownBefore);
+			}
+		}
+
+		const string RateGame = "rate_game";
 
 		/// <summary>The game logs out to the login screen, and logs in again to the world map (the intro done, at once).</summary>
 		static void Relogin()
