@@ -116,6 +116,44 @@ namespace GameServer
 			yield return new RxHero_LoadReserveBarracksResponse { success = true };
 		}
 
+		/// <summary>
+		/// Adds VIP experience (an offer's VIP points). Each VIP level it reaches (vip_levels xpRequired) gives
+		/// that level's reward (levelUpReward) and bonuses (perks) and tells the client (a VIP level-up message
+		/// with the reward); the client then gets the account's new VIP experience.
+		/// </summary>
+		void GrantVIPXp(long xp, List<RxNetMessageBase> updates)
+		{
+			if (xp <= 0) return;
+			long before = VIPLevel(m_player.account.accountVIPXp);
+			m_player.account.accountVIPXp += (int)xp;
+			long after = VIPLevel(m_player.account.accountVIPXp);
+			for (long level = before + 1; level <= after; level++)
+			{
+				RxAccount_AccountVIPLevelUpMessage levelUp = DataBinder.Fill(new RxAccount_AccountVIPLevelUpMessage { newVIPLevel = (int)level });
+				string[] reward = m_tables.Row("vip_levels", level.ToString())["levelUpReward"].Split(' ');
+				if (reward.Length == 2)
+				{
+					m_player.AlterCurrency(reward[1], long.Parse(reward[0]));
+					levelUp.rewards.currencyAwarded.Add(new Messages.currency.RxCurrency_Pair { currencyKey = reward[1], currencyAmount = long.Parse(reward[0]) });
+				}
+				if (GrantLevelPerks("vip_levels", level, "vip level ")) updates.Add(new RxAccount_PerksMessage { perks = m_player.perks });
+				updates.Add(levelUp);
+				Debug.Log("GameServer: " + m_player.account.accountName + " reached VIP level " + level);
+			}
+			updates.Add(new RxAccount_AccountUpdateMessage { accountName = m_player.account.accountName, accountXp = m_player.account.accountXp, accountVIPXp = m_player.account.accountVIPXp });
+		}
+
+		/// <summary>The VIP level of an amount of VIP experience: the highest whose xpRequired it reaches (vip_levels), 0 below the first.</summary>
+		long VIPLevel(long xp)
+		{
+			long level = 0;
+			foreach (Dictionary<string, string> row in m_tables.Rows("vip_levels"))
+			{
+				if (xp >= GameTables.Number(row, "xpRequired")) level = Math.Max(level, GameTables.Number(row, "vipLevel"));
+			}
+			return level;
+		}
+
 		/// <summary>The recovery code last mailed to an e-mail, as the player reads it from the mail; null if none.</summary>
 		public static string MailedRecoveryCode(string email)
 		{

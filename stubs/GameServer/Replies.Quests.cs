@@ -222,7 +222,7 @@ namespace GameServer
 					levelUp.addedItems.currencyKey = reward[1];
 					levelUp.addedItems.quantity = int.Parse(reward[0]);
 				}
-				if (GrantLevelPerks(level)) updates.Add(new RxAccount_PerksMessage { perks = m_player.perks });
+				if (GrantLevelPerks("player_account", level, "account level ")) updates.Add(new RxAccount_PerksMessage { perks = m_player.perks });
 				updates.Add(levelUp);
 				Debug.Log("GameServer: " + m_player.account.accountName + " reached account level " + level);
 			}
@@ -232,14 +232,18 @@ namespace GameServer
 		/// <summary>The account bonuses a level's perks name (player_account perks: "bonus value, ..."), by the perk each raises.</summary>
 		static readonly Dictionary<string, RxAccount_PerkType> s_accountBonusPerks = new Dictionary<string, RxAccount_PerkType>
 		{
-			{ "account_bonus_max_energy", RxAccount_PerkType.MaxEnergy }
+			{ "account_bonus_max_energy", RxAccount_PerkType.MaxEnergy },
+			{ "vip_bonus_energy", RxAccount_PerkType.MaxEnergy }
 		};
 
-		/// <summary>Gives the player a level's bonuses (player_account perks), each a mod of its perk from that level; true if any.</summary>
-		bool GrantLevelPerks(long level)
+		/// <summary>
+		/// Gives the player a level's bonuses (the perks of its row in player_account or vip_levels), each a mod
+		/// of its perk whose source names the level; true if any.
+		/// </summary>
+		bool GrantLevelPerks(string table, long level, string source)
 		{
 			bool granted = false;
-			foreach (string bonus in m_tables.Row("player_account", level.ToString())["perks"].Split(','))
+			foreach (string bonus in m_tables.Row(table, level.ToString())["perks"].Split(','))
 			{
 				string[] parts = bonus.Trim().Split(' ');
 				RxAccount_PerkType perkType;
@@ -250,7 +254,7 @@ namespace GameServer
 					perk = new RxAccount_Perk { perkType = perkType, mods = new List<RxAccount_PerkMod>() };
 					m_player.perks.Add(perk);
 				}
-				perk.mods.Add(new RxAccount_PerkMod { data = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), source = "account level " + level });
+				perk.mods.Add(new RxAccount_PerkMod { data = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), source = source + level });
 				granted = true;
 			}
 			return granted;

@@ -54,6 +54,7 @@ namespace GameServer
 			{
 				Grant(item, rewards, added);
 			}
+			GrantVIPXp(offer.vipPoints, added);
 			foreach (RxNetMessageBase message in added)
 			{
 				yield return message;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
 using Example;
 using GameServer;
 using Messages.account;
@@ -301,6 +302,69 @@ namespace Game.Tests
 		}
 
 		const string RateGame = "rate_game";
+
+		[Fact]
+		public void AnOfferBoughtWithGemsEarnsVIPExperienceAndItsFirstLevelShowsWithItsReward()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long gems = player.GetCurrency("hard_currency");
+			long scrolls = player.GetCurrency("summon_scroll");
+			int vipXp = player.account.accountVIPXp;
+			Assert.Equal(0, local.AccountVIPLevel);
+			try
+			{
+				// The store's gems tab sells scrolls for gems that earn 100 VIP experience, VIP level 1.
+				GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>().shopButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is StoreScreenController && !ScreenDirector.Director.IsWaitingShieldActive, 10f), "the store did not open");
+				StoreScreenController store = (StoreScreenController)ScreenDirector.Director.currentScreen;
+				StoreCategoryButton tab = store.categoryButtons.First(b => b.StoreCategoryKey == "gems");
+				GameSession.Click(tab.GetComponent<Button>());
+				StoreOfferCell cell = store.offersScrollViews[store.categoryButtons.IndexOf(tab)].scrollRect.content.GetComponentsInChildren<StoreOfferCell>().Single(c => c.offer.offerID == "vip_scrolls_10");
+				GameSession.Click(cell.button);
+				GameSession.Click(WaitForDialog("Confirm Purchase").ConfirmButton);
+				BasicDialogController success = WaitForDialog("Purchase Successful");
+
+				// The server took the gems, gave the scrolls and the VIP level's reward (50 gems) and bonus
+				// (10 more max energy), and the game showed the new level under the purchase's success.
+				Assert.Equal(vipXp + 100, player.account.accountVIPXp);
+				Assert.Equal(gems - 100 + 50, player.GetCurrency("hard_currency"));
+				Assert.Equal(scrolls + 10, player.GetCurrency("summon_scroll"));
+				Assert.Contains(player.perks.Single(p => p.perkType == RxAccount_PerkType.MaxEnergy).mods, m => m.source == "vip level 1" && m.data == 10);
+				Assert.True(ScreenDirector.Director.IsDialogActive("VIPLevelUp"), "no VIP level-up dialog");
+				GameSession.Click(success.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is VIPLevelUpDialogController, 5f));
+				EngineLoop.Frame();
+				VIPLevelUpDialogController levelUp = (VIPLevelUpDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("You reached VIP 1!", levelUp.NewLevelTextTMP.text);
+				CurrencyItem reward = (CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item;
+				Assert.Equal("hard_currency", reward.scrollCurrencyKey);
+				Assert.Equal(50, reward.quantity);
+				Assert.Equal(1, local.AccountVIPLevel);
+				Assert.Equal(player.GetCurrency("hard_currency"), local.currency.getCurrency("hard_currency"));
+				Assert.Equal(player.perks.Where(p => p.perkType == RxAccount_PerkType.MaxEnergy).SelectMany(p => p.mods).Sum(m => m.data), local.perkManager.getPerkData(RxAccount_PerkType.MaxEnergy));
+				GameSession.Click(Button(levelUp, "ConfirmButton"));
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+				GameSession.Click(store.transform.Find("CloseButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				// Other tests count on the player's gems, scrolls, VIP level and energy as the data file has them.
+				lock (player)
+				{
+					player.account.accountVIPXp = vipXp;
+					player.AlterCurrency("hard_currency", gems - player.GetCurrency("hard_currency"));
+					player.AlterCurrency("summon_scroll", scrolls - player.GetCurrency("summon_scroll"));
+					player.perks.Single(p => p.perkType == RxAccount_PerkType.MaxEnergy).mods.RemoveAll(m => m.source == "vip level 1");
+					GameSession.Server.Send(new RxAccount_PerksMessage { perks = player.perks });
+					GameSession.Server.Send(new RxAccount_CurrencyUpdateMessage { accountCurrencyData = player.CurrencyData() });
+					GameSession.Server.Send(new RxAccount_AccountUpdateMessage { accountName = player.account.accountName, accountXp = player.account.accountXp, accountVIPXp = vipXp });
+				}
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.AccountVIPXP == vipXp && ClientAccountData.LocalPlayer.currency.getCurrency("hard_currency") == gems, 5f));
+			}
+		}
 
 		/// <summary>The game logs out to the login screen, and logs in again to the world map (the intro done, at once).</summary>
 		static void Relogin()
