@@ -25,6 +25,7 @@ public class MissionInfo
             stages.Add(stage);
         }
         missionType = GeneralUtils.convertToEnum<MissionType>(obj.GetString("missionType"));
+        missionName = obj.GetString("missionName", string.Empty);
     }
 
     /// <summary>
@@ -249,6 +250,7 @@ public class MissionInfo
 
         jsonObj.PutJsonObject("primaryTeam", primaryTeam.ToJson());
         jsonObj.PutString("missionType", missionType.ToString());
+        jsonObj.PutString("missionName", missionName);
 
         var stagesJsonArr = new JsonArray();
         foreach (MissionStage stage in stages)

@@ -164,6 +164,7 @@ public class MissionManager : CoroutineExecutor
 
 		missionInfo.missionXMLString = missionXMLString;
 		MissionInfo info = new MissionInfo(missionInfo);
+		info.missionType = MissionType.RegionRaid;
 
 		SetNameAndData(info, GameDataManager.getLocalizedString("missiondesc_autobattle", ClientAccountData.LocalPlayer.AccountName, info.missionName));
 

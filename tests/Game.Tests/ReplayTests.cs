@@ -43,6 +43,8 @@ namespace Game.Tests
 			Assert.Equal(replay.getReplayData().allGroups.Count, replay.getReplayData().currentReplayGroupIndex);
 			ReplayCompleteDialogController end = (ReplayCompleteDialogController)ScreenDirector.Director.currentDialog;
 			Assert.Equal("Victory!", end.playerVictoryText.text);
+			Assert.Equal("Forest Edge", end.missionNameTextTMP.text);
+			Assert.Equal(MissionType.RegionRaid, ReplayManager.instance.sortedEntries.Single(e => e.uniqueID == replayID).missionType);
 
 			EngineLoop.Frame();
 			GameSession.Click(end.transform.Find("okButton").GetComponent<Button>());

@@ -213,6 +213,7 @@ namespace Game.Tests
 			GameSession.Click(place.riftOn);
 			WorldMapScreenController map = (WorldMapScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => map.storyRegionView.gameObject.activeSelf && map.storyRegionView.scrollView.GetCells() != null && map.storyRegionView.scrollView.GetCells().Count == 3, 10f), "the story region panel did not show its missions");
+			Assert.Equal(new[] { "Forest Edge", "Goblin Trail", "Goblin Camp" }, map.storyRegionView.scrollView.GetCells().Select(c => c.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text));
 			return map;
 		}
 

@@ -153,7 +153,7 @@ public class StoryRegionView : MonoBehaviour, IScrollViewContentControllerDataSo
 					ClientAccountData.LocalPlayer.MissionManager.BeginCombat(response.missionInfo, GameDataManager.getLocalizedString(region.RegionTitleID()), missionLaunchResponse.visualize, missionLaunchResponse.lastStageAttackOrder, () =>
 					{
 						ScreenDirector.Director.PopScreen(); // the mission launch screen
-					});
+					}, -1, MissionType.StoryBattle);
 				}
 				else if (receivedResponse)
 				{
