@@ -23,9 +23,11 @@ namespace Game.Tests
 		public void ANewPlayerEntersTheGameFromTheLoginScreensPlayButton()
 		{
 			GameSession.Start();
-			// The launch offers the account registry: the login screen waited with its play button, which
-			// the session tapped as the new player, and the game went on to the world map.
+			// The launch offers the account registry: the login screen waited with its play and switch-account
+			// buttons, which the session tapped as the new player, and the game went on to the world map.
 			Assert.True(GameSession.EnteredByPlayButton);
+			// Its switch-account button asked first for the e-mail of an account to recover (UserAccountsManager).
+			Assert.Equal("Recover Account", GameSession.LoginRecoverDialogTitle);
 			Assert.True(LoginManager.Instance.lastGameLaunch.AccountRegistryEnabled);
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
 		}

@@ -82,6 +82,15 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey || LoginPlayButton() != null, 120f), "the login screen offered no play button; the screen is " + CurrentScreen);
 			if (LoginPlayButton() != null)
 			{
+				// The new player looks at the switch-account button first: it asks for the e-mail of an account
+				// to recover, which the player cancels.
+				Click(((LoginScreenController)ScreenDirector.Director.currentScreen).RecoverAccountButton);
+				Assert.True(RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 5f), "the login screen's switch-account button asked for nothing");
+				EngineLoop.Frame();
+				BasicDialogController recover = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				LoginRecoverDialogTitle = recover.DialogTitleText.text;
+				Click(recover.CancelButton);
+				Assert.True(RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f), "the recover dialog did not close");
 				EnteredByPlayButton = true;
 				Click(LoginPlayButton());
 			}
@@ -115,6 +124,9 @@ namespace Game.Tests
 
 		/// <summary>Whether the start entered the game from the login screen's play button, as a new player does.</summary>
 		public static bool EnteredByPlayButton { get; private set; }
+
+		/// <summary>The title of the dialog the login screen's switch-account button showed at the start.</summary>
+		public static string LoginRecoverDialogTitle { get; private set; }
 
 		/// <summary>The login screen's play button once it shows, else null.</summary>
 		static Button LoginPlayButton()
