@@ -67,6 +67,10 @@ namespace GameServer
 		public int maxHeroUsage;
 		public Messages.tournament.RxTournamentStatusMessage tournaments;
 		public Messages.pathoftheancients.RxPathOfTheAncients_PlayerData pathOfTheAncients;
+		// The player's vote on each hero rated (the hero's key and its rating), and the votes of all
+		// players on each hero, keyed "heroKey/rating".
+		public List<RxTextProperty> heroRatings;
+		public List<RxProperty> heroRatingCounts;
 
 		// The other players the server knows (their summaries and shared heroes) and, by their player
 		// ids, the player's friends, the players who invited the player and those the player invited.
@@ -79,6 +83,8 @@ namespace GameServer
 		// one whose members name the player. A guild the player founds takes guildMaxMembers.
 		public List<RxGuild> guilds;
 		public int guildMaxMembers;
+		// The requests to join closed guilds, the player's and other players'.
+		public List<RxGuildRequest> guildRequests;
 
 		// The multiplayer session the player is in, or null (a property: the data file's blank messages
 		// are fields).
@@ -86,6 +92,20 @@ namespace GameServer
 
 		// The server's own tables that the client copies at login (CopyCSV).
 		public List<RxTimeSpanData> timeSpans;
+
+		// Friends' search, gifts and referrals: whether other players' searches find the player (and in which
+		// language), whether the launch reply allows gifts, the friends gifted since the last daily reset, who
+		// referred the player and whom the player referred (player ids), the referral rewards claimed, and the
+		// addresses the player's referral e-mails went to.
+		public bool friendSearchEnabled;
+		public string friendSearchLocale;
+		public bool allowFriendGifting;
+		public DateTime lastGiftRollover;
+		public List<string> giftsRecipientsForDay;
+		public string referredBy;
+		public List<string> referrals;
+		public List<RxFriendsReferral_RewardStatus> referralRewardsClaimed;
+		public List<string> referralEmails;
 
 		/// <summary>Reads the player from a data file: a JSON object naming the fields above.</summary>
 		public static PlayerState Load(string file)

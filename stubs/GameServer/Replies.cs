@@ -132,7 +132,7 @@ namespace GameServer
 
 		RxNetMessageBase On(RxAccount_DateRequest request)
 		{
-			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow), offsetSeconds_DEBUG = 0 };
+			return new RxAccount_DateResponse { success = true, dateMS = JavaMilliseconds(DateTime.UtcNow.AddSeconds(m_timeOffsetSeconds)), offsetSeconds_DEBUG = m_timeOffsetSeconds };
 		}
 
 		RxNetMessageBase On(RxAccount_AccountLoginDataRequest request)
@@ -241,11 +241,6 @@ namespace GameServer
 		RxNetMessageBase On(RxTimedDialogs_StatusRequest request)
 		{
 			return new RxTimedDialogs_StatusResponse { success = true, dialogIDs = TimedDialogs(m_player) };
-		}
-
-		RxNetMessageBase On(RxHero_GetPlayerHeroRatingsRequest request)
-		{
-			return new RxHero_GetPlayerHeroRatingsResponse { success = true };
 		}
 
 		RxNetMessageBase On(RxFriendsReferral_GetRewardsStatusRequest request)

@@ -173,8 +173,12 @@ namespace Game.Tests
 				// in the player's collection.
 				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count == 1, 10f), "the default emblem is not listed");
 				Assert.Equal("player_default", ((ChooseEmblemContentCell)chooser.scrollView.GetCells().First.Value).GetEmblemID());
+				List<string> threeStars;
+				lock (player) threeStars = player.heroes.Select(h => h.heroKey).Distinct().Where(k => Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.heroData[k], "natStars", 0) == 3).Select(k => "hero|" + k).OrderBy(k => k).ToList();
+				Assert.Contains("hero|knight_nature", threeStars);
 				GameSession.Click(chooser.tabGroup.tabButtonList[2].GetComponent<Button>());
-				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells().Count == 3, 10f), "the heroes' emblems are not listed");
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells().Count == threeStars.Count, 10f), "the heroes' emblems are not listed");
+				Assert.Equal(threeStars, chooser.scrollView.GetCells().Cast<ChooseEmblemContentCell>().Select(c => c.GetEmblemID()).OrderBy(k => k));
 				ChooseEmblemContentCell knight = chooser.scrollView.GetCells().Cast<ChooseEmblemContentCell>().Single(c => c.GetEmblemID() == "hero|knight_nature");
 				GameSession.Click(knight.button);
 				Assert.Equal("hero|knight_nature", chooser.GetChosenEmblemID());
