@@ -107,12 +107,17 @@ namespace GameServer
 		public List<RxFriendsReferral_RewardStatus> referralRewardsClaimed;
 		public List<string> referralEmails;
 
+		// The data file the player was read from (a reset account starts from it again).
+		public string dataFile;
+
 		/// <summary>Reads the player from a data file: a JSON object naming the fields above.</summary>
 		public static PlayerState Load(string file)
 		{
 			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
 			{
-				return (PlayerState)DataBinder.Read(doc.RootElement, typeof(PlayerState));
+				PlayerState player = (PlayerState)DataBinder.Read(doc.RootElement, typeof(PlayerState));
+				player.dataFile = file;
+				return player;
 			}
 		}
 
