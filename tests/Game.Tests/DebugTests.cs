@@ -213,5 +213,52 @@ namespace Game.Tests
 			RunOption("Set time offset", "0:00:00");
 			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
 		}
-	}
+	
+		[Fact]
+		public void TheStoryRegionOptionsUnlockEveryNodeAndLockThemBackOnTheServerAndTheClient()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			Messages.region.RxWorldMap_ServerStoryRegion story;
+			int highestNode;
+			List<string> completed;
+			string difficulty;
+			lock (server)
+			{
+				story = server.worldMap.storyRegions.Single(r => r.regionKey == "story1");
+				highestNode = story.highestNode;
+				completed = new List<string>(story.completedDifficulties);
+				difficulty = story.currentDifficulty;
+			}
+			Func<StoryRegion> local = () => ClientAccountData.LocalPlayer.worldMap.GetStoryRegionForKey("story1");
+			try
+			{
+				// Unlocking: every node of the region won (story_regions: three), its difficulty completed.
+				Assert.Equal("All Story Regions Unlocked", RunOption("Unlock All Stories", "").DialogMessage.text);
+				Assert.Equal(3, story.highestNode);
+				Assert.Equal(new[] { "diff1" }, story.completedDifficulties);
+				Assert.Equal(3, local().highestNodeIndex);
+				Assert.True(local().NodesForDifficulty("diff1").All(n => n.unlocked));
+
+				// Locking ("lock"): the region back at its first node, nothing completed.
+				Assert.Equal("All Story Regions Locked", RunOption("Unlock All Stories", "lock").DialogMessage.text);
+				Assert.Equal(0, story.highestNode);
+				Assert.Empty(story.completedDifficulties);
+				Assert.Equal(0, local().highestNodeIndex);
+				Assert.Empty(local().completedDifficulties);
+				Assert.Equal(new[] { true, false, false }, local().NodesForDifficulty("diff1").Select(n => n.unlocked));
+			}
+			finally
+			{
+				lock (server)
+				{
+					story.highestNode = highestNode;
+					story.completedDifficulties = completed;
+					story.currentDifficulty = difficulty;
+				}
+				GameSession.Server.Send(new Messages.worldmap.RxWorldMap_UpdateStoryProgressMessage { storyKey = story.regionKey, storyRegion = story, completedDifficulty = string.Empty });
+				Assert.True(GameSession.RunUntil(() => local().highestNodeIndex == highestNode && local().completedDifficulties.SequenceEqual(completed), 5f), "the client's story region was not put back");
+			}
+		}
+}
 }
