@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
 using Example;
 using GameServer;
 using Messages.account;
+using Messages.timeddialogs;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,9 +23,11 @@ namespace Game.Tests
 		public void ANewPlayerEntersTheGameFromTheLoginScreensPlayButton()
 		{
 			GameSession.Start();
-			// The launch offers the account registry: the login screen waited with its play button, which
-			// the session tapped as the new player, and the game went on to the world map.
+			// The launch offers the account registry: the login screen waited with its play and switch-account
+			// buttons, which the session tapped as the new player, and the game went on to the world map.
 			Assert.True(GameSession.EnteredByPlayButton);
+			// Its switch-account button asked first for the e-mail of an account to recover (UserAccountsManager).
+			Assert.Equal("Recover Account", GameSession.LoginRecoverDialogTitle);
 			Assert.True(LoginManager.Instance.lastGameLaunch.AccountRegistryEnabled);
 			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
 		}
@@ -142,6 +147,237 @@ namespace Game.Tests
 			}
 			Assert.Equal(new[] { "https://twitter.game-studio.example", "https://facebook.game-studio.example", "https://youtube.game-studio.example", "https://twitch.game-studio.example" }, opened.Take(4));
 			Assert.Contains("knight_nature", System.Uri.UnescapeDataString(opened.Last()));
+			GameSession.Click(Button(profile, "rateGameButton"));
+
+			// Clearing the data logs out, clears the downloaded bundles and logs in again.
+			GameSession.Click(Button(profile, "clearDataButton"));
+			Assert.True(AssetBundles.AssetBundleManager._userRequestedToClearCache);
+			Relogin();
+			Assert.False(AssetBundles.AssetBundleManager._userRequestedToClearCache);
+		}
+
+		[Fact]
+		public void ThePlayerChoosesAHerosEmblemAndTheServerKeepsIt()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			string emblem = player.account.accountEmblemID;
+			try
+			{
+				ProfileScreenDialogController profile = OpenProfile();
+				GameSession.Click(profile.editAvatarButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChooseEmblemDialogController, 10f), "the emblems did not open");
+				ChooseEmblemDialogController chooser = (ChooseEmblemDialogController)ScreenDirector.Director.currentDialog;
+
+				// The one-star tab holds the default emblem; the three-star tab an emblem for each three-star hero
+				// in the player's collection.
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count == 1, 10f), "the default emblem is not listed");
+				Assert.Equal("player_default", ((ChooseEmblemContentCell)chooser.scrollView.GetCells().First.Value).GetEmblemID());
+				List<string> threeStars;
+				lock (player) threeStars = player.heroes.Select(h => h.heroKey).Distinct().Where(k => Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.heroData[k], "natStars", 0) == 3).Select(k => "hero|" + k).OrderBy(k => k).ToList();
+				Assert.Contains("hero|knight_nature", threeStars);
+				GameSession.Click(chooser.tabGroup.tabButtonList[2].GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells().Count == threeStars.Count, 10f), "the heroes' emblems are not listed");
+				Assert.Equal(threeStars, chooser.scrollView.GetCells().Cast<ChooseEmblemContentCell>().Select(c => c.GetEmblemID()).OrderBy(k => k));
+				ChooseEmblemContentCell knight = chooser.scrollView.GetCells().Cast<ChooseEmblemContentCell>().Single(c => c.GetEmblemID() == "hero|knight_nature");
+				GameSession.Click(knight.button);
+				Assert.Equal("hero|knight_nature", chooser.GetChosenEmblemID());
+				GameSession.Click(Button(chooser, "ConfirmButton"));
+
+				// The server keeps the emblem, and the game shows it.
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.AccountEmblemID == "hero|knight_nature", 10f), "the game did not take the emblem");
+				Assert.Equal("hero|knight_nature", player.account.accountEmblemID);
+				Assert.Equal(profile, ScreenDirector.Director.currentDialog);
+				CloseDialogs();
+			}
+			finally
+			{
+				lock (player) player.account.accountEmblemID = emblem;
+				ClientAccountData.LocalPlayer.AccountEmblemID = emblem;
+			}
+		}
+
+		const string Email = "wanderer@mail.example";
+
+		[Fact]
+		public void ThePlayerRegistersAnEmailAndRecoversTheAccountWithTheCodeMailedToIt()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			lock (player) player.registeredEmail = null;
+
+			// The profile offers to register an e-mail; the server keeps it, and the game restarts to finish.
+			ProfileScreenDialogController profile = OpenProfile();
+			Assert.Equal("Register", profile.registerEmailButtonLabel.text);
+			GameSession.Click(profile.registerEmailButton);
+			BasicDialogController register = WaitForDialog("Register E-mail");
+			register.InputField.text = Email;
+			GameSession.Click(register.ConfirmButton);
+			BasicDialogController registered = WaitForDialog("E-mail Registered");
+			Assert.Equal(Email, player.registeredEmail);
+			GameSession.Click(registered.ConfirmButton);
+			Relogin();
+
+			// The next launch names the e-mail, masked.
+			profile = OpenProfile();
+			Assert.Equal("Change", profile.registerEmailButtonLabel.text);
+			Assert.Equal("w******r@mail.example", profile.registerEmailLabel.text);
+
+			// Recovering the account: the e-mail, then the code the server mailed to it; the game logs in to the account.
+			GameSession.Click(profile.recoverAccountButton);
+			BasicDialogController recover = WaitForDialog("Recover Account");
+			recover.InputField.text = Email;
+			GameSession.Click(recover.ConfirmButton);
+			BasicDialogController code = WaitForDialog("Enter Code");
+			Assert.Equal("Enter the code we sent to w******r@mail.example.", code.DialogMessage.text);
+			code.InputField.text = Replies.MailedRecoveryCode(Email);
+			GameSession.Click(code.ConfirmButton);
+			Relogin();
+			Assert.Null(Replies.MailedRecoveryCode(Email));
+			Assert.Equal(player.playerGukey, ClientAccountData.LocalPlayer.RumplayerGukey.ToString());
+		}
+
+		[Fact]
+		public void AWrongRecoveryCodeOrAnEmailNoAccountHoldsIsRefused()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			lock (player) player.registeredEmail = Email;
+
+			// An e-mail no account is registered to gets no code.
+			ProfileScreenDialogController profile = OpenProfile();
+			GameSession.Click(profile.recoverAccountButton);
+			BasicDialogController recover = WaitForDialog("Recover Account");
+			recover.InputField.text = "stranger@mail.example";
+			GameSession.Click(recover.ConfirmButton);
+			Assert.Equal("No account is registered to that e-mail.", WaitForDialog("Recovery Failed").DialogMessage.text);
+			CloseDialogs();
+
+			// The registered e-mail gets a code, but another code is refused.
+			profile = OpenProfile();
+			GameSession.Click(profile.recoverAccountButton);
+			recover = WaitForDialog("Recover Account");
+			recover.InputField.text = Email;
+			GameSession.Click(recover.ConfirmButton);
+			BasicDialogController code = WaitForDialog("Enter Code");
+			string mailed = Replies.MailedRecoveryCode(Email);
+			code.InputField.text = mailed == "123456" ? "654321" : "123456";
+			GameSession.Click(code.ConfirmButton);
+			WaitForDialog("Recovery Failed");
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			Assert.Equal(mailed, Replies.MailedRecoveryCode(Email));
+			CloseDialogs();
+		}
+
+		[Fact]
+		public void TheRateGameDialogTheServerSchedulesShowsOnTheMapAfterTheNextLogin()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			FieldInfo lastShown = typeof(TimedDialogManager).GetField("lastDialogShownTime", BindingFlags.Instance | BindingFlags.NonPublic);
+			object lastShownBefore = lastShown.GetValue(ClientAccountData.LocalPlayer.timedDialogsManager);
+			if (!player.timedDialogs.Any(d => d.dialogID == RateGame)) GameSession.Server.ScheduleTimedDialog(RateGame);
+			RxTimedDialogs_DialogData scheduled = player.timedDialogs.Single(d => d.dialogID == RateGame);
+			lock (player) scheduled.numShown = 0;
+			try
+			{
+				// The profile's switch account button logs out; the login brings the player back to the map,
+				// where the timed dialog scheduled shows and the server hears it was shown.
+				GameSession.Click(Button(OpenProfile(), "switchAccountButton"));
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == LoginScreenController.LOGIN_SCREEN_CONTROLLER_SCREEN_KEY, 10f), "the game did not log out; the screen is " + GameSession.CurrentScreen);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RateGameDialogController, 120f), "the rate game dialog did not show; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+				EngineLoop.Frame();
+				RateGameDialogController rate = (RateGameDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("Enjoying the Game?", rate.DialogTitleText.text);
+				Assert.Equal("Rate the game and tell us what you think!", rate.DialogMessage.text);
+				Assert.Equal("Rate", rate.ConfirmButtonText.text);
+				Assert.Equal("Not now", rate.CancelButtonText.text);
+				Assert.True(GameSession.RunUntil(() => scheduled.numShown == 1, 5f), "the server did not hear the dialog was shown");
+
+				// Rating opens the game's store page and closes the dialog.
+				GameSession.Click(rate.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+				GameSession.Start();
+				CloseDialogs();
+			}
+			finally
+			{
+				lastShown.SetValue(ClientAccountData.LocalPlayer.timedDialogsManager, lastShownBefore);
+			}
+		}
+
+		const string RateGame = "rate_game";
+
+		[Fact]
+		public void AnOfferBoughtWithGemsEarnsVIPExperienceAndItsFirstLevelShowsWithItsReward()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long gems = player.GetCurrency("hard_currency");
+			long scrolls = player.GetCurrency("summon_scroll");
+			int vipXp = player.account.accountVIPXp;
+			Assert.Equal(0, local.AccountVIPLevel);
+			try
+			{
+				// The store's gems tab sells scrolls for gems that earn 100 VIP experience, VIP level 1.
+				GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>().shopButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is StoreScreenController && !ScreenDirector.Director.IsWaitingShieldActive, 10f), "the store did not open");
+				StoreScreenController store = (StoreScreenController)ScreenDirector.Director.currentScreen;
+				StoreCategoryButton tab = store.categoryButtons.First(b => b.StoreCategoryKey == "gems");
+				GameSession.Click(tab.GetComponent<Button>());
+				StoreOfferCell cell = store.offersScrollViews[store.categoryButtons.IndexOf(tab)].scrollRect.content.GetComponentsInChildren<StoreOfferCell>().Single(c => c.offer.offerID == "vip_scrolls_10");
+				GameSession.Click(cell.button);
+				GameSession.Click(WaitForDialog("Confirm Purchase").ConfirmButton);
+				BasicDialogController success = WaitForDialog("Purchase Successful");
+
+				// The server took the gems, gave the scrolls and the VIP level's reward (50 gems) and bonus
+				// (10 more max energy), and the game showed the new level under the purchase's success.
+				Assert.Equal(vipXp + 100, player.account.accountVIPXp);
+				Assert.Equal(gems - 100 + 50, player.GetCurrency("hard_currency"));
+				Assert.Equal(scrolls + 10, player.GetCurrency("summon_scroll"));
+				Assert.Contains(player.perks.Single(p => p.perkType == RxAccount_PerkType.MaxEnergy).mods, m => m.source == "vip level 1" && m.data == 10);
+				Assert.True(ScreenDirector.Director.IsDialogActive("VIPLevelUp"), "no VIP level-up dialog");
+				GameSession.Click(success.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is VIPLevelUpDialogController, 5f));
+				EngineLoop.Frame();
+				VIPLevelUpDialogController levelUp = (VIPLevelUpDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("You reached VIP 1!", levelUp.NewLevelTextTMP.text);
+				CurrencyItem reward = (CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item;
+				Assert.Equal("hard_currency", reward.scrollCurrencyKey);
+				Assert.Equal(50, reward.quantity);
+				Assert.Equal(1, local.AccountVIPLevel);
+				Assert.Equal(player.GetCurrency("hard_currency"), local.currency.getCurrency("hard_currency"));
+				Assert.Equal(player.perks.Where(p => p.perkType == RxAccount_PerkType.MaxEnergy).SelectMany(p => p.mods).Sum(m => m.data), local.perkManager.getPerkData(RxAccount_PerkType.MaxEnergy));
+				GameSession.Click(Button(levelUp, "ConfirmButton"));
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+				GameSession.Click(store.transform.Find("CloseButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				// Other tests count on the player's gems, scrolls, VIP level and energy as the data file has them.
+				lock (player)
+				{
+					player.account.accountVIPXp = vipXp;
+					player.AlterCurrency("hard_currency", gems - player.GetCurrency("hard_currency"));
+					player.AlterCurrency("summon_scroll", scrolls - player.GetCurrency("summon_scroll"));
+					player.perks.Single(p => p.perkType == RxAccount_PerkType.MaxEnergy).mods.RemoveAll(m => m.source == "vip level 1");
+					GameSession.Server.Send(new RxAccount_PerksMessage { perks = player.perks });
+					GameSession.Server.Send(new RxAccount_CurrencyUpdateMessage { accountCurrencyData = player.CurrencyData() });
+					GameSession.Server.Send(new RxAccount_AccountUpdateMessage { accountName = player.account.accountName, accountXp = player.account.accountXp, accountVIPXp = vipXp });
+				}
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.AccountVIPXP == vipXp && ClientAccountData.LocalPlayer.currency.getCurrency("hard_currency") == gems, 5f));
+			}
+		}
+
+		/// <summary>The game logs out to the login screen, and logs in again to the world map (the intro done, at once).</summary>
+		static void Relogin()
+		{
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == LoginScreenController.LOGIN_SCREEN_CONTROLLER_SCREEN_KEY, 10f), "the game did not log out; the screen is " + GameSession.CurrentScreen);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 120f), "the game did not log in again; the screen is " + GameSession.CurrentScreen);
+			GameSession.Start();
 			CloseDialogs();
 		}
 
