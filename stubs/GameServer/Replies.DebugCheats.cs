@@ -1,4 +1,4 @@
-// The server's answers to the rest of the debug options (DebugManager, QuestManager): story regions locked
+// The server's answers to the rest of the debug options (DebugManager, QuestManager): VIP levels, story regions locked
 // and unlocked, a region spawned, quests and the Path of the Ancients begun anew, test equipment, guild war
 // placement rewards in the inbox, and the account reset to the player's data file.
 using System;
@@ -197,6 +197,26 @@ namespace GameServer
 			}
 			foreach (RxNetMessageBase message in messages) yield return message;
 			yield return new RxDebug_CheatEquipmentResponse { success = true };
+		}
+
+		/// <summary>
+		/// Raises the account's VIP level by the levels asked (to the last level vip_levels has), as the VIP
+		/// experience those levels need would: each level's reward and bonuses, and the level-up the client shows.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> On(RxDebug_CheatVIPLevelRequest request)
+		{
+			if (request.levels <= 0)
+			{
+				yield return Failed<RxDebug_CheatVIPLevelResponse>("error_invalid_levels");
+				yield break;
+			}
+			long target = VIPLevel(m_player.account.accountVIPXp) + request.levels;
+			Dictionary<string, string> row = m_tables.Rows("vip_levels").LastOrDefault(r => GameTables.Number(r, "vipLevel") <= target);
+			List<RxNetMessageBase> updates = new List<RxNetMessageBase>();
+			GrantVIPXp(Math.Max(0, GameTables.Number(row, "xpRequired") - m_player.account.accountVIPXp), updates);
+			updates.Add(new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() });
+			foreach (RxNetMessageBase update in updates) yield return update;
+			yield return new RxDebug_CheatVIPLevelResponse { success = true, newVIPXPTotal = m_player.account.accountVIPXp };
 		}
 
 		/// <summary>

@@ -260,5 +260,50 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => local().highestNodeIndex == highestNode && local().completedDifficulties.SequenceEqual(completed), 5f), "the client's story region was not put back");
 			}
 		}
+
+		[Fact]
+		public void TheVIPLevelUpOptionRaisesTheVIPLevelWhoseLevelUpDialogShowsItsReward()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long gems = server.GetCurrency("hard_currency");
+			int vipXp = server.account.accountVIPXp;
+			Assert.Equal(0, local.AccountVIPLevel);
+			try
+			{
+				// One level up: the VIP experience level 1 needs (vip_levels: 100), its reward (50 gems) and bonus.
+				DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith("VIP Level Up")).RunDebugOption("1");
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is VIPLevelUpDialogController, 10f), "no VIP level-up dialog");
+				EngineLoop.Frame();
+				VIPLevelUpDialogController levelUp = (VIPLevelUpDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal(100, server.account.accountVIPXp);
+				Assert.Equal(gems + 50, server.GetCurrency("hard_currency"));
+				Assert.Contains(server.perks.Single(p => p.perkType == Messages.account.RxAccount_PerkType.MaxEnergy).mods, m => m.source == "vip level 1");
+				Assert.Equal("You reached VIP 1!", levelUp.NewLevelTextTMP.text);
+				Assert.Equal(50, ((CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item).quantity);
+				Assert.Equal(1, local.AccountVIPLevel);
+				Assert.Equal(gems + 50, local.currency.getCurrency("hard_currency"));
+				GameSession.Click(levelUp.transform.Find("ConfirmButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+				// No levels asked: the game asks for a number and sends nothing.
+				Assert.Equal("Invalid duration", RunOption("VIP Level Up", "").DialogTitleText.text);
+				Assert.Equal(100, server.account.accountVIPXp);
+			}
+			finally
+			{
+				lock (server)
+				{
+					server.account.accountVIPXp = vipXp;
+					server.AlterCurrency("hard_currency", gems - server.GetCurrency("hard_currency"));
+					server.perks.Single(p => p.perkType == Messages.account.RxAccount_PerkType.MaxEnergy).mods.RemoveAll(m => m.source == "vip level 1");
+				}
+				GameSession.Server.Send(new Messages.account.RxAccount_PerksMessage { perks = server.perks });
+				GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = server.CurrencyData() });
+				GameSession.Server.Send(new Messages.account.RxAccount_AccountUpdateMessage { accountName = server.account.accountName, accountXp = server.account.accountXp, accountVIPXp = vipXp });
+				Assert.True(GameSession.RunUntil(() => local.AccountVIPLevel == 0 && local.currency.getCurrency("hard_currency") == gems, 5f), "the client's VIP level was not put back");
+			}
+		}
 }
 }
