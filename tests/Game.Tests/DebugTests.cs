@@ -305,5 +305,63 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => local.AccountVIPLevel == 0 && local.currency.getCurrency("hard_currency") == gems, 5f), "the client's VIP level was not put back");
 			}
 		}
+
+		[Fact]
+		public void TheResetQuestsOptionBeginsThePlayersQuestsAnewOnTheServerAndTheClient()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			Assets.Scripts.Game.Quest.QuestManager quests = ClientAccountData.LocalPlayer.questManager;
+			// The reset plays no quest's tutorial once the intro is done, as it is when the session starts.
+			Assert.True(quests.IntroTutorialsCompleted());
+			List<string> keys = GameDataManager.questData.Keys.ToList();
+			Dictionary<string, Assets.Scripts.Game.Quest.QuestInstanceState> states = keys.ToDictionary(k => k, k => quests.GetStateForQuest(k));
+			Messages.quest.RxQuest_QuestInstanceStatusMessage saved = server.quests;
+			lock (server)
+			{
+				server.quests = new Messages.quest.RxQuest_QuestInstanceStatusMessage
+				{
+					introTutorialStatus = saved.introTutorialStatus,
+					dailyQuestCounts = new Messages.quest.RxQuest_DailyQuestCounts { dailyQuestsCount = saved.dailyQuestCounts.dailyQuestsCount, dailyQuestsCompletedCount = saved.dailyQuestCounts.dailyQuestsCompletedCount, allCompleted = saved.dailyQuestCounts.allCompleted },
+					completedInstances = new List<string>(saved.completedInstances),
+					rewardedInstances = new List<string>(saved.rewardedInstances),
+					activeInstances = saved.activeInstances.Select(q => new Messages.quest.RxQuest_QuestInstance { questKey = q.questKey, questStatus = q.questStatus, newlyActive = q.newlyActive, hasSeenStory = q.hasSeenStory }).ToList()
+				};
+			}
+			try
+			{
+				Assert.Contains("daily_visit_map", server.quests.completedInstances);
+				Assert.Equal(Assets.Scripts.Game.Quest.QuestInstanceState.Completed, quests.GetStateForQuest("daily_visit_map"));
+				DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith("Reset Quests")).RunDebugOption(string.Empty);
+				Assert.True(GameSession.RunUntil(() => quests.GetStateForQuest("daily_visit_map") == Assets.Scripts.Game.Quest.QuestInstanceState.NewlyActive, 10f), "the client did not reset its quests");
+
+				// Nothing is done or claimed any more; the quests without prerequisites are at their start, and the
+				// story quest waiting on the first node's waits again.
+				Assert.Empty(server.quests.completedInstances);
+				Assert.Empty(server.quests.rewardedInstances);
+				Assert.Contains(server.quests.activeInstances, q => q.questKey == "daily_visit_map" && q.questStatus == "0");
+				Assert.DoesNotContain(server.quests.activeInstances, q => q.questKey == "main_story1_node3");
+				Assert.Equal(Assets.Scripts.Game.Quest.QuestInstanceState.NotStarted, quests.GetStateForQuest("main_story1_node3"));
+			}
+			finally
+			{
+				// The quests as they were, on both sides (a quest in no list is not started: "I").
+				lock (server)
+				{
+					server.quests = saved;
+				}
+				List<string> listed = saved.completedInstances.Concat(saved.rewardedInstances).Concat(saved.activeInstances.Select(q => q.questKey)).ToList();
+				GameSession.Server.Send(new Messages.quest.RxQuest_QuestInstanceStatusMessage
+				{
+					introTutorialStatus = saved.introTutorialStatus,
+					dailyQuestCounts = saved.dailyQuestCounts,
+					completedInstances = saved.completedInstances,
+					rewardedInstances = saved.rewardedInstances,
+					activeInstances = saved.activeInstances.Select(q => new Messages.quest.RxQuest_QuestInstance { questKey = q.questKey, questStatus = q.questStatus, hasSeenStory = true })
+						.Concat(keys.Where(k => !listed.Contains(k)).Select(k => new Messages.quest.RxQuest_QuestInstance { questKey = k, questStatus = "I", hasSeenStory = true })).ToList()
+				});
+				Assert.True(GameSession.RunUntil(() => keys.All(k => quests.GetStateForQuest(k) == states[k]), 5f), "the client's quests were not put back: " + string.Join(", ", keys.Where(k => quests.GetStateForQuest(k) != states[k])));
+			}
+		}
 }
 }
