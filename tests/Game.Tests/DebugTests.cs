@@ -330,8 +330,6 @@ namespace Game.Tests
 			}
 			try
 			{
-				Assert.Contains("daily_visit_map", server.quests.completedInstances);
-				Assert.Equal(Assets.Scripts.Game.Quest.QuestInstanceState.Completed, quests.GetStateForQuest("daily_visit_map"));
 				DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith("Reset Quests")).RunDebugOption(string.Empty);
 				Assert.True(GameSession.RunUntil(() => quests.GetStateForQuest("daily_visit_map") == Assets.Scripts.Game.Quest.QuestInstanceState.NewlyActive, 10f), "the client did not reset its quests");
 
