@@ -355,8 +355,8 @@ namespace Game.Tests
 					dailyQuestCounts = saved.dailyQuestCounts,
 					completedInstances = saved.completedInstances,
 					rewardedInstances = saved.rewardedInstances,
-					activeInstances = saved.activeInstances.Select(q => new Messages.quest.RxQuest_QuestInstance { questKey = q.questKey, questStatus = q.questStatus, hasSeenStory = true })
-						.Concat(keys.Where(k => !listed.Contains(k)).Select(k => new Messages.quest.RxQuest_QuestInstance { questKey = k, questStatus = "I", hasSeenStory = true })).ToList()
+					activeInstances = saved.activeInstances.Select(q => new Messages.quest.RxQuest_QuestInstance { questKey = q.questKey, questStatus = q.questStatus, hasSeenStory = q.hasSeenStory })
+						.Concat(keys.Where(k => !listed.Contains(k)).Select(k => new Messages.quest.RxQuest_QuestInstance { questKey = k, questStatus = "I" })).ToList()
 				});
 				Assert.True(GameSession.RunUntil(() => keys.All(k => quests.GetStateForQuest(k) == states[k]), 5f), "the client's quests were not put back: " + string.Join(", ", keys.Where(k => quests.GetStateForQuest(k) != states[k])));
 			}
