@@ -215,5 +215,153 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => !offset.gameObject.activeSelf, 10f), "the debug overlay did not hide");
 			GameSession.RunUntil(() => false, 1.5f);
 		}
-	}
+	
+		[Fact]
+		public void TheStoryRegionOptionsUnlockEveryNodeAndLockThemBackOnTheServerAndTheClient()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			Messages.region.RxWorldMap_ServerStoryRegion story;
+			int highestNode;
+			List<string> completed;
+			string difficulty;
+			lock (server)
+			{
+				story = server.worldMap.storyRegions.Single(r => r.regionKey == "story1");
+				highestNode = story.highestNode;
+				completed = new List<string>(story.completedDifficulties);
+				difficulty = story.currentDifficulty;
+			}
+			Func<StoryRegion> local = () => ClientAccountData.LocalPlayer.worldMap.GetStoryRegionForKey("story1");
+			try
+			{
+				// Unlocking: every node of the region won (story_regions: three), its difficulty completed.
+				Assert.Equal("All Story Regions Unlocked", RunOption("Unlock All Stories", "").DialogMessage.text);
+				Assert.Equal(3, story.highestNode);
+				Assert.Equal(new[] { "diff1" }, story.completedDifficulties);
+				Assert.Equal(3, local().highestNodeIndex);
+				Assert.True(local().NodesForDifficulty("diff1").All(n => n.unlocked));
+
+				// Locking ("lock"): the region back at its first node, nothing completed.
+				Assert.Equal("All Story Regions Locked", RunOption("Unlock All Stories", "lock").DialogMessage.text);
+				Assert.Equal(0, story.highestNode);
+				Assert.Empty(story.completedDifficulties);
+				Assert.Equal(0, local().highestNodeIndex);
+				Assert.Empty(local().completedDifficulties);
+				Assert.Equal(new[] { true, false, false }, local().NodesForDifficulty("diff1").Select(n => n.unlocked));
+			}
+			finally
+			{
+				lock (server)
+				{
+					story.highestNode = highestNode;
+					story.completedDifficulties = completed;
+					story.currentDifficulty = difficulty;
+				}
+				GameSession.Server.Send(new Messages.worldmap.RxWorldMap_UpdateStoryProgressMessage { storyKey = story.regionKey, storyRegion = story, completedDifficulty = string.Empty });
+				Assert.True(GameSession.RunUntil(() => local().highestNodeIndex == highestNode && local().completedDifficulties.SequenceEqual(completed), 5f), "the client's story region was not put back");
+			}
+		}
+
+		[Fact]
+		public void TheVIPLevelUpOptionRaisesTheVIPLevelWhoseLevelUpDialogShowsItsReward()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long gems = server.GetCurrency("hard_currency");
+			int vipXp = server.account.accountVIPXp;
+			Assert.Equal(0, local.AccountVIPLevel);
+			try
+			{
+				// One level up: the VIP experience level 1 needs (vip_levels: 100), its reward (50 gems) and bonus.
+				DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith("VIP Level Up")).RunDebugOption("1");
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is VIPLevelUpDialogController, 10f), "no VIP level-up dialog");
+				EngineLoop.Frame();
+				VIPLevelUpDialogController levelUp = (VIPLevelUpDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal(100, server.account.accountVIPXp);
+				Assert.Equal(gems + 50, server.GetCurrency("hard_currency"));
+				Assert.Contains(server.perks.Single(p => p.perkType == Messages.account.RxAccount_PerkType.MaxEnergy).mods, m => m.source == "vip level 1");
+				Assert.Equal("You reached VIP 1!", levelUp.NewLevelTextTMP.text);
+				Assert.Equal(50, ((CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item).quantity);
+				Assert.Equal(1, local.AccountVIPLevel);
+				Assert.Equal(gems + 50, local.currency.getCurrency("hard_currency"));
+				GameSession.Click(levelUp.transform.Find("ConfirmButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+
+				// No levels asked: the game asks for a number and sends nothing.
+				Assert.Equal("Invalid duration", RunOption("VIP Level Up", "").DialogTitleText.text);
+				Assert.Equal(100, server.account.accountVIPXp);
+			}
+			finally
+			{
+				lock (server)
+				{
+					server.account.accountVIPXp = vipXp;
+					server.AlterCurrency("hard_currency", gems - server.GetCurrency("hard_currency"));
+					server.perks.Single(p => p.perkType == Messages.account.RxAccount_PerkType.MaxEnergy).mods.RemoveAll(m => m.source == "vip level 1");
+				}
+				GameSession.Server.Send(new Messages.account.RxAccount_PerksMessage { perks = server.perks });
+				GameSession.Server.Send(new Messages.account.RxAccount_CurrencyUpdateMessage { accountCurrencyData = server.CurrencyData() });
+				GameSession.Server.Send(new Messages.account.RxAccount_AccountUpdateMessage { accountName = server.account.accountName, accountXp = server.account.accountXp, accountVIPXp = vipXp });
+				Assert.True(GameSession.RunUntil(() => local.AccountVIPLevel == 0 && local.currency.getCurrency("hard_currency") == gems, 5f), "the client's VIP level was not put back");
+			}
+		}
+
+		[Fact]
+		public void TheResetQuestsOptionBeginsThePlayersQuestsAnewOnTheServerAndTheClient()
+		{
+			GameSession.Start();
+			GameServer.PlayerState server = GameSession.Server.Player;
+			Assets.Scripts.Game.Quest.QuestManager quests = ClientAccountData.LocalPlayer.questManager;
+			// The reset plays no quest's tutorial once the intro is done, as it is when the session starts.
+			Assert.True(quests.IntroTutorialsCompleted());
+			List<string> keys = GameDataManager.questData.Keys.ToList();
+			Dictionary<string, Assets.Scripts.Game.Quest.QuestInstanceState> states = keys.ToDictionary(k => k, k => quests.GetStateForQuest(k));
+			Messages.quest.RxQuest_QuestInstanceStatusMessage saved = server.quests;
+			lock (server)
+			{
+				server.quests = new Messages.quest.RxQuest_QuestInstanceStatusMessage
+				{
+					introTutorialStatus = saved.introTutorialStatus,
+					dailyQuestCounts = new Messages.quest.RxQuest_DailyQuestCounts { dailyQuestsCount = saved.dailyQuestCounts.dailyQuestsCount, dailyQuestsCompletedCount = saved.dailyQuestCounts.dailyQuestsCompletedCount, allCompleted = saved.dailyQuestCounts.allCompleted },
+					completedInstances = new List<string>(saved.completedInstances),
+					rewardedInstances = new List<string>(saved.rewardedInstances),
+					activeInstances = saved.activeInstances.Select(q => new Messages.quest.RxQuest_QuestInstance { questKey = q.questKey, questStatus = q.questStatus, newlyActive = q.newlyActive, hasSeenStory = q.hasSeenStory }).ToList()
+				};
+			}
+			try
+			{
+				DebugManager.Instance.DebugOptions.First(o => o.Title.StartsWith("Reset Quests")).RunDebugOption(string.Empty);
+				Assert.True(GameSession.RunUntil(() => quests.GetStateForQuest("daily_visit_map") == Assets.Scripts.Game.Quest.QuestInstanceState.NewlyActive, 10f), "the client did not reset its quests");
+
+				// Nothing is done or claimed any more; the quests without prerequisites are at their start, and the
+				// story quest waiting on the first node's waits again.
+				Assert.Empty(server.quests.completedInstances);
+				Assert.Empty(server.quests.rewardedInstances);
+				Assert.Contains(server.quests.activeInstances, q => q.questKey == "daily_visit_map" && q.questStatus == "0");
+				Assert.DoesNotContain(server.quests.activeInstances, q => q.questKey == "main_story1_node3");
+				Assert.Equal(Assets.Scripts.Game.Quest.QuestInstanceState.NotStarted, quests.GetStateForQuest("main_story1_node3"));
+			}
+			finally
+			{
+				// The quests as they were, on both sides (a quest in no list is not started: "I").
+				lock (server)
+				{
+					server.quests = saved;
+				}
+				List<string> listed = saved.completedInstances.Concat(saved.rewardedInstances).Concat(saved.activeInstances.Select(q => q.questKey)).ToList();
+				GameSession.Server.Send(new Messages.quest.RxQuest_QuestInstanceStatusMessage
+				{
+					introTutorialStatus = saved.introTutorialStatus,
+					dailyQuestCounts = saved.dailyQuestCounts,
+					completedInstances = saved.completedInstances,
+					rewardedInstances = saved.rewardedInstances,
+					activeInstances = saved.activeInstances.Select(q => new Messages.quest.RxQuest_QuestInstance { questKey = q.questKey, questStatus = q.questStatus, hasSeenStory = q.hasSeenStory })
+						.Concat(keys.Where(k => !listed.Contains(k)).Select(k => new Messages.quest.RxQuest_QuestInstance { questKey = k, questStatus = "I" })).ToList()
+				});
+				Assert.True(GameSession.RunUntil(() => keys.All(k => quests.GetStateForQuest(k) == states[k]), 5f), "the client's quests were not put back: " + string.Join(", ", keys.Where(k => quests.GetStateForQuest(k) != states[k])));
+			}
+		}
+}
 }
