@@ -42,34 +42,55 @@ namespace Game.Tests
 			PlayerState server = GameSession.Server.Player;
 			string inviterID;
 			string inviterName;
+			List<string> friendsBefore;
+			List<string> invitationsBefore;
 			lock (server)
 			{
 				Assert.NotEmpty(server.receivedInvitations);
 				inviterID = server.receivedInvitations[0];
 				inviterName = server.Player(inviterID).accountSummary.accountName;
+				friendsBefore = server.friends.ToList();
+				invitationsBefore = server.receivedInvitations.ToList();
 			}
-
-			// The invitations tab lists who invited the player.
-			GameSession.Click(Tab<FriendsRequestPanel>(screen).GetComponent<Button>());
-			ScrollViewContentController requests = Panel<FriendsRequestPanel>(screen).friendsRequestScrollViewContentController;
-			Assert.True(GameSession.RunUntil(() => Names(requests).Contains(inviterName), 10f), "the invitations show " + string.Join(", ", Names(requests)));
-
-			FriendRequestContentCell cell = requests.GetCells().OfType<FriendRequestContentCell>().First(c => c.playerInfo.playerNameText.text == inviterName);
-			GameSession.Click(cell.acceptInvitationButton);
-			BasicDialogController accepted = WaitForDialog();
-			Assert.Equal(GameDataManager.getLocalizedString("panel_friends_invite_accept_success_message", inviterName), accepted.DialogMessage.text);
-
-			lock (server)
+			try
 			{
-				Assert.Contains(inviterID, server.friends);
-				Assert.DoesNotContain(inviterID, server.receivedInvitations);
-			}
-			// The server tells the game a friend was added, and the game lists its friends again.
-			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.GetFriendsManager().GetFriends().Any(f => f.accountSummary.playerID == inviterID), 10f));
-			Assert.Equal(FriendsManager.FriendshipStatus.Friend, ClientAccountData.LocalPlayer.GetFriendsManager().GetFriendshipStatus(new RxGukey(inviterID)));
+				// The invitations tab lists who invited the player.
+				GameSession.Click(Tab<FriendsRequestPanel>(screen).GetComponent<Button>());
+				ScrollViewContentController requests = Panel<FriendsRequestPanel>(screen).friendsRequestScrollViewContentController;
+				Assert.True(GameSession.RunUntil(() => Names(requests).Contains(inviterName), 10f), "the invitations show " + string.Join(", ", Names(requests)));
 
-			GameSession.Click(accepted.ConfirmButton);
-			Leave(screen);
+				FriendRequestContentCell cell = requests.GetCells().OfType<FriendRequestContentCell>().First(c => c.playerInfo.playerNameText.text == inviterName);
+				GameSession.Click(cell.acceptInvitationButton);
+				BasicDialogController accepted = WaitForDialog();
+				Assert.Equal(GameDataManager.getLocalizedString("panel_friends_invite_accept_success_message", inviterName), accepted.DialogMessage.text);
+
+				lock (server)
+				{
+					Assert.Contains(inviterID, server.friends);
+					Assert.DoesNotContain(inviterID, server.receivedInvitations);
+				}
+				// The server tells the game a friend was added, and the game lists its friends again.
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.GetFriendsManager().GetFriends().Any(f => f.accountSummary.playerID == inviterID), 10f));
+				Assert.Equal(FriendsManager.FriendshipStatus.Friend, ClientAccountData.LocalPlayer.GetFriendsManager().GetFriendshipStatus(new RxGukey(inviterID)));
+
+				GameSession.Click(accepted.ConfirmButton);
+				Leave(screen);
+			}
+			finally
+			{
+				// The inviter goes back to inviting, on both sides, for the tests that visit or accept them.
+				lock (server)
+				{
+					server.friends.Clear();
+					server.friends.AddRange(friendsBefore);
+					server.receivedInvitations.Clear();
+					server.receivedInvitations.AddRange(invitationsBefore);
+				}
+				FriendsManager friends = ClientAccountData.LocalPlayer.GetFriendsManager();
+				friends.RequestListFriends(null);
+				friends.RequestListInvitations(null);
+				Assert.True(GameSession.RunUntil(() => friends.GetNumFriends() == friendsBefore.Count && friends.GetFriendshipStatus(new RxGukey(inviterID)) == FriendsManager.FriendshipStatus.Received, 10f), "the game did not list the inviter again");
+			}
 		}
 
 		[Fact]
@@ -98,7 +119,12 @@ namespace Game.Tests
 			GameSession.Click(cell.inviteButton);
 			Assert.True(GameSession.RunUntil(() => cell.inviteButtonText.text == GameDataManager.getLocalizedString("friendsSendRequestDone_button"), 10f));
 			Assert.False(cell.inviteButton.interactable);
-			lock (server) Assert.Contains(stranger.playerID, server.sentInvitations);
+			lock (server)
+			{
+				Assert.Contains(stranger.playerID, server.sentInvitations);
+				// Invited here only: the tests that invite them start from no invitation.
+				server.sentInvitations.Remove(stranger.playerID);
+			}
 
 			GameSession.Click(search.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Friends", 10f));
