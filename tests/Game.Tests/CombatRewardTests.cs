@@ -44,6 +44,47 @@ namespace Game.Tests
 		public void TheRewardsRepeatButtonPlaysTheNodeAgainAndItsNextButtonTheRegionsNextNode()
 		{
 			GameSession.Start();
+			GameServer.PlayerState player = GameSession.Server.Player;
+			Messages.quest.RxQuest_QuestInstance nodeQuest;
+			string nodeQuestStatus;
+			lock (player) nodeQuest = player.quests.activeInstances.FirstOrDefault(q => q.questKey == NodeQuest);
+			nodeQuestStatus = nodeQuest == null ? null : nodeQuest.questStatus;
+			try
+			{
+				PlayTheNodeAgainAndTheNext();
+			}
+			finally
+			{
+				LeaveTheNodesQuestAsFound(player, nodeQuest, nodeQuestStatus);
+			}
+		}
+
+		const string NodeQuest = "main_story1_node1";
+
+		/// <summary>
+		/// The first node's win completes its quest; it goes back to active on both sides, as the tests that
+		/// win or claim it expect.
+		/// </summary>
+		static void LeaveTheNodesQuestAsFound(GameServer.PlayerState player, Messages.quest.RxQuest_QuestInstance nodeQuest, string nodeQuestStatus)
+		{
+			if (nodeQuest == null) return;
+			lock (player)
+			{
+				if (!player.quests.completedInstances.Remove(NodeQuest)) return;
+				nodeQuest.questStatus = nodeQuestStatus;
+				player.quests.activeInstances.Add(nodeQuest);
+				GameSession.Server.Send(new Messages.quest.RxQuest_QuestInstanceStatusMessage
+				{
+					introTutorialStatus = player.quests.introTutorialStatus,
+					dailyQuestCounts = player.quests.dailyQuestCounts,
+					activeInstances = new System.Collections.Generic.List<Messages.quest.RxQuest_QuestInstance> { nodeQuest }
+				});
+			}
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.questManager.GetStateForQuest(NodeQuest) == Assets.Scripts.Game.Quest.QuestInstanceState.Active, 5f), "the node's quest is not active again");
+		}
+
+		static void PlayTheNodeAgainAndTheNext()
+		{
 			WorldMapScreenController map = (WorldMapScreenController)ScreenDirector.Director.currentScreen;
 			GameSession.Click(Object.FindObjectsOfType<StoryRegionController>().Single(c => c.storyKey == "story1").riftOn);
 			Assert.True(GameSession.RunUntil(() => map.storyRegionView.gameObject.activeSelf && map.storyRegionView.scrollView.GetCells() != null && map.storyRegionView.scrollView.GetCells().Count == 3, 10f), "the story region panel did not show its missions");
