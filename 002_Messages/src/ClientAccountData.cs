@@ -639,6 +639,7 @@ public class ClientAccountData
         EventManager.removeListener<FriendsManager.FriendsUpdated>(OnFriendsUpdated);
 
         iapManager.PlayerDidLogout();
+        dailyLoginRewardsManager.PlayerDidLogout();
         tournamentManager.PlayerDidLogout();
         guildWarManager.PlayerDidLogout();
         ChatManager.PlayerDidLogout();

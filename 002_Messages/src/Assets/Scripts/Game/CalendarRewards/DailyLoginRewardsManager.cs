@@ -26,6 +26,11 @@ namespace Assets.Scripts.Game.CalendarRewards
             RequestRewardsData();
         }
 
+        public void PlayerDidLogout()
+        {
+            CommsManager.Instance.RemoveServerMessageListener<RxDailyLoginRewards_UpdateMessage>(OnUpdateMessage);
+        }
+
         private void RequestRewardsData()
         {
             CommsManager.Instance.RequestServerResponse<RxDailyLoginRewards_RewardsDataResponse>(new RxDailyLoginRewards_RewardsDataRequest(), (bool receivedResponse, RxDailyLoginRewards_RewardsDataResponse response) =>
