@@ -286,10 +286,11 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.getAllHeroes().All(h => h.uniqueID != material.uniqueID), 10f), "the material was not used up");
 			Assert.DoesNotContain(material, player.heroes);
 			Assert.Equal(xp + materialXp, target.xp);
-			Assert.Equal(xp + materialXp, knight.xp);
+			// The server's hero update and answer may come a frame after the material's removal.
+			Assert.True(GameSession.RunUntil(() => knight.xp == xp + materialXp, 5f), "the hero has " + knight.xp + " xp");
 			Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
-			Assert.Equal(knight.level.ToString(), fusion.levelText.text);
+			Assert.True(GameSession.RunUntil(() => fusion.levelText.text == knight.level.ToString(), 5f), "the fusion shows level " + fusion.levelText.text + ", the hero is " + knight.level);
 			Assert.Null(ScreenDirector.Director.currentDialog);
 
 			// Fusion took the barracks' place: its back button returns to the map.
