@@ -113,6 +113,7 @@ namespace Game.Tests
 		{
 			GameSession.Start();
 			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+			s_goldBeforeFounding = GameSession.Server.Player.GetCurrency("soft_currency");
 			GuildCreateDialogController create = OpenGuildCreate();
 			create.guildNameInput.text = "Keepers " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 			GameSession.Click(create.createGuildButton);
@@ -139,7 +140,11 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 10f), "not back on the world map: " + GameSession.CurrentScreen);
+			// The gold the guild cost back, as other tests spend the player's gold too.
+			OfferTests.SetCurrency("soft_currency", s_goldBeforeFounding);
 		}
+
+		static long s_goldBeforeFounding;
 
 		/// <summary>The owner's manage dialog, from the hall's profile building's manage button.</summary>
 		static GuildManageDialogController OpenManage()

@@ -107,6 +107,8 @@ namespace Game.Tests
 				Assert.DoesNotContain(server.guilds, g => g.name == name);
 			}
 			BackToWorldMap();
+			// The founding's gold back, as other tests spend the player's gold too.
+			OfferTests.SetCurrency("soft_currency", softBefore);
 		}
 
 		[Fact]
