@@ -650,7 +650,6 @@ public class ClientAccountData
         referAFriendManager.PlayerDidLogout();
         _friendsManager.UnsubscribeToServerMessages();
         timedDialogsManager.PlayerDidLogout();
-        dailyLoginRewardsManager.PlayerDidLogout();
         AdSDKManager.Instance.PlayerDidLogout();
 
         DefeatScreenManager.Instance.SubscribeToEventMessages();
