@@ -24,11 +24,13 @@ namespace Game.Tests
 			SpireScreenController spire = (SpireScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => !spire.loader.activeSelf, 10f), "the leagues were not loaded");
 
-			// Both guilds, without rating yet, are in the first league; the top league has none.
+			// The server's guilds, without rating yet, are in the first league; the top league has none.
+			string[] guilds;
+			lock (GameSession.Server.Player) guilds = GameSession.Server.Player.guilds.Select(g => g.name).OrderBy(n => n).ToArray();
 			SpireLeaderboardLeagueContentCell bronze = spire.leagueCells[0];
 			Assert.Equal("Bronze League", bronze.leagueNameText.text);
 			Assert.Equal("0 - 999", bronze.ratingRangeText.text);
-			Assert.Equal(new[] { "Ironhold", "Stormwatch" }, bronze.topGuildNameTexts.Where(t => t.gameObject.activeSelf).Select(t => t.text).OrderBy(n => n));
+			Assert.Equal(guilds, bronze.topGuildNameTexts.Where(t => t.gameObject.activeSelf).Select(t => t.text).OrderBy(n => n));
 			Assert.Equal("Silver League", spire.leagueCells[1].leagueNameText.text);
 			Assert.Equal("Gold League", spire.masterTopThreeGuilds.leagueNameText.text);
 			Assert.DoesNotContain(spire.masterTopThreeGuilds.topGuildNameTexts, t => t.gameObject.activeSelf);
