@@ -228,12 +228,6 @@ namespace GameServer
 			yield return new RxInventory_InventoryDataResponse { success = true };
 		}
 
-		IEnumerable<RxNetMessageBase> On(RxEvents_EventsDataRequest request)
-		{
-			yield return new RxEvents_EventsUpdateMessage { nextUpdateTime = DateTime.UtcNow.Date.AddDays(1), events = new List<RxEvents_EventRecord>(), nextEvents = new List<RxEvents_EventRecord>() };
-			yield return new RxEvents_EventsDataResponse { success = true };
-		}
-
 		RxNetMessageBase On(RxStore_ContextualOffersScheduledRequest request)
 		{
 			return new RxStore_ContextualOffersScheduledResponse { success = true };
