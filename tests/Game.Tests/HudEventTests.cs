@@ -55,5 +55,32 @@ namespace Game.Tests
 			}
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the event's dialog stayed open");
 		}
+
+		[Fact]
+		public void TheHeroEventsButtonOpensItsDialogWithTheEventsHeroes()
+		{
+			GameSession.Start();
+			MainHUDController hud = ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true);
+			HeroEventButtonController button = null;
+			Assert.True(GameSession.RunUntil(() => (button = hud.eventButtonsParent.GetComponentsInChildren<HeroEventButtonController>().FirstOrDefault(b => b.eventID == "hero_event_ember")) != null, 10f), "the HUD shows no button for the hero event");
+			Assert.Equal("Ember Week", button.eventNameText.text);
+
+			GameSession.Click(button);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EventDialog_HeroEvent1, 10f), "the hero event's dialog did not open");
+			EventDialog_HeroEvent1 dialog = (EventDialog_HeroEvent1)ScreenDirector.Director.currentDialog;
+			Assert.Equal("Ember Heroes' Rift", dialog.eventNameText.text);
+			Assert.Equal("Ember leads the fire heroes through the rift.", dialog.descText1.text);
+			// The event's hero is shown; the second portrait has none to show.
+			Assert.True(dialog.portraits[0].gameObject.activeSelf);
+			Assert.Equal("pistoleer_fire", dialog.portraits[0].template.xmlName);
+			Assert.False(dialog.portraits[1].gameObject.activeSelf);
+
+			// With no button of its own, its OK button closes it.
+			Assert.False(dialog.button1.gameObject.activeSelf);
+			Assert.True(dialog.okButton.gameObject.activeSelf);
+			GameSession.Click(dialog.okButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the hero event's dialog stayed open");
+			Assert.Equal("WorldMap", GameSession.CurrentScreen);
+		}
 	}
 }
