@@ -82,5 +82,27 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the hero event's dialog stayed open");
 			Assert.Equal("WorldMap", GameSession.CurrentScreen);
 		}
+
+		[Fact]
+		public void TheFestivalsButtonOpensItsDialogWithTheFestivalsReward()
+		{
+			GameSession.Start();
+			MainHUDController hud = ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true);
+			FestivalEventButtonController button = null;
+			Assert.True(GameSession.RunUntil(() => (button = hud.eventButtonsParent.GetComponentsInChildren<FestivalEventButtonController>().FirstOrDefault(b => b.eventID == "harvest")) != null, 10f), "the HUD shows no button for the festival");
+			Assert.Equal("Harvest Festival", button.eventNameText.text);
+
+			GameSession.Click(button);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EventDialog_FestivalEvent_Base, 10f), "the festival's dialog did not open");
+			EventDialog_FestivalEvent_Base dialog = (EventDialog_FestivalEvent_Base)ScreenDirector.Director.currentDialog;
+			Assert.Equal("The Harvest Festival", dialog.eventNameText.text);
+			// The festival has no currencies of its own, and one reward.
+			Assert.False(dialog.currencies[0].gameObject.activeSelf);
+			Assert.True(dialog.rewards[0].gameObject.activeSelf);
+			Assert.False(dialog.rewards[1].gameObject.activeSelf);
+
+			GameSession.Click(dialog.okButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the festival's dialog stayed open");
+		}
 	}
 }
