@@ -59,13 +59,13 @@ namespace Game.Tests
 			}
 		}
 
-		const string NodeQuest = "main_story1_node1";
+		internal const string NodeQuest = "main_story1_node1";
 
 		/// <summary>
 		/// The first node's win completes its quest; it goes back to active on both sides, as the tests that
 		/// win or claim it expect.
 		/// </summary>
-		static void LeaveTheNodesQuestAsFound(GameServer.PlayerState player, Messages.quest.RxQuest_QuestInstance nodeQuest, string nodeQuestStatus)
+		internal static void LeaveTheNodesQuestAsFound(GameServer.PlayerState player, Messages.quest.RxQuest_QuestInstance nodeQuest, string nodeQuestStatus)
 		{
 			if (nodeQuest == null) return;
 			lock (player)

@@ -176,31 +176,43 @@ namespace Game.Tests
 		{
 			WorldMapScreenController map;
 			MissionLaunchScreenController launch = OpenStoryLaunch(out map);
-			TeamChooser teams = Field<TeamChooser>(launch, "_teamChooser");
-			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
-			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
-			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
-			MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
+			PlayerState player = GameSession.Server.Player;
+			// The win completes the node's quest, which goes back to active for the tests that win or claim it.
+			Messages.quest.RxQuest_QuestInstance nodeQuest;
+			lock (player) nodeQuest = player.quests.activeInstances.FirstOrDefault(q => q.questKey == CombatRewardTests.NodeQuest);
+			string nodeQuestStatus = nodeQuest == null ? null : nodeQuest.questStatus;
+			try
+			{
+				TeamChooser teams = Field<TeamChooser>(launch, "_teamChooser");
+				Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+				GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+				GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+				MissionInstanceVisualizer combat = MissionInstanceVisualizer.currentInstance;
 
-			// The effects button lists every effect a fighter may carry, a few a frame, each named and described.
-			GameSession.Click(combat.combatEffectsButton);
-			Assets.Scripts.Game.Combat.CombatEffectDialog effects = Assert.IsType<Assets.Scripts.Game.Combat.CombatEffectDialog>(ScreenDirector.Director.currentDialog);
-			Assert.True(GameSession.RunUntil(() => effects.inactiveObjectContainer.transform.childCount + effects.activeObjectContainer.transform.childCount >= 49, 5f), "the effects are not listed");
-			Assets.Scripts.Game.Combat.CombatEffectDialogContentCell stun = effects.GetComponentsInChildren<Assets.Scripts.Game.Combat.CombatEffectDialogContentCell>(true).First(c => c.nameText.text == "Stunned");
-			Assert.Equal("Skips its turns.", stun.descText.text);
-			EngineLoop.Frame();
-			GameSession.TapBesideDialog();
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+				// The effects button lists every effect a fighter may carry, a few a frame, each named and described.
+				GameSession.Click(combat.combatEffectsButton);
+				Assets.Scripts.Game.Combat.CombatEffectDialog effects = Assert.IsType<Assets.Scripts.Game.Combat.CombatEffectDialog>(ScreenDirector.Director.currentDialog);
+				Assert.True(GameSession.RunUntil(() => effects.inactiveObjectContainer.transform.childCount + effects.activeObjectContainer.transform.childCount >= 49, 5f), "the effects are not listed");
+				Assets.Scripts.Game.Combat.CombatEffectDialogContentCell stun = effects.GetComponentsInChildren<Assets.Scripts.Game.Combat.CombatEffectDialogContentCell>(true).First(c => c.nameText.text == "Stunned");
+				Assert.Equal("Skips its turns.", stun.descText.text);
+				EngineLoop.Frame();
+				GameSession.TapBesideDialog();
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 
-			// The battle plays out; its rewards lead back to the map.
-			Autoplay.Fastest(combat.autoplayHUD, combat.getMissionInstance());
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
-			EngineLoop.Frame();
-			GameSession.Click(((Assets.Scripts.Game.Combat.RewardDialogController)ScreenDirector.Director.currentDialog).rewardPanel.GetComponent<Button>());
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 60f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
-			map.OnBackButtonClicked();
-			Assert.False(map.storyRegionView.gameObject.activeSelf);
+				// The battle plays out; its rewards lead back to the map.
+				Autoplay.Fastest(combat.autoplayHUD, combat.getMissionInstance());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
+				EngineLoop.Frame();
+				GameSession.Click(((Assets.Scripts.Game.Combat.RewardDialogController)ScreenDirector.Director.currentDialog).rewardPanel.GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 60f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+				map.OnBackButtonClicked();
+				Assert.False(map.storyRegionView.gameObject.activeSelf);
+			}
+			finally
+			{
+				CombatRewardTests.LeaveTheNodesQuestAsFound(player, nodeQuest, nodeQuestStatus);
+			}
 		}
 
 		[Fact]
