@@ -69,8 +69,10 @@ namespace UnityEngine
 				TextWriter w = type == LogType.Log ? Console.Out : Console.Error;
 				string prefix = type == LogType.Log ? "" : type == LogType.Warning ? "Warning: " : type + ": ";
 				w.WriteLine(prefix + text);
+				// One message at a time to the log handlers, as the server stand-in logs from its own threads
+				// in the game's process (the game's debug console keeps its lines in a list of its own).
+				Application.RaiseLog(text, type == LogType.Exception ? Environment.StackTrace : "", type);
 			}
-			Application.RaiseLog(text, type == LogType.Exception ? Environment.StackTrace : "", type);
 		}
 
 		public static void Log(object message) { Write(LogType.Log, message, null); }
