@@ -140,6 +140,9 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => notice.activeSelf, 10f), "the connection notice did not show");
 			Assert.Equal("Reconnecting...", notice.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text);
 			Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && !notice.activeSelf, 30f), "the game did not reconnect");
+			// The reconnect's login asks for the player's quests, events and more; a logout before their
+			// answers makes the game force one more logout into the next login.
+			Assert.True(GameSession.RunUntil(() => CommsManager.Instance.TotalInProgressRequests == 0, 20f), "the reconnect's requests were not answered");
 			// The reconnect keeps the player's data but not its chat rooms here: a fresh login gives the next
 			// tests their chat back.
 			LogInAgain();
