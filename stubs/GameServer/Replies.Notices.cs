@@ -17,13 +17,16 @@ namespace GameServer
 			return new RxSystemMessage_Response { localizedSystemMessages = m_player.systemMessages.Select(t => new RxTextProperty { key = t.key, value = t.value }).ToList() };
 		}
 
+		/// <summary>Counts a timed dialog shown; the game sends this without waiting for an answer, so none is sent.</summary>
 		RxNetMessageBase On(RxTimedDialogs_ShowRequest request)
 		{
 			RxTimedDialogs_DialogData dialog = m_player.timedDialogs.FirstOrDefault(d => d.dialogID == request.dialogID);
-			if (dialog == null) return Failed<RxTimedDialogs_ShowResponse>("error_no_such_dialog");
-			dialog.numShown++;
-			dialog.lastShown = DateTime.UtcNow;
-			return new RxTimedDialogs_ShowResponse { success = true, dialogID = request.dialogID };
+			if (dialog != null)
+			{
+				dialog.numShown++;
+				dialog.lastShown = DateTime.UtcNow;
+			}
+			return null;
 		}
 
 		/// <summary>The timed dialogs scheduled for the player, as the game's status reply and update carry them.</summary>
