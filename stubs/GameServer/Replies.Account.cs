@@ -54,7 +54,7 @@ namespace GameServer
 		List<string> PlayerEmblems()
 		{
 			return m_tables.Rows("emblems").Where(r => r["type"] == "player" && QuestFlag(r, "default")).Select(r => r["emblemID"])
-				.Concat(m_player.heroes.Select(h => h.heroKey).Distinct().Select(k => "hero|" + k)).ToList();
+				.Concat(m_player.heroes.SelectMany(h => h.isAscended ? new[] { h.heroKey, m_tables.Row("heroes", h.heroKey)["ascendedXmlName"] } : new[] { h.heroKey }).Distinct().Select(k => "hero|" + k)).ToList();
 		}
 
 		RxNetMessageBase On(RxAccount_GetEmblemCollectionRequest request)

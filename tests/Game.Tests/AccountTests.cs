@@ -174,7 +174,8 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count == 1, 10f), "the default emblem is not listed");
 				Assert.Equal("player_default", ((ChooseEmblemContentCell)chooser.scrollView.GetCells().First.Value).GetEmblemID());
 				List<string> threeStars;
-				lock (player) threeStars = player.heroes.Select(h => h.heroKey).Distinct().Where(k => Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.heroData[k], "natStars", 0) == 3).Select(k => "hero|" + k).OrderBy(k => k).ToList();
+				// (an ascended hero's emblem, its ascended name, is listed by the hero's stars)
+				lock (player) threeStars = player.heroes.Where(h => Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.heroData[h.heroKey], "natStars", 0) == 3).SelectMany(h => h.isAscended ? new[] { h.heroKey, GameDataManager.heroData[h.heroKey]["ascendedXmlName"] } : new[] { h.heroKey }).Distinct().Select(k => "hero|" + k).OrderBy(k => k).ToList();
 				Assert.Contains("hero|knight_nature", threeStars);
 				GameSession.Click(chooser.tabGroup.tabButtonList[2].GetComponent<Button>());
 				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells().Count == threeStars.Count, 10f), "the heroes' emblems are not listed");

@@ -17,7 +17,8 @@ namespace Game.Tests
 			PlayerState player = GameSession.Server.Player;
 			ClientAccountData local = ClientAccountData.LocalPlayer;
 			Assert.Equal(player.account.accountName, local.AccountName);
-			Assert.Equal(player.heroes.Select(h => h.heroKey).OrderBy(k => k), local.getAllHeroes().Select(h => h.baseXMLName).OrderBy(k => k));
+			// The login sends the active heroes; those in the reserve come with the reserve barracks.
+			Assert.Equal(player.heroes.Where(h => h.isActive).Select(h => h.heroKey).OrderBy(k => k), local.getAllHeroes().Select(h => h.baseXMLName).OrderBy(k => k));
 			Assert.Equal(player.GetCurrency("soft_currency"), local.currency.getCurrency("soft_currency"));
 			Assert.Equal(player.GetCurrency("hard_currency"), local.currency.getCurrency("hard_currency"));
 			// The map holds the player's first story region, its nodes from the shipped game data.
