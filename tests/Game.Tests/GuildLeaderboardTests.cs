@@ -44,14 +44,17 @@ namespace Game.Tests
 			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
 			Assert.True(GameSession.RunUntil(() => chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild) != null && chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild).CanSendMessages, 10f));
 			// A battle's temple points passed the guild's first threshold, which the game tells the guild's chat.
-			chat.SendSpecialEventToGuildChat(ChatSpecialEvent.FactorySpecialEventForGuildConquestThreshold(ClientAccountData.LocalPlayer.AccountName, ClientAccountData.LocalPlayer.RumplayerGukey.ToString(), 1));
+			ChatSpecialEvent threshold = ChatSpecialEvent.FactorySpecialEventForGuildConquestThreshold(ClientAccountData.LocalPlayer.AccountName, ClientAccountData.LocalPlayer.RumplayerGukey.ToString(), 1);
+			chat.SendSpecialEventToGuildChat(threshold);
 
 			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<Assets.Scripts.Core_Library.UI_Elements.MainHUDController>(true).chatHudButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat did not open");
 			ChatDialogController dialog = (ChatDialogController)ScreenDirector.Director.currentDialog;
 			GameSession.Click(dialog._tabButtonGroup.tabButtonList[1]);
+			// (The guild's room may replay older messages of other tests: the one sent here is looked for.)
+			string text = ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.GuildConquestThreshold, threshold.PlayerName, threshold.SpecialEventData);
 			ChatMessageScrollViewCell message = null;
-			Assert.True(GameSession.RunUntil(() => (message = dialog._guildChatScrollView.GetCells() == null ? null : dialog._guildChatScrollView.GetCells().OfType<ChatMessageScrollViewCell>().LastOrDefault(c => c.gameObject.activeSelf)) != null, 10f), "the guild's message is not listed");
+			Assert.True(GameSession.RunUntil(() => (message = dialog._guildChatScrollView.GetCells() == null ? null : dialog._guildChatScrollView.GetCells().OfType<ChatMessageScrollViewCell>().LastOrDefault(c => c.gameObject.activeSelf && c.messageText.text.Contains(text))) != null, 10f), "the guild's message is not listed");
 			GameSession.Click(message);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ViewGuildTempleLeaderboardDialog, 10f), "the temple rewards did not open");
 			ViewGuildTempleLeaderboardDialog rewards = (ViewGuildTempleLeaderboardDialog)ScreenDirector.Director.currentDialog;
@@ -60,6 +63,8 @@ namespace Game.Tests
 
 			GameSession.Click(rewards.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
+			// The chat dialog opens on the tab it last showed: back to the global one, as the player found it.
+			GameSession.Click(dialog._tabButtonGroup.tabButtonList[0]);
 			GameSession.Click(dialog.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 			GuildTests.OpenHall();
