@@ -222,6 +222,9 @@ namespace Game.Tests
 			GameSession.Click(Object.FindObjectsOfType<POTAController>().Single().riftOn);
 			Assert.Equal("PathOfTheAncients", GameSession.CurrentScreen);
 			PathOfTheAncientsScreenController path = (PathOfTheAncientsScreenController)ScreenDirector.Director.currentScreen;
+			// The path shows once the server's state is in (the screen listens for its refreshes from then on,
+			// until it ends).
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.pathOfTheAncientsData != null, 10f), "the path did not load");
 			GameSession.Click(path.transform.Find("HelpButton").GetComponent<Button>());
 			Assert.IsType<POTAHelpDialogController>(ScreenDirector.Director.currentDialog);
 			EngineLoop.Frame();
