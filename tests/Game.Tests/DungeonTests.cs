@@ -34,32 +34,10 @@ namespace Game.Tests
 			cell = OpenDungeon(board.lostDungeonController, "LostCatacombsButton", "Lost Catacombs");
 			GameSession.Click(cell.nodeVisList[cell.nodeVisList.Count - 1].button);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
-			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
-			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
-			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
-			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
-			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+			Autoplay.StartWithSavedTeam();
 			Assert.Equal(keys - 1, player.GetCurrency("dungeon_event_key"));
 
-			MissionManager missions = ClientAccountData.LocalPlayer.MissionManager;
-			BaseMissionData.AutoplayState chosenAutoplay = missions.DefaultAutoplayState;
-			BaseMissionData.AutoplaySpeedSettings chosenSpeed = MissionManager.defaultAutoplaySpeed;
-			try
-			{
-				MissionInstance mission = MissionInstanceVisualizer.currentInstance.getMissionInstance();
-				Autoplay.Fastest(MissionInstanceVisualizer.currentInstance.autoplayHUD, mission);
-				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
-			}
-			finally
-			{
-				missions.DefaultAutoplayState = chosenAutoplay;
-				MissionManager.defaultAutoplaySpeed = chosenSpeed;
-			}
-			RewardDialogController result = (RewardDialogController)ScreenDirector.Director.currentDialog;
-			Assert.Equal("Victory!", result.missionResultTextTMP.text);
-			EngineLoop.Frame();
-			GameSession.Click(result.rewardPanel.GetComponent<Button>());
+			Autoplay.PlayToVictory();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples" && ScreenDirector.Director.currentDialog == null, 60f), "the game did not go back to the dungeons; the screen is " + GameSession.CurrentScreen);
 
 			// The server paid the node's gold and moved the dungeon past it; the game holds the same.

@@ -35,32 +35,10 @@ namespace Game.Tests
 			long gold = player.GetCurrency("soft_currency");
 			GameSession.Click(boss.GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
-			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
-			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
-			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
-			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
-			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);
+			Autoplay.StartWithSavedTeam();
 			Assert.Equal(energy - 6, player.GetCurrency("energy"));
 
-			MissionManager missions = ClientAccountData.LocalPlayer.MissionManager;
-			BaseMissionData.AutoplayState chosenAutoplay = missions.DefaultAutoplayState;
-			BaseMissionData.AutoplaySpeedSettings chosenSpeed = MissionManager.defaultAutoplaySpeed;
-			try
-			{
-				MissionInstance mission = MissionInstanceVisualizer.currentInstance.getMissionInstance();
-				Autoplay.Fastest(MissionInstanceVisualizer.currentInstance.autoplayHUD, mission);
-				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardDialogController, 240f), "no result screen; the screen is " + GameSession.CurrentScreen);
-			}
-			finally
-			{
-				missions.DefaultAutoplayState = chosenAutoplay;
-				MissionManager.defaultAutoplaySpeed = chosenSpeed;
-			}
-			RewardDialogController result = (RewardDialogController)ScreenDirector.Director.currentDialog;
-			Assert.Equal("Victory!", result.missionResultTextTMP.text);
-			EngineLoop.Frame();
-			GameSession.Click(result.rewardPanel.GetComponent<Button>());
+			Autoplay.PlayToVictory();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 60f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
 
 			// The boss's gold is paid, and the epic is cleared on both sides.

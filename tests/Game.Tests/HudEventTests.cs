@@ -28,6 +28,8 @@ namespace Game.Tests
 			Assert.Equal("Arena Week", button.eventNameText.text);
 			Assert.Contains(ArenaWeek, ClientAccountData.LocalPlayer.GetActiveEventIDs());
 
+			// A button the HUD just made wires its tap when it starts, on the next frame.
+			EngineLoop.Frame();
 			GameSession.Click(button);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EventDialog_Standard, 10f), "the event's dialog did not open");
 			EventDialog_Standard dialog = (EventDialog_Standard)ScreenDirector.Director.currentDialog;
@@ -65,6 +67,8 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => (button = hud.eventButtonsParent.GetComponentsInChildren<HeroEventButtonController>().FirstOrDefault(b => b.eventID == "hero_event_ember")) != null, 10f), "the HUD shows no button for the hero event");
 			Assert.Equal("Ember Week", button.eventNameText.text);
 
+			// A button the HUD just made wires its tap when it starts, on the next frame.
+			EngineLoop.Frame();
 			GameSession.Click(button);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EventDialog_HeroEvent1, 10f), "the hero event's dialog did not open");
 			EventDialog_HeroEvent1 dialog = (EventDialog_HeroEvent1)ScreenDirector.Director.currentDialog;
@@ -92,6 +96,8 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => (button = hud.eventButtonsParent.GetComponentsInChildren<FestivalEventButtonController>().FirstOrDefault(b => b.eventID == "harvest")) != null, 10f), "the HUD shows no button for the festival");
 			Assert.Equal("Harvest Festival", button.eventNameText.text);
 
+			// A button the HUD just made wires its tap when it starts, on the next frame.
+			EngineLoop.Frame();
 			GameSession.Click(button);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is EventDialog_FestivalEvent_Base, 10f), "the festival's dialog did not open");
 			EventDialog_FestivalEvent_Base dialog = (EventDialog_FestivalEvent_Base)ScreenDirector.Director.currentDialog;
