@@ -55,31 +55,7 @@ namespace GameServer
 				yield break;
 			}
 
-			RxWorldMap_RaidTask task = DataBinder.Fill(new RxWorldMap_RaidTask
-			{
-				regionID = region.regionID,
-				nodeKey = nodeKey,
-				raidState = RxWorldMap_RaidState.Active,
-				maxSegments = request.raidAmount,
-				beginDate = Now(),
-				attackOrder = request.attackOrder,
-				startSessionId = ""
-			});
-			task.participantIDs = request.heroParticipantIDs;
-			foreach (RxGukey id in request.heroParticipantIDs)
-			{
-				task.heroStartXPs.Add(m_player.Hero(id).xp);
-				task.heroStartLevels.Add(HeroLevel(m_player.Hero(id)));
-			}
-			// The segments' times are laid out once the game has played the battles.
-			for (int i = 0; i < request.raidAmount; i++)
-			{
-				task.segments.Add(DataBinder.Fill(new RxWorldMap_RaidTaskSegment { nodeID = request.startNodeID, beginDate = task.beginDate, endDate = task.beginDate.AddYears(1) }));
-			}
-			region.raidTask = task;
-			region.lastUsedTeam = request.heroParticipantIDs;
-			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
-			yield return new RxWorldMap_RaidRegionResponse { success = true, regionID = region.regionID, participants = request.heroParticipantIDs, raidTask = task };
+			foreach (RxNetMessageBase message in BeginRaid(region, nodeKey, request.startNodeID, request)) yield return message;
 		}
 	}
 }

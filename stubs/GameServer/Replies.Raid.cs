@@ -88,10 +88,19 @@ namespace GameServer
 				yield break;
 			}
 
+			foreach (RxNetMessageBase message in BeginRaid(region, request.nodeKey, IDForKey(request.nodeKey), request)) yield return message;
+		}
+
+		/// <summary>
+		/// Begins the raid the request asks on a region's node: the heroes' xp and levels at its start, and a
+		/// segment a battle, whose times are laid out once the game has played the battles.
+		/// </summary>
+		IEnumerable<RxNetMessageBase> BeginRaid(RxWorldMap_BaseServerRegion region, string nodeKey, RxGukey nodeID, RxWorldMap_RaidRegionRequest request)
+		{
 			RxWorldMap_RaidTask task = DataBinder.Fill(new RxWorldMap_RaidTask
 			{
 				regionID = region.regionID,
-				nodeKey = request.nodeKey,
+				nodeKey = nodeKey,
 				raidState = RxWorldMap_RaidState.Active,
 				maxSegments = request.raidAmount,
 				beginDate = Now(),
@@ -104,10 +113,9 @@ namespace GameServer
 				task.heroStartXPs.Add(m_player.Hero(id).xp);
 				task.heroStartLevels.Add(HeroLevel(m_player.Hero(id)));
 			}
-			// The segments' times are laid out once the game has played the battles.
 			for (int i = 0; i < request.raidAmount; i++)
 			{
-				task.segments.Add(DataBinder.Fill(new RxWorldMap_RaidTaskSegment { nodeID = IDForKey(request.nodeKey), beginDate = task.beginDate, endDate = task.beginDate.AddYears(1) }));
+				task.segments.Add(DataBinder.Fill(new RxWorldMap_RaidTaskSegment { nodeID = nodeID, beginDate = task.beginDate, endDate = task.beginDate.AddYears(1) }));
 			}
 			region.raidTask = task;
 			region.lastUsedTeam = request.heroParticipantIDs;
