@@ -103,7 +103,9 @@ public abstract class ChatBaseDialogController : ScreenDialogController, IScroll
     {
         var newMessagesCount = _currentlySelectedChatRoom.Messages.Count;
 
-        if (newMessagesCount == this._oldMessagesCount + 1)
+        // A list still building its cells ignores an append (its build counted the rows before this
+        // message), so it is built again instead.
+        if (newMessagesCount == this._oldMessagesCount + 1 && this.CurrentScrollViewContentController.CellsAreNotLoadingAsynchronously())
         {
             // At 50 or more cells no cell is added and the existing ones are reconfigured, keeping
             // the cell count fixed once the list is full.
