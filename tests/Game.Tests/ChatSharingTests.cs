@@ -22,7 +22,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheChatSettingsMoveTheGlobalChatToAnotherChannel()
 		{
-			GlobalRoom();
+			ChatTests.GlobalRoom();
 			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
 			int before = chat.SelectedGlobalChannelIndex;
 			int channels = chat.AvailableChatChannelsForRegion(chat.SelectedChatRegion);
@@ -39,7 +39,7 @@ namespace Game.Tests
 			GameSession.Click(settings.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
 			Assert.Equal(next, chat.SelectedGlobalChannelIndex);
-			ChatRoom room = CurrentGlobalRoom();
+			ChatRoom room = ChatTests.CurrentGlobalRoom();
 			Assert.Equal(next != ChatManager.GLOBAL_CHAT_DEFAULT_CHANNEL, room.RoomName.Split('@')[0].EndsWith("-" + next));
 
 			// Back to the channel the player had, through the next channel button.
@@ -48,14 +48,14 @@ namespace Game.Tests
 			GameSession.Click(settings.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
 			Assert.Equal(before, chat.SelectedGlobalChannelIndex);
-			CurrentGlobalRoom();
+			ChatTests.CurrentGlobalRoom();
 			CloseDialog(dialog);
 		}
 
 		[Fact]
 		public void AHeroSharedInChatShowsAsItsOwnerHasItNow()
 		{
-			ChatRoom global = GlobalRoom();
+			ChatRoom global = ChatTests.GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
 			XmppClient bryn = Enter(global, "Bryn");
 			try
@@ -86,7 +86,7 @@ namespace Game.Tests
 		[Fact]
 		public void EquipmentSharedInChatShowsWithItsJewelSlots()
 		{
-			ChatRoom global = GlobalRoom();
+			ChatRoom global = ChatTests.GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
 			XmppClient bryn = Enter(global, "Bryn");
 			try
@@ -116,7 +116,7 @@ namespace Game.Tests
 		[Fact]
 		public void PressingTheTextFieldBringsTheListToItsEndAndLeavingItSendsTheText()
 		{
-			ChatRoom global = GlobalRoom();
+			ChatRoom global = ChatTests.GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
 			XmppClient bryn = Enter(global, "Bryn");
 			System.Collections.Concurrent.ConcurrentQueue<Message> heard = new System.Collections.Concurrent.ConcurrentQueue<Message>();
@@ -161,31 +161,10 @@ namespace Game.Tests
 			return (ChatSettingsDialogController)ScreenDirector.Director.currentDialog;
 		}
 
-		/// <summary>The global room the login joined, once it can take messages, from the world map.</summary>
-		static ChatRoom GlobalRoom()
-		{
-			GameSession.Start();
-			return CurrentGlobalRoom();
-		}
-
-		/// <summary>The global room the game is in, once it can take messages.</summary>
-		static ChatRoom CurrentGlobalRoom()
-		{
-			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
-			Assert.True(GameSession.RunUntil(() =>
-			{
-				IChatRoom room = chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-				return room != null && room.CanSendMessages;
-			}, 10f), "the game is in no global chat room");
-			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-		}
-
 		/// <summary>The chat dialog, from the world map HUD's chat button, on its global tab.</summary>
 		static ChatDialogController OpenChatDialog()
 		{
-			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).chatHudButton);
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat dialog did not open");
-			ChatDialogController dialog = (ChatDialogController)ScreenDirector.Director.currentDialog;
+			ChatDialogController dialog = ChatTests.OpenChatDialog();
 			GameSession.Click(dialog._tabButtonGroup.tabButtonList[0].GetComponent<UnityEngine.UI.Button>());
 			return dialog;
 		}

@@ -70,21 +70,27 @@ namespace Game.Tests
 			CloseDialog(dialog);
 		}
 
-		/// <summary>The global room the login joined, once it can take messages.</summary>
-		static ChatRoom GlobalRoom()
+		/// <summary>The global room the login joined, once it can take messages, from the world map.</summary>
+		public static ChatRoom GlobalRoom()
 		{
 			GameSession.Start();
+			return CurrentGlobalRoom();
+		}
+
+		/// <summary>The global room the game is in, once it can take messages.</summary>
+		public static ChatRoom CurrentGlobalRoom()
+		{
 			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
 			Assert.True(GameSession.RunUntil(() =>
 			{
 				IChatRoom room = chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
 				return room != null && room.CanSendMessages;
-			}, 10f), "the login did not join the global chat room");
+			}, 10f), "the game is in no global chat room");
 			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
 		}
 
-		/// <summary>The chat dialog, from the world map HUD's chat button.</summary>
-		static ChatDialogController OpenChatDialog()
+		/// <summary>The chat dialog, from the world map HUD's chat button, on the tab it last showed.</summary>
+		public static ChatDialogController OpenChatDialog()
 		{
 			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).chatHudButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat dialog did not open");

@@ -50,7 +50,7 @@ namespace Game.Tests
 				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, invite.PlayerName, invite.PlayerGukey, false, false, invite.SpecialEventData) });
 
 				// The player taps it in the chat dialog's guild tab: the launch screen opens on the guildmate's session.
-				chat = OpenChatDialog();
+				chat = ChatTests.OpenChatDialog();
 				GameSession.Click(chat._tabButtonGroup.tabButtonList[1].GetComponent<UnityEngine.UI.Button>());
 				string text = ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.MultiplayerInvite, "Aria", invite.SpecialEventData);
 				ChatMessageScrollViewCell cell = null;
@@ -92,7 +92,7 @@ namespace Game.Tests
 				// The chat dialog opens on the tab it last showed: back to the global one, as the player found it.
 				if (ScreenDirector.Director.currentDialog == null && GameSession.CurrentScreen == Program.WorldMapScreenKey)
 				{
-					chat = OpenChatDialog();
+					chat = ChatTests.OpenChatDialog();
 					GameSession.Click(chat._tabButtonGroup.tabButtonList[0].GetComponent<UnityEngine.UI.Button>());
 					GameSession.Click(chat.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
 					GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f);
@@ -124,7 +124,7 @@ namespace Game.Tests
 				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, invite.PlayerName, invite.PlayerGukey, false, false, invite.SpecialEventData) });
 				lock (player) Assert.Empty(player.openCoopSessions);
 
-				ChatDialogController chat = OpenChatDialog();
+				ChatDialogController chat = ChatTests.OpenChatDialog();
 				GameSession.Click(chat._tabButtonGroup.tabButtonList[1].GetComponent<UnityEngine.UI.Button>());
 				string text = ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.MultiplayerInvite, "Aria", invite.SpecialEventData);
 				ChatMessageScrollViewCell cell = null;
@@ -198,14 +198,6 @@ namespace Game.Tests
 				return room != null && room.CanSendMessages;
 			}, 10f), "the game is in no guild chat room");
 			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
-		}
-
-		/// <summary>The chat dialog, from the world map HUD's chat button.</summary>
-		static ChatDialogController OpenChatDialog()
-		{
-			GameSession.Click(ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true).chatHudButton);
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatDialogController, 10f), "the chat dialog did not open");
-			return (ChatDialogController)ScreenDirector.Director.currentDialog;
 		}
 
 		/// <summary>A guildmate's chat client in the room.</summary>

@@ -28,9 +28,7 @@ namespace Game.Tests
 		{
 			ShowLoginScreen();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");
-			GameSession.Start();
-			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
-			Assert.True(GameSession.RunUntil(() => chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global) != null && chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global).CanSendMessages, 10f), "the login did not join the chat again");
+			ChatTests.GlobalRoom();
 		}
 
 		static DebugOptionCell Cell(DebugScreenController screen, string title)
