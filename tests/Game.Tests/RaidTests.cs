@@ -2,7 +2,9 @@ using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.MissionLaunch;
+using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.Raid;
+using Assets.Scripts.Game.Replay;
 using Assets.Scripts.Game.WorldMapScreen;
 using GameServer;
 using Messages.mission;
@@ -179,10 +181,26 @@ namespace Game.Tests
 			Assert.Equal(RxWorldMap_RaidState.Ended, ServerRegion.raidTask.raidState);
 			Assert.True(ClientTime.CurrentTime() >= end);
 
+			// The game kept the replay of the raid's first battle under the ticket the server keeps on the
+			// segment; the battle's cell plays it, and the replay's quit button goes back to the map.
+			RxWorldMap_RaidTaskSegment segment = task.GetSegments()[0];
+			Assert.Equal(segment.ticket, ServerRegion.raidTask.segments[0].ticket);
+			Assert.True(ReplayManager.instance.HasEntryForUniqueID(segment.ticket), "the raid's first battle kept no replay");
+			RaidScrollViewContentCell cell = null;
+			RaidScreenController raid = OpenRaid();
+			Assert.True(GameSession.RunUntil(() => (cell = raid.cellContainer.GetComponentsInChildren<RaidScrollViewContentCell>().FirstOrDefault()) != null && cell.replayButton.gameObject.activeSelf, 5f), "the battle's cell offers no replay");
+			GameSession.Click(cell.replayButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Replay", 20f), "the replay did not start; the screen is " + GameSession.CurrentScreen);
+			Assert.Equal(segment.ticket, ReplayVisualizer.instance.getReplayData().uniqueID);
+			Assert.Equal(MissionType.RegionRaid, ReplayVisualizer.instance.getReplayData().missionInfo.missionType);
+			GameSession.Click(ReplayVisualizer.instance.GetComponentInChildren<ReplayHUD>().quitButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey, 30f), "the replay did not close; the screen is " + GameSession.CurrentScreen);
+			Assert.Null(ScreenDirector.Director.currentDialog);
+
 			// The region's place then offers the raid's rewards, which collecting hands out.
 			long softCurrency = player.GetCurrency("soft_currency");
-			bool won = task.GetSegments()[0].result == RxMission_MissionResult.Victory;
-			RaidScreenController raid = OpenRaid();
+			bool won = segment.result == RxMission_MissionResult.Victory;
+			raid = OpenRaid();
 			Assert.True(raid.claimRewardsBtn.gameObject.activeSelf);
 			Assert.False(raid.speedUpButton.gameObject.activeSelf);
 			GameSession.Click(raid.claimRewardsBtn);
