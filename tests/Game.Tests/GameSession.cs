@@ -112,9 +112,18 @@ namespace Game.Tests
 			}
 			Assert.True(RunUntil(() => CurrentScreen == Program.WorldMapScreenKey, 120f), "the world map did not open; the screen is " + CurrentScreen);
 
-			// What the login brings over the map: the new player's intro tutorial plays out, then the notices
-			// it held back show (the day's login reward); each dialog is closed as the player closes it.
-			Assert.True(RunUntil(() => !TutorialManager.Instance.ScriptIsActive(), 30f), "the intro tutorial did not end");
+			// What the login brings over the map: the new player's intro tutorial plays out (its reward dialog
+			// closed by its OK button), then the notices it held back show (the day's login reward); each dialog
+			// is closed as the player closes it.
+			while (RunUntil(() => !TutorialManager.Instance.ScriptIsActive() || ScreenDirector.Director.currentDialog is TutorialItemRewardDialog, 30f) && TutorialManager.Instance.ScriptIsActive())
+			{
+				TutorialItemRewardDialog reward = (TutorialItemRewardDialog)ScreenDirector.Director.currentDialog;
+				DialogsAtStart.Add(reward.ScreenKey);
+				TutorialRewardsAtStart.AddRange(reward.rewardItemPanels.Where(p => p.gameObject.activeSelf).Select(p => p.titleTMP.text + ": " + p.itemNameText.text));
+				Click(reward.okButton);
+				Assert.True(RunUntil(() => !ScreenDirector.Director.IsDialogActive(reward.ScreenKey), 5f), "the tutorial's reward dialog did not close");
+			}
+			Assert.False(TutorialManager.Instance.ScriptIsActive(), "the intro tutorial did not end");
 			while (RunUntil(() => ScreenDirector.Director.currentDialog != null, 3f))
 			{
 				ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
@@ -153,6 +162,9 @@ namespace Game.Tests
 
 		/// <summary>The keys of the dialogs the start showed over the world map, in order; they are closed before the tests run.</summary>
 		public static readonly List<string> DialogsAtStart = new List<string>();
+
+		/// <summary>The rewards the intro tutorial's reward dialog showed at the start, each as "title: name".</summary>
+		public static readonly List<string> TutorialRewardsAtStart = new List<string>();
 
 		/// <summary>Runs frames until the condition holds; false if it did not within the time.</summary>
 		public static bool RunUntil(Func<bool> done, float timeoutSeconds = 30f)

@@ -4,6 +4,7 @@ using System.Text.Json;
 using Assets.Scripts.Game.Quest;
 using Assets.Scripts.Game.Tutorial;
 using GameServer;
+using Messages.equipment;
 using Messages.quest;
 using Xunit;
 
@@ -13,7 +14,8 @@ namespace Game.Tests
 	/// The new player's intro tutorial, as the start plays it: at login the server names the player's
 	/// first quests newly active, and the game plays the tutorial the first story quest names
 	/// (tutorialOnActivate). What it does is seen from outside, as the server sees it: the telemetry the
-	/// script sends, the tutorial's start and end, and the intro quest the game scores done.
+	/// script sends, the tutorial's start and end, the intro quest the game scores done, and the reward the
+	/// script shows (the player closes it with its OK button) and then has the server grant.
 	/// </summary>
 	public class TutorialTests
 	{
@@ -48,6 +50,17 @@ namespace Game.Tests
 			Assert.Contains("intro_tutorial", player.quests.rewardedInstances);
 			Assert.True(GameSession.RunUntil(() => quests.IntroTutorialsCompleted(), 10f), "the game did not hear the intro is complete");
 			Assert.Equal(QuestInstanceState.Rewarded, quests.GetStateForQuest("intro_tutorial"));
+
+			// The script's reward dialog showed the helm (titled as a new item) until the player tapped OK, and its
+			// inventory change then gave the player that helm: a new starter piece in the server's state, which
+			// the game holds too.
+			Assert.Contains("TutorialItemRewardDialog", GameSession.DialogsAtStart);
+			Assert.Equal(new[] { "New item!: Iron Helm" }, GameSession.TutorialRewardsAtStart);
+			HashSet<RxGukey> shipped = new HashSet<RxGukey>(PlayerState.Load(System.IO.Path.Combine(System.AppContext.BaseDirectory, "player.json")).equipment.Select(e => e.uniqueID));
+			RxItem_EquipmentItem helm;
+			lock (player) helm = player.equipment.Single(e => !shipped.Contains(e.uniqueID) && e.equipmentKey == "helm_hp" && e.rarity == RxEquipment_Rarity.Normal && e.stars == 1);
+			Assert.Equal(RxEquipment_StatType.hpFlat, helm.statType);
+			Assert.Equal("helm_hp", ClientAccountData.LocalPlayer.getEquipmentByID(helm.uniqueID).equipmentKey);
 		}
 
 		/// <summary>The tutorial reports the server got as telemetry, in the order they came.</summary>
