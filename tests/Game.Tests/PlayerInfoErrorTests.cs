@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Tournament;
+using Engine.Network;
+using GameServer;
+using Messages.account;
+using Messages.friends;
+using Messages.tournament;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A player's panel whose summary does not load (PlayerInfoPanel.setPlayer): the tournament's battle
+	/// list shows the opponent of a battle fought, a player the game has not seen this session; the server's
+	/// connection drops while the game asks for that player, and the panel's error dialog offers to load
+	/// the player again once the game has reconnected.
+	/// </summary>
+	public class PlayerInfoErrorTests
+	{
+		[Fact]
+		public void ThePanelsErrorDialogLoadsThePlayerAgainAfterTheGameReconnects()
+		{
+			GameSession.Start();
+			PlayerState server = GameSession.Server.Player;
+			// The player lost the open tournament's first battle to Wren, whom this session has not seen.
+			RxFriends_FriendInfo wren = new RxFriends_FriendInfo();
+			wren.accountSummary = new RxAccount_PlayerSummary { playerID = RxGukey.NewRandom().ToString(), accountName = "Wren", accountEmblemID = "", lastGuildID = "", accountXP = 1500, lastSessionStartDate = DateTime.UtcNow, representativeHeroID = "" };
+			Assert.Null(GlobalDataCache.getPlayerData(wren.accountSummary.playerID));
+			RxTournament active, last;
+			lock (server)
+			{
+				active = server.tournaments.activeTournament;
+				last = server.tournaments.lastTournament;
+				server.players.Add(wren);
+				server.tournaments.activeTournament = new RxTournament { tournamentKey = "tournament_open", losses = 1 };
+				server.tournaments.activeTournament.battles.Add(new RxTournamentBattle { result = 0, opponentGukey = wren.accountSummary.playerID });
+			}
+			try
+			{
+				// The map's tournament place shows the battles; the connection drops while the lost battle's
+				// cell asks for its opponent.
+				Monitor.Enter(server);
+				try
+				{
+					GameSession.Click(Object.FindObjectsOfType<TournamentRegionController>().Single().riftOn);
+					SentUnanswered<RxAccount_GetPlayerSummaryResponse>(server);
+					GameSession.Server.DropConnections();
+				}
+				finally
+				{
+					Monitor.Exit(server);
+				}
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != null && ScreenDirector.Director.currentDialog.ScreenKey == "error", 10f), "no error dialog; the screen is " + GameSession.CurrentScreen + ", dialog " + ScreenDirector.Director.currentDialog);
+				Assert.Equal("TournamentInProgress", GameSession.CurrentScreen);
+				TournamentInProgressScreenController progress = (TournamentInProgressScreenController)ScreenDirector.Director.currentScreen;
+				TournamentBattleResultCell lost = (TournamentBattleResultCell)progress.battlesScrollView.GetCells().First.Value;
+				Assert.Equal(string.Empty, lost.opponentPlayerInfoPanel.playerNameText.text);
+				BasicDialogController error = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Equal("Error", error.DialogTitleText.text);
+				Assert.Equal("Could not load player information", error.DialogMessage.text);
+				// The code labels its confirm button Cancel and its cancel button Retry; confirm loads again.
+				Assert.Equal("Cancel", error.ConfirmButtonText.text);
+				Assert.Equal("Retry", error.CancelButtonText.text);
+				Assert.True(error.CancelButton.gameObject.activeSelf);
+
+				// The game reconnects and logs in again; confirming then loads Wren into the panel.
+				Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && CommsManager.Instance.TotalInProgressRequests == 0, 30f), "the game did not reconnect");
+				Assert.Same(error, ScreenDirector.Director.currentDialog);
+				GameSession.Click(error.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => lost.opponentPlayerInfoPanel.playerNameText.text == "Wren", 10f), "the panel did not load the player");
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				Assert.Equal("Wren", lost.opponentPlayerInfoPanel.GetAccountName());
+
+				ScreenDirector.Director.PopScreen();
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				lock (server)
+				{
+					server.players.Remove(wren);
+					server.tournaments.activeTournament = active;
+					server.tournaments.lastTournament = last;
+				}
+				// The reconnect keeps the player's data but not its chat rooms: a fresh login gives the next
+				// tests their chat back.
+				LogInAgain();
+				TournamentManager again = ClientAccountData.LocalPlayer.tournamentManager;
+				Assert.True(GameSession.RunUntil(() => (again.activeTournamentKey ?? "") == (active.tournamentKey ?? "") && (again.lastTournamentKey ?? "") == (last.tournamentKey ?? ""), 5f), "the game kept the battles");
+			}
+		}
+
+		/// <summary>
+		/// Runs frames, the server answering what the game asks between them, until the game has sent the
+		/// request that <typeparamref name="TReply"/> answers; the caller holds the server's player, under
+		/// which the server answers, so that request stays unanswered.
+		/// </summary>
+		static void SentUnanswered<TReply>(PlayerState server)
+		{
+			string reply = typeof(TReply).ToString();
+			DateTime end = DateTime.UtcNow.AddSeconds(10);
+			while (!CommsManager.Instance.GetInProgressRequestData().ContainsKey(reply))
+			{
+				Assert.True(DateTime.UtcNow < end, "the game did not ask for " + reply);
+				Monitor.Exit(server);
+				Thread.Sleep(5);
+				Monitor.Enter(server);
+				EngineLoop.Frame();
+			}
+		}
+
+		/// <summary>Logs in afresh from the login screen, back to the world map, once the game's requests are answered.</summary>
+		static void LogInAgain()
+		{
+			Assert.True(GameSession.RunUntil(() => CommsManager.Instance.TotalInProgressRequests == 0, 20f), "the game's requests were not answered");
+			LoginManager.Instance.ForceLogout();
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is LoginScreenController, 10f), "the login screen did not show");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");
+			ChatTests.GlobalRoom();
+		}
+	}
+}
