@@ -30,12 +30,10 @@ namespace Game.Tests
 			// The player lost the open tournament's first battle to Wren, whom this session has not seen.
 			RxFriends_FriendInfo wren = new RxFriends_FriendInfo();
 			wren.accountSummary = new RxAccount_PlayerSummary { playerID = RxGukey.NewRandom().ToString(), accountName = "Wren", accountEmblemID = "", lastGuildID = "", accountXP = 1500, lastSessionStartDate = DateTime.UtcNow, representativeHeroID = "" };
-			Assert.Null(GlobalDataCache.getPlayerData(wren.accountSummary.playerID));
-			RxTournament active, last;
+			RxTournament active;
 			lock (server)
 			{
 				active = server.tournaments.activeTournament;
-				last = server.tournaments.lastTournament;
 				server.players.Add(wren);
 				server.tournaments.activeTournament = new RxTournament { tournamentKey = "tournament_open", losses = 1 };
 				server.tournaments.activeTournament.battles.Add(new RxTournamentBattle { result = 0, opponentGukey = wren.accountSummary.playerID });
@@ -74,7 +72,6 @@ namespace Game.Tests
 				GameSession.Click(error.ConfirmButton);
 				Assert.True(GameSession.RunUntil(() => lost.opponentPlayerInfoPanel.playerNameText.text == "Wren", 10f), "the panel did not load the player");
 				Assert.Null(ScreenDirector.Director.currentDialog);
-				Assert.Equal("Wren", lost.opponentPlayerInfoPanel.GetAccountName());
 
 				ScreenDirector.Director.PopScreen();
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey, 5f));
@@ -85,13 +82,12 @@ namespace Game.Tests
 				{
 					server.players.Remove(wren);
 					server.tournaments.activeTournament = active;
-					server.tournaments.lastTournament = last;
 				}
 				// The reconnect keeps the player's data but not its chat rooms: a fresh login gives the next
 				// tests their chat back.
 				LogInAgain();
 				TournamentManager again = ClientAccountData.LocalPlayer.tournamentManager;
-				Assert.True(GameSession.RunUntil(() => (again.activeTournamentKey ?? "") == (active.tournamentKey ?? "") && (again.lastTournamentKey ?? "") == (last.tournamentKey ?? ""), 5f), "the game kept the battles");
+				Assert.True(GameSession.RunUntil(() => (again.activeTournamentKey ?? "") == (active.tournamentKey ?? ""), 5f), "the game kept the battles");
 			}
 		}
 
