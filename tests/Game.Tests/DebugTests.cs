@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Logs in again from the login screen, back to the world map.</summary>
-		static void LogInAgain()
+		public static void LogInAgain()
 		{
 			ShowLoginScreen();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");

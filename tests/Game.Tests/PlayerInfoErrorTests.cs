@@ -85,7 +85,8 @@ namespace Game.Tests
 				}
 				// The reconnect keeps the player's data but not its chat rooms: a fresh login gives the next
 				// tests their chat back.
-				LogInAgain();
+				Assert.True(GameSession.RunUntil(() => CommsManager.Instance.TotalInProgressRequests == 0, 20f), "the game's requests were not answered");
+				DebugTests.LogInAgain();
 				TournamentManager again = ClientAccountData.LocalPlayer.tournamentManager;
 				Assert.True(GameSession.RunUntil(() => (again.activeTournamentKey ?? "") == (active.tournamentKey ?? ""), 5f), "the game kept the battles");
 			}
@@ -108,16 +109,6 @@ namespace Game.Tests
 				Monitor.Enter(server);
 				EngineLoop.Frame();
 			}
-		}
-
-		/// <summary>Logs in afresh from the login screen, back to the world map, once the game's requests are answered.</summary>
-		static void LogInAgain()
-		{
-			Assert.True(GameSession.RunUntil(() => CommsManager.Instance.TotalInProgressRequests == 0, 20f), "the game's requests were not answered");
-			LoginManager.Instance.ForceLogout();
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is LoginScreenController, 10f), "the login screen did not show");
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the login did not reach the world map");
-			ChatTests.GlobalRoom();
 		}
 	}
 }
