@@ -361,7 +361,9 @@ namespace Game.Tests
 				Assert.Equal(level + 1, target.statAscensionCount.Single(c => c.key == "power").value);
 				Assert.Equal(soft - price, player.GetCurrency("soft_currency"));
 				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price, 5f));
-				Assert.Equal(GameDataManager.getLocalizedString("ascension_stat_name", GameDataManager.getLocalizedString("statname_Power"), level + 1, 4, 4), cell.statNameText.text);
+				// The cell redraws on the ascension's reply, which may come a frame after the hero's and the currency's updates.
+				string shown = GameDataManager.getLocalizedString("ascension_stat_name", GameDataManager.getLocalizedString("statname_Power"), level + 1, 4, 4);
+				Assert.True(GameSession.RunUntil(() => cell.statNameText.text == shown, 5f), "the cell shows " + cell.statNameText.text + ", not " + shown);
 				Assert.Null(ScreenDirector.Director.currentDialog);
 
 				GameSession.Click(barracks.tabButtonGroup.tabButtonList[0]);
