@@ -192,7 +192,7 @@ namespace Game.Tests
 			config["TELEMETRY_URL"] = "http://127.0.0.1:" + server.LaunchPort + new Uri(config["TELEMETRY_URL"].GetValue<string>()).AbsolutePath;
 			config["GAME_SERVER_PORT"] = server.GamePort;
 			// Battles play faster than on a device (the game's own speed setting), to keep the suite short.
-			config["BATTLE_SPEED_MULTIPLIER"] = 4.0;
+			config["BATTLE_SPEED_MULTIPLIER"] = 32.0;
 			File.WriteAllText(Path.Combine(folder, "BuildConfig.json"), config.ToJsonString());
 			Resources.RootFolder = folder;
 			// BuildConfig reads its settings once; an earlier test may have read the shipped ones.
