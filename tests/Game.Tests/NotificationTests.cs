@@ -96,10 +96,12 @@ namespace Game.Tests
 			return (BasicDialogController)ScreenDirector.Director.currentDialog;
 		}
 
+		/// <summary>Closes the system message; the operators then take it back, so that later logins show none.</summary>
 		static void Close(BasicDialogController dialog)
 		{
 			GameSession.Click(dialog.ConfirmButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			lock (GameSession.Server.Player) GameSession.Server.Player.systemMessages = new List<RxTextProperty>();
 		}
 	}
 }
