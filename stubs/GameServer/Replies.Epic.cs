@@ -87,17 +87,7 @@ namespace GameServer
 				yield return BeginNodeFailed(RxMission_FailReasonCode.NotEnoughEnergy, "error_not_enough_energy");
 				yield break;
 			}
-			region.lastUsedTeam = new List<RxGukey>(request.characterIDs);
-			RxMission_Ticket ticket = new RxMission_Ticket
-			{
-				ticket = RxGukey.NewRandom(),
-				characterIDs = request.characterIDs,
-				airshipID = request.airshipID,
-				dateTime = DateTime.UtcNow,
-				regionID = region.regionID,
-				nodeID = request.nodeID,
-				nodeKey = node.GetString("nodeKey")
-			};
+			RxMission_Ticket ticket = NodeTicket(region, request.nodeID, node.GetString("nodeKey"), request.characterIDs, request.airshipID);
 			m_missionsBegun[ticket.ticket] = result => EndEpicMission(region, type, ticket, result);
 
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };

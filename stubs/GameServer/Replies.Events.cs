@@ -62,18 +62,7 @@ namespace GameServer
 				yield return BeginNodeFailed(RxMission_FailReasonCode.CouldntCreateMissionInfo, "error_server");
 				yield break;
 			}
-			region.lastUsedTeam = new List<RxGukey>(request.characterIDs);
-
-			RxMission_Ticket ticket = new RxMission_Ticket
-			{
-				ticket = RxGukey.NewRandom(),
-				characterIDs = request.characterIDs,
-				airshipID = request.airshipID,
-				dateTime = DateTime.UtcNow,
-				regionID = region.regionID,
-				nodeID = request.nodeID,
-				nodeKey = nodes[nodeIndex].GetString("nodeKey")
-			};
+			RxMission_Ticket ticket = NodeTicket(region, request.nodeID, nodes[nodeIndex].GetString("nodeKey"), request.characterIDs, request.airshipID);
 			m_templeNodesBegun[request.nodeID] = ticket;
 
 			yield return new RxMission_BeginNodeMissionResponse
@@ -177,18 +166,7 @@ namespace GameServer
 				yield return BeginHeroEventNodeFailed(RxMission_FailReasonCode.NotEnoughEnergy, "worldmap_not_enough_hero_event_energy");
 				yield break;
 			}
-			region.lastUsedTeam = new List<RxGukey>(request.characterIDs);
-
-			RxMission_Ticket ticket = new RxMission_Ticket
-			{
-				ticket = RxGukey.NewRandom(),
-				characterIDs = request.characterIDs,
-				airshipID = request.airshipID,
-				dateTime = DateTime.UtcNow,
-				regionID = region.regionID,
-				nodeID = request.nodeID,
-				nodeKey = nodeKey
-			};
+			RxMission_Ticket ticket = NodeTicket(region, request.nodeID, nodeKey, request.characterIDs, request.airshipID);
 			m_missionsBegun[ticket.ticket] = result => EndHeroEventMission(region, nodeIndex, ticket, result);
 
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
@@ -233,6 +211,13 @@ namespace GameServer
 				m_player.worldMap.templeProgress.Add(progress);
 			}
 			return progress;
+		}
+
+		/// <summary>The ticket of a region's node begun with the team, which the region keeps as its last used team.</summary>
+		static RxMission_Ticket NodeTicket(RxWorldMap_ServerRegion region, RxGukey nodeID, string nodeKey, List<RxGukey> characterIDs, RxGukey airshipID)
+		{
+			region.lastUsedTeam = new List<RxGukey>(characterIDs);
+			return new RxMission_Ticket { ticket = RxGukey.NewRandom(), characterIDs = characterIDs, airshipID = airshipID, dateTime = DateTime.UtcNow, regionID = region.regionID, nodeID = nodeID, nodeKey = nodeKey };
 		}
 
 		/// <summary>A daily region's (a temple's, a hero event region's) nodes in order, as its node data (DailyRegion.LoadNodesFromJson) lists them.</summary>
