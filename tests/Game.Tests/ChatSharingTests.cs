@@ -57,7 +57,7 @@ namespace Game.Tests
 		{
 			ChatRoom global = ChatTests.GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
-			XmppClient bryn = Enter(global, "Bryn");
+			XmppClient bryn = ChatTests.Enter(global, Bryn, "Bryn");
 			try
 			{
 				// Bryn tells the chat his knight is maxed out; the message carries a snapshot (2 stars) and his hero's id.
@@ -88,7 +88,7 @@ namespace Game.Tests
 		{
 			ChatRoom global = ChatTests.GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
-			XmppClient bryn = Enter(global, "Bryn");
+			XmppClient bryn = ChatTests.Enter(global, Bryn, "Bryn");
 			try
 			{
 				Equipment equipment = ClientAccountData.LocalPlayer.getAllEquipment().First();
@@ -118,7 +118,7 @@ namespace Game.Tests
 		{
 			ChatRoom global = ChatTests.GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
-			XmppClient bryn = Enter(global, "Bryn");
+			XmppClient bryn = ChatTests.Enter(global, Bryn, "Bryn");
 			System.Collections.Concurrent.ConcurrentQueue<Message> heard = new System.Collections.Concurrent.ConcurrentQueue<Message>();
 			bryn.OnMessage += (sender, e) => heard.Enqueue(e.Message);
 			// The scene's event system, which keeps what a press selects (the host's first scene makes none).
@@ -167,18 +167,6 @@ namespace Game.Tests
 			ChatDialogController dialog = ChatTests.OpenChatDialog();
 			GameSession.Click(dialog._tabButtonGroup.tabButtonList[0].GetComponent<UnityEngine.UI.Button>());
 			return dialog;
-		}
-
-		/// <summary>Bryn's chat client in the room.</summary>
-		static XmppClient Enter(ChatRoom room, string nickname)
-		{
-			XmppClient other = new XmppClient { SetUsername = Bryn, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
-			bool joined = false;
-			other.OnPresence += (sender, e) => joined |= e.Presence.MucUser != null && e.Presence.MucUser.HasStatus(Matrix.Xmpp.Muc.User.StatusCode.SelfPresence);
-			other.Open();
-			new MucManager(other).EnterRoom(new Jid(room.RoomName), nickname, null);
-			Assert.True(GameSession.RunUntil(() => joined, 10f), "Bryn did not enter " + room.RoomName);
-			return other;
 		}
 
 		/// <summary>A special event into the room, as another player's game sends it.</summary>

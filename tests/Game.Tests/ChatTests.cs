@@ -25,7 +25,7 @@ namespace Game.Tests
 			ChatRoom global = GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
 
-			XmppClient other = Enter(global, "Bryn");
+			XmppClient other = Enter(global, OtherGukey, "Bryn");
 			other.Send(new Message
 			{
 				Type = MessageType.groupchat,
@@ -48,7 +48,7 @@ namespace Game.Tests
 			ChatRoom global = GlobalRoom();
 			ChatDialogController dialog = OpenChatDialog();
 
-			XmppClient other = Enter(global, "Bryn");
+			XmppClient other = Enter(global, OtherGukey, "Bryn");
 			System.Collections.Concurrent.ConcurrentQueue<Message> heard = new System.Collections.Concurrent.ConcurrentQueue<Message>();
 			other.OnMessage += (sender, e) => heard.Enqueue(e.Message);
 
@@ -97,15 +97,15 @@ namespace Game.Tests
 			return (ChatDialogController)ScreenDirector.Director.currentDialog;
 		}
 
-		/// <summary>Another player's chat client in the room, under the launch reply's chat host.</summary>
-		static XmppClient Enter(ChatRoom room, string nickname)
+		/// <summary>Another player's chat client (the player's id, the name shown) in the room, under the launch reply's chat host.</summary>
+		internal static XmppClient Enter(ChatRoom room, string gukey, string nickname)
 		{
-			XmppClient other = new XmppClient { SetUsername = OtherGukey, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
+			XmppClient other = new XmppClient { SetUsername = gukey, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
 			bool joined = false;
 			other.OnPresence += (sender, e) => joined |= e.Presence.MucUser != null && e.Presence.MucUser.HasStatus(Matrix.Xmpp.Muc.User.StatusCode.SelfPresence);
 			other.Open();
 			new MucManager(other).EnterRoom(new Jid(room.RoomName), nickname, null);
-			Assert.True(GameSession.RunUntil(() => joined, 10f), "the other player did not enter " + room.RoomName);
+			Assert.True(GameSession.RunUntil(() => joined, 10f), nickname + " did not enter " + room.RoomName);
 			return other;
 		}
 

@@ -45,7 +45,7 @@ namespace Game.Tests
 
 				// The guildmate's game announces the session in the guild chat.
 				ChatRoom room = GuildRoom();
-				guildmate = Enter(room, leader);
+				guildmate = ChatTests.Enter(room, leader, "Aria");
 				ChatSpecialEvent invite = ChatSpecialEvent.FactorySpecialEventForMultiplayerInvite("Aria", leader, 1);
 				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, invite.PlayerName, invite.PlayerGukey, false, false, invite.SpecialEventData) });
 
@@ -119,7 +119,7 @@ namespace Game.Tests
 			{
 				// The guildmate announced a session, then closed it before the player tapped the announcement.
 				ChatRoom room = GuildRoom();
-				guildmate = Enter(room, leader);
+				guildmate = ChatTests.Enter(room, leader, "Aria");
 				ChatSpecialEvent invite = ChatSpecialEvent.FactorySpecialEventForMultiplayerInvite("Aria", leader, 1);
 				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, invite.PlayerName, invite.PlayerGukey, false, false, invite.SpecialEventData) });
 				lock (player) Assert.Empty(player.openCoopSessions);
@@ -198,18 +198,6 @@ namespace Game.Tests
 				return room != null && room.CanSendMessages;
 			}, 10f), "the game is in no guild chat room");
 			return (ChatRoom)chat.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
-		}
-
-		/// <summary>A guildmate's chat client in the room.</summary>
-		static XmppClient Enter(ChatRoom room, string gukey)
-		{
-			XmppClient other = new XmppClient { SetUsername = gukey, SetXmppDomain = LoginManager.Instance.lastGameLaunch.ChatServerAddress };
-			bool joined = false;
-			other.OnPresence += (sender, e) => joined |= e.Presence.MucUser != null && e.Presence.MucUser.HasStatus(Matrix.Xmpp.Muc.User.StatusCode.SelfPresence);
-			other.Open();
-			new MucManager(other).EnterRoom(new Jid(room.RoomName), "Aria", null);
-			Assert.True(GameSession.RunUntil(() => joined, 10f), "the guildmate did not enter " + room.RoomName);
-			return other;
 		}
 	}
 }

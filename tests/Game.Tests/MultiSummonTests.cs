@@ -15,24 +15,6 @@ namespace Game.Tests
 	/// </summary>
 	public class MultiSummonTests
 	{
-		static readonly string[] SummonTableHeroes = { "knight_nature", "pistoleer_fire", "cleric_water" };
-
-		static SummonScreenController OpenSummon()
-		{
-			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "Summon");
-			GameSession.Click(summonButton);
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentScreen is SummonScreenController, 10f), "the summon screen did not open");
-			EngineLoop.Frame();
-			return (SummonScreenController)ScreenDirector.Director.currentScreen;
-		}
-
-		static void CloseSummon(SummonScreenController summon)
-		{
-			Assert.Null(ScreenDirector.Director.currentDialog);
-			GameSession.Click(summon.closeButton);
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
-		}
-
 		[Fact]
 		public void TheMultiSummonTakesAsManyScrollsAsThePlayerHoldsAndRollsAHeroForEach()
 		{
@@ -43,18 +25,18 @@ namespace Game.Tests
 			int heroes = server.heroes.Count;
 			int roster = local.getHeroesCount();
 
-			SummonScreenController summon = OpenSummon();
+			SummonScreenController summon = SummonTests.OpenSummon();
 			Assert.Equal("summon_scroll_hero", summon.itemsPanel.GetSummonOfferId());
 			Assert.True(summon.summon10Button.gameObject.activeSelf);
 			Assert.Equal("Summon 4 for <sprite name=summon_scroll> 4", summon.summon10ButtonText.text);
 			GameSession.Click(summon.summon10Button);
 
 			Assert.True(GameSession.RunUntil(() => server.heroes.Count == heroes + 4 && local.getHeroesCount() == roster + 4 && summon.resultsPanel.gameObject.activeSelf, 10f), "the four heroes were not summoned");
-			Assert.All(server.heroes.Skip(heroes), h => Assert.Contains(h.heroKey, SummonTableHeroes));
+			Assert.All(server.heroes.Skip(heroes), h => Assert.Contains(h.heroKey, SummonTests.SummonTableHeroes));
 			Assert.All(server.heroes.Skip(heroes), h => Assert.NotNull(local.getHeroByID(h.uniqueID)));
 			Assert.Equal(0, server.GetCurrency("summon_scroll"));
 			Assert.Equal(0, local.currency.getCurrency("summon_scroll"));
-			CloseSummon(summon);
+			SummonTests.CloseSummon(summon);
 			OfferTests.SetCurrency("summon_scroll", scrolls);
 		}
 
@@ -68,7 +50,7 @@ namespace Game.Tests
 			int heroes = server.heroes.Count;
 
 			// The tutorial's modifysummon command names the hero the next summon shows.
-			SummonScreenController summon = OpenSummon();
+			SummonScreenController summon = SummonTests.OpenSummon();
 			summon.tutorialFakeSummonHeroID = "knight_nature";
 			GameSession.Click(summon.summon1Button);
 			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.heroNameText.text != "", 10f), "no summoned hero was shown");
@@ -79,7 +61,7 @@ namespace Game.Tests
 			Assert.NotNull(local.getHeroByID(server.heroes.Last().uniqueID));
 			Assert.Equal(scrolls - 1, server.GetCurrency("summon_scroll"));
 			Assert.Equal(scrolls - 1, local.currency.getCurrency("summon_scroll"));
-			CloseSummon(summon);
+			SummonTests.CloseSummon(summon);
 		}
 	}
 }

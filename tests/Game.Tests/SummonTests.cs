@@ -23,10 +23,10 @@ namespace Game.Tests
 	public class SummonTests
 	{
 		/// <summary>The heroes the shipped summon table (loot_tables.json, summon_heroes) can roll.</summary>
-		static readonly string[] SummonTableHeroes = { "knight_nature", "pistoleer_fire", "cleric_water" };
+		internal static readonly string[] SummonTableHeroes = { "knight_nature", "pistoleer_fire", "cleric_water" };
 
 		/// <summary>The summon screen, opened by the HUD's summon button.</summary>
-		static SummonScreenController OpenSummon()
+		internal static SummonScreenController OpenSummon()
 		{
 			Button summonButton = StoreTests.Hud().rightButtons.Select(b => b.GetComponent<Button>()).First(b => b.GetComponent<ScreenNavigator>().ScreenKeyTarget == "Summon");
 			GameSession.Click(summonButton);
@@ -45,7 +45,7 @@ namespace Game.Tests
 			return server.heroes.Last();
 		}
 
-		static void CloseSummon(SummonScreenController summon)
+		internal static void CloseSummon(SummonScreenController summon)
 		{
 			Assert.Null(ScreenDirector.Director.currentDialog);
 			GameSession.Click(summon.closeButton);
