@@ -146,12 +146,7 @@ namespace GameServer
 			m_player.Pay(price);
 
 			target.rank++;
-			foreach (RxItem_HeroItem material in materials)
-			{
-				m_player.heroes.Remove(material);
-				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(material.uniqueID);
-				yield return new RxHero_RemovedMessage { uniqueID = material.uniqueID };
-			}
+			foreach (RxNetMessageBase removed in UseUpHeroes(materials)) yield return removed;
 			yield return new RxHero_UpdateMessage { hero = target };
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_RankUpResponse { success = true };
@@ -294,12 +289,7 @@ namespace GameServer
 			}
 			m_player.Pay(price);
 
-			foreach (RxItem_HeroItem hero in heroes)
-			{
-				m_player.heroes.Remove(hero);
-				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(hero.uniqueID);
-				yield return new RxHero_RemovedMessage { uniqueID = hero.uniqueID };
-			}
+			foreach (RxNetMessageBase removed in UseUpHeroes(heroes)) yield return removed;
 			// The recipe's hero as its string says: key, stars, level, ascended (Character.factoryFromHeroString).
 			string[] output = recipe["output_hero"].Split(' ');
 			int stars = int.Parse(output[1], CultureInfo.InvariantCulture);

@@ -59,12 +59,7 @@ namespace GameServer
 				}
 			}
 
-			foreach (RxItem_HeroItem material in materials)
-			{
-				m_player.heroes.Remove(material);
-				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(material.uniqueID);
-				yield return new RxHero_RemovedMessage { uniqueID = material.uniqueID };
-			}
+			foreach (RxNetMessageBase removed in UseUpHeroes(materials)) yield return removed;
 			yield return new RxHero_UpdateMessage { hero = target };
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_FusionResponse { success = true, bonusXPMultiplier = 0f };
@@ -110,15 +105,21 @@ namespace GameServer
 			// The hero starts over at the first level of its new stars.
 			target.stars++;
 			target.xp = XpRequired(1, target.stars);
-			foreach (RxItem_HeroItem material in materials)
-			{
-				m_player.heroes.Remove(material);
-				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(material.uniqueID);
-				yield return new RxHero_RemovedMessage { uniqueID = material.uniqueID };
-			}
+			foreach (RxNetMessageBase removed in UseUpHeroes(materials)) yield return removed;
 			yield return new RxHero_UpdateMessage { hero = target };
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxHero_EvolveResponse { success = true };
+		}
+
+		/// <summary>Takes heroes used up (as materials) from the player and the teams, telling the game of each.</summary>
+		IEnumerable<RxNetMessageBase> UseUpHeroes(List<RxItem_HeroItem> heroes)
+		{
+			foreach (RxItem_HeroItem hero in heroes)
+			{
+				m_player.heroes.Remove(hero);
+				foreach (RxTeam_TeamData team in m_player.teams) team.heroes.Remove(hero.uniqueID);
+				yield return new RxHero_RemovedMessage { uniqueID = hero.uniqueID };
+			}
 		}
 
 		bool IsMaterialHero(RxItem_HeroItem hero)
