@@ -34,14 +34,10 @@ namespace GameServer
 				yield return Failed<RxWorldMap_RaidRegionResponse>("error_region_not_raidable");
 				yield break;
 			}
-			if (request.raidType != RxWorldMap_RaidType.NTimes || request.raidAmount < 1 || request.raidAmount > RaidAmountLimit())
+			string refused = RaidRefused(request);
+			if (refused != null)
 			{
-				yield return Failed<RxWorldMap_RaidRegionResponse>("error_bad_raid_amount");
-				yield break;
-			}
-			if (request.heroParticipantIDs.Count == 0 || request.heroParticipantIDs.Any(id => m_player.Hero(id) == null))
-			{
-				yield return Failed<RxWorldMap_RaidRegionResponse>("error_no_such_hero");
+				yield return Failed<RxWorldMap_RaidRegionResponse>(refused);
 				yield break;
 			}
 			// Each battle is priced as the node's battle is (its cost multiplier, whole units of the region's currency).

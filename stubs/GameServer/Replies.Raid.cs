@@ -63,14 +63,10 @@ namespace GameServer
 				yield return Failed<RxWorldMap_RaidRegionResponse>("error_region_not_raidable");
 				yield break;
 			}
-			if (request.raidType != RxWorldMap_RaidType.NTimes || request.raidAmount < 1 || request.raidAmount > RaidAmountLimit())
+			string refused = RaidRefused(request);
+			if (refused != null)
 			{
-				yield return Failed<RxWorldMap_RaidRegionResponse>("error_bad_raid_amount");
-				yield break;
-			}
-			if (request.heroParticipantIDs.Count == 0 || request.heroParticipantIDs.Any(id => m_player.Hero(id) == null))
-			{
-				yield return Failed<RxWorldMap_RaidRegionResponse>("error_no_such_hero");
+				yield return Failed<RxWorldMap_RaidRegionResponse>(refused);
 				yield break;
 			}
 			// Each battle costs the node's energy, as the game prices it (StoryRegion.EnergyCostForNodeKey).
@@ -121,6 +117,20 @@ namespace GameServer
 			region.lastUsedTeam = request.heroParticipantIDs;
 			yield return new RxAccount_CurrencyUpdateMessage { accountCurrencyData = m_player.CurrencyData() };
 			yield return new RxWorldMap_RaidRegionResponse { success = true, regionID = region.regionID, participants = request.heroParticipantIDs, raidTask = task };
+		}
+
+		/// <summary>Why a raid's amount (up to the raid perks' limit) or its heroes are refused; null when they may raid.</summary>
+		string RaidRefused(RxWorldMap_RaidRegionRequest request)
+		{
+			if (request.raidType != RxWorldMap_RaidType.NTimes || request.raidAmount < 1 || request.raidAmount > RaidAmountLimit())
+			{
+				return "error_bad_raid_amount";
+			}
+			if (request.heroParticipantIDs.Count == 0 || request.heroParticipantIDs.Any(id => m_player.Hero(id) == null))
+			{
+				return "error_no_such_hero";
+			}
+			return null;
 		}
 
 		/// <summary>How many battles one raid may take: the player's raid amount perks.</summary>
