@@ -30,15 +30,7 @@ namespace GameServer
 		internal static RxWorldMap_ServerRegion OpenedEpic(DateTime now)
 		{
 			RxGukey regionID = new RxGukey("d8000000000000000000000000000001");
-			JsonObject node = new JsonObject();
-			node.Add("nodeKey", "epic_fire_boss");
-			node.Add("nodeLevel", 1);
-			node.Add("nodeID", "d8100000000000000000000000000001");
-			node.Add("ownerRegionID", regionID.ToString());
-			node.Add("regionMapLocation", 0);
-			node.Add("nodeState", "RiftNodeStateNotCompleted");
-			node.Add("nodeTask", null);
-			node.Add("missionFileName", "temple_nature_mission1");
+			JsonObject node = RegionNode("epic_fire_boss", 1, "d8100000000000000000000000000001", regionID, 0, "temple_nature_mission1");
 			JsonArray nodes = new JsonArray();
 			nodes.Add(node);
 			return new RxWorldMap_ServerRegion

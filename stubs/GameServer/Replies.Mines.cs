@@ -25,15 +25,7 @@ namespace GameServer
 			RxGukey regionID = new RxGukey("d7000000000000000000000000000001");
 			long yieldSeconds = GameTables.Number(tables.Row("mines", "1"), "yieldTime") * 60;
 			DateTime captured = now.AddSeconds(-2 * yieldSeconds - 30);
-			JsonObject node = new JsonObject();
-			node.Add("nodeKey", "mine_gem_node1");
-			node.Add("nodeLevel", 1);
-			node.Add("nodeID", "d7100000000000000000000000000001");
-			node.Add("ownerRegionID", regionID.ToString());
-			node.Add("regionMapLocation", 0);
-			node.Add("nodeState", "RiftNodeStateNotCompleted");
-			node.Add("nodeTask", null);
-			node.Add("missionFileName", "");
+			JsonObject node = RegionNode("mine_gem_node1", 1, "d7100000000000000000000000000001", regionID, 0, "");
 			node.Add("mineState", "MineNodeStateOwnedByPlayer");
 			node.PutLong("captureTime", JavaMilliseconds(captured));
 			node.PutLong("lastCollectionTime", JavaMilliseconds(captured));

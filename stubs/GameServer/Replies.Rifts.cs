@@ -117,16 +117,7 @@ namespace GameServer
 			foreach (string nodeKey in m_tables.Rows("node_types").Select(r => r["nodeKey"]).Where(k => k.StartsWith(region.regionKey + "_") && k != region.regionKey + "_explore"))
 			{
 				n++;
-				JsonObject node = new JsonObject();
-				node.Add("nodeKey", nodeKey);
-				node.Add("nodeLevel", region.regionLevel);
-				node.Add("nodeID", NodeID(region.regionID, n).ToString());
-				node.Add("ownerRegionID", region.regionID.ToString());
-				node.Add("regionMapLocation", n - 1);
-				node.Add("nodeState", "RiftNodeStateNotCompleted");
-				node.Add("nodeTask", null);
-				node.Add("missionFileName", "");
-				nodes.Add(node);
+				nodes.Add(RegionNode(nodeKey, region.regionLevel, NodeID(region.regionID, n).ToString(), region.regionID, n - 1, ""));
 			}
 			region.nodesJsonData = new JsonObject("nodes", nodes).ToJson();
 			region.explorationTask = new RxWorldMap_TimedTask { isNull = true };
@@ -172,6 +163,21 @@ namespace GameServer
 			Dictionary<string, string> type = m_tables.Row("region_types", region.regionKey);
 			Dictionary<string, string> time = type == null ? null : m_tables.Row("explore_times", type["baseExploreTime"]);
 			return time == null ? 0 : GameTables.Number(time, "time") * 60;
+		}
+
+		/// <summary>A node of a region's node data (nodesJsonData), not yet completed.</summary>
+		static JsonObject RegionNode(string nodeKey, int level, string nodeID, RxGukey regionID, int location, string missionFileName)
+		{
+			JsonObject node = new JsonObject();
+			node.Add("nodeKey", nodeKey);
+			node.Add("nodeLevel", level);
+			node.Add("nodeID", nodeID);
+			node.Add("ownerRegionID", regionID.ToString());
+			node.Add("regionMapLocation", location);
+			node.Add("nodeState", "RiftNodeStateNotCompleted");
+			node.Add("nodeTask", null);
+			node.Add("missionFileName", missionFileName);
+			return node;
 		}
 
 		/// <summary>The id of a region's n-th revealed node: the region's id with its second digit set.</summary>
