@@ -392,10 +392,24 @@ namespace UnityEngine
 		public int tapCount { get; set; }
 	}
 
-	/// <summary>No device: nothing is pressed and there are no touches. The host may set keys for a frame.</summary>
+	/// <summary>No device: there are no touches, and a key is down only for a frame the host presses it (<see cref="PressKey"/>).</summary>
 	public static class Input
 	{
+		static readonly HashSet<KeyCode> s_keysPressed = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_keysUp = new HashSet<KeyCode>();
+
+		/// <summary>The host presses a key, as a device's key is pressed: it is down the next frame and released the frame after.</summary>
+		public static void PressKey(KeyCode key) { s_keysPressed.Add(key); }
+
+		internal static void BeginFrame()
+		{
+			s_keysUp.Clear();
+			s_keysUp.UnionWith(s_keysDown);
+			s_keysDown.Clear();
+			s_keysDown.UnionWith(s_keysPressed);
+			s_keysPressed.Clear();
+		}
 
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return 0; } }
@@ -405,7 +419,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
 		public static bool GetKey(KeyCode key) { return s_keysDown.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
 		public static bool GetKeyDown(string name) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }

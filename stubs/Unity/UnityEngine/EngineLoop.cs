@@ -26,10 +26,11 @@ namespace UnityEngine
 			public float repeat;
 		}
 
-		/// <summary>Runs one frame: Start, Update, coroutines and Invoke, LateUpdate, end-of-frame coroutines, then destroys.</summary>
+		/// <summary>Runs one frame: the keys the host pressed, Start, Update, coroutines and Invoke, LateUpdate, end-of-frame coroutines, then destroys.</summary>
 		public static void Frame()
 		{
 			Time.BeginFrame();
+			Input.BeginFrame();
 			RunMainThreadActions();
 
 			foreach (MonoBehaviour b in Snapshot())
