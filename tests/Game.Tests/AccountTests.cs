@@ -439,7 +439,7 @@ namespace Game.Tests
 			for (int i = 0; i < 6 && ScreenDirector.Director.currentDialog != null; i++)
 			{
 				ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
-				if (dialog.CancelOnDialogDividerClick) dialog.OnBackButtonClicked();
+				if (dialog.CancelOnDialogDividerClick) GameSession.PressBack();
 				else GameSession.Click(((BasicDialogController)dialog).CancelButton);
 				Assert.True(GameSession.RunUntil(() => dialog == null, 5f), "the dialog " + dialog.ScreenKey + " did not close");
 			}

@@ -67,7 +67,7 @@ namespace Game.Tests
 			GameSession.Click(tv.ConfirmButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 
-			arena.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "screen " + GameSession.CurrentScreen);
 		}
 	}

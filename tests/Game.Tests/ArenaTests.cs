@@ -30,10 +30,10 @@ namespace Game.Tests
 			return arena;
 		}
 
-		/// <summary>The screen's back button, back to the map.</summary>
+		/// <summary>The back key (the screen has no back button), back to the map.</summary>
 		static void CloseArena(ArenaScreenController arena)
 		{
-			arena.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "screen " + GameSession.CurrentScreen);
 		}
 
@@ -93,11 +93,11 @@ namespace Game.Tests
 			Assert.Equal(player.GetCurrency("trophy"), ClientAccountData.LocalPlayer.currency.getCurrency("trophy"));
 			Assert.Equal(energy - 1, ClientAccountData.LocalPlayer.currency.getCurrency("arena_energy"));
 
-			// A tap on the rewards shows what was won; its confirm (the button's call) goes back to the arena.
+			// A tap on the rewards shows what was won; its confirm button goes back to the arena.
 			EngineLoop.Frame();
 			GameSession.Click(result.rewardPanel.GetComponent<Button>());
 			ItemRewardDialog items = Assert.IsType<ItemRewardDialog>(ScreenDirector.Director.currentDialog);
-			items.DialogDidConfirm();
+			GameSession.Click(items.transform.Find("ConfirmButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Arena" && ScreenDirector.Director.currentDialog == null, 30f), "the game did not go back to the arena; the screen is " + GameSession.CurrentScreen);
 			CloseArena(arena);
 		}

@@ -110,9 +110,9 @@ namespace Game.Tests
 			launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
 			Assert.Equal("Goblin Trail", NodeTitle(launch));
 
-			launch.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f), "screen " + GameSession.CurrentScreen);
-			map.OnBackButtonClicked();
+			GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.False(map.storyRegionView.gameObject.activeSelf);
 		}
 	}

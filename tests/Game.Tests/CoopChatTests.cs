@@ -75,14 +75,14 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => { lock (player) return session.teams[1].heroes.Select(h => h.uniqueID).SequenceEqual(chooser.SelectedCharacterIDs); }, 10f), "the server did not take the player's team");
 
 				// Back: the player leaves the session, which stays open for others.
-				launch.OnBackButtonClicked();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => { lock (player) return player.coopSession == null; }, 10f), "the player did not leave the session");
 				lock (player) Assert.Single(session.teams);
 			}
 			finally
 			{
 				if (guildmate != null) guildmate.Close();
-				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++) ScreenDirector.Director.PopScreen();
+				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++) GameSession.PressBack();
 				GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f);
 				for (int i = 0; i < 3 && ScreenDirector.Director.currentDialog != null; i++)
 				{

@@ -93,7 +93,7 @@ namespace Game.Tests
 				// leaves the guild from its hall.
 				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
 				{
-					ScreenDirector.Director.PopScreen();
+					GameSession.PressBack();
 				}
 				GameSession.RunUntil(() => player.coopSession == null, 5f);
 				if (ClientAccountData.LocalPlayer.HasGuild)

@@ -29,7 +29,7 @@ namespace Game.Tests
 			// leaderboard's refresh shows their card.
 			GameSession.Click(arena.fightButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "screen " + GameSession.CurrentScreen);
-			ScreenDirector.Director.currentScreen.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Arena", 10f), "screen " + GameSession.CurrentScreen);
 			GameSession.Click(arena.refreshButton);
 			ArenaLeaderboardContentCell rival = null;
@@ -54,9 +54,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { "goblin", "goblin" }, mission.Stages[0].Enemies.Select(e => e.Character.ToString()));
 
 			// Back to the arena and the map.
-			launch.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Arena", 10f), "screen " + GameSession.CurrentScreen);
-			arena.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "screen " + GameSession.CurrentScreen + ", dialog " + ScreenDirector.Director.currentDialog);
 		}
 	}

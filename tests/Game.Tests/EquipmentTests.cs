@@ -114,7 +114,7 @@ namespace Game.Tests
 				while (ScreenDirector.Director.currentDialog != null)
 				{
 					ScreenDialogController open = ScreenDirector.Director.currentDialog;
-					open.DialogDidCancel();
+					GameSession.Click(open.transform.Find("CloseButton").GetComponent<Button>());
 					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != open, 5f), "a dialog did not close");
 				}
 			}
@@ -515,7 +515,7 @@ namespace Game.Tests
 				while (ScreenDirector.Director.currentDialog != null)
 				{
 					ScreenDialogController open = ScreenDirector.Director.currentDialog;
-					open.DialogDidCancel();
+					GameSession.Click(open == buy ? buy.cancelButton : open.transform.Find("CloseButton").GetComponent<Button>());
 					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != open, 5f), "a dialog did not close");
 				}
 				GameSession.Click(summon.closeButton);

@@ -92,7 +92,7 @@ namespace Game.Tests
 				EngineLoop.Frame();
 				GameSession.Click(error.ConfirmButton);
 				EngineLoop.Frame();
-				launch.OnBackButtonClicked();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples" && ScreenDirector.Director.currentDialog == null, 20f));
 				CloseTemples();
 			}

@@ -54,7 +54,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Back to the world map after a test that failed away from it, so that the next test starts there: its
-		/// dialogs closed and its screens popped, as the player's back buttons do.
+		/// dialogs closed and its screens left by the back key.
 		/// </summary>
 		static void ReturnToWorldMap()
 		{
@@ -62,7 +62,7 @@ namespace Game.Tests
 			for (int i = 0; i < 10 && (CurrentScreen != Program.WorldMapScreenKey || director.currentDialog != null); i++)
 			{
 				if (director.currentDialog != null) director.PopAllDialogs();
-				else director.PopScreen();
+				else PressBack();
 				RunUntil(() => false, 0.5f);
 			}
 		}
@@ -176,6 +176,17 @@ namespace Game.Tests
 		public static void Click(Component control)
 		{
 			ExecuteEvents.Execute(control.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+		}
+
+		/// <summary>
+		/// Presses the device's back key once the director's waiting shield is gone (it swallows the key), and
+		/// runs the frames of its press and release.
+		/// </summary>
+		public static void PressBack()
+		{
+			RunUntil(() => !ScreenDirector.Director.IsWaitingShieldActive, 10f);
+			Input.PressKey(KeyCode.Escape);
+			EngineLoop.RunFrames(2);
 		}
 
 		/// <summary>Taps the director's dialog divider beside the current dialog, which cancels a dialog that allows it.</summary>

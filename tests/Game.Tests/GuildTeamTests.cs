@@ -35,7 +35,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => { lock (server) return server.pvpTeams.ContainsKey(RxPVP_TeamType.FRIENDLY_DUEL); }, 10f), "the server has no friendly duel team");
 			lock (server) Assert.Equal(chosen.OrderBy(id => id.ToString()), server.pvpTeams[RxPVP_TeamType.FRIENDLY_DUEL].OrderBy(id => id.ToString()));
 
-			if (GameSession.CurrentScreen == "MissionLaunch") launch.OnBackButtonClicked();
+			if (GameSession.CurrentScreen == "MissionLaunch") GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f), "not back in the hall: " + GameSession.CurrentScreen);
 			GuildTests.LeaveGuild();
 		}

@@ -188,7 +188,7 @@ namespace Game.Tests
 				Assert.Null(MissionInstanceVisualizer.currentInstance);
 				GameSession.Click(error.ConfirmButton);
 				EngineLoop.Frame();
-				launch.OnBackButtonClicked();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2", 10f));
 				CloseWar();
 			}

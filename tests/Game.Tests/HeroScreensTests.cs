@@ -99,9 +99,9 @@ namespace Game.Tests
 			GameSession.Click(summary.transform.Find("CloseButton").GetComponent<Button>());
 			EngineLoop.Frame();
 			Assert.Null(ScreenDirector.Director.currentDialog);
-			launch.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f));
-			map.OnBackButtonClicked();
+			GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.False(map.storyRegionView.gameObject.activeSelf);
 		}
 
@@ -621,7 +621,7 @@ namespace Game.Tests
 		static void LeaveGuild(Messages.guild.RxGuild guild)
 		{
 			while (ScreenDirector.Director.currentDialog != null) ScreenDirector.Director.PopDialog();
-			while (GameSession.CurrentScreen != Program.WorldMapScreenKey) ScreenDirector.Director.currentScreen.OnBackButtonClicked();
+			while (GameSession.CurrentScreen != Program.WorldMapScreenKey) GameSession.PressBack();
 			if (ClientAccountData.LocalPlayer.HasGuild)
 			{
 				GuildTests.OpenHall();

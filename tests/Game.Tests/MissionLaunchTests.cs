@@ -37,12 +37,12 @@ namespace Game.Tests
 			return (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
 		}
 
-		/// <summary>The launch screen's back button, then the story region panel's, back to the map.</summary>
+		/// <summary>The back key on the launch screen, then the story region panel's close button, back to the map.</summary>
 		static void CloseStoryLaunch(MissionLaunchScreenController launch, WorldMapScreenController map)
 		{
-			launch.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f), "screen " + GameSession.CurrentScreen);
-			map.OnBackButtonClicked();
+			GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.False(map.storyRegionView.gameObject.activeSelf);
 		}
 
@@ -206,7 +206,7 @@ namespace Game.Tests
 				EngineLoop.Frame();
 				GameSession.Click(((Assets.Scripts.Game.Combat.RewardDialogController)ScreenDirector.Director.currentDialog).rewardPanel.GetComponent<Button>());
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 60f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
-				map.OnBackButtonClicked();
+				GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<Button>());
 				Assert.False(map.storyRegionView.gameObject.activeSelf);
 			}
 			finally
@@ -230,7 +230,7 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			GameSession.TapBesideDialog();
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
-			path.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f));
 		}
 	}

@@ -57,7 +57,7 @@ namespace Game.Tests
 			PathOfTheAncientsNodeVis[] nodes = screen.baseLayoutGroup.GetComponentsInChildren<PathOfTheAncientsNodeVis>(true);
 			Assert.True(GameSession.RunUntil(() => (nodes = screen.baseLayoutGroup.GetComponentsInChildren<PathOfTheAncientsNodeVis>(true)).Length == 3 && nodes[1].button.gameObject.activeSelf, 5f), "the battle is not next");
 
-			screen.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f));
 		}
 	}

@@ -65,7 +65,7 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			GameSession.Click(((Assets.Scripts.Game.Combat.RewardDialogController)ScreenDirector.Director.currentDialog).rewardPanel.GetComponent<UnityEngine.UI.Button>());
 
-			// The rewards show as they come (their confirm closes them: the battle's, then on the path the
+			// The rewards show as they come (their confirm button closes them: the battle's, then on the path the
 			// checkpoint's), and the game goes back to the path.
 			bool checkpointRewardsShown = false;
 			Assert.True(GameSession.RunUntil(() =>
@@ -74,7 +74,7 @@ namespace Game.Tests
 				if (rewards != null)
 				{
 					checkpointRewardsShown |= GameSession.CurrentScreen == "PathOfTheAncients";
-					rewards.DialogDidConfirm();
+					GameSession.Click(rewards.transform.Find("ConfirmButton").GetComponent<UnityEngine.UI.Button>());
 				}
 				return GameSession.CurrentScreen == "PathOfTheAncients" && ScreenDirector.Director.currentDialog == null && checkpointRewardsShown == won;
 			}, 30f), "screen " + GameSession.CurrentScreen + ", dialog " + ScreenDirector.Director.currentDialog);
@@ -83,7 +83,7 @@ namespace Game.Tests
 				Assert.True(nodes[2].checkmark.gameObject.activeSelf);
 				Assert.Equal("Rank 1 done", screen.checkpointProgressText.text);
 			}
-			screen.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f));
 		}
 	}

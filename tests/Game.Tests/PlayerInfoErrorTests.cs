@@ -73,7 +73,7 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => lost.opponentPlayerInfoPanel.playerNameText.text == "Wren", 10f), "the panel did not load the player");
 				Assert.Null(ScreenDirector.Director.currentDialog);
 
-				ScreenDirector.Director.PopScreen();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey, 5f));
 			}
 			finally

@@ -81,7 +81,7 @@ namespace Game.Tests
 			Assert.Equal(battles, task.GetSegments().Count);
 			// The game plays the battles and the server lays them out from then on.
 			Assert.True(GameSession.RunUntil(() => task.GetSegments().All(s => s.result != RxMission_MissionResult.None), 60f), "the raid's battles were not played");
-			map.OnBackButtonClicked();
+			GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.False(map.storyRegionView.gameObject.activeSelf);
 			return task;
 		}

@@ -39,13 +39,13 @@ namespace Game.Tests
 			return launch;
 		}
 
-		/// <summary>Backs out of the launch screen and closes the region's panel.</summary>
+		/// <summary>Backs out of the launch screen (the back key) and closes the region's panel (its close button).</summary>
 		static void BackToMap(MissionLaunchScreenController launch, WorldMapScreenController map)
 		{
 			Assert.Null(ScreenDirector.Director.currentDialog);
-			launch.OnBackButtonClicked();
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f));
-			map.OnBackButtonClicked();
+			GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
 		}
 
 		[Fact]

@@ -196,7 +196,7 @@ namespace Game.Tests
 				EngineLoop.Frame();
 				GameSession.Click(error.ConfirmButton);
 				EngineLoop.Frame();
-				launch.OnBackButtonClicked();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f));
 				CloseStoryRegion(map);
 			}
@@ -239,10 +239,10 @@ namespace Game.Tests
 			return launch.transform.Find("confirmButton").GetComponent<Button>();
 		}
 
-		/// <summary>The back key closes the story region panel.</summary>
+		/// <summary>The story region panel's close button closes it.</summary>
 		static void CloseStoryRegion(WorldMapScreenController map)
 		{
-			map.OnBackButtonClicked();
+			GameSession.Click(map.storyRegionView.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.False(map.storyRegionView.gameObject.activeSelf);
 		}
 	}

@@ -52,8 +52,8 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => progress.battlesScrollView.GetCells() != null && progress.battlesScrollView.GetCells().Count == 1, 5f));
 			Assert.True(((TournamentBattleResultCell)progress.battlesScrollView.GetCells().First.Value).fightButton.gameObject.activeSelf);
 
-			// Back to the map (the screen replaced the list, so one step back).
-			ScreenDirector.Director.PopScreen();
+			// Back to the map (the back key; the screen replaced the list, so one step back).
+			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey, 5f));
 		}
 	}
