@@ -20,18 +20,19 @@ namespace GameServer
 		/// <summary>
 		/// Renames the account, refusing a name the game would not send (ClientAccountData.isPlayerNameValid:
 		/// 1 to 24 ASCII characters, no quotes) or one another player holds, and paying the rename offer's price.
+		/// A refusal carries the current name, which the game takes from any reply (ClientAccountData.RequestToUpdatePlayerName).
 		/// </summary>
 		IEnumerable<RxNetMessageBase> On(RxAccount_UpdateAccountNameRequest request)
 		{
 			string name = request.newAccountName ?? "";
 			if (name.Length == 0 || name.Length > 24 || name.Any(c => c > 127) || name.Contains("'") || name.Contains("\""))
 			{
-				yield return Failed<RxAccount_UpdateAccountNameResponse>("error_invalid_name");
+				yield return new RxAccount_UpdateAccountNameResponse { success = false, failReasonStr = "error_invalid_name", accountName = m_player.account.accountName };
 				yield break;
 			}
 			if (m_player.players.Any(p => string.Equals(p.accountSummary.accountName, name, StringComparison.OrdinalIgnoreCase)))
 			{
-				yield return Failed<RxAccount_UpdateAccountNameResponse>("nameUnavailable");
+				yield return new RxAccount_UpdateAccountNameResponse { success = false, failReasonStr = "nameUnavailable", accountName = m_player.account.accountName };
 				yield break;
 			}
 			Messages.store.RxStore_OfferItem offer = m_player.offers.FirstOrDefault(o => o.offerID == "account_change_name");
@@ -39,7 +40,7 @@ namespace GameServer
 			{
 				if (!m_player.CanAfford(offer.price.currencyPairs))
 				{
-					yield return Failed<RxAccount_UpdateAccountNameResponse>("error_not_enough_currency");
+					yield return new RxAccount_UpdateAccountNameResponse { success = false, failReasonStr = "error_not_enough_currency", accountName = m_player.account.accountName };
 					yield break;
 				}
 				m_player.Pay(offer.price.currencyPairs);

@@ -79,9 +79,10 @@ namespace Game.Tests
 			BasicDialogController refused = WaitForDialog("The name could not be changed.");
 			Assert.Equal("That name is taken. Try another.", refused.DialogMessage.text);
 			Assert.Equal(name, player.account.accountName);
+			// The refusal carries the name kept, which the game and its profile show again.
+			Assert.Equal(name, ClientAccountData.LocalPlayer.AccountName);
+			Assert.Equal(name, profile.PlayernameLabel.text);
 			CloseDialogs();
-			// The game showed the name it asked for until the refusal; the account's update puts it back.
-			Rename(player, name);
 		}
 
 		[Fact]
