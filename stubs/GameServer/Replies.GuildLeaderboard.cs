@@ -1,7 +1,7 @@
 // The server's guild leaderboards: a leaderboard of leaderboard_data whose appendGuildToLeaderboardID
 // is true is kept for each guild, its id the guild's id, "-" and the row's leaderboardID; it ranks the
-// guild's members by the currency it watches (the player's from their state, the others' 0). A
-// leaderboard of guilds (keyType guild) ranks the guilds.
+// guild's members by the currency it watches (MemberScore). A leaderboard of guilds (keyType guild)
+// ranks the guilds by their members' scores (Replies.Spire.cs).
 using System.Collections.Generic;
 using System.Linq;
 using Messages.guild;
@@ -28,12 +28,17 @@ namespace GameServer
 			return dash < 0 ? null : m_player.guilds.FirstOrDefault(g => g.guildID.ToString() == leaderboardID.Substring(0, dash));
 		}
 
-		/// <summary>A leaderboard of guilds (keyType guild): the guilds the server knows, none of which has scored yet.</summary>
-		List<RxLeaderboardRank> GuildsStandings()
+		/// <summary>
+		/// A player's score on a board watching the currency: the player's own balance, another player's their
+		/// column of that name in the players table. The server holds no currency for the other players of
+		/// player.json (their summaries only) and no conquest points for anyone (the temple and conquest boards
+		/// watch no currency): there they score 0.
+		/// </summary>
+		long MemberScore(string playerID, string currency)
 		{
-			List<RxLeaderboardRank> ranks = m_player.guilds.Select(g => new RxLeaderboardRank { entityID = g.guildID.ToString(), score = 0 }).ToList();
-			for (int i = 0; i < ranks.Count; i++) ranks[i].rank = i + 1;
-			return ranks;
+			if (playerID == m_player.playerGukey) return m_player.GetCurrency(currency);
+			Dictionary<string, string> row = m_tables.Rows("players").FirstOrDefault(r => IDForKey(r["playerKey"]).ToString() == playerID);
+			return row != null && row.ContainsKey(currency) ? GameTables.Number(row, currency) : 0;
 		}
 
 		/// <summary>The guild's members by the watched currency, best first.</summary>
@@ -41,7 +46,7 @@ namespace GameServer
 		{
 			RxGuild guild = GuildOfLeaderboard(leaderboardID);
 			List<RxLeaderboardRank> ranks = (guild == null ? new List<RxGuildMembership>() : guild.members)
-				.Select(m => new RxLeaderboardRank { entityID = m.playerID, score = m.playerID == m_player.playerGukey ? (int)m_player.GetCurrency(currency) : 0 })
+				.Select(m => new RxLeaderboardRank { entityID = m.playerID, score = (int)MemberScore(m.playerID, currency) })
 				.OrderByDescending(r => r.score).ToList();
 			for (int i = 0; i < ranks.Count; i++) ranks[i].rank = i + 1;
 			return ranks;

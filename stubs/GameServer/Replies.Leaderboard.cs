@@ -22,7 +22,6 @@ namespace GameServer
 			if (board["keyType"] == "guild") return GuildStandings(board["currencyWatches"]);
 			string currency = board["currencyWatches"];
 			if (board["appendGuildToLeaderboardID"] == "true") return GuildStandings(leaderboardID, currency);
-			if (board["keyType"] == "guild") return GuildsStandings();
 			ranks.Add(new RxLeaderboardRank { entityID = m_player.Gukey.ToString(), score = (int)m_player.GetCurrency(currency) });
 			foreach (Dictionary<string, string> row in m_tables.Rows("players").Where(r => r.ContainsKey(currency)))
 			{

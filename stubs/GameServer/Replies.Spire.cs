@@ -1,6 +1,7 @@
 // The spire (the guild rating leagues): a guild leaderboard (leaderboard_data keyType guild) ranks the
-// guilds by the currency it watches, a guild's score being its members' (the player's own from their
-// state, the others' from their column of that name in the players table).
+// guilds by the currency it watches. The server holds no rating or conquest points of a guild's own: a
+// guild's score is what its members hold of that currency (MemberScore), as the game reads a guild's
+// conquest as the total of its members' temple board.
 using System.Collections.Generic;
 using System.Linq;
 using Messages.guild;
@@ -16,18 +17,7 @@ namespace GameServer
 			List<RxLeaderboardRank> ranks = new List<RxLeaderboardRank>();
 			foreach (RxGuild guild in m_player.guilds)
 			{
-				long score = 0;
-				foreach (RxGuildMembership member in guild.members)
-				{
-					if (member.playerID == m_player.playerGukey)
-					{
-						score += m_player.GetCurrency(currency);
-						continue;
-					}
-					Dictionary<string, string> row = m_tables.Rows("players").FirstOrDefault(r => IDForKey(r["playerKey"]).ToString() == member.playerID);
-					if (row != null && row.ContainsKey(currency)) score += GameTables.Number(row, currency);
-				}
-				ranks.Add(new RxLeaderboardRank { entityID = guild.guildID.ToString(), score = (int)score });
+				ranks.Add(new RxLeaderboardRank { entityID = guild.guildID.ToString(), score = (int)guild.members.Sum(m => MemberScore(m.playerID, currency)) });
 			}
 			ranks = ranks.OrderByDescending(r => r.score).ToList();
 			for (int i = 0; i < ranks.Count; i++) ranks[i].rank = i + 1;

@@ -26,11 +26,19 @@ namespace Game.Tests
 			var rows = GuildManageTests.Cells<GuildLeaderboardContentCell>(screen.scrollViewContentController);
 			Assert.Contains(rows, r => r.playerInfoPanel.playerNameText.text == me);
 			Assert.Contains(rows, r => r.rankText.text == "1" || r.rankText.text.Contains("1"));
+			// Each scores what the server holds of the guild coins the tab watches: the player their own, the
+			// other members none (the server holds no currency of theirs).
+			long coins;
+			lock (GameSession.Server.Player) coins = GameSession.Server.Player.GetCurrency("guild_currency");
+			string myID = ClientAccountData.LocalPlayer.RumplayerGukey.ToString();
+			Assert.True(GameSession.RunUntil(() => GuildManageTests.Cells<GuildLeaderboardContentCell>(screen.scrollViewContentController).All(r => r.scoreText.text == GameDataManager.getLocalizedString("guild_leaderboard_points_value", r._playerID == myID ? coins : 0)), 10f),
+				"the members' scores are not the server's " + coins + ": " + string.Join(", ", GuildManageTests.Cells<GuildLeaderboardContentCell>(screen.scrollViewContentController).Select(r => r._playerID + "/" + r.playerInfoPanel.playerNameText.text + " " + r.scoreText.text)));
 
-			// The temple tab ranks them too.
+			// The temple tab ranks them too, with no points: the server holds no temple points.
 			GameSession.Click(screen.tabGroup.tabButtonList[1]);
 			Assert.True(GameSession.RunUntil(() => screen.descriptionText.text == "Temple progress", 5f));
 			Assert.True(GameSession.RunUntil(() => GuildManageTests.Cells<GuildLeaderboardContentCell>(screen.scrollViewContentController).Count == members, 10f));
+			Assert.True(GameSession.RunUntil(() => GuildManageTests.Cells<GuildLeaderboardContentCell>(screen.scrollViewContentController).All(r => r.scoreText.text == GameDataManager.getLocalizedString("guild_leaderboard_points_value", 0)), 10f), "the members have temple points");
 
 			GameSession.Click(screen.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
