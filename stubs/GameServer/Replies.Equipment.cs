@@ -209,12 +209,13 @@ namespace GameServer
 				yield break;
 			}
 			RxItem_JewelItem held = m_player.Jewel(item.jewelSlots[request.slot].jewelID);
+			foreach (RxNetMessageBase message in SetJewel(jewel, item, request.slot)) yield return message;
+			// The held jewel goes once the piece's update no longer names it.
 			if (held != null)
 			{
 				m_player.jewels.Remove(held);
 				yield return new RxEquipment_ItemsRemovedMessage { itemIDs = new List<RxGukey> { held.uniqueID } };
 			}
-			foreach (RxNetMessageBase message in SetJewel(jewel, item, request.slot)) yield return message;
 			yield return new RxEquipment_EquipJewelResponse { success = true, jewelID = request.jewelID, equipmentID = request.equipmentID, slot = request.slot };
 		}
 

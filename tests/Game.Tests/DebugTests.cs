@@ -90,7 +90,7 @@ namespace Game.Tests
 			}
 		}
 			/// <summary>Runs the action and returns the errors and exceptions the game logged meanwhile.</summary>
-		static List<string> ErrorsLoggedDuring(Action action)
+		internal static List<string> ErrorsLoggedDuring(Action action)
 		{
 			List<string> errors = new List<string>();
 			Application.LogCallback record = (text, stack, type) =>

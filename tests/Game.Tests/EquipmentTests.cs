@@ -208,10 +208,15 @@ namespace Game.Tests
 			Assert.Equal("BasicDialog02", ask.ScreenKey);
 			Assert.Equal(GameDataManager.getLocalizedString("convert_to_dust"), ask.DialogTitleText.text);
 			EngineLoop.Frame();
-			GameSession.Click(ask.ConfirmButton);
-			Assert.True(GameSession.RunUntil(() => !summon.convertToDustButton.gameObject.activeSelf, 10f), "the dust was not answered");
+			// The game is told the piece is gone with nothing left that names it: it logs no missing piece.
+			var errors = DebugTests.ErrorsLoggedDuring(() =>
+			{
+				GameSession.Click(ask.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => !summon.convertToDustButton.gameObject.activeSelf, 10f), "the dust was not answered");
+			});
+			Assert.DoesNotContain(errors, e => e.Contains("couldn't find"));
 			Assert.Null(player.Equipment(piece.uniqueID));
-			Assert.Null(ClientAccountData.LocalPlayer.getEquipmentByID(piece.uniqueID));
+			Assert.DoesNotContain(piece, ClientAccountData.LocalPlayer.getAllEquipment());
 			Assert.Equal(soft + price, player.GetCurrency("soft_currency"));
 			Assert.False(summon.resultsPanel.gameObject.activeSelf);
 
@@ -221,7 +226,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AHelmsJewelSocketsSetALooseJewelReplaceTheHeldOneKeepingItAndTakeOneOutForItsPrice()
+		public void AHelmsJewelSocketsSetALooseJewelReplaceTheHeldOneKeepingItTakeOneOutForItsPriceAndReplaceOneDestroyingIt()
 		{
 			BarracksScreenController barracks = HeroTests.OpenBarracks();
 			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
@@ -280,6 +285,24 @@ namespace Game.Tests
 			Assert.Equal(new RxGukey(), looseHp.equippedEquipmentID);
 			Assert.Equal(soft - price - hpPrice, player.GetCurrency("soft_currency"));
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - price - hpPrice, 5f));
+
+			// The kept jewel goes back in over the power jewel, which the player destroys, for nothing; the game
+			// is told it is gone once the helm no longer names it, and logs no missing jewel.
+			EngineLoop.Frame();
+			GameSession.Click(powerSocket.replaceButton);
+			GameSession.Click(PickerCell(screen, held.uniqueID).equipButton);
+			ask = Assert.IsType<JewelDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			var errors = DebugTests.ErrorsLoggedDuring(() =>
+			{
+				GameSession.Click(ask.destroyButton);
+				Assert.True(GameSession.RunUntil(() => helm.jewelSlots[0].jewelID == held.uniqueID && !screen.equipJewelsScrollView.gameObject.activeSelf, 10f), "the jewel was not destroyed");
+			});
+			Assert.DoesNotContain(errors, e => e.Contains("couldn't find"));
+			Assert.DoesNotContain(loosePower, player.jewels);
+			Assert.DoesNotContain(ClientAccountData.LocalPlayer.getAllJewels(), j => j.uniqueID == loosePower.uniqueID);
+			Assert.Equal(held.uniqueID, ClientAccountData.LocalPlayer.getEquipmentByID(helm.uniqueID).jewelSlots[0].jewel.uniqueID);
+			Assert.Equal(soft - price - hpPrice, player.GetCurrency("soft_currency"));
 
 			Assert.Null(ScreenDirector.Director.currentDialog);
 			HeroTests.Back(screen);
