@@ -69,6 +69,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "screen " + GameSession.CurrentScreen);
 			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(launch.arenaLaunchButton.gameObject.activeSelf);
+			Assert.True(GameSession.RunUntil(() => launch.opponentPlayerInfoPanel.playerNameText.text == "Fenn", 5f), "the launch does not name the opponent: " + launch.opponentPlayerInfoPanel.playerNameText.text);
 			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
 			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
 			GameSession.Click(teams.scrollView.GetCells().First.Value.button);

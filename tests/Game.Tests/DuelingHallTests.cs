@@ -33,7 +33,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Arena", 10f), "screen " + GameSession.CurrentScreen);
 			GameSession.Click(arena.refreshButton);
 			ArenaLeaderboardContentCell rival = null;
-			Assert.True(GameSession.RunUntil(() => (rival = arena.scrollView.GetCells().Cast<ArenaLeaderboardContentCell>().FirstOrDefault(c => c.playerInfoPanel.playerNameText.text == "npc_rival_name")) != null, 10f), "the rival's card is not on the leaderboard");
+			Assert.True(GameSession.RunUntil(() => (rival = arena.scrollView.GetCells().Cast<ArenaLeaderboardContentCell>().FirstOrDefault(c => c.playerInfoPanel.playerNameText.text == "Fenn")) != null, 10f), "the rival's card is not on the leaderboard");
 
 			// A long press on the rival's portrait opens their card, whose duel button asks the server for their duel team.
 			GameObject portrait = rival.playerInfoPanel.playerAccountImage.gameObject;
@@ -41,7 +41,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ChatPlayerInfoDialog, 5f), "the player's card did not open");
 			ExecuteEvents.Execute(portrait, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
 			ChatPlayerInfoDialog card = (ChatPlayerInfoDialog)ScreenDirector.Director.currentDialog;
-			Assert.True(GameSession.RunUntil(() => card.PlayerNameText.text == "npc_rival_name", 5f));
+			Assert.True(GameSession.RunUntil(() => card.PlayerNameText.text == "Fenn", 5f));
 			Assert.Equal("40 trophies", card.TrophyCountText.text);
 			EngineLoop.Frame();
 			GameSession.Click(card.DuelButton);

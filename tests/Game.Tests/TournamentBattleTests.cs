@@ -61,10 +61,13 @@ namespace Game.Tests
 					long softCurrency = player.GetCurrency("soft_currency");
 					Assert.True(GameSession.RunUntil(() => progress.battlesScrollView.GetCells() != null && progress.battlesScrollView.GetCells().Count == entered.battles.Count + 1, 5f), "the battles are not listed");
 					TournamentBattleResultCell next = (TournamentBattleResultCell)progress.battlesScrollView.GetCells().Last.Value;
+					// The battles played name their opponent, the server's rival, by the rival's name.
+					Assert.True(GameSession.RunUntil(() => progress.battlesScrollView.GetCells().Take(entered.battles.Count).All(c => ((TournamentBattleResultCell)c).opponentPlayerInfoPanel.playerNameText.text == "Fenn"), 5f), "the battles played do not name the rival");
 					Assert.True(next.fightButton.gameObject.activeSelf);
 					GameSession.Click(next.fightButton);
 					Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "screen " + GameSession.CurrentScreen);
 					MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+					Assert.True(GameSession.RunUntil(() => launch.opponentPlayerInfoPanel.playerNameText.text == "Fenn", 5f), "the launch does not name the rival: " + launch.opponentPlayerInfoPanel.playerNameText.text);
 					TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
 					Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
 					GameSession.Click(teams.scrollView.GetCells().First.Value.button);
