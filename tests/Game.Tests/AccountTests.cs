@@ -149,11 +149,23 @@ namespace Game.Tests
 			Assert.Contains("knight_nature", System.Uri.UnescapeDataString(opened.Last()));
 			GameSession.Click(Button(profile, "rateGameButton"));
 
-			// Clearing the data logs out, clears the downloaded bundles and logs in again.
+			// Clearing the data logs out, clears the downloaded bundles and logs in again. With downloading on, the
+			// login asks to download all content once: tapping Download fetches it, and it is not asked again.
+			GameSession.Click(profile.DownloadingToggle);
 			GameSession.Click(Button(profile, "clearDataButton"));
 			Assert.True(AssetBundles.AssetBundleManager._userRequestedToClearCache);
-			Relogin();
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == LoginScreenController.LOGIN_SCREEN_CONTROLLER_SCREEN_KEY, 10f), "the game did not log out; the screen is " + GameSession.CurrentScreen);
+			GameSession.Click(WaitForDialog("Download all content?", 120f).ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f), "the question did not close");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey || ScreenDirector.Director.currentDialog is BasicDialogController, 120f), "the game did not log in again; the screen is " + GameSession.CurrentScreen);
+			Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			Assert.True(AssetBundles.AssetBundleManager.AllAssetBundlesCached);
 			Assert.False(AssetBundles.AssetBundleManager._userRequestedToClearCache);
+			GameSession.Start();
+			CloseDialogs();
+			GameSession.Click(OpenProfile().DownloadingToggle);
+			Assert.False(AssetBundles.AssetBundleManager.ShouldRequestFullDownload);
+			CloseDialogs();
 		}
 
 		[Fact]
@@ -422,9 +434,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Waits for a basic dialog of that title on top, started (its buttons wired).</summary>
-		internal static BasicDialogController WaitForDialog(string title)
+		internal static BasicDialogController WaitForDialog(string title, float timeoutSeconds = 10f)
 		{
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController && ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogTitleText.text == title, 10f),
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController && ((BasicDialogController)ScreenDirector.Director.currentDialog).DialogTitleText.text == title, timeoutSeconds),
 				"no dialog " + title + "; the dialog is " + (ScreenDirector.Director.currentDialog == null ? "none" : ScreenDirector.Director.currentDialog.ScreenKey));
 			EngineLoop.Frame();
 			return (BasicDialogController)ScreenDirector.Director.currentDialog;

@@ -257,18 +257,36 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The bundle cache: bundles are read from their folder or downloaded each time, so nothing is ever cached.</summary>
+	/// <summary>
+	/// The bundle cache: the versions of the bundles fetched, by name and hash, kept in a file of the cache folder
+	/// so that a later start finds them. The bundles themselves are read from their folder or downloaded each time.
+	/// </summary>
 	public static class Caching
 	{
+		static readonly object s_lock = new object();
+		static string FilePath { get { return Path.Combine(Application.temporaryCachePath, "cached_bundles.txt"); } }
+		static string Entry(string url, Hash128 hash) { return Path.GetFileName(url.TrimEnd('/')) + " " + hash; }
+
+		/// <summary>Counts a bundle fetched with a version as cached (called from the download's thread).</summary>
+		internal static void Add(string url, Hash128 hash)
+		{
+			lock (s_lock)
+			{
+				if (!hash.isValid || IsVersionCached(url, hash)) return;
+				Directory.CreateDirectory(Application.temporaryCachePath);
+				File.AppendAllLines(FilePath, new[] { Entry(url, hash) });
+			}
+		}
+
 		public static bool compressionEnabled { get; set; }
 		public static bool ready { get { return true; } }
 		public static long spaceFree { get { return long.MaxValue / 2; } }
 		public static long spaceOccupied { get { return 0; } }
 		public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue / 2;
 		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-		public static bool IsVersionCached(string url, Hash128 hash) { return false; }
-		public static bool IsVersionCached(string url, int version) { return false; }
-		public static bool ClearCache() { return true; }
-		public static bool CleanCache() { return true; }
+		public static bool IsVersionCached(string url, Hash128 hash) { lock (s_lock) return File.Exists(FilePath) && File.ReadAllLines(FilePath).Contains(Entry(url, hash)); }
+		public static bool IsVersionCached(string url, int version) { return IsVersionCached(url, new Hash128(0, 0, 0, (uint)version)); }
+		public static bool ClearCache() { lock (s_lock) File.Delete(FilePath); return true; }
+		public static bool CleanCache() { return ClearCache(); }
 	}
 }

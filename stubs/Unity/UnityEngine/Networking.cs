@@ -67,9 +67,10 @@ namespace UnityEngine.Networking
 	{
 		internal AssetBundle m_bundle;
 		internal string m_bundleName;
+		readonly Hash128 m_hash;
 
 		public DownloadHandlerAssetBundle(string url, uint crc) { m_bundleName = BundleName(url); }
-		public DownloadHandlerAssetBundle(string url, Hash128 hash, uint crc) : this(url, crc) { }
+		public DownloadHandlerAssetBundle(string url, Hash128 hash, uint crc) : this(url, crc) { m_hash = hash; }
 
 		static string BundleName(string url) { return Path.GetFileName(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath.TrimEnd('/') : url.TrimEnd('/')); }
 
@@ -85,13 +86,21 @@ namespace UnityEngine.Networking
 		{
 			m_data = bytes;
 			m_bundle = AssetBundle.LoadFromMemory(bytes);
-			if (m_bundle != null) m_bundle.name = m_bundleName;
+			Fetched();
 		}
 
 		internal void ReceiveFolder(string folder)
 		{
 			m_bundle = AssetBundle.LoadFromFile(folder);
-			if (m_bundle != null) m_bundle.name = m_bundleName;
+			Fetched();
+		}
+
+		/// <summary>Names the bundle fetched and counts its version as cached.</summary>
+		void Fetched()
+		{
+			if (m_bundle == null) return;
+			m_bundle.name = m_bundleName;
+			Caching.Add(m_bundleName, m_hash);
 		}
 	}
 
@@ -187,7 +196,7 @@ namespace UnityEngine.Networking
 
 		public static UnityWebRequest GetAssetBundle(string uri) { return GetAssetBundle(uri, 0u); }
 		public static UnityWebRequest GetAssetBundle(string uri, uint crc) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
-		public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) { return GetAssetBundle(uri, crc); }
+		public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) { return GetAssetBundle(uri, new Hash128(0, 0, 0, version), crc); }
 		public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerAssetBundle(uri, hash, crc), null); }
 
 		public static string EscapeURL(string s) { return WWW.EscapeURL(s); }
