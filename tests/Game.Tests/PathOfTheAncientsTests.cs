@@ -1,9 +1,11 @@
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Core_Library.UI_Elements;
 using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.PathOfTheAncients;
 using Example;
 using GameServer;
+using Messages.copyserverdata;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +13,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The Path of the Ancients, from its place on the world map: the open path with the player's
-	/// place on it from the server, and its next node's battle fought from the mission launch.
+	/// place on it from the server, and its next node's battle fought from the mission launch; and the
+	/// HUD's button for the path in the first day of its window.
 	/// </summary>
 	public class PathOfTheAncientsTests
 	{
@@ -85,6 +88,37 @@ namespace Game.Tests
 			}
 			screen.OnBackButtonClicked();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f));
+		}
+
+		[Fact]
+		public void TheHudShowsThePathsButtonInTheFirstDayOfItsWindow()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			RxTimeSpanData window = player.timeSpans.Single(t => t.key == "pota_open");
+			string start = window.startTime;
+			try
+			{
+				// The server's path window opened this hour; the next login takes it.
+				lock (player) window.startTime = System.DateTime.UtcNow.ToString("yyyyMMdd-H");
+				DebugTests.LogInAgain();
+				MainHUDController hud = ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true);
+				POTAButtonController button = null;
+				Assert.True(GameSession.RunUntil(() => (button = hud.eventButtonsParent.GetComponentInChildren<POTAButtonController>()) != null, 10f), "the HUD shows no button for the path");
+				Assert.Equal("pota001", button.eventID);
+				Assert.Equal("Path of the Ancients", button.eventNameText.text);
+
+				// A button the HUD just made wires its tap when it starts, on the next frame; the tap tells of the path.
+				EngineLoop.Frame();
+				GameSession.Click(button);
+				Assert.Equal("Path of the Ancients", AccountTests.WaitForDialog("Path of the Ancients").DialogMessage.text);
+				AccountTests.CloseDialogs();
+			}
+			finally
+			{
+				lock (player) window.startTime = start;
+				DebugTests.LogInAgain();
+			}
 		}
 	}
 }
