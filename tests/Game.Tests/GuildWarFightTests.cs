@@ -57,7 +57,7 @@ namespace Game.Tests
 			RxGukey me = ClientAccountData.LocalPlayer.RumplayerGukey;
 
 			// The guild's own undefended node says what defending it earns; its defense button opens the
-			// launch screen, where the player's saved team is sent to defend it.
+			// launch screen (no attack order to pick), where the player's saved team is sent to defend it.
 			GuildWarTerritoryDialog territory = OpenTerritory("home_1");
 			GuildWarNodeContentCell cell = NodeCells(territory)[0];
 			Assert.Equal(GameDataManager.getLocalizedString("guildwar_node_banner_undefended", node.bannersPerTick), cell.bannerDefenseText.text);
@@ -66,6 +66,7 @@ namespace Game.Tests
 			GameSession.Click(cell.defenseButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
 			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			Assert.False(launch.attackOrderPanel.activeSelf);
 			PickSavedTeam(launch);
 			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2" && ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNodeByID(node.nodeID).controllingPlayerID == me, 10f), "the node is not defended");
@@ -119,13 +120,15 @@ namespace Game.Tests
 				score = war.war.guilds.Single(g => g.guildID == mine).score;
 			}
 
-			// The center, next to the guild's home, is attacked from its first node's battle button.
+			// The center, next to the guild's home, is attacked from its first node's battle button (no attack
+			// order to pick).
 			GuildWarTerritoryDialog territory = OpenTerritory("center");
 			GuildWarNodeContentCell cell = NodeCells(territory)[0];
 			Assert.True(GameSession.RunUntil(() => cell.battleButton.interactable && cell.characterPortraits[0].gameObject.activeSelf, 10f), "the node's enemies did not show");
 			GameSession.Click(cell.battleButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
 			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			Assert.False(launch.attackOrderPanel.activeSelf);
 			PickSavedTeam(launch);
 			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);

@@ -574,7 +574,8 @@ namespace Assets.Scripts.Game.GuildWar
                                                 timeout: 10f);
 
                                     }
-                                });
+                                }, 
+                                requestAttackOrder: false);
                             } );    
                         }
                     }
@@ -644,7 +645,8 @@ namespace Assets.Scripts.Game.GuildWar
                                     else
                                     {
                                     }
-                                });
+                                }, 
+                                requestAttackOrder: false);
                             } );
                         }
                     }
