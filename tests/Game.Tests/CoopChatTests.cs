@@ -189,7 +189,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The guild chat room the game joined with the guild, once it can take messages.</summary>
-		static ChatRoom GuildRoom()
+		internal static ChatRoom GuildRoom()
 		{
 			ChatManager chat = ClientAccountData.LocalPlayer.ChatManager;
 			Assert.True(GameSession.RunUntil(() =>

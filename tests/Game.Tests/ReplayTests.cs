@@ -5,6 +5,10 @@ using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.Replay;
 using Example;
+using GameServer;
+using Matrix;
+using Matrix.Xmpp;
+using Matrix.Xmpp.Client;
 using Messages.mission;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +18,7 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// Replays of finished battles: saved when a battle ends, listed in the profile's replays, played
-	/// back to their end, and shared to the server, from which they are downloaded by their id.
+	/// back to their end, and shared to the server and the guild's chat, from which they are downloaded by their id.
 	/// </summary>
 	public class ReplayTests
 	{
@@ -53,44 +57,77 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AReplaySharedFromTheListIsDownloadedByItsId()
+		public void AReplaySharedFromTheListIsOpenedFromTheGuildChatAndDownloadedByItsId()
 		{
 			GameSession.Start();
 			string replayID = FightAndSaveReplay();
-
-			// Sharing puts the replay's file on the server, at the address the launch reply names.
-			ReplayListDialogController list = OpenReplayList();
-			ScrollViewContentCellReplay row = (ScrollViewContentCellReplay)list.scrollView.GetCells().First.Value;
-			GameSession.Click(row.shareButton);
-			Assert.False(row.shareButton.interactable);
-			string url = LoginManager.Instance.LastServerConnectionData.ReplayDownloadURL + replayID + ".replay";
-			Assert.StartsWith("http://127.0.0.1:" + GameSession.Server.LaunchPort + "/", url);
-			byte[] shared = null;
-			Assert.True(GameSession.RunUntil(() => (shared = Download(url)) != null, 10f), "the replay did not reach the server");
-			Assert.Equal(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, replayID + ".replay")), shared);
-			CloseDialogs();
-
-			// Opened by its id, as a shared-replay message in chat opens it, it downloads and can be viewed.
-			ReplayViewShareDialog sharedDialog = null;
-			ScreenDirector.Director.PushDialogWithKey("ReplayViewShareDialog", controller =>
+			GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			XmppClient guildmate = null;
+			try
 			{
-				sharedDialog = (ReplayViewShareDialog)controller;
-				sharedDialog.SetReplayID(replayID);
-			});
-			Button view = sharedDialog.transform.Find("viewButton").GetComponent<Button>();
-			Assert.True(GameSession.RunUntil(() => view.interactable, 10f), "the shared replay did not download");
-			CloseDialogs();
+				ChatRoom room = CoopChatTests.GuildRoom();
 
-			// A replay nobody shared is not found, and the dialog offers to try again.
-			ScreenDirector.Director.PushDialogWithKey("ReplayViewShareDialog", controller =>
+				// Sharing puts the replay's file on the server, at the address the launch reply names, and tells the guild's chat.
+				ReplayListDialogController list = OpenReplayList();
+				ScrollViewContentCellReplay row = (ScrollViewContentCellReplay)list.scrollView.GetCells().First.Value;
+				GameSession.Click(row.shareButton);
+				Assert.False(row.shareButton.interactable);
+				string url = LoginManager.Instance.LastServerConnectionData.ReplayDownloadURL + replayID + ".replay";
+				Assert.StartsWith("http://127.0.0.1:" + GameSession.Server.LaunchPort + "/", url);
+				byte[] shared = null;
+				Assert.True(GameSession.RunUntil(() => (shared = Download(url)) != null, 10f), "the replay did not reach the server");
+				Assert.Equal(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, replayID + ".replay")), shared);
+				CloseDialogs();
+
+				// Its message in the chat dialog's guild tab opens it by its id: it downloads and can be viewed.
+				ChatDialogController chat = ChatTests.OpenChatDialog();
+				GameSession.Click(chat._tabButtonGroup.tabButtonList[1].GetComponent<Button>());
+				ReplayViewShareDialog sharedDialog = OpenSharedReplay(chat, 1);
+				Button view = sharedDialog.transform.Find("viewButton").GetComponent<Button>();
+				Assert.True(GameSession.RunUntil(() => view.interactable, 10f), "the shared replay did not download");
+				GameSession.TapBesideDialog();
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == chat, 5f));
+
+				// A replay nobody shared, which a guildmate's message names, is not found, and the dialog offers to try again.
+				string mate;
+				lock (player) mate = player.Guild().members.First(m => m.playerID != player.playerGukey).playerID;
+				guildmate = ChatTests.Enter(room, mate, "Aria");
+				ChatSpecialEvent unshared = ChatSpecialEvent.FactorySpecialEventForReplayShared("Aria", mate, RxGukey.NewRandom().ToString());
+				guildmate.Send(new Message { Type = MessageType.groupchat, To = new Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams(string.Empty, unshared.PlayerName, unshared.PlayerGukey, false, false, unshared.SpecialEventData) });
+				sharedDialog = OpenSharedReplay(chat, 2);
+				GameObject retry = sharedDialog.transform.Find("retryButton").gameObject;
+				Assert.True(GameSession.RunUntil(() => retry.activeSelf, 10f), "the missing replay was not reported");
+				Assert.False(sharedDialog.transform.Find("viewButton").GetComponent<Button>().interactable);
+				GameSession.TapBesideDialog();
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == chat, 5f));
+
+				// The chat dialog opens on the tab it last showed: back to the global one, as the player found it.
+				GameSession.Click(chat._tabButtonGroup.tabButtonList[0].GetComponent<Button>());
+				GameSession.Click(chat.transform.Find("CloseButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			}
+			finally
 			{
-				sharedDialog = (ReplayViewShareDialog)controller;
-				sharedDialog.SetReplayID(RxGukey.NewRandom().ToString());
-			});
-			GameObject retry = sharedDialog.transform.Find("retryButton").gameObject;
-			Assert.True(GameSession.RunUntil(() => retry.activeSelf, 10f), "the missing replay was not reported");
-			Assert.False(sharedDialog.transform.Find("viewButton").GetComponent<Button>().interactable);
-			CloseDialogs();
+				if (guildmate != null) guildmate.Close();
+				GuildTests.OpenHall();
+				GuildTests.LeaveGuild();
+			}
+		}
+
+		/// <summary>
+		/// Taps the last of the guild tab's shared-replay messages (the player's and Aria's) once it lists that many:
+		/// the shared replay's dialog.
+		/// </summary>
+		static ReplayViewShareDialog OpenSharedReplay(ChatDialogController chat, int count)
+		{
+			ChatMessageScrollViewCell[] cells = null;
+			string[] texts = new[] { ClientAccountData.LocalPlayer.AccountName, "Aria" }.Select(name => ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.ShareReplay, name, null)).ToArray();
+			Assert.True(GameSession.RunUntil(() => (cells = chat._guildChatScrollView.GetCells()?.OfType<ChatMessageScrollViewCell>().Where(c => c.gameObject.activeSelf && texts.Any(t => c.messageText.text.Contains(t))).ToArray() ?? new ChatMessageScrollViewCell[0]).Length == count, 10f), "the guild chat does not show the shared replay");
+			EngineLoop.Frame();
+			GameSession.Click(cells.Last());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ReplayViewShareDialog, 5f), "the shared replay did not open; the dialog is " + ScreenDirector.Director.currentDialog);
+			return (ReplayViewShareDialog)ScreenDirector.Director.currentDialog;
 		}
 
 		/// <summary>
@@ -125,13 +162,14 @@ namespace Game.Tests
 			return list;
 		}
 
-		/// <summary>The back key closes the dialogs over the world map, one at a time.</summary>
+		/// <summary>A tap beside the dialogs over the world map closes them, one at a time.</summary>
 		static void CloseDialogs()
 		{
 			for (int i = 0; i < 5 && ScreenDirector.Director.currentDialog != null; i++)
 			{
-				ScreenDirector.Director.currentDialog.OnBackButtonClicked();
-				EngineLoop.Frame();
+				ScreenDialogController dialog = ScreenDirector.Director.currentDialog;
+				GameSession.TapBesideDialog();
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != dialog, 5f), "the dialog " + dialog.ScreenKey + " did not close");
 			}
 			Assert.Null(ScreenDirector.Director.currentDialog);
 		}

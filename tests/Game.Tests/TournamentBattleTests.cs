@@ -87,10 +87,18 @@ namespace Game.Tests
 					Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
 					EngineLoop.Frame();
 					GameSession.Click(((RewardDialogController)ScreenDirector.Director.currentDialog).rewardPanel.GetComponent<Button>());
+					// The rewards show: items in panels, closed by the dialog's confirm button; currencies alone
+					// float up, and the dialog closes by itself.
+					ItemRewardDialog confirmed = null;
 					Assert.True(GameSession.RunUntil(() =>
 					{
 						ItemRewardDialog items = ScreenDirector.Director.currentDialog as ItemRewardDialog;
-						if (items != null) items.DialogDidConfirm();
+						Transform confirm = items != null && items != confirmed ? items.transform.Find("ConfirmButton") : null;
+						if (confirm != null && confirm.gameObject.activeInHierarchy)
+						{
+							confirmed = items;
+							GameSession.Click(confirm.GetComponent<Button>());
+						}
 						return GameSession.CurrentScreen == "TournamentInProgress" && ScreenDirector.Director.currentDialog == null;
 					}, 30f), "the game did not go back to the tournament; the screen is " + GameSession.CurrentScreen);
 					progress = (TournamentInProgressScreenController)ScreenDirector.Director.currentScreen;
