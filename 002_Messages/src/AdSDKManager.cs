@@ -15,9 +15,9 @@ using Messages.inapppurchases;
 public class AdSDKManager
 {
     /// <summary>
-    /// Used when the game launch reply names no tracker.
+    /// Used when the game launch reply names no tracker: the build's TRACKER_URL setting.
     /// </summary>
-    public const string BRAREDEX_TEST_TRACKER_URL = "http://127.0.0.1:8080/tracker/tracker.ashx";
+    public static string BRAREDEX_TEST_TRACKER_URL { get { return BuildConfig.GetStrConfigValue("TRACKER_URL"); } }
 
     /// <summary>
     /// The device's advertising ID, as an ad SDK would load it; null, since there is none.

@@ -186,7 +186,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Makes the game's Resources a folder holding the shipped entries (linked) and a BuildConfig
-		/// whose launch URL and game port are the server's.
+		/// whose launch, telemetry and tracker URLs and game port are the server's.
 		/// </summary>
 		static void PointSettingsAt(Server server, string folder)
 		{
@@ -202,6 +202,7 @@ namespace Game.Tests
 			JsonObject config = JsonNode.Parse(File.ReadAllText(Path.Combine(shipped, "BuildConfig.json"))).AsObject();
 			config["GAME_LAUNCH_URL"] = server.LaunchUrl;
 			config["TELEMETRY_URL"] = "http://127.0.0.1:" + server.LaunchPort + new Uri(config["TELEMETRY_URL"].GetValue<string>()).AbsolutePath;
+			config["TRACKER_URL"] = "http://127.0.0.1:" + server.LaunchPort + new Uri(config["TRACKER_URL"].GetValue<string>()).AbsolutePath;
 			config["GAME_SERVER_PORT"] = server.GamePort;
 			// Battles play faster than on a device (the game's own speed setting), to keep the suite short.
 			config["BATTLE_SPEED_MULTIPLIER"] = 32.0;
