@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // Reads the player's data file into the game's own message classes, field by field, and gives a
 // message's unset lists and nested messages their empty values so that it can be written.
 using System;

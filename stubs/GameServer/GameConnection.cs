@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // One client's game connection. A frame is [uint32 big-endian payload length][uint16 big-endian
 // message id][payload], the payload being what the message's own ToBinary writes and FromBinary reads.
 using System;

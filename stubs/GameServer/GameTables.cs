@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The game's own tables (the CSV files of the gamedata bundle), which the server reads for the rules
 // the client shows and the server applies, such as upgrade costs.
 using System;

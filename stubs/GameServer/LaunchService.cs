@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The launch reply that GameLaunchData reads (HTTP, JSON) and the asset bundles (HTTP, a zip of each
 // bundle's folder under 002_Messages/AssetBundles). A bundle's address is
 // <assetPath><platform>/<manifest version>/<bundle>; the manifest bundle is the one named after the

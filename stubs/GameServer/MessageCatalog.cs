@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The game's message classes by wire id, and the reply type the client waits for after each request.
 using System;
 using System.Collections.Generic;

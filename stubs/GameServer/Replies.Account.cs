@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The account from the profile: the player's name, emblem, registered e-mail and the recovery of the
 // account by that e-mail (a code the server makes and, as if mailed, logs).
 using System;

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the arena: an opponent from the server's other players (the game data's
 // players table) with their team, the battle's ticket for one arena energy, the result's trophies
 // (the rank) and blades by the player's arena tier, and the tier's bounty bought with blades. The

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The battleships (the aerodrome, the feature the launch reply turns on): the player's battleships
 // come with the login, and a blueprint (a row of the game's battleships table) is built into a new
 // battleship of its stars.

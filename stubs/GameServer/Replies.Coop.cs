@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the co-op dungeon: the player starts a two-player session (as its
 // leader) for a floor of the co-op region; the server plays the other party, a guildmate (the first
 // other member of the player's guild, with the hero it shares) whose team joins the session once the

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The currencies' answers: the refills the mission launches offer (the gems the game's definitions price
 // for each unit missing up to the currency's maximum, then the currency filled to it), and the fusions
 // of one currency into another by the recipes of the game's data (essence_fusion).

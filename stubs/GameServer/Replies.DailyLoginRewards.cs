@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The login calendars (daily, new player, lapsed player): each day of a calendar is granted once its
 // date has come, at the player's login or, for a player online when the day turns over, pushed to the
 // game. A calendar's days are the rows of the game's calendar_rewards table under its id.

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers to the debug options (DebugManager's server debug screen): cheats that change the
 // player's state as their names and fields say.
 using System;

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers to the rest of the debug options (DebugManager, QuestManager): VIP levels, story regions locked
 // and unlocked, a region spawned, quests and the Path of the Ancients begun anew, test equipment, guild war
 // placement rewards in the inbox, and the account reset to the player's data file.

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The daily dungeons of the world map (the equipment dungeon and the lost dungeon) are temples of the
 // daily regions (Replies.Events): a node is begun and fought the same way; a region whose schedule
 // overrides its currency with dungeon keys (region_schedule currency_override) takes a dungeon key for

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The epic regions of the world map (the world map's epic regions, opened by the operators when an
 // epic's time comes): a boss node fought from the map, begun for the region's energy (difficulties
 // energyCost by the region's level, node_types currencyCostMult); a victory pays the node's rewards

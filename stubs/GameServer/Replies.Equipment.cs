@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for a hero's gear as a whole and for jewels: the auto-equip proposal and the
 // several pieces equipped or taken off at once, the auto-upgrade proposal and its upgrades, jewels set
 // in and taken out of a piece, and the inventory's capacity, from the game's tables as the client

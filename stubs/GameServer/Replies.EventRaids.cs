@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for raids of the event regions' nodes (a temple's, a hero event region's): a
 // node beaten before is raided a number of times for its price each time (the temple's keys, or the
 // dungeon keys where the region's schedule overrides its currency; the hero event energy), without a

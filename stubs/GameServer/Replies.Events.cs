@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the world map's event regions: a node of a temple (a daily region) is begun
 // (a ticket and the mission's XML handed out), its temple key spent, fought on the client and its
 // result reported against the ticket; a victory grants the node's rewards from the game data and moves

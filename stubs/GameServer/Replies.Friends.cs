@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers about friends: the other players it knows (PlayerState.players), the player's
 // friends among them, and the invitations between them, which the requests change.
 using System;

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers about guilds: the guilds it knows (PlayerState.guilds), the player's membership
 // in one of them, which joining, founding, leaving and disbanding change.
 using System;

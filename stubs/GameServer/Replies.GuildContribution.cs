@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answer to a contribution to the player's guild: a "guild_xp_contribution_*" offer is
 // paid, its items granted to the player, and its guild currency raises the guild's experience; each
 // guild level reached (guild_levels) pays its reward (guild_levels_rewards) and is announced.

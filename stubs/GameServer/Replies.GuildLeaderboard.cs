@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's guild leaderboards: a leaderboard of leaderboard_data whose appendGuildToLeaderboardID
 // is true is kept for each guild, its id the guild's id, "-" and the row's leaderboardID; it ranks the
 // guild's members by the currency it watches (the player's from their state, the others' 0). A

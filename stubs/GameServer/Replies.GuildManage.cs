@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers to a guild's leaders about their guild: its name (for the "guild_change_name"
 // offer's price), motto, announcement, emblem and openness.
 using System;

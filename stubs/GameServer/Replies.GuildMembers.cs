@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers about a guild's members: asking to join a closed guild (a pending request the
 // guild's leaders see), the leaders accepting or declining the requests, and promoting or demoting
 // the members below them.

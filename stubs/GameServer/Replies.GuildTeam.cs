@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answer to the player's choice of a pvp team (the guild hall's friendly duel team): the
 // player's own heroes, kept by the team's type.
 using System.Collections.Generic;

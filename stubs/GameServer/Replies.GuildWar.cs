@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers about the guild war: the war the player's guild is in, against the other guilds
 // the server knows, on the first war map of the game data (guildwar_territory).
 using System;

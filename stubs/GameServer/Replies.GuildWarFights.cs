@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers about the guild war's fights: the defenders' teams, the player's defense of
 // their guild's nodes, attacking a node (guild war energy) and its result, the banners a taken node
 // leaves the player to claim for the guild's score, and the player's defense messages. After each

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the hero screens beside the barracks' info and equipment: the players'
 // ratings of a hero and the player's own vote, a player's heroes (a visit to their barracks), the
 // rank-up of a hero, its ascension (its awakening, then each stat's), the reserve barracks and the

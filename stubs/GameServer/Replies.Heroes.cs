@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the heroes and their gear: fusion (materials used up, the target gains
 // their experience), evolution (a star more) and the sale of items, from the game's tables as the
 // client reckons them.

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answer for the scheduled events the world map's HUD shows a button for: the events of the
 // game data (events.csv) whose timespan (the player's timespans) holds now, and those still to come.
 // Tournaments have their own schedule and are not sent as events.

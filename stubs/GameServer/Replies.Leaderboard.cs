@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the leaderboards: a leaderboard of the game data's leaderboard_data ranks
 // the player and the server's other players (the players table) by the currency it watches, the
 // player's own from their state and the others' from their column of that name. Only the current

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The gem mine of the world map (the world map's mine region, opened by the operators): its one node,
 // owned by the player, yields each time its level's yield time passes (mines yieldTime, minutes) the
 // rewards of its level (guild_mine_rewards rewardItems), which the player claims; the player sets the

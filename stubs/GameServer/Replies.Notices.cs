@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's notices: the operators' standing system message, which the game asks for at login, and the
 // timed dialogs scheduled for the player, which the game shows in turn and reports shown.
 using System;

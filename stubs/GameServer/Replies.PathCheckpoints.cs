@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for going back on the Path of the Ancients: back to the last checkpoint reached
 // (the nodes after it to be fought again, the heroes' health restored), and restarting the path from its
 // beginning at the next rank, up to the game definitions' highest rank.

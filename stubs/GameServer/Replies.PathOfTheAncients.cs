@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the Path of the Ancients: the player's place on the path open now (the
 // game data's schedule and path rows), a node's battle begun for its energy, and its result: a won
 // node is done, a phase whose nodes are all done leads to the next, and a checkpoint reached pays its

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // Quests and the tutorial: the quest status the client mirrors (QuestManager), the objectives the server
 // scores (those of every quest type but "client", which the game scores itself and reports done), the
 // rewards a completed quest gives when claimed, the account experience they bring, and the tutorials the

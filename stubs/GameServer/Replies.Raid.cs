@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for raids: a raid of a story node runs its battles one after another as a
 // timed task. The game plays (simulates) the battles when the raid begins and reports their results
 // and lengths; the server lays the segments out from then on and ends the raid when the last one

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The rift regions of the world map (the world map's regions): a region is explored by a team and an
 // airship for the time its region type names (region_types baseExploreTime, explore_times), the
 // exploration cancelled or sped up for gems as the client prices it, and once explored its rewards are

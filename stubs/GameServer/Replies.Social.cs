@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers about the friends' search, gifts, removing friends and referrals: the player's
 // state (PlayerState) keeps whether the player can be found, the friends gifted since the last daily reset
 // (game_defs' friends_reset_hour and friends_reset_minutes), the referrer, the referrals and the rewards

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The spire (the guild rating leagues): a guild leaderboard (leaderboard_data keyType guild) ranks the
 // guilds by the currency it watches, a guild's score being its members' (the player's own from their
 // state, the others' from their column of that name in the players table).

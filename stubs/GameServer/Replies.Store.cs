@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The store's answers: the offers and shop layouts the player sees, purchases paid in game currency
 // (which grant the offer's contents, rolling the game's loot tables for summons), and the vouchers of
 // the player's inbox. Offers sold for real money go through the platform store's receipt, which this

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for story missions: a node of a story region is begun (energy paid, a ticket
 // and the mission's XML handed out), fought on the client, and its result reported against the
 // ticket; a victory grants the node's rewards from the game data, scores the quests of defeating the

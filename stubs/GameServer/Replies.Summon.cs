@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The summons beyond one at a time: a multi-summon (the offer bought that many times at once) and the
 // tutorial's first summon (the offer paid as usual, granting the hero the tutorial shows, the game's
 // definition tutorial_summon_hero, instead of a roll).

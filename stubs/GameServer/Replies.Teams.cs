@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for the player's saved teams (the mission launch's save-team dialog, and the
 // teams the launch screen removes as it closes): a team is kept under a name of the player's heroes,
 // replacing the team of the same id, up to the game definitions' count of teams.

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for tournaments: the player's tournament status (the one entered, and the
 // one before), the tournaments of the game data's schedule open now, and entering one for its entry
 // price while the player's account level fits it.

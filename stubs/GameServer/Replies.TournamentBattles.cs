@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers for an entered tournament's battles: the opponent (the first of the server's
 // other players, the players table, with their team), the battle's ticket, and its result scored: a win
 // pays the tournament tier's reward for that win (tournament_rewards, a row a win in order) and the

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The tutorial's scripted inventory changes (TutorialCommand_RequestInventoryChange): the game data
 // (tutorial_inventory_changes.csv) says what each change adds and removes, named by its id or else by its
 // number in the sequence. The server applies it to the player, tells the client of the new heroes and

@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The server's answers: each request the client sends gets the reply type the client waits for,
 // built from the player's state, which the request changes where it says so. Messages the client
 // listens for without asking (batches, updates) are sent before the reply they belong to.

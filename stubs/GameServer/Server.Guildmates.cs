@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // What the player's guildmates do on the server without the player's game asking: a guildmate opens a
 // co-op session, which the player's game may then find among the open rooms and join.
 using System.Linq;

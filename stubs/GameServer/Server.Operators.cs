@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // What happens on the server without the game asking: the operators' notices and the turn of the day,
 // which the players online are told of by messages pushed over their game connections; and the telemetry
 // the game sent.

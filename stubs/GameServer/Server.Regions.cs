@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // What the operators open and close on the world map without the game asking: the gem mine, and an
 // epic region when its time comes, which the players online are told of by messages pushed over their
 // game connections.
