@@ -1,3 +1,4 @@
+// Stand-in of the game's server.
 // The spire (the guild rating leagues): a guild leaderboard (leaderboard_data keyType guild) ranks the
 // guilds by the currency it watches. The server holds no rating or conquest points of a guild's own: a
 // guild's score is what its members hold of that currency (MemberScore), as the game reads a guild's
