@@ -60,7 +60,7 @@ namespace GameServer
 			RxLeaderboardStats stats = new RxLeaderboardStats
 			{
 				size = ranks.Count,
-				total = ranks.Count,
+				total = ranks.Sum(r => r.score),
 				mean = ranks.Count == 0 ? 0 : (int)ranks.Average(r => r.score),
 				startDate = start == default(DateTime) ? 0 : JavaMilliseconds(start),
 				endDate = end == default(DateTime) ? 0 : JavaMilliseconds(end)

@@ -68,6 +68,8 @@ namespace Game.Tests
 			ViewGuildTempleLeaderboardDialog rewards = (ViewGuildTempleLeaderboardDialog)ScreenDirector.Director.currentDialog;
 			Assert.True(GameSession.RunUntil(() => GuildManageTests.Cells<GuildTempleRewardContentCell>(rewards.rewardsScrollViewContentController).Count == 3, 10f), "the thresholds are not listed");
 			Assert.True(GameSession.RunUntil(() => rewards.playerRankText.text.Length > 0 && rewards.guildPointsText.text.Length > 0, 10f));
+			// The guild's points are the sum of its members' temple points, none held.
+			Assert.Equal(GameDataManager.getLocalizedString("guild_conquest_points_prefix", 0), rewards.guildPointsText.text);
 
 			GameSession.Click(rewards.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));

@@ -122,7 +122,7 @@ namespace Game.Tests
 				Assert.True(tournaments.tournamentEnded);
 				Assert.True(((TournamentScreenController)ScreenDirector.Director.currentScreen).tournamentCells[0].enterTournamentButton.gameObject.activeSelf);
 
-				ScreenDirector.Director.PopScreen();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "screen " + GameSession.CurrentScreen);
 			}
 			finally
