@@ -22,6 +22,7 @@ namespace GameServer
 			{ "RxAccount_GetMyPerksRequest", "RxAccount_PerksMessage" },
 			{ "RxAccount_RecoverAccountCodeRequest", "RxAccount_RecoverAccountCodeRequestResponse" },
 			{ "RxAccount_SetFirstLoadCompleteDateMessage", "RxAccount_FirstLoadCompleteDateResponse" },
+			{ "RxCurrency_RefillCoopDungeonEnergyRequest", "RxServerResponse" },
 			{ "RxDebug_ClearStorePurchasesRequest", "RxDebug_AwardCurrencyResponse" },
 			{ "RxGuildWar_GetStateRequest", "RxGuildWar_RefreshStateMessage" },
 			{ "RxInAppPurchases_ProcessPurchaseWithReceiptMessage", "RxInAppPurchases_PurchaseValidatedWithResult" },

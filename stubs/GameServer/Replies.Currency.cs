@@ -42,7 +42,7 @@ namespace GameServer
 
 		IEnumerable<RxNetMessageBase> On(RxCurrency_RefillCoopDungeonEnergyRequest request)
 		{
-			return Refill<RxCurrency_RefillCoopDungeonEnergyResponse>("coop_dungeon_energy", (long)m_tables.Definition("maxCoopDungeonEnergy", 0), "coop_dungeon_energy_gem_cost_per_currency", 0);
+			return Refill<RxServerResponse>("coop_dungeon_energy", (long)m_tables.Definition("maxCoopDungeonEnergy", 0), "coop_dungeon_energy_gem_cost_per_currency", 0);
 		}
 
 		/// <summary>

@@ -105,6 +105,71 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDungeonRefillsTheMissingCoopEnergyForGemsAndTheSessionStarts()
+		{
+			GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			ClientAccountData local = ClientAccountData.LocalPlayer;
+			long energy = player.GetCurrency("coop_dungeon_energy");
+			long gems = player.GetCurrency("hard_currency");
+			OfferTests.SetCurrency("coop_dungeon_energy", 1);
+			OfferTests.SetCurrency("hard_currency", 10);
+			try
+			{
+				// A floor costs 2 co-op energy; the 9 missing up to the maximum (10) cost 2 gems each, more
+				// than the player has: the server refuses and the game says why.
+				CoopRegionsView dungeon = OpenDungeon();
+				UnityEngine.UI.Button enter = dungeon.GetComponentInChildren<BaseTempleDifficultySelector>().confirmButton;
+				GameSession.Click(enter);
+				BasicDialogController refill = StoreTests.WaitForDialog("Refill Co-op Energy");
+				Assert.Equal("Refill your co-op energy for 18 Gems?", refill.DialogMessage.text);
+				GameSession.Click(refill.ConfirmButton);
+				BasicDialogController refused = StoreTests.WaitForDialog("Refill Failed");
+				Assert.Equal("You do not have enough currency.", refused.DialogMessage.text);
+				Assert.Equal(1, player.GetCurrency("coop_dungeon_energy"));
+				Assert.Equal(10, player.GetCurrency("hard_currency"));
+				Assert.Equal(1, local.currency.getCurrency("coop_dungeon_energy"));
+				Assert.Equal(10, local.currency.getCurrency("hard_currency"));
+				GameSession.Click(refused.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f), "the refusal did not close");
+				Assert.Equal("TempleCoop2vBoss", GameSession.CurrentScreen);
+				Assert.Null(player.coopSession);
+
+				// With the gems, the refill fills the energy up on both sides and the session starts.
+				OfferTests.SetCurrency("hard_currency", 100);
+				GameSession.Click(enter);
+				GameSession.Click(StoreTests.WaitForDialog("Refill Co-op Energy").ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunchCoop2VBoss", 20f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+				Assert.Equal(10, player.GetCurrency("coop_dungeon_energy"));
+				Assert.Equal(82, player.GetCurrency("hard_currency"));
+				Assert.Equal(10, local.currency.getCurrency("coop_dungeon_energy"));
+				Assert.Equal(82, local.currency.getCurrency("hard_currency"));
+				Assert.Equal(player.Gukey, player.coopSession.leaderGukey);
+				MissionLaunch2VBossScreenController launch = (MissionLaunch2VBossScreenController)ScreenDirector.Director.currentScreen;
+				CharacterChooserCoopScrollViewController chooser = launch.GetComponentInChildren<CharacterChooserCoopScrollViewController>();
+				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count > 0, 10f), "the barracks list no heroes");
+
+				// Back (the device's back key) leaves the session, and the dungeon's close button goes to the map.
+				launch.OnBackButtonClicked();
+				Assert.True(GameSession.RunUntil(() => player.coopSession == null && GameSession.CurrentScreen == "TempleCoop2vBoss", 10f), "the session was not left; the screen is " + GameSession.CurrentScreen);
+				GameSession.Click(dungeon.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "the map did not come back; the screen is " + GameSession.CurrentScreen);
+			}
+			finally
+			{
+				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
+				{
+					ScreenDirector.Director.PopScreen();
+				}
+				GameSession.RunUntil(() => player.coopSession == null, 5f);
+				OfferTests.SetCurrency("hard_currency", gems);
+				OfferTests.SetCurrency("coop_dungeon_energy", energy);
+				GuildTests.OpenHall();
+				GuildTests.LeaveGuild();
+			}
+		}
+
+		[Fact]
 		public void WithoutAGuildTheGameOffersOneAndStartsNoSession()
 		{
 			GameSession.Start();
