@@ -149,11 +149,12 @@ namespace GameServer
 		RxNetMessageBase On(RxWorldMap_RaidCompletePrecomputeRequest request)
 		{
 			RxWorldMap_BaseServerRegion region = RaidRegion(request.regionID);
-			if (region == null || region.raidTask.isNull || region.raidTask.raidState != RxWorldMap_RaidState.Active || request.results.Count != region.raidTask.segments.Count)
+			if (region == null || region.raidTask.isNull || (region.raidTask.raidState != RxWorldMap_RaidState.Active && region.raidTask.raidState != RxWorldMap_RaidState.Stopped) || request.results.Count != region.raidTask.segments.Count)
 			{
 				return Failed<RxWorldMap_RaidCompletePrecomputeResponse>("error_no_raid");
 			}
-			// The battles follow one another from now, each as long as the game says it lasted.
+			// The battles follow one another from now, each as long as the game says it lasted; a raid
+			// stopped before the game sent them keeps what ended before its stop, which is none of them.
 			RxWorldMap_RaidTask task = region.raidTask;
 			DateTime at = Now();
 			for (int i = 0; i < task.segments.Count; i++)
@@ -168,7 +169,7 @@ namespace GameServer
 				at = at.AddSeconds(Math.Max(1, Math.Ceiling(result.duration / 1000.0)));
 				segment.endDate = at;
 			}
-			ScheduleRaidEnd(region, at);
+			if (task.raidState == RxWorldMap_RaidState.Active) ScheduleRaidEnd(region, at);
 			return new RxWorldMap_RaidCompletePrecomputeResponse { success = true, raidTask = task };
 		}
 

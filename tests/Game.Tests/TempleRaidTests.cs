@@ -17,7 +17,8 @@ namespace Game.Tests
 	/// <summary>
 	/// Raids of a temple's node, from the elemental temples' place on the world map: a node the player
 	/// has beaten is raided from its launch screen for its keys, the game plays the battles while the
-	/// raid starts, and the temple's cell then opens the raid, which is sped up and collected.
+	/// raid starts, and the temple's cell then opens the raid, which is sped up and collected; a second
+	/// raid is stopped while its battles are still played.
 	/// </summary>
 	public class TempleRaidTests
 	{
@@ -40,24 +41,10 @@ namespace Game.Tests
 			TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
 			TempleRegionCell cell = (TempleRegionCell)temples.scrollView.GetCells().First.Value;
-			GameSession.Click(cell.nodeVisList[cell.nodeVisList.Count - 1].button);
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
-			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
-			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
-			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
-			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
-			Assert.True(launch.raidAllButton.isActiveAndEnabled);
-			GameSession.Click(launch.raidAllButton);
 
-			// One battle, a key each.
-			RaidAmountDialogController amount = Assert.IsType<RaidAmountDialogController>(ScreenDirector.Director.currentDialog);
-			EngineLoop.Frame();
-			Slider slider = (Slider)typeof(RaidAmountDialogController).GetField("amountSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
-			slider.value = 1;
-			GameSession.Click(amount.ConfirmButton);
-
-			// The raid starts: a loading bar while the game plays the battle, then the raid, over the temples.
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RaidStartDialogController, 10f), "the raid did not start; dialog " + ScreenDirector.Director.currentDialog);
+			// One battle, a key each. The raid starts: a loading bar while the game plays the battle, then the
+			// raid, over the temples.
+			Raid(cell, 1);
 			Assert.Equal(keys - 1, player.GetCurrency("temple_key"));
 			Assert.Equal(keys - 1, ClientAccountData.LocalPlayer.currency.getCurrency("temple_key"));
 			Assert.Equal(RxWorldMap_RaidState.Active, serverTemple.raidTask.raidState);
@@ -97,8 +84,57 @@ namespace Game.Tests
 			Assert.Equal(softCurrency + (won ? 200 : 0), player.GetCurrency("soft_currency"));
 			Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
 
+			// Raided again for two battles and stopped at once, while the game still plays them: the server is
+			// slow to answer the stop, so the game sends the battles' results after it. The server takes them
+			// for the stopped raid, none of them over before the stop, and the game ends the raid with nothing
+			// to collect; the player stays on the temples.
+			Raid(cell, 2);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RaidScreenController, 20f), "the raid dialog did not open; dialog " + ScreenDirector.Director.currentDialog);
+			raid = (RaidScreenController)ScreenDirector.Director.currentDialog;
+			task = region.raidTask;
+			RxWorldMap_RaidTask serverTask = serverTemple.raidTask;
+			Assert.True(GameSession.RunUntil(() => raid.stopRaidBtn.gameObject.activeSelf, 5f), "the raid offers no stop");
+			Assert.True(task.GetPrecomputeProgress() < 2f / RxRaidTask.MAXIMUM_BATTLES_TO_SIM, "the game had played the battles before the stop");
+			lock (player)
+			{
+				GameSession.Click(raid.stopRaidBtn);
+				Assert.True(GameSession.RunUntil(() => task.GetPrecomputeProgress() >= 2f / RxRaidTask.MAXIMUM_BATTLES_TO_SIM, 20f), "the game did not play the battles");
+			}
+			Assert.True(GameSession.RunUntil(() => region.raidTask == null && ScreenDirector.Director.currentDialog == null, 10f), "the raid did not end; dialog " + ScreenDirector.Director.currentDialog);
+			Assert.Equal("Temples", GameSession.CurrentScreen);
+			Assert.Equal(RxWorldMap_RaidState.Stopped, serverTask.raidState);
+			Assert.True(serverTask.segments.All(s => s.result != RxMission_MissionResult.None && s.endDate > serverTask.stoppedDate));
+			Assert.True(serverTemple.raidTask.isNull);
+			Assert.Equal(keys - 3, player.GetCurrency("temple_key"));
+			Assert.Equal(keys - 3, ClientAccountData.LocalPlayer.currency.getCurrency("temple_key"));
+			Assert.Equal(softCurrency + (won ? 200 : 0), player.GetCurrency("soft_currency"));
+			Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
+
 			GameSession.Click(temples.closeButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+		}
+
+		/// <summary>
+		/// Raids the temple's beaten node from its launch screen with the saved team for the given number of
+		/// battles; returns once the raid has started.
+		/// </summary>
+		static void Raid(TempleRegionCell cell, int battles)
+		{
+			GameSession.Click(cell.nodeVisList[cell.nodeVisList.Count - 1].button);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+			MissionLaunchScreenController launch = (MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
+			TeamChooser teams = launch.GetComponentInChildren<TeamChooser>();
+			Assert.True(GameSession.RunUntil(() => teams.scrollView.GetCells() != null && teams.scrollView.GetCells().Count == 1, 10f), "the saved team is not listed");
+			GameSession.Click(teams.scrollView.GetCells().First.Value.button);
+			Assert.True(launch.raidAllButton.isActiveAndEnabled);
+			GameSession.Click(launch.raidAllButton);
+
+			RaidAmountDialogController amount = Assert.IsType<RaidAmountDialogController>(ScreenDirector.Director.currentDialog);
+			EngineLoop.Frame();
+			Slider slider = (Slider)typeof(RaidAmountDialogController).GetField("amountSlider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(amount);
+			slider.value = battles;
+			GameSession.Click(amount.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RaidStartDialogController, 10f), "the raid did not start; dialog " + ScreenDirector.Director.currentDialog);
 		}
 	}
 }
