@@ -150,7 +150,7 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => chooser.scrollView.GetCells() != null && chooser.scrollView.GetCells().Count > 0, 10f), "the barracks list no heroes");
 
 				// Back (the device's back key) leaves the session, and the dungeon's close button goes to the map.
-				launch.OnBackButtonClicked();
+				GameSession.PressBack();
 				Assert.True(GameSession.RunUntil(() => player.coopSession == null && GameSession.CurrentScreen == "TempleCoop2vBoss", 10f), "the session was not left; the screen is " + GameSession.CurrentScreen);
 				GameSession.Click(dungeon.closeButton);
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "the map did not come back; the screen is " + GameSession.CurrentScreen);
@@ -159,7 +159,7 @@ namespace Game.Tests
 			{
 				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
 				{
-					ScreenDirector.Director.PopScreen();
+					GameSession.PressBack();
 				}
 				GameSession.RunUntil(() => player.coopSession == null, 5f);
 				OfferTests.SetCurrency("hard_currency", gems);
