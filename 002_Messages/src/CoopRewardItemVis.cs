@@ -22,7 +22,7 @@ public class CoopRewardItemVis : RewardItemVis
 		{
 			return false;
 		}
-		_rewardLocalizedItemName = abilityXML.Name;
+		_rewardLocalizedItemName = GameDataManager.getLocalizedString(abilityXML.Name);
 		AbilityUpgrade abilityUpgrade = abilityXML.Upgrades.SafeGetLastValue();
 		if (abilityUpgrade.IsNull())
 		{
@@ -49,7 +49,7 @@ public class CoopRewardItemVis : RewardItemVis
 		{
 			rewardIcon.SafeSetSpriteAsync("ui-equipment", abilityXML.Icon);
 		}
-		rewardName.NullSafeSetText(GameDataManager.getLocalizedString(_rewardLocalizedItemName));
+		rewardName.NullSafeSetText(_rewardLocalizedItemName);
 		if (rewardSubText.NonNull() && subTextEnabled)
 		{
 			if (subText.NonNull())

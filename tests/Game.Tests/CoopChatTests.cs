@@ -175,6 +175,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardInfoPopUpDialogController && ScreenDirector.Director.currentDialog.ScreenKey == "CoopRewardInfo", 5f), "the crown's info did not open; the dialog is " + ScreenDirector.Director.currentDialog);
 			RewardInfoPopUpDialogController info = (RewardInfoPopUpDialogController)ScreenDirector.Director.currentDialog;
 			Assert.Equal(GameDataManager.getLocalizedString("knight_bulwark"), info.rewardVis.rewardName.text);
+			HeroScreensTests.AssertNoRawKeys(info);
 			GameSession.Click(info.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 
