@@ -53,6 +53,8 @@ namespace Game.Tests
 			GameObject member = rival.characters[0].gameObject;
 			ExecuteEvents.Execute(member, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is CharacterSummaryDialog, 5f), "the member's summary did not open");
+			Assert.Equal("Faction: Nomad", ((CharacterSummaryDialog)ScreenDirector.Director.currentDialog).heroInfo.factionText.text);
+			HeroScreensTests.AssertNoRawKeys(((CharacterSummaryDialog)ScreenDirector.Director.currentDialog).heroInfo);
 			ExecuteEvents.Execute(member, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
 			EngineLoop.Frame();
 			GameSession.TapBesideDialog();

@@ -48,6 +48,7 @@ namespace Game.Tests
 			// The leaderboard ranks the player and the server's other player (40 trophies) by trophies.
 			int rank = trophies >= 40 ? 1 : 2;
 			Assert.Equal(rank.ToString(), arena.arenaRankingText.text);
+			Assert.Equal("Rank " + rank, arena.arenaRewardPanel.arenaRankingText.text);
 			Assert.Equal("Rewards at rank #" + rank, arena.rewardTierText.text);
 			Assert.StartsWith("Season ends in ", arena.seasonExpiresText.text);
 			// The blades the tier's bounty costs.

@@ -73,6 +73,8 @@ namespace Game.Tests
 				FieldInfo shown = typeof(CharacterSummaryDialog).GetField("_character", BindingFlags.Instance | BindingFlags.NonPublic);
 				Assert.True(GameSession.RunUntil(() => ((Character)shown.GetValue(summary)).stars == 3, 10f), "the summary shows no hero of the server's");
 				Assert.Equal("knight_nature", ((Character)shown.GetValue(summary)).baseXMLName);
+				Assert.Equal("Faction: Berserker", summary.heroInfo.factionText.text);
+				HeroScreensTests.AssertNoRawKeys(summary.heroInfo);
 				GameSession.Click(summary.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == dialog, 5f));
 			}

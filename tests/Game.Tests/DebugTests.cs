@@ -285,6 +285,9 @@ namespace Game.Tests
 				Assert.Contains(server.perks.Single(p => p.perkType == Messages.account.RxAccount_PerkType.MaxEnergy).mods, m => m.source == "vip level 1");
 				Assert.Equal("You reached VIP 1!", levelUp.NewLevelTextTMP.text);
 				Assert.Equal(50, ((CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item).quantity);
+				Assert.Equal("Gems", levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().scrollVis.nameText.text);
+				Assert.Equal("x50", levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().scrollVis.quantityText.text);
+				HeroScreensTests.AssertNoRawKeys(levelUp);
 				Assert.Equal(1, local.AccountVIPLevel);
 				Assert.Equal(gems + 50, local.currency.getCurrency("hard_currency"));
 				GameSession.Click(levelUp.transform.Find("ConfirmButton").GetComponent<Button>());

@@ -94,6 +94,7 @@ namespace Game.Tests
 			Assert.Equal(hero.localizedName, summary.heroInfo.characterNameText.text);
 			Assert.Equal(GameDataManager.getLocalizedString("heroinfo_level", hero.level), summary.heroInfo.levelText.text);
 			AssertNoRawKeys(summary.heroInfo);
+			Assert.Equal("Faction: " + hero.faction, summary.heroInfo.factionText.text);
 
 			EngineLoop.Frame();
 			GameSession.Click(summary.transform.Find("CloseButton").GetComponent<Button>());

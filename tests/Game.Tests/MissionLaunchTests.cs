@@ -131,6 +131,8 @@ namespace Game.Tests
 			Assert.Equal("A healer and a defender help.", Field<TMPro.TextMeshProUGUI>(help, "recommendedHeroesDescription").text);
 			List<HeroCollectionPortraitContainer> recommended = Field<Assets.Scripts.Game.Shared.RecommendedHeroes>(help, "recommendedHeroes").portraits;
 			Assert.Equal(2, recommended.Count(p => p.gameObject.activeSelf));
+			Assert.Equal(new[] { "Rowan", "Maren" }, recommended.Where(p => p.gameObject.activeSelf).Select(p => p.nameText.text));
+			HeroScreensTests.AssertNoRawKeys(help);
 			EngineLoop.Frame();
 			GameSession.TapBesideDialog();
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));

@@ -70,6 +70,8 @@ namespace Game.Tests
 			Assert.Equal(gold + 200, player.GetCurrency("soft_currency"));
 			Assert.Equal(xp.Select(x => x + 20), serverRegion.lastUsedTeam.Select(id => player.Hero(id).xp));
 			Assert.Single(view.cellContainer.GetComponentsInChildren<ExploreScrollViewContentCell>());
+			Assert.Equal("Reward", view.cellContainer.GetComponentInChildren<ExploreScrollViewContentCell>().headerText.text);
+			HeroScreensTests.AssertNoRawKeys(view.cellContainer.transform);
 			Assert.Null(region.explorationTask);
 			GameSession.Click(view.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.False(view.gameObject.activeSelf);
