@@ -125,6 +125,7 @@ namespace Game.Tests
 			string[] texts = new[] { ClientAccountData.LocalPlayer.AccountName, "Aria" }.Select(name => ChatSpecialEvent.FormattedTextForSpecialEventOfType(ChatSpecialEvent.SpecialEventType.ShareReplay, name, null)).ToArray();
 			Assert.True(GameSession.RunUntil(() => (cells = chat._guildChatScrollView.GetCells()?.OfType<ChatMessageScrollViewCell>().Where(c => c.gameObject.activeSelf && texts.Any(t => c.messageText.text.Contains(t))).ToArray() ?? new ChatMessageScrollViewCell[0]).Length == count, 10f), "the guild chat does not show the shared replay");
 			EngineLoop.Frame();
+			HeroScreensTests.AssertNoRawKeys(cells.Last());
 			GameSession.Click(cells.Last());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ReplayViewShareDialog, 5f), "the shared replay did not open; the dialog is " + ScreenDirector.Director.currentDialog);
 			return (ReplayViewShareDialog)ScreenDirector.Director.currentDialog;
