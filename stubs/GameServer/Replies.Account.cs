@@ -28,12 +28,12 @@ namespace GameServer
 			string name = request.newAccountName ?? "";
 			if (name.Length == 0 || name.Length > 24 || name.Any(c => c > 127) || name.Contains("'") || name.Contains("\""))
 			{
-				yield return new RxAccount_UpdateAccountNameResponse { success = false, failReasonStr = "error_invalid_name", accountName = m_player.account.accountName };
+				yield return NameRefused("error_invalid_name");
 				yield break;
 			}
 			if (m_player.players.Any(p => string.Equals(p.accountSummary.accountName, name, StringComparison.OrdinalIgnoreCase)))
 			{
-				yield return new RxAccount_UpdateAccountNameResponse { success = false, failReasonStr = "nameUnavailable", accountName = m_player.account.accountName };
+				yield return NameRefused("nameUnavailable");
 				yield break;
 			}
 			Messages.store.RxStore_OfferItem offer = m_player.offers.FirstOrDefault(o => o.offerID == "account_change_name");
@@ -41,7 +41,7 @@ namespace GameServer
 			{
 				if (!m_player.CanAfford(offer.price.currencyPairs))
 				{
-					yield return new RxAccount_UpdateAccountNameResponse { success = false, failReasonStr = "error_not_enough_currency", accountName = m_player.account.accountName };
+					yield return NameRefused("error_not_enough_currency");
 					yield break;
 				}
 				m_player.Pay(offer.price.currencyPairs);
@@ -50,6 +50,14 @@ namespace GameServer
 			m_player.account.accountName = name;
 			Debug.Log("GameServer: the player is now named " + name);
 			yield return new RxAccount_UpdateAccountNameResponse { success = true, accountName = name };
+		}
+
+		/// <summary>A rename refused for the reason, carrying the name the player keeps.</summary>
+		RxAccount_UpdateAccountNameResponse NameRefused(string reason)
+		{
+			RxAccount_UpdateAccountNameResponse refused = Failed<RxAccount_UpdateAccountNameResponse>(reason);
+			refused.accountName = m_player.account.accountName;
+			return refused;
 		}
 
 		/// <summary>The emblems the player may show: the default player emblems and one for each hero in the collection (emblems: "hero|key").</summary>
