@@ -89,18 +89,25 @@ namespace Game.Tests
 			}
 			finally
 			{
-				// Whatever failed, the screens this test opened go (leaving the session), and the player
-				// leaves the guild from its hall.
-				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
-				{
-					GameSession.PressBack();
-				}
-				GameSession.RunUntil(() => player.coopSession == null, 5f);
-				if (ClientAccountData.LocalPlayer.HasGuild)
-				{
-					GuildTests.OpenHall();
-					GuildTests.LeaveGuild();
-				}
+				LeaveSessionAndGuild(player);
+			}
+		}
+
+		/// <summary>
+		/// Whatever failed, the screens a test opened go (leaving the session), and the player leaves the guild
+		/// from its hall.
+		/// </summary>
+		static void LeaveSessionAndGuild(PlayerState player)
+		{
+			for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
+			{
+				GameSession.PressBack();
+			}
+			GameSession.RunUntil(() => player.coopSession == null, 5f);
+			if (ClientAccountData.LocalPlayer.HasGuild)
+			{
+				GuildTests.OpenHall();
+				GuildTests.LeaveGuild();
 			}
 		}
 
@@ -157,15 +164,9 @@ namespace Game.Tests
 			}
 			finally
 			{
-				for (int i = 0; i < 3 && GameSession.CurrentScreen != Program.WorldMapScreenKey; i++)
-				{
-					GameSession.PressBack();
-				}
-				GameSession.RunUntil(() => player.coopSession == null, 5f);
 				OfferTests.SetCurrency("hard_currency", gems);
 				OfferTests.SetCurrency("coop_dungeon_energy", energy);
-				GuildTests.OpenHall();
-				GuildTests.LeaveGuild();
+				LeaveSessionAndGuild(player);
 			}
 		}
 
