@@ -67,6 +67,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
 			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
 			Assert.False(launch.attackOrderPanel.activeSelf);
+			Assert.False(launch.changeAttackOrderButton.gameObject.activeInHierarchy);
 			PickSavedTeam(launch);
 			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildWar2" && ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNodeByID(node.nodeID).controllingPlayerID == me, 10f), "the node is not defended");
@@ -129,6 +130,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open");
 			Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController launch = (Assets.Scripts.Game.MissionLaunch.MissionLaunchScreenController)ScreenDirector.Director.currentScreen;
 			Assert.False(launch.attackOrderPanel.activeSelf);
+			Assert.False(launch.changeAttackOrderButton.gameObject.activeInHierarchy);
 			PickSavedTeam(launch);
 			GameSession.Click(launch.transform.Find("confirmButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Combat", 20f), "the battle did not start; the screen is " + GameSession.CurrentScreen);

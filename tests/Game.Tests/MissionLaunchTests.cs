@@ -153,6 +153,7 @@ namespace Game.Tests
 			// The attack order button (the player's perk shows it) lists the last stage's enemies; tapping
 			// the second, then the first, orders them so, which the launch screen's enemy portraits show.
 			Assert.True(launch.attackOrderPanel.activeSelf);
+			Assert.True(launch.changeAttackOrderButton.gameObject.activeInHierarchy);
 			Assert.True(GameSession.RunUntil(() => launch.portraitContainers.Count(p => p.gameObject.activeSelf && p.character != null) == 2, 10f), "the enemies are not shown");
 			GameSession.Click(launch.changeAttackOrderButton);
 			PickAttackOrderDialogController order = Assert.IsType<PickAttackOrderDialogController>(ScreenDirector.Director.currentDialog);
