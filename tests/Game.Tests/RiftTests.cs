@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
+using Assets.Scripts.Game.Combat;
 using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.WorldMapScreen;
 using Example;
@@ -71,6 +72,10 @@ namespace Game.Tests
 			Assert.Equal(xp.Select(x => x + 20), serverRegion.lastUsedTeam.Select(id => player.Hero(id).xp));
 			Assert.Single(view.cellContainer.GetComponentsInChildren<ExploreScrollViewContentCell>());
 			Assert.Equal("Reward", view.cellContainer.GetComponentInChildren<ExploreScrollViewContentCell>().headerText.text);
+			// The gold cannot be sold: its panel shows neither the sell button nor the button's label.
+			RewardItemPanel goldPanel = view.cellContainer.GetComponentInChildren<ExploreScrollViewContentCell>().rewardItemPanels.Single(p => p.gameObject.activeSelf);
+			Assert.IsType<CurrencyItem>(goldPanel.item);
+			Assert.False(goldPanel.sellButtonText.gameObject.activeInHierarchy);
 			HeroScreensTests.AssertNoRawKeys(view.cellContainer.transform);
 			Assert.Null(region.explorationTask);
 			GameSession.Click(view.transform.Find("CloseButton").GetComponent<Button>());
