@@ -36,6 +36,8 @@ namespace Game.Tests
 			ViewGuildContributionScreenController screen = (ViewGuildContributionScreenController)ScreenDirector.Director.currentScreen;
 			Assert.Equal(guild.name, screen.guildNameText.text);
 			Assert.Equal(GameDataManager.getLocalizedString("guild_contribute_free_title"), screen.contributeFree.titleText.text);
+			// No offer is on sale: none shows a sale text.
+			Assert.All(new[] { screen.contributeFree, screen.contributeGold, screen.contributeHonor }, c => Assert.False(c.saleText.gameObject.activeInHierarchy));
 
 			// Honor the player has none of: the game refuses before asking the server.
 			Assert.True(GameSession.RunUntil(() => screen.contributeHonor.contributeButton.interactable, 5f));
