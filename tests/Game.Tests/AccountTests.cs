@@ -38,6 +38,8 @@ namespace Game.Tests
 			GameSession.Start();
 			PlayerState player = GameSession.Server.Player;
 			string name = player.account.accountName;
+			long gems = player.GetCurrency("hard_currency");
+			long price = player.offers.First(o => o.offerID == "account_change_name").price.currencyPairs[0].currencyAmount;
 			try
 			{
 				ProfileScreenDialogController profile = OpenProfile();
@@ -45,17 +47,22 @@ namespace Game.Tests
 				GameSession.Click(edit.ConfirmButton);
 				BasicDialogController confirm = WaitForDialog("Rename");
 				Assert.Equal("Change your name to Wanderer Two?", confirm.DialogMessage.text);
+				// The confirm button names the rename offer's price.
+				Assert.Equal("Rename <sprite name=hard_currency>" + price, confirm.ConfirmButtonText.text);
 				GameSession.Click(confirm.ConfirmButton);
 
-				// The server keeps the name, the edit dialog closes and the profile shows it.
+				// The server keeps the name and takes the price, the edit dialog closes and the profile shows the name.
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == profile && profile.PlayernameLabel.text == "Wanderer Two", 10f), "the profile does not show the new name");
 				Assert.Equal("Wanderer Two", player.account.accountName);
 				Assert.Equal("Wanderer Two", ClientAccountData.LocalPlayer.AccountName);
+				Assert.Equal(gems - price, player.GetCurrency("hard_currency"));
+				Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("hard_currency") == gems - price, 5f));
 				CloseDialogs();
 			}
 			finally
 			{
 				Rename(player, name);
+				OfferTests.SetCurrency("hard_currency", gems);
 			}
 		}
 
