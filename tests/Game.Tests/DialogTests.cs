@@ -76,6 +76,7 @@ namespace Game.Tests
 			});
 			EngineLoop.Frame();
 			Assert.False(withoutCancel.CancelButton.gameObject.activeSelf);
+			Assert.False(withoutCancel.CancelButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(withoutCancel.CancelButton);
 			Assert.Equal(0, cancelledWithout);
 			Assert.Same(withoutCancel, director.currentDialog);
