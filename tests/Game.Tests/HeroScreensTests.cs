@@ -552,6 +552,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => (row = recipes.scrollView.GetCells()?.Cast<Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipeContentCell>().SingleOrDefault()) != null, 5f), "the recipes are not listed");
 			Assert.Equal("knight_water", row.heroContainer.character.baseXMLName);
 			Assert.Equal(GameDataManager.getLocalizedString("herocrafting_needed_label", GameDataManager.getLocalizedString("heroname_knight_water")), row.openUpHeaderText.text);
+			Assert.True(row.openUpHeaderText.transform.IsChildOf(row.openUpPanel.transform), "the header stands outside the panel of the heroes needed");
 			Assert.True(row.craftHeroButton.gameObject.activeSelf);
 			Assert.False(row.missingHeroesButton.gameObject.activeSelf);
 			GameSession.Click(row.craftHeroButton);

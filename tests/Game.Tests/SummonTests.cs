@@ -64,6 +64,8 @@ namespace Game.Tests
 			SummonScreenController summon = OpenSummon();
 			Assert.Equal("summon_scroll_hero", summon.itemsPanel.GetSummonOfferId());
 			Assert.Equal("Summon <sprite name=summon_scroll> 1", summon.summon1ButtonText.text);
+			// The store's summon button, for a price the player cannot pay, is hidden with its price label.
+			Assert.False(summon.undeadSummon1ButtonText.gameObject.activeInHierarchy);
 			RxItem_HeroItem hero = Summon(summon, server);
 
 			Assert.Contains(hero.heroKey, SummonTableHeroes);
@@ -114,6 +116,8 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			ArtifactSummonScreenController summon = (ArtifactSummonScreenController)ScreenDirector.Director.currentScreen;
 			Assert.Equal("summon_gold_equipment", summon.itemsPanel.GetSummonOfferId());
+			Assert.True(summon.summon1ButtonText.gameObject.activeInHierarchy);
+			Assert.False(summon.undeadSummon1ButtonText.gameObject.activeInHierarchy);
 
 			GameSession.Click(summon.summon1Button);
 			Assert.True(GameSession.RunUntil(() => summon.resultsPanel.gameObject.activeSelf && summon.resultsPanel.GetCurrentItem() != null, 10f), "nothing summoned was shown");
