@@ -66,6 +66,8 @@ namespace Game.Tests
 			PlayerState player = GameSession.Server.Player;
 			string name = player.account.accountName;
 			ProfileScreenDialogController profile = OpenProfile();
+			// The player can pay for a new name: the store's edit button is hidden, with its label.
+			Assert.False(profile.undeadPlayernameEditButtonText.gameObject.activeInHierarchy);
 			// An empty name cannot be confirmed, and a name past 24 characters stops at 24.
 			BasicDialogController edit = EditName(profile, "");
 			Assert.False(edit.ConfirmButton.interactable);

@@ -55,6 +55,7 @@ namespace Game.Tests
 			Assert.False(screen.FissionElement.gameObject.activeSelf);
 			Assert.True(screen.FusionElement.ActionButton.gameObject.activeSelf);
 			Assert.Equal("Fuse <sprite name=soft_currency> 500", screen.FusionElement.ActionText.text);
+			Assert.False(screen.FusionElement.UndeadActionText.gameObject.activeInHierarchy);
 
 			// Ten small essences and 500 gold make one large essence: the dialog offers twice, at most.
 			GameSession.Click(screen.FusionElement.ActionButton);
@@ -68,6 +69,7 @@ namespace Game.Tests
 
 			// The fusion runs its time, then the server does it twice.
 			Assert.True(GameSession.RunUntil(() => screen.FusionElement.ResultsText.gameObject.activeSelf, 10f), "the fusion did not end");
+			Assert.False(screen.FusionElement.ProgressValueText.gameObject.activeInHierarchy);
 			Assert.Equal("You got 2 Large Essences.", screen.FusionElement.ResultsText.text);
 			Assert.Equal(small - 20, server.GetCurrency("essence_small"));
 			Assert.Equal(large + 2, server.GetCurrency("essence_large"));

@@ -61,6 +61,7 @@ namespace Game.Tests
 			GameSession.Click(sword.swapButton);
 			Assert.True(sword.swapButton.isOn);
 			Assert.Contains(price.ToString(), dialog.priceText.text);
+			Assert.False(dialog.undeadPriceText.gameObject.activeInHierarchy);
 			Assert.True(dialog.confirmButton.interactable);
 			GameSession.Click(dialog.confirmButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the auto-equip was not answered");
@@ -265,6 +266,7 @@ namespace Game.Tests
 			GameSession.Click(PickerCell(screen, loosePower.uniqueID).equipButton);
 			JewelDestroyConfirmDialog ask = Assert.IsType<JewelDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
 			Assert.Equal(price.ToString(), ask.replacementCostText.text);
+			Assert.False(ask.undeadReplacementCostText.gameObject.activeInHierarchy);
 			EngineLoop.Frame();
 			GameSession.Click(ask.replacementButton);
 			Assert.True(GameSession.RunUntil(() => helm.jewelSlots[0].jewelID == loosePower.uniqueID && !screen.equipJewelsScrollView.gameObject.activeSelf, 10f), "the jewel was not replaced");
@@ -483,6 +485,7 @@ namespace Game.Tests
 				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_equipment_title"), buy.dialogTitleText.text);
 				Assert.True(buy.buy0Button.gameObject.activeSelf);
 				Assert.False(buy.buy1Button.gameObject.activeSelf);
+				Assert.False(buy.buy1Text.gameObject.activeInHierarchy);
 				Assert.Contains(price.ToString(), buy.buy0Text.text);
 
 				GameSession.Click(buy.buy0Button);

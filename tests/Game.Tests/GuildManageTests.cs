@@ -61,6 +61,7 @@ namespace Game.Tests
 			manage.guildMottoInput.text = "Hold the line";
 			manage.guildAnnouncementInput.text = "War at dawn";
 			Assert.True(manage.ConfirmButton.gameObject.activeSelf);
+			Assert.False(manage.UndeadConfirmButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(manage.ConfirmButton);
 			dialog = WaitForDialog(manage);
 			Assert.Equal(GameDataManager.getLocalizedString("guild_update_confirm_title"), dialog.DialogTitleText.text);

@@ -67,6 +67,7 @@ namespace Game.Tests
 			GuildCreateDialogController create = OpenGuildCreate();
 			Assert.True(create.createGuildButton.gameObject.activeSelf);
 			Assert.False(create.undeadCreateGuildButton.gameObject.activeSelf);
+			Assert.False(create.undeadCreateGuildButtonText.gameObject.activeInHierarchy);
 			create.guildNameInput.text = name;
 			create.guildMottoInput.text = "Onward";
 			GameSession.Click(create.createGuildButton);

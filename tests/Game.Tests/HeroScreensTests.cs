@@ -264,6 +264,7 @@ namespace Game.Tests
 			Assets.Scripts.Game.Fusion.FusionScreenController fusion = (Assets.Scripts.Game.Fusion.FusionScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(fusion.powerupPanel.activeSelf);
 			Assert.False(fusion.trainingButton.gameObject.activeSelf);
+			Assert.False(fusion.trainingButtonText.gameObject.activeInHierarchy);
 
 			// The idol's cell puts it in the slot; the rank-up button spends it and the offer's price.
 			CharacterChooserScrollViewContentCell cell = null;

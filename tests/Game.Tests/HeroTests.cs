@@ -99,6 +99,7 @@ namespace Game.Tests
 			EquipmentDestroyConfirmDialog dialog = Assert.IsType<EquipmentDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
 			Assert.True(dialog.destroyButton.gameObject.activeSelf);
 			Assert.Equal(GameDataManager.getUnequipCostForEquipment(first.stars, first.level, false).ToString(), dialog.replacementCostText.text);
+			Assert.False(dialog.undeadReplacementCostText.gameObject.activeInHierarchy);
 			EngineLoop.Frame();
 			GameSession.Click(dialog.destroyButton);
 			Assert.True(GameSession.RunUntil(() => !screen.inventoryItemInfoView.gameObject.activeSelf, 10f), "the equip was not answered");

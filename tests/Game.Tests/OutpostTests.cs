@@ -46,6 +46,7 @@ namespace Game.Tests
 			Assert.Equal("The Forge", build.DialogTitleText.text);
 			Assert.Equal("Fuse your heroes", build.DialogSubTitleText.text);
 			Assert.True(build.ConfirmButton.gameObject.activeSelf);
+			Assert.False(build.UndeadConfirmButtonText.gameObject.activeInHierarchy);
 			long gold = player.GetCurrency("soft_currency");
 			EngineLoop.Frame();
 			GameSession.Click(build.ConfirmButton);
