@@ -250,6 +250,7 @@ namespace Game.Tests
 			Assert.Same(ClientAccountData.LocalPlayer.getJewelByID(held.uniqueID), powerSocket.jewel);
 			Assert.Null(hpSocket.jewel);
 			Assert.True(hpSocket.equipButton.gameObject.activeSelf && hpSocket.equipButton.interactable);
+			Assert.False(hpSocket.upgradeButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(hpSocket.equipButton);
 			JewelScrollViewCell pick = PickerCell(screen, looseHp.uniqueID);
 			GameSession.Click(pick.equipButton);

@@ -155,6 +155,7 @@ namespace Game.Tests
 			ItemInfoViewItemCell itemCell = screen.inventoryItemInfoView.itemCell;
 			Assert.True(itemCell.upgradeButton.gameObject.activeSelf);
 			Assert.False(itemCell.undeadUpgradeButton.gameObject.activeSelf);
+			Assert.False(itemCell.undeadUpgradeButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(itemCell.upgradeButton);
 			Equipment item = ClientAccountData.LocalPlayer.getEquipmentByID(sword.uniqueID);
 			Assert.True(GameSession.RunUntil(() => item.level == level + 1, 10f), "the sword was not upgraded");
