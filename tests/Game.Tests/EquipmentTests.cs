@@ -33,6 +33,8 @@ namespace Game.Tests
 			BarracksScreenController barracks = HeroTests.OpenBarracks();
 			Character hero = HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
 			EquipmentPanel panel = EquipmentTab(barracks);
+			// The leader ability's description shows only once its tab opens the description container.
+			Assert.False(panel.leaderAbilityPanel.leaderAbilityDescriptionTMP.gameObject.activeInHierarchy);
 			PlayerState player = GameSession.Server.Player;
 			RxItem_HeroItem serverHero = player.Hero(new RxGukey(GearHero));
 			RxItem_EquipmentItem rare = player.Equipment(new RxGukey(RareSword));

@@ -51,6 +51,8 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString((string)GameDataManager.heroData[xmlName]["heroName"]), info.heroInfo.characterNameText.text);
 			Assert.Equal(GameDataManager.getLocalizedString("heroinfo_level", 1), info.heroInfo.levelText.text);
 			AssertNoRawKeys(info.heroInfo);
+			// An ability's description shows only once its tab opens the description container.
+			Assert.False(info.leaderAbilityTabControl.leaderAbilityDescriptionTMP.gameObject.activeInHierarchy);
 
 			// Its arrows step through the element's heroes.
 			Assert.True(info.nextButton.gameObject.activeSelf);
@@ -95,6 +97,7 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("heroinfo_level", hero.level), summary.heroInfo.levelText.text);
 			AssertNoRawKeys(summary.heroInfo);
 			Assert.Equal("Faction: " + hero.faction, summary.heroInfo.factionText.text);
+			Assert.False(summary.leaderAbilityTabControl.leaderAbilityDescriptionTMP.gameObject.activeInHierarchy);
 
 			EngineLoop.Frame();
 			GameSession.Click(summary.transform.Find("CloseButton").GetComponent<Button>());
@@ -114,6 +117,8 @@ namespace Game.Tests
 			Barracks_InfoPanel info = barracks.tabButtonGroup.tabButtonList[0].tabContentObject.GetComponent<Barracks_InfoPanel>();
 			PlayerState player = GameSession.Server.Player;
 			RxItem_HeroItem hero = player.Hero(knight.uniqueID);
+			// The info tab's rating shares are in the current rating's container.
+			Assert.NotNull(info.heroRatingPanel.transform.Find("currentRatingContainer/HighAmount"));
 			Assert.False(info.lockedToggle.isOn);
 
 			// The lock toggle locks the hero on both sides, and unlocks it.
@@ -140,7 +145,7 @@ namespace Game.Tests
 				high = player.heroRatingCounts.Where(c => c.key == Knight + "/global_high_hero_ratings").Sum(c => c.value);
 				votes = player.heroRatingCounts.Where(c => c.key.StartsWith(Knight + "/")).Sum(c => c.value);
 			}
-			Assert.Equal(GameDataManager.getLocalizedString("heroRating_percentage", Mathf.RoundToInt(100f * high / votes)), Part<TMPro.TMP_Text>(rating, "highAmount").text);
+			Assert.Equal(GameDataManager.getLocalizedString("heroRating_percentage", Mathf.RoundToInt(100f * high / votes)), Part<TMPro.TMP_Text>(rating, "currentRatingContainer/HighAmount").text);
 			AssertNoRawKeys(rating);
 			Button send = Part<Button>(rating, "rateHeroButton");
 			Assert.False(send.interactable);
@@ -325,6 +330,9 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("heroname_knight_water_water_a"), complete.heroInfo.characterNameText.text);
 			Assert.Equal(hero.abilities[2].name, complete.ascensionAbility.abilityNameText.text);
 			AssertNoRawKeys(complete.heroInfo);
+			// The join-guild prompt, with its join button, shows for a player in no guild.
+			Assert.True(complete.noGuildObject.activeSelf);
+			Assert.True(complete.joinGuildButton.transform.IsChildOf(complete.noGuildObject.transform));
 
 			HeroTests.Back(complete);
 			Assert.Same(barracks, ScreenDirector.Director.currentScreen);
