@@ -64,6 +64,9 @@ namespace Game.Tests
 
 				// The computed battle's replay plays (by itself), and a victory shows the floor's rewards.
 				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "CoopReplay", 120f), "the replay did not play; the screen is " + GameSession.CurrentScreen);
+				// A replay cannot be continued: its defeat window's continue buttons hide, each with its price.
+				GameOverWindow defeat = ((Assets.Scripts.Game.Combat.CoopReplayVisualizer)ScreenDirector.Director.currentScreen).gameOverWindow;
+				Assert.True(defeat.continueButtonPriceTextTMP.transform.IsChildOf(defeat.continueButton.transform));
 				Assert.Equal(RxCoop_CoopState.ReplayCompleted, serverRegion.coopTask.coopState);
 				Assert.Equal(RxMission_MissionResult.Victory, serverRegion.coopTask.result);
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ItemRewardDialog, 240f), "no rewards shown; the screen is " + GameSession.CurrentScreen);

@@ -676,6 +676,8 @@ namespace Game.Tests
 				GameSession.Click(combat.autoplayHUD.quitButton);
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.NoEquipmentDialog, 30f), "no equipment hint; the dialog is " + ScreenDirector.Director.currentDialog);
 				var hint = (Assets.Scripts.Game.Combat.NoEquipmentDialog)ScreenDirector.Director.currentDialog;
+				// The window's continue button holds its price, shown and hidden with it.
+				Assert.True(combat.gameOverWindow.continueButtonPriceTextTMP.transform.IsChildOf(combat.gameOverWindow.continueButton.transform));
 				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_title"), hint.DialogTitleText.text);
 				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_message", unequipped.localizedName), hint.DialogMessage.text);
 

@@ -38,6 +38,8 @@ namespace Game.Tests
 			ReplayVisualizer replay = ReplayVisualizer.instance;
 			Assert.Equal(replayID, replay.getReplayData().uniqueID.ToString());
 			ReplayHUD hud = replay.GetComponentInChildren<ReplayHUD>();
+			// A stage's banner holds its texts, shown and hidden with it.
+			Assert.True(replay.stageHUD.transitStageText.transform.IsChildOf(replay.stageHUD.stageTransit.transform));
 			EngineLoop.Frame();
 			GameSession.Click(hud.autoplayButton);
 			Assert.Equal(BaseMissionData.AutoplayState.Active, replay.getReplayData().autoPlayState);
