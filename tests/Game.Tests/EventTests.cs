@@ -133,6 +133,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => rifts.scrollView.GetCells() != null && rifts.scrollView.GetCells().Count == 1, 10f), "the hero rift is not listed");
 			HeroEventRegionCell cell = (HeroEventRegionCell)rifts.scrollView.GetCells().First.Value;
 			Assert.Equal("Ember Heroes' Rift", cell.titleText.text);
+			Assert.False(cell.progressText.gameObject.activeInHierarchy);
 
 			GameSession.Click(cell.nodeVisList[0].button);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunch", 10f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);

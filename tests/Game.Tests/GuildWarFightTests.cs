@@ -40,6 +40,7 @@ namespace Game.Tests
 
 			// The enemy's home is beyond the player's reach: the game says so.
 			Assert.True(first.battleButton.gameObject.activeSelf && first.battleButton.interactable);
+			Assert.False(first.defenseButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(first.battleButton);
 			BasicDialogController said = GuildManageTests.WaitForDialog(territory);
 			Assert.Equal(GameDataManager.getLocalizedString("guildwar_error_cantattack"), said.DialogMessage.text);

@@ -62,6 +62,7 @@ namespace Game.Tests
 				GameSession.Click(hero.button);
 				StoreContextualDialogController gemShop = WaitForContextualStore();
 				Assert.Equal(new[] { "100 Gems", "500 Gems" }, Cells(gemShop).Select(c => c.offerTitleText.text));
+				Assert.All(Cells(gemShop), c => Assert.False(c.saleText.gameObject.activeInHierarchy));
 
 				// The larger pack names its own confirmation dialog, which shows the offer.
 				GameSession.Click(Cells(gemShop).Single(c => c.offer.offerID == "gems_500").button);

@@ -70,6 +70,8 @@ namespace Game.Tests
 			StoreOfferCell cell = OfferCell(store, "resources", "energy_refill");
 			Assert.Equal("Energy Refill", cell.offerTitleText.text);
 			Assert.Equal("<sprite name=soft_currency> 2000", cell.offerCurrencyAmountText.text);
+			// The refill is on no sale: its sale banner is hidden, with its text.
+			Assert.False(cell.saleText.gameObject.activeInHierarchy);
 
 			GameSession.Click(cell.button);
 			BasicDialogController confirm = WaitForDialog("Confirm Purchase");

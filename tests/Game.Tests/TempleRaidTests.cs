@@ -41,6 +41,9 @@ namespace Game.Tests
 			TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
 			TempleRegionCell cell = (TempleRegionCell)temples.scrollView.GetCells().First.Value;
+			// No raid under way: the cell's raid progress is hidden, its text and bar with it.
+			Assert.False(cell.progressText.gameObject.activeInHierarchy);
+			Assert.False(cell.progressSlider.gameObject.activeInHierarchy);
 
 			// One battle, a key each. The raid starts: a loading bar while the game plays the battle, then the
 			// raid, over the temples.

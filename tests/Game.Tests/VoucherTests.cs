@@ -46,6 +46,8 @@ namespace Game.Tests
 			VoucherCell cell = Cell(inbox, ShippedVoucher);
 			Assert.NotNull(cell);
 			Assert.Equal("A welcome gift: " + GameDataManager.getLocalizedString("equipment_sword_power"), cell.subjectText.text);
+			// It expires far off: its time left is not shown.
+			Assert.False(cell.expirationText.gameObject.activeInHierarchy);
 
 			GameSession.Click(cell.redeemButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ItemRewardDialog, 10f), "the reward was not shown");
