@@ -67,6 +67,7 @@ namespace Game.Tests
 				RewardInfoPopUpDialogController info = (RewardInfoPopUpDialogController)ScreenDirector.Director.currentDialog;
 				Assert.Equal(lapsed.dayRewards[1].rewardQuantity.text, info.rewardVis.rewardQuantity.text);
 				Assert.Equal(lapsed.dayRewards[1].rewardName.text, info.rewardVis.rewardName.text);
+				Assert.False(info.rewardVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 				UnityEngine.EngineLoop.Frame();
 				GameSession.Click(info.ConfirmButton);
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == lapsed, 5f), "the reward's details did not close");
@@ -112,6 +113,8 @@ namespace Game.Tests
 				RewardItem reward = GameDataManager.getRewardItemPairsFromString(days[i].GetStringWithDefault("rewardItems")).Single();
 				Assert.Equal(GameDataManager.getLocalizedString("rewardVis_item_quantity", reward.quantity), dialog.dayRewards[i].rewardQuantity.text);
 				Assert.Equal(i < granted, dialog.dayClaimedMarks[i].activeSelf);
+				// The reward's name tooltip shows only while the reward is held.
+				Assert.False(dialog.dayRewards[i].tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			}
 		}
 	}

@@ -171,10 +171,12 @@ namespace Game.Tests
 			// The dungeon's cell shows the crown it rewards (coopdungeon_data's item1); its button shows the crown's info.
 			CoopRewardItemVis crown = dungeon.GetComponentInChildren<CoopRegionCell>().GetComponentsInChildren<CoopRewardItemVis>(true).First();
 			Assert.True(GameSession.RunUntil(() => crown.rewardName.text == GameDataManager.getLocalizedString("knight_bulwark"), 10f), "the cell shows no crown: " + crown.rewardName.text);
+			Assert.False(crown.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			GameSession.Click(crown.GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RewardInfoPopUpDialogController && ScreenDirector.Director.currentDialog.ScreenKey == "CoopRewardInfo", 5f), "the crown's info did not open; the dialog is " + ScreenDirector.Director.currentDialog);
 			RewardInfoPopUpDialogController info = (RewardInfoPopUpDialogController)ScreenDirector.Director.currentDialog;
 			Assert.Equal(GameDataManager.getLocalizedString("knight_bulwark"), info.rewardVis.rewardName.text);
+			Assert.False(info.rewardVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			HeroScreensTests.AssertNoRawKeys(info);
 			GameSession.Click(info.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));

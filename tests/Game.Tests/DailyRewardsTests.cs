@@ -96,6 +96,8 @@ namespace Game.Tests
 				Assert.True(dialog.dayRewards[i].gameObject.activeSelf);
 				Assert.Equal(GameDataManager.getLocalizedString("rewardVis_item_quantity", reward.quantity), dialog.dayRewards[i].rewardQuantity.text);
 				Assert.Equal(i < granted, dialog.dayClaimedMarks[i].activeSelf);
+				// The reward's name tooltip shows only while the reward is held.
+				Assert.False(dialog.dayRewards[i].tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			}
 		}
 	}

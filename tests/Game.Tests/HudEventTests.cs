@@ -106,6 +106,7 @@ namespace Game.Tests
 			Assert.False(dialog.currencies[0].gameObject.activeSelf);
 			Assert.True(dialog.rewards[0].gameObject.activeSelf);
 			Assert.False(dialog.rewards[1].gameObject.activeSelf);
+			Assert.False(dialog.rewards[0].tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 
 			GameSession.Click(dialog.okButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the festival's dialog stayed open");

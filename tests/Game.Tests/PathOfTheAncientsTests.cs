@@ -39,6 +39,8 @@ namespace Game.Tests
 			Assert.True(nodes[1].button.gameObject.activeSelf);
 			Assert.False(nodes[2].button.gameObject.activeSelf);
 			Assert.True(nodes[2].lockImage.gameObject.activeSelf);
+			// A node's reward names itself only in its tooltip, shown while the reward is held.
+			Assert.False(nodes[2].rewardVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			Assert.Equal("Checkpoints 1/2", screen.checkpointProgressText.text);
 
 			// Tapping the battle opens its mission launch, priced in energy; the player's team fights it.

@@ -38,6 +38,8 @@ namespace Game.Tests
 			StoryQuestSummaryDialog summary = OpenSummary(CompletedQuest);
 			Assert.Equal("First Steps", summary.titleText.text);
 			Assert.True(summary.claimRewardsButton.gameObject.activeSelf && summary.claimRewardsButton.interactable);
+			// A reward's item name shows only in the reward's tooltip, while the reward is held.
+			Assert.False(summary.questRewardControls[0].itemVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 
 			long soft = player.GetCurrency("soft_currency");
 			long hard = player.GetCurrency("hard_currency");

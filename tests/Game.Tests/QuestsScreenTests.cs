@@ -36,6 +36,8 @@ namespace Game.Tests
 			Assert.Equal("Visit the world map.", cell.questNameTMP.text);
 			Assert.True(cell.claimRewardsButton.gameObject.activeSelf);
 			Assert.Equal("Claim", cell.claimRewardsButtonText.text);
+			// Its reward's item name shows only in the reward's tooltip, while the reward is held.
+			Assert.False(cell.questRewardControls[0].itemVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			Assert.Equal("1/1", cell.objectiveCountText.text);
 
 			// Its claim pays 100 gold on the server, shown in the reward dialog.

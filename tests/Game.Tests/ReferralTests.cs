@@ -123,10 +123,13 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("refer_a_friend_accepted_inv_count", 1), screen.rafRewardsPanel.acceptedInvitesCountLabel.text);
 			FriendReferralRewardCell first = Cells(rewards)[0];
 			Assert.False(Cells(rewards)[1].claimButton.gameObject.activeSelf);
+			// The reward's name shows only in its tooltip, while the reward is held.
+			Assert.False(first.rewardItemVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 
 			// The reward's button shows what it is.
 			GameSession.Click(first.rewardItemVis.GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ReferralRewardInfoDialogController, 5f), "the reward's info did not open");
+			Assert.False(((ReferralRewardInfoDialogController)ScreenDirector.Director.currentDialog).rewardVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			GameSession.Click(ScreenDirector.Director.currentDialog.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 

@@ -32,6 +32,7 @@ namespace Game.Tests
 			Assert.Equal("<sprite name=hard_currency> 50", cell.entryCostCurrencyAmountText.text);
 			// Its rewards, the last for its three wins.
 			Assert.Equal("Rewards for 3 wins", cell.rewardTierText.text);
+			Assert.False(cell.rewardPanels[0].tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			Assert.True(cell.enterTournamentButton.gameObject.activeSelf);
 
 			// The card's enter button asks to confirm the price; confirming enters.
@@ -51,6 +52,7 @@ namespace Game.Tests
 			// The first battle is next, to be fought.
 			Assert.True(GameSession.RunUntil(() => progress.battlesScrollView.GetCells() != null && progress.battlesScrollView.GetCells().Count == 1, 5f));
 			Assert.True(((TournamentBattleResultCell)progress.battlesScrollView.GetCells().First.Value).fightButton.gameObject.activeSelf);
+			Assert.False(((TournamentBattleResultCell)progress.battlesScrollView.GetCells().First.Value).rewardItemVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 
 			// Back to the map (the back key; the screen replaced the list, so one step back).
 			GameSession.PressBack();
