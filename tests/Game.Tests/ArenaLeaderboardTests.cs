@@ -38,6 +38,7 @@ namespace Game.Tests
 			Assert.NotEmpty(friends);
 			Assert.True(GameSession.RunUntil(() => Cells(arena).Select(c => c.playerInfoPanel.playerNameText.text).OrderBy(n => n).SequenceEqual(friends), 10f), "the friends are not listed: " + string.Join(", ", Cells(arena).Select(c => c.playerInfoPanel.playerNameText.text)));
 			Assert.False(arena.dropdown.gameObject.activeSelf);
+			Assert.False(arena.dropdownText.gameObject.activeInHierarchy);
 
 			// The guild's tab: the player's guildmates.
 			GameSession.Click(arena.tabGroup.tabButtonList[1].GetComponent<Button>());

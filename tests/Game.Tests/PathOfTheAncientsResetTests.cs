@@ -31,6 +31,7 @@ namespace Game.Tests
 			Assert.Equal("PathOfTheAncients", GameSession.CurrentScreen);
 			PathOfTheAncientsScreenController screen = (PathOfTheAncientsScreenController)ScreenDirector.Director.currentScreen;
 			Assert.True(GameSession.RunUntil(() => screen.baseLayoutGroup.GetComponentsInChildren<PathOfTheAncientsNodeVis>(true).Length == 3 && screen.resetButton.gameObject.activeSelf, 10f), "the path did not show");
+			Assert.True(screen.resetButtonLabel.transform.IsChildOf(screen.resetButton.transform), "the reset label stands outside its button");
 
 			// The reset button, confirmed, restarts the path: past its starting checkpoint, its battle next.
 			GameSession.Click(screen.resetButton);

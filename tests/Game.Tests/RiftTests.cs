@@ -30,6 +30,8 @@ namespace Game.Tests
 			WorldMapScreenController map = (WorldMapScreenController)ScreenDirector.Director.currentScreen;
 			StaticRiftRegionController place = Object.FindObjectsOfType<StaticRiftRegionController>().Single(c => c.regionKey == Region);
 			RiftExploreDialogController view = map.riftExploreView;
+			// The map's billboards show their collect label only with their collect button.
+			Assert.All(Object.FindObjectsOfType<RiftRegionBillboard>(), b => Assert.Equal(b.collectButton.gameObject.activeInHierarchy, b.collectButtonText.gameObject.activeInHierarchy));
 
 			// The place opens the region's exploration panel, which offers to explore it.
 			GameSession.Click(place.GetComponent<Button>());

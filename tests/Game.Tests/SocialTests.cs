@@ -213,6 +213,7 @@ namespace Game.Tests
 			Assert.False(card.InviteFriendButton.interactable);
 
 			// Block, then unblock: the server's ignore list follows, and the button's text with it.
+			Assert.True(card.BlockButtonText.transform.IsChildOf(card.BlockButton.transform));
 			GameSession.Click(card.BlockButton);
 			Assert.Equal(GameDataManager.getLocalizedString("chat_unblock"), card.BlockButtonText.text);
 			Assert.True(GameSession.RunUntil(() => { lock (server) return server.ignoreList.Contains(new RxGukey(Aria)); }, 10f), "the server did not block Aria");
