@@ -37,6 +37,8 @@ namespace Game.Tests
 			ChatChannelMessage received = global.Messages.Last();
 			Assert.Equal("Hello from Bryn", received.MessageText);
 			Assert.Equal("Bryn", received.SenderNickname);
+			// The global room pins no guild announcement.
+			Assert.False(dialog.stickyMessageController.messageText.gameObject.activeInHierarchy);
 
 			other.Close();
 			CloseDialog(dialog);

@@ -159,6 +159,10 @@ namespace Game.Tests
 			Assert.Equal(2, order.portraits.Count(p => p.gameObject.activeSelf));
 			Assert.Equal(launch.portraitContainers[1].character, order.portraits[1].character);
 			GameSession.Click(order.portraits[1].button);
+			// A second tap takes the enemy out of the order again: its badge hides, with its number.
+			GameSession.Click(order.portraits[1].button);
+			Assert.False(order.portraits[1].attackOrderText.gameObject.activeInHierarchy);
+			GameSession.Click(order.portraits[1].button);
 			GameSession.Click(order.portraits[0].button);
 			Assert.Equal(new[] { 1, 0 }, order.order);
 			Assert.Equal("1", order.portraits[1].attackOrderText.text);

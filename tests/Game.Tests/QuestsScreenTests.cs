@@ -57,6 +57,8 @@ namespace Game.Tests
 			QuestConvoDialogController convo = (QuestConvoDialogController)ScreenDirector.Director.currentDialog;
 			Assert.True(GameSession.RunUntil(() => Spoken(convo.charLeftLocation) == "The map is clear today.", 5f), "the first line was not spoken");
 			Assert.Equal("Rowan", convo.nameTextLeft.text);
+			QuestConvoCharacter rowan = convo.charLeftLocation.GetComponentInChildren<QuestConvoCharacter>();
+			Assert.True(rowan.spokenText.transform.IsChildOf(rowan.speechBubble.transform), "the line stands outside the speech bubble");
 			EngineLoop.Frame();
 			GameSession.Click(convo.nextSequenceButton);
 			Assert.True(GameSession.RunUntil(() => Spoken(convo.charRightLocation) == "Then rest and come back tomorrow.", 5f), "the second line was not spoken");

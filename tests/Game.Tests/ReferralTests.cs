@@ -42,6 +42,7 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => { lock (server) return server.referredBy == Aria; }, 10f), "the server did not keep the referrer");
 				Assert.True(GameSession.RunUntil(() => panel.referrerPlayerInfo.gameObject.activeSelf && panel.referrerPlayerInfo.playerNameText.text == "Aria", 10f), "the panel does not show the referrer");
 				Assert.False(panel.inputFieldGO.activeSelf);
+				Assert.False(panel.pasteReferrerField.gameObject.activeInHierarchy);
 				Assert.Equal(Aria, ClientAccountData.LocalPlayer.referAFriendManager.GetReferrer());
 				Assert.Null(ScreenDirector.Director.currentDialog);
 				Leave(screen);
