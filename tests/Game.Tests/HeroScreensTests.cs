@@ -270,6 +270,8 @@ namespace Game.Tests
 			Assert.True(fusion.powerupPanel.activeSelf);
 			Assert.False(fusion.trainingButton.gameObject.activeSelf);
 			Assert.False(fusion.trainingButtonText.gameObject.activeInHierarchy);
+			// Ranking shows no experience preview, nor its bar and percentage.
+			Assert.False(fusion.xpBarText.gameObject.activeInHierarchy);
 
 			// The idol's cell puts it in the slot; the rank-up button spends it and the offer's price.
 			CharacterChooserScrollViewContentCell cell = null;
