@@ -33,6 +33,8 @@ namespace Game.Tests
 			BarracksScreenController barracks = HeroTests.OpenBarracks();
 			Character hero = HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
 			EquipmentPanel panel = EquipmentTab(barracks);
+			// The leader ability's description shows only once its tab opens the description container.
+			Assert.False(panel.leaderAbilityPanel.leaderAbilityDescriptionTMP.gameObject.activeInHierarchy);
 			PlayerState player = GameSession.Server.Player;
 			RxItem_HeroItem serverHero = player.Hero(new RxGukey(GearHero));
 			RxItem_EquipmentItem rare = player.Equipment(new RxGukey(RareSword));
@@ -61,6 +63,7 @@ namespace Game.Tests
 			GameSession.Click(sword.swapButton);
 			Assert.True(sword.swapButton.isOn);
 			Assert.Contains(price.ToString(), dialog.priceText.text);
+			Assert.False(dialog.undeadPriceText.gameObject.activeInHierarchy);
 			Assert.True(dialog.confirmButton.interactable);
 			GameSession.Click(dialog.confirmButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController, 10f), "the auto-equip was not answered");
@@ -249,6 +252,7 @@ namespace Game.Tests
 			Assert.Same(ClientAccountData.LocalPlayer.getJewelByID(held.uniqueID), powerSocket.jewel);
 			Assert.Null(hpSocket.jewel);
 			Assert.True(hpSocket.equipButton.gameObject.activeSelf && hpSocket.equipButton.interactable);
+			Assert.False(hpSocket.upgradeButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(hpSocket.equipButton);
 			JewelScrollViewCell pick = PickerCell(screen, looseHp.uniqueID);
 			GameSession.Click(pick.equipButton);
@@ -265,6 +269,7 @@ namespace Game.Tests
 			GameSession.Click(PickerCell(screen, loosePower.uniqueID).equipButton);
 			JewelDestroyConfirmDialog ask = Assert.IsType<JewelDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
 			Assert.Equal(price.ToString(), ask.replacementCostText.text);
+			Assert.False(ask.undeadReplacementCostText.gameObject.activeInHierarchy);
 			EngineLoop.Frame();
 			GameSession.Click(ask.replacementButton);
 			Assert.True(GameSession.RunUntil(() => helm.jewelSlots[0].jewelID == loosePower.uniqueID && !screen.equipJewelsScrollView.gameObject.activeSelf, 10f), "the jewel was not replaced");
@@ -483,6 +488,7 @@ namespace Game.Tests
 				Assert.Equal(GameDataManager.getLocalizedString("buy_inventory_equipment_title"), buy.dialogTitleText.text);
 				Assert.True(buy.buy0Button.gameObject.activeSelf);
 				Assert.False(buy.buy1Button.gameObject.activeSelf);
+				Assert.False(buy.buy1Text.gameObject.activeInHierarchy);
 				Assert.Contains(price.ToString(), buy.buy0Text.text);
 
 				GameSession.Click(buy.buy0Button);
@@ -670,6 +676,8 @@ namespace Game.Tests
 				GameSession.Click(combat.autoplayHUD.quitButton);
 				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is Assets.Scripts.Game.Combat.NoEquipmentDialog, 30f), "no equipment hint; the dialog is " + ScreenDirector.Director.currentDialog);
 				var hint = (Assets.Scripts.Game.Combat.NoEquipmentDialog)ScreenDirector.Director.currentDialog;
+				// The window's continue button holds its price, shown and hidden with it.
+				Assert.True(combat.gameOverWindow.continueButtonPriceTextTMP.transform.IsChildOf(combat.gameOverWindow.continueButton.transform));
 				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_title"), hint.DialogTitleText.text);
 				Assert.Equal(GameDataManager.getLocalizedString("no_equipment_message", unequipped.localizedName), hint.DialogMessage.text);
 

@@ -99,6 +99,7 @@ namespace Game.Tests
 			EquipmentDestroyConfirmDialog dialog = Assert.IsType<EquipmentDestroyConfirmDialog>(ScreenDirector.Director.currentDialog);
 			Assert.True(dialog.destroyButton.gameObject.activeSelf);
 			Assert.Equal(GameDataManager.getUnequipCostForEquipment(first.stars, first.level, false).ToString(), dialog.replacementCostText.text);
+			Assert.False(dialog.undeadReplacementCostText.gameObject.activeInHierarchy);
 			EngineLoop.Frame();
 			GameSession.Click(dialog.destroyButton);
 			Assert.True(GameSession.RunUntil(() => !screen.inventoryItemInfoView.gameObject.activeSelf, 10f), "the equip was not answered");
@@ -154,6 +155,7 @@ namespace Game.Tests
 			ItemInfoViewItemCell itemCell = screen.inventoryItemInfoView.itemCell;
 			Assert.True(itemCell.upgradeButton.gameObject.activeSelf);
 			Assert.False(itemCell.undeadUpgradeButton.gameObject.activeSelf);
+			Assert.False(itemCell.undeadUpgradeButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(itemCell.upgradeButton);
 			Equipment item = ClientAccountData.LocalPlayer.getEquipmentByID(sword.uniqueID);
 			Assert.True(GameSession.RunUntil(() => item.level == level + 1, 10f), "the sword was not upgraded");

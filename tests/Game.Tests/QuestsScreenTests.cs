@@ -36,6 +36,8 @@ namespace Game.Tests
 			Assert.Equal("Visit the world map.", cell.questNameTMP.text);
 			Assert.True(cell.claimRewardsButton.gameObject.activeSelf);
 			Assert.Equal("Claim", cell.claimRewardsButtonText.text);
+			// Its reward's item name shows only in the reward's tooltip, while the reward is held.
+			Assert.False(cell.questRewardControls[0].itemVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			Assert.Equal("1/1", cell.objectiveCountText.text);
 
 			// Its claim pays 100 gold on the server, shown in the reward dialog.
@@ -55,6 +57,8 @@ namespace Game.Tests
 			QuestConvoDialogController convo = (QuestConvoDialogController)ScreenDirector.Director.currentDialog;
 			Assert.True(GameSession.RunUntil(() => Spoken(convo.charLeftLocation) == "The map is clear today.", 5f), "the first line was not spoken");
 			Assert.Equal("Rowan", convo.nameTextLeft.text);
+			QuestConvoCharacter rowan = convo.charLeftLocation.GetComponentInChildren<QuestConvoCharacter>();
+			Assert.True(rowan.spokenText.transform.IsChildOf(rowan.speechBubble.transform), "the line stands outside the speech bubble");
 			EngineLoop.Frame();
 			GameSession.Click(convo.nextSequenceButton);
 			Assert.True(GameSession.RunUntil(() => Spoken(convo.charRightLocation) == "Then rest and come back tomorrow.", 5f), "the second line was not spoken");

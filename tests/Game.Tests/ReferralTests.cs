@@ -42,6 +42,7 @@ namespace Game.Tests
 				Assert.True(GameSession.RunUntil(() => { lock (server) return server.referredBy == Aria; }, 10f), "the server did not keep the referrer");
 				Assert.True(GameSession.RunUntil(() => panel.referrerPlayerInfo.gameObject.activeSelf && panel.referrerPlayerInfo.playerNameText.text == "Aria", 10f), "the panel does not show the referrer");
 				Assert.False(panel.inputFieldGO.activeSelf);
+				Assert.False(panel.pasteReferrerField.gameObject.activeInHierarchy);
 				Assert.Equal(Aria, ClientAccountData.LocalPlayer.referAFriendManager.GetReferrer());
 				Assert.Null(ScreenDirector.Director.currentDialog);
 				Leave(screen);
@@ -123,10 +124,13 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("refer_a_friend_accepted_inv_count", 1), screen.rafRewardsPanel.acceptedInvitesCountLabel.text);
 			FriendReferralRewardCell first = Cells(rewards)[0];
 			Assert.False(Cells(rewards)[1].claimButton.gameObject.activeSelf);
+			// The reward's name shows only in its tooltip, while the reward is held.
+			Assert.False(first.rewardItemVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 
 			// The reward's button shows what it is.
 			GameSession.Click(first.rewardItemVis.GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is ReferralRewardInfoDialogController, 5f), "the reward's info did not open");
+			Assert.False(((ReferralRewardInfoDialogController)ScreenDirector.Director.currentDialog).rewardVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			GameSession.Click(ScreenDirector.Director.currentDialog.transform.Find("CloseButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 
