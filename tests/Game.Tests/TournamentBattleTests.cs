@@ -41,9 +41,9 @@ namespace Game.Tests
 					TournamentRewardPanel rewards = Assert.IsType<TournamentRewardPanel>(ScreenDirector.Director.currentDialog);
 					Assert.Equal(3, rewards.NumberOfCellsInTable());
 					Assert.StartsWith("Ends in ", rewards.tournamentExpiresText.text);
+					EngineLoop.Frame();
 					TournamentRewardContentCell win = (TournamentRewardContentCell)rewards.transform.Find("Rewards").GetComponent<Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentController>().GetCells().First.Value;
 					Assert.False(win.rewardVis.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
-					EngineLoop.Frame();
 					GameSession.TapBesideDialog();
 					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
 					GameSession.Click(card.enterTournamentButton);
