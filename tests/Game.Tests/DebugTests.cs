@@ -201,6 +201,9 @@ namespace Game.Tests
 				server.perks.RemoveAll(p => p.perkType == Messages.account.RxAccount_PerkType.MissionXPIncrease);
 			}
 			GameSession.Server.Send(new Messages.account.RxAccount_PerksMessage { perks = server.perks });
+			// Once it is over the banner hides, its text with it.
+			Assert.True(GameSession.RunUntil(() => !hud.eventBanner.activeSelf, 5f), "the double XP banner did not hide");
+			Assert.False(hud.eventBannerText.gameObject.activeInHierarchy);
 
 			// An equipment key the game data lacks is refused.
 			Assert.Equal("Error", RunOption("Grant Equipment Item", "no_such_item").DialogTitleText.text);

@@ -28,6 +28,10 @@ namespace Game.Tests
 			// The guild's chat room is joined with the guild.
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild) != null, 10f));
 
+			// The HUD's join-guild button hides for a member, its label with it.
+			Assert.True(GameSession.RunUntil(() => !Hud().JoinGuildButton.gameObject.activeSelf, 5f));
+			Assert.False(Hud().JoinGuildText.gameObject.activeInHierarchy);
+
 			// The hall's members building lists the members the server keeps, the player among them.
 			OpenHall();
 			GameSession.Click(Button(ScreenDirector.Director.currentScreen, "MembersButton"));

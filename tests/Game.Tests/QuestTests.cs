@@ -33,6 +33,8 @@ namespace Game.Tests
 			Assert.Contains(CompletedQuest, serverStoryQuests);
 			Assert.Contains(ActiveQuest, serverStoryQuests);
 			Assert.Equal(serverStoryQuests, HudIcons().Select(i => i.GetQuestKey()).OrderBy(k => k));
+			// An icon's quest title is in its info box, hidden with it once the quest's title was seen.
+			Assert.All(HudIcons(), i => Assert.Same(i.infoTextBox.transform, i.infoText.transform.parent));
 
 			// The completed quest's icon opens its summary, ready to claim.
 			StoryQuestSummaryDialog summary = OpenSummary(CompletedQuest);

@@ -119,6 +119,7 @@ namespace Game.Tests
 			RaidScreenController raid = OpenRaid();
 			Assert.True(raid.speedUpButton.gameObject.activeSelf);
 			Assert.False(raid.claimRewardsBtn.gameObject.activeSelf);
+			Assert.False(raid.claimRewardsText.gameObject.activeInHierarchy);
 			GameSession.Click(raid.speedUpButton);
 			BasicDialogController confirm = Assert.IsType<BasicDialogController>(ScreenDirector.Director.currentDialog);
 			EngineLoop.Frame();
@@ -189,6 +190,9 @@ namespace Game.Tests
 			RaidScrollViewContentCell cell = null;
 			RaidScreenController raid = OpenRaid();
 			Assert.True(GameSession.RunUntil(() => (cell = raid.cellContainer.GetComponentsInChildren<RaidScrollViewContentCell>().FirstOrDefault()) != null && cell.replayButton.gameObject.activeSelf, 5f), "the battle's cell offers no replay");
+			// The battle is over: its progress is hidden, its text and bar with it.
+			Assert.False(cell.progressText.gameObject.activeInHierarchy);
+			Assert.False(cell.progressSlider.gameObject.activeInHierarchy);
 			GameSession.Click(cell.replayButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Replay", 20f), "the replay did not start; the screen is " + GameSession.CurrentScreen);
 			Assert.Equal(segment.ticket, ReplayVisualizer.instance.getReplayData().uniqueID);
@@ -203,6 +207,7 @@ namespace Game.Tests
 			raid = OpenRaid();
 			Assert.True(raid.claimRewardsBtn.gameObject.activeSelf);
 			Assert.False(raid.speedUpButton.gameObject.activeSelf);
+			Assert.False(raid.speedUpPriceText.gameObject.activeInHierarchy || raid.stopButtonText.gameObject.activeInHierarchy);
 			GameSession.Click(raid.claimRewardsBtn);
 			Assert.True(GameSession.RunUntil(() => ClientRegion.raidTask == null, 10f));
 			Assert.Equal(softCurrency + (won ? 100 : 0), player.GetCurrency("soft_currency"));

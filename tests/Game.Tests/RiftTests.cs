@@ -41,6 +41,8 @@ namespace Game.Tests
 			Assert.Equal("Ember Rift", view.riftName.text);
 			Assert.True(view.exploreButton.gameObject.activeSelf);
 			Assert.Equal(GameDataManager.getLocalizedString("worldmap_region_explore_in", TimeTools.GetPrettyStringForSeconds(15 * 60)), view.exploreTime.text);
+			// The other buttons are hidden, their labels with them.
+			Assert.All(new[] { view.speedUpPriceText, view.stopExploreText, view.claimRewardsText, view.sellRewardsText, view.markSellAllText }, t => Assert.False(t.gameObject.activeInHierarchy));
 
 			// A team goes exploring, and is called back.
 			Explore(view);
@@ -78,6 +80,8 @@ namespace Game.Tests
 			RewardItemPanel goldPanel = view.cellContainer.GetComponentInChildren<ExploreScrollViewContentCell>().rewardItemPanels.Single(p => p.gameObject.activeSelf);
 			Assert.IsType<CurrencyItem>(goldPanel.item);
 			Assert.False(goldPanel.sellButtonText.gameObject.activeInHierarchy);
+			// Its name shows only in its tooltip, while it is held.
+			Assert.False(goldPanel.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			HeroScreensTests.AssertNoRawKeys(view.cellContainer.transform);
 			Assert.Null(region.explorationTask);
 			GameSession.Click(view.transform.Find("CloseButton").GetComponent<Button>());
