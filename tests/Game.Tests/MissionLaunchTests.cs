@@ -122,6 +122,11 @@ namespace Game.Tests
 			WorldMapScreenController map;
 			MissionLaunchScreenController launch = OpenStoryLaunch(out map);
 
+			// A story battle offers no arena refresh, whose label hides with it; the leader's ability
+			// description shows only when its tab opens it.
+			Assert.False(launch.arenaRefreshButtonLabel.gameObject.activeInHierarchy);
+			Assert.False(Field<LeaderAbilityTabControl>(launch, "_leaderPanel").leaderAbilityDescriptionTMP.gameObject.activeInHierarchy);
+
 			// The tips button: what the mission holds and the heroes recommended for it.
 			Button tips = Field<Button>(launch, "tipsButton");
 			Assert.True(tips.gameObject.activeSelf);
@@ -155,6 +160,8 @@ namespace Game.Tests
 			Assert.True(launch.attackOrderPanel.activeSelf);
 			Assert.True(launch.changeAttackOrderButton.gameObject.activeInHierarchy);
 			Assert.True(GameSession.RunUntil(() => launch.portraitContainers.Count(p => p.gameObject.activeSelf && p.character != null) == 2, 10f), "the enemies are not shown");
+			// No order yet: the enemies' order badges are hidden, their numbers with them.
+			Assert.All(launch.portraitContainers.Cast<CharacterPortraitContainer_Clickable_MissionLaunch>(), p => Assert.False(p.attackOrderText.gameObject.activeInHierarchy));
 			GameSession.Click(launch.changeAttackOrderButton);
 			PickAttackOrderDialogController order = Assert.IsType<PickAttackOrderDialogController>(ScreenDirector.Director.currentDialog);
 			Assert.Equal(2, order.portraits.Count(p => p.gameObject.activeSelf));
