@@ -290,6 +290,8 @@ namespace Game.Tests
 				Assert.Equal(50, ((CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item).quantity);
 				Assert.Equal("Gems", levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().scrollVis.nameText.text);
 				Assert.Equal("x50", levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().scrollVis.quantityText.text);
+				// The reward's name shows only in its tooltip, while the reward is held.
+				Assert.False(levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 				HeroScreensTests.AssertNoRawKeys(levelUp);
 				Assert.Equal(1, local.AccountVIPLevel);
 				Assert.Equal(gems + 50, local.currency.getCurrency("hard_currency"));

@@ -38,6 +38,9 @@ namespace Game.Tests
 			Assert.Equal(GameDataManager.getLocalizedString("guild_contribute_free_title"), screen.contributeFree.titleText.text);
 			// No offer is on sale: none shows a sale text.
 			Assert.All(new[] { screen.contributeFree, screen.contributeGold, screen.contributeHonor }, c => Assert.False(c.saleText.gameObject.activeInHierarchy));
+			// The next level's reward names itself only in its tooltip, while it is held.
+			Assert.True(GameSession.RunUntil(() => screen.rewardPanels[0].gameObject.activeSelf, 5f), "the next level's reward is not shown");
+			Assert.False(screen.rewardPanels[0].tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 
 			// Honor the player has none of: the game refuses before asking the server.
 			Assert.True(GameSession.RunUntil(() => screen.contributeHonor.contributeButton.interactable, 5f));

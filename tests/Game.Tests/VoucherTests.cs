@@ -63,6 +63,7 @@ namespace Game.Tests
 			Assert.True(shown.gameObject.activeSelf);
 			Assert.Equal(sword.uniqueID, shown.item.uniqueID);
 			Assert.Equal("New Item!", shown.titleTMP.text);
+			Assert.False(shown.tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 			Assert.NotNull(local.getEquipmentByID(sword.uniqueID));
 			Assert.Null(Cell(inbox, ShippedVoucher));
 
