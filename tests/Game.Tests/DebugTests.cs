@@ -201,6 +201,9 @@ namespace Game.Tests
 				server.perks.RemoveAll(p => p.perkType == Messages.account.RxAccount_PerkType.MissionXPIncrease);
 			}
 			GameSession.Server.Send(new Messages.account.RxAccount_PerksMessage { perks = server.perks });
+			// Once it is over the banner hides, its text with it.
+			Assert.True(GameSession.RunUntil(() => !hud.eventBanner.activeSelf, 5f), "the double XP banner did not hide");
+			Assert.False(hud.eventBannerText.gameObject.activeInHierarchy);
 
 			// An equipment key the game data lacks is refused.
 			Assert.Equal("Error", RunOption("Grant Equipment Item", "no_such_item").DialogTitleText.text);
@@ -287,6 +290,8 @@ namespace Game.Tests
 				Assert.Equal(50, ((CurrencyItem)levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().item).quantity);
 				Assert.Equal("Gems", levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().scrollVis.nameText.text);
 				Assert.Equal("x50", levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().scrollVis.quantityText.text);
+				// The reward's name shows only in its tooltip, while the reward is held.
+				Assert.False(levelUp.rewardItemsGroup.GetComponentInChildren<Assets.Scripts.Game.Combat.RewardItemPanel>().tooltipTapTarget.tooltipText.gameObject.activeInHierarchy);
 				HeroScreensTests.AssertNoRawKeys(levelUp);
 				Assert.Equal(1, local.AccountVIPLevel);
 				Assert.Equal(gems + 50, local.currency.getCurrency("hard_currency"));
