@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Core_Library.UI_Elements;
+using Assets.Scripts.Game.Combat;
 using GameServer;
 using Messages.guild;
 using UnityEngine;
@@ -64,6 +65,7 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("guild_currency") == coinsBefore + 200, 5f));
 			GuildLevelUpDialogController levelUp = ScreenDirector.Director.DialogsOnStack().OfType<GuildLevelUpDialogController>().First();
 			Assert.Equal(GameDataManager.getLocalizedString("guild_level_up_dialog_message", guild.name, 2), levelUp.NewLevelTextTMP.text);
+			Assert.Contains(levelUp.rewardItemsGroup.GetComponentsInChildren<RewardItemPanel>(), p => p.gameObject.activeInHierarchy);
 			while (ScreenDirector.Director.currentDialog != null)
 			{
 				ScreenDialogController top = ScreenDirector.Director.currentDialog;
