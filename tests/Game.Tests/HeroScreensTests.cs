@@ -563,7 +563,6 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => (row = recipes.scrollView.GetCells()?.Cast<Assets.Scripts.Game.HeroCrafting.HeroCraftingRecipeContentCell>().SingleOrDefault()) != null, 5f), "the recipes are not listed");
 			Assert.Equal("knight_water", row.heroContainer.character.baseXMLName);
 			Assert.Equal(GameDataManager.getLocalizedString("herocrafting_needed_label", GameDataManager.getLocalizedString("heroname_knight_water")), row.openUpHeaderText.text);
-			Assert.True(row.openUpHeaderText.transform.IsChildOf(row.openUpPanel.transform), "the header stands outside the panel of the heroes needed");
 			Assert.True(row.craftHeroButton.gameObject.activeSelf);
 			Assert.False(row.missingHeroesButton.gameObject.activeSelf);
 			GameSession.Click(row.craftHeroButton);
@@ -599,6 +598,11 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency") == soft - recipe.goldCost, 5f));
 			// Without the heroes it needs, the recipe offers no craft, only what is missing.
 			Assert.True(GameSession.RunUntil(() => !row.craftHeroButton.gameObject.activeSelf && row.missingHeroesButton.gameObject.activeSelf, 5f), "the recipe still offers a craft");
+			// Its missing-heroes toggle opens the row's panel of the heroes needed, with its header.
+			Assert.False(row.openUpHeaderText.gameObject.activeInHierarchy);
+			GameSession.Click(row.missingHeroesButton);
+			Assert.True(row.openUpHeaderText.gameObject.activeInHierarchy);
+			Assert.Equal(650, row.GetComponent<UnityEngine.UI.LayoutElement>().preferredHeight);
 
 			GameSession.Click(summon.closeButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey, 5f));
