@@ -1641,7 +1641,7 @@ public static class PITAExtensions
 
 	public static void RecurseBottomUp<T>(this Transform root, Action<Transform, T> enumerator, T enumeratorData)
 	{
-		root.RecurseChildren(enumerator, enumeratorData);
+		root.RecurseChildrenBottomUp(enumerator, enumeratorData);
 		// Children are visited before their parent, so a callback may destroy or detach the node
 		// it is given.
 		enumerator(root, enumeratorData);

@@ -96,7 +96,7 @@ public static partial class RxExtensions{
     ///  an optional user data parameter.
     ///</summary>
     public static void RecurseBottomUp<T>(this Transform root, Action<Transform,T> enumerator, T enumeratorData) {
-        root.RecurseChildren(enumerator,enumeratorData);
+        root.RecurseChildrenBottomUp(enumerator,enumeratorData);
         // Children first, then the root, so the deepest nodes are visited first.
         enumerator(root,enumeratorData);
     }
