@@ -147,14 +147,12 @@ public static class PITAExtensions
 
 		// Only a dot within the last four characters counts as an extension. Example: "a.png" has
 		// length 5 and dot at 1, difference 4, giving "a". "a.jpeg" has difference 5 and is
-		// returned unchanged. With no dot, LastIndexOf is -1 and the difference is length + 1, so
-		// strings shorter than 4 characters lose all but... difference = length+1 < 5 when length
-		// < 4, and Substring(0, -1) throws.
+		// returned unchanged. With no dot, LastIndexOf is -1 and the string is returned as is.
 		int difference = length - startExt;
 
 		// A dot in a directory name near the end of a path also matches, since only the last '.'
 		// is checked.
-		if (difference < 5)
+		if (startExt >= 0 && difference < 5)
 		{
 			result = sourceString.Substring(0, length - difference);
 		}

@@ -29,7 +29,7 @@ public static partial class RxExtensions{
 
     public static string RemoveExtension(this string sourceString){
         // With no dot, dotPosition is -1 and diff is length + 1, so the string is returned as is
-        // unless it is shorter than four characters; in that case all of it is removed.
+        // whatever its length.
         var dotPosition = sourceString.LastIndexOf('.');
         var stringLength = sourceString.Length;
         var result = sourceString;
@@ -37,7 +37,7 @@ public static partial class RxExtensions{
         var diff = stringLength - dotPosition;
         // Only a dot within the last four characters counts as an extension, so "a.png" gives "a"
         // but "a.jpeg" stays unchanged because diff is 5.
-        if (diff < 5){
+        if (dotPosition >= 0 && diff < 5){
             result = sourceString.Substring(0,stringLength - diff);
         }
 
