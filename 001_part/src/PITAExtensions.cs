@@ -281,20 +281,19 @@ public static class PITAExtensions
 	public static bool NullSafeContentsEqual<T>(this T[] array, T[] compareArray)
 	{
 		// Two null arrays are equal through the reference test. A null and an empty array have
-		// equal NullSafeLength, but __ContentsEqualUnchecked then reads lhs.Length and throws if
-		// lhs is null.
+		// equal NullSafeLength and compare equal.
 		return array == compareArray || (array.NullSafeLength() == compareArray.NullSafeLength() && __ContentsEqualUnchecked(array, compareArray));
 	}
 
 	/// <summary>
-	/// Callers must have checked that both arrays have equal length; only lhs.Length bounds the
-	/// loop. Empty arrays compare equal.
+	/// Callers must have checked that both arrays have equal length; only lhs's length bounds the
+	/// loop. Empty or null arrays compare equal.
 	/// </summary>
 	private static bool __ContentsEqualUnchecked<T>(T[] lhs, T[] rhs)
 	{
 		var equal = true;
 
-		for (int i = 0, count = lhs.Length; i < count; ++i)
+		for (int i = 0, count = lhs.NullSafeLength(); i < count; ++i)
 		{
 			// Uses object.Equals, so value types are boxed and user overrides of Equals apply.
 			equal = Equals(lhs[i], rhs[i]);

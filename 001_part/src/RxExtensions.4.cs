@@ -74,7 +74,7 @@ public static partial class RxExtensions{
     /// </summary>
     private static bool __ContentsEqualUnchecked<T>(T[] lhs, T[] rhs){
         var result = true;
-        var length = lhs.Length;
+        var length = lhs.NullSafeLength();
         for(int i = 0; i < length; ++i){
             result = object.Equals(lhs[i],rhs[i]);
             if(!result){
