@@ -519,10 +519,9 @@ public static partial class RxExtensions{
             return false;
         }
 
-        // Duplicates collapse in the set, so [a,a] against [a,b] fails at b, but [a,a,b] against
-        // [a,b,b] passes because the counts match and every item of b is removed once; treat this
-        // as loose set-and-count equality.
-        var tmp = new HashSet<T>();
+        // Each item of b removes one matching entry from a copy of a, so duplicates are counted
+        // and order is ignored; [a,a,b] against [a,b,b] fails at the second b.
+        var tmp = new List<T>();
         foreach (var item in a) {
             tmp.Add(item);
         }
@@ -533,7 +532,7 @@ public static partial class RxExtensions{
             }
         }
 
-        // Every Remove succeeded and the counts match, so the set is always empty here.
+        // Every Remove succeeded and the counts match, so the list is always empty here.
         return tmp.Count == 0;
     }
 
