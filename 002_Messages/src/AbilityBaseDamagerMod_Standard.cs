@@ -26,19 +26,20 @@ public class AbilityBaseDamagerMod_Standard : AbilityBaseDamagerMod
     protected virtual bool ShouldApplyMod(MissionInstance mission, Character attacker, Character target, int hitNumber, AttackPacket packet, AttackRecord attackRecord)
     {
         // calculate additional proc chance from effects
+        var procChance = proc;
         if (mods != null)
         {
             foreach (var effectProcMod in mods)
             {
-                // This adds to the proc field itself, so the bonus builds up across calls on the
-                // same instance. Each mod value is truncated to an integer.
-                proc += (int)effectProcMod.getAppliedMod(mission, attacker, target, attackRecord);
+                // This adds to a local copy of proc, so the bonus applies to this call only.
+                // Each mod value is truncated to an integer.
+                procChance += (int)effectProcMod.getAppliedMod(mission, attacker, target, attackRecord);
             }
         }
 
         // The mod applies only when proc is strictly greater than the roll. A proc of 0 or less
         // never applies.
-        if (proc <= BaseMissionData.rollPercent())
+        if (procChance <= BaseMissionData.rollPercent())
             return false;
 
         if (critCount > 0 &&
