@@ -75,7 +75,7 @@ public class AbilityPassiveEffect_BuffEffect : AbilityPassiveEffect
 			// comes back as if its interval had just started.
 			if (refreshInterval == RefreshInterval.MissionBegin)
 			{
-				missionBegin (mission, seqItem);
+				attachToTargets (mission, seqItem, attackRecord);
 				return true;
 			}
 			if (refreshInterval == RefreshInterval.StageBegin)
