@@ -320,18 +320,18 @@ public class AbilityPassiveEffect_Phoenix : AbilityPassiveEffect_ReactToDeath
 			return;
 		}
 		// Here team is not checked for empty first; an empty or other value leaves characters
-		// null, and the living-count checks then need both limits at -1.
+		// null, and the living-count checks are then skipped.
 		List<Character> characters = null;
 		if (team == "ally")
 			characters = mission.getCharactersFromTeam(_parent.teamType, false, true);
 		else if (team == "enemy")
 			characters = mission.getCharactersFromTeam(MissionInfo.opposingTeam(_parent.teamType), false, true);
-		if (minLivingCount != -1 && characters.Count < minLivingCount)
+		if (characters != null && minLivingCount != -1 && characters.Count < minLivingCount)
 		{
 			if (MissionInstance.verboseAttackDebug) RxLog.Log("  aborting because minLivingCount was " + minLivingCount + " but the checked team has " + characters.Count, RxLog.ReportingMethod.LocalOnly, true, null);
 			return;
 		}
-		if (maxLivingCount != -1 && characters.Count > maxLivingCount)
+		if (characters != null && maxLivingCount != -1 && characters.Count > maxLivingCount)
 		{
 			if (MissionInstance.verboseAttackDebug) RxLog.Log("  aborting because maxLivingCount was " + maxLivingCount + " but the checked team has " + characters.Count, RxLog.ReportingMethod.LocalOnly, true, null);
 			return;
