@@ -89,9 +89,9 @@ public abstract class AbstractChatRoom : IChatRoom
 			shouldAdd &= filterPassed;
 		}
 
-		// Trims before adding, so the count stays at the limit at most. A rejected message still
-		// causes the oldest one to be dropped when the list is full.
-		if (Messages.Count >= MAXIMUM_CHAT_MESSAGES_STORED) // save room for new chat
+		// Trims before adding, so the count stays at the limit at most. A rejected message leaves
+		// the stored messages untrimmed.
+		if (shouldAdd && Messages.Count >= MAXIMUM_CHAT_MESSAGES_STORED) // save room for new chat
 		{
 			Messages.RemoveAt(0);
 		}
@@ -105,9 +105,8 @@ public abstract class AbstractChatRoom : IChatRoom
 		{
 			shouldAdd = true;
 			var value = optionalFilterMessages[opKey];
-			// Optional lists have no size cap. A list made without an init action starts as the
-			// same object as Messages, so it shares the trim and add above and receives the
-			// message twice.
+			// Optional lists have no size cap. A list made without an init action starts as a
+			// copy of Messages.
 			value.messages = value.filter(value.messages, message, out filterPassed);
 			shouldAdd &= filterPassed;
 
@@ -166,7 +165,7 @@ public abstract class AbstractChatRoom : IChatRoom
 			}
 			else
 			{
-				optionalFilterMessage.messages = Messages;
+				optionalFilterMessage.messages = new List<ChatChannelMessage>(Messages);
  
 			}
 			optionalFilterMessages.Add(optionalFilterKey, optionalFilterMessage);
