@@ -50,8 +50,11 @@ public class AccountLevelUpDialogController : ScreenDialogController, IQuestConv
                 sb.Append(bonuses[i]).Append(", ");
             }
 
-            // Assumes at least one bonus exists; an empty list indexes -1 here and throws.
-            sb.Append(bonuses[bonuses.Count - 1]);
+            // Appends the last bonus only when at least one exists; an empty list leaves the text empty.
+            if (bonuses.Count > 0)
+            {
+                sb.Append(bonuses[bonuses.Count - 1]);
+            }
 
             BonusesTextTMP.text = sb.ToString();
         }
