@@ -225,8 +225,8 @@ public class ActionCameraManager : MonoBehaviour
                 toReturn.events.Add(new CameraSequenceEvent_DilateTime(0.2f, 0.1f));
                 toReturn.events.Add(new CameraSequenceEvent_WaitForAnimationEvent("slowEnd"));
                 toReturn.events.Add(new CameraSequenceEvent_DilateTime(0.8f, 0.4f));
-                // This sequence ends at a scale of 0.8, not 1, and has no later step that restores
-                // full speed.
+                // Full speed is restored before reverting to the main camera.
+                toReturn.events.Add(new CameraSequenceEvent_DilateTime(1f, 0.1f));
                 toReturn.events.Add(new CameraSequenceEvent_RevertToMainCam());
                 toReturn.events.Add(new CameraSequenceEvent_AdjustCharacterLayer("Rift", attackerID, targetID, otherTargetsUniqueID));
                 break;
@@ -241,6 +241,7 @@ public class ActionCameraManager : MonoBehaviour
                 // Unlike the plain tutorial sequence, this one waits for "cameraFlip" after the
                 // slow section before reverting.
                 toReturn.events.Add(new CameraSequenceEvent_WaitForAnimationEvent("cameraFlip"));
+                toReturn.events.Add(new CameraSequenceEvent_DilateTime(1f, 0.1f));
                 toReturn.events.Add(new CameraSequenceEvent_RevertToMainCam());
                 toReturn.events.Add(new CameraSequenceEvent_AdjustCharacterLayer("Rift", attackerID, targetID, otherTargetsUniqueID));
                 break;
