@@ -16,8 +16,8 @@ public class AerodromeController : MonoBehaviour {
 	public void OnAerodromeClicked() {
 		var allBats = ClientAccountData.LocalPlayer.getAllBattleships().ToArray();
 		var allBatIds = new System.Collections.Generic.List<RxGukey>();
-		// Takes the first three battleships; a player with fewer than three throws here.
-		for (var char_num = 0; char_num < 3; char_num++) {
+		// Takes up to the first three battleships.
+		for (var char_num = 0; char_num < 3 && char_num < allBats.Length; char_num++) {
 			allBatIds.Add(allBats[char_num].uniqueID);
 		}
 		RxMission_MissionInfo mission = new RxMission_MissionInfo();
