@@ -193,7 +193,7 @@ namespace AssetBundles
 			// assetServerURL must not be null.
 			if (m_AssetBundleManifest != null && BaseDownloadingURL != null && !assetServerURL.Equals(BaseDownloadingURL))
 			{
-				UnloadAssetBundle(m_AssetBundleManifest.name);
+				UnloadAssetBundleInternal(Utility.GetPlatformName(), true);
 				m_AssetBundleManifest = null;
 			}	
 				SetSourceAssetBundleURL(assetServerURL);
@@ -201,7 +201,10 @@ namespace AssetBundles
                 // The stored value is then raised, so each version triggers one wipe.
                 if(cacheResetVersion > LastCacheResetVersion)
                 {
-                    ClearUnityCache();
+                    if (!ClearUnityCache())
+                    {
+                        _userRequestedToClearCache = true;
+                    }
                     LastCacheResetVersion = cacheResetVersion;
                 }
 				// Starts an async synchronized routine to process the asset bundles.
@@ -737,9 +740,9 @@ namespace AssetBundles
                 // Make sure all dependencies are loaded
                 foreach (var dependency in dependencies)
                 {
-                    if (m_DownloadingErrors.TryGetValue(assetBundleName, out error))
+                    if (m_DownloadingErrors.TryGetValue(dependency, out error))
                     {
-                        Log(LogType.Error, "Error loading AssetBundle dependency with name: " + assetBundleName);
+                        Log(LogType.Error, "Error loading AssetBundle dependency with name: " + dependency);
                         return bundle;
                     }
 
