@@ -42,6 +42,7 @@ namespace Assets.Scripts.Core_Library.Screen_Management
         private bool _loadingStarted = false;
         private bool _requiresCanvasOverlay = false;
         private bool _finished;
+        private bool _completionCalled;
 
         public override bool RequiresCanvasOverlay
         {
@@ -113,12 +114,13 @@ namespace Assets.Scripts.Core_Library.Screen_Management
             }
 
             // With no jobs this is true as soon as minimumLoadTime passes. Finishing takes two
-            // frames: the first sets _finished, and every later frame collects garbage and calls
-            // the callback.
+            // frames: the first sets _finished, and the next frame collects garbage and calls
+            // the callback once.
             if (completedJobs == _loadingJobs.Count && timeElapsed >= minimumLoadTime)
             {
-                if (_finished)
+                if (_finished && !_completionCalled)
                 {
+                    _completionCalled = true;
                     System.GC.Collect();
                     if (_onCompletionCallback != null)
                     {
