@@ -243,6 +243,7 @@ using UnityEngine;
                                     // A non-GameObject asset is only logged. There is no callback
                                     // and no dialog.
                                     RxLog.Error("Asset loaded for ScreenKey was null", RxLog.ReportingMethod.LocalAndRemote, false, new Dictionary<string, string>(){{"screenKey", screenKey}});
+                                    recentlyUsedObjects.Remove(screenKey);
                                 }
                             }
                             else
@@ -252,6 +253,7 @@ using UnityEngine;
                                 analytics["screenKey"] = screenKey;
                                 analytics["assetError"] = error;
                                 RxLog.Error("Failed to load screen", RxLog.ReportingMethod.LocalAndRemote, true, analytics);
+                                recentlyUsedObjects.Remove(screenKey);
                                 
                                 // On failure the user sees a retry dialog and the callback is
                                 // never called.
