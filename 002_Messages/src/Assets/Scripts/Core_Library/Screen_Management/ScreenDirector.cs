@@ -580,7 +580,9 @@ namespace Assets.Scripts.Core_Library.Screen_Management {
 			dialogDivider.NullSafeSetActive ( IsDialogDividerVisible );
 			// Places the divider right below the top dialog. For example, with 2 screens and 3
 			// dialogs it gets index 4, so it sits above dialogs 1 and 2 and below dialog 3.
-			dialogDivider.transform.SetSiblingIndex ( DialogDividerSiblingIndex );
+			if ( dialogDivider.NonNull () ) {
+				dialogDivider.transform.SetSiblingIndex ( DialogDividerSiblingIndex );
+			}
 			waitingTapShield.NullSafeSetActive ( IsWaitingShieldActive );
 			// Shield then fader are moved last, so the fader ends up topmost of all.
 			waitingTapShield.transform.SetAsLastSibling ();
