@@ -376,9 +376,10 @@ namespace Assets.Scripts.Core_Library.UI_Elements
 				chatHudButton.gameObject.SetActive(introTutorialsCompleted);
 			}
 
-			// Events are refreshed on the same throttle, so timed buttons appear or expire within
-			// about 2 seconds.
+			// Events and sale icons are refreshed on the same throttle, so timed buttons appear or
+			// expire within about 2 seconds.
 			RefreshEvents();
+			RefreshStoreSaleIcons(now);
 		}
 
 		void OnUpdatedStoryQuestEvent(Game.Quest.UpdatedStoryQuestEvent evt)
