@@ -196,6 +196,40 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 10f), "the dialog did not close");
 		}
 
+		[Fact]
+		public void TheLaunchScreensGuildChatStillShowsItsMessagesWhenItsTabIsTappedAgain()
+		{
+			GuildTests.JoinSuggestedGuild();
+			PlayerState player = GameSession.Server.Player;
+			string mate;
+			lock (player) mate = player.Guild().members.First(m => m.playerID != player.playerGukey).playerID;
+			Matrix.Xmpp.Client.XmppClient guildmate = null;
+			try
+			{
+				// A guildmate says hello in the guild chat.
+				ChatRoom room = CoopChatTests.GuildRoom();
+				guildmate = ChatTests.Enter(room, mate, "Aria");
+				guildmate.Send(new Matrix.Xmpp.Client.Message { Type = Matrix.Xmpp.MessageType.groupchat, To = new Matrix.Jid(room.RoomName), Body = ChatMessage.JSONChatMessageForParams("Hello from Aria", "Aria", mate) });
+
+				// On the launch screen the player taps the chat's guild tab, which shows the hello; tapped again, it still does.
+				CoopRegionsView dungeon = OpenDungeon();
+				GameSession.Click(dungeon.GetComponentInChildren<BaseTempleDifficultySelector>().confirmButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "MissionLaunchCoop2VBoss", 20f), "the launch screen did not open; the screen is " + GameSession.CurrentScreen);
+				ChatCoopDialogController chat = ScreenDirector.Director.currentScreen.GetComponentInChildren<ChatCoopDialogController>();
+				UnityEngine.UI.Button guildTab = chat.GetComponentInChildren<Assets.Scripts.Game.Shared.TabButtonGroup>().tabButtonList[1].GetComponent<UnityEngine.UI.Button>();
+				System.Func<bool> showsHello = () => chat.GetComponentsInChildren<Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentController>(true).Any(v => v.GetCells() != null && v.GetCells().OfType<ChatMessageScrollViewCell>().Any(c => c.gameObject.activeSelf && c.messageText.text.Contains("Hello from Aria")));
+				GameSession.Click(guildTab);
+				Assert.True(GameSession.RunUntil(showsHello, 5f), "the guild's tab does not show the hello");
+				GameSession.Click(guildTab);
+				Assert.True(GameSession.RunUntil(showsHello, 5f), "the guild's tab, tapped again, does not show the hello");
+			}
+			finally
+			{
+				if (guildmate != null) guildmate.Close();
+				LeaveSessionAndGuild(player);
+			}
+		}
+
 		/// <summary>Taps the co-op region's place on the map; the dungeon opens with its first floor chosen.</summary>
 		static CoopRegionsView OpenDungeon()
 		{

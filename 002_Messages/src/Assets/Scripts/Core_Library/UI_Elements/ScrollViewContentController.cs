@@ -265,8 +265,20 @@ namespace Assets.Scripts.Core_Library.UI_Elements
 			}
 		}
 
+		private bool _resumeCellCreationOnEnable;
+
+		private void OnEnable()
+		{
+			if (Application.isPlaying && _resumeCellCreationOnEnable)
+			{
+				_resumeCellCreationOnEnable = false;
+				RecreateAllCells();
+			}
+		}
+
 		private void OnDisable()
 		{
+			_resumeCellCreationOnEnable = _resumeCellCreationOnEnable || _cellCreationCoroutine != null;
 			CancelCellCreationCoroutine();
 			
 			// Disabling stops the build partway, so the saved position is put back now and not at
@@ -324,6 +336,7 @@ namespace Assets.Scripts.Core_Library.UI_Elements
 				if (forceClearOldCells)
 				{
 					ClearCells();
+					CreateCachedCells();
 				}
 				ReconfigureAllCells();
 			}
@@ -615,8 +628,8 @@ namespace Assets.Scripts.Core_Library.UI_Elements
 				int j = 0;
 				int cellsInstantiated = 0;
 				// The per-frame budget counts only new instantiations, so cells taken from the
-				// pool cost nothing. This inner loop stops at cellsInTable, not at the page limit.
-				while (cellsInstantiated < CellsLoadedPerFrame && i + j < cellsInTable)
+				// pool cost nothing. This inner loop stops at the page limit.
+				while (cellsInstantiated < CellsLoadedPerFrame && i + j < limit)
 				{
 					var index = i + j;
 					int instantiatedThisLoop;
