@@ -201,9 +201,11 @@ namespace Assets.Scripts.Game.Battleships
 
         public static Battleship FactoryFromJson(JsonObject json)
         {
-            // Passes an empty base name, which goes through the blueprint table lookup in the
-            // constructor.
-            var bat = new Battleship(string.Empty, 1, 0, false, false, false);
+            // Reads the ship fields from the JSON and builds the ship through the inventory item
+            // path, which returns null when the blueprint table lacks the key.
+            var item = new RxItem_BattleshipItem();
+            PopulateShipItemFieldsFromJSON(item, json);
+            var bat = fromInventoryItem(item);
             return bat;
         }
 
