@@ -120,9 +120,8 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 		// check at screen begin.
 		_expiresFirst = ClientAccountData.LocalPlayer.voucherManager.SortDirection != VoucherManager.VouchersSortDirection.Descending;
 		sortDirectionText.text = (_expiresFirst ? GameDataManager.getLocalizedString("inbox_sorting_direction_expiresFirst") : GameDataManager.getLocalizedString("inbox_sorting_direction_expiresLast"));
-		// Built directly as raw components rather than from Euler angles; the sort arrow flips
-		// between the two values.
-		sortDirectionImage.transform.localRotation = new Quaternion(0f, 0f, _expiresFirst ? 0f : 180f, 0f);
+		// Built from Euler angles around the z axis; the sort arrow flips between the two values.
+		sortDirectionImage.transform.localRotation = Quaternion.Euler(0f, 0f, _expiresFirst ? 0f : 180f);
 		// Rebuild after the manager reverses so the list picks up the new order before cells are
 		// recreated.
 		BuildVouchers();
@@ -143,7 +142,7 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 		}
 		if (sortDirectionImage.NonNull())
 		{
-			sortDirectionImage.transform.localRotation = new Quaternion(0f, 0f, _expiresFirst ? 0f : 180f, 0f);
+			sortDirectionImage.transform.localRotation = Quaternion.Euler(0f, 0f, _expiresFirst ? 0f : 180f);
 		}
 		if (redeemAllButton.NonNull())
 		{

@@ -355,8 +355,8 @@ namespace Assets.Scripts.Game.Battleships
             _sortOptions.SortDirection = direction;
             if (sortDirectionImage != null)
             {
-                // This uses the raw Quaternion constructor, not Euler angles.
-                sortDirectionImage.transform.localRotation = new Quaternion(0.0f, 0.0f, _sortOptions.SortDirection == CharacterChooserScrollViewController.CharacterChooserSortDirection.Ascending ? 0.0f : 180.0f, 0.0f);
+                // This uses Euler angles around the z axis.
+                sortDirectionImage.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, _sortOptions.SortDirection == CharacterChooserScrollViewController.CharacterChooserSortDirection.Ascending ? 0.0f : 180.0f);
             }
         }
 
