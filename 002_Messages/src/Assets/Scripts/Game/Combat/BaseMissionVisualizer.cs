@@ -319,6 +319,7 @@ namespace Assets.Scripts.Game.Combat
 			_playerSpawners.Clear();
 			_airshipSpawners.Clear();
 			_opponentSpawners.Clear();
+			_opponentTowerSpawners.Clear();
 
 			if (bossHUD != null) 
 			{
@@ -911,7 +912,7 @@ namespace Assets.Scripts.Game.Combat
 			{
 				foreach(CharacterSpawnController spawner in _opponentSpawners) 
 				{
-					if(spawner.character.xmlName == msg.spawner.character.attachParent)
+					if(spawner.character != null && spawner.character.xmlName == msg.spawner.character.attachParent)
 					{
 							GameObject locator = spawner.getLocator(msg.spawner.character.attachParentLocator, true);
 							if (locator != null)
