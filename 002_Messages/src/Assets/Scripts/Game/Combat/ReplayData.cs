@@ -84,7 +84,8 @@ namespace Assets.Scripts.Game.Combat
             opponentPlayerID = new RxGukey();
             recordingDate = DateTime.UtcNow;
             groupObjects = new JsonArray();
-            missionInfo = MissionInfo.FactoryFromJson(obj.GetJsonObject("missionInfo"));
+            missionInfoObject = obj.GetJsonObject("missionInfo");
+            missionInfo = MissionInfo.FactoryFromJson(missionInfoObject);
             groupObjects = obj.GetJsonArray("groups");
             // Streamed replays leave allGroups empty; their groups are parsed later by the
             // streaming subclass.
