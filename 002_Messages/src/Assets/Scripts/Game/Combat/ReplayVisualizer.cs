@@ -153,7 +153,7 @@ namespace Assets.Scripts.Game.Combat
 
             if (this.chatHud != null)
             {
-                this.chatHud.gameObject.SetActive(!bossHUD.HasActiveBillboards);
+                this.chatHud.gameObject.SetActive(bossHUD == null || !bossHUD.HasActiveBillboards);
             }
         }
 
