@@ -72,9 +72,13 @@ namespace Assets.Scripts.Game.Combat
                     {
                         if(_replayDataStreamed.QueueStillEnqueing())
                         {
-                            while(!_replayDataStreamed.QueueNonEmpty())
+                            while(!_replayDataStreamed.QueueNonEmpty() && _replayDataStreamed.QueueStillEnqueing())
                             {
                                 yield return null;
+                            }
+                            if(!_replayDataStreamed.QueueNonEmpty())
+                            {
+                                continue;
                             }
                         }
                         else
@@ -93,7 +97,7 @@ namespace Assets.Scripts.Game.Combat
 
                 if (this.chatHud != null)
                 {
-                    this.chatHud.gameObject.SetActive(!bossHUD.HasActiveBillboards);
+                    this.chatHud.gameObject.SetActive(!(bossHUD != null && bossHUD.HasActiveBillboards));
                 }
             }
         }
