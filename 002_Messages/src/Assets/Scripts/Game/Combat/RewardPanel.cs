@@ -142,14 +142,19 @@ namespace Assets.Scripts.Game.Combat
             // Uses the Button on this same object; show fails if that Button is missing.
             _bgButton = GetComponent<Button>();
             // The listener keeps these results, and calling show again adds another listener.
+            bool heroMessageSent = false;
             _bgButton.onClick.AddListener(() =>
             {
                 clickedBG(results, showItemReward);
-                sendHeroLevelUpMessage(results);
+                if(!heroMessageSent)
+                {
+                    heroMessageSent = true;
+                    sendHeroLevelUpMessage(results);
+                }
             });
 
             // Gold is shown only when the award is above zero; otherwise the text is cleared.
-            if(results.rewards.currencyAwarded != null && results.rewards.currencyAwarded.Count > 0)
+            if(results.rewards != null && results.rewards.currencyAwarded != null && results.rewards.currencyAwarded.Count > 0)
             {
                 var awardedCurrency = AccountCurrencyData.fromRxNetSerializable(results.rewards.currencyAwarded);
 
@@ -177,12 +182,12 @@ namespace Assets.Scripts.Game.Combat
                 {
                     characterRewardPanels[i].characterPortrait.GetComponent<LongPressEventTrigger>().onShortPress.AddListener(() =>
                     {
-                        clickedBG(results);
+                        clickedBG(results, showItemReward);
                     });
                 }
 
                 int i2 = 0;
-                if(results.rewards.heroXPReward > 0)
+                if(results.rewards != null && results.rewards.heroXPReward > 0)
                 {
                     foreach(var hero in results.rewards.updatedHeroes)
                     {
