@@ -50,9 +50,8 @@ namespace Assets.Scripts.Game.EquipmentManagement
 							this.characterTextTMP.gameObject.SetActive(true);
 							this.characterTextTMP.text = GameDataManager.getLocalizedString(csvdataRow.GetStringWithDefault("className", string.Empty), new object[0]);
 						}
+						this.SetAbility(csvdataRow.GetStringWithDefault("heroKey", string.Empty));
 					}
-					// This runs even when no row matched, so csvdataRow can be null here.
-					this.SetAbility(csvdataRow.GetStringWithDefault("heroKey", string.Empty));
 				}
 				else
 				{
