@@ -100,8 +100,8 @@ namespace Assets.Scripts.Game.EquipmentManagement
 				new RxEquipment_UpgradeEquipmentRequest() { equipmentID = item.uniqueID },
 				(bool success, RxEquipment_UpgradeEquipmentResponse response) =>
 				{
-					// When success is false, response may not be usable, so the else branch relies
-					// on it being non-null.
+					// When success is false, response may not be usable, so the else branch checks
+					// it for null.
 					if (success && response.success) {
 						// save upgrade action succeeded, update UI flow
 						this.SetItem(item);
@@ -113,7 +113,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
 						}
 						EventManager.fire(new RefreshEquipmentScreenEvent());
 					} else {
-						RxLog.Error("** Failed to upgrade item: " + item.name + "  reason = " + response.failReasonStr);
+						RxLog.Error("** Failed to upgrade item: " + item.name + "  reason = " + (response != null ? response.failReasonStr : "no response"));
 					}
 				});
 		}

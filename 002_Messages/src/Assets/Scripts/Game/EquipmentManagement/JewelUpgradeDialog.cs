@@ -110,7 +110,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
                 }
                 else
                 {
-                    RxLog.Error("** Failed to upgrade jewel: " + this.jewel.name + "  reason = " + response.failReasonStr);
+                    RxLog.Error("** Failed to upgrade jewel: " + this.jewel.name + "  reason = " + (response != null ? response.failReasonStr : "no response"));
                 }
             }));
         }
