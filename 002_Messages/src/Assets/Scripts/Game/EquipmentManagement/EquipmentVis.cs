@@ -113,6 +113,14 @@ namespace Assets.Scripts.Game.EquipmentManagement
 					this.setBonusTextTMP.text = string.Empty;
 				}
 
+				if (abilityNameTextTMP != null) {
+					abilityNameTextTMP.text = string.Empty;
+				}
+
+				if (this.equipmentImage != null) {
+					this.equipmentImage.sprite = null;
+				}
+
 				if (this.jewels.NonNull() == true) {
 					for (int i = 0; i < this.jewels.Count; i++) {
 						if (this.jewels [i] != null && this.jewels [i].gameObject != null) {

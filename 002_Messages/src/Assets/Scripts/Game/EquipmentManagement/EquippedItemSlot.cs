@@ -72,8 +72,8 @@ namespace Assets.Scripts.Game.EquipmentManagement
 
 			if (_currentEquipment == null)
 			{
-				// Empty slot falls back to "itemGeneric_" plus the slot type string; this
-				// overrides nothing set by the base for null.
+				// Empty slot falls back to "itemGeneric_" plus the slot type string, in place of
+				// the image the base cleared for null.
 				this.equipmentImage.SafeSetSpriteAsync("ui-equipment", "itemGeneric_" + slotType.convertToString());
 
 				if (getInfoButton != null)
