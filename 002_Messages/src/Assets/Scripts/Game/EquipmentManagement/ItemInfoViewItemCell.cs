@@ -74,10 +74,13 @@ namespace Assets.Scripts.Game.EquipmentManagement {
             else { 
                 if(equipButton != null) {
                     equipButton.gameObject.SetActive(true);
-                    // Only artifacts are locked to an archetype; for other items interactable is
-                    // left as it was, so a cell reused after an artifact keeps its previous value.
+                    // Only artifacts are locked to an archetype; other items are always
+                    // interactable, so a cell reused after an artifact does not keep its previous value.
                     if(equipment != null && !equipment.artifactKey.IsNullOrEmpty()) {
                         equipButton.interactable = (equipment.GetRequiredArchetype() == c.archetype);
+                    }
+                    else {
+                        equipButton.interactable = true;
                     }
                 }
 
@@ -232,7 +235,7 @@ namespace Assets.Scripts.Game.EquipmentManagement {
                                         else {
                                             // This branch also runs when no reply arrived, so
                                             // response may be unusable here.
-                                            RxLog.Error("** equip equipment error: " + response.failReasonStr);
+                                            RxLog.Error("** equip equipment error: " + (response != null ? response.failReasonStr : "timed out"));
 
                                             if (TutorialManager.Instance.ScriptIsActive())
                                             {
@@ -262,7 +265,7 @@ namespace Assets.Scripts.Game.EquipmentManagement {
                                                         TutorialManager.Instance.CountItemEquips();
                                                     }
                                                     else {
-                                                        RxLog.Error("** equip equipment error: " + response2.failReasonStr);
+                                                        RxLog.Error("** equip equipment error: " + (response2 != null ? response2.failReasonStr : "timed out"));
 
                                                         if (TutorialManager.Instance.ScriptIsActive())
                                                         {
@@ -273,7 +276,7 @@ namespace Assets.Scripts.Game.EquipmentManagement {
                                             );
                                         }
                                         else {
-                                            RxLog.Error("** equip equipment error: " + response1.failReasonStr);
+                                            RxLog.Error("** equip equipment error: " + (response1 != null ? response1.failReasonStr : "timed out"));
                                         }
                                     } )
                                 );
@@ -399,7 +402,7 @@ namespace Assets.Scripts.Game.EquipmentManagement {
                         else {
                             // Any missed reply lands here too; response may not be usable in that
                             // case.
-                            RxLog.Error("** Failed to upgrade item: " + equipmentVis.GetEquipment().name + "  reason = " + response.failReasonStr);
+                            RxLog.Error("** Failed to upgrade item: " + equipmentVis.GetEquipment().name + "  reason = " + (response != null ? response.failReasonStr : "timed out"));
                             BasicDialogPresenter.PresentBasicConnectionErrorDialog();
                         }
                     })

@@ -261,7 +261,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
                     }
                     else
                     {
-                        RxLog.Error("** Failed to upgrade jewel: " + jewel.name + "  reason = " + response.failReasonStr);
+                        RxLog.Error("** Failed to upgrade jewel: " + jewel.name + "  reason = " + (response != null ? response.failReasonStr : "timed out"));
                         // A failed reply and a timeout both take this path; on a timeout response
                         // may carry no useful data.
                         BasicDialogPresenter.PresentBasicConnectionErrorDialog();
