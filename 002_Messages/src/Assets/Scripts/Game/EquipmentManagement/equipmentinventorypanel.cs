@@ -110,6 +110,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
 
             //  Setup the sort style dropdown
             sortStyleDropdown.value = sortOptions.GetInt("sort");
+            setSortStyle(sortOptions.GetInt("sort"));
             sortStyleDropdown.onValueChanged.AddListener((int i) =>
             {
                 setSortStyle(i);
