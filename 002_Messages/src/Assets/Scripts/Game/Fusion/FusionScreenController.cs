@@ -1767,7 +1767,7 @@ namespace Assets.Scripts.Game.Fusion
         }
 
         /// <summary>
-        /// Always prices with train offers, even in Ranking. With no material it does nothing,
+        /// Prices with train offers in Training and the rank-up offer in Ranking. With no material it does nothing,
         /// which matches the button being disabled then.
         /// </summary>
         private void OnUndeadTrainingButtonClicked()
@@ -1780,7 +1780,7 @@ namespace Assets.Scripts.Game.Fusion
                 Character materialHero = _powerupContainers[i].character;
                 if (materialHero != null)
                 {
-                    string fuseOfferID = Character.GetTrainOfferID(currentTargetCharacter, materialHero);
+                    string fuseOfferID = _state == State.Training ? Character.GetTrainOfferID(currentTargetCharacter, materialHero) : Character.GetRankupOfferID(currentTargetCharacter.rank);
                     Messages.store.RxStore_OfferItem fuseOffer = ClientAccountData.LocalPlayer.storeManager.GetStoreOfferForOfferID(fuseOfferID);
                     string tempCurrency = fuseOffer.price.currencyPairs[0].currencyKey;
                     if (currencyKey != tempCurrency && currencyKey.NonNull())
