@@ -328,6 +328,26 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void ANeutralNodeShowsItsPoolEnemiesWithTheStarsAndRankOfItsLevel()
+		{
+			OpenWar();
+			List<RxGuildWar_Node> nodes = ServerWar().war.territories.Single(t => t.territoryID == "center").nodes;
+			RxGuildWar_Node node = nodes.Last(n => n.controllingGuildID == default(RxGukey));
+			int stars = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.nodeLevelsData[node.nodeLevel], "enemyStars", 1);
+			int rank = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.nodeLevelsData[node.nodeLevel], "enemyRank", 1);
+
+			// The node's mission draws its enemies from its pool, whose tag gives them the stars and rank of the node's level.
+			GuildWarTerritoryDialog territory = OpenTerritory("center");
+			GuildWarNodeContentCell cell = NodeCells(territory)[nodes.IndexOf(node)];
+			Assert.True(GameSession.RunUntil(() => cell.characterPortraits[0].gameObject.activeSelf, 10f), "the node's enemies did not show");
+			List<Character> enemies = cell.characterPortraits.Where(p => p.gameObject.activeSelf).Select(p => p.character).ToList();
+			Assert.Equal(3, enemies.Count);
+			Assert.All(enemies, e => Assert.Equal(stars, e.stars));
+			Assert.All(enemies, e => Assert.Equal(rank, e.rank));
+			CloseWar();
+		}
+
 		/// <summary>The war screen's toasts.</summary>
 		static List<Assets.Scripts.Core_Library.UI_Elements.ScrollViewContentCell> Toasts(GuildWarScreenController screen)
 		{

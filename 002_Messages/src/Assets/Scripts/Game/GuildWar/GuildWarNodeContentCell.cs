@@ -269,7 +269,6 @@ namespace Assets.Scripts.Game.GuildWar {
             int rank = 1;
             if (!missionXML.Pool.IsNull()) {
                 tag = missionXML.Pool.Tag;
-            } else {
                 stars = missionXML.Pool.Stars;
                 level = missionXML.Pool.Level;
                 rank = missionXML.Pool.Rank;
@@ -294,16 +293,11 @@ namespace Assets.Scripts.Game.GuildWar {
                         rawTag = tag;
                     }
                     if (rawTag != string.Empty) {
-                        // The first out argument's value is overwritten by the third, since both
-                        // go to rRank.
-                        MissionInfo.getStarsLevelFromTag(nodeLevel, rawTag, out rRank, out rLevel, out rRank);
+                        // A tag replaces the pool's stars, level and rank with values scaled to
+                        // the node's level.
+                        MissionInfo.getStarsLevelFromTag(nodeLevel, rawTag, out rStars, out rLevel, out rRank);
                     }
-                    character = Character.factoryBaseCharacterWithLevel(baseCharacterNames[poolEnemyIndex++] + "_" + factorNames[rawEnemyIndex++], rRank, rLevel, raw.Ascended, rRank);
-                    if (character == null) {
-                        // The cursors have already moved forward, so a skipped enemy still uses up
-                        // its pool entries.
-                        continue;// safegaurd to prevent game crash
-                    }
+                    character = Character.factoryBaseCharacterWithLevel(baseCharacterNames[poolEnemyIndex++] + "_" + factorNames[rawEnemyIndex++], rStars, rLevel, raw.Ascended, rRank);
                     // Wrap both cursors so the weighted lists repeat when there are more pool
                     // enemies than entries.
                     if (poolEnemyIndex >= baseCharacterNames.Count) {
@@ -311,6 +305,11 @@ namespace Assets.Scripts.Game.GuildWar {
                     }
                     if (rawEnemyIndex >= factorNames.Count) {
                         rawEnemyIndex = 0;
+                    }
+                    if (character == null) {
+                        // The cursors have already moved forward, so a skipped enemy still uses up
+                        // its pool entries.
+                        continue;// safegaurd to prevent game crash
                     }
                 } else {//Enemy is a manually entered enemy
                     rStars = raw.Stars;
