@@ -117,9 +117,12 @@ namespace Assets.Scripts.Game.HeroCrafting
 					//pre-fill out the dictionary with the values we're looking for
 					foreach( Character nestedHero in recipeHero.requiredHeroData)
 					{	
-						// Add throws if a nested recipe lists the same base hero twice.
-						foundBaseHeroNames.Add(nestedHero.baseXMLName, false);
-						numNeededHeroes += 1;
+						// A base hero listed twice in a nested recipe is only counted once.
+						if(!foundBaseHeroNames.ContainsKey(nestedHero.baseXMLName))
+						{
+							foundBaseHeroNames.Add(nestedHero.baseXMLName, false);
+							numNeededHeroes += 1;
+						}
 					}
 				}
 				
