@@ -280,9 +280,8 @@ namespace Assets.Scripts.Game.MissionLaunch
 			int 	poolLevel = 1;
 			int		poolRank = 1;
 
-			if(!this._missionXML.Pool.IsNull())
+			if(!this._missionXML.Pool.IsNull()) {
 				poolTag = this._missionXML.Pool.Tag;
-			else {
 				poolStars = this._missionXML.Pool.Stars;
 				poolLevel = this._missionXML.Pool.Level;
 				poolRank = this._missionXML.Pool.Rank;
