@@ -32,6 +32,8 @@ namespace Assets.Scripts.Game.Quest
         private string currentAnimLeftID = null;
         private QuestConvoCharacter currentCharRight = null;
         private string currentAnimRightID = null;
+        private int loadLeftRequest = 0;
+        private int loadRightRequest = 0;
         private string currentConvoPostClickEvent;
         private string nextConvoID;
 
@@ -324,6 +326,7 @@ namespace Assets.Scripts.Game.Quest
 
         private IEnumerator LoadLeftCharacter(string prefabName, IDictionary<string, object> convoRow)
         {
+            int request = ++loadLeftRequest;
             // if we have a character already but it's not the correct one for this convo, kill it and remove the assetbundle
             if (currentCharLeft != null && currentCharLeft.characterName != prefabName)
             {
@@ -347,6 +350,13 @@ namespace Assets.Scripts.Game.Quest
                 // was the load sucessful??
                 if (loadOperation == null)
                 {
+                    yield break;
+                }
+
+                // a newer request for this side has started; release this load and let that one place the character
+                if (request != loadLeftRequest)
+                {
+                    AssetBundleManager.UnloadAssetBundle(QuestConvoDialogController.assetBundlePrefix + prefabName);
                     yield break;
                 }
 
@@ -385,6 +395,7 @@ namespace Assets.Scripts.Game.Quest
 
         private IEnumerator LoadRightCharacter(string prefabName, IDictionary<string, object> convoRow)
         {
+            int request = ++loadRightRequest;
             // if we have a character already but it's not the correct one for this convo, kill it and remove the assetbundle
             if (currentCharRight != null && currentCharRight.characterName != prefabName)
             {
@@ -408,6 +419,13 @@ namespace Assets.Scripts.Game.Quest
                 // was the load sucessful??
                 if (loadOperation == null)
                 {
+                    yield break;
+                }
+
+                // a newer request for this side has started; release this load and let that one place the character
+                if (request != loadRightRequest)
+                {
+                    AssetBundleManager.UnloadAssetBundle(QuestConvoDialogController.assetBundlePrefix + prefabName);
                     yield break;
                 }
 
