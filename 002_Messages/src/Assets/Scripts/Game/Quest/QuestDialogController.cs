@@ -741,6 +741,7 @@ namespace Assets.Scripts.Game.Quest
 			// Nothing here changes when the player has no current currency festival.
 			if (!ClientAccountData.LocalPlayer.festivalManager.currentCurrencyFestivalKey.IsNullOrEmpty())
 			{
+				if (GameDataManager.festivalsData.ContainsKey(ClientAccountData.LocalPlayer.festivalManager.currentCurrencyFestivalKey))
 				{
 					var row = GameDataManager.festivalsData[ClientAccountData.LocalPlayer.festivalManager.currentCurrencyFestivalKey];
 				
