@@ -40,8 +40,8 @@ namespace Assets.Scripts.Game.Quest
 
                 // Checked before quest type, so a rewarded main quest still sorts after an
                 // unrewarded side quest.
-                if (icon1.questState == QuestInstanceState.Rewarded) return 8888;
-                if (icon2.questState == QuestInstanceState.Rewarded) return -8888;
+                if (icon1.questState == QuestInstanceState.Rewarded && icon2.questState != QuestInstanceState.Rewarded) return 8888;
+                if (icon2.questState == QuestInstanceState.Rewarded && icon1.questState != QuestInstanceState.Rewarded) return -8888;
 
                 // Only the exact "main"/"side" pair is ranked; any other type string falls through
                 // to the state checks.
