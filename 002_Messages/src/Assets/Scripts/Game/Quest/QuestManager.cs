@@ -130,10 +130,15 @@ namespace Assets.Scripts.Game.Quest
                         EventManager.fire( new UpdatedStoryQuestEvent( questInstances[questInstMsg.questKey] ) );
                     }
                 }
-                // Unlike the active loop, these two loops do not check the key, so a key unknown
-                // to the client throws KeyNotFoundException here.
+                // These two loops skip a key unknown to the client, logging a warning.
                 foreach (var questKey in _initializationStatusMessage.completedInstances)
                 {
+                    if (!(questDefinitions.ContainsKey(questKey) && questInstances.ContainsKey(questKey)))
+                    {
+                        RxLog.Warning("Missing completed quest data for quest " + questKey, RxLog.ReportingMethod.LocalOnly);
+                        continue;
+                    }
+
                     // A finished quest is shown with its objective count at the full quantity.
                     questInstances[questKey].objectiveCount = questInstances[questKey].questInfo.questQuantity;
                     questInstances[questKey].state = QuestInstanceState.Completed;
@@ -144,6 +149,12 @@ namespace Assets.Scripts.Game.Quest
                 }
                 foreach (var questKey in _initializationStatusMessage.rewardedInstances)
                 {
+                    if (!(questDefinitions.ContainsKey(questKey) && questInstances.ContainsKey(questKey)))
+                    {
+                        RxLog.Warning("Missing rewarded quest data for quest " + questKey, RxLog.ReportingMethod.LocalOnly);
+                        continue;
+                    }
+
                     questInstances[questKey].objectiveCount = questInstances[questKey].questInfo.questQuantity;
                     questInstances[questKey].state = QuestInstanceState.Rewarded;
 
