@@ -166,6 +166,10 @@ namespace Assets.Scripts.Game.Quest
 
                     ClientAccountData.LocalPlayer.questManager.ClaimQuestRewards(questInstance,
                         ((instance, rewards) => {
+                            if (rewards == null)
+                            {
+                                return;
+                            }
                             var rewardCount = rewards.equipmentRewards.Count + rewards.jewelRewards.Count +
                                       rewards.heroRewards.Count + rewards.currencyAwarded.Count + rewards.updatedHeroes.Count;
 
