@@ -131,6 +131,7 @@ namespace Assets.Scripts.Game.Raid
                     _raidTask.endRaidDelegate -= OnEndRaid;
                 }
                 _raidTask = _raidTasks[index];
+                _lastSegment = _raidTask.GetCurrentSegment();
                 SetUpHeros(_raidTask, _raidTask.IsComplete());
                 SetupTitle(_raidTask);
                 _raidTask.endRaidDelegate += OnEndRaid;
