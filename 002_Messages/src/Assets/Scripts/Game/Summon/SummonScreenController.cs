@@ -711,8 +711,8 @@ namespace Assets.Scripts.Game.Summon
         /// <summary>
         /// This handles the case where the player lacks the price. If the first currency is short
         /// and a second pair exists and is also short, it names the second item. If only the first
-        /// is short, it opens the store for that currency. If the first is covered, it assumes the
-        /// second pair exists and names it.
+        /// is short, it opens the store for that currency. If the first is covered, it names the
+        /// second pair, or opens the store for the first currency when there is no second pair.
         /// </summary>
         private void OnUndeadSummonButtonClicked()
         {
@@ -746,13 +746,19 @@ namespace Assets.Scripts.Game.Summon
                 }
                 else
                 {
-                    // This branch indexes currencyPairs[1] without a count check, so an offer with
-                    // a single pair throws here.
-                    string currencyKey2 = offer.price.currencyPairs[1].currencyKey;
-                    string currencyTitlePluralLocid = GameDataManager.currencyData[currencyKey2].GetStringWithDefault("titlePlural");
-                    string currencyTitlePluralLocalized = GameDataManager.getLocalizedString(currencyTitlePluralLocid);
-                    
-                    BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("summon_error_insufficient_items_title"), GameDataManager.getLocalizedString("summon_error_insufficient_items_message", currencyTitlePluralLocalized));
+                    // An offer with a single pair opens the store for its only currency.
+                    if (offer.price.currencyPairs.Count > 1)
+                    {
+                        string currencyKey2 = offer.price.currencyPairs[1].currencyKey;
+                        string currencyTitlePluralLocid = GameDataManager.currencyData[currencyKey2].GetStringWithDefault("titlePlural");
+                        string currencyTitlePluralLocalized = GameDataManager.getLocalizedString(currencyTitlePluralLocid);
+                        
+                        BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("summon_error_insufficient_items_title"), GameDataManager.getLocalizedString("summon_error_insufficient_items_message", currencyTitlePluralLocalized));
+                    }
+                    else
+                    {
+                        StorePresenter.PresentStoreContextualDialogForCurrencyID("StoreContextual", currencyKey);
+                    }
                 }
             }
         }
