@@ -73,10 +73,13 @@ namespace Assets.Scripts.Game.Tournament
 
 				if (success){
 					TournamentRewardTable tourRewardTable = ClientAccountData.LocalPlayer.tournamentManager.GetActiveTournamentRewardTable();
-					// Unlike the unplayed branch, there is no null check on the reward table here,
-					// so a won battle needs an active table.
-					List<RewardItem> rewards = tourRewardTable.getRewardByIndex(battle.rewardInd).rewardItems;
-					this.rewardItemVis.SetRewardByKey (rewards[0].rewardItemKey, ItemManager.GetItemStarLevel(rewards[0].rewardItemKey), rewards[0].quantity, null);
+					// As in the unplayed branch, the reward is only shown when an active table exists.
+					if (tourRewardTable != null) {
+						List<RewardItem> rewards = tourRewardTable.getRewardByIndex(battle.rewardInd).rewardItems;
+						this.rewardItemVis.SetRewardByKey (rewards[0].rewardItemKey, ItemManager.GetItemStarLevel(rewards[0].rewardItemKey), rewards[0].quantity, null);
+					} else {
+						this.rewardItemVis.NullSafeSetActive(false);
+					}
 
 				} else {
 					this.rewardItemVis.NullSafeSetActive(false);
