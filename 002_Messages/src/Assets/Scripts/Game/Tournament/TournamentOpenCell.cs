@@ -62,7 +62,7 @@ namespace Assets.Scripts.Game.Tournament
             // The state is reset here, then SatisfyAccountLevels may set Unavailable, and the
             // active-run checks that follow can override that.
             state = TournamentState.Available;
-            
+            lockMsg.text = string.Empty;
 
             //show unavailable if account level is off
             SatisfyAccountLevels();
