@@ -1312,6 +1312,8 @@ namespace Assets.Scripts.Game.Tutorial
                                 GameObject uiElementObjCopy = GameObject.Instantiate(elementToFind) as GameObject;
                                 tutorialInst.uiElementClone = uiElementObjCopy;
                                 tutorialInst.uiElementCloneOriginal = elementToFind;
+                                tutorialInst.uiElementCloneOriginalAlpha = -1f;
+                                tutorialInst.uiElementCloneOriginalCanvasGroupWasAdded = false;
 
                                 CharacterPortraitContainer originalHeroPort = elementToFind.GetComponent<CharacterPortraitContainer>();
                                 CharacterPortraitContainer copyHeroPort = uiElementObjCopy.GetComponent<CharacterPortraitContainer>();
@@ -1481,11 +1483,12 @@ namespace Assets.Scripts.Game.Tutorial
                         // highlighting a UI element sometimes means that, once the highlight clears,
                         // you're supposed to be able to interact with the element to move the tutorial forward (open UI, tap button).
                         // in this case, we make the actual element invisible until the tutorial step is over.
-                        if (string.IsNullOrEmpty(highlightCmd.hideTargetStr) == false ||
+                        if (tutorialInst.uiElementCloneOriginal != null &&
+                            (string.IsNullOrEmpty(highlightCmd.hideTargetStr) == false ||
                             (highlightCmd.showSpotlight &&
                              highlightCmd.hideCondition == TutorialCommand_HighlightUIElement.HideConditionType.ElementClick &&
                              tutorialInst.uiElementCloneOriginal != null &&
-                             string.IsNullOrEmpty(highlightCmd.trackPositionStr)))  // don't hide msn on victory/defeat -- we need to see results, not cover them up
+                             string.IsNullOrEmpty(highlightCmd.trackPositionStr))))  // don't hide msn on victory/defeat -- we need to see results, not cover them up
                         {
                             // The original is hidden by alpha, not by deactivating it, so it keeps
                             // its layout and its data for the clone's forwarded click. The old
@@ -2863,9 +2866,9 @@ namespace Assets.Scripts.Game.Tutorial
                 }
 
                 // Restores the alpha saved when the highlight hid the original; if no hide
-                // happened, this is the value that field last held.
+                // happened, the alpha is left as it is.
                 CanvasGroup cg = instance.uiElementCloneOriginal.GetComponent<CanvasGroup>();
-                if (cg != null)
+                if (cg != null && instance.uiElementCloneOriginalAlpha >= 0)
                 {
                     cg.alpha = instance.uiElementCloneOriginalAlpha;
                 }
