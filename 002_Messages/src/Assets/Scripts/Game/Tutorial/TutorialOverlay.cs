@@ -72,8 +72,9 @@ namespace Assets.Scripts.Game.Tutorial {
 			arrowInstances.Clear();
 			spotlightGrid.gameObject.transform.position = new Vector2 (0.0f, 0.0f);
 			spotlightGrid.gameObject.SetActive(false);
-			// Clears the blocker flag but leaves tempHideBlockerCount as it is.
+			// Clears the blocker flag and any pending temp hides.
 			inputBlockerActive = false;
+			tempHideBlockerCount = 0;
 			// Restores full opacity in case ShowInputBlocker(true) made the grid invisible.
 			CanvasGroup spotlightCanvasGroup = spotlightGrid.gameObject.GetComponent<CanvasGroup>();
 			if (spotlightCanvasGroup != null) {
@@ -512,13 +513,14 @@ namespace Assets.Scripts.Game.Tutorial {
 		}
 		
 		/// <summary>
-		/// Does nothing once the blocker has been hidden, so a late unhide cannot re-show it.
+		/// Re-shows the blocker only while it is active, so a late unhide after HideInputBlocker
+		/// cannot re-show it.
 		/// </summary>
 		public void TempUnHideInputBlocker() {
+			if (tempHideBlockerCount > 0) {
+				tempHideBlockerCount --;
+			}
 			if (inputBlockerActive) {
-				if (tempHideBlockerCount > 0) {
-					tempHideBlockerCount --;
-				}
 				if (tempHideBlockerCount == 0) {
 					spotlightGrid.gameObject.SetActive (true);
 				}
