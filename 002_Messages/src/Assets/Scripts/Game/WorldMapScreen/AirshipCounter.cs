@@ -23,6 +23,8 @@ namespace Assets.Scripts.Game.WorldMapScreen
 		/// </summary>
 		private DateTime                _lastRefreshTime            = TimeTools.javaStartDate;
 		
+		private bool                    _labelWritten               = false;
+		
 		// Use this for initialization
 		private void Start()
 		{
@@ -60,11 +62,12 @@ namespace Assets.Scripts.Game.WorldMapScreen
                     // elsewhere still shows as free here.
                     freeCount = totalCount-busy;
 
-					if ((oldFreeCount != freeCount) || (oldTotalCount != totalCount))
+					if (!_labelWritten || (oldFreeCount != freeCount) || (oldTotalCount != totalCount))
                     {
                         if (labelTextTMP != null)
                         {
                             labelTextTMP.text = GameDataManager.getLocalizedString("airships_counter_text", freeCount, totalCount);
+                            _labelWritten = true;
                         }
                     }
                 }
