@@ -545,8 +545,8 @@ namespace Assets.Scripts.Logic
 		{
 			RxAccount_SetRepresentativeHeroRequest rxAccount_SetRepresentativeHeroRequest = new RxAccount_SetRepresentativeHeroRequest();
 			rxAccount_SetRepresentativeHeroRequest.heroID = hero.uniqueID.ToString();
-			// The callback runs on success and failure with the transport flag, so it gets true
-			// even when the server rejected the change; on timeout it is not called at all.
+			// The callback runs on success and failure with the server's result flag, so it gets
+			// false when the server rejected the change; on timeout it is not called at all.
 			CommsManager.Instance.RequestServerResponse(rxAccount_SetRepresentativeHeroRequest, delegate(bool success, RxAccount_SetRepresentativeHeroResponse response)
 			{
 				if (success)
@@ -563,7 +563,7 @@ namespace Assets.Scripts.Logic
 					}
 					if (callback.NonNull())
 					{
-						callback(success);
+						callback(response.success);
 					}
 				}
 				else
