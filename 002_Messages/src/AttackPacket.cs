@@ -86,6 +86,8 @@ public class AttackPacket
         effectData2 = 0;
         effectStr2 = "";
         actualProcChance = 0;
+        effectForceCrit = false;
+        effectCaresAboutDisenchant = false;
         isCritical = false;
         isSuperCritical = false;
         isWeak = false;
