@@ -67,7 +67,13 @@ public class AttackRecord
 
 		foreach (var entry in heroEntries.Values)
 		{
-				ret += entry.effectEntries.Count;
+				foreach (var effect in entry.effectEntries)
+				{
+					if (effect.rolled < effect.baseProcChance)
+					{
+						ret++;
+					}
+				}
 		}
 
 		return ret;
