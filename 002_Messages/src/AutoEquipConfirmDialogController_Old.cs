@@ -251,8 +251,8 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
 
 
 	/// <summary>
-	/// Builds one equip record per slot unless the slot is Cancel or the proposed item is already
-	/// the one worn.
+	/// Builds one equip record per slot unless the slot has no proposed item, is Cancel, or the
+	/// proposed item is already the one worn.
 	/// </summary>
 	private void DoEquip()
 	{
@@ -270,7 +270,7 @@ public class AutoEquipConfirmDialogController_Old : ScreenDialogController {
 					continue;
 				}
 
-				if (_proposedEquipmentIDs.ContainsKey(slot) && _currentEquipmentIDs.ContainsKey(slot) && _proposedEquipmentIDs[slot] == _currentEquipmentIDs[slot]) {
+				if (!_proposedEquipmentIDs.ContainsKey(slot) || (_currentEquipmentIDs.ContainsKey(slot) && _proposedEquipmentIDs[slot] == _currentEquipmentIDs[slot])) {
                     continue;
                 }
 

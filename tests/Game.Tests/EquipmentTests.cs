@@ -187,6 +187,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ConfirmingTheEquipmentScreensAutoEquipProposalWithItsPiecesKeptBackPassesOverTheSlotsWithNoProposal()
+		{
+			BarracksScreenController barracks = HeroTests.OpenBarracks();
+			HeroTests.ShowHero(barracks, c => c.uniqueID.ToString() == GearHero);
+			EquipmentDialogControllerV2 screen = HeroTests.OpenSlot(barracks, RxEquipment_SlotType.weapon);
+			RxItem_HeroItem serverHero = GameSession.Server.Player.Hero(new RxGukey(GearHero));
+			string worn = string.Join(",", serverHero.equippedSlots.Select(s => s.itemID));
+			GameSession.Click(screen.transform.Find("AutoEquipButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is AutoEquipConfirmDialogController_Old, 10f), "the auto-equip proposal did not show");
+			AutoEquipConfirmDialogController_Old proposal = (AutoEquipConfirmDialogController_Old)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+
+			// The player keeps back each proposed piece; the slots the server proposes nothing for (the crown
+			// at least) keep their default action, and the confirm passes over them: nothing is sent.
+			foreach (AutoEquipConfirmItemCell_Old cell in proposal.proposedEquipment.Where(c => c.GetEquipment() != null))
+			{
+				GameSession.Click(cell.cancelButton);
+			}
+			var errors = DebugTests.ErrorsLoggedDuring(() =>
+			{
+				GameSession.Click(proposal.confirmButton);
+				EngineLoop.Frame();
+			});
+			Assert.Empty(errors);
+			Assert.Same(proposal, ScreenDirector.Director.currentDialog);
+			Assert.Equal(worn, string.Join(",", serverHero.equippedSlots.Select(s => s.itemID)));
+			GameSession.Click(proposal.transform.Find("CloseButton").GetComponent<Button>());
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+			HeroTests.Back(screen);
+			HeroTests.Back(barracks);
+		}
+
+		[Fact]
 		public void TheEquipmentSummonsDustButtonSellsTheSummonedPieceForItsPrice()
 		{
 			GameSession.Start();
