@@ -62,9 +62,8 @@ public class AutoUpgradeJewelItemCell : ScrollViewContentCell
 			{
 				long upgradeCost = GameDataManager.getUpgradeCostForJewel(jewel.stars, jewel.level, proposedLevel, (jewel.jewelType == Messages.equipment.RxEquipment_JewelType.Ability));
 
-				// The label always uses this currency key, while the dialog totals jewel cost
-				// under jewel.GetUpgradeCurrency().
-				string currencyKey = "soft_currency";
+				// The label uses the same currency key the dialog totals jewel cost under.
+				string currencyKey = jewel.GetUpgradeCurrency();
 				string spriteIcon = GameDataManager.currencyData[currencyKey].GetStringWithDefault("iconString");
 
 				upgradeButtonText.text = GameDataManager.getLocalizedString("equipment_inventory_auto_upgrade_with_cost", new object[] { GameDataManager.getLocalizedString(spriteIcon), upgradeCost });
