@@ -1,6 +1,7 @@
 using UnityEngine;
 using Messages.node;
 using System.Collections.Generic;
+using System.Globalization;
 using Engine.Network;
 using Messages.region;
 using Messages.raid;
@@ -181,7 +182,7 @@ public abstract class BaseRiftRegion
     {
         if (RegionTypeData().ContainsKey("worldViewScale"))
         {
-            return float.Parse(RegionTypeData()["worldViewScale"].ToString());
+            return float.Parse(RegionTypeData()["worldViewScale"].ToString(), CultureInfo.InvariantCulture);
         }
         return 1f;
     }
