@@ -154,7 +154,7 @@ public abstract class BasicNodeVis : MonoBehaviour
 
     protected virtual void OpenMissionScreen(MissionType missionType, int currencyCost, List<string> requiredHeroKeys = null, bool isRaidable = false)
     {
-        if (this._node == null)
+        if (this._node == null || ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(this._node.ownerRegionID) == null)
         {
             return;
         }
