@@ -14,7 +14,7 @@ public class BasicPool<T>
     private readonly Action<T> m_returnHandler;
 
     public BasicPool(Func<T> builder, Action<T> scrubber = null, Action<T> exitHandler = null, Action<T> returnHandler = null, uint preloadCount = 0) :
-        this(scrubber, returnHandler, exitHandler, preloadCount)
+        this(scrubber, exitHandler, returnHandler, preloadCount)
     {
         // A pool with no builder could not create anything when empty, so it is refused up front.
         if (builder == null)
