@@ -41,13 +41,24 @@ namespace BasicUI
 
         private Color defaultBackgroundColor;
 
+        private bool defaultBackgroundCaptured;
+
         private void Start()
         {
-            defaultBackgroundColor = background.color;
+            if (!defaultBackgroundCaptured)
+            {
+                defaultBackgroundColor = background.color;
+                defaultBackgroundCaptured = true;
+            }
         }
 
         private void OnEnable()
         {
+            if (!defaultBackgroundCaptured)
+            {
+                defaultBackgroundColor = background.color;
+                defaultBackgroundCaptured = true;
+            }
             timeEnabled = 0.0f;
             // Resets the timer and applies the colors at once, so a reused spinner does not keep
             // last time's red.
@@ -90,7 +101,7 @@ namespace BasicUI
                 else
                 {
                     ConnectionErrorText.NullSafeSetActive(false);
-                    // Non-connection waits restore the background color captured in Start.
+                    // Non-connection waits restore the background color captured on first enable.
                     background.color = defaultBackgroundColor;
                 }
             }
