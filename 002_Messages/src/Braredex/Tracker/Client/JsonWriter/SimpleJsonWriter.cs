@@ -48,7 +48,7 @@ namespace Braredex.Tracker.Client.JsonWriter
             // This writer never sets _comma. If it is used as the first field, WriteName has
             // already set the flag. If it is used later, the flag is already true.
             if (_sb == null)
-                _sb = new StringBuilder();
+                _sb = new StringBuilder().Append('{');
 
             WriteName(name);
             _sb.Append('[');
@@ -219,10 +219,10 @@ namespace Braredex.Tracker.Client.JsonWriter
                 switch (c)
                 {
                     case '\0':
-                        replacement = "\\0";
+                        replacement = "\\u0000";
                         break;
                     case '\a':
-                        replacement = "\\a";
+                        replacement = "\\u0007";
                         break;
                     case '\b':
                         replacement = "\\b";
@@ -240,7 +240,7 @@ namespace Braredex.Tracker.Client.JsonWriter
                         replacement = "\\t";
                         break;
                     case '\v':
-                        replacement = "\\v";
+                        replacement = "\\u000b";
                         break;
                     // Quote and backslash fall through to the path that adds a backslash before
                     // the character itself.
@@ -248,6 +248,11 @@ namespace Braredex.Tracker.Client.JsonWriter
                     case '\\':
                         break;
                     default:
+                        if (c < ' ')
+                        {
+                            replacement = "\\u" + ((int)c).ToString("x4", CultureInfo.InvariantCulture);
+                            break;
+                        }
                         if (start == -1)
                             start = i;
                         continue;
