@@ -298,7 +298,7 @@ public class BuildingController : MonoBehaviour
         {
             // The locked dialog text comes from the next level's row, which is the row holding the
             // unlock conditions.
-            int buildingLevel = _building.GetLevel();
+            int buildingLevel = _building.IsNull() ? _buildingLevel : _building.GetLevel();
             string levelKey = buildingKey + "_" + (buildingLevel + 1);
 
             // If the refresh found the building missing, _building is null or stale here. At max
