@@ -105,6 +105,11 @@ public class BuildingControllerV2 : MonoBehaviour
 
     public void DoClick(OnBuildingOpenedDelegate callback)
     {
+        if (_building.IsNull())
+        {
+            return;
+        }
+
         // if locked then display locked dialog
         if (_isLocked)
         {
