@@ -1093,6 +1093,9 @@ using Messages.@base;
 					}
 				}
 				
+				if (e == null) {
+					continue;
+				}
 				foreach (JewelSlot slot in e.jewelSlots)
 				{
 					if (slot.jewel != null)
@@ -2594,6 +2597,10 @@ using Messages.@base;
 			for (int i = 0, len = this.equipment.Count; i < len; i++)
 			{
 				Equipment eq = this.equipment[i];
+				if (eq == null)
+				{
+					continue;
+				}
 				if (!setCount.ContainsKey(eq.setType))
 				{
 					setCount.Add(eq.setType, 1);
