@@ -263,8 +263,8 @@ public class CharacterAnimationController : MonoBehaviour
         gameObject.SetActive(!killed);
         if (!killed)
         {
-            // Clears a leftover stun pose when a fighter comes back to life. Needs an animator.
-            _animator.SetBool("stunned", false);
+            // Clears a leftover stun pose when a fighter comes back to life.
+            setStunned(false);
         }
     }
     /// <summary>
