@@ -312,10 +312,10 @@ public class CharacterBillboard : MonoBehaviour, IFloatyTextContainer
                 if (healthBarDamageSlider != null)
                 {
                     float targetDamageValue = (-damageVal) / actualMax;
-                    if (targetDamageValue > healthBarBurndownSlider.value)
+                    if (targetDamageValue > healthBarDamageSlider.value)
                     {
                         // Moves at most HealthbarBurndownSpeed per tick toward the target.
-                        healthBarDamageSlider.value -= Mathf.Clamp(healthBarDamageSlider.value - targetDamageValue, 0, HealthbarBurndownSpeed);
+                        healthBarDamageSlider.value += Mathf.Clamp(targetDamageValue - healthBarDamageSlider.value, 0, HealthbarBurndownSpeed);
                     }
                     else
                     {
@@ -416,8 +416,8 @@ public class CharacterBillboard : MonoBehaviour, IFloatyTextContainer
             {
                 offsetRoot = _targetSpawner.getLocator(_targetSpawner.character.billboardLocator);
                 // getLocator returns the spawner's own object when no locator exists. That object
-                // is a GameObject, so the comparison here is with the spawner component.
-                if (offsetRoot == _targetSpawner)
+                // is a GameObject, so the comparison here is with the spawner's GameObject.
+                if (offsetRoot == _targetSpawner.gameObject)
                 {
                     // we're just seeing the fallback
                     offsetRoot = null;
