@@ -433,9 +433,8 @@ public class CharacterChooserScrollViewController : MonoBehaviour, IScrollViewCo
 
         if (sortDirectionImage != null)
         {
-            // Raw components, not Euler angles: (0,0,0,0) and (0,0,180,0) both end up a 180° turn
-            // about Z, since Unity normalizes them.
-            sortDirectionImage.transform.localRotation = new Quaternion(0f, 0f, (_sortOptions.SortDirection == CharacterChooserSortDirection.Ascending ? 0f : 180f), 0f);
+            // Euler angles: ascending leaves the arrow unrotated, descending turns it 180° about Z.
+            sortDirectionImage.transform.localRotation = Quaternion.Euler(0f, 0f, (_sortOptions.SortDirection == CharacterChooserSortDirection.Ascending ? 0f : 180f));
         }
     }
 
