@@ -37,7 +37,7 @@ public class CharacterPortraitContainer_CharacterChooser : CharacterPortraitCont
 		// Continues if only one image exists; the null-safe calls below cover the missing one.
 		if (busyImage == null && leaderSkillIndicatorImage == null) return;
 		
-		busyImage.gameObject.NullSafeSetActive(busy);
+		busyImage.NullSafeSetActive(busy);
 		// Leader-skill icon shows only on idle heroes that have the skill.
 		leaderSkillIndicatorImage.NullSafeSetActive(!busy && (character.HasLeaderSkill));
 

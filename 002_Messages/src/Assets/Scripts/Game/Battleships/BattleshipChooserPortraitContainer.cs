@@ -39,14 +39,14 @@ namespace Assets.Scripts.Game.Battleships
 
 		public void setBusy(bool busy)
 		{
-			// Returns early only when both images are missing; if just one is missing, the call on
-			// busyImage.gameObject can still throw.
+			// Returns early only when both images are missing; the null-safe calls below cover the
+			// missing one.
 			if (busyImage == null && leaderSkillIndicatorImage == null)
 			{
 				return;
 			}
 
-			busyImage.gameObject.NullSafeSetActive(busy);
+			busyImage.NullSafeSetActive(busy);
 			// The leader skill icon is hidden whenever the ship is busy.
 			leaderSkillIndicatorImage.NullSafeSetActive(!busy && _battleship.HasLeaderSkill);
 			setEnabled(!busy);
