@@ -60,8 +60,9 @@ public class CharacterPortraitContainer_Clickable_MissionLaunch : CharacterPortr
             }
             else
             {
-                // Only the first leader-only ability is shown; with none, the text is left as it
-                // was before.
+                // Only the first leader-only ability is shown; with none, the inactive text is
+                // shown.
+                leaderSkillText.text = GameDataManager.getLocalizedString("leader_skill_inactive");
                 foreach (Ability a in c.abilities)
                 {
                     if (a.leaderOnly == true)
