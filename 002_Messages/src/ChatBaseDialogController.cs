@@ -26,12 +26,15 @@ public abstract class ChatBaseDialogController : ScreenDialogController, IScroll
     /// </summary>
     protected virtual void OnChatConnected()
     {
-        if (this._currentlySelectedChatRoom != null)
+        var oldRoom = this._currentlySelectedChatRoom;
+        var channel = oldRoom != null ? oldRoom.Channel : _currentlySelectedChannel;
+        var room = ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(channel);
+        if (room != null)
         {
-            var room = ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(this._currentlySelectedChatRoom.Channel);
-            if (room != null)
+            SetCurrentlySelectedChatRoom(room);
+            if (oldRoom == null)
             {
-                SetCurrentlySelectedChatRoom(room);
+                this.CurrentScrollViewContentController.RecreateAllCells(false, false);
             }
         }
     }
