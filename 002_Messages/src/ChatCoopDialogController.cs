@@ -161,6 +161,11 @@ public class ChatCoopDialogController : MonoBehaviour, IScrollViewContentControl
     /// </summary>
     public void OnDestroy()
     {
+        if (this._currentlySelectedChatRoom != null)
+        {
+            this._currentlySelectedChatRoom.OnChatMessageReceived -= OnChatMessageReceived;
+        }
+
         IChatRoom guildChatRoom = channels.FirstOrDefault(c => c.channel == ChatManager.ChatChannel.Guild).room;
 
         if (guildChatRoom.NonNull())
