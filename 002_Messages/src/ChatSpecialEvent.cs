@@ -233,14 +233,14 @@ public class ChatSpecialEvent
         // Optional keys default to empty strings so that Equipment.factory always receives
         // non-null keys, whichever optional fields the sender wrote.
         string abilityKey = string.Empty;
-        if (specialEventData.ContainsKey("eak")) {
-            abilityKey = specialEventData.GetString("eak");
+        if (specialEventData.ContainsKey("eab")) {
+            abilityKey = specialEventData.GetString("eab");
         }
 
         string artifactKey = string.Empty;
-        if (specialEventData.ContainsKey("eab"))
+        if (specialEventData.ContainsKey("eak"))
         {
-            artifactKey = specialEventData.GetString("eab");
+            artifactKey = specialEventData.GetString("eak");
         }
 
         Equipment equipment = Equipment.factory(equipmentKey, stars, level, abilityKey, artifactKey, slotType, setType, rarity, primaryStatKey, jewelSlots);
