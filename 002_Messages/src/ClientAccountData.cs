@@ -1808,11 +1808,11 @@ public class ClientAccountData
         {
             case BusyContext.None:
                 return false;
-            // None and Any are excluded from the recursion by their own cases, so the loop ends.
+            // Any is skipped in the loop, so the recursion ends.
             case BusyContext.Any:
                 foreach (BusyContext item in Enum.GetValues(typeof(BusyContext)))
                 {
-                    if (IsItemWithIDBusyInContext(itemID, item))
+                    if (item != BusyContext.Any && IsItemWithIDBusyInContext(itemID, item))
                     {
                         return true;
                     }
