@@ -530,7 +530,12 @@ public abstract partial class CombatEffect
 
 		public override CombatEffect clone(Character newTarget)
 		{
-			return CombatEffect.factory(null, newTarget, type, duration, critical, shieldAmt, string.Empty, caresAboutDisenchant);
+			float baseAmt = shieldAmt;
+			if(critical)
+			{
+				baseAmt /= (1f + (GameDataManager.effectsData["shield_shieldPerc_crit"] / 100f));
+			}
+			return CombatEffect.factory(null, newTarget, type, duration, critical, baseAmt, string.Empty, caresAboutDisenchant);
 		}
 		public override int evaluateTarget(Character attacker, Character target, Ability parentAbility, MissionInstance mission)
 		{
@@ -572,10 +577,12 @@ public abstract partial class CombatEffect
 		    if (effect.type == type)
 		    {
 		        float incoming = (effect as CombatEffect_Fortify).hpIncrease;
-		        // Only the larger increase is kept; it is not reapplied to stats here, so the
-		        // change takes effect through finish's subtraction.
+		        // Only the larger increase is kept. The incoming effect's start adds its increase
+		        // to stats, so this one's comes off here and finish's subtraction removes exactly
+		        // what is left.
 		        if (hpIncrease < incoming)
 		        {
+		            target.setStatBaseValue(Character.StatType.HP, target.getStatValue(Character.StatType.HP, false, false) - hpIncrease);
 		            hpIncrease = incoming;
 		            duration = (effect).duration;
 		        }
