@@ -59,9 +59,10 @@ public abstract partial class CombatEffect
 		override public CombatEffect clone(Character newTarget)
         {
 			// The clone passes an empty string where the constructor reads the stat name, so
-			// targetStat comes from statTypeFromString of an empty string rather than being
-			// copied.
-			return factory (null, newTarget, type, duration, critical, damage, string.Empty, caresAboutDisenchant, 0, string.Empty);
+			// targetStat is copied onto the clone afterwards.
+			CombatEffect copy = factory (null, newTarget, type, duration, critical, damage, string.Empty, caresAboutDisenchant, 0, string.Empty);
+			((CombatEffect_StatDamage_Absolute)copy).targetStat = this.targetStat;
+			return copy;
         }
 
         override public int evaluateTarget(Character attacker, Character target, Ability parentAbility, MissionInstance mission)
