@@ -20,7 +20,7 @@ public abstract partial class CombatEffect
 		// Only the CounterAttacking, RevengeAttacking and FreeAttacking cases assign this; they
 		// mark the marker effect as not fresh before returning it.
 		CombatEffect	emptyEffect;
-		string			critSuffix		= string.Empty;
+		string			critSuffix		= startCrit ? "_crit" : string.Empty;
 		// startCrit lets a caller force the crit version; the roll below can only turn a crit on,
 		// never off.
 		bool			isCrit			= startCrit;
