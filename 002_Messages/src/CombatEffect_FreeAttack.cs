@@ -47,6 +47,12 @@ public abstract partial class CombatEffect
 
 		public override void start(MissionInstance mission, AnimationSequenceItem seqItem, AttackRecord attackRecord)
 		{
+			if (Random.value > procChance)
+			{
+				duration = 0;
+				return;
+			}
+
 			//queue up the free attack!
 			string options = String.Empty;
 			if (allowAttackShift)
