@@ -909,7 +909,7 @@ public abstract partial class CombatEffect
             // The packet element comes from GetOrCreatePacket with Element.None, so the comparison
             // is made against that element.
             global::Character.ElementCompare factionComparison = global::Character.compareElement(packet.element, target.element);
-            if(factionComparison == global::Character.ElementCompare.Neutral)
+            if(factionComparison == global::Character.ElementCompare.Disadvantage)
             {
                 packet.actualDamageDealt *= 1 + attacker.GetElementDisadvantageDamageMod();
             }
@@ -1071,9 +1071,9 @@ public abstract partial class CombatEffect
 
             //the detonator kills themselves with recoil
             AttackPacket selfDestructPacket = mission.GetOrCreatePacket(attacker, target, attacker.element, attacker.faction, null, "detonate killpacket");
-            selfDestructPacket.actualDamageDealt = attacker.getStatValue(global::Character.StatType.HP, false, false) * 10f;
+            selfDestructPacket.actualDamageDealt = target.getStatValue(global::Character.StatType.HP, false, false) * 10f;
             selfDestructPacket.damageSource = EffectType.Detonation;
-            attacker.takeDamage(mission, selfDestructPacket, seqItem);
+            target.takeDamage(mission, selfDestructPacket, seqItem);
             mission.ReleasePacketToPool(selfDestructPacket);
         }
 
