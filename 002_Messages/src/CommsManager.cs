@@ -74,7 +74,7 @@ public abstract class CommsManager : MonoBehaviour
 
     /// <summary>
     /// The timeout is in seconds of unscaled time. With the default shield, every added request
-    /// must be matched by one release, on finish or on a cancel after start. With autoRetry a
+    /// must be matched by one release, on finish or on cancel. With autoRetry a
     /// request that times out is sent again instead of failing.
     /// </summary>
     public void RequestServerResponse<ResponseType>(RxNetMessageBase message, CommsManagerNetMessageResponse<ResponseType> response, bool requestsTapShield = true, float timeout = 10f, bool autoRetry = false) where ResponseType : RxNetMessageBase, new()
@@ -230,14 +230,15 @@ public abstract class CommsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The shield is released only if the request was started. Requests still waiting in a queue
-    /// took a shield when added, and that shield is not released here.
+    /// The shield is released if the request was still queued, started or not, since every
+    /// request took a shield when added.
     /// </summary>
     private void RequestDidCancel(ushort responseTypeId, ITimeoutRequest request)
     {
         List<ITimeoutRequest> inProgressResponses = GetInProgressRequestsForResponseWithTypeId(responseTypeId);
 
-        if (inProgressResponses != null && inProgressResponses.Contains(request))
+        bool wasQueued = inProgressResponses != null && inProgressResponses.Contains(request);
+        if (wasQueued)
         {
             inProgressResponses.Remove(request);
 
@@ -252,7 +253,7 @@ public abstract class CommsManager : MonoBehaviour
         // fires with failure.
         request.CancelRequest();
 
-        if (request.IsStarted && request.RequestsTapShield)
+        if (wasQueued && request.RequestsTapShield)
         {
             ScreenDirector.Director.ReleaseConnectionBasedWaitingShield();
         }

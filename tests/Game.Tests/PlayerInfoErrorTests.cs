@@ -28,16 +28,8 @@ namespace Game.Tests
 			GameSession.Start();
 			PlayerState server = GameSession.Server.Player;
 			// The player lost the open tournament's first battle to Wren, whom this session has not seen.
-			RxFriends_FriendInfo wren = new RxFriends_FriendInfo();
-			wren.accountSummary = new RxAccount_PlayerSummary { playerID = RxGukey.NewRandom().ToString(), accountName = "Wren", accountEmblemID = "", lastGuildID = "", accountXP = 1500, lastSessionStartDate = DateTime.UtcNow, representativeHeroID = "" };
-			RxTournament active;
-			lock (server)
-			{
-				active = server.tournaments.activeTournament;
-				server.players.Add(wren);
-				server.tournaments.activeTournament = new RxTournament { tournamentKey = "tournament_open", losses = 1 };
-				server.tournaments.activeTournament.battles.Add(new RxTournamentBattle { result = 0, opponentGukey = wren.accountSummary.playerID });
-			}
+			RxFriends_FriendInfo wren = Stranger("Wren");
+			RxTournament active = LoseTo(server, wren);
 			try
 			{
 				// The map's tournament place shows the battles; the connection drops while the lost battle's
@@ -78,17 +70,100 @@ namespace Game.Tests
 			}
 			finally
 			{
-				lock (server)
-				{
-					server.players.Remove(wren);
-					server.tournaments.activeTournament = active;
-				}
+				Restore(server, active, wren);
 				// The reconnect keeps the player's data but not its chat rooms: a fresh login gives the next
 				// tests their chat back.
 				Assert.True(GameSession.RunUntil(() => CommsManager.Instance.TotalInProgressRequests == 0, 20f), "the game's requests were not answered");
 				DebugTests.LogInAgain();
 				TournamentManager again = ClientAccountData.LocalPlayer.tournamentManager;
 				Assert.True(GameSession.RunUntil(() => (again.activeTournamentKey ?? "") == (active.tournamentKey ?? ""), 5f), "the game kept the battles");
+			}
+		}
+
+		[Fact]
+		public void TheWaitingShieldLiftsWhenTheConnectionDropsUnderTwoPlayersLoading()
+		{
+			GameSession.Start();
+			PlayerState server = GameSession.Server.Player;
+			// The player lost two battles to Wren and Tobin, whom this session has not seen: each battle's cell
+			// asks for its opponent, the second ask waiting behind the first.
+			RxFriends_FriendInfo wren = Stranger("Wren");
+			RxFriends_FriendInfo tobin = Stranger("Tobin");
+			RxTournament active = LoseTo(server, wren, tobin);
+			try
+			{
+				// The connection drops while both asks are outstanding.
+				Monitor.Enter(server);
+				try
+				{
+					GameSession.Click(Object.FindObjectsOfType<TournamentRegionController>().Single().riftOn);
+					SentUnanswered<RxAccount_GetPlayerSummaryResponse>(server);
+					Assert.EndsWith(": 2", CommsManager.Instance.GetInProgressRequestData()[typeof(RxAccount_GetPlayerSummaryResponse).ToString()].Split(" - ")[0]);
+					GameSession.Server.DropConnections();
+				}
+				finally
+				{
+					Monitor.Exit(server);
+				}
+
+				// Once the game has reconnected, nothing waits and the waiting shield no longer blocks the player's taps.
+				Assert.True(GameSession.RunUntil(() => LoginManager.Instance.IsLoggedIn && CommsManager.Instance.TotalInProgressRequests == 0, 30f), "the game did not reconnect");
+				Assert.True(GameSession.RunUntil(() => !ScreenDirector.Director.IsWaitingShieldActive, 5f), "the waiting shield stays up");
+
+				// Each cell's error dialog loads its player again.
+				while (ScreenDirector.Director.currentDialog != null && ScreenDirector.Director.currentDialog.ScreenKey == "error")
+				{
+					BasicDialogController error = (BasicDialogController)ScreenDirector.Director.currentDialog;
+					EngineLoop.Frame();
+					GameSession.Click(error.ConfirmButton);
+					Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog != error && CommsManager.Instance.TotalInProgressRequests == 0, 10f), "the error dialog did not close");
+				}
+				Assert.Null(ScreenDirector.Director.currentDialog);
+				GameSession.PressBack();
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey, 5f));
+			}
+			finally
+			{
+				Restore(server, active, wren, tobin);
+				Assert.True(GameSession.RunUntil(() => CommsManager.Instance.TotalInProgressRequests == 0, 20f), "the game's requests were not answered");
+				DebugTests.LogInAgain();
+			}
+		}
+
+		/// <summary>A player the server knows and this session has not seen.</summary>
+		static RxFriends_FriendInfo Stranger(string name)
+		{
+			RxFriends_FriendInfo stranger = new RxFriends_FriendInfo();
+			stranger.accountSummary = new RxAccount_PlayerSummary { playerID = RxGukey.NewRandom().ToString(), accountName = name, accountEmblemID = "", lastGuildID = "", accountXP = 1500, lastSessionStartDate = DateTime.UtcNow, representativeHeroID = "" };
+			return stranger;
+		}
+
+		/// <summary>
+		/// Adds the opponents to the server's players and makes the open tournament's battles, lost to each in
+		/// turn, the player's; returns the tournament that this replaces.
+		/// </summary>
+		static RxTournament LoseTo(PlayerState server, params RxFriends_FriendInfo[] opponents)
+		{
+			lock (server)
+			{
+				RxTournament active = server.tournaments.activeTournament;
+				server.tournaments.activeTournament = new RxTournament { tournamentKey = "tournament_open", losses = opponents.Length };
+				foreach (RxFriends_FriendInfo opponent in opponents)
+				{
+					server.players.Add(opponent);
+					server.tournaments.activeTournament.battles.Add(new RxTournamentBattle { result = 0, opponentGukey = opponent.accountSummary.playerID });
+				}
+				return active;
+			}
+		}
+
+		/// <summary>Takes the opponents out of the server's players and gives the player back its tournament.</summary>
+		static void Restore(PlayerState server, RxTournament active, params RxFriends_FriendInfo[] opponents)
+		{
+			lock (server)
+			{
+				foreach (RxFriends_FriendInfo opponent in opponents) server.players.Remove(opponent);
+				server.tournaments.activeTournament = active;
 			}
 		}
 
