@@ -172,9 +172,9 @@ public class CommsManagerRequest<ResponseType> : ITimeoutRequest where ResponseT
                 }
                 else
                 {
-                    // Undoes this frame's increment while waiting to reconnect. The 1s clamp above
-                    // can make the undo larger than what was added.
-                    _requestTime -= Time.unscaledDeltaTime;     // Don't allow our timer to start incrementing until we request until we've logged in.
+                    // Undoes this frame's increment while waiting to reconnect. It uses the same 1s
+                    // clamp as the increment above.
+                    _requestTime -= Mathf.Min(Time.unscaledDeltaTime, 1f);     // Don't allow our timer to start incrementing until we request until we've logged in.
                 }
             }
         }
