@@ -50,6 +50,7 @@ public class ContactCell : ScrollViewContentCell
 				while (num < c.Emails.Count && num < emails.Length)
 				{
 					emails[num].text = c.Emails[num].Address;
+					emails[num].NullSafeSetActive(true);
 					num++;
 				}
 			}
@@ -71,6 +72,7 @@ public class ContactCell : ScrollViewContentCell
 				while (num < c.Phones.Count && num < phoneNumbers.Length)
 				{
 					phoneNumbers[num].text = c.Phones[num].Number;
+					phoneNumbers[num].NullSafeSetActive(true);
 					num++;
 				}
 			}
@@ -79,10 +81,17 @@ public class ContactCell : ScrollViewContentCell
 				phoneNumbers[num].NullSafeSetActive(false);
 			}
 		}
+		for (int i = 0; i < phonetoggles.Length; i++)
+		{
+			phonetoggles[i].onValueChanged.RemoveAllListeners();
+		}
+		for (int i = 0; i < emailtoggles.Length; i++)
+		{
+			emailtoggles[i].onValueChanged.RemoveAllListeners();
+		}
 		num = 0;
-		// Toggle listeners are added each call, so a cell reused for another contact keeps earlier
-		// listeners as well.
-		while (num < phonetoggles.Length && num < c.Phones.Count)
+		// Toggle listeners from an earlier contact are cleared above before new ones are added.
+		while (num < phonetoggles.Length && c.Phones != null && num < c.Phones.Count)
 		{
 			// Copies the loop index so each listener captures its own slot instead of the final
 			// value of num.
@@ -103,7 +112,7 @@ public class ContactCell : ScrollViewContentCell
 			num++;
 		}
 		num = 0;
-		while (num < emailtoggles.Length && num < c.Emails.Count)
+		while (num < emailtoggles.Length && c.Emails != null && num < c.Emails.Count)
 		{
 			int closureBreaker = num;
 			emailtoggles[num].onValueChanged.AddListener(delegate(bool value)
