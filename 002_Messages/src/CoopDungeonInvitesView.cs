@@ -366,7 +366,7 @@ public class CoopDungeonInvitesView : MonoBehaviour, IScrollViewContentControlle
 						}
 						foreach (MultiplayerActivityRoom room3 in _listener.GetRooms())
 						{
-							if (!_rooms.ContainsKey(room3.OwnerGK))
+							if (!dictionary.ContainsKey(room3.OwnerGK))
 							{
 								dictionary.Add(room3.OwnerGK, room3);
 							}
