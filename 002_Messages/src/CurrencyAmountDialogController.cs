@@ -43,9 +43,10 @@ public class CurrencyAmountDialogController : BasicDialogController
 		_costPerTick = costPerTick;
 		amountSlider.minValue = 1f;
 		// The maximum is the smaller of what each currency affords, using integer division: 250 of
-		// the first at 100 per step allows 2 steps. If either affords none the maximum is 0, below
-		// the minimum of 1.
+		// the first at 100 per step allows 2 steps. If either affords none the maximum is 0, and
+		// the minimum is lowered to 0 as well.
 		amountSlider.maxValue = (int)Mathf.Min(ClientAccountData.LocalPlayer.currency.getCurrency(currency) / currencyPerTick, ClientAccountData.LocalPlayer.currency.getCurrency(costCurrency) / costPerTick);
+		amountSlider.minValue = Mathf.Min(1f, amountSlider.maxValue);
 		amountSlider.value = amountSlider.maxValue;
 		currencyInlineSpriteString = GameDataManager.currencyData[costCurrency].GetStringWithDefault("inlineSpriteString", string.Empty);
 		OnAmountSliderValueChanged();
