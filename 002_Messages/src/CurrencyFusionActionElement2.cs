@@ -442,6 +442,10 @@ public class CurrencyFusionActionElement2 : MonoBehaviour
 	public void OnAccountCurrencyUpdated()
 	{
         RxLog.Log("CurrencyFusionActionElement2.OnAccountCurrencyUpdated "+_recipeID, RxLog.ReportingMethod.LocalOnly, true, null);
+		if (_state == State.PROGRESS)
+		{
+			return;
+		}
 		Refresh();
 	}
 }
