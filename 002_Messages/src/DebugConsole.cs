@@ -19,6 +19,8 @@ public class DebugConsole : MonoBehaviour
 
     bool textWaiting = true;
 
+    volatile string pendingText;
+
     LinkedList<string> logMessagesList = new LinkedList<string>();
 
     void Awake()
@@ -26,9 +28,10 @@ public class DebugConsole : MonoBehaviour
         // File.CreateText overwrites the log from the previous run on every launch.
         path = Application.persistentDataPath + "/alliance_game_log.txt";
         _writer = File.CreateText(path);
+        _writer.AutoFlush = true;
         _writer.WriteLine("=============== Game started ================");
         // The threaded variant can run off the main thread, so this handler only writes text and
-        // sets a flag; flushing happens in Update.
+        // sets a flag; the UI text is applied in Update.
         Application.logMessageReceivedThreaded += logHandler;
         Debug.Log("Creating log file at " + path);
         closeButton.onClick.AddListener(() =>
@@ -50,6 +53,10 @@ public class DebugConsole : MonoBehaviour
         {
             textWaiting = false;
             _writer.Flush();
+            if (pendingText != null && debugText != null)
+            {
+                debugText.text = pendingText;
+            }
         }
 
     }
@@ -88,7 +95,7 @@ public class DebugConsole : MonoBehaviour
             }
 
             // set the text
-            debugText.text = stringBuilder.ToString();
+            pendingText = stringBuilder.ToString();
         }
         textWaiting = true;
     }
