@@ -93,9 +93,9 @@ namespace DebugOverlayX
                 previously = previously.Trim();
                 // After trimming, text with more than 20 lines has its first line dropped, one
                 // line per message.
-                if (previously.Split(@"\n"[0]).GetCount() > 20)
+                if (previously.Split('\n').GetCount() > 20)
                 {
-                    previously = previously.Substring(previously.IndexOf(@"\n"[0]));
+                    previously = previously.Substring(previously.IndexOf('\n'));
                 }
 
                 t = string.Format(@"<color=""{1}"">{0}</color>", t, color);
