@@ -10,7 +10,7 @@ public class EffectApplyMod_Aim : EffectApplyMod {
 
     public override AttackPacket apply(Character attacker, Character target, AttackPacket packet, AttackRecord attackRecord) {
         if (base.apply(attacker, target, packet, attackRecord) == null) {
-            return packet;
+            return null;
         }
 
         packet.addToStatValue(Character.StatType.Aim, aim);
