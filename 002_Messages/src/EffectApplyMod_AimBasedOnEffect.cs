@@ -13,11 +13,12 @@ public class EffectApplyMod_AimBasedOnEffect : EffectApplyMod_Aim {
 
 
     public override AttackPacket apply(Character attacker, Character target, AttackPacket packet, AttackRecord attackRecord) {
-        // base.apply here is EffectApplyMod_Aim.apply, which already adds aim once; when the
-        // effect is present, aim is added again below.
+        // base.apply here is EffectApplyMod_Aim.apply, which adds aim unconditionally; that aim
+        // is taken back here so only the effect check below adds it.
         if (base.apply(attacker, target, packet, attackRecord) == null) {
             return packet;
         }
+        packet.addToStatValue(Character.StatType.Aim, -aim);
 
         Character checkChar = AbilitySecondaryEffect.getCharacter(targetChar, attacker, target, attackRecord == null ? target : attackRecord.originalTarget);
 

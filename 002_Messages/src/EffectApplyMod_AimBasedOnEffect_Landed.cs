@@ -15,11 +15,12 @@ public class EffectApplyMod_AimBasedOnEffect_Landed : EffectApplyMod_Aim {
             RxLog.Log("EffectApplyMod_AimBasedOnEffect_Landed apply base aim is " + packet.getStatValue(Character.StatType.Aim));
         }
 
-        // The inherited apply adds aim unconditionally before the landed check below, which adds
-        // it a second time.
+        // The inherited apply adds aim unconditionally; that aim is taken back here so only the
+        // landed check below adds it.
         if (base.apply(attacker, target, packet, attackRecord) == null) {
             return packet;
         }
+        packet.addToStatValue(Character.StatType.Aim, -aim);
 
         Character checkChar = AbilitySecondaryEffect.getCharacter(targetChar, attacker, target, attackRecord == null ? target : attackRecord.originalTarget);
 
