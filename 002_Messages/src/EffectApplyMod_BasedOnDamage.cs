@@ -23,13 +23,13 @@ public class EffectApplyMod_BasedOnDamage : EffectApplyMod
 	
 	public override AttackPacket apply (Character attacker, Character target, AttackPacket packet, AttackRecord attackRecord)
 	{
-		if (!checkForProc(attacker, target, packet, attackRecord))
+		if (!checkForProc(attacker, target, packet, attackRecord) || attackRecord == null)
 		{
 			return packet;
 		}
 				
-		// This needs a non-null attackRecord. With 200 total damage and scale 0.002, data1 is 0.4
-		// within the default range of 0 to 1.
+		// Without an attackRecord the mod is skipped above. With 200 total damage and scale
+		// 0.002, data1 is 0.4 within the default range of 0 to 1.
 		data1 = Mathf.Clamp(attackRecord.totalDamage*data1Scale, data1Min, data1Max);
 		data2 = Mathf.Clamp(attackRecord.totalDamage*data2Scale, data2Min, data2Max);
 			

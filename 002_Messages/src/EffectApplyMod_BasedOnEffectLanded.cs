@@ -22,10 +22,9 @@ public class EffectApplyMod_BasedOnEffectLanded : EffectApplyMod
 		
 		Character c = AbilitySecondaryEffect.getCharacter(targetChar, attacker, target, attackRecord != null ? attackRecord.originalTarget : target);
 		
-		if (c != null)
+		if (c != null && attackRecord != null)
 		{
-			// Unlike the other lookups here, this assumes attackRecord is not null whenever a
-			// character is found.
+			// The landed-effect lookup needs an attack record, so the mod is skipped without one.
 			HeroAttackEntry entry = attackRecord.getEntryFor(c.uniqueID.ToString());
 			if (entry != null)
 			{
