@@ -79,9 +79,9 @@ public class EffectApplyMod_BasedOnEffectLandedCount : EffectApplyMod
 			return packet;
 		}
 		
-		// This assumes attackRecord is not null. With no entry for the character, nothing is
+		// A null attackRecord is treated as having no entry. With no entry for the character, nothing is
 		// applied and data1 and data2 keep their earlier values.
-		HeroAttackEntry entry = attackRecord.getEntryFor(c.uniqueID.ToString());
+		HeroAttackEntry entry = attackRecord != null ? attackRecord.getEntryFor(c.uniqueID.ToString()) : null;
 		if (entry != null)
 		{
 			float count = baseCount;
