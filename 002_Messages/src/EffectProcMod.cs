@@ -616,13 +616,13 @@ public class EffectProcMod_BasedOnStat : EffectProcMod
 			return 0;
 		}
 
-		// The target is pre-resolved here and then resolved again by target_char inside the
-		// threshold check.
+		// The target is pre-resolved here, but the threshold check is given the real target and
+		// resolves target_char and threshold_char itself.
 		Character finalTarget = target;
 		if ( targetChar == "attacker" )
 			finalTarget = attacker;
 
-		if ( this.checkThresholdOnTarget( attacker, finalTarget, attackRecord ) == true )
+		if ( this.checkThresholdOnTarget( attacker, target, attackRecord ) == true )
 		{
 			if ( MissionInstance.verboseAttackDebug == true )
 				RxLog.Log( "EffectProcMod_BasedOnStat success, applying mod", RxLog.ReportingMethod.LocalOnly, true );
