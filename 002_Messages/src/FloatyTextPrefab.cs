@@ -129,6 +129,7 @@ public class FloatyTextPrefab : MonoBehaviour
                     }
 
                     texts[ i ].alpha = initialAlphas[ i ];
+                    texts[ i ].canvasRenderer.SetAlpha( 1f );
                 }
             }
 
