@@ -144,10 +144,12 @@ public class FriendsRequestPanel : FriendsScreenController.FriendsBasePanel , IS
 
                         foreach (var summary in results)
                         {
-                            // Replies are not sorted here, so the new list keeps the order of the
-                            // results until the sort style or direction changes.
+                            // Replies are collected first and then sorted by the current style
+                            // and direction.
                             _summaries.Add(summary);
                         }
+
+                        SortSummaries();
 
                         friendsRequestScrollViewContentController.RecreateAllCells(false);
                     }
@@ -219,8 +221,8 @@ public class FriendsRequestPanel : FriendsScreenController.FriendsBasePanel , IS
 
 		if (sortDirectionImage.NonNull())
 		{
-            // angle is passed straight in as a quaternion component, not as degrees.
-            sortDirectionImage.transform.localRotation = new Quaternion(0, 0, angle, 0);
+            // angle is given in degrees around the z axis.
+            sortDirectionImage.transform.localRotation = Quaternion.Euler(0, 0, angle);
         }
         BuildSorter();
         SortSummaries();
