@@ -374,6 +374,18 @@ public class GlobalDataCache
                                 }
                             }
                         }
+
+                        // Waiters still left were not answered by the response. The entry is
+                        // removed before they are told, so a new call for this ID sends a request.
+                        List<GuildSummaryCallback> remaining;
+                        if (_pendingSingleGuildCallbacks.TryGetValue(gukey, out remaining))
+                        {
+                            _pendingSingleGuildCallbacks.Remove(gukey);
+                            foreach (GuildSummaryCallback waiting in remaining)
+                            {
+                                waiting.Invoke(false, null);
+                            }
+                        }
                     }
                 }), requestsTapShield, 10f);
 
