@@ -393,6 +393,7 @@ public class GuildManageDialogController : BasicDialogController
 						if (ClientAccountData.LocalPlayer.guildGrade == RxGuild_Grade.owner.convertToString()) {
 							ClientAccountData.LocalPlayer.guildData.name = guildNameInput.text;
 						}
+						bool announcementChanged = ClientAccountData.LocalPlayer.guildData.announcement != guildAnnouncementInput.text;
 						ClientAccountData.LocalPlayer.guildData.motto = guildMottoInput.text;
 						ClientAccountData.LocalPlayer.guildData.announcement = guildAnnouncementInput.text;
 						ClientAccountData.LocalPlayer.guildData.open = request.open;
@@ -402,7 +403,9 @@ public class GuildManageDialogController : BasicDialogController
 						ScreenDirector.Director.PopDialog ();
 						BasicDialogPresenter.PresentDefaultBasicDialog ("guild_update_success_title", "guild_update_success_message", null, false);
 
-						ClientAccountData.LocalPlayer.ChatManager.SendNewAnnouncementToGuildChat(guildAnnouncementInput.text);
+						if (announcementChanged) {
+							ClientAccountData.LocalPlayer.ChatManager.SendNewAnnouncementToGuildChat(guildAnnouncementInput.text);
+						}
 					}
 					else
 					{

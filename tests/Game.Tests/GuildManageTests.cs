@@ -90,6 +90,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheAnnouncementIsPostedToTheGuildChatOnlyWhenItChanges()
+		{
+			FoundGuild();
+			ChatRoom room = CoopChatTests.GuildRoom();
+			string announcement = "Muster at noon " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+			System.Func<int> posted = () => room.Messages.Count(m => m.IsGuildAnnouncement && m.MessageText.Contains(announcement));
+			// Confirms the manage dialog and the rename's price; the guild is saved, back on the profile.
+			void SaveManage(GuildManageDialogController manage)
+			{
+				GameSession.Click(manage.ConfirmButton);
+				BasicDialogController dialog = WaitForDialog(manage);
+				Assert.Equal(GameDataManager.getLocalizedString("guild_update_confirm_title"), dialog.DialogTitleText.text);
+				GameSession.Click(dialog.ConfirmButton);
+				dialog = WaitForDialog(manage, dialog);
+				Assert.Equal(GameDataManager.getLocalizedString("guild_update_success_title"), dialog.DialogTitleText.text);
+				GameSession.Click(dialog.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f));
+			}
+
+			// A new name and announcement, saved for the rename's price, post the announcement to the
+			// guild's chat.
+			GuildManageDialogController manage = OpenManage();
+			manage.guildNameInput.text = "Renamed " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+			manage.guildAnnouncementInput.text = announcement;
+			SaveManage(manage);
+			Assert.True(GameSession.RunUntil(() => posted() == 1, 10f), "the announcement was not posted");
+
+			// Saved again with another name and motto, the unchanged announcement is not posted again.
+			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
+			GameSession.Click(profile.manageGuildButton);
+			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildManageDialogController, 10f), "the manage dialog did not open");
+			EngineLoop.Frame();
+			manage = (GuildManageDialogController)ScreenDirector.Director.currentDialog;
+			manage.guildNameInput.text = "Renamed " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+			manage.guildMottoInput.text = "Hold the line";
+			SaveManage(manage);
+			lock (GameSession.Server.Player) Assert.Equal("Hold the line", GameSession.Server.Player.Guild().motto);
+			Assert.False(GameSession.RunUntil(() => posted() > 1, 2f), "the unchanged announcement was posted again");
+
+			GameSession.Click(profile.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
+			DisbandFromSettings();
+		}
+
+		[Fact]
 		public void FoundingAGuildWithoutANameIsRefused()
 		{
 			GameSession.Start();
