@@ -40,8 +40,9 @@ public class GuildMembersContentCell : ScrollViewContentCell
 		if (fightButton.NonNull())
 		{
 			fightButton.onClick.AddListener(() => {
+				RxAccount_PlayerSummary summary = _summary;
 				CommsManager.Instance.RequestServerResponse(new RxPVP_GetPVPTeamRequest() {
-					playerID = _summary.playerID,
+					playerID = summary.playerID,
 					teamType = RxPVP_TeamType.FRIENDLY_DUEL
 				}, (bool success, RxPVP_GetPVPTeamResponse response) => {
 					// A fight needs a team with at least one hero; a failed request and an empty
@@ -50,9 +51,9 @@ public class GuildMembersContentCell : ScrollViewContentCell
 					{
 						ScreenDirector.Director.PushScreenWithKey ("MissionLaunch", (ScreenController controller) => {
 							MissionLaunchScreenController ctrl = controller as MissionLaunchScreenController;
-							// _summary is read when the response arrives, so if the cell was
-							// reused for another player meanwhile, the newer summary's ID is used.
-							ctrl.InitializeFromFriendlyPVPTeam(_summary.playerID, MissionType.FriendlyBattle, response.team);
+							// The summary is captured at tap time, so if the cell was reused
+							// for another player meanwhile, the requested player's ID is still used.
+							ctrl.InitializeFromFriendlyPVPTeam(summary.playerID, MissionType.FriendlyBattle, response.team);
 						});
 					}
 					else
