@@ -103,7 +103,10 @@ public class GuildMembersManageScrollViewController : MonoBehaviour, IScrollView
                                 _summaries.Clear();
                                 foreach (RxAccount_PlayerSummary summary in results)
                                 {
-                                    _summaries.Add(summary);
+                                    if (summary != null && _members.ContainsKey(summary.playerID))
+                                    {
+                                        _summaries.Add(summary);
+                                    }
                                 }
                                 scrollView.RecreateAllCells();
                             }
@@ -170,8 +173,8 @@ public class GuildMembersManageScrollViewController : MonoBehaviour, IScrollView
         if (index < _summaries.Count)
         {
             RxAccount_PlayerSummary summary = _summaries[index];
-            // Assumes every summary shown belongs to a current member; a summary for a non-member,
-            // such as a ranked player, throws in the lookup below.
+            // Refresh keeps only the summaries of current members, so the lookup below finds each
+            // one.
             int guildXP = _ranks.ContainsKey(summary.playerID) ? _ranks[summary.playerID].score : 0;
             ((GuildMembersManageContentCell)cell).SetPlayerInfo(summary, summary.lastSessionStartDate, _members[summary.playerID].grade, guildXP);
         }
@@ -523,7 +526,7 @@ public class GuildMembersManageScrollViewController : MonoBehaviour, IScrollView
         },
         (bool success, RxGuild_ManageGuildMembersGradeResponse response) =>
         {
-            if (success)
+            if (success && response.success)
             {
                 RxLog.Log("success change request " + response.changesAllowed.Count);
 
@@ -583,7 +586,7 @@ public class GuildMembersManageScrollViewController : MonoBehaviour, IScrollView
         },
         (bool success, RxGuild_RemoveGuildMembersResponse response) =>
         {
-            if (success)
+            if (success && response.success)
             {
                 RxLog.Log("success remove request " + response.playerIDsRemoved.Count);
 
