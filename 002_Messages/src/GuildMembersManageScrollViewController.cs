@@ -64,6 +64,7 @@ public class GuildMembersManageScrollViewController : MonoBehaviour, IScrollView
             _members.Add(member.playerID, member);
             playerIDsToQuery.Add(member.playerID);
         }
+        _summaries.RemoveAll(s => !_members.ContainsKey(s.playerID));
 
         //request for the ranks 
         CommsManager.Instance.RequestServerResponse(

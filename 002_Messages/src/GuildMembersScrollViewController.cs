@@ -31,10 +31,13 @@ public class GuildMembersScrollViewController : MonoBehaviour, IScrollViewConten
             _members.Add(member.playerID, member);
             playerIDs.Add(member.playerID);
         }
+        if (_summaries.RemoveAll(s => !_members.ContainsKey(s.playerID)) > 0) {
+            scrollView.RecreateAllCells();
+        }
 
         GlobalDataCache.getPlayerData(playerIDs, (success, results) => {
-            // A failed or empty lookup leaves the previous rows in place rather than clearing the
-            // list.
+            // A failed or empty lookup leaves the previous rows of current members in place rather
+            // than clearing the list.
             if (success && results.Count > 0) {
                 _summaries.Clear();
                 foreach (var summary in results) {
