@@ -26,8 +26,8 @@ public class GuildRequestsScrollViewController : MonoBehaviour, IScrollViewConte
             if (getGuildRequestsSuccess) {
                 RxLog.Log("GuildRequestsScrollViewController get guild requests success", RxLog.ReportingMethod.LocalOnly, true);
                 RxLog.Log("found " + getGuildRequestsResults.Count + " pending requests for guild", RxLog.ReportingMethod.LocalOnly, true);
-                // With zero pending requests nothing is cleared, so rows from an earlier refresh
-                // stay on screen.
+                // With zero pending requests both lists are cleared, so rows from an earlier
+                // refresh leave the screen.
                 if (getGuildRequestsResults.Count > 0) {
                     _requests.Clear();
                     List<string> playerIDs = new List<string>();
@@ -47,6 +47,11 @@ public class GuildRequestsScrollViewController : MonoBehaviour, IScrollViewConte
                             scrollView.RecreateAllCells();
                         }
                     });
+                }
+                else {
+                    _requests.Clear();
+                    _summaries.Clear();
+                    scrollView.RecreateAllCells();
                 }
             }
             else {

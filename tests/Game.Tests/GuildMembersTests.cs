@@ -22,21 +22,11 @@ namespace Game.Tests
 		[Fact]
 		public void AnOwnerAcceptsARequestPromotesTheNewMemberAndRemovesThem()
 		{
-			RxGuild guild = GuildManageTests.FoundGuild();
 			PlayerState server = GameSession.Server.Player;
-			// Dara asks to join the player's guild.
-			lock (server) server.guildRequests.Add(new RxGuildRequest { guildID = guild.guildID.ToString(), playerID = Dara, status = "pending" });
+			ViewGuildMembersScreenController members = OpenDarasRequest();
 
-			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("MembersButton").GetComponent<Button>());
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildMembers", 10f));
-			ViewGuildMembersScreenController members = (ViewGuildMembersScreenController)ScreenDirector.Director.currentScreen;
-
-			// The requests tab lists Dara; accepting (confirmed) makes Dara a member on both sides.
-			Assert.True(GameSession.RunUntil(() => members.manageButton.gameObject.activeSelf, 10f));
-			GameSession.Click(members.tabButtonGroup.tabButtonList[1]);
-			GuildRequestContentCell request = null;
-			Assert.True(GameSession.RunUntil(() => (request = GuildManageTests.Cells<GuildRequestContentCell>(members.requestsScrollViewController.scrollView).FirstOrDefault(c => c.playerInfoPanel.playerNameText.text == "Dara")) != null, 10f), "the request is not listed");
-			GameSession.Click(request.acceptButton);
+			// Accepting Dara's request (confirmed) makes Dara a member on both sides.
+			GameSession.Click(DarasRequest(members).acceptButton);
 			BasicDialogController confirm = GuildManageTests.WaitForDialog(null);
 			GameSession.Click(confirm.ConfirmButton);
 			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.guildData.members.Any(m => m.playerID == Dara) && ScreenDirector.Director.currentDialog == null, 10f), "Dara was not accepted");
@@ -61,6 +51,25 @@ namespace Game.Tests
 			GameSession.Click(row.deleteButton);
 			GameSession.Click(members.membersManageScrollViewController.transform.Find("SaveButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => { lock (server) return server.Guild().members.All(m => m.playerID != Dara); }, 10f), "Dara was not removed");
+
+			GameSession.Click(members.transform.Find("BackButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
+			GuildManageTests.DisbandFromSettings();
+		}
+
+		[Fact]
+		public void ARequestWithdrawnMeanwhileLeavesTheRequestsTabOnRefresh()
+		{
+			PlayerState server = GameSession.Server.Player;
+			ViewGuildMembersScreenController members = OpenDarasRequest();
+
+			// Dara withdraws the request; the guild refreshed from the members tab has no request left to list.
+			lock (server) server.guildRequests.RemoveAll(r => r.playerID == Dara);
+			GameSession.Click(members.tabButtonGroup.tabButtonList[0]);
+			GameSession.Click(members.refreshButton);
+			Assert.True(GameSession.RunUntil(() => members.refreshButton.interactable, 10f));
+			GameSession.Click(members.tabButtonGroup.tabButtonList[1]);
+			Assert.True(GameSession.RunUntil(() => !GuildManageTests.Cells<GuildRequestContentCell>(members.requestsScrollViewController.scrollView).Any(), 10f), "the withdrawn request is still listed");
 
 			GameSession.Click(members.transform.Find("BackButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "GuildMain", 10f));
@@ -147,6 +156,31 @@ namespace Game.Tests
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Example.Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f));
 			GuildTests.OpenHall();
 			GuildTests.LeaveGuild();
+		}
+
+		/// <summary>
+		/// Founds a guild that Dara asks to join and opens its members screen on the requests tab, which
+		/// lists Dara.
+		/// </summary>
+		static ViewGuildMembersScreenController OpenDarasRequest()
+		{
+			RxGuild guild = GuildManageTests.FoundGuild();
+			PlayerState server = GameSession.Server.Player;
+			lock (server) server.guildRequests.Add(new RxGuildRequest { guildID = guild.guildID.ToString(), playerID = Dara, status = "pending" });
+
+			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("MembersButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildMembers", 10f));
+			ViewGuildMembersScreenController members = (ViewGuildMembersScreenController)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => members.manageButton.gameObject.activeSelf, 10f));
+			GameSession.Click(members.tabButtonGroup.tabButtonList[1]);
+			Assert.True(GameSession.RunUntil(() => DarasRequest(members) != null, 10f), "the request is not listed");
+			return members;
+		}
+
+		/// <summary>Dara's request on the members screen's requests tab, or null.</summary>
+		static GuildRequestContentCell DarasRequest(ViewGuildMembersScreenController members)
+		{
+			return GuildManageTests.Cells<GuildRequestContentCell>(members.requestsScrollViewController.scrollView).FirstOrDefault(c => c.playerInfoPanel.playerNameText.text == "Dara");
 		}
 
 		/// <summary>The manage list (the members screen's manage button) with Dara's row.</summary>
