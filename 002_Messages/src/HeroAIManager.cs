@@ -466,8 +466,11 @@ public class HeroAIManager
 				// Berserk picks a random target for the base ability and files it as high priority
 				// with a fixed score of 100, so scoring is bypassed.
 				targets = availableAbilities[0].filterTargets(HeroAIManager.getPossibleTargets(mission, availableAbilities[0], best, attacker, preferredTarget, out Character lowestHealthTarget), mission, true);
-				CharacterActionInfo berserkAction = new CharacterActionInfo(targets[UnityEngine.Random.Range(0, targets.Count)], availableAbilities[0], 100, CombatEffect.EffectType.None);
-				highPriorityActions.Add(berserkAction);
+				if (targets.Count > 0)
+				{
+					CharacterActionInfo berserkAction = new CharacterActionInfo(targets[UnityEngine.Random.Range(0, targets.Count)], availableAbilities[0], 100, CombatEffect.EffectType.None);
+					highPriorityActions.Add(berserkAction);
+				}
 			}
 			else
 			{
@@ -692,11 +695,15 @@ public class HeroAIManager
 				}
 			}
 			float healthMargin = 0.15f;
-			if (lowestHealthPercTarget != null && !enemies.Contains(lowestHealthPercTarget))
+			if (lowestHealthPercTarget != null && !preferredEnemies.Contains(lowestHealthPercTarget))
 			{
 				bool isClearlyLowest = true;
 				foreach (Character other in enemies)
 				{
+					if (other == lowestHealthPercTarget)
+					{
+						continue;
+					}
 					if (best)
 					{
 						if (other.hasEffectOfType(CombatEffect.EffectType.DeathShield))
