@@ -16,6 +16,7 @@ public class HeroViewer : MonoBehaviour, IDragHandler
     private BasicWaitingSpinner _waitingSpinner = null;
 
     private bool _loadingFromAssetBundle;
+    private string _loadingBundle;
     private Dictionary<AbilityHitData.Locator, GameObject> _locators = new Dictionary<AbilityHitData.Locator, GameObject>();
 
     public Character loadedHero { get; protected set; }
@@ -91,6 +92,12 @@ public class HeroViewer : MonoBehaviour, IDragHandler
         // Stopping coroutines here leaves any load still waiting inside LoadAsync. When the viewer
         // is enabled again, SetHero must be called to restart it.
         StopAllCoroutines();
+        if (_loadingBundle != null)
+        {
+            AssetBundleManager.UnloadAssetBundle(_loadingBundle);
+            _loadingBundle = null;
+        }
+        _loadingFromAssetBundle = false;
     }
 
     private void OnDestroy()
@@ -212,6 +219,25 @@ public class HeroViewer : MonoBehaviour, IDragHandler
 
         if (_charController.NonNull()) 
         {
+            foreach (var item in _charController.character.activePersistentVFX)
+            {
+                var standard = item as EffectSequence_VFX_Standard;
+                if (standard != null && standard.vfx != null)
+                {
+                    DestroyImmediate(standard.vfx);
+                }
+            }
+            _charController.character.activePersistentVFX.Clear();
+            foreach (var vfxList in _charController.animationVFX.Values)
+            {
+                foreach (var vfx in vfxList)
+                {
+                    if (vfx.vfx != null)
+                    {
+                        DestroyImmediate(vfx.vfx);
+                    }
+                }
+            }
             DestroyImmediate(_charController.gameObject);
             if (loadedHero != null)
             {
@@ -238,18 +264,20 @@ public class HeroViewer : MonoBehaviour, IDragHandler
             this._waitingSpinner.NullSafeSetActive(true);
 
             _loadingFromAssetBundle = true;
+            _loadingBundle = hero.BundleParent;
             var loadOperation = AssetBundleManager.LoadAssetAsync(hero.BundleParent, hero.bundle, typeof(GameObject), true);
             while (loadOperation != null && !loadOperation.IsDone())
             {
                 yield return null;
             }
+            _loadingBundle = null;
 
             //If instance was disabled by a second request, we want to abandon the instantiate
             if (isActiveAndEnabled)
             {
                 float offsetY = GameDataManager.heroData[hero.baseXMLName].GetFloatWithDefault("heroViewerOffsetY", 0f);
                 float scaleAdjustment = GameDataManager.heroData[hero.baseXMLName].GetFloatWithDefault("heroViewerScale", 1f);
-                var asset = loadOperation.GetAsset<GameObject>();
+                var asset = loadOperation != null ? loadOperation.GetAsset<GameObject>() : null;
                 if (asset != null)
                 {
                     var charObj = Instantiate(asset);
@@ -346,6 +374,7 @@ public class HeroViewer : MonoBehaviour, IDragHandler
     private void CreateVFX(EffectSequence_VFX_Standard vfx, OnVFXCreated callback)
     {
         string path = vfx.vfxData.name;
+        var owner = _charController;
         // The path is split on backslashes. The second segment is the bundle name and the last
         // segment is the asset name. A path with no backslash throws an index error, which the
         // catch below turns into a warning.
@@ -371,7 +400,7 @@ public class HeroViewer : MonoBehaviour, IDragHandler
                 assetName,
                 delegate (bool success, float secondsSinceRequest, Object asset, string error)
                 {
-                    if (success)
+                    if (success && owner != null && owner == _charController)
                     {
                         GameObject vfxObj = Instantiate(asset as GameObject);
                         vfx.vfx = vfxObj;
