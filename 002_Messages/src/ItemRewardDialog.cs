@@ -200,6 +200,7 @@ public class ItemRewardDialog : Assets.Scripts.Core_Library.Screen_Management.Sc
         {
 			// Make OnConfirm() happen via DialogDidConfirm() the same, whether via floaties or rewards dialog
             this.DialogDidConfirm();
+            return;
         }
 	
 	    // Floaty mode hides the dialog's own background and children so only the floating rewards
