@@ -22,6 +22,7 @@ public class LeaderboardScrollViewDataSource : MonoBehaviour, IScrollViewContent
 	public ScrollViewContentController scrollViewContentController = null;
 	public LeaderboardDataSource dataSource;
 	private LeaderboardMode _mode;
+	private Dictionary<ScrollViewContentCell, int> _cellIndices = new Dictionary<ScrollViewContentCell, int>();
 
 	public UnityEngine.Events.UnityEvent StatsLoaded = new UnityEngine.Events.UnityEvent();
 	public UnityEngine.Events.UnityEvent RanksLoaded = new UnityEngine.Events.UnityEvent();
@@ -98,6 +99,7 @@ public class LeaderboardScrollViewDataSource : MonoBehaviour, IScrollViewContent
 			return;
 		}
 
+		_cellIndices[cell] = index;
 		RxLeaderboardRank entityRank = null;
 		switch (_mode)
 		{
@@ -161,6 +163,11 @@ public class LeaderboardScrollViewDataSource : MonoBehaviour, IScrollViewContent
 	IEnumerator LoadSummaryWhenAvailable(ScrollViewContentCell cell, int index)
 	{
 		yield return new WaitForSeconds(0.25f);
+		int currentIndex;
+		if (cell == null || index >= NumberOfCellsInTable() || !_cellIndices.TryGetValue(cell, out currentIndex) || currentIndex != index)
+		{
+			yield break;
+		}
 		ConfigureCellForIndex(cell, index);
 	}
 }
