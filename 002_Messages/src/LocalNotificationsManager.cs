@@ -325,9 +325,9 @@ public class LocalNotificationsManager : MonoBehaviour
 					string eventTitleKey = currentEvt.GetStringWithDefault("eventTitleKey","Hero Rift");
 					string eventTitle = GameDataManager.getLocalizedString(eventTitleKey);
 					string numHours = eventEndNotifTimes[notifTimeIndex].TotalHours.ToString();
-					// Fires at the event end itself; the chosen hours value is only used in the
-					// message text.
-					RBLocalNotification localNotif = new RBLocalNotification(timespanEnd,"notif_hero_event_ends");
+					// Fires the chosen number of hours before the event end; the same value is
+					// used in the message text.
+					RBLocalNotification localNotif = new RBLocalNotification(timespanEnd - eventEndNotifTimes[notifTimeIndex],"notif_hero_event_ends");
 					localNotif.alertBody = GameDataManager.getLocalizedString("notif_hero_event_ends",eventTitle,numHours);
 					RBLocalNotification.ScheduleLocalNotificationWithKey(NotificationType.HeroEventEnds,localNotif,true);
 				}
