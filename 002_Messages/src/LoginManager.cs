@@ -405,7 +405,7 @@ public class LoginManager : CoroutineExecutor {
   {
       // Localizes by default. The game-defs flag is read once, when gameDefs exist, and cached for
       // the process. Before that, every message is localized.
-      bool loc = true;
+      bool loc = _login_error_localize_reason ?? true;
       if (GameDataManager.gameDefs != null &&
 	  GameDataManager.gameDefs != null &&
 	  (_login_error_localize_reason == null))
@@ -555,7 +555,7 @@ public class LoginManager : CoroutineExecutor {
             LoadPlayerComponentData(progressCallback, failedCallback, completedCallback, rumPlayerGukey);
           }
         } else {
-          failedCallback(
+          FailLogin(failedCallback,
 	      RxLogin_LoginStatus.STATUS_LOGIN_FAILED_GENERAL_ERROR,
 	      ConditionallyLocalizeFailMessage(
 		"error_cannotconnect"
@@ -639,6 +639,15 @@ public class LoginManager : CoroutineExecutor {
     CommsManager.Instance.AddServerMessageListener(equipmentListener);
     CommsManager.Instance.AddServerMessageListener(jewelListener);
 
+    OnLoginFailedCallback originalFailedCallback = failedCallback;
+    failedCallback = (RxLogin_LoginStatus statusCode, string failMsgStr) => {
+      CommsManager.Instance.RemoveServerMessageListener(heroListener);
+      CommsManager.Instance.RemoveServerMessageListener(battleshipListener);
+      CommsManager.Instance.RemoveServerMessageListener(equipmentListener);
+      CommsManager.Instance.RemoveServerMessageListener(jewelListener);
+      originalFailedCallback(statusCode, failMsgStr);
+    };
+
     LoadItemsBuilding(progressCallback, failedCallback, buildingItems, timeout, ()=> {
       LoadItemsHero(progressCallback, failedCallback, teams, timeout, ()=> {
         LoadItemsBattleship(progressCallback, failedCallback, timeout, ()=> {
@@ -687,8 +696,8 @@ public class LoginManager : CoroutineExecutor {
 				  (bool servercsvSuccess, RxCopyCSVResponse csvResponse) => {
                                 if (servercsvSuccess) {
                                   // The listeners are removed here, once all data has arrived and
-                                  // before building the player. This happens only on this success
-                                  // path.
+                                  // before building the player. On a failure, the wrapped
+                                  // failedCallback removes them instead.
                                   CommsManager.Instance.RemoveServerMessageListener(heroListener);
                                   CommsManager.Instance.RemoveServerMessageListener(battleshipListener);
                                   CommsManager.Instance.RemoveServerMessageListener(equipmentListener);
@@ -698,7 +707,7 @@ public class LoginManager : CoroutineExecutor {
 
                                   // lastGiftRollover is passed twice: once as the gift rollover
                                   // and once in the hero-used rollover position.
-                                  StartCoroutine(CompletePlayerLogin(progressCallback, failedCallback, completedCallback, rumPlayerGukey, accountData, permissionsData, currencyData, buildingItems, heroItems, battleshipItems, jewelItems, equipmentItems, teams, worldMapData, guildData, guildMemberResponse.isLevelChanged, friends, friendsResponse.maxNumFriends, friendsResponse.maxHeroUsage, friendsResponse.lastGiftRollover, friendsResponse.giftsRecipientsForDay, friendsResponse.lastGiftRollover, friendsResponse.heroUsedFriendIDsForDay, perkManager, questStatus, dailyLoginRewardsStatus));
+                                  StartCoroutine(CompletePlayerLogin(progressCallback, originalFailedCallback, completedCallback, rumPlayerGukey, accountData, permissionsData, currencyData, buildingItems, heroItems, battleshipItems, jewelItems, equipmentItems, teams, worldMapData, guildData, guildMemberResponse.isLevelChanged, friends, friendsResponse.maxNumFriends, friendsResponse.maxHeroUsage, friendsResponse.lastGiftRollover, friendsResponse.giftsRecipientsForDay, friendsResponse.lastGiftRollover, friendsResponse.heroUsedFriendIDsForDay, perkManager, questStatus, dailyLoginRewardsStatus));
                                 } else {
                                   FailLogin(failedCallback, RxLogin_LoginStatus.STATUS_LOGIN_FAILED_GENERAL_ERROR, "Unable to load server csv data.");
                                 }
