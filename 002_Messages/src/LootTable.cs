@@ -85,12 +85,12 @@ public class LootTable
             addedWeight = (int)Mathf.Round(totalWeight * modifiedValue) * modifiedCount;
         }
 
-        int weight = totalWeight - omittedWeight + addedWeight;
+        int weight = totalWeight - omittedWeight + addedWeight + (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
         if (weight > 0)
         {
             int roll = UnityEngine.Random.Range(0, weight);
-            // The failure weight is taken from the bottom of the range, so failure odds are
-            // failureChance scaled against weight, not a fraction of it.
+            // The failure weight is taken from the bottom of the range, which it extends, so the
+            // items keep their whole range after it.
             roll -= (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
             // A roll of exactly the failure weight also fails, since 0 counts as failure.
             if (roll <= 0)
@@ -146,7 +146,7 @@ public class LootTable
             }
         }
 
-        int weight = totalWeight - excludedWeight;
+        int weight = totalWeight - excludedWeight + (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
         if (weight > 0)
         {
             int roll = UnityEngine.Random.Range(0, weight);
