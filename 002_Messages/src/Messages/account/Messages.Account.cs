@@ -571,9 +571,8 @@ namespace Messages.account
 		/// <returns><value>True</value> if the specified <see cref="RxAccount_GetPlayerSummaryRequest"/> is equal to the current <see cref="RxAccount_GetPlayerSummaryRequest"/>; otherwise, <value>false</value>.</returns>
 		public bool Equals( RxAccount_GetPlayerSummaryRequest other )
 		{
-			// This delegates to object.Equals on the two playerIDs values, so the result is
-			// whatever List<String>'s Equals returns.
-			if ( !object.Equals( this.playerIDs, other.playerIDs ) ) return false;
+			// The two playerIDs lists are compared item by item.
+			if ( !RxNetMessageBase.Equals( this.playerIDs, other.playerIDs ) ) return false;
 			return true;
 		}
 
