@@ -102,10 +102,10 @@ public class RxAccount_AccountLoginData : RxNetMessageBase, IEquatable<RxAccount
 		if (!System.Object.Equals(previousLastSessionStartDate, other.previousLastSessionStartDate)) {
    	        return false;
    		}
-		if (!System.Object.Equals(airships, other.airships)) {
+		if (!RxNetMessageBase.Equals(airships, other.airships)) {
    	        return false;
    		}
-		if (!System.Object.Equals(lastClientInfo, other.lastClientInfo)) {
+		if (!RxNetMessageBase.Equals(lastClientInfo, other.lastClientInfo)) {
    	        return false;
    		}
 		if (!System.Object.Equals(firstLoadCompleteDate, other.firstLoadCompleteDate)) {
