@@ -61,13 +61,12 @@ namespace Messages.@base
         }
 
         /// <summary>
-        /// The key is compared by string value. The values field is passed to object.Equals, which
-        /// leaves the comparison to List&lt;float&gt;.
+        /// The key is compared by string value. The values field is compared element by element.
         /// </summary>
         public bool Equals(RxFloatListProperty other)
         {
             if (!object.Equals(key, other.key)) return false;
-            if (!object.Equals(values, other.values)) return false;
+            if (!RxNetMessageBase.Equals(values, other.values)) return false;
 
             return true;
         }
