@@ -62,13 +62,12 @@ namespace Messages.@base
         }
 
         /// <summary>
-        /// The key is compared by string value. List comparison is left to List&lt;int&gt;'s own
-        /// Equals.
+        /// The key is compared by string value. Lists are compared element by element.
         /// </summary>
         public bool Equals(RxListProperty other)
         {
             if (!object.Equals(key, other.key)) return false;
-            if (!object.Equals(values, other.values)) return false;
+            if (!RxNetMessageBase.Equals(values, other.values)) return false;
 
             return true;
         }
