@@ -98,8 +98,8 @@ namespace Messages.coop
             if (!object.Equals((object)regionID, (object)other.regionID)) return false;
             if (!object.Equals((object)nodeID, (object)other.nodeID)) return false;
             if (!object.Equals((object)coopState, (object)other.coopState)) return false;
-            // Teams is compared by list reference, not by element.
-            if (!object.Equals((object)teams, (object)other.teams)) return false;
+            // Teams is compared by element, not by list reference.
+            if (!Engine.Network.RxNetMessageBase.Equals(teams, other.teams)) return false;
             if (!object.Equals((object)beginDate, (object)other.beginDate)) return false;
             if (!object.Equals((object)replayID, (object)other.replayID)) return false;
             if (!object.Equals((object)result, (object)other.result)) return false;
@@ -114,7 +114,7 @@ namespace Messages.coop
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)regionID);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)nodeID);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)coopState);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)teams);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)beginDate);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)replayID);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)result);
