@@ -49,7 +49,7 @@ namespace Messages.currency
 		}
 		public bool Equals(RxCurrency_Data other)
 		{
-			return object.Equals(this.currencyPairs, other.currencyPairs);
+			return RxNetMessageBase.Equals(this.currencyPairs, other.currencyPairs);
 		}
 		public override int GetHashCode()
 		{
