@@ -72,7 +72,7 @@ public class RxEquipment_AutoEquipInfo : RxNetMessageBase, IEquatable<RxEquipmen
             return false;
         if (!object.Equals(this.equipmentID, other.equipmentID))
             return false;
-        if (!object.Equals(this.jewelIDs, other.jewelIDs))
+        if (!RxNetMessageBase.Equals(this.jewelIDs, other.jewelIDs))
             return false;
         return true;
     }
