@@ -80,7 +80,7 @@ namespace Messages.friends {
 			if (!base.Equals(other)) {
 				return false;
 			}
-			if (!Object.Equals(accountInfos, other.accountInfos)) {
+			if (!RxNetMessageBase.Equals(accountInfos, other.accountInfos)) {
 				return false;
 			}
 			
