@@ -104,7 +104,7 @@ public class RxGuild: RxGuild_Summary, IEquatable<RxGuild> {
 			return false;
 		if(!object.Equals(this.guildXP, other.guildXP))
 			return false;
-		if(!object.Equals(this.members, other.members))
+		if(!RxNetMessageBase.Equals(this.members, other.members))
 			return false;
 		if(!object.Equals(this.queuedGuildWarScheduleID, other.queuedGuildWarScheduleID))
 			return false;
