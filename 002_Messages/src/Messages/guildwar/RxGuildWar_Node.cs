@@ -55,7 +55,6 @@ namespace Messages.guildwar
         	+ sizeof(int)
         	+ sizeof(int)
         	+ sizeof(int)
-        	+ sizeof(int)
         	+ sizeof(int); }
 
         
