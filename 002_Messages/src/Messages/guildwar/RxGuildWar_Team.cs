@@ -87,7 +87,7 @@ public class RxGuildWar_Team : RxNetMessageBase, IEquatable<RxGuildWar_Team>
 			return false;
 		}
 
-		if (!object.Equals(heroes, other.heroes))
+		if (!RxNetMessageBase.Equals(heroes, other.heroes))
 		{
 			return false;
 		}
