@@ -54,7 +54,7 @@ namespace Messages.leaderboard {
 		}
 		
 		public bool Equals(RxLeaderboardReportList other) {
-			if(!object.Equals(reports, other.reports)) { return false; }
+			if(!RxNetMessageBase.Equals(reports, other.reports)) { return false; }
 			return true;
 		}
 		
