@@ -66,9 +66,8 @@ namespace Messages.league
 		public bool Equals( RxSeasonData other  )
 		{
 			if( false == Object.Equals( seasonID, other.seasonID ) ) { return false; }
-			// List<T> does not override Equals, so this compares list references, not their
-			// elements.
-			if( false == Object.Equals( eventData, other.eventData ) ) { return false; }
+			// Compares the event lists element by element.
+			if( false == RxNetMessageBase.Equals( eventData, other.eventData ) ) { return false; }
 			return true;
 		}
 
