@@ -326,8 +326,8 @@ namespace Messages.node
 
         public bool Equals(RxWorldMap_PlaceNodesRequest other)
         {
-            if (!Object.Equals(this.nodeIDInfos, other.nodeIDInfos)) { return false; }
-            if (!Object.Equals(this.locations, other.locations)) { return false; }
+            if (!RxNetMessageBase.Equals(this.nodeIDInfos, other.nodeIDInfos)) { return false; }
+            if (!RxNetMessageBase.Equals(this.locations, other.locations)) { return false; }
             return true;
         }
 
@@ -335,10 +335,10 @@ namespace Messages.node
         {
             int hash = 17;
 
-            // The casts send the lists to the object overload of NullableGetHashCode instead of
-            // the list overload.
-            hash = hash * 23 + NullableGetHashCode((object)this.nodeIDInfos);
-            hash = hash * 23 + NullableGetHashCode((object)this.locations);
+            // The lists go to the list overload of NullableGetHashCode, which hashes their
+            // contents.
+            hash = hash * 23 + NullableGetHashCode(this.nodeIDInfos);
+            hash = hash * 23 + NullableGetHashCode(this.locations);
             return hash;
         }
     };
