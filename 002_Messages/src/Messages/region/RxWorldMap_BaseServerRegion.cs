@@ -93,9 +93,9 @@ namespace Messages.region
             if(!Object.Equals(this.regionLevel, other.regionLevel))
                 return false;
 
-            // Object.Equals on the list compares references unless List overrides Equals. Two
-            // decoded copies with the same team members therefore compare unequal.
-            if(!Object.Equals(this.lastUsedTeam, other.lastUsedTeam))
+            // The team lists are compared element by element, so two decoded copies with the same
+            // team members compare equal.
+            if(!RxNetMessageBase.Equals(this.lastUsedTeam, other.lastUsedTeam))
                 return false;
 
             if(!Object.Equals(this.nodesJsonData, other.nodesJsonData))
