@@ -64,11 +64,11 @@ namespace Messages.reward {
 			}
 			
 			public bool Equals(RxReward_RewardDefinition other) {
-				if (!object.Equals(equipmentRewards, other.equipmentRewards)) return false;
-				if (!object.Equals(jewelRewards, other.jewelRewards)) return false;
-				if (!object.Equals(heroRewards, other.heroRewards)) return false;
-				if (!object.Equals(currencyAwarded, other.currencyAwarded)) return false;
-				if (!object.Equals(updatedHeroes, other.updatedHeroes)) return false;
+				if (!Engine.Network.RxNetMessageBase.Equals(equipmentRewards, other.equipmentRewards)) return false;
+				if (!Engine.Network.RxNetMessageBase.Equals(jewelRewards, other.jewelRewards)) return false;
+				if (!Engine.Network.RxNetMessageBase.Equals(heroRewards, other.heroRewards)) return false;
+				if (!Engine.Network.RxNetMessageBase.Equals(currencyAwarded, other.currencyAwarded)) return false;
+				if (!Engine.Network.RxNetMessageBase.Equals(updatedHeroes, other.updatedHeroes)) return false;
 				if (!object.Equals(heroXPReward, other.heroXPReward)) return false;
 				if (!object.Equals(accountXPReward, other.accountXPReward)) return false;
 				return true;
