@@ -895,7 +895,7 @@ namespace Messages.timeddialogs {
             if ((base.Equals((Messages.message.RxServerResponse) other) == false)) {
                 return false;
             }
-            if ((object.Equals(dialogIDs, other.dialogIDs) == false)) {
+            if ((Msg.Equals(dialogIDs, other.dialogIDs) == false)) {
                 return false;
             }
             return true;
