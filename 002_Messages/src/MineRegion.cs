@@ -53,9 +53,8 @@ public class MineRegion : RiftRegion
         JsonObject nodesJson = new JsonObject(nodesJsonData);
         LoadNodesFromJson(nodesJson);
 
-        // Only replaces an expiration task that already exists; a mine with none keeps none until
-        // StartExpirationTask runs.
-        if(expirationTask != null) {
+        // Replaces the expiration task whenever the server sends expiration task data.
+        if(!expirationTaskData.isNull) {
             expirationTask = new RxTimedTask(expirationTaskData);
         }
     }

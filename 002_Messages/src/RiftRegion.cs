@@ -121,8 +121,8 @@ public class RiftRegion : BaseRiftRegion
 
         this.regionLevel = regionLevel;
 
-        // An expiration task is only replaced when one is already set; a null task stays null.
-        if(expirationTask != null)
+        // Replaces the expiration task whenever the server sends expiration task data.
+        if(!expirationTaskData.isNull)
         {
             expirationTask = new RxTimedTask(expirationTaskData);
         }
