@@ -457,7 +457,11 @@ public class MissionInfo
             {
                 nodeLevel = _customDebugLevel;
             }
-            BaseRiftRegion region = ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(getRegionID());
+            if (_nodeLevelOverride != NO_CUSTOM_DEBUG_LEVEL)
+            {
+                nodeLevel = _nodeLevelOverride;
+            }
+            BaseRiftRegion region = (_nodeLevelOverride != NO_CUSTOM_DEBUG_LEVEL || ClientAccountData.LocalPlayer == null) ? null : ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(getRegionID());
             if (region != null)
             {
                 BaseRiftNode node = region.GetNodeByID(getNodeID());
