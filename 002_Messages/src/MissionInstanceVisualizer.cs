@@ -666,7 +666,8 @@ public class MissionInstanceVisualizer : BaseMissionVisualizer
 			yield return new WaitForSeconds(0.5f);
 		}
 
-		if (_missionInstance.missionInfo.missionType == MissionType.TestBattle)
+		bool isTestBattle = _missionInstance.missionInfo.missionType == MissionType.TestBattle;
+		if (isTestBattle)
 		{
 			DoPopScreen(); 
 		}
@@ -683,6 +684,12 @@ public class MissionInstanceVisualizer : BaseMissionVisualizer
 		if (bossHUD != null)
 		{
 			bossHUD.Reset();
+		}
+
+		// Test battles have already left the screen above.
+		if (isTestBattle)
+		{
+			yield break;
 		}
 
 		// A defeat still shows rewards when any reward list is non-empty, for example one updated
