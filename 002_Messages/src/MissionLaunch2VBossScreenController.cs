@@ -718,7 +718,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
                             // A state answering the local player's own report is checked against
                             // the local slot list instead of being applied blindly. This way local
                             // edits made since then are not overwritten.
-                            if (state.reportID.id == reportID)
+                            if (pointerToteam.NonNull() && state.reportID.id == reportID)
                             {
                                 //this call is from your own action, so compare the requests rather than the server response
                                 bool correctTeam = true;
