@@ -262,11 +262,12 @@ public class MissionManager : CoroutineExecutor
         mission.lastStageAttackOrder = lastStageAttackOrder;
         if (visualize)
         {
-            // Only one instance can be visualized. Note that the new instance has already been
-            // added to the list when this returns null, so it stays there and keeps ticking.
+            // Only one instance can be visualized. The new instance has already been added to
+            // the list, so it is taken out again before this returns null.
             if(MissionInstanceVisualizer.currentInstance != null)
             {
                 RxLog.Log("BeginCombat() called with visualize = true but we are already visualizing an instance!");
+                this.instances.Remove(mission);
                 return null;
             }
 
