@@ -13,7 +13,7 @@ public class InventoryData
 	private const string UPGRADE_COST_OFFERS_HEADER = "upgradeCostOffers";
 	
 	/// <summary>
-	/// Each level record replaces nothing: a duplicate item type makes Add throw.
+	/// A later level record for a duplicate item type replaces the earlier one.
 	/// </summary>
 	public InventoryData(RxInventory_InventoryData data)
 	{

@@ -87,9 +87,8 @@ public class OrderedDictionary<TKey, TValue> : IDictionary<TKey, TValue>
     #region IDictionary<TKey,TValue> Members
 
     /// <summary>
-    /// A key that already exists loses its node from the list first, but the Add on the node map
-    /// then throws ArgumentException. The old entry ends up missing from the list while the map
-    /// still points at its orphaned node, so the two structures no longer match.
+    /// A key that already exists loses its node from both the list and the node map first, so the
+    /// new entry replaces it and moves to the end of the order.
     /// </summary>
     public void Add(TKey key, TValue value)
     {
@@ -97,6 +96,7 @@ public class OrderedDictionary<TKey, TValue> : IDictionary<TKey, TValue>
         if (this.m_nodeEntries.TryGetValue(key, out tmp))
         {
             this.m_orderedEntries.Remove(tmp);   
+            this.m_nodeEntries.Remove(key);
         }
         this.m_nodeEntries.Add(key, this.m_orderedEntries.AddLast(new KeyValuePair<TKey, TValue>(key, value)));
     }
