@@ -92,8 +92,8 @@ public class ProfileScreenDialogController : ScreenDialogController
     /// </summary>
     private int currentLocaleIndex;
     /// <summary>
-    /// Stays null if the current locale has no localeData entry. DialogDidCancel calls Equals on it
-    /// without a null check.
+    /// Stays null if the current locale has no localeData entry. DialogDidCancel skips the locale
+    /// prompt while it is null.
     /// </summary>
     private string changedLocale;
     public TextMeshProUGUI warningmessage;
@@ -226,7 +226,7 @@ public class ProfileScreenDialogController : ScreenDialogController
     {
         // A locale change is only applied when the dialog is cancelled or closed. Confirming it
         // logs the player out so the game reloads in the new language.
-        if (changedLocale.Equals(GameDataManager.GetCurrentLocale()) == false)
+        if (changedLocale != null && changedLocale.Equals(GameDataManager.GetCurrentLocale()) == false)
         {
             BasicDialogPresenter.PresentDefaultBasicDialog("change_locale_confirmation_dialog_title", "change_locale_confirmation_dialog_message", (basicDialog) =>
             {
