@@ -89,9 +89,9 @@ public class ReferAFriendManager
 		new CommsManagerNetMessageResponse<RxFriendsReferral_GetRewardsStatusResponse>(
 		(bool success, RxFriendsReferral_GetRewardsStatusResponse response) =>
 		{
-			// response.rewardStatus is read even when the request failed, so callers must check
-			// success before using the list.
-			callback(success && response.success, response.rewardStatus);
+			// response.rewardStatus is passed whatever response.success says, so callers must check
+			// success before using the list. On a transport failure it is null.
+			callback(success && response.success, success ? response.rewardStatus : null);
 		}));
 	}
 
@@ -107,8 +107,8 @@ public class ReferAFriendManager
 			(bool success, RxFriendsReferral_ClaimRewardsResponse response) =>
 			{
 				// As in RequestRewards, the status and rewards are passed through whatever the
-				// success flag says.
-				callback(success && response.success, response.rewardStatus, response.rewards);
+				// server's success flag says; on a transport failure they are null.
+				callback(success && response.success, success ? response.rewardStatus : null, success ? response.rewards : null);
 			}));
 	}
 

@@ -36,10 +36,15 @@ public class ReferAFriendRewardsPanel : MonoBehaviour, IScrollViewContentControl
 	}
 
 	/// <summary>
-	/// Also called by a reward cell after a claim, with the statuses the server returned.
+	/// Also called by a reward cell after a claim, with the statuses the server returned. A request
+	/// that got no response passes none, and the view is left as it is.
 	/// </summary>
 	public void UpdateView(List<RxFriendsReferral_RewardStatus> rewardStatus)
 	{
+		if (rewardStatus == null)
+		{
+			return;
+		}
 		_rewardStatus = rewardStatus;
 		rewardsScrollView.RecreateAllCells( false, false );
 		
