@@ -141,7 +141,7 @@ public class RewardWindowCharacterPanel : MonoBehaviour
         if (fillFirst)
             delt = 1.0f;
 
-        yield return new WaitForSeconds(0.2f);
+        yield return new WaitForSecondsRealtime(0.2f);
 
         if (fillFirst)
         {
