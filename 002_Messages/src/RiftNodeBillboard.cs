@@ -61,8 +61,8 @@ public class RiftNodeBillboard : MonoBehaviour
         _node = node;
 
         _target = target;
-        // Can be null when the active region is not a RiftRegion, and syncBillboard then reads its
-        // raid task.
+        // Can be null when the active region is not a RiftRegion, and syncBillboard then shows no
+        // raid info.
         _region = ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(_node.ownerRegionID) as RiftRegion;
 
         nameText.text = node.NodeTitle();
@@ -103,7 +103,7 @@ public class RiftNodeBillboard : MonoBehaviour
 
         // Raid info shows only while the region's raid is active and this node can be raided;
         // anything else clears it.
-        if (_region.raidTask != null && _region.raidTask.raidState == RxWorldMap_RaidState.Active && _node.IsRaidable()) {
+        if (_region != null && _region.raidTask != null && _region.raidTask.raidState == RxWorldMap_RaidState.Active && _node.IsRaidable()) {
             // The region's raid task is taken only once, when the raid first shows.
             if (_raidTask == null)
             {
