@@ -113,9 +113,10 @@ public class RiftRegionBillboard : MonoBehaviour
 		if(this._airshipOverlayStartPos == Vector3.zero) {
 			this._airshipOverlayStartPos = airshipOverlay.transform.position;
 		}
-		// Forces the first sync to run UpdateState unless the region itself is already inactive.
+		// Resets the recorded state and applies it directly, so an already inactive region is also set up.
 		_lastState = RxWorldMap_ServerRegionState.RiftRegionStateInactive;
 		_checkIfActive = checkIfActive;
+		UpdateState();
 		UpdateFestivalIndicators();
 		this.SyncBillboard();
 		this.SyncAirshipOverlay();
@@ -442,5 +443,10 @@ public class RiftRegionBillboard : MonoBehaviour
 	
 	private void OnEventsUpdated(EventsUpdatedEvent e) {
 		UpdateFestivalIndicators();
+	}
+
+	private void OnDestroy()
+	{
+		EventManager.removeListener<EventsUpdatedEvent>(OnEventsUpdated);
 	}
 }
