@@ -25,7 +25,7 @@ public static class RxGeneric_Extensions
     public static T AddMissingComponent<T>(this GameObject go) where T : Component
     {
         var val = go.GetComponent<T>();
-        if (object.ReferenceEquals(val, null))
+        if (val == null)
         {
             val = go.AddComponent<T>();
         }
