@@ -16,8 +16,8 @@ namespace SoftMasking.Samples
 
         public void Update()
         {
-            // Unity's fieldOfView is vertical. For example, 90 / (16/9) gives 50.625.
-            _camera.fieldOfView = horizontalFov / _camera.aspect;
+            // Unity's fieldOfView is vertical. For example, 90 at 16:9 gives about 58.7.
+            _camera.fieldOfView = 2f * Mathf.Atan(Mathf.Tan(horizontalFov * 0.5f * Mathf.Deg2Rad) / _camera.aspect) * Mathf.Rad2Deg;
         }
     }
 }
