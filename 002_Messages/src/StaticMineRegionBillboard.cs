@@ -21,7 +21,7 @@ public class StaticMineRegionBillboard : StaticRiftRegionBillboard
 		{
 			this._mineRegion = region as MineRegion;
 			// Only the first node is tracked; with no nodes the yield display stays blank.
-			if (this._mineRegion.GetNodeCount() > 0)
+			if (this._mineRegion != null && this._mineRegion.GetNodeCount() > 0)
 			{
 				this._mineNode = this._mineRegion.GetNodes()[0] as MineNode;
 			}
