@@ -54,7 +54,7 @@ public class StoreOfferNewCountControl : CountControl
                     }
                     // A contextual offer counts only while it has a live contextual record and is
                     // not scheduled; an expired record or no record drops it.
-                    if (storeOffer.isContextual)
+                    if (storeOffer.NonNull() && storeOffer.isContextual)
                     {
                         if (storeManager.HasContextualOfferForOfferID(offerID))
                         {
