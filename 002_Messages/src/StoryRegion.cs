@@ -31,6 +31,9 @@ public class StoryRegion : BaseRiftRegion
         base.UpdateRegion(region);
         RxWorldMap_ServerStoryRegion storyRegion = region as RxWorldMap_ServerStoryRegion;
         currentDifficulty = storyRegion.currentDifficulty;
+        if(currentDifficulty.IsNullOrEmpty()) {
+            currentDifficulty = GameDataManager.storyDifficultyData[0].GetStringWithDefault("difficulty", string.Empty);
+        }
         completedDifficulties = storyRegion.completedDifficulties ?? new List<string>();
         highestNodeIndex = storyRegion.highestNode;
         BuildNodeKeysDict();
