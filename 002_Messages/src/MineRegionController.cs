@@ -111,6 +111,7 @@ public class MineRegionController : StaticRiftRegionController
     /// </summary>
     private IEnumerator FadeShroud()
     {
+        _showingUnlocking = true;
         if (shroud != null)
         {
             foreach (DG.Tweening.DOTweenAnimation tween in shroud.GetComponentsInChildren<DG.Tweening.DOTweenAnimation>())

@@ -226,6 +226,7 @@ public class TempleRegionsController : MonoBehaviour
 
     private IEnumerator FadeShroud()
     {
+        _showingUnlocking = true;
         if (shroud != null)
         {
             var tweenAnimations = shroud.GetComponentsInChildren<DOTweenAnimation>();
