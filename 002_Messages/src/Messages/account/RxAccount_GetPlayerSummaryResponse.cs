@@ -65,11 +65,10 @@ namespace Messages.account {
         }
 
         public bool Equals(RxAccount_GetPlayerSummaryResponse other) {
-            // Compares list references through object.Equals, so two responses with equal but
-            // separately built summary lists are not equal.
+            // Compares the summary lists item by item.
             if (!object.Equals( success, other.success )) return false;
             if (!object.Equals( failReasonStr, other.failReasonStr )) return false;
-            if (!object.Equals( summaries, other.summaries )) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals( summaries, other.summaries )) return false;
             return true;
         }
 

@@ -53,9 +53,8 @@ namespace Messages.account {
 
         public bool Equals(RxAccount_Perk other) {
             if (!object.Equals( perkType, other.perkType )) return false;
-            // mods is compared by reference, so two perks decoded separately from the same bytes
-            // are unequal.
-            if (!object.Equals( mods, other.mods )) return false;
+            // mods is compared item by item.
+            if (!Engine.Network.RxNetMessageBase.Equals( mods, other.mods )) return false;
             return true;
         }
 

@@ -48,9 +48,8 @@ namespace Messages.account {
         }
 
         public bool Equals(RxAccount_PerksMessage other) {
-            // Reference comparison of the list: equal only when both messages share the same list
-            // instance, or when both lists are null.
-            if (!object.Equals( perks, other.perks )) return false;
+            // The list is compared item by item.
+            if (!Engine.Network.RxNetMessageBase.Equals( perks, other.perks )) return false;
             return true;
         }
 

@@ -109,9 +109,8 @@ namespace Messages.account {
             if (!object.Equals( vipXP, other.vipXP )) return false;
             if (!object.Equals( lastSessionStartDate, other.lastSessionStartDate )) return false;
             if (!object.Equals( representativeHeroID, other.representativeHeroID )) return false;
-            // lastArenaTeam is compared by list reference, so decoded copies with the same
-            // contents still compare unequal.
-            if (!object.Equals( lastArenaTeam, other.lastArenaTeam )) return false;
+            // lastArenaTeam is compared item by item.
+            if (!Engine.Network.RxNetMessageBase.Equals( lastArenaTeam, other.lastArenaTeam )) return false;
             return true;
         }
 

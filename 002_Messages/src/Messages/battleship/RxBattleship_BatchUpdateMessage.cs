@@ -69,11 +69,11 @@ namespace Messages.battleship
         }
 
         /// <summary>
-        /// Comparison of the ships list is left to List's own Equals.
+        /// The ships list is compared item by item.
         /// </summary>
         public bool Equals(RxBattleship_BatchUpdateMessage other)
         {
-            if (!object.Equals(ships, other.ships)) return false;
+            if (!RxNetMessageBase.Equals(ships, other.ships)) return false;
 
             return true;
         }

@@ -86,8 +86,8 @@ public class RxBattleship_GetListResponse : RxServerResponse, IEquatable<RxBattl
     public bool Equals(RxBattleship_GetListResponse other)
     {
         if (!base.Equals((RxServerResponse)other)) return false;
-        // List<T> does not override Equals, so this compares list references, not contents.
-        if (!object.Equals(this.platformShips, other.platformShips)) return false;
+        // This compares the list item by item.
+        if (!RxNetMessageBase.Equals(this.platformShips, other.platformShips)) return false;
         return true;
     }
     

@@ -82,9 +82,8 @@ public class RxBuilding_BuildingLoginDataResponse : RxServerResponse, IEquatable
     public bool Equals(RxBuilding_BuildingLoginDataResponse other)
     {
         if (!base.Equals((RxServerResponse)other)) return false;
-        // List<T> does not override Equals, so this compares references. Two replies holding equal
-        // buildings in separate lists are unequal.
-        if (!object.Equals(this.buildings, other.buildings)) return false;
+        // This compares the list item by item.
+        if (!RxNetMessageBase.Equals(this.buildings, other.buildings)) return false;
         return true;
     }
     

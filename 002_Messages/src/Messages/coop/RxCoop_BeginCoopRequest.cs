@@ -94,10 +94,9 @@ namespace Messages.coop
             if (!object.Equals((object)regionID, (object)other.regionID)) return false;
             if (!object.Equals((object)nodeID, (object)other.nodeID)) return false;
             if (!object.Equals((object)airshipID, (object)other.airshipID)) return false;
-            // List<T> does not override Equals, so this compares list references, not contents.
-            // Requests with equal IDs in separate lists compare unequal.
-            if (!object.Equals((object)characterIDs, (object)other.characterIDs)) return false;
-            if (!object.Equals((object)teams, (object)other.teams)) return false;
+            // This compares the lists item by item.
+            if (!Engine.Network.RxNetMessageBase.Equals(characterIDs, other.characterIDs)) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals(teams, other.teams)) return false;
             return true;
         }
 
@@ -108,8 +107,8 @@ namespace Messages.coop
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)regionID);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)nodeID);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)airshipID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)characterIDs);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)teams);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(characterIDs);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
             return a;
         }
 

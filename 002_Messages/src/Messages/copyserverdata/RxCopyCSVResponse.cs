@@ -69,20 +69,19 @@ namespace Messages.copyserverdata
         public bool Equals(RxCopyCSVResponse other)
         {
             if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
-            // The lists are compared by reference, so two responses with equal table contents but
-            // separate lists are unequal.
-            if (!object.Equals((object)timeSpan, (object)other.timeSpan)) return false;
-            if (!object.Equals((object)localization, (object)other.localization)) return false;
-            if (!object.Equals((object)guildwarScheduleData, (object)other.guildwarScheduleData)) return false;
+            // The lists are compared item by item.
+            if (!Engine.Network.RxNetMessageBase.Equals(timeSpan, other.timeSpan)) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals(localization, other.localization)) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals(guildwarScheduleData, other.guildwarScheduleData)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)timeSpan);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)localization);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)guildwarScheduleData);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(timeSpan);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(localization);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(guildwarScheduleData);
             return a;
         }
 

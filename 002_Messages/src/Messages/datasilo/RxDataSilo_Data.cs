@@ -64,7 +64,7 @@ namespace Messages.datasilo
 
         public bool Equals(RxDataSilo_Data other)
         {
-            if (!object.Equals(kvPairs, other.kvPairs)) {
+            if (!RxNetMessageBase.Equals(kvPairs, other.kvPairs)) {
                 return false;
             }
 

@@ -73,7 +73,7 @@ namespace Messages.debug
 
         public bool Equals(RxDebug_AwardCurrencyRequest other)
         {
-            if (!object.Equals(currencyAmount, other.currencyAmount)) {
+            if (!RxNetMessageBase.Equals(currencyAmount, other.currencyAmount)) {
                 return false;
             }
 

@@ -74,7 +74,7 @@ namespace Messages.debug
 			if (!base.Equals(other))
 				return false;
 
-			if (!object.Equals(storyRegions, other.storyRegions))
+			if (!RxNetMessageBase.Equals(storyRegions, other.storyRegions))
 				return false;
 
 			return true;

@@ -73,7 +73,7 @@ namespace Messages.debug
 			if (!object.Equals(missionXMLname, other.missionXMLname))
 				return false;
 
-			if (!object.Equals(characterIDs, other.characterIDs))
+			if (!RxNetMessageBase.Equals(characterIDs, other.characterIDs))
 				return false;
 
 			return true;

@@ -88,7 +88,7 @@ namespace Messages.debug
 			if (!object.Equals(missionInfo, other.missionInfo))
 				return false;
 
-			if (!object.Equals(characterIDs, other.characterIDs))
+			if (!RxNetMessageBase.Equals(characterIDs, other.characterIDs))
 				return false;
 
 			return true;

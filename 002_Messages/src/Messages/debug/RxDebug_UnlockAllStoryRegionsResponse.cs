@@ -73,7 +73,7 @@ public class RxDebug_UnlockAllStoryRegionsResponse : RxServerResponse, IEquatabl
     {
         if (!base.Equals((RxServerResponse)other))
             return false;
-        if (!object.Equals(this.storyRegions, other.storyRegions))
+        if (!RxNetMessageBase.Equals(this.storyRegions, other.storyRegions))
             return false;
         return true;
     }

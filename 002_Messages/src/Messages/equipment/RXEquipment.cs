@@ -258,8 +258,8 @@ namespace Messages.equipment {
 		}
 
 		public bool Equals(RxEquipment_UpgradeMultiEquipmentAndJewelsRequest other) {
-			if (!object.Equals(equipmentUpgrades, other.equipmentUpgrades))return false;
-			if (!object.Equals(jewelUpgrades, other.jewelUpgrades))return false;
+			if (!RxNetMessageBase.Equals(equipmentUpgrades, other.equipmentUpgrades))return false;
+			if (!RxNetMessageBase.Equals(jewelUpgrades, other.jewelUpgrades))return false;
 			return true;
 		}
 
@@ -435,7 +435,7 @@ namespace Messages.equipment {
 			if (!object.Equals(slotType, other.slotType))return false;
 			if (!object.Equals(rarity, other.rarity))return false;
 			if (!object.Equals(equippedHeroID, other.equippedHeroID))return false;
-			if (!object.Equals(jewelSlots, other.jewelSlots))return false;
+			if (!RxNetMessageBase.Equals(jewelSlots, other.jewelSlots))return false;
 			if (!object.Equals(stars, other.stars))return false;
 			if (!object.Equals(level, other.level))return false;
 			if (!object.Equals(artifactKey, other.artifactKey))return false;
@@ -611,7 +611,7 @@ namespace Messages.equipment {
 		public bool Equals(RxItem_PlatformEquipmentItem other) {
 			if (!base.Equals(other))return false;
 			if (!object.Equals(equipment, other.equipment))return false;
-			if (!object.Equals(equippedJewels, other.equippedJewels))return false;
+			if (!RxNetMessageBase.Equals(equippedJewels, other.equippedJewels))return false;
 			return true;
 		}
 

@@ -71,7 +71,7 @@ public class RxEquipment_AutoEquipSetupResponse : RxServerResponse, IEquatable<R
     {
         if (!base.Equals((RxServerResponse)other))
             return false;
-        if (!object.Equals(this.proposedEquipment, other.proposedEquipment))
+        if (!RxNetMessageBase.Equals(this.proposedEquipment, other.proposedEquipment))
             return false;
         return true;
     }

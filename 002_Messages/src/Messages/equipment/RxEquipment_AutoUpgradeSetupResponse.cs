@@ -76,9 +76,9 @@ public class RxEquipment_AutoUpgradeSetupResponse : RxServerResponse, IEquatable
     {
         if (!base.Equals((RxServerResponse)other))
             return false;
-        if (!object.Equals(this.proposedEquipmentUpgrades, other.proposedEquipmentUpgrades))
+        if (!RxNetMessageBase.Equals(this.proposedEquipmentUpgrades, other.proposedEquipmentUpgrades))
             return false;
-        if (!object.Equals(this.proposedJewelUpgrades, other.proposedJewelUpgrades))
+        if (!RxNetMessageBase.Equals(this.proposedJewelUpgrades, other.proposedJewelUpgrades))
             return false;
         return true;
     }

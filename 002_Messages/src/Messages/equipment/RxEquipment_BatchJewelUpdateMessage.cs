@@ -62,7 +62,7 @@ public class RxEquipment_BatchJewelUpdateMessage : RxNetMessageBase, IEquatable<
 
     public bool Equals(RxEquipment_BatchJewelUpdateMessage other)
     {
-        if (!object.Equals(this.updatedJewelBatch, other.updatedJewelBatch))
+        if (!RxNetMessageBase.Equals(this.updatedJewelBatch, other.updatedJewelBatch))
             return false;
         return true;
     }

@@ -53,9 +53,8 @@ namespace Messages.equipment
 
 		public bool Equals(RxEquipment_BatchUpdateMessage other)
 		{
-			// List equality here is by reference, so separately built lists with the same items
-			// compare unequal.
-			if (!object.Equals(updatedEquipmentBatch, other.updatedEquipmentBatch)) return false;
+			// List equality here is item by item.
+			if (!Engine.Network.RxNetMessageBase.Equals(updatedEquipmentBatch, other.updatedEquipmentBatch)) return false;
 			return true;
 		}
 

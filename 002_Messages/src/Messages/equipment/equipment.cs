@@ -443,7 +443,7 @@ public class RxEquipment_ItemsRemovedMessage : RxNetMessageBase , IEquatable<RxE
 	
 	public bool Equals(RxEquipment_ItemsRemovedMessage other)
 	{
-		if (!object.Equals(itemIDs, other.itemIDs)) { return false; }
+		if (!RxNetMessageBase.Equals(itemIDs, other.itemIDs)) { return false; }
 		
 		return true;
 	}

@@ -64,10 +64,9 @@ namespace Messages.events
 
   public bool Equals(RxEvents_EventsUpdateMessage other) {
    if (!Object.Equals(nextUpdateTime, other.nextUpdateTime)) { return false; }
-   // Object.Equals on the lists delegates to List<T>.Equals, which compares references, so two
-   // separately built lists with equal contents count as different here.
-   if (!Object.Equals(events, other.events)) { return false; }
-   if (!Object.Equals(nextEvents, other.nextEvents)) { return false; }
+   // The lists are compared item by item.
+   if (!Engine.Network.RxNetMessageBase.Equals(events, other.events)) { return false; }
+   if (!Engine.Network.RxNetMessageBase.Equals(nextEvents, other.nextEvents)) { return false; }
    if (!Object.Equals(nextEvent, other.nextEvent)) { return false; }
    return true;
   }

@@ -56,8 +56,8 @@ namespace Messages.festivals
 
   public bool Equals(RxFestivals_Data other) {
    if (!Object.Equals(festivalExpirationTask, other.festivalExpirationTask)) { return false; }
-   // The list comparison compares references, not element contents.
-   if (!Object.Equals(festivalCleanupTimedTasks, other.festivalCleanupTimedTasks)) { return false; }
+   // The list is compared item by item.
+   if (!RxNetMessageBase.Equals(festivalCleanupTimedTasks, other.festivalCleanupTimedTasks)) { return false; }
    if (!Object.Equals(currentFestivalKey, other.currentFestivalKey)) { return false; }
    return true;
   }

@@ -79,7 +79,7 @@ namespace Messages.friends {
 			if (!base.Equals(other)) {
 				return false;
 			}
-			if (!Object.Equals(rewardStatus, other.rewardStatus)) {
+			if (!RxNetMessageBase.Equals(rewardStatus, other.rewardStatus)) {
 				return false;
 			}
 			

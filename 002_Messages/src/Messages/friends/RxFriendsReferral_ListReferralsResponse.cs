@@ -91,7 +91,7 @@ namespace Messages.friends {
 			if (!Object.Equals(referredBy, other.referredBy)) {
 				return false;
 			}
-			if (!Object.Equals(referredFriends, other.referredFriends)) {
+			if (!RxNetMessageBase.Equals(referredFriends, other.referredFriends)) {
 				return false;
 			}
 			

@@ -49,9 +49,8 @@ namespace Messages.friends
 		public bool Equals( RxFriends_FindAccountsResponse other )
 		{
 			if ( !base.Equals( ( Messages.message.RxServerResponse )other ) ) { return false; }
-			// object.Equals on List compares references, so two separately decoded lists with the
-			// same items are not equal here.
-			if ( !object.Equals( accountInfos, other.accountInfos ) ) { return false; }
+			// The list is compared item by item.
+			if ( !RxNetMessageBase.Equals( accountInfos, other.accountInfos ) ) { return false; }
 
 			return true;
 		}

@@ -39,9 +39,8 @@ namespace Messages.friends
 		}
 		public bool Equals( RxFriends_GetPlatformHeroesRequest other )
 		{
-			// Compares list references, not contents, so equal-content lists from separate decodes
-			// differ.
-			if ( !object.Equals( heroGukeys, other.heroGukeys ) ) { return false; }
+			// Compares the list item by item.
+			if ( !RxNetMessageBase.Equals( heroGukeys, other.heroGukeys ) ) { return false; }
 
 			return true;
 		}

@@ -49,9 +49,8 @@ namespace Messages.friends
 		public bool Equals( RxFriends_GetPlatformHeroesResponse other )
 		{
 			if ( !base.Equals( ( Messages.message.RxServerResponse )other ) ) { return false; }
-			// Compares list references, not contents, so equal-content lists from separate decodes
-			// differ.
-			if ( !object.Equals( platformHeroes, other.platformHeroes ) ) { return false; }
+			// Compares the list item by item.
+			if ( !RxNetMessageBase.Equals( platformHeroes, other.platformHeroes ) ) { return false; }
 
 			return true;
 		}

@@ -60,8 +60,8 @@ namespace Messages.friends
 		{
 			if ( !base.Equals( ( Messages.message.RxServerResponse )other ) ) { return false; }
 			if ( !object.Equals( lastGiftRollover, other.lastGiftRollover ) ) { return false; }
-			// Compares list references, not contents.
-			if ( !object.Equals( giftsRecipientsForDay, other.giftsRecipientsForDay ) ) { return false; }
+			// Compares the list item by item.
+			if ( !RxNetMessageBase.Equals( giftsRecipientsForDay, other.giftsRecipientsForDay ) ) { return false; }
 
 			return true;
 		}

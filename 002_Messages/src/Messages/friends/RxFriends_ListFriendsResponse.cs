@@ -144,10 +144,8 @@ namespace Messages.friends
             {
                 return false;
             }
-            // List<T> does not override Equals, so this and the other list checks compare
-            // references. Two messages holding different list instances with identical contents
-            // are not equal.
-            if (object.Equals(this.friends, other.friends) == false) 
+            // This and the other list checks compare item by item.
+            if (RxNetMessageBase.Equals(this.friends, other.friends) == false) 
             {
                 return false;
             }
@@ -155,7 +153,7 @@ namespace Messages.friends
             {
                 return false;
             }
-            if (object.Equals(this.giftsRecipientsForDay, other.giftsRecipientsForDay) == false) 
+            if (RxNetMessageBase.Equals(this.giftsRecipientsForDay, other.giftsRecipientsForDay) == false) 
             {
                 return false;
             }
@@ -163,7 +161,7 @@ namespace Messages.friends
             {
                 return false;
             }
-            if (object.Equals(this.heroUsedFriendIDsForDay, other.heroUsedFriendIDsForDay) == false) 
+            if (RxNetMessageBase.Equals(this.heroUsedFriendIDsForDay, other.heroUsedFriendIDsForDay) == false) 
             {
                 return false;
             }            
@@ -173,16 +171,16 @@ namespace Messages.friends
         public override int GetHashCode()
         {
             // Combines each field with the multiply-by-23 scheme, for example hash 1 then field
-            // hash 5 gives 1 * 23 + 5 = 28. Lists contribute their reference hash, which keeps
-            // this consistent with Equals.
+            // hash 5 gives 1 * 23 + 5 = 28. Lists are hashed item by item, which keeps this
+            // consistent with Equals.
             int hash = base.GetHashCode();
             hash = hash * 23 + NullableGetHashCode((object)maxNumFriends);
             hash = hash * 23 + NullableGetHashCode((object)maxHeroUsage);
-            hash = hash * 23 + NullableGetHashCode((object)friends);
+            hash = hash * 23 + NullableGetHashCode(friends);
             hash = hash * 23 + NullableGetHashCode((object)lastGiftRollover);
-            hash = hash * 23 + NullableGetHashCode((object)giftsRecipientsForDay);
+            hash = hash * 23 + NullableGetHashCode(giftsRecipientsForDay);
             hash = hash * 23 + NullableGetHashCode((object)lastHeroUsedRollover);
-            hash = hash * 23 + NullableGetHashCode((object)heroUsedFriendIDsForDay);
+            hash = hash * 23 + NullableGetHashCode(heroUsedFriendIDsForDay);
             return hash;
         }
     }

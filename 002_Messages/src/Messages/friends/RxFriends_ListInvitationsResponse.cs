@@ -83,7 +83,7 @@ namespace Messages.friends {
 			if (!base.Equals(other)) {
 				return false;
 			}
-			if (!Object.Equals(receivedInvitations, other.receivedInvitations)) {
+			if (!RxNetMessageBase.Equals(receivedInvitations, other.receivedInvitations)) {
 				return false;
 			}
 			

@@ -92,7 +92,7 @@ namespace Messages.friends {
 			if (!Object.Equals(lastGiftRollover, other.lastGiftRollover)) {
 				return false;
 			}
-			if (!Object.Equals(giftsRecipientsForDay, other.giftsRecipientsForDay)) {
+			if (!RxNetMessageBase.Equals(giftsRecipientsForDay, other.giftsRecipientsForDay)) {
 				return false;
 			}
 			

@@ -398,9 +398,8 @@ namespace Messages.friends
   }
 
   public bool Equals(RxFriends_DeleteFriendshipMultiRequest other) {
-   // List equality here is by reference, so identical key lists held in different List instances
-   // compare unequal.
-   if (!Object.Equals(friendAccountGukeys, other.friendAccountGukeys)) { return false; }
+   // List equality here is item by item.
+   if (!RxNetMessageBase.Equals(friendAccountGukeys, other.friendAccountGukeys)) { return false; }
    return true;
   }
 

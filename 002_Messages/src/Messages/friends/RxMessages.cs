@@ -119,7 +119,7 @@ namespace Messages.friends {
 		public bool Equals (RxFriends_ListRepresentativeHeroesResponse other)
 		{
 			if (!base.Equals (other)) return false;
-			if (!object.Equals (this.heroes, other.heroes)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals (this.heroes, other.heroes)) return false;
 			return true;
 		}
 	
@@ -402,7 +402,7 @@ namespace Messages.guildwar {
 		{
 			if (!base.Equals (other)) return false;
 			if (!object.Equals (this.war, other.war)) return false;
-			if (!object.Equals (this.messages, other.messages)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals (this.messages, other.messages)) return false;
 			return true;
 		}
 	
@@ -486,7 +486,7 @@ namespace Messages.guildwar {
 			if (!object.Equals (this.nodeID, other.nodeID)) return false;
 			if (!object.Equals (this.timestamp, other.timestamp)) return false;
 			if (!object.Equals (this.attackerAccountID, other.attackerAccountID)) return false;
-			if (!object.Equals (this.attackerHeroIDs, other.attackerHeroIDs)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals (this.attackerHeroIDs, other.attackerHeroIDs)) return false;
 			if (!object.Equals (this.defenseSuccess, other.defenseSuccess)) return false;
 			return true;
 		}
@@ -736,7 +736,7 @@ namespace Messages.guildwar {
 		{
 			if (!base.Equals (other)) return false;
 			if (!object.Equals (this.war, other.war)) return false;
-			if (!object.Equals (this.messages, other.messages)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals (this.messages, other.messages)) return false;
 			return true;
 		}
 	
@@ -870,7 +870,7 @@ namespace Messages.leaderboard {
 	
 		public bool Equals (RxLeaderboardDeleteList other)
 		{
-			if (!object.Equals (this.data, other.data)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals (this.data, other.data)) return false;
 			return true;
 		}
 	

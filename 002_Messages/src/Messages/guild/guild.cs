@@ -677,7 +677,7 @@ namespace Messages.guild
         public bool Equals(RxGuild_SuggestGuildResponse other)
         {
             if (!base.Equals((RxServerResponse)other)) return false;
-            if (!Object.Equals(this.guilds, other.guilds)) return false;
+            if (!RxNetMessageBase.Equals(this.guilds, other.guilds)) return false;
             return true;
         }
 

@@ -136,7 +136,7 @@ namespace Messages.guildwar
 		    if (!object.Equals(this.replayID, other.replayID)) return false;
 		    if (!object.Equals(this.nodeID, other.nodeID)) return false;
 		    if (!object.Equals(this.nodeVersionNumber, other.nodeVersionNumber)) return false;
-		    if (!object.Equals(this.heroIDs, other.heroIDs)) return false;
+		    if (!RxNetMessageBase.Equals(this.heroIDs, other.heroIDs)) return false;
 		    if (!object.Equals(this.airshipID, other.airshipID)) return false;
 		    if (!object.Equals(this.progress, other.progress)) return false;
 		    if (!object.Equals(this.result, other.result)) return false;
@@ -293,8 +293,8 @@ namespace Messages.guildwar
 		    if (!object.Equals(this.opponentID, other.opponentID)) return false;
 		    if (!object.Equals(this.opponentGuildID, other.opponentGuildID)) return false;
 		    if (!object.Equals(this.guildwarID, other.guildwarID)) return false;
-		    if (!object.Equals(this.opponentHeroIDs, other.opponentHeroIDs)) return false;
-		    if (!object.Equals(this.playerHeroIDs, other.playerHeroIDs)) return false;
+		    if (!RxNetMessageBase.Equals(this.opponentHeroIDs, other.opponentHeroIDs)) return false;
+		    if (!RxNetMessageBase.Equals(this.playerHeroIDs, other.playerHeroIDs)) return false;
 		    if (!object.Equals(this.battleStartTime, other.battleStartTime)) return false;
             return true; 
 		}

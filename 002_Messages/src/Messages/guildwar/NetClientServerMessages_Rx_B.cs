@@ -236,7 +236,7 @@ namespace Messages.guildwar
 
         public override Boolean Equals(Object obj) { if (obj is RxGuildWarServer_DefenseEventUpdateMessage) return Equals((RxGuildWarServer_DefenseEventUpdateMessage) obj); return false; }
         public Boolean Equals(RxGuildWarServer_DefenseEventUpdateMessage other) {
-            if (!Object.Equals(this.defenseEvents, other.defenseEvents)) return false;
+            if (!RxNetMessageBase.Equals(this.defenseEvents, other.defenseEvents)) return false;
             return true;
         }
 
@@ -277,7 +277,7 @@ namespace Messages.guildwar
 
         public override Boolean Equals(Object obj) { if (obj is RxGuildWarServer_PlayersLeftGuildRequest) return Equals((RxGuildWarServer_PlayersLeftGuildRequest) obj); return false; }
         public Boolean Equals(RxGuildWarServer_PlayersLeftGuildRequest other) {
-            if (!Object.Equals(this.playerIDs, other.playerIDs)) return false;
+            if (!RxNetMessageBase.Equals(this.playerIDs, other.playerIDs)) return false;
             return true;
         }
 

@@ -96,7 +96,7 @@ namespace Messages.guildwar
 			if (!Object.Equals(attackerAccountID, other.attackerAccountID)) {
 				return false;
 			}
-			if (!Object.Equals(attackerHeroIDs, other.attackerHeroIDs)) {
+			if (!RxNetMessageBase.Equals(attackerHeroIDs, other.attackerHeroIDs)) {
 				return false;
 			}
 			if (!Object.Equals(defenseSuccess, other.defenseSuccess)) {

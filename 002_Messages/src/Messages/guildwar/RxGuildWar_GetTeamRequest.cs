@@ -61,9 +61,8 @@ namespace Messages.guildwar
 
         public Boolean Equals(RxGuildWar_GetTeamRequest other)
         {
-            // object.Equals on a List compares references, not contents, so two requests with
-            // equal ids in separate lists differ.
-            if (!object.Equals(this.characterIDs, other.characterIDs)) return false;
+            // The list is compared item by item.
+            if (!RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
             return true;
         }
 

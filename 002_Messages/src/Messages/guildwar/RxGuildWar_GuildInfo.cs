@@ -73,9 +73,8 @@ namespace Messages.guildwar
         public Boolean Equals(RxGuildWar_GuildInfo other)
         {
             if (!object.Equals(this.guildID, other.guildID)) return false;
-            // The perk lists compare by reference, so decoded copies with the same perks are not
-            // equal.
-            if (!object.Equals(this.perks, other.perks)) return false;
+            // The perk lists compare item by item.
+            if (!RxNetMessageBase.Equals(this.perks, other.perks)) return false;
             if (!object.Equals(this.score, other.score)) return false;
             return true;
         }

@@ -155,16 +155,15 @@ namespace Messages.guildwar
             if (!object.Equals(this.homeGuildID, other.homeGuildID)) return false;
             if (!object.Equals(this.controllingGuildID, other.controllingGuildID)) return false;
             if (!object.Equals(this.controllingPlayerID, other.controllingPlayerID)) return false;
-            // Both lists compare by reference, so two nodes decoded separately differ whenever
-            // either list is non-empty or is a distinct instance.
-            if (!object.Equals(this.controllingTeamIDs, other.controllingTeamIDs)) return false;
+            // Both lists compare item by item.
+            if (!RxNetMessageBase.Equals(this.controllingTeamIDs, other.controllingTeamIDs)) return false;
             if (!object.Equals(this.controllingAirshipID, other.controllingAirshipID)) return false;
             if (!object.Equals(this.bannersPerTick, other.bannersPerTick)) return false;
             if (!object.Equals(this.freeartifactPerTick, other.freeartifactPerTick)) return false;
             if (!object.Equals(this.energyCost, other.energyCost)) return false;
             // object.Equals on boxed floats treats NaN as equal to NaN, unlike the == operator.
             if (!object.Equals(this.health, other.health)) return false;
-            if (!object.Equals(this.unclaimedBanners, other.unclaimedBanners)) return false;
+            if (!RxNetMessageBase.Equals(this.unclaimedBanners, other.unclaimedBanners)) return false;
             return true;
         }
 

@@ -81,9 +81,8 @@ public class RxGuildWar_RefreshOccupiedIDsMessage : RxServerResponse, IEquatable
 			return false;
 		}
 
-		// object.Equals uses the list's own Equals, so the result depends on List<T> semantics,
-		// not element-by-element comparison.
-		if (!object.Equals(ids, other.ids))
+		// The list is compared item by item.
+		if (!RxNetMessageBase.Equals(ids, other.ids))
 		{
 			return false;
 		}

@@ -124,7 +124,7 @@ public class RxGuildWar_RefreshStateMessage : RxServerResponse, IEquatable<RxGui
 			return false;
 		}
 
-		if (!object.Equals(events, other.events))
+		if (!RxNetMessageBase.Equals(events, other.events))
 		{
 			return false;
 		}

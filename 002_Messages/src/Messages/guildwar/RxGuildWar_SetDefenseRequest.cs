@@ -99,8 +99,8 @@ public class RxGuildWar_SetDefenseRequest : RxNetMessageBase, IEquatable<RxGuild
 			return false;
 		}
 
-		// object.Equals defers to List<T>.Equals here.
-		if (!object.Equals(characterIDs, other.characterIDs))
+		// The list is compared item by item.
+		if (!RxNetMessageBase.Equals(characterIDs, other.characterIDs))
 		{
 			return false;
 		}

@@ -113,7 +113,7 @@ namespace Messages.guildwar {
         }
         /// <summary>
         /// The fields are compared in declaration order, not wire order. The two list fields are
-        /// compared with Object.Equals on the list objects themselves.
+        /// compared item by item.
         /// </summary>
         public bool Equals(RxGuildWar_Territory other) {
             if (!System.Object.Equals(this.bannersPerTick, other.bannersPerTick)) {
@@ -134,13 +134,13 @@ namespace Messages.guildwar {
             if (!System.Object.Equals(this.homeGuildID, other.homeGuildID)) {
                 return false;
             }
-            if (!System.Object.Equals(this.nodes, other.nodes)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.nodes, other.nodes)) {
                 return false;
             }
             if (!System.Object.Equals(this.fortBuilt, other.fortBuilt)) {
                 return false;
             }
-            if (!System.Object.Equals(this.bounties, other.bounties)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.bounties, other.bounties)) {
                 return false;
             }
             if (!System.Object.Equals(this.fortifyFreeArtifactPoints, other.fortifyFreeArtifactPoints)) {
@@ -268,8 +268,7 @@ namespace Messages.guildwar {
             return Equals((RxGuildWar_War)obj);
         }
         /// <summary>
-        /// The list fields use Object.Equals on the list objects, the same as in the territory
-        /// message.
+        /// The list fields are compared item by item, the same as in the territory message.
         /// </summary>
         public bool Equals(RxGuildWar_War other) {
             if (!System.Object.Equals(this.activityID, other.activityID)) {
@@ -284,13 +283,13 @@ namespace Messages.guildwar {
             if (!System.Object.Equals(this.lastTickTime, other.lastTickTime)) {
                 return false;
             }
-            if (!System.Object.Equals(this.guilds, other.guilds)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.guilds, other.guilds)) {
                 return false;
             }
-            if (!System.Object.Equals(this.territories, other.territories)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.territories, other.territories)) {
                 return false;
             }
-            if (!System.Object.Equals(this.players, other.players)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.players, other.players)) {
                 return false;
             }
             if (!System.Object.Equals(this.endingRewardsProcessed, other.endingRewardsProcessed)) {
@@ -383,7 +382,7 @@ namespace Messages.guildwar {
             if (!System.Object.Equals(this.guildwarID, other.guildwarID)) {
                 return false;
             }
-            if (!System.Object.Equals(this.guilds, other.guilds)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.guilds, other.guilds)) {
                 return false;
             }
             if (!System.Object.Equals(this.warTier, other.warTier)) {
@@ -460,7 +459,7 @@ namespace Messages.guildwar {
             if (!System.Object.Equals(this.guildwarID, other.guildwarID)) {
                 return false;
             }
-            if (!System.Object.Equals(this.guilds, other.guilds)) {
+            if (!Engine.Network.RxNetMessageBase.Equals(this.guilds, other.guilds)) {
                 return false;
             }
             if (!System.Object.Equals(this.warTier, other.warTier)) {

@@ -298,7 +298,7 @@ namespace Messages.guildwar
         {
             if (!Object.Equals(this.nodeID, other.nodeID)) return false;
             if (!Object.Equals(this.nodeVersionNumber, other.nodeVersionNumber)) return false;
-            if (!Object.Equals(this.characterIDs, other.characterIDs)) return false;
+            if (!RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
             if (!Object.Equals(this.airshipID, other.airshipID)) return false;
             return true;
         }

@@ -34,7 +34,7 @@ namespace Messages.hero
         public override Boolean Equals(Object obj) { if (obj is RxHero_ActivateRequest) return Equals((RxHero_ActivateRequest) obj); return false; }
         public Boolean Equals(RxHero_ActivateRequest other) {
             if (!Object.Equals(this.activate, other.activate)) return false;
-            if (!Object.Equals(this.heroIds, other.heroIds)) return false;
+            if (!RxNetMessageBase.Equals(this.heroIds, other.heroIds)) return false;
             return true;
         }
 
@@ -74,7 +74,7 @@ namespace Messages.hero
         public Boolean Equals(RxHero_ActivateResponse other) {
             if (!base.Equals(other)) return false;
             if (!Object.Equals(this.activate, other.activate)) return false;
-            if (!Object.Equals(this.heroIds, other.heroIds)) return false;
+            if (!RxNetMessageBase.Equals(this.heroIds, other.heroIds)) return false;
             return true;
         }
 

@@ -56,7 +56,7 @@ namespace Messages.hero {
 		}
 		
 		public bool Equals(RxHero_BatchUpdateMessage other) {
-			if (!object.Equals(heros, other.heros)) { return false; }
+			if (!RxNetMessageBase.Equals(heros, other.heros)) { return false; }
 			return true;
 		}
 		

@@ -67,8 +67,8 @@ namespace Messages.hero {
 		
 		public bool Equals(RxHero_EquipEquipmentMultiRequest other) {
 			if (!object.Equals(heroId, other.heroId)) { return false; }
-			if (!object.Equals(equipRecords, other.equipRecords)) { return false; }
-			if (!object.Equals(jewelRecords, other.jewelRecords)) { return false; }
+			if (!RxNetMessageBase.Equals(equipRecords, other.equipRecords)) { return false; }
+			if (!RxNetMessageBase.Equals(jewelRecords, other.jewelRecords)) { return false; }
 			return true;
 		}
 		

@@ -67,7 +67,7 @@ namespace Messages.hero {
 		public bool Equals(RxHero_EquipEquipmentMultiResponse other) {
 			if (!base.Equals(other)) { return false; }
 			if (!object.Equals(heroId, other.heroId)) { return false; }
-			if (!object.Equals(equipRecords, other.equipRecords)) { return false; }
+			if (!RxNetMessageBase.Equals(equipRecords, other.equipRecords)) { return false; }
 			return true;
 		}
 		

@@ -63,7 +63,7 @@ namespace Messages.hero {
 		
 		public bool Equals(RxHero_EvolveRequest other) {
 			if (!object.Equals(targetHeroId, other.targetHeroId)) { return false; }
-			if (!object.Equals(heroIds, other.heroIds)) { return false; }
+			if (!RxNetMessageBase.Equals(heroIds, other.heroIds)) { return false; }
 			return true;
 		}
 		

@@ -67,7 +67,7 @@ namespace Messages.hero
 		public bool Equals(RxHero_UnequipEquipmentMultiRequest other)
 		{
 			if(!object.Equals(heroId, other.heroId)) return false;
-			if(!object.Equals(equipmentIds, other.equipmentIds)) return false;
+			if(!RxNetMessageBase.Equals(equipmentIds, other.equipmentIds)) return false;
 			return true;
 		}
 

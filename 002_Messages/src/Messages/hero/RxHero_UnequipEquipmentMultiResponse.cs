@@ -73,7 +73,7 @@ namespace Messages.hero
 		{
 			if (!base.Equals(other)) return false;
 			if(!object.Equals(heroId, other.heroId)) return false;
-			if(!object.Equals(equipmentIds, other.equipmentIds)) return false;
+			if(!RxNetMessageBase.Equals(equipmentIds, other.equipmentIds)) return false;
 			return true;
 		}
 

@@ -105,8 +105,7 @@ namespace Messages.hero
 		}
 
 		/// <summary>
-		/// The list fields go through object.Equals, and List&lt;T&gt; does not override Equals. So
-		/// two lists match only when both are the same instance or both are null.
+		/// The list fields are compared item by item.
 		/// </summary>
 		public bool Equals(RxItem_HeroItem other)
 		{
@@ -124,11 +123,11 @@ namespace Messages.hero
 				return false;
 			if (!object.Equals(this.rank, other.rank))
 				return false;
-			if (!object.Equals(this.abilityUpgradeCount, other.abilityUpgradeCount))
+			if (!RxNetMessageBase.Equals(this.abilityUpgradeCount, other.abilityUpgradeCount))
 				return false;
-			if (!object.Equals(this.statAscensionCount, other.statAscensionCount))
+			if (!RxNetMessageBase.Equals(this.statAscensionCount, other.statAscensionCount))
 				return false;
-			if (!object.Equals(this.equippedSlots, other.equippedSlots))
+			if (!RxNetMessageBase.Equals(this.equippedSlots, other.equippedSlots))
 				return false;
 			if (!object.Equals(this.isLocked, other.isLocked))
 				return false;

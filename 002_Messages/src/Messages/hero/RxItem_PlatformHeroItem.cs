@@ -73,7 +73,7 @@ namespace Messages.hero
 				return false;
 			if (!object.Equals(this.hero, other.hero))
 				return false;
-			if (!object.Equals(this.equippedEquipment, other.equippedEquipment))
+			if (!RxNetMessageBase.Equals(this.equippedEquipment, other.equippedEquipment))
 				return false;
 			return true;
 		}

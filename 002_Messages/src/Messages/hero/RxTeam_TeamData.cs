@@ -71,7 +71,7 @@ namespace Messages.hero
 
 		/// <summary>
 		/// Unlike Equals(object), a null other throws when other.teamID is read. heroes and ships
-		/// compare by list instance, not by content.
+		/// compare item by item.
 		/// </summary>
 		public bool Equals(RxTeam_TeamData other)
 		{
@@ -79,9 +79,9 @@ namespace Messages.hero
 				return false;
 			if (!object.Equals(this.teamName, other.teamName))
 				return false;
-			if (!object.Equals(this.heroes, other.heroes))
+			if (!RxNetMessageBase.Equals(this.heroes, other.heroes))
 				return false;
-			if (!object.Equals(this.ships, other.ships))
+			if (!RxNetMessageBase.Equals(this.ships, other.ships))
 				return false;
 			return true;
 		}

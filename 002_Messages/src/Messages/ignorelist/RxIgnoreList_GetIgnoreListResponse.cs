@@ -76,7 +76,7 @@ namespace Messages.ignorelist
 		{
 			if (!base.Equals((Messages.message.RxServerResponse)other))
 				return false;
-			if (!object.Equals(this.ignoreList, other.ignoreList))
+			if (!RxNetMessageBase.Equals(this.ignoreList, other.ignoreList))
 				return false;
 			return true;
 		}

@@ -61,7 +61,7 @@ namespace Messages.inapppurchases
        public bool Equals(RxInAppPurchases_LoadTransactionHistoryResponse other)
        {
            if (!base.Equals(other)) return false;
-           if (!object.Equals(histories, other.histories)) return false;
+           if (!RxNetMessageBase.Equals(histories, other.histories)) return false;
            return true;
        }
        public override int GetHashCode()

@@ -59,7 +59,7 @@ namespace Messages.inventory
        public bool Equals(RxInventory_CraftHeroRequest other)
        {
            if (!object.Equals(recipeID, other.recipeID)) return false;
-           if (!object.Equals(heroIDs, other.heroIDs)) return false;
+           if (!RxNetMessageBase.Equals(heroIDs, other.heroIDs)) return false;
            return true;
        }
        public override int GetHashCode()

@@ -49,7 +49,7 @@ namespace Messages.inventory
        }
        public bool Equals(RxInventory_InventoryData other)
        {
-           if (!object.Equals(levels, other.levels)) return false;
+           if (!RxNetMessageBase.Equals(levels, other.levels)) return false;
            return true;
        }
        public override int GetHashCode()

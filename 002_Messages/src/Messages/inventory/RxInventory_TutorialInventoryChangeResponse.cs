@@ -63,17 +63,17 @@ namespace Messages.inventory
 			if (!(base.Equals(other))) {
 				return false;
 			}
-			// List<T> does not override Equals, so this compares list references, not contents.
-			if (!(Object.Equals(addedHeroes, other.addedHeroes))) {
+			// This compares the lists item by item.
+			if (!(RxNetMessageBase.Equals(addedHeroes, other.addedHeroes))) {
 				return false;
 			}
-			if (!(Object.Equals(removedHeroes, other.removedHeroes))) {
+			if (!(RxNetMessageBase.Equals(removedHeroes, other.removedHeroes))) {
 				return false;
 			}
-			if (!(Object.Equals(addedEquipment, other.addedEquipment))) {
+			if (!(RxNetMessageBase.Equals(addedEquipment, other.addedEquipment))) {
 				return false;
 			}
-			if (!(Object.Equals(removedEquipment, other.removedEquipment))) {
+			if (!(RxNetMessageBase.Equals(removedEquipment, other.removedEquipment))) {
 				return false;
 			}
 			return true;

@@ -47,7 +47,7 @@ namespace Messages.item {
 		}
 		
 		public bool Equals(RxItem_SellItemsRequest other) {
-			if (!object.Equals(itemIDs, other.itemIDs)) { return false; }
+			if (!RxNetMessageBase.Equals(itemIDs, other.itemIDs)) { return false; }
 			return true;
 		}
 		

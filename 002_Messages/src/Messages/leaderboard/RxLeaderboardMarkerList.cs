@@ -56,7 +56,7 @@ namespace Messages.leaderboard {
         }
 
         public bool Equals (RxLeaderboardMarkerList other) {
-            if (!Object.Equals(this.markers, other.markers)) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals(this.markers, other.markers)) return false;
             return true;
         }
 

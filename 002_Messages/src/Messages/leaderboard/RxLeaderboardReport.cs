@@ -82,7 +82,7 @@ namespace Messages.leaderboard {
 		
 		public bool Equals(RxLeaderboardReport other) {
 			if(!object.Equals(leaderboard, other.leaderboard)) { return false; }
-			if(!object.Equals(period, other.period)) { return false; }
+			if(!RxNetMessageBase.Equals(period, other.period)) { return false; }
 			if(!object.Equals(key, other.key)) { return false; }
 			if(!object.Equals(score, other.score)) { return false; }
 			if(!object.Equals(mode, other.mode)) { return false; }

@@ -42,7 +42,7 @@ namespace Messages.leaderboard {
 		}
 		
 		public bool Equals(RxLeaderboard_DeleteEntryList other) {
-			if (!object.Equals(data, other.data)) { return false; }
+			if (!RxNetMessageBase.Equals(data, other.data)) { return false; }
 			return true;
 		}
 		

@@ -59,7 +59,7 @@ namespace Messages.leaderboard {
 		public bool Equals(RxLeaderboard_GetRankResponse other) {
 			if (!base.Equals(other)) { return false; }
 			if (!object.Equals(entityRank, other.entityRank)) { return false; }
-			if (!object.Equals(ranks, other.ranks)) { return false; }
+			if (!RxNetMessageBase.Equals(ranks, other.ranks)) { return false; }
 			return true;
 		}
 		

@@ -90,7 +90,7 @@ namespace Messages.leaderboard {
         /// </summary>
         public bool Equals (RxLeaderboard_ReportEntry other) {
             if (!Object.Equals(this.leaderboard, other.leaderboard)) return false;
-            if (!Object.Equals(this.period, other.period)) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals(this.period, other.period)) return false;
             if (!Object.Equals(this.key, other.key)) return false;
             if (!Object.Equals(this.score, other.score)) return false;
             if (!Object.Equals(this.mode, other.mode)) return false;

@@ -57,7 +57,7 @@ namespace Messages.leaderboard {
         }
 
         public bool Equals (RxLeaderboard_ReportScoreList other) {
-            if (!Object.Equals(this.reports, other.reports)) return false;
+            if (!Engine.Network.RxNetMessageBase.Equals(this.reports, other.reports)) return false;
             return true;
         }
 

@@ -73,7 +73,7 @@ namespace Messages.mine
 		public Boolean Equals(RxWorldMap_UpdateMineDefendersRequest other)
 		{
 			if (!System.Object.Equals(this.nodeID, other.nodeID)) return false;
-			if (!System.Object.Equals(this.defenders, other.defenders)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.defenders, other.defenders)) return false;
 			if (!System.Object.Equals(this.airshipID, other.airshipID)) return false;
 			return true;
 		}

@@ -201,13 +201,12 @@ namespace Messages.mission
             {
                 return false;
             }
-            // List<T> does not override Equals, so this compares list references. Two requests
-            // holding the same IDs in separate lists are not equal.
-            if (!object.Equals(characterIDs, other.characterIDs))
+            // This compares the lists item by item.
+            if (!RxNetMessageBase.Equals(characterIDs, other.characterIDs))
             {
                 return false;
             }
-            if (!object.Equals(allyIDs, other.allyIDs))
+            if (!RxNetMessageBase.Equals(allyIDs, other.allyIDs))
             {
                 return false;
             }
@@ -395,9 +394,8 @@ namespace Messages.mission
 
         public bool Equals(RxMission_BeginTournamentBattleRequest other)
         {
-            // This is a reference comparison of the lists, as in the story request. Equal contents
-            // in different list instances compare unequal.
-            if (!object.Equals(characterIDs, other.characterIDs))
+            // The lists are compared item by item, as in the story request.
+            if (!RxNetMessageBase.Equals(characterIDs, other.characterIDs))
             {
                 return false;
             }
@@ -968,13 +966,12 @@ namespace Messages.mission
 
         public bool Equals(RxMission_MissionDamageSummary other)
         {
-            // These are reference comparisons of the two lists. A decoded summary never equals
-            // another built separately with the same entries.
-            if (!object.Equals(team1HeroDamage, other.team1HeroDamage))
+            // The two lists are compared item by item.
+            if (!RxNetMessageBase.Equals(team1HeroDamage, other.team1HeroDamage))
             {
                 return false;
             }
-            if (!object.Equals(team2HeroDamage, other.team2HeroDamage))
+            if (!RxNetMessageBase.Equals(team2HeroDamage, other.team2HeroDamage))
             {
                 return false;
             }

@@ -63,7 +63,7 @@ namespace Messages.mission
 
         public bool Equals(RxMission_MissionXMLsRequest other)
         {
-            if (!object.Equals(this.missionNames, other.missionNames)) return false;
+            if (!RxNetMessageBase.Equals(this.missionNames, other.missionNames)) return false;
 
             return true;
         }

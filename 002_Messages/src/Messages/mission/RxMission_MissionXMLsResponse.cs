@@ -73,7 +73,7 @@ namespace Messages.mission
         public bool Equals(RxMission_MissionXMLsResponse other)
         {
             if (!base.Equals(other)) return false;
-            if (!object.Equals(this.missionXMLStringPairs, other.missionXMLStringPairs)) return false;
+            if (!RxNetMessageBase.Equals(this.missionXMLStringPairs, other.missionXMLStringPairs)) return false;
 
             return true;
         }

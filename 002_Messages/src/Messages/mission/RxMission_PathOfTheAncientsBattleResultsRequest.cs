@@ -73,7 +73,7 @@ namespace Messages.mission
         public bool Equals(RxMission_PathOfTheAncientsBattleResultsRequest other)
         {
             if (!base.Equals(other)) return false;
-            if (!object.Equals(this.heroResults, other.heroResults)) return false;
+            if (!RxNetMessageBase.Equals(this.heroResults, other.heroResults)) return false;
 
             return true;
         }

@@ -113,9 +113,9 @@ namespace Messages.mission
         public bool Equals(RxMission_Ticket other)
         {
             if (!object.Equals(this.ticket, other.ticket)) return false;
-            if (!object.Equals(this.characterIDs, other.characterIDs)) return false;
-            if (!object.Equals(this.battleshipIDs, other.battleshipIDs)) return false;
-            if (!object.Equals(this.allyIDs, other.allyIDs)) return false;
+            if (!RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
+            if (!RxNetMessageBase.Equals(this.battleshipIDs, other.battleshipIDs)) return false;
+            if (!RxNetMessageBase.Equals(this.allyIDs, other.allyIDs)) return false;
             if (!object.Equals(this.airshipID, other.airshipID)) return false;
             if (!object.Equals(this.dateTime, other.dateTime)) return false;
             if (!object.Equals(this.nodeID, other.nodeID)) return false;

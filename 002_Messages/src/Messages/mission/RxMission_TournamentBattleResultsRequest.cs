@@ -73,7 +73,7 @@ namespace Messages.mission
         public bool Equals(RxMission_TournamentBattleResultsRequest other)
         {
             if (!base.Equals(other)) return false;
-            if (!object.Equals(this.tournamentOppTelemetryStrings, other.tournamentOppTelemetryStrings)) return false;
+            if (!RxNetMessageBase.Equals(this.tournamentOppTelemetryStrings, other.tournamentOppTelemetryStrings)) return false;
 
             return true;
         }

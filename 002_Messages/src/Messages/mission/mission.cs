@@ -72,7 +72,7 @@ namespace Messages.mission
 		{
 			// The base result fields must match before the telemetry list is compared.
 			if (!base.Equals(other)) return false;
-			if (!System.Object.Equals(this.arenaOppTelemetryStrings, other.arenaOppTelemetryStrings)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.arenaOppTelemetryStrings, other.arenaOppTelemetryStrings)) return false;
 			return true;
 		}
 		
@@ -144,7 +144,7 @@ namespace Messages.mission
 		
 		public Boolean Equals(RxMission_BeginArenaBattleRequest other)
 		{
-			if (!System.Object.Equals(this.characterIDs, other.characterIDs)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
 			if (!System.Object.Equals(this.airshipID, other.airshipID)) return false;
 			return true;
 		}
@@ -313,7 +313,7 @@ namespace Messages.mission
 		{
 			if (!System.Object.Equals(this.regionID, other.regionID)) return false;
 			if (!System.Object.Equals(this.nodeID, other.nodeID)) return false;
-			if (!System.Object.Equals(this.characterIDs, other.characterIDs)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
 			if (!System.Object.Equals(this.airshipID, other.airshipID)) return false;
 			return true;
 		}
@@ -466,7 +466,7 @@ namespace Messages.mission
 		{
 			if (!System.Object.Equals(this.regionID, other.regionID)) return false;
 			if (!System.Object.Equals(this.nodeID, other.nodeID)) return false;
-			if (!System.Object.Equals(this.characterIDs, other.characterIDs)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
 			if (!System.Object.Equals(this.airshipID, other.airshipID)) return false;
 			return true;
 		}
@@ -618,7 +618,7 @@ namespace Messages.mission
 		public Boolean Equals(RxMission_BeginPathOfTheAncientsBattleRequest other)
 		{
 			if (!System.Object.Equals(this.nodeID, other.nodeID)) return false;
-			if (!System.Object.Equals(this.characterIDs, other.characterIDs)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
 			if (!System.Object.Equals(this.airshipID, other.airshipID)) return false;
 			return true;
 		}
@@ -764,10 +764,9 @@ namespace Messages.mission
 		
 		public Boolean Equals(RxMission_BeginQuestMissionRequest other)
 		{
-			// questKey is compared by string value. characterIDs goes through System.Object.Equals
-			// on the list instance.
+			// questKey is compared by string value. characterIDs is compared item by item.
 			if (!System.Object.Equals(this.questKey, other.questKey)) return false;
-			if (!System.Object.Equals(this.characterIDs, other.characterIDs)) return false;
+			if (!Engine.Network.RxNetMessageBase.Equals(this.characterIDs, other.characterIDs)) return false;
 			return true;
 		}
 		

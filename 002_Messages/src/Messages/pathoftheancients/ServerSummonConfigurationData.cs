@@ -100,7 +100,7 @@ namespace Messages.pathoftheancients
 			{
 				return false;
 			}
-			if (!object.Equals(this.nodeData, other.nodeData))
+			if (!Engine.Network.RxNetMessageBase.Equals(this.nodeData, other.nodeData))
 			{
 				return false;
 			}

@@ -65,7 +65,7 @@ namespace Messages.pvp
 			{
 				return false;
 			}
-			if(!object.Equals(memberIDs, other.memberIDs))
+			if(!RxNetMessageBase.Equals(memberIDs, other.memberIDs))
 			{
 				return false;
 			}

@@ -357,13 +357,12 @@ namespace Messages.pvp
 			{
 				return false;
 			}
-			// object.Equals on lists is reference equality for List, so two teams with separately
-			// built but identical lists are not equal.
-			if (!object.Equals(this.heroRefs, other.heroRefs))
+			// The lists are compared item by item.
+			if (!Engine.Network.RxNetMessageBase.Equals(this.heroRefs, other.heroRefs))
 			{
 				return false;
 			}
-			if (!object.Equals(this.heroes, other.heroes))
+			if (!Engine.Network.RxNetMessageBase.Equals(this.heroes, other.heroes))
 			{
 				return false;
 			}
@@ -374,8 +373,7 @@ namespace Messages.pvp
 		{
 			int __result = 17;
 			__result = __result * 23 + NullableGetHashCode(this.teamType);
-			// The list hash helpers hash the items, so lists that Equals finds equal (the same
-			// instance) hash alike.
+			// The list hash helpers hash the items, so lists that Equals finds equal hash alike.
 			__result = __result * 23 + NullableGetHashCode(this.heroRefs);
 			__result = __result * 23 + NullableGetHashCode(this.heroes);
 			return __result;

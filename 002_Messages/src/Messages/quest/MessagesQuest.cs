@@ -334,8 +334,7 @@ namespace Messages.quest
             return false;
         }
         /// <summary>
-        /// Lists are compared with Object.Equals, which for List&lt;T&gt; means reference equality.
-        /// Two separately read messages with the same contents therefore compare unequal.
+        /// Lists are compared item by item.
         /// </summary>
         public bool Equals(RxQuest_QuestInstanceStatusMessage other)
         {
@@ -343,11 +342,11 @@ namespace Messages.quest
                 return false;
             if ( !Object.Equals(dailyQuestCounts, other.dailyQuestCounts))
                 return false;
-            if ( !Object.Equals(completedInstances, other.completedInstances))
+            if ( !RxNetMessageBase.Equals(completedInstances, other.completedInstances))
                 return false;
-            if ( !Object.Equals(rewardedInstances, other.rewardedInstances))
+            if ( !RxNetMessageBase.Equals(rewardedInstances, other.rewardedInstances))
                 return false;
-            if ( !Object.Equals(activeInstances, other.activeInstances))
+            if ( !RxNetMessageBase.Equals(activeInstances, other.activeInstances))
                 return false;
             return true;
         }
@@ -358,8 +357,7 @@ namespace Messages.quest
                 int hash = 17;
                 hash = hash * 23 + NullableGetHashCode( introTutorialStatus);
                 hash = hash * 23 + NullableGetHashCode( dailyQuestCounts);
-                // List hashes come from the list instances, not their contents, which matches how
-                // Equals compares them.
+                // List hashes come from their items, which matches how Equals compares them.
                 hash = hash * 23 + NullableGetHashCode( completedInstances);
                 hash = hash * 23 + NullableGetHashCode( rewardedInstances);
                 hash = hash * 23 + NullableGetHashCode( activeInstances);
@@ -405,7 +403,7 @@ namespace Messages.quest
         }
         public bool Equals(RxQuest_QuestResetMessage other)
         {
-            if ( !Object.Equals(questKeys, other.questKeys))
+            if ( !RxNetMessageBase.Equals(questKeys, other.questKeys))
                 return false;
             return true;
         }

@@ -57,7 +57,7 @@ namespace Messages.quest
 		
 		public bool Equals(RxQuest_ClientSideQuestCompletedRequest other)
 		{
-			if(!object.Equals(questKeys, other.questKeys))
+			if(!RxNetMessageBase.Equals(questKeys, other.questKeys))
 			{
 				return false;
 			}

@@ -70,11 +70,11 @@ namespace Messages.quest
 			{
 				return false;
 			}
-			if(!object.Equals(expiringQuests, other.expiringQuests))
+			if(!RxNetMessageBase.Equals(expiringQuests, other.expiringQuests))
 			{
 				return false;
 			}
-			if(!object.Equals(lootTableSubstitutions, other.lootTableSubstitutions))
+			if(!RxNetMessageBase.Equals(lootTableSubstitutions, other.lootTableSubstitutions))
 			{
 				return false;
 			}

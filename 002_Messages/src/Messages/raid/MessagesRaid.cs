@@ -50,14 +50,13 @@ namespace Messages.raid
             return false;
         }
         /// <summary>
-        /// The results list is compared by reference, so equality holds only when both messages
-        /// share the same list instance.
+        /// The results list is compared item by item.
         /// </summary>
         public bool Equals(RxWorldMap_RaidCompletePrecomputeRequest other)
         {
             if ( !Object.Equals(regionID, other.regionID))
                 return false;
-            if ( !Object.Equals(results, other.results))
+            if ( !RxNetMessageBase.Equals(results, other.results))
                 return false;
             return true;
         }
@@ -233,13 +232,13 @@ namespace Messages.raid
             return false;
         }
         /// <summary>
-        /// sellInfos is compared by list reference, not by the records it contains.
+        /// sellInfos is compared item by item.
         /// </summary>
         public bool Equals(RxWorldMap_RaidRegionEndConfirmedRequest other)
         {
             if ( !Object.Equals(regionID, other.regionID))
                 return false;
-            if ( !Object.Equals(sellInfos, other.sellInfos))
+            if ( !RxNetMessageBase.Equals(sellInfos, other.sellInfos))
                 return false;
             return true;
         }

@@ -87,13 +87,12 @@ namespace Messages.raid
         {
             if (!object.Equals(regionID, other.regionID)) return false;
             if (!object.Equals(startNodeID, other.startNodeID)) return false;
-            // The lists are compared with object.Equals, which on List<T> compares references, so
-            // two requests with equal but separate lists are not equal.
-            if (!object.Equals(heroParticipantIDs, other.heroParticipantIDs)) return false;
+            // The lists are compared item by item.
+            if (!RxNetMessageBase.Equals(heroParticipantIDs, other.heroParticipantIDs)) return false;
             if (!object.Equals(airshipID, other.airshipID)) return false;
             if (!object.Equals(raidType, other.raidType)) return false;
             if (!object.Equals(raidAmount, other.raidAmount)) return false;
-            if (!object.Equals(attackOrder, other.attackOrder)) return false;
+            if (!RxNetMessageBase.Equals(attackOrder, other.attackOrder)) return false;
             return true;
         }
 

@@ -76,7 +76,7 @@ namespace Messages.raid
         {
             if (!base.Equals(other)) return false;
             if (!object.Equals(regionID, other.regionID)) return false;
-            if (!object.Equals(participants, other.participants)) return false;
+            if (!RxNetMessageBase.Equals(participants, other.participants)) return false;
             if (!object.Equals(raidTask, other.raidTask)) return false;
             return true;
         }

@@ -111,14 +111,13 @@ namespace Messages.raid
             if (!object.Equals(nodeKey, other.nodeKey)) return false;
             if (!object.Equals(raidState, other.raidState)) return false;
             if (!object.Equals(maxSegments, other.maxSegments)) return false;
-            // segments and the other lists are compared by reference through object.Equals, not by
-            // content.
-            if (!object.Equals(segments, other.segments)) return false;
+            // segments and the other lists are compared item by item.
+            if (!RxNetMessageBase.Equals(segments, other.segments)) return false;
             if (!object.Equals(beginDate, other.beginDate)) return false;
             if (!object.Equals(stoppedDate, other.stoppedDate)) return false;
-            if (!object.Equals(heroStartXPs, other.heroStartXPs)) return false;
-            if (!object.Equals(heroStartLevels, other.heroStartLevels)) return false;
-            if (!object.Equals(attackOrder, other.attackOrder)) return false;
+            if (!RxNetMessageBase.Equals(heroStartXPs, other.heroStartXPs)) return false;
+            if (!RxNetMessageBase.Equals(heroStartLevels, other.heroStartLevels)) return false;
+            if (!RxNetMessageBase.Equals(attackOrder, other.attackOrder)) return false;
             if (!object.Equals(isSpedUp, other.isSpedUp)) return false;
             if (!object.Equals(startSessionId, other.startSessionId)) return false;
             return true;

@@ -91,7 +91,7 @@ namespace Messages.region
 			if (!object.Equals(nodesJsonData, other.nodesJsonData)) return false;
 			if (!object.Equals(regionLevel, other.regionLevel)) return false;
 			if (!object.Equals(rewards, other.rewards)) return false;
-			if (!object.Equals(nodeRewards, other.nodeRewards)) return false;
+			if (!RxNetMessageBase.Equals(nodeRewards, other.nodeRewards)) return false;
 			return true;
 		}
 

@@ -66,7 +66,7 @@ namespace Messages.region
 		public bool Equals(RxWorldMap_ExploreRegionRequest other)
 		{
 			if (!object.Equals(regionID, other.regionID)) return false;
-			if (!object.Equals(heroParticipantIDs, other.heroParticipantIDs)) return false;
+			if (!RxNetMessageBase.Equals(heroParticipantIDs, other.heroParticipantIDs)) return false;
 			if (!object.Equals(airshipID, other.airshipID)) return false;
 			return true;
 		}

@@ -69,7 +69,7 @@ namespace Messages.region
 		{
 			if (!base.Equals(other)) return false;
 			if (!object.Equals(regionID, other.regionID)) return false;
-			if (!object.Equals(heroParticipantIDs, other.heroParticipantIDs)) return false;
+			if (!RxNetMessageBase.Equals(heroParticipantIDs, other.heroParticipantIDs)) return false;
 			if (!object.Equals(airshipID, other.airshipID)) return false;
 			return true;
 		}

@@ -150,10 +150,10 @@ namespace Messages.region
 
         public bool Equals(RxWorldMap_PlaceRegionsRequest other)
         {
-            if (!object.Equals(this.regionIDs, other.regionIDs)) {
+            if (!RxNetMessageBase.Equals(this.regionIDs, other.regionIDs)) {
                 return false;
             }
-            if (!object.Equals(this.locations, other.locations)) {
+            if (!RxNetMessageBase.Equals(this.locations, other.locations)) {
                 return false;
             }
             if (!object.Equals(this.allowMove, other.allowMove)) {
@@ -233,10 +233,10 @@ namespace Messages.region
 
         public bool Equals(RxWorldMap_PlaceRegionsResponse other)
         {
-            if (!object.Equals(this.locations, other.locations)) {
+            if (!RxNetMessageBase.Equals(this.locations, other.locations)) {
                 return false;
             }
-            if (!object.Equals(this.success, other.success)) {
+            if (!RxNetMessageBase.Equals(this.success, other.success)) {
                 return false;
             }
 
@@ -720,7 +720,7 @@ namespace Messages.region
             if (!object.Equals(this.currentDifficulty, other.currentDifficulty)) {
                 return false;
             }
-            if (!object.Equals(this.completedDifficulties, other.completedDifficulties)) {
+            if (!RxNetMessageBase.Equals(this.completedDifficulties, other.completedDifficulties)) {
                 return false;
             }
             if (!object.Equals(this.highestNode, other.highestNode)) {
@@ -946,7 +946,7 @@ namespace Messages.region
             if (!object.Equals(this.regionID, other.regionID)) {
                 return false;
             }
-            if (!object.Equals(this.lastUsedTeam, other.lastUsedTeam)) {
+            if (!RxNetMessageBase.Equals(this.lastUsedTeam, other.lastUsedTeam)) {
                 return false;
             }
 

@@ -193,9 +193,8 @@ namespace Messages.store
     }
 
     /// <summary>
-    /// Lists are compared with object.Equals, so two offers holding equal but distinct list
-    /// instances compare unequal. The same applies to the hash below, so Equals and GetHashCode
-    /// stay consistent. A null other throws here.
+    /// Lists are compared item by item. The same applies to the hash below, so Equals and
+    /// GetHashCode stay consistent. A null other throws here.
     /// </summary>
     public bool Equals(RxStore_OfferItem other)
     {
@@ -203,15 +202,15 @@ namespace Messages.store
       {
         return false;
       }
-      if (!object.Equals(items , other.items))
+      if (!RxNetMessageBase.Equals(items , other.items))
       {
         return false;
       }
-      if (!object.Equals(guildMemberItems , other.guildMemberItems))
+      if (!RxNetMessageBase.Equals(guildMemberItems , other.guildMemberItems))
       {
         return false;
       }
-      if (!object.Equals(recurringItems , other.recurringItems))
+      if (!RxNetMessageBase.Equals(recurringItems , other.recurringItems))
       {
         return false;
       }

@@ -63,20 +63,19 @@ namespace Messages.store
     }
 
     /// <summary>
-    /// The lists are compared with object.Equals, so equality depends on list identity rather than
-    /// contents.
+    /// The lists are compared item by item.
     /// </summary>
     public bool Equals(RxStore_OffersUpdatedMessage other)
     {
-      if (!object.Equals(offersUpdated , other.offersUpdated))
+      if (!RxNetMessageBase.Equals(offersUpdated , other.offersUpdated))
       {
         return false;
       }
-      if (!object.Equals(limitedOffersUpdated , other.limitedOffersUpdated))
+      if (!RxNetMessageBase.Equals(limitedOffersUpdated , other.limitedOffersUpdated))
       {
         return false;
       }
-      if (!object.Equals(contextualOffersUpdated , other.contextualOffersUpdated))
+      if (!RxNetMessageBase.Equals(contextualOffersUpdated , other.contextualOffersUpdated))
       {
         return false;
       }

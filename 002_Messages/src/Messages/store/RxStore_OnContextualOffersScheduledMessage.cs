@@ -55,12 +55,11 @@ namespace Messages.store
     }
 
     /// <summary>
-    /// List identity, not contents, decides equality here. Two decodes of the same bytes compare
-    /// unequal.
+    /// The list is compared item by item.
     /// </summary>
     public bool Equals(RxStore_OnContextualOffersScheduledMessage other)
     {
-      if (!object.Equals(contextualOffers , other.contextualOffers))
+      if (!RxNetMessageBase.Equals(contextualOffers , other.contextualOffers))
       {
         return false;
       }

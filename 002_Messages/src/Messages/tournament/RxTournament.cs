@@ -92,7 +92,7 @@ public RxTournament () {
 			if (!object.Equals (tournamentEnded, other.tournamentEnded)) {
 				return false;
 			}
-			if (!object.Equals (battles, other.battles)) {
+			if (!RxNetMessageBase.Equals (battles, other.battles)) {
 				return false;
 			}
 			if (!object.Equals (battleActive, other.battleActive)) {
@@ -795,7 +795,7 @@ public RxTournamentStatusMessage () {
 			if (!object.Equals (lastTournament, other.lastTournament)) {
 				return false;
 			}
-			if (!object.Equals (availableTournaments, other.availableTournaments)) {
+			if (!RxNetMessageBase.Equals (availableTournaments, other.availableTournaments)) {
 				return false;
 			}
 			return true;

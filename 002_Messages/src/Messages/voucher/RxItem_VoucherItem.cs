@@ -158,7 +158,7 @@ namespace Messages.voucher
         }
         /// <summary>
         /// Equal only when the base inventory fields and every field here match. The list is
-        /// compared with object.Equals, the same as the other fields.
+        /// compared item by item.
         /// </summary>
         public bool Equals(RxItem_VoucherItem other)
         {
@@ -194,7 +194,7 @@ namespace Messages.voucher
                 return false;
             if (!object.Equals(hasGuildWarParticipants, other.hasGuildWarParticipants))
                 return false;
-            if (!object.Equals(guildWarParticipants, other.guildWarParticipants))
+            if (!RxNetMessageBase.Equals(guildWarParticipants, other.guildWarParticipants))
                 return false;
             if (!object.Equals(sourceID, other.sourceID))
                 return false;

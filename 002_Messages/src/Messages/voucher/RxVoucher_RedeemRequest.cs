@@ -56,11 +56,11 @@ namespace Messages.voucher
             return false;
         }
         /// <summary>
-        /// Compares only the ID list, through object.Equals.
+        /// Compares only the ID list, item by item.
         /// </summary>
         public bool Equals(RxVoucher_RedeemRequest other)
         {
-            if (!object.Equals(uniqueIDs, other.uniqueIDs))
+            if (!RxNetMessageBase.Equals(uniqueIDs, other.uniqueIDs))
                 return false;
             return true;
         }

@@ -75,9 +75,9 @@ namespace Messages.voucher
         {
             if (!base.Equals(other))
                 return false;
-            if (!object.Equals(uniqueIDs, other.uniqueIDs))
+            if (!RxNetMessageBase.Equals(uniqueIDs, other.uniqueIDs))
                 return false;
-            if (!object.Equals(currentlyUnredeemableVouchers, other.currentlyUnredeemableVouchers))
+            if (!RxNetMessageBase.Equals(currentlyUnredeemableVouchers, other.currentlyUnredeemableVouchers))
                 return false;
             return true;
         }

@@ -82,9 +82,8 @@ namespace Messages.worldmap
                 return false;
             }
 
-            // object.Equals on two lists compares references, so two responses with equal but
-            // separately built lists are not equal.
-            if (!object.Equals(this.startTimes, other.startTimes))
+            // The lists are compared item by item.
+            if (!RxNetMessageBase.Equals(this.startTimes, other.startTimes))
             {
                 return false;
             }

@@ -73,7 +73,7 @@ namespace Messages.worldmap {
 					if (flag) {
 						result = false;
 					} else {
-						flag = !object.Equals(this.participants, other.participants);
+						flag = !Engine.Network.RxNetMessageBase.Equals(this.participants, other.participants);
 						if (flag) {
 							result = false;
 						} else {
