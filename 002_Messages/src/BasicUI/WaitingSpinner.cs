@@ -41,24 +41,13 @@ namespace BasicUI
 
         private Color defaultBackgroundColor;
 
-        private bool defaultBackgroundCaptured;
-
-        private void Start()
+        private void Awake()
         {
-            if (!defaultBackgroundCaptured)
-            {
-                defaultBackgroundColor = background.color;
-                defaultBackgroundCaptured = true;
-            }
+            defaultBackgroundColor = background.color;
         }
 
         private void OnEnable()
         {
-            if (!defaultBackgroundCaptured)
-            {
-                defaultBackgroundColor = background.color;
-                defaultBackgroundCaptured = true;
-            }
             timeEnabled = 0.0f;
             // Resets the timer and applies the colors at once, so a reused spinner does not keep
             // last time's red.
@@ -101,7 +90,7 @@ namespace BasicUI
                 else
                 {
                     ConnectionErrorText.NullSafeSetActive(false);
-                    // Non-connection waits restore the background color captured on first enable.
+                    // Non-connection waits restore the background color captured in Awake.
                     background.color = defaultBackgroundColor;
                 }
             }
