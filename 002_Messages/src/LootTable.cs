@@ -85,13 +85,14 @@ public class LootTable
             addedWeight = (int)Mathf.Round(totalWeight * modifiedValue) * modifiedCount;
         }
 
-        int weight = totalWeight - omittedWeight + addedWeight + (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
+        int failureWeight = (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
+        int weight = totalWeight - omittedWeight + addedWeight + failureWeight;
         if (weight > 0)
         {
             int roll = UnityEngine.Random.Range(0, weight);
             // The failure weight is taken from the bottom of the range, which it extends, so the
             // items keep their whole range after it.
-            roll -= (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
+            roll -= failureWeight;
             // A roll of exactly the failure weight also fails, since 0 counts as failure.
             if (roll <= 0)
             {
@@ -146,11 +147,12 @@ public class LootTable
             }
         }
 
-        int weight = totalWeight - excludedWeight + (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
+        int failureWeight = (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
+        int weight = totalWeight - excludedWeight + failureWeight;
         if (weight > 0)
         {
             int roll = UnityEngine.Random.Range(0, weight);
-            roll -= (int)Mathf.Round(failureChance() * DROP_CHANCE_WEIGHT_MULTIPLIER);
+            roll -= failureWeight;
             if (roll <= 0)
             {
                 return null;
