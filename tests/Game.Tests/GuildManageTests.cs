@@ -119,10 +119,7 @@ namespace Game.Tests
 
 			// Saved again with another name and motto, the unchanged announcement is not posted again.
 			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
-			GameSession.Click(profile.manageGuildButton);
-			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildManageDialogController, 10f), "the manage dialog did not open");
-			EngineLoop.Frame();
-			manage = (GuildManageDialogController)ScreenDirector.Director.currentDialog;
+			manage = OpenManage(profile);
 			manage.guildNameInput.text = "Renamed " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
 			manage.guildMottoInput.text = "Hold the line";
 			SaveManage(manage);
@@ -197,7 +194,12 @@ namespace Game.Tests
 		{
 			GameSession.Click(ScreenDirector.Director.currentScreen.transform.Find("ProfileButton").GetComponent<Button>());
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "ViewGuildProfile", 10f));
-			ViewGuildProfileScreenController profile = (ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen;
+			return OpenManage((ViewGuildProfileScreenController)ScreenDirector.Director.currentScreen);
+		}
+
+		/// <summary>The manage dialog, from the guild's profile screen.</summary>
+		static GuildManageDialogController OpenManage(ViewGuildProfileScreenController profile)
+		{
 			Assert.True(profile.manageGuildButton.gameObject.activeSelf);
 			GameSession.Click(profile.manageGuildButton);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is GuildManageDialogController, 10f), "the manage dialog did not open");

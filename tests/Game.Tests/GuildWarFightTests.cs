@@ -334,8 +334,9 @@ namespace Game.Tests
 			OpenWar();
 			List<RxGuildWar_Node> nodes = ServerWar().war.territories.Single(t => t.territoryID == "center").nodes;
 			RxGuildWar_Node node = nodes.Last(n => n.controllingGuildID == default(RxGukey));
-			int stars = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.nodeLevelsData[node.nodeLevel], "enemyStars", 1);
-			int rank = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(GameDataManager.nodeLevelsData[node.nodeLevel], "enemyRank", 1);
+			var level = GameDataManager.nodeLevelsData[node.nodeLevel];
+			int stars = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(level, "enemyStars", 1);
+			int rank = Assets.Scripts.Core_Library.Extensions.GenericDictionaryExtensions.GetIntWithDefault(level, "enemyRank", 1);
 
 			// The node's mission draws its enemies from its pool, whose tag gives them the stars and rank of the node's level.
 			GuildWarTerritoryDialog territory = OpenTerritory("center");
