@@ -78,10 +78,7 @@ public class TextMarqueeComponent : MonoBehaviour
         var parentSizeX = parentRect.rect.width;
         var parentSizeY = parentRect.rect.height;
         // Counts as fitting only when the text is smaller than the parent on both axes.
-        if (parentSizeX > textSize.x && parentSizeY > textSize.y)
-        {
-            _fullyContainsChildren = true;
-        }
+        _fullyContainsChildren = parentSizeX > textSize.x && parentSizeY > textSize.y;
 
         if (!_fullyContainsChildren || !StationaryIfFullyContained)
         {
