@@ -123,8 +123,8 @@ public class TimedDialogManager
 				
 			}
 			RxStore_OfferItem item = ClientAccountData.LocalPlayer.storeManager.GetStoreOfferForOfferID(msgId);
-			// The offer is shown only while redeems remain. This branch never updates curInd or
-			// lastDialogShownTime, so it doesn't start the interval.
+			// The offer is shown only while redeems remain. Showing it updates curInd and
+			// lastDialogShownTime, so it starts the interval.
 			if( item != null && ClientAccountData.LocalPlayer.storeManager.GetRedeemsRemainingForLimitedOffer(item.offerID) > 0 )
 			{
 				StoreScreenController.DisplayConfirmOfferDialogWithOfferAndName(item, "PopupShowOffer",
@@ -145,6 +145,8 @@ public class TimedDialogManager
 						}
 					});
 
+				curInd = dialogInd;
+				lastDialogShownTime = ClientTime.CurrentTime();
 				CommsManager.Instance.SendServerMessage(new RxTimedDialogs_ShowRequest() { dialogID = dialogId });
 			}
 			
