@@ -45,14 +45,17 @@ public class VIPLevelScrollViewContentCell : ScrollViewContentCell {
 			bonusesText3.text += "<sprite name=bullet>" + bonusList[i] + "\n";
 		}
 
-		// Reward panels are appended to rewardItemsGroup; a reused cell keeps panels from its
-		// previous level as well.
+		// Reward panels are rebuilt in rewardItemsGroup; panels from a previous level are removed.
 		SetRewards(level);
 	}
 
     private void SetRewards(int level) {
 		string vipLevelupRewardsString = GameDataManager.vipLevelsData[level - 1].GetStringWithDefault("levelUpReward");
 		List<InventoryItem> vipLevelupRewardItems = GenerateInventoryItemsFromString(vipLevelupRewardsString);
+
+		foreach (Transform oldPanel in rewardItemsGroup.transform) {
+			GameObject.Destroy(oldPanel.gameObject);
+		}
 
 		//now add the rewards to our panel
 		foreach (InventoryItem ii in vipLevelupRewardItems) {
@@ -91,14 +94,13 @@ public class VIPLevelScrollViewContentCell : ScrollViewContentCell {
 				}
 				string equipmentQuantity = itemComponents[0];
 				string equpipmentKey = itemComponents[1];
-				// A quantity that fails to parse stays int.MaxValue, which the per-unit loops
-				// below would try to honor.
+				// A pair whose quantity fails to parse is logged and skipped.
 				int quantity = int.MaxValue;
 				try {
 					quantity = int.Parse(equipmentQuantity);	
 				} catch (System.FormatException) {
-					//ignore, it got initialized to int.max
 					RxLog.Error("Exception parsing item quantity in vip levelup rewards list: " + itemPair, RxLog.ReportingMethod.LocalAndRemote);
+					continue;
 				}
 				
 				rewardItems.AddRange(GetInventoryItemFromKeyAndQuantity(equpipmentKey, quantity));
