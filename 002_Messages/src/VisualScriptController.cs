@@ -210,11 +210,11 @@ public class VisualScriptController : CoroutineExecutor
 		{
 			string bundle = null;
 			string asset = null;
+			GetVFXBundleAndAssetFromPath(item2.Key, out bundle, out asset);
 			if (bundle != null)
 			{
 				AssetBundleManager.UnloadAssetBundle(bundle);
 			}
-			GetVFXBundleAndAssetFromPath(item2.Key, out bundle, out asset);
 			UnityEngine.Object.DestroyImmediate(item2.Value);
 		}
 		vfxCache.Clear();
@@ -278,10 +278,14 @@ public class VisualScriptController : CoroutineExecutor
 					}
 				});
 			}
-			// CacheAndPoolVFX first puts a placeholder object in vfxCache before its first yield,
-			// so the lookup that follows finds that placeholder.
+			// CacheAndPoolVFX puts a placeholder object (or the copy of a load that ends at once) in
+			// vfxCache before its first yield; a path that does not resolve, or a load that fails at
+			// once, leaves no entry and null is returned.
 			StartCoroutine(CacheAndPoolVFX(path));
-			gameObject = UnityEngine.Object.Instantiate(vfxCache[path]);
+			if (vfxCache.ContainsKey(path))
+			{
+				gameObject = UnityEngine.Object.Instantiate(vfxCache[path]);
+			}
 		}
 		else if (!vfxPool.ContainsKey(path) || vfxPool[path].Count == 0)
 		{
