@@ -336,7 +336,7 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 						});
 						(sdc as ItemRewardDialog).show(rxReward_RewardDefinition, postDelay: postDelay);
 					});
-					ClientAccountData.LocalPlayer.voucherManager.RemoveVoucherByID(voucherCell.Voucher.uniqueID);
+					ClientAccountData.LocalPlayer.voucherManager.RemoveVoucherByID(rxVoucher_RedeemRequest.uniqueIDs[0]);
 					// A launch flag can skip the rebuild; the single removed cell is dropped
 					// either way.
 					if (!LoginManager.Instance.lastGameLaunch.DisableRebuildVouchersOnClaim)
