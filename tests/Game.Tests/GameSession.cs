@@ -49,6 +49,8 @@ namespace Game.Tests
 		{
 			Begin();
 			ReturnToWorldMap();
+			// A battle's end makes the map's board again; its first frame places the regions' nodes.
+			EngineLoop.Frame();
 			HandleMapNotices();
 		}
 
