@@ -18,7 +18,7 @@ namespace Game.Tests
 	/// Raids of a temple's node, from the elemental temples' place on the world map: a node the player
 	/// has beaten is raided from its launch screen for its keys, the game plays the battles while the
 	/// raid starts, and the temple's cell then opens the raid, which is sped up and collected; a second
-	/// raid is stopped while its battles are still played.
+	/// raid, of three battles, is stopped while its battles are still played.
 	/// </summary>
 	public class TempleRaidTests
 	{
@@ -87,34 +87,39 @@ namespace Game.Tests
 			Assert.Equal(softCurrency + (won ? 200 : 0), player.GetCurrency("soft_currency"));
 			Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
 
-			// Raided again for two battles and stopped at once, while the game still plays them: the server is
-			// slow to answer the stop, so the game sends the battles' results after it. The server takes them
+			// Raided again for three battles and stopped at once, while the game still plays them: the server
+			// is slow to answer the stop, so the game sends the battles' results after it. The server takes them
 			// for the stopped raid, none of them over before the stop, and the game ends the raid with nothing
-			// to collect; the player stays on the temples.
-			Raid(cell, 2);
+			// to collect; the player stays on the temples. The start dialog's two frames, at its pace, end a
+			// battle each for a team that the session's earlier battles levelled up: the third is still played.
+			Raid(cell, 3);
 			Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is RaidScreenController, 20f), "the raid dialog did not open; dialog " + ScreenDirector.Director.currentDialog);
 			raid = (RaidScreenController)ScreenDirector.Director.currentDialog;
 			task = region.raidTask;
 			RxWorldMap_RaidTask serverTask = serverTemple.raidTask;
 			Assert.True(GameSession.RunUntil(() => raid.stopRaidBtn.gameObject.activeSelf, 5f), "the raid offers no stop");
-			Assert.True(task.GetPrecomputeProgress() < 2f / RxRaidTask.MAXIMUM_BATTLES_TO_SIM, "the game had played the battles before the stop");
+			Assert.True(task.GetPrecomputeProgress() < 3f / RxRaidTask.MAXIMUM_BATTLES_TO_SIM, "the game had played the battles before the stop");
 			lock (player)
 			{
 				GameSession.Click(raid.stopRaidBtn);
-				Assert.True(GameSession.RunUntil(() => task.GetPrecomputeProgress() >= 2f / RxRaidTask.MAXIMUM_BATTLES_TO_SIM, 20f), "the game did not play the battles");
+				Assert.True(GameSession.RunUntil(() => task.GetPrecomputeProgress() >= 3f / RxRaidTask.MAXIMUM_BATTLES_TO_SIM, 20f), "the game did not play the battles");
 			}
 			Assert.True(GameSession.RunUntil(() => region.raidTask == null && ScreenDirector.Director.currentDialog == null, 10f), "the raid did not end; dialog " + ScreenDirector.Director.currentDialog);
 			Assert.Equal("Temples", GameSession.CurrentScreen);
 			Assert.Equal(RxWorldMap_RaidState.Stopped, serverTask.raidState);
 			Assert.True(serverTask.segments.All(s => s.result != RxMission_MissionResult.None && s.endDate > serverTask.stoppedDate));
 			Assert.True(serverTemple.raidTask.isNull);
-			Assert.Equal(keys - 3, player.GetCurrency("temple_key"));
-			Assert.Equal(keys - 3, ClientAccountData.LocalPlayer.currency.getCurrency("temple_key"));
+			Assert.Equal(keys - 4, player.GetCurrency("temple_key"));
+			Assert.Equal(keys - 4, ClientAccountData.LocalPlayer.currency.getCurrency("temple_key"));
 			Assert.Equal(softCurrency + (won ? 200 : 0), player.GetCurrency("soft_currency"));
 			Assert.Equal(player.GetCurrency("soft_currency"), ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency"));
 
 			GameSession.Click(temples.closeButton);
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+
+			// The four keys the raids took are bought back, as after a purchase: the session's other temple
+			// tests (EventTests) need two of the five keys the player starts with.
+			OfferTests.SetCurrency("temple_key", keys);
 		}
 
 		/// <summary>
