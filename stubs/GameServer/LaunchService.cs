@@ -1,6 +1,6 @@
 // Stand-in of the game's server.
 // The launch reply that GameLaunchData reads (HTTP, JSON) and the asset bundles (HTTP, a zip of each
-// bundle's folder under 002_Messages/AssetBundles). A bundle's address is
+// bundle's folder under AssetBundles). A bundle's address is
 // <assetPath><platform>/<manifest version>/<bundle>; the manifest bundle is the one named after the
 // platform, and when no folder of that name ships it is made from the bundle folders, none depending on another.
 // Shared replays are kept in memory: put to <replayPath><file> and got back from there.

@@ -1,5 +1,5 @@
 // Where the server stand-in listens: read from the game's own settings (BuildConfig.json under
-// 002_Messages/Resources), so that the game and the server agree on the launch URL, the game port and the chat host.
+// Resources), so that the game and the server agree on the launch URL, the game port and the chat host.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -24,7 +24,7 @@ namespace GameServer
 		/// <summary>Reads GAME_LAUNCH_URL, TELEMETRY_URL, GAME_SERVER_PORT and CHAT_HOST from a BuildConfig settings file.</summary>
 		public static ServerSettings FromBuildConfig(string file)
 		{
-			ServerSettings settings = new ServerSettings { BundleFolder = FindUp(Path.Combine("002_Messages", "AssetBundles")) };
+			ServerSettings settings = new ServerSettings { BundleFolder = FindUp("AssetBundles") };
 			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
 			{
 				JsonElement root = doc.RootElement;
@@ -51,10 +51,10 @@ namespace GameServer
 			return settings;
 		}
 
-		/// <summary>The game's settings file: BuildConfig.json in the first "002_Messages/Resources" above the working or program folder.</summary>
+		/// <summary>The game's settings file: BuildConfig.json in the first "Resources" folder above the working or program folder.</summary>
 		public static string FindBuildConfig()
 		{
-			string resources = FindUp(Path.Combine("002_Messages", "Resources"));
+			string resources = FindUp("Resources");
 			return resources == null ? null : Path.Combine(resources, "BuildConfig.json");
 		}
 

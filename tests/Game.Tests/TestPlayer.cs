@@ -41,14 +41,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The folder of an asset bundle under 002_Messages/AssetBundles, looked for upwards from the
+		/// The folder of an asset bundle under AssetBundles, looked for upwards from the
 		/// test's folder.
 		/// </summary>
 		public static string BundleFolder(string bundleName)
 		{
 			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
 			{
-				string candidate = Path.Combine(d.FullName, "002_Messages", "AssetBundles", bundleName);
+				string candidate = Path.Combine(d.FullName, "AssetBundles", bundleName);
 				if (Directory.Exists(candidate))
 				{
 					return candidate;
