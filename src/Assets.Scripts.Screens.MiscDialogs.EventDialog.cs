@@ -161,7 +161,7 @@ public abstract class EventDialog : ScreenDialogController
 		InitTextFromData("title", titleText);
 		InitTextFromData("name", eventNameText);
 		// Only the date text gets the timespan, so only it starts the countdown.
-		InitTextFromData("date_string", dateText, (string)data.GetStringWithDefault("timespan", null));
+		InitTextFromData("date_string", dateText, data.GetStringWithDefault("timespan", null));
 		InitTextFromData("desc1", descText1);
 		InitTextFromData("desc2", descText2);
 		InitTextFromData("desc3", descText3);
@@ -191,11 +191,11 @@ public abstract class EventDialog : ScreenDialogController
 	{
 		// A button appears only when buttonN_text is set. buttonN_image and buttonN_action are
 		// optional.
-		if( ((string)data.GetStringWithDefault("button"+index+"_text", string.Empty)) != string.Empty )
+		if( data.GetStringWithDefault("button"+index+"_text", string.Empty) != string.Empty )
 		{
 			button.NullSafeSetActive(true);
 			buttonText.text = GameDataManager.getLocalizedString(data.GetStringWithDefault("button"+index+"_text", string.Empty));
-			if( ((string)data.GetStringWithDefault("button"+index+"_image", string.Empty)) != string.Empty )
+			if( data.GetStringWithDefault("button"+index+"_image", string.Empty) != string.Empty )
 			{
 				InitImageFromData("button"+index+"_image", button.image);
 			}
@@ -247,7 +247,7 @@ public abstract class EventDialog : ScreenDialogController
 		{
 			return;
 		}
-		if(dataKey == string.Empty || ((string)data.GetStringWithDefault(dataKey, string.Empty)) == string.Empty )
+		if(dataKey == string.Empty || data.GetStringWithDefault(dataKey, string.Empty) == string.Empty )
 		{
 			textObject.NullSafeSetActive(false);
 			return;
@@ -280,7 +280,7 @@ public abstract class EventDialog : ScreenDialogController
 		{
 			return;
 		}
-		if(dataKey == string.Empty || ((string)data.GetStringWithDefault(dataKey, string.Empty)) == string.Empty )
+		if(dataKey == string.Empty || data.GetStringWithDefault(dataKey, string.Empty) == string.Empty )
 		{
 			imageObject.NullSafeSetActive(false);
 			return;

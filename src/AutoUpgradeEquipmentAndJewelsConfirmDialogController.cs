@@ -265,7 +265,7 @@ public class AutoUpgradeEquipmentAndJewelsConfirmDialogController : ScreenDialog
 
 	private Messages.equipment.RxEquipment_SlotType GetSlotTypeFromIndex(int slotIndex)
 	{
-		return (Messages.equipment.RxEquipment_SlotType)((int)(slotIndex + 1));
+		return (Messages.equipment.RxEquipment_SlotType)(slotIndex + 1);
 	}
 
 

@@ -1644,7 +1644,7 @@ using Messages.@base;
 		{
 			get
 			{
-				return (int)heroData.GetIntWithDefault("natStars", 1);
+				return heroData.GetIntWithDefault("natStars", 1);
 			}
 		}
 
@@ -1967,7 +1967,7 @@ using Messages.@base;
 					} else if (!heroData.TryGetFloatValue("fusionXpBonus", out fusionXpBonus)) {
 						RxLog.Error("missing fusionXpBonus entry for hero @" + xmlName + " " + stars + "*" + level, RxLog.ReportingMethod.LocalOnly, true, null);
 					}
-					sacrificeXp = (int)Math.Round((float)sacrificeXp * (fusionXpBonus + bonus));
+					sacrificeXp = (int)Math.Round(sacrificeXp * (fusionXpBonus + bonus));
 				}
 
 			return sacrificeXp;

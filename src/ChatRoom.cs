@@ -50,7 +50,7 @@ public class ChatRoom : AbstractChatRoom
 			To = _roomJID,
 			Body = stanzaBodyText
 		};
-		_mucManager.XmppClient.Send((Matrix.Xml.XmppXElement)stanza);
+		_mucManager.XmppClient.Send(stanza);
 		// Every sent room message counts toward the guild chat quest objective; special events do
 		// not.
 		ClientAccountData.LocalPlayer.questManager.CheckAndScoreLocalObjective(global::Messages.quest.RxQuest_ObjectiveType.GuildChat, null, null, null);
@@ -65,7 +65,7 @@ public class ChatRoom : AbstractChatRoom
 			To = _roomJID,
 			Body = stanzaBodyText
 		};
-		_mucManager.XmppClient.Send((Matrix.Xml.XmppXElement)stanza);
+		_mucManager.XmppClient.Send(stanza);
 	}
 
 	/// <summary>

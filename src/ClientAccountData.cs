@@ -343,7 +343,7 @@ public class ClientAccountData
             SoundManager.instance.changeMusicTrack("mainmusic");
         }
 
-        ((TutorialManager)TutorialManager.Instance).Initialize();
+        TutorialManager.Instance.Initialize();
     }
 
     /// <summary>
@@ -2568,7 +2568,7 @@ public class ClientAccountData
 
             // This is progress within the current level band. Example: level thresholds 100 and
             // 300 with xp 150 gives 50 / 200 = 0.25.
-            return ((float)(_accountXP - XPForLevel(AccountLevel)) / (float)(XPForLevel(AccountLevel + 1) - XPForLevel(AccountLevel)));
+            return ((_accountXP - XPForLevel(AccountLevel)) / (float)(XPForLevel(AccountLevel + 1) - XPForLevel(AccountLevel)));
         }
     }
 
@@ -2581,7 +2581,7 @@ public class ClientAccountData
 
             // Unlike account progress, this ratio runs from zero xp, not from the current level's
             // threshold. Example: 30 xp toward a 50 xp next level gives 0.6.
-            return ((float)_accountVIPXP / (float)VIPXPForLevel(AccountVIPLevel + 1));
+            return (_accountVIPXP / (float)VIPXPForLevel(AccountVIPLevel + 1));
         }
     }
 

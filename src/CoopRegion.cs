@@ -459,7 +459,7 @@ public class CoopRegion : DailyRegion
                            textSize = 10,
                            fadeOutTime = 10
                        });
-                       var temeStartResponse = response as RxCoop_BeginCoopResponse;
+                       var temeStartResponse = response;
 
                        // update client data
                        CoopRegion _coopRegion = ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(_activeRegion.regionID) as CoopRegion;

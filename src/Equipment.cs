@@ -31,7 +31,7 @@ public class Equipment : InventoryItem
     /// Constructors
     /// </summary>
     public Equipment(RxItem_EquipmentItem item, bool isOwnedByLocalPlayerParam = true)
-		: base((RxItem_InventoryItem)item)
+		: base(item)
 	{
         this.isOwnedByLocalPlayer = isOwnedByLocalPlayerParam;
         this.equipmentKey = item.equipmentKey;

@@ -57,11 +57,11 @@ public class EquipmentStat
 		// while a flat 15 stays 15.
 		if (this.perc)
 		{
-			this.data = (float)data / 100f;
+			this.data = data / 100f;
 		}
 		else
 		{
-			this.data = (float)data;
+			this.data = data;
 		}
 	}
 

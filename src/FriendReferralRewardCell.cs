@@ -122,7 +122,7 @@ public class FriendReferralRewardCell : ScrollViewContentCell
 		objectiveCountText.text = GameDataManager.getLocalizedString("questui_objectiveCount", status?.completeCount ?? 0 , friendCount);
 		// Progress is completeCount over the row's friendCount; with no status the bar sits at
 		// zero.
-		progressSlider.normalizedValue = (status != null ? (float)status.completeCount / (float)friendCount : 0.0f);
+		progressSlider.normalizedValue = (status != null ? status.completeCount / (float)friendCount : 0.0f);
 
 		
 		// Repeatable rewards show counts instead of a bar; one-off rewards hide bar and count once

@@ -42,7 +42,7 @@ public class FriendsRequestPanel : FriendsScreenController.FriendsBasePanel , IS
             foreach(SortStyleInfo sortStyleInfo in _sortStyleInfos)
             {
                 string sortStyleString = GameDataManager.getLocalizedString(sortStyleInfo.GetStringID());
-                dropdownOptionDatas.Add(new Dropdown.OptionData(sortStyleString as string));
+                dropdownOptionDatas.Add(new Dropdown.OptionData(sortStyleString));
             }
 
             sortDropdown.AddOptions(dropdownOptionDatas);
@@ -179,7 +179,7 @@ public class FriendsRequestPanel : FriendsScreenController.FriendsBasePanel , IS
 		if (sortDropdownText.NonNull())
 		{
 			string sortString = sortStyleInfo.GetStringID();
-			sortDropdownText.text = GameDataManager.getLocalizedString(sortString) as string;
+			sortDropdownText.text = GameDataManager.getLocalizedString(sortString);
 		}
 
 		_currentSortStyleInfo = sortStyleInfo;

@@ -1120,7 +1120,7 @@ public class GameDataManager : CoroutineExecutor
             Dictionary<string, object> loc = localization[locale] as Dictionary<string, object>;
             foreach (string key in localeRows.Keys)
             {
-                IDictionary<string, object> row = localeRows[key] as IDictionary<string, object>;
+                IDictionary<string, object> row = localeRows[key];
                 loc[key] = row["text"];
             }
 
@@ -1160,7 +1160,7 @@ public class GameDataManager : CoroutineExecutor
             Dictionary<string, object> loc = localization[locale] as Dictionary<string, object>;
             foreach (string key in localeRows.Keys)
             {
-                IDictionary<string, object> row = localeRows[key] as IDictionary<string, object>;
+                IDictionary<string, object> row = localeRows[key];
                 loc[key] = row["text"];
             }
 
@@ -1566,7 +1566,7 @@ public class GameDataManager : CoroutineExecutor
         else
         {
             int lastLevelXPReq = GuildXPForLevel(level);
-            return (float)(xp - lastLevelXPReq) / (float)(GuildXPForLevel(level + 1) - lastLevelXPReq);
+            return (xp - lastLevelXPReq) / (float)(GuildXPForLevel(level + 1) - lastLevelXPReq);
         }
     }
     

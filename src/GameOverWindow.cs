@@ -194,7 +194,7 @@ public class GameOverWindow : MonoBehaviour
 
 		// The instance is reset to the locator's origin at unit scale, whatever transform the
 		// prefab carried.
-		GameObject memberCellInstance = GameObject.Instantiate(loadOperation.GetAsset<GameObject>()) as GameObject;
+		GameObject memberCellInstance = GameObject.Instantiate(loadOperation.GetAsset<GameObject>());
 		memberCellInstance.transform.SetParent(npcLocator);
 		memberCellInstance.transform.localPosition = Vector3.zero;
 		memberCellInstance.transform.localScale = Vector3.one;

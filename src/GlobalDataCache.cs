@@ -112,7 +112,7 @@ public class GlobalDataCache
                 RxItem_JewelItem equippedJewel = equipment.equippedJewels[jewelIndex];
                 if (equippedJewel != null)
                 {
-                    jewelDict.Add(equippedJewel.uniqueID, new Jewel((RxItem_InventoryItem)equippedJewel));
+                    jewelDict.Add(equippedJewel.uniqueID, new Jewel(equippedJewel));
                 }
             }
 

@@ -91,7 +91,7 @@ public class GuildContributeController : MonoBehaviour
 				// This runs whenever saleText is set, even with no sale. With the sentinel -1 and
 				// a price of 0, it gives (-1 - 0) / -1 = 1, which is 100%. With a real sale, an
 				// original price of 200 and a price of 150 give 25%.
-				float salePercent = (float)(originalPriceAmount - priceAmount) / (float)originalPriceAmount;
+				float salePercent = (originalPriceAmount - priceAmount) / (float)originalPriceAmount;
 				int salePercentInt = (int)Math.Round(SALE_PERCENTAGE_MULTIPLIER * salePercent);
 				saleText.text = GameDataManager.getLocalizedString("store_sale_with_amount", salePercentInt);
 			}
@@ -347,7 +347,7 @@ public class GuildContributeController : MonoBehaviour
 				}
 				if (originalPriceIsValid)
 				{
-					originalPriceAmount = (long)offer.originalPrice.currencyPairs[0].currencyAmount;
+					originalPriceAmount = offer.originalPrice.currencyPairs[0].currencyAmount;
 				}
 			}
 		}

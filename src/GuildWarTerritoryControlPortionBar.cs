@@ -55,7 +55,7 @@ public class GuildWarTerritoryControlPortionBar : MonoBehaviour
 				// For example, 3 of 8 nodes shows "3 / 8" and sets the slider to 0.375.
 				controlAmountTexts[i].text = string.Format("{0:D} / {1:D}", nodesHadByGuild, territory.nodes.Count);
 				// A territory with no nodes divides by zero here and gives NaN.
-				controlSliders[i].value = (float)nodesHadByGuild / (float)territory.nodes.Count;
+				controlSliders[i].value = nodesHadByGuild / (float)territory.nodes.Count;
 				guildInfos[i].LoadAndSetInfoForGukey(guilds[i].guildID);
 			}
 			else

@@ -206,9 +206,9 @@ public class HeroAIManager
 					Ability freeAttackAbility = baseAbility;
 					// str1 may name an ability by aiName to use for the free attack. If no ability
 					// matches, it keeps the base ability.
-					if (string.Empty != ((combatEffect as CombatEffect.CombatEffect_Empty).str1 as string))
+					if (string.Empty != (combatEffect as CombatEffect.CombatEffect_Empty).str1)
 					{
-						string aaiName = (combatEffect as CombatEffect.CombatEffect_Empty).str1 as string;
+						string aaiName = (combatEffect as CombatEffect.CombatEffect_Empty).str1;
 						using (List<Ability>.Enumerator abilityEnumerator = attacker.abilities.GetEnumerator())
 						{
 							while (abilityEnumerator.MoveNext())
@@ -526,7 +526,7 @@ public class HeroAIManager
 											// The lowest-health enemy gets a score boost in
 											// proportion to its HP lost. For example, a score of
 											// 200 with 0.4 lost becomes 280.
-											action.score = (int)((float)action.score * (1f + c.getStatValue(Character.StatType.HPPercentLost, false, false)));
+											action.score = (int)(action.score * (1f + c.getStatValue(Character.StatType.HPPercentLost, false, false)));
 										}
 									}
 									// Priority is decided by the ability's hint, not by the score.

@@ -221,7 +221,7 @@ public class HeroViewer : MonoBehaviour, IDragHandler
         {
             foreach (var item in _charController.character.activePersistentVFX)
             {
-                var standard = item as EffectSequence_VFX_Standard;
+                var standard = item;
                 if (standard != null && standard.vfx != null)
                 {
                     DestroyImmediate(standard.vfx);

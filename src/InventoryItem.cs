@@ -569,17 +569,17 @@ public class Voucher : InventoryItem
     {
         InventoryItem.PopulateInventoryItemFieldsFromJSON(item, json);
 
-        item.senderAccountName = (string)json.GetString("senderAccountName");
+        item.senderAccountName = json.GetString("senderAccountName");
         item.senderAccountGukey = new RxGukey(json.GetString("senderAccountGukey"));
-        item.iconName = (string)json.GetString("iconName");
+        item.iconName = json.GetString("iconName");
         item.voucherType = (RxVoucher_VoucherType)System.Enum.Parse(typeof(RxVoucher_VoucherType), json.GetString("voucherType"));
         item.itemQuantity = json.GetInt("itemQuantity");
-        item.serializedItemJSON = (string)json.GetString("serializedItemJSON");
-        item.subjectStringID = (string)json.GetString("subjectStringID");
+        item.serializedItemJSON = json.GetString("serializedItemJSON");
+        item.subjectStringID = json.GetString("subjectStringID");
         // The expiration time is stored as Java epoch milliseconds.
         item.expirationTime = TimeTools.JavaMillisecondsToDateTime(json.GetLong("expirationTime"));
         item.accountLevel = json.GetInt("accountLevel");
-        item.offerDisplayID = (string)json.GetString("offerDisplayID");
+        item.offerDisplayID = json.GetString("offerDisplayID");
         item.vipLevel = json.GetInt("vipLevel");
         item.numRecurringDeliveriesDelivered = json.GetInt("numRecurringDeliveriesDelivered");
         item.numRecurringDeliveries = json.GetInt("numRecurringDeliveries");

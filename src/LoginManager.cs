@@ -261,7 +261,7 @@ public class LoginManager : CoroutineExecutor {
     TelemetryManager.Instance.TrackLoginProgressEvent(loginStatus);
     // Overall progress is the fraction of steps done. For example, 3 steps out of 17 gives about
     // 0.18. The divisor is 18 when battleships are enabled, because that adds the battleship step.
-    progressCallback(Message, 0f, (float)_loginStepsCompleted / (float)GetLoginStepCount(), true);
+    progressCallback(Message, 0f, _loginStepsCompleted / (float)GetLoginStepCount(), true);
   }
 
   private void FailLogin(OnLoginFailedCallback loginFailedCallback, RxLogin_LoginStatus statusCode, string failMsgStr) {
@@ -334,7 +334,7 @@ public class LoginManager : CoroutineExecutor {
                 // An overallProgress of 0 from the bundle manager means it has no overall figure
                 // yet. The login-step fraction is shown instead, so the bar does not jump back to
                 // zero.
-                progressCallback(progressText, assetProgress, overallProgress == 0 ? (float)_loginStepsCompleted / (float)GetLoginStepCount() : overallProgress, false);
+                progressCallback(progressText, assetProgress, overallProgress == 0 ? _loginStepsCompleted / (float)GetLoginStepCount() : overallProgress, false);
                 },
                 (RxLogin_LoginStatus errorCode, string failedReason) => {
                   FailLogin(failedCallback, errorCode, failedReason);

@@ -42,7 +42,7 @@ public class LootTable
     /// </summary>
     public LootTableItem rollLootTableOrNil()
     {
-        return rollLootTableOrNilWithOmissions(new List<string>(), (string)null);
+        return rollLootTableOrNilWithOmissions(new List<string>(), null);
     }
 
     public LootTableItem rollLootTableOrNilWithOmissions(List<string> omittedKeys, string key)

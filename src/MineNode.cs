@@ -227,7 +227,7 @@ public class MineNode : RiftNode
 	public int NumberOfYields()
 	{
 		// Whole cycles completed; 1450 s with a 600 s yield gives 2.
-		return (int)(SecondsSinceLastCollection() / YieldTime());
+		return SecondsSinceLastCollection() / YieldTime();
 	}
 	
 	protected int YieldTime()

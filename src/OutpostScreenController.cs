@@ -145,7 +145,7 @@ public class OutpostScreenController : Assets.Scripts.Core_Library.Screen_Manage
 		GameObject prefab = loadOperation.GetAsset<GameObject>();
 		
 		// The object is left inactive after instantiation; the caller decides when to show it.
-		_outpostObj = GameObject.Instantiate(prefab) as GameObject;
+		_outpostObj = GameObject.Instantiate(prefab);
 		RxExtensions.NullSafeSetActive(_outpostObj, false);
 		
 		if(callback != null)

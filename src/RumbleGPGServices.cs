@@ -76,7 +76,7 @@ public class RumbleGPGServices
     /// </summary>
     public void GPGSignInAndLoadNetworkID(Action<bool> callback, bool silentLogin)
     {
-        ((PlayGamesLocalUser)PlayGamesPlatform.Instance.localUser).Authenticate((bool success) =>
+        PlayGamesPlatform.Instance.localUser.Authenticate((bool success) =>
         {
             if (success)
             {

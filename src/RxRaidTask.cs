@@ -669,7 +669,7 @@ public class RxRaidTask : RxTask
         if (!IsComplete())
         {
             string title = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_title");
-            string hardCurrencyCurrencyTitlePlural = ((IDictionary<string, object>)GameDataManager.currencyData["hard_currency"]).GetStringWithDefault("titlePlural");
+            string hardCurrencyCurrencyTitlePlural = GameDataManager.currencyData["hard_currency"].GetStringWithDefault("titlePlural");
             string hardCurrencyPlural = GameDataManager.getLocalizedString(hardCurrencyCurrencyTitlePlural);
             string message = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_message", new object[] { GetSpeedUpCost(), hardCurrencyPlural});
 

@@ -203,12 +203,12 @@ public class SpriteLoader
 		{
 			// The fade lasts 15 frames with alpha = target alpha × frame / 15. For example, frame
 			// 6 with alpha 1 gives 0.4. Complete then applies the full colour.
-			if (_target != null && (float)_fadingFramesPassed < 15f)
+			if (_target != null && _fadingFramesPassed < 15f)
 			{
 				Color value;
 				if(!_fadeColorsCache.TryGetValue(_fadingFramesPassed, out value))
 				{
-					value = new Color(_targetColor.r, _targetColor.g, _targetColor.b, _targetColor.a * (float) _fadingFramesPassed / 15f);
+					value = new Color(_targetColor.r, _targetColor.g, _targetColor.b, _targetColor.a * _fadingFramesPassed / 15f);
 					_fadeColorsCache.Add(_fadingFramesPassed, value);
 				}
 				_target.color = value;

@@ -162,7 +162,7 @@ public class StoreScreenController : ScreenController, IScrollViewContentControl
 
 		// Now build the remainder of the store categories & supporting offers.
 		StoreManager storeManager = ClientAccountData.LocalPlayer.storeManager;
-		OrderedDictionary<string, List<string>> shoppingCategories = (OrderedDictionary<string, List<string>>)ClientAccountData.LocalPlayer.storeManager.GetShopForShopKey(this._selectedShopKey, true);
+		OrderedDictionary<string, List<string>> shoppingCategories = ClientAccountData.LocalPlayer.storeManager.GetShopForShopKey(this._selectedShopKey, true);
 		if (shoppingCategories != null)
 		{
 			// The stored category is kept on refreshes unless the caller asks to replace it or
@@ -253,7 +253,7 @@ public class StoreScreenController : ScreenController, IScrollViewContentControl
 		if (this._selectedCategory != null)
 		{
 			StoreManager storeManager = ClientAccountData.LocalPlayer.storeManager;
-			OrderedDictionary<string, List<string>> shoppingCategories = (OrderedDictionary<string, List<string>>)ClientAccountData.LocalPlayer.storeManager.GetShopForShopKey(this._selectedShopKey, true);
+			OrderedDictionary<string, List<string>> shoppingCategories = ClientAccountData.LocalPlayer.storeManager.GetShopForShopKey(this._selectedShopKey, true);
 			// The selected category must be a key of the current shop; the offers of that key are
 			// filtered below.
 			List<string> currentCategoryOfferIDs = shoppingCategories[this._selectedCategory];

@@ -54,10 +54,10 @@ public class TeamChooser : MonoBehaviour, IScrollViewContentControllerDataSource
                 switch (i)
                 {
                     case 0:
-                        _sortTeamFunc = new SortTeamByName() as TeamSorter;
+                        _sortTeamFunc = new SortTeamByName();
                         break;
                     case 1:
-                        _sortTeamFunc = new SortTeamByStars() as TeamSorter;
+                        _sortTeamFunc = new SortTeamByStars();
                         break;
                     default:
                         break;

@@ -17,7 +17,7 @@ public static class TelemetryFields
             case RxTelemetry_Fields.ACCOUNT_NAME:
                 return player != null ? player.AccountName : null;
             case RxTelemetry_Fields.ACCOUNT_LEVEL:
-                return player != null ? (object)player.AccountLevel : null;
+                return player != null ? player.AccountLevel : null;
             case RxTelemetry_Fields.BUILD_NUMBER:
                 return VelmeTix.GetBuildNumber();
             default:

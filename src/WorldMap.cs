@@ -908,15 +908,15 @@ public class WorldMap : CoroutineExecutor, IEnumerable
     {
         if (regionsData.ContainsRegionWithID(regionID))
         {
-            return (BaseRiftRegion)regionsData.GetRegionWithID(regionID);
+            return regionsData.GetRegionWithID(regionID);
         }
         if (epicRegionsData.ContainsRegionWithID(regionID))
         {
-            return (BaseRiftRegion)epicRegionsData.GetRegionWithID(regionID);
+            return epicRegionsData.GetRegionWithID(regionID);
         }
         if (scrollRegionsData.ContainsRegionWithID(regionID))
         {
-            return (BaseRiftRegion)scrollRegionsData.GetRegionWithID(regionID);
+            return scrollRegionsData.GetRegionWithID(regionID);
         }
         if (dailyRegions.ContainsRegionWithID(regionID))
         {

@@ -378,7 +378,7 @@ namespace AssetBundles
                         {
                             // The fraction counts bundles started, not bytes. With 4 bundles it
                             // steps 0, 0.25, 0.5, 0.75 and never reaches 1 here.
-                            float overallProgress = (float)i / (float)bundlesToCache.Count;
+                            float overallProgress = i / (float)bundlesToCache.Count;
                             string assetBundle = bundlesToCache[i];
                             yield return WaitForAssetBundleLoad(assetBundle, totalMBToUse, overallProgress, progressCallback, failedCallback, null);
 							// On a fatal error, in-flight requests, stored errors, operations and
@@ -650,7 +650,7 @@ namespace AssetBundles
             }
 
 			// Averages only requests still in flight, and returns 0 when there are none.
-			return totalDownloading > 0 ? (totalDownloadProgress / (float)totalDownloading) : totalDownloadProgress;
+			return totalDownloading > 0 ? (totalDownloadProgress / totalDownloading) : totalDownloadProgress;
         }
 
         //-------------

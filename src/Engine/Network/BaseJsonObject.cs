@@ -103,7 +103,7 @@ namespace Engine.Network
             }
             else if (obj is byte)
             {
-                writer.Write((int)((byte)obj));
+                writer.Write((byte)obj);
             }
             else if (obj is double)
             {
@@ -123,7 +123,7 @@ namespace Engine.Network
             }
             else if (obj is short)
             {
-                writer.Write((int)((short)obj));
+                writer.Write((short)obj);
             }
             else if (obj is string)
             {

@@ -21,18 +21,18 @@ namespace Engine.Network
 
 		public static uint Swap(uint v)
 		{
-			return ((uint)Swap((ushort)v) << 16) | (uint)Swap((ushort)(v >> 16));
+			return ((uint)Swap((ushort)v) << 16) | Swap((ushort)(v >> 16));
 		}
 
 		public static long Swap(long v)
 		{
 			// The 0xffffffff mask stops the sign-extended low word from overwriting the high word.
-			return (((long)Swap((int)v) << 32) | ((long)Swap((int)(v >> 32)) & 0xffffffff));
+			return (((long)Swap((int)v) << 32) | (Swap((int)(v >> 32)) & 0xffffffff));
 		}
 
 		public static ulong Swap(ulong v)
 		{
-			return ((ulong)Swap((uint)v) << 32) | (ulong)Swap((uint)(v >> 32));
+			return ((ulong)Swap((uint)v) << 32) | Swap((uint)(v >> 32));
 		}
 
 	}

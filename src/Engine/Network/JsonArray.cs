@@ -132,13 +132,13 @@ namespace Engine.Network
 
         public void AddByte(byte val)
         {
-            this.AddInt((int)val);
+            this.AddInt(val);
         }
 
         public void AddByteArray(byte[] val)
         {
             // Widened element by element because bytes are not storable.
-            this.AddIntArray(Array.ConvertAll<byte, int>(val, x => (int)x));
+            this.AddIntArray(Array.ConvertAll<byte, int>(val, x => x));
         }
 
         public void AddDouble(double val)
@@ -199,13 +199,13 @@ namespace Engine.Network
 
         public void AddShort(short val)
         {
-            this.AddInt((int)val);
+            this.AddInt(val);
         }
 
         public void AddShortArray(short[] val)
         {
             // Widened element by element because shorts are not storable.
-            this.AddIntArray(Array.ConvertAll<short, int>(val, x => (int)x));
+            this.AddIntArray(Array.ConvertAll<short, int>(val, x => x));
         }
 
         public void AddString(string val)

@@ -14,8 +14,8 @@ namespace Engine.Network
 		// CONSTANTS, TYPES, and ENUMERATIONS
 		// 
 
-		public const uint UINTV_MIN = (uint)0x00000000;
-		public const uint UINTV_MAX = (uint)0x1fffffff;					   //  (2^29) - 1
+		public const uint UINTV_MIN = 0x00000000;
+		public const uint UINTV_MAX = 0x1fffffff;					   //  (2^29) - 1
 
 		public static readonly int MINIMUM_UINT_BYTES = 2;
 		public static readonly int MAXIMUM_UINT_BYTES = 4;
@@ -366,7 +366,7 @@ namespace Engine.Network
 
 		protected static bool Read_boolean(BinaryReader dataIn)
 		{
-			 return Read_uint8(dataIn) != (byte)0;
+			 return Read_uint8(dataIn) != 0;
 		}
 		public static void Write_boolean(BinaryWriter dataOut, bool value)
 		{
@@ -477,7 +477,7 @@ namespace Engine.Network
 		protected static List<RxGukey> Read_RxGukey_array(BinaryReader dataIn)
 		{
 			uint numElements = Read_uintv(dataIn);
-			List<RxGukey> arr = new List<RxGukey>((int)Math.Min((long)numElements, GetRemainingBytes(dataIn) / 16));
+			List<RxGukey> arr = new List<RxGukey>((int)Math.Min(numElements, GetRemainingBytes(dataIn) / 16));
 			for (int i = 0; i < numElements; i++)
 			{
 				arr.Add(Read_RxGukey(dataIn));
@@ -495,7 +495,7 @@ namespace Engine.Network
 
 		public static int GetSize_uintv(uint value)
 		{
-			if (value < (uint)0
+			if (value < 0
 				|| value > UINTV_MAX)
 			{
 				throw new ArgumentOutOfRangeException("value");
@@ -508,7 +508,7 @@ namespace Engine.Network
 			{
 				return 2;										   // 14 bits or less
 			}
-			else if (value < (uint)0x00200000)
+			else if (value < 0x00200000)
 			{
 				return 3;										   // 21 bits or less
 			}
@@ -522,20 +522,20 @@ namespace Engine.Network
 			uint b;													   // we'll be reading in byte-sized chunks
 
 			// length check to increase exception safety
-			uint value = (uint)0x00000000;							 // the value we hope to return
+			uint value = 0x00000000;							 // the value we hope to return
 			long initialStreamPosition = dataIn.BaseStream.Position;   // mark our current position in case we throw an exception
 
 			// attempt to read uintv
 			b = dataIn.ReadByte();
-			value |= b & (uint)0x0000007f;
-			if ((b & (uint)0x00000080) == (uint)0x00000000)
+			value |= b & 0x0000007f;
+			if ((b & 0x00000080) == 0x00000000)
 			{
 				return value;
 			}
 
 			b = dataIn.ReadByte();
-			value |= (b & (uint)0x0000007f) << 7;
-			if ((b & (uint)0x00000080) == (uint)0x00000000)
+			value |= (b & 0x0000007f) << 7;
+			if ((b & 0x00000080) == 0x00000000)
 			{
 				return value;
 			}
@@ -544,8 +544,8 @@ namespace Engine.Network
 			if (dataIn.BaseStream.Position < dataIn.BaseStream.Length)
 			{
 				b = dataIn.ReadByte();
-				value |= (b & (uint)0x0000007f) << 14;
-				if ((b & (uint)0x00000080) == (uint)0x00000000)
+				value |= (b & 0x0000007f) << 14;
+				if ((b & 0x00000080) == 0x00000000)
 				{
 					return value;
 				}
@@ -575,7 +575,7 @@ namespace Engine.Network
 		{
 			uint outValue;
 
-			if (value < (uint)0
+			if (value < 0
 				|| value > UINTV_MAX)
 			{
 				throw new ArgumentException("value");
@@ -583,7 +583,7 @@ namespace Engine.Network
 
 			// write the least significant bits first, pre-pending ones to 
 			// indicate that there are additional bytes worth of information
-			outValue = value & (uint)0x0000007f;
+			outValue = value & 0x0000007f;
 			if (value > outValue)
 			{
 				outValue |= 0x00000080;
@@ -591,12 +591,12 @@ namespace Engine.Network
 			dataOut.Write((byte)outValue);
 			
 			value >>= 7;											   // right-shift the input to remove the portion we've already written
-			if (value == (uint)0x00000000)
+			if (value == 0x00000000)
 			{
 				return;												   // if we've written all of the important data, we're done
 			}
 
-			outValue = value & (uint)0x0000007f;
+			outValue = value & 0x0000007f;
 			if (value > outValue)
 			{
 				outValue |= 0x00000080;
@@ -604,12 +604,12 @@ namespace Engine.Network
 			dataOut.Write((byte)outValue);
 
 			value >>= 7;											   // right-shift the input to remove the portion we've already written
-			if (value == (uint)0x00000000)
+			if (value == 0x00000000)
 			{
 				return;												   // if we've written all of the important data, we're done
 			}
 
-			outValue = value & (uint)0x0000007f;
+			outValue = value & 0x0000007f;
 			if (value > outValue)
 			{
 				outValue |= 0x00000080;
@@ -617,7 +617,7 @@ namespace Engine.Network
 			dataOut.Write((byte)outValue);
 
 			value >>= 7;											   // right-shift the input to remove the portion we've already written
-			if (value == (uint)0x00000000)
+			if (value == 0x00000000)
 			{
 				return;												   // if we've written all of the important data, we're done
 			}
@@ -631,7 +631,7 @@ namespace Engine.Network
 		}
 		private static uint GetNStringBytes(string value)
 		{
-			return (value != null) ? (uint)System.Text.Encoding.UTF8.GetByteCount(value) : (uint)0;
+			return (value != null) ? (uint)System.Text.Encoding.UTF8.GetByteCount(value) : 0;
 		}
 		protected static int GetSize_String(string value)
 		{
@@ -643,7 +643,7 @@ namespace Engine.Network
 			uint nBytes = RxNetMessageBase.Read_uintv(dataIn);
 			if (nBytes > 0)
 			{
-				byte[] byteArray = dataIn.ReadBytes((int)Math.Min((long)nBytes, GetRemainingBytes(dataIn)));
+				byte[] byteArray = dataIn.ReadBytes((int)Math.Min(nBytes, GetRemainingBytes(dataIn)));
 				return System.Text.Encoding.UTF8.GetString(byteArray);										// never include the '\0' in the strings!
 			}
 			return string.Empty;

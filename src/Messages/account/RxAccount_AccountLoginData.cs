@@ -69,13 +69,13 @@ public class RxAccount_AccountLoginData : RxNetMessageBase, IEquatable<RxAccount
 	
 	public override string ToString() {
 		return "{ accountName = " + NullableToString(accountName) +
-				"; accountXp = " + NullableToString((object)accountXp) +
-				"; accountVIPXp = " + NullableToString((object)accountVIPXp) +
+				"; accountXp = " + NullableToString(accountXp) +
+				"; accountVIPXp = " + NullableToString(accountVIPXp) +
 				"; accountEmblemID = " + NullableToString(accountEmblemID) +
-				"; previousLastSessionStartDate = " + NullableToString((object)previousLastSessionStartDate) +
+				"; previousLastSessionStartDate = " + NullableToString(previousLastSessionStartDate) +
 				"; airships = " + NullableToString<Messages.item.RxItem_AirshipItem>(airships) +
 				"; lastClientInfo = " + NullableToString< RxLogin_ClientInfo>(lastClientInfo) +
-				"; firstLoadCompleteDate = " + NullableToString((object)firstLoadCompleteDate) +
+				"; firstLoadCompleteDate = " + NullableToString(firstLoadCompleteDate) +
 				"; }";
 	}
 	public override bool Equals(System.Object obj) {

@@ -46,8 +46,8 @@ public class RxAccount_AccountLoginDataResponse : RxNetMessageBase, IEquatable<R
 	}
 	
 	public override string ToString() {
-		return "{ loginData = " + NullableToString((object)loginData) +
-				"; permissionsData = " + NullableToString((object)permissionsData) +
+		return "{ loginData = " + NullableToString(loginData) +
+				"; permissionsData = " + NullableToString(permissionsData) +
 				"; }";
 	}
 	public override bool Equals(System.Object obj) {

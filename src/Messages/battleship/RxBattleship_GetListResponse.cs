@@ -85,7 +85,7 @@ public class RxBattleship_GetListResponse : RxServerResponse, IEquatable<RxBattl
     
     public bool Equals(RxBattleship_GetListResponse other)
     {
-        if (!base.Equals((RxServerResponse)other)) return false;
+        if (!base.Equals(other)) return false;
         // This compares the list item by item.
         if (!RxNetMessageBase.Equals(this.platformShips, other.platformShips)) return false;
         return true;

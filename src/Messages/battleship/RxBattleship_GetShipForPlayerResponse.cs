@@ -84,7 +84,7 @@ public class RxBattleship_GetShipForPlayerResponse : RxServerResponse, IEquatabl
     
     public bool Equals(RxBattleship_GetShipForPlayerResponse other)
     {
-        if (!base.Equals((RxServerResponse)other)) return false;
+        if (!base.Equals(other)) return false;
         if (!object.Equals(this.platformShip, other.platformShip)) return false;
         return true;
     }

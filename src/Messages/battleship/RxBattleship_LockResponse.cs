@@ -77,7 +77,7 @@ public class RxBattleship_LockResponse : RxServerResponse, IEquatable<RxBattlesh
     public bool Equals(RxBattleship_LockResponse other)
     {
         // Equality and hash rest entirely on the base response fields.
-        if (!base.Equals((RxServerResponse)other)) return false;
+        if (!base.Equals(other)) return false;
         return true;
     }
     

@@ -94,7 +94,7 @@ public class RxItem_BattleshipItem : RxItem_InventoryItem, IEquatable<RxItem_Bat
     
     public bool Equals(RxItem_BattleshipItem other)
     {
-        if (!base.Equals((RxItem_InventoryItem)other)) return false;
+        if (!base.Equals(other)) return false;
         // shipKey compares as a string by value; the other fields compare by boxed value.
         if (!object.Equals(this.shipKey, other.shipKey)) return false;
         if (!object.Equals(this.stars, other.stars)) return false;

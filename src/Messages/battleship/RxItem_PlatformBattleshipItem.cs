@@ -78,7 +78,7 @@ public class RxItem_PlatformBattleshipItem : RxItem_InventoryItem, IEquatable<Rx
     public bool Equals(RxItem_PlatformBattleshipItem other)
     {
         // Both the wrapper's base fields and the inner ship must match.
-        if (!base.Equals((RxItem_InventoryItem)other)) return false;
+        if (!base.Equals(other)) return false;
         if (!object.Equals(this.ship, other.ship)) return false;
         return true;
     }

@@ -81,7 +81,7 @@ public class RxBuilding_BuildingLoginDataResponse : RxServerResponse, IEquatable
     
     public bool Equals(RxBuilding_BuildingLoginDataResponse other)
     {
-        if (!base.Equals((RxServerResponse)other)) return false;
+        if (!base.Equals(other)) return false;
         // This compares the list item by item.
         if (!RxNetMessageBase.Equals(this.buildings, other.buildings)) return false;
         return true;

@@ -76,7 +76,7 @@ public class RxBuilding_UpgradeResponse : RxServerResponse, IEquatable<RxBuildin
     public bool Equals(RxBuilding_UpgradeResponse other)
     {
         // Equality and hashing depend only on the base response fields.
-        if (!base.Equals((RxServerResponse)other)) return false;
+        if (!base.Equals(other)) return false;
         return true;
     }
     

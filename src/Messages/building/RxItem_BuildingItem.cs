@@ -45,7 +45,7 @@ namespace Messages.building
 
         public override string ToString()
         {
-            return "{ " + base.ToString() + "buildingKey = " + Engine.Network.RxNetMessageBase.NullableToString((object)buildingKey) + "; level = " + Engine.Network.RxNetMessageBase.NullableToString((object)level) + "; }";
+            return "{ " + base.ToString() + "buildingKey = " + Engine.Network.RxNetMessageBase.NullableToString((object)buildingKey) + "; level = " + Engine.Network.RxNetMessageBase.NullableToString(level) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -57,9 +57,9 @@ namespace Messages.building
 
         public bool Equals(RxItem_BuildingItem other)
         {
-            if (!base.Equals((Messages.item.RxItem_InventoryItem)other)) return false;
-            if (!object.Equals((object)buildingKey, (object)other.buildingKey)) return false;
-            if (!object.Equals((object)level, (object)other.level)) return false;
+            if (!base.Equals(other)) return false;
+            if (!object.Equals(buildingKey, other.buildingKey)) return false;
+            if (!object.Equals(level, other.level)) return false;
             return true;
         }
 
@@ -67,8 +67,8 @@ namespace Messages.building
         {
             int a = base.GetHashCode();
             // The hash mixes in the same fields Equals compares, so equal items hash alike.
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)buildingKey);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)level);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(buildingKey);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(level);
             return a;
         }
 

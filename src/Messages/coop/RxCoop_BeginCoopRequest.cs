@@ -78,7 +78,7 @@ namespace Messages.coop
 
         public override string ToString()
         {
-            return "{ leaderID = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderID) + "; regionID = " + Engine.Network.RxNetMessageBase.NullableToString((object)regionID) + "; nodeID = " + Engine.Network.RxNetMessageBase.NullableToString((object)nodeID) + "; airshipID = " + Engine.Network.RxNetMessageBase.NullableToString((object)airshipID) + "; characterIDs = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>((System.Collections.Generic.IList<RxGukey>)characterIDs) + "; teams = " + Engine.Network.RxNetMessageBase.NullableToString<Messages.multiplayer.RxMultiplayer_Team>((System.Collections.Generic.IList<Messages.multiplayer.RxMultiplayer_Team>)teams) + "; }";
+            return "{ leaderID = " + Engine.Network.RxNetMessageBase.NullableToString(leaderID) + "; regionID = " + Engine.Network.RxNetMessageBase.NullableToString(regionID) + "; nodeID = " + Engine.Network.RxNetMessageBase.NullableToString(nodeID) + "; airshipID = " + Engine.Network.RxNetMessageBase.NullableToString(airshipID) + "; characterIDs = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>(characterIDs) + "; teams = " + Engine.Network.RxNetMessageBase.NullableToString<Messages.multiplayer.RxMultiplayer_Team>(teams) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -90,10 +90,10 @@ namespace Messages.coop
 
         public bool Equals(RxCoop_BeginCoopRequest other)
         {
-            if (!object.Equals((object)leaderID, (object)other.leaderID)) return false;
-            if (!object.Equals((object)regionID, (object)other.regionID)) return false;
-            if (!object.Equals((object)nodeID, (object)other.nodeID)) return false;
-            if (!object.Equals((object)airshipID, (object)other.airshipID)) return false;
+            if (!object.Equals(leaderID, other.leaderID)) return false;
+            if (!object.Equals(regionID, other.regionID)) return false;
+            if (!object.Equals(nodeID, other.nodeID)) return false;
+            if (!object.Equals(airshipID, other.airshipID)) return false;
             // This compares the lists item by item.
             if (!Engine.Network.RxNetMessageBase.Equals(characterIDs, other.characterIDs)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(teams, other.teams)) return false;
@@ -103,10 +103,10 @@ namespace Messages.coop
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)regionID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)nodeID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)airshipID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(regionID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(nodeID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(airshipID);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(characterIDs);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
             return a;

@@ -47,7 +47,7 @@ namespace Messages.coop
 
         public override string ToString()
         {
-            return "{ " + base.ToString() + "coopTask = " + Engine.Network.RxNetMessageBase.NullableToString((object)coopTask) + "; }";
+            return "{ " + base.ToString() + "coopTask = " + Engine.Network.RxNetMessageBase.NullableToString(coopTask) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -59,16 +59,16 @@ namespace Messages.coop
 
         public bool Equals(RxCoop_BeginCoopResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             // Equality goes through the task's own Equals.
-            if (!object.Equals((object)coopTask, (object)other.coopTask)) return false;
+            if (!object.Equals(coopTask, other.coopTask)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)coopTask);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopTask);
             return a;
         }
 

@@ -81,7 +81,7 @@ namespace Messages.coop
 
         public override string ToString()
         {
-            return "{ " + base.ToString() + "leaderID = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderID) + "; regionID = " + Engine.Network.RxNetMessageBase.NullableToString((object)regionID) + "; nodeID = " + Engine.Network.RxNetMessageBase.NullableToString((object)nodeID) + "; coopState = " + Engine.Network.RxNetMessageBase.NullableToString((object)coopState) + "; teams = " + Engine.Network.RxNetMessageBase.NullableToString<Messages.multiplayer.RxMultiplayer_Team>((System.Collections.Generic.IList<Messages.multiplayer.RxMultiplayer_Team>)teams) + "; beginDate = " + Engine.Network.RxNetMessageBase.NullableToString((object)beginDate) + "; replayID = " + Engine.Network.RxNetMessageBase.NullableToString((object)replayID) + "; result = " + Engine.Network.RxNetMessageBase.NullableToString((object)result) + "; rewards = " + Engine.Network.RxNetMessageBase.NullableToString((object)rewards) + "; }";
+            return "{ " + base.ToString() + "leaderID = " + Engine.Network.RxNetMessageBase.NullableToString(leaderID) + "; regionID = " + Engine.Network.RxNetMessageBase.NullableToString(regionID) + "; nodeID = " + Engine.Network.RxNetMessageBase.NullableToString(nodeID) + "; coopState = " + Engine.Network.RxNetMessageBase.NullableToString(coopState) + "; teams = " + Engine.Network.RxNetMessageBase.NullableToString<Messages.multiplayer.RxMultiplayer_Team>(teams) + "; beginDate = " + Engine.Network.RxNetMessageBase.NullableToString(beginDate) + "; replayID = " + Engine.Network.RxNetMessageBase.NullableToString((object)replayID) + "; result = " + Engine.Network.RxNetMessageBase.NullableToString(result) + "; rewards = " + Engine.Network.RxNetMessageBase.NullableToString(rewards) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -93,32 +93,32 @@ namespace Messages.coop
 
         public bool Equals(RxCoop_CoopTask other)
         {
-            if (!base.Equals((Messages.task.RxWorldMap_Task)other)) return false;
-            if (!object.Equals((object)leaderID, (object)other.leaderID)) return false;
-            if (!object.Equals((object)regionID, (object)other.regionID)) return false;
-            if (!object.Equals((object)nodeID, (object)other.nodeID)) return false;
-            if (!object.Equals((object)coopState, (object)other.coopState)) return false;
+            if (!base.Equals(other)) return false;
+            if (!object.Equals(leaderID, other.leaderID)) return false;
+            if (!object.Equals(regionID, other.regionID)) return false;
+            if (!object.Equals(nodeID, other.nodeID)) return false;
+            if (!object.Equals(coopState, other.coopState)) return false;
             // Teams is compared by element, not by list reference.
             if (!Engine.Network.RxNetMessageBase.Equals(teams, other.teams)) return false;
-            if (!object.Equals((object)beginDate, (object)other.beginDate)) return false;
-            if (!object.Equals((object)replayID, (object)other.replayID)) return false;
-            if (!object.Equals((object)result, (object)other.result)) return false;
-            if (!object.Equals((object)rewards, (object)other.rewards)) return false;
+            if (!object.Equals(beginDate, other.beginDate)) return false;
+            if (!object.Equals(replayID, other.replayID)) return false;
+            if (!object.Equals(result, other.result)) return false;
+            if (!object.Equals(rewards, other.rewards)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)regionID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)nodeID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)coopState);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(regionID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(nodeID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopState);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)beginDate);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)replayID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)result);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)rewards);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(beginDate);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(replayID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(result);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(rewards);
             return a;
         }
 

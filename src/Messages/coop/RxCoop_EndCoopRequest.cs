@@ -52,7 +52,7 @@ namespace Messages.coop
 
         public override string ToString()
         {
-            return "{ leaderID = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderID) + "; sellInfo = " + Engine.Network.RxNetMessageBase.NullableToString((object)sellInfo) + "; }";
+            return "{ leaderID = " + Engine.Network.RxNetMessageBase.NullableToString(leaderID) + "; sellInfo = " + Engine.Network.RxNetMessageBase.NullableToString(sellInfo) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -64,16 +64,16 @@ namespace Messages.coop
 
         public bool Equals(RxCoop_EndCoopRequest other)
         {
-            if (!object.Equals((object)leaderID, (object)other.leaderID)) return false;
-            if (!object.Equals((object)sellInfo, (object)other.sellInfo)) return false;
+            if (!object.Equals(leaderID, other.leaderID)) return false;
+            if (!object.Equals(sellInfo, other.sellInfo)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)sellInfo);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(sellInfo);
             return a;
         }
 

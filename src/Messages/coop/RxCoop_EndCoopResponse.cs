@@ -53,7 +53,7 @@ namespace Messages.coop
         public bool Equals(RxCoop_EndCoopResponse other)
         {
             // There are no fields of its own, so equality is exactly base equality.
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             return true;
         }
 

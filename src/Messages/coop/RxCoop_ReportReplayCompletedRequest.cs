@@ -57,7 +57,7 @@ namespace Messages.coop
 
         public override string ToString()
         {
-            return "{ leaderID = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderID) + "; replayID = " + Engine.Network.RxNetMessageBase.NullableToString((object)replayID) + "; result = " + Engine.Network.RxNetMessageBase.NullableToString((object)result) + "; }";
+            return "{ leaderID = " + Engine.Network.RxNetMessageBase.NullableToString(leaderID) + "; replayID = " + Engine.Network.RxNetMessageBase.NullableToString((object)replayID) + "; result = " + Engine.Network.RxNetMessageBase.NullableToString(result) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -69,20 +69,20 @@ namespace Messages.coop
 
         public bool Equals(RxCoop_ReportReplayCompletedRequest other)
         {
-            if (!object.Equals((object)leaderID, (object)other.leaderID)) return false;
+            if (!object.Equals(leaderID, other.leaderID)) return false;
             // Replay IDs compare by string value, so two reports for the same replay and result
             // from the same leader are equal.
-            if (!object.Equals((object)replayID, (object)other.replayID)) return false;
-            if (!object.Equals((object)result, (object)other.result)) return false;
+            if (!object.Equals(replayID, other.replayID)) return false;
+            if (!object.Equals(result, other.result)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)replayID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)result);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(replayID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(result);
             return a;
         }
 

@@ -53,7 +53,7 @@ namespace Messages.coop
 
         public override string ToString()
         {
-            return "{ " + base.ToString() + "leaderID = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderID) + "; coopTask = " + Engine.Network.RxNetMessageBase.NullableToString((object)coopTask) + "; }";
+            return "{ " + base.ToString() + "leaderID = " + Engine.Network.RxNetMessageBase.NullableToString(leaderID) + "; coopTask = " + Engine.Network.RxNetMessageBase.NullableToString(coopTask) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -65,17 +65,17 @@ namespace Messages.coop
 
         public bool Equals(RxCoop_ReportReplayCompletedResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
-            if (!object.Equals((object)leaderID, (object)other.leaderID)) return false;
-            if (!object.Equals((object)coopTask, (object)other.coopTask)) return false;
+            if (!base.Equals(other)) return false;
+            if (!object.Equals(leaderID, other.leaderID)) return false;
+            if (!object.Equals(coopTask, other.coopTask)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)coopTask);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopTask);
             return a;
         }
 

@@ -56,7 +56,7 @@ namespace Messages.copyserverdata
 
         public override string ToString()
         {
-            return "{ " + base.ToString() + "timeSpan = " + Engine.Network.RxNetMessageBase.NullableToString<RxTimeSpanData>((System.Collections.Generic.IList<RxTimeSpanData>)timeSpan) + "; localization = " + Engine.Network.RxNetMessageBase.NullableToString<RxLocalizationData>((System.Collections.Generic.IList<RxLocalizationData>)localization) + "; guildwarScheduleData = " + Engine.Network.RxNetMessageBase.NullableToString<RxGuildWarScheduleData>((System.Collections.Generic.IList<RxGuildWarScheduleData>)guildwarScheduleData) + "; }";
+            return "{ " + base.ToString() + "timeSpan = " + Engine.Network.RxNetMessageBase.NullableToString<RxTimeSpanData>(timeSpan) + "; localization = " + Engine.Network.RxNetMessageBase.NullableToString<RxLocalizationData>(localization) + "; guildwarScheduleData = " + Engine.Network.RxNetMessageBase.NullableToString<RxGuildWarScheduleData>(guildwarScheduleData) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -68,7 +68,7 @@ namespace Messages.copyserverdata
 
         public bool Equals(RxCopyCSVResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             // The lists are compared item by item.
             if (!Engine.Network.RxNetMessageBase.Equals(timeSpan, other.timeSpan)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(localization, other.localization)) return false;

@@ -57,7 +57,7 @@ namespace Messages.currency
 		{
 			// Compares only base fields. Equals(object) has already rejected other types before
 			// this runs.
-			return base.Equals((RxServerResponse)other);
+			return base.Equals(other);
 		}
 		public override int GetHashCode()
 		{

@@ -58,7 +58,7 @@ namespace Messages.currency
 		public bool Equals(RxCurrency_RefillArenaEnergyResponse other)
 		{
 			// Equal when the base fields match. The type check happens in Equals(object).
-			return base.Equals((RxServerResponse)other);
+			return base.Equals(other);
 		}
 		public override int GetHashCode()
 		{

@@ -57,7 +57,7 @@ namespace Messages.currency
         }
         public bool Equals(RxCurrency_RefillEnergyResponse other)
         {
-            return base.Equals((RxServerResponse)other);
+            return base.Equals(other);
         }
         public override int GetHashCode()
         {

@@ -56,7 +56,7 @@ namespace Messages.currency
 		public bool Equals(RxCurrency_RefillGuildWarEnergyResponse other)
 		{
 			// Base fields alone decide equality. GetHashCode uses the base hash to match.
-			return base.Equals((RxServerResponse)other);
+			return base.Equals(other);
 		}
 		public override int GetHashCode()
 		{

@@ -59,7 +59,7 @@ public class RxDebug_SetPOTAProgressResponse : RxServerResponse, IEquatable<RxDe
 
     public bool Equals(RxDebug_SetPOTAProgressResponse other)
     {
-        if (!base.Equals((RxServerResponse)other))
+        if (!base.Equals(other))
             return false;
         return true;
     }

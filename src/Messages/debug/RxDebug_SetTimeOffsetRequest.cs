@@ -50,7 +50,7 @@ public class RxDebug_SetTimeOffsetRequest : RxNetMessageBase, IEquatable<RxDebug
 	public override string ToString()
 	{
 		return "{ " +
-			"offsetSeconds = " + NullableToString((object)this.offsetSeconds) + "; " +
+			"offsetSeconds = " + NullableToString(this.offsetSeconds) + "; " +
 		"}";
 	}
 

@@ -61,7 +61,7 @@ public class RxDebug_SetTimeOffsetResponse : RxServerResponse, IEquatable<RxDebu
 
     public bool Equals(RxDebug_SetTimeOffsetResponse other)
     {
-        if (!base.Equals((RxServerResponse)other))
+        if (!base.Equals(other))
             return false;
         return true;
     }

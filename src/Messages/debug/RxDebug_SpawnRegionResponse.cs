@@ -59,7 +59,7 @@ public class RxDebug_SpawnRegionResponse : RxServerResponse, IEquatable<RxDebug_
 
     public bool Equals(RxDebug_SpawnRegionResponse other)
     {
-        if (!base.Equals((RxServerResponse)other))
+        if (!base.Equals(other))
             return false;
         return true;
     }

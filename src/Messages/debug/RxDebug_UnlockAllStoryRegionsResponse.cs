@@ -71,7 +71,7 @@ public class RxDebug_UnlockAllStoryRegionsResponse : RxServerResponse, IEquatabl
 
     public bool Equals(RxDebug_UnlockAllStoryRegionsResponse other)
     {
-        if (!base.Equals((RxServerResponse)other))
+        if (!base.Equals(other))
             return false;
         if (!RxNetMessageBase.Equals(this.storyRegions, other.storyRegions))
             return false;

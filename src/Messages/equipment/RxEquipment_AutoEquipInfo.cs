@@ -52,8 +52,8 @@ public class RxEquipment_AutoEquipInfo : RxNetMessageBase, IEquatable<RxEquipmen
 	public override string ToString()
 	{
 		return "{ " +
-			"slot = " + NullableToString((object)this.slot) + "; " +
-			"equipmentID = " + NullableToString((object)this.equipmentID) + "; " +
+			"slot = " + NullableToString(this.slot) + "; " +
+			"equipmentID = " + NullableToString(this.equipmentID) + "; " +
 			"jewelIDs = " + NullableToString(this.jewelIDs) + "; " +
 		"}";
 	}

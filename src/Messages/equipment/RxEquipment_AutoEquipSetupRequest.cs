@@ -46,7 +46,7 @@ public class RxEquipment_AutoEquipSetupRequest : RxNetMessageBase, IEquatable<Rx
 	public override string ToString()
 	{
 		return "{ " +
-			"heroID = " + NullableToString((object)this.heroID) + "; " +
+			"heroID = " + NullableToString(this.heroID) + "; " +
 		"}";
 	}
 

@@ -69,7 +69,7 @@ public class RxEquipment_AutoEquipSetupResponse : RxServerResponse, IEquatable<R
 
     public bool Equals(RxEquipment_AutoEquipSetupResponse other)
     {
-        if (!base.Equals((RxServerResponse)other))
+        if (!base.Equals(other))
             return false;
         if (!RxNetMessageBase.Equals(this.proposedEquipment, other.proposedEquipment))
             return false;

@@ -52,9 +52,9 @@ public class RxEquipment_AutoUpgradeInfo : RxNetMessageBase, IEquatable<RxEquipm
 	public override string ToString()
 	{
 		return "{ " +
-			"slot = " + NullableToString((object)this.slot) + "; " +
-			"equipmentID = " + NullableToString((object)this.equipmentID) + "; " +
-			"level = " + NullableToString((object)this.level) + "; " +
+			"slot = " + NullableToString(this.slot) + "; " +
+			"equipmentID = " + NullableToString(this.equipmentID) + "; " +
+			"level = " + NullableToString(this.level) + "; " +
 		"}";
 	}
 

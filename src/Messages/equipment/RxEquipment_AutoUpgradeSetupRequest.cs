@@ -49,7 +49,7 @@ public class RxEquipment_AutoUpgradeSetupRequest : RxNetMessageBase, IEquatable<
 	public override string ToString()
 	{
 		return "{ " +
-			"heroID = " + NullableToString((object)this.heroID) + "; " +
+			"heroID = " + NullableToString(this.heroID) + "; " +
 		"}";
 	}
 

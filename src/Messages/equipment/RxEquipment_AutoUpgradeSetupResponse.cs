@@ -74,7 +74,7 @@ public class RxEquipment_AutoUpgradeSetupResponse : RxServerResponse, IEquatable
 
     public bool Equals(RxEquipment_AutoUpgradeSetupResponse other)
     {
-        if (!base.Equals((RxServerResponse)other))
+        if (!base.Equals(other))
             return false;
         if (!RxNetMessageBase.Equals(this.proposedEquipmentUpgrades, other.proposedEquipmentUpgrades))
             return false;

@@ -81,8 +81,8 @@ namespace Messages.friends
 		public bool Equals(RxFriends_AccountFindInfo other)
 		{
 			// object.Equals accepts null on either side; other itself must not be null.
-			if (!object.Equals((object)this.gukey, (object)other.gukey)){ return false; }
-			if (!object.Equals((object)this.screenName, (object)other.screenName)){ return false; }
+			if (!object.Equals(this.gukey, other.gukey)){ return false; }
+			if (!object.Equals(this.screenName, other.screenName)){ return false; }
 			return true;
 		}
 	#endregion	

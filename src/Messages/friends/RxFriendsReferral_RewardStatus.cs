@@ -40,9 +40,9 @@ public class RxFriendsReferral_RewardStatus: RxNetMessageBase, IEquatable<RxFrie
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		completeCount = (int)RxNetMessageBase.Read_int32(__data);
-		claimedCount = (int)RxNetMessageBase.Read_int32(__data);
-		rewardId = (string)RxNetMessageBase.Read_String(__data);
+		completeCount = RxNetMessageBase.Read_int32(__data);
+		claimedCount = RxNetMessageBase.Read_int32(__data);
+		rewardId = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

@@ -44,8 +44,8 @@ public class RxFriendsReferral_SendEmailsRequest: RxNetMessageBase, IEquatable<R
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		emails = (string)RxNetMessageBase.Read_String(__data);
-		locale = (string)RxNetMessageBase.Read_String(__data);
+		emails = RxNetMessageBase.Read_String(__data);
+		locale = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

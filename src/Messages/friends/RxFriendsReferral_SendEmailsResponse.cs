@@ -55,7 +55,7 @@ public class RxFriendsReferral_SendEmailsResponse: RxServerResponse, IEquatable<
 	}
 
 	public bool Equals(RxFriendsReferral_SendEmailsResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

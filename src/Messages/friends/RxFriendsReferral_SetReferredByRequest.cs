@@ -39,7 +39,7 @@ public class RxFriendsReferral_SetReferredByRequest: RxNetMessageBase, IEquatabl
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		referralCode = (string)RxNetMessageBase.Read_String(__data);
+		referralCode = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

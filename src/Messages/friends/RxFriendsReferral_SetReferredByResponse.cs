@@ -46,7 +46,7 @@ public class RxFriendsReferral_SetReferredByResponse: RxServerResponse, IEquatab
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
 		base.FromBinary(__data, __referenceDate);
-		referredByGukey = (string)RxNetMessageBase.Read_String(__data);
+		referredByGukey = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {
@@ -64,7 +64,7 @@ public class RxFriendsReferral_SetReferredByResponse: RxServerResponse, IEquatab
 	}
 
 	public bool Equals(RxFriendsReferral_SetReferredByResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		if(!object.Equals(this.referredByGukey, other.referredByGukey))
 			return false;

@@ -106,12 +106,12 @@ namespace Messages.friends
             return
                 "{ " +
                 base.ToString() +
-                "maxNumFriends = " + NullableToString((object)maxNumFriends) + "; " +
-                "maxHeroUsage = " + NullableToString((object)maxHeroUsage) + "; " +
+                "maxNumFriends = " + NullableToString(maxNumFriends) + "; " +
+                "maxHeroUsage = " + NullableToString(maxHeroUsage) + "; " +
                 "friends = " + NullableToString(this.friends) + "; " +
-                "lastGiftRollover = " + NullableToString((object)lastGiftRollover) + "; " +
+                "lastGiftRollover = " + NullableToString(lastGiftRollover) + "; " +
                 "giftsRecipientsForDay = " + NullableToString(giftsRecipientsForDay) + "; " +
-                "lastHeroUsedRollover = " + NullableToString((object)lastHeroUsedRollover) + "; " +
+                "lastHeroUsedRollover = " + NullableToString(lastHeroUsedRollover) + "; " +
                 "heroUsedFriendIDsForDay = " + NullableToString(heroUsedFriendIDsForDay) + "; " +
                 "}";
         }
@@ -174,12 +174,12 @@ namespace Messages.friends
             // hash 5 gives 1 * 23 + 5 = 28. Lists are hashed item by item, which keeps this
             // consistent with Equals.
             int hash = base.GetHashCode();
-            hash = hash * 23 + NullableGetHashCode((object)maxNumFriends);
-            hash = hash * 23 + NullableGetHashCode((object)maxHeroUsage);
+            hash = hash * 23 + NullableGetHashCode(maxNumFriends);
+            hash = hash * 23 + NullableGetHashCode(maxHeroUsage);
             hash = hash * 23 + NullableGetHashCode(friends);
-            hash = hash * 23 + NullableGetHashCode((object)lastGiftRollover);
+            hash = hash * 23 + NullableGetHashCode(lastGiftRollover);
             hash = hash * 23 + NullableGetHashCode(giftsRecipientsForDay);
-            hash = hash * 23 + NullableGetHashCode((object)lastHeroUsedRollover);
+            hash = hash * 23 + NullableGetHashCode(lastHeroUsedRollover);
             hash = hash * 23 + NullableGetHashCode(heroUsedFriendIDsForDay);
             return hash;
         }

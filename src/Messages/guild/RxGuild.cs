@@ -58,15 +58,15 @@ public class RxGuild: RxGuild_Summary, IEquatable<RxGuild> {
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
 		base.FromBinary(__data, __referenceDate);
-		guildXP = (int)RxNetMessageBase.Read_int32(__data);
+		guildXP = RxNetMessageBase.Read_int32(__data);
 		// Replaces the initial list with whatever Read_object_array returns. The field initializer
 		// only matters for instances built locally.
-		members = (List<RxGuildMembership>)RxNetMessageBase.Read_object_array<RxGuildMembership>(__data, __referenceDate);
-		queuedGuildWarScheduleID = (string)RxNetMessageBase.Read_String(__data);
-		motto = (string)RxNetMessageBase.Read_String(__data);
-		announcement = (string)RxNetMessageBase.Read_String(__data);
-		open = (bool)RxNetMessageBase.Read_boolean(__data);
-		maxMembers = (int)RxNetMessageBase.Read_int32(__data);
+		members = RxNetMessageBase.Read_object_array<RxGuildMembership>(__data, __referenceDate);
+		queuedGuildWarScheduleID = RxNetMessageBase.Read_String(__data);
+		motto = RxNetMessageBase.Read_String(__data);
+		announcement = RxNetMessageBase.Read_String(__data);
+		open = RxNetMessageBase.Read_boolean(__data);
+		maxMembers = RxNetMessageBase.Read_int32(__data);
 	}
 
 	public override string ToString() {
@@ -92,7 +92,7 @@ public class RxGuild: RxGuild_Summary, IEquatable<RxGuild> {
 	public bool Equals(RxGuild other) {
 		// The summary's fields are compared first. Any field added to this class must also be
 		// added to GetHashCode.
-		if(!base.Equals((RxGuild_Summary)other))
+		if(!base.Equals(other))
 			return false;
 		if(!object.Equals(this.motto, other.motto))
 			return false;

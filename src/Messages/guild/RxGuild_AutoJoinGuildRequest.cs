@@ -39,7 +39,7 @@ public class RxGuild_AutoJoinGuildRequest: RxNetMessageBase, IEquatable<RxGuild_
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		guildID = (string)RxNetMessageBase.Read_String(__data);
+		guildID = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

@@ -54,7 +54,7 @@ public class RxGuild_AutoJoinGuildResponse: RxServerResponse, IEquatable<RxGuild
 	}
 
 	public bool Equals(RxGuild_AutoJoinGuildResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

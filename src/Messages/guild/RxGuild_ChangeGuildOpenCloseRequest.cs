@@ -39,7 +39,7 @@ public class RxGuild_ChangeGuildOpenCloseRequest: RxNetMessageBase, IEquatable<R
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		open = (bool)RxNetMessageBase.Read_boolean(__data);
+		open = RxNetMessageBase.Read_boolean(__data);
 	}
 
 	public override string ToString() {

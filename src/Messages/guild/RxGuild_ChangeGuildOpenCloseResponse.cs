@@ -55,7 +55,7 @@ public class RxGuild_ChangeGuildOpenCloseResponse: RxServerResponse, IEquatable<
 	}
 
 	public bool Equals(RxGuild_ChangeGuildOpenCloseResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

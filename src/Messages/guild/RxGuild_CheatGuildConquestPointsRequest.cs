@@ -40,7 +40,7 @@ public class RxGuild_CheatGuildConquestPointsRequest: RxNetMessageBase, IEquatab
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		amount = (int)RxNetMessageBase.Read_int32(__data);
+		amount = RxNetMessageBase.Read_int32(__data);
 	}
 
 	public override string ToString() {

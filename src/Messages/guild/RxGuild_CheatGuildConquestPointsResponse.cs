@@ -54,7 +54,7 @@ public class RxGuild_CheatGuildConquestPointsResponse: RxServerResponse, IEquata
 	}
 
 	public bool Equals(RxGuild_CheatGuildConquestPointsResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

@@ -52,10 +52,10 @@ public class RxGuild_CreateGuildRequest: RxNetMessageBase, IEquatable<RxGuild_Cr
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		motto = (string)RxNetMessageBase.Read_String(__data);
-		name = (string)RxNetMessageBase.Read_String(__data);
-		emblemID = (string)RxNetMessageBase.Read_String(__data);
-		announcement = (string)RxNetMessageBase.Read_String(__data);
+		motto = RxNetMessageBase.Read_String(__data);
+		name = RxNetMessageBase.Read_String(__data);
+		emblemID = RxNetMessageBase.Read_String(__data);
+		announcement = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

@@ -54,7 +54,7 @@ public class RxGuild_CreateGuildResponse: RxServerResponse, IEquatable<RxGuild_C
 	}
 
 	public bool Equals(RxGuild_CreateGuildResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

@@ -51,7 +51,7 @@ public class RxGuild_DisbandGuildResponse: RxServerResponse, IEquatable<RxGuild_
 	}
 
 	public bool Equals(RxGuild_DisbandGuildResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

@@ -35,7 +35,7 @@ public class RxGuild_DoContributionRequest: RxNetMessageBase, IEquatable<RxGuild
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		contributionOfferID = (string)RxNetMessageBase.Read_String(__data);
+		contributionOfferID = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

@@ -51,7 +51,7 @@ public class RxGuild_DoContributionResponse: RxServerResponse, IEquatable<RxGuil
 	}
 
 	public bool Equals(RxGuild_DoContributionResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

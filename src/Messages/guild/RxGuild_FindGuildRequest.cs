@@ -35,7 +35,7 @@ public class RxGuild_FindGuildRequest: RxNetMessageBase, IEquatable<RxGuild_Find
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		name = (string)RxNetMessageBase.Read_String(__data);
+		name = RxNetMessageBase.Read_String(__data);
 	}
 
 	public override string ToString() {

@@ -40,7 +40,7 @@ public class RxGuild_FindGuildResponse: RxServerResponse, IEquatable<RxGuild_Fin
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
 		base.FromBinary(__data, __referenceDate);
-		guilds = (List<RxGuild>)RxNetMessageBase.Read_object_array<RxGuild>(__data, __referenceDate);
+		guilds = RxNetMessageBase.Read_object_array<RxGuild>(__data, __referenceDate);
 	}
 
 	public override string ToString() {
@@ -58,7 +58,7 @@ public class RxGuild_FindGuildResponse: RxServerResponse, IEquatable<RxGuild_Fin
 	}
 
 	public bool Equals(RxGuild_FindGuildResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		if(!RxNetMessageBase.Equals(this.guilds, other.guilds))
 			return false;

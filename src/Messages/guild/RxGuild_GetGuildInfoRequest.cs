@@ -36,7 +36,7 @@ public class RxGuild_GetGuildInfoRequest: RxNetMessageBase, IEquatable<RxGuild_G
 	}
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
-		guildGukeys = (List<string>)RxNetMessageBase.Read_String_array(__data);
+		guildGukeys = RxNetMessageBase.Read_String_array(__data);
 	}
 
 	public override string ToString() {

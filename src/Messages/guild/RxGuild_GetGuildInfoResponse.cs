@@ -40,7 +40,7 @@ public class RxGuild_GetGuildInfoResponse: RxServerResponse, IEquatable<RxGuild_
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
 		base.FromBinary(__data, __referenceDate);
-		guilds = (List<RxGuild>)RxNetMessageBase.Read_object_array<RxGuild>(__data, __referenceDate);
+		guilds = RxNetMessageBase.Read_object_array<RxGuild>(__data, __referenceDate);
 	}
 
 	public override string ToString() {
@@ -58,7 +58,7 @@ public class RxGuild_GetGuildInfoResponse: RxServerResponse, IEquatable<RxGuild_
 	}
 
 	public bool Equals(RxGuild_GetGuildInfoResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		if(!RxNetMessageBase.Equals(this.guilds, other.guilds))
 			return false;

@@ -51,7 +51,7 @@ public class RxGuild_GetGuildMembershipResponse: RxServerResponse, IEquatable<Rx
 	}
 
 	public bool Equals(RxGuild_GetGuildMembershipResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		return true;
 	}

@@ -40,7 +40,7 @@ public class RxGuild_GetGuildRequestsResponse: RxServerResponse, IEquatable<RxGu
 
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
 		base.FromBinary(__data, __referenceDate);
-		requests = (List<RxGuildRequest>)RxNetMessageBase.Read_object_array<RxGuildRequest>(__data, __referenceDate);
+		requests = RxNetMessageBase.Read_object_array<RxGuildRequest>(__data, __referenceDate);
 	}
 
 	public override string ToString() {
@@ -58,7 +58,7 @@ public class RxGuild_GetGuildRequestsResponse: RxServerResponse, IEquatable<RxGu
 	}
 
 	public bool Equals(RxGuild_GetGuildRequestsResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		if(!RxNetMessageBase.Equals(this.requests, other.requests))
 			return false;

@@ -45,7 +45,7 @@ public class RxGuild_GetMyGuildInfoResponse: RxServerResponse, IEquatable<RxGuil
 	public override void FromBinary(BinaryReader __data, DateTime __referenceDate) {
 		base.FromBinary(__data, __referenceDate);
 		guild.FromBinary(__data, __referenceDate);
-		isLevelChanged = (bool)RxNetMessageBase.Read_boolean(__data);
+		isLevelChanged = RxNetMessageBase.Read_boolean(__data);
 		membershipChangedStatus = (RxGuild_MembershipChangedStatus)RxNetMessageBase.Read_uint8(__data);
 	}
 
@@ -66,7 +66,7 @@ public class RxGuild_GetMyGuildInfoResponse: RxServerResponse, IEquatable<RxGuil
 	}
 
 	public bool Equals(RxGuild_GetMyGuildInfoResponse other) {
-		if(!base.Equals((RxServerResponse)other))
+		if(!base.Equals(other))
 			return false;
 		if(!object.Equals(this.guild, other.guild))
 			return false;

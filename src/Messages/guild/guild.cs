@@ -407,7 +407,7 @@ namespace Messages.guild
         {
             // Instances are equal whenever the base fields match. The differing message ID is not
             // compared here, but Equals(Object) has already rejected unrelated types.
-            if (!base.Equals((RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             return true;
         }
 
@@ -676,7 +676,7 @@ namespace Messages.guild
         /// <returns>True if both instances are equal.</returns>
         public bool Equals(RxGuild_SuggestGuildResponse other)
         {
-            if (!base.Equals((RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             if (!RxNetMessageBase.Equals(this.guilds, other.guilds)) return false;
             return true;
         }
@@ -1134,7 +1134,7 @@ namespace Messages.guild
         public bool Equals(RxGuild_UpdateGuildResponse other)
         {
             // Equality is decided by the base response fields alone.
-            if (!base.Equals((RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             return true;
         }
 

@@ -83,7 +83,7 @@ public RxMission_MissionInfo missionInfo = new RxMission_MissionInfo();
 
 		public bool Equals(RxGuildWar_BeginMissionResponse other)
 		{
-			if (!base.Equals((RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

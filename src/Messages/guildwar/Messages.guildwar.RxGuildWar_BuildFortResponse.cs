@@ -57,7 +57,7 @@ public const ushort messageId = 35749;
 
 		public bool Equals(RxGuildWar_BuildFortResponse other)
 		{
-			if (!base.Equals((RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

@@ -56,7 +56,7 @@ public const ushort messageId = 35083;
 
 		public bool Equals(RxGuildWar_BuyBoosterResponse other)
 		{
-			if (!base.Equals((RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

@@ -68,7 +68,7 @@ public const ushort messageId = 20191;
 
 		public bool Equals(RxGuildWar_ClaimFreeArtifactCoreResponse other)
 		{
-			if (!base.Equals((RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

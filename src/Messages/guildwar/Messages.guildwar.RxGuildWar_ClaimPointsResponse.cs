@@ -57,7 +57,7 @@ public const ushort messageId = 39034;
 
 		public bool Equals(RxGuildWar_ClaimPointsResponse other)
 		{
-			if (!base.Equals((RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

@@ -56,7 +56,7 @@ public const ushort messageId = 19850;
 
 		public bool Equals(RxGuildWar_ClearDefenseMessageResponse other)
 		{
-			if (!base.Equals((RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

@@ -90,7 +90,7 @@ public class RxGuildWar_PlayerInfo : RxNetMessageBase, IEquatable<RxGuildWar_Pla
 	/// </summary>
 	public override int GetHashCode()
 	{
-		int __result = (int)17;
+		int __result = 17;
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(playerID);
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(freeArtifactPoints);

@@ -94,7 +94,7 @@ public class RxGuildWar_RefreshNodeMessage : RxServerResponse, IEquatable<RxGuil
 	/// </summary>
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(node);
 

@@ -92,7 +92,7 @@ public class RxGuildWar_RefreshOccupiedIDsMessage : RxServerResponse, IEquatable
 
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(ids);
 

@@ -162,7 +162,7 @@ public class RxGuildWar_RefreshStateMessage : RxServerResponse, IEquatable<RxGui
 	/// </summary>
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(war);
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(events);

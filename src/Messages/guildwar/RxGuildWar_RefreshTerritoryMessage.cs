@@ -93,7 +93,7 @@ public class RxGuildWar_RefreshTerritoryMessage : RxServerResponse, IEquatable<R
 	/// </summary>
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(territory);
 

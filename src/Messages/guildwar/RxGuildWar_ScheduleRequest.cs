@@ -70,7 +70,7 @@ public class RxGuildWar_ScheduleRequest : RxNetMessageBase, IEquatable<RxGuildWa
 
 	public override int GetHashCode()
 	{
-		int __result = (int)17;
+		int __result = 17;
 
 		return __result;
 	}

@@ -77,7 +77,7 @@ public class RxGuildWar_ScheduleResponse : RxServerResponse, IEquatable<RxGuildW
 
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		return __result;
 	}

@@ -82,7 +82,7 @@ public class RxGuildWar_SetBountyRequest : RxNetMessageBase, IEquatable<RxGuildW
 
 	public override int GetHashCode()
 	{
-		int __result = (int)17;
+		int __result = 17;
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(territoryID);
 

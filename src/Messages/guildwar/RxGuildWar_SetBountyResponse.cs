@@ -78,7 +78,7 @@ public class RxGuildWar_SetBountyResponse : RxServerResponse, IEquatable<RxGuild
 
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		return __result;
 	}

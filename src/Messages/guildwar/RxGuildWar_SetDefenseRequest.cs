@@ -118,7 +118,7 @@ public class RxGuildWar_SetDefenseRequest : RxNetMessageBase, IEquatable<RxGuild
 	/// </summary>
 	public override int GetHashCode()
 	{
-		int __result = (int)17;
+		int __result = 17;
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(nodeID);
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(nodeVersionNumber);

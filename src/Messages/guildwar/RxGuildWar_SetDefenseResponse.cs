@@ -76,7 +76,7 @@ public class RxGuildWar_SetDefenseResponse : RxServerResponse, IEquatable<RxGuil
 
 	public override int GetHashCode()
 	{
-		int __result = (int)base.GetHashCode();
+		int __result = base.GetHashCode();
 
 		return __result;
 	}

@@ -100,7 +100,7 @@ public class RxGuildWar_Team : RxNetMessageBase, IEquatable<RxGuildWar_Team>
 	/// </summary>
 	public override int GetHashCode()
 	{
-		int __result = (int)17;
+		int __result = 17;
 
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(currentNodeID);
 		__result = __result * 23 + RxNetMessageBase.NullableGetHashCode(airshipID);

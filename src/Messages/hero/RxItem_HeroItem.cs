@@ -109,7 +109,7 @@ namespace Messages.hero
 		/// </summary>
 		public bool Equals(RxItem_HeroItem other)
 		{
-			if (!base.Equals((Messages.item.RxItem_InventoryItem)other))
+			if (!base.Equals(other))
 				return false;
 			if (!object.Equals(this.heroKey, other.heroKey))
 				return false;

@@ -69,7 +69,7 @@ namespace Messages.hero
 
 		public bool Equals(RxItem_PlatformHeroItem other)
 		{
-			if (!base.Equals((Messages.item.RxItem_InventoryItem)other))
+			if (!base.Equals(other))
 				return false;
 			if (!object.Equals(this.hero, other.hero))
 				return false;

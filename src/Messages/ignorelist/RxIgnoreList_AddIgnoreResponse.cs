@@ -64,7 +64,7 @@ namespace Messages.ignorelist
 
 		public bool Equals(RxIgnoreList_AddIgnoreResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 				return false;
 			return true;
 		}

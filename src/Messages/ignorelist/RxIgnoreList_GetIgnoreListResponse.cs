@@ -74,7 +74,7 @@ namespace Messages.ignorelist
 
 		public bool Equals(RxIgnoreList_GetIgnoreListResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 				return false;
 			if (!RxNetMessageBase.Equals(this.ignoreList, other.ignoreList))
 				return false;

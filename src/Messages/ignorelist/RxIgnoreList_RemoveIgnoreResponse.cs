@@ -63,7 +63,7 @@ namespace Messages.ignorelist
 
 		public bool Equals(RxIgnoreList_RemoveIgnoreResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 				return false;
 			return true;
 		}

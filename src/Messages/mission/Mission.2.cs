@@ -20,7 +20,7 @@ namespace Messages.mission
         /// of assigning a new one. If it is set to null, size, write and read all throw.
         /// </summary>
         public RxMission_MissionInfo missionInfo = new RxMission_MissionInfo();
-        public RxMission_FailReasonCode failReasonCode = (RxMission_FailReasonCode)0;
+        public RxMission_FailReasonCode failReasonCode = 0;
 
         public RxMission_BeginQuestMissionResponse()
         {
@@ -121,10 +121,10 @@ namespace Messages.mission
         public override bool IsFixedSize { get { return fixedSize; } }
 
         public List<RxGukey> characterIDs = new List<RxGukey>();
-        public RxGukey airshipID = (RxGukey)default(RxGukey);
+        public RxGukey airshipID = default;
         public List<RxGukey> allyIDs = new List<RxGukey>();
-        public string regionKey = (string)default(string);
-        public string nodeKey = (string)default(string);
+        public string regionKey = default;
+        public string nodeKey = default;
 
         public RxMission_BeginStoryMissionRequest()
         {
@@ -242,7 +242,7 @@ namespace Messages.mission
         public override bool IsFixedSize { get { return fixedSize; } }
 
         public RxMission_MissionInfo missionInfo = new RxMission_MissionInfo();
-        public RxMission_FailReasonCode failReasonCode = (RxMission_FailReasonCode)0;
+        public RxMission_FailReasonCode failReasonCode = 0;
 
         public RxMission_BeginStoryMissionResponse()
         {
@@ -332,7 +332,7 @@ namespace Messages.mission
         public override bool IsFixedSize { get { return fixedSize; } }
 
         public List<RxGukey> characterIDs = new List<RxGukey>();
-        public RxGukey airshipID = (RxGukey)default(RxGukey);
+        public RxGukey airshipID = default;
         /// <summary>
         /// This defaults to 1 rather than 0, so a request that never sets it still sends 1.
         /// </summary>
@@ -431,7 +431,7 @@ namespace Messages.mission
         public override bool IsFixedSize { get { return fixedSize; } }
 
         public RxMission_MissionInfo missionInfo = new RxMission_MissionInfo();
-        public RxMission_FailReasonCode failReasonCode = (RxMission_FailReasonCode)0;
+        public RxMission_FailReasonCode failReasonCode = 0;
 
         public RxMission_BeginTournamentBattleResponse()
         {
@@ -665,9 +665,9 @@ namespace Messages.mission
         /// </summary>
         public const int binarySize = 32;
 
-        public RxGukey heroID = (RxGukey)default(RxGukey);
-        public Int64 damage = (Int64)default(Int64);
-        public Int64 healing = (Int64)default(Int64);
+        public RxGukey heroID = default;
+        public Int64 damage = default;
+        public Int64 healing = default;
 
         public RxMission_HeroDamage()
         {
@@ -761,7 +761,7 @@ namespace Messages.mission
         /// </summary>
         public const int binarySize = 16;
 
-        public RxGukey ticket = (RxGukey)default(RxGukey);
+        public RxGukey ticket = default;
 
         public RxMission_MissionContinueRequest()
         {
@@ -833,7 +833,7 @@ namespace Messages.mission
         public const bool fixedSize = false;
         public override bool IsFixedSize { get { return fixedSize; } }
 
-        public RxMission_FailReasonCode failReasonCode = (RxMission_FailReasonCode)0;
+        public RxMission_FailReasonCode failReasonCode = 0;
 
         public RxMission_MissionContinueResponse()
         {
@@ -1000,8 +1000,8 @@ namespace Messages.mission
         /// it must stay non-null.
         /// </summary>
         public RxMission_Ticket ticket = new RxMission_Ticket();
-        public string missionName = (string)default(string);
-        public string missionXMLString = (string)default(string);
+        public string missionName = default;
+        public string missionXMLString = default;
 
         public RxMission_MissionInfo()
         {
@@ -1093,10 +1093,10 @@ namespace Messages.mission
         public const bool fixedSize = false;
         public override bool IsFixedSize { get { return fixedSize; } }
 
-        public Int32 quantity = (Int32)default(Int32);
-        public string currencyKey = (string)default(string);
-        public string heroKey = (string)default(string);
-        public string itemKey = (string)default(string);
+        public Int32 quantity = default;
+        public string currencyKey = default;
+        public string heroKey = default;
+        public string itemKey = default;
 
         public RxMission_MissionLootTableReward()
         {

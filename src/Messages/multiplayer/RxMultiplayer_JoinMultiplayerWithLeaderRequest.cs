@@ -35,7 +35,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ leaderGukey = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderGukey) + "; }";
+            return "{ leaderGukey = " + Engine.Network.RxNetMessageBase.NullableToString(leaderGukey) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -47,14 +47,14 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_JoinMultiplayerWithLeaderRequest other)
         {
-            if (!object.Equals((object)leaderGukey, (object)other.leaderGukey)) return false;
+            if (!object.Equals(leaderGukey, other.leaderGukey)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderGukey);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderGukey);
             return a;
         }
 

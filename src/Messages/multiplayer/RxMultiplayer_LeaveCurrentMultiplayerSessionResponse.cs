@@ -46,7 +46,7 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_LeaveCurrentMultiplayerSessionResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             return true;
         }
 

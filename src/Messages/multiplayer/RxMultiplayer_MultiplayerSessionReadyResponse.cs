@@ -38,7 +38,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ " + base.ToString() + "state = " + Engine.Network.RxNetMessageBase.NullableToString((object)state) + "; }";
+            return "{ " + base.ToString() + "state = " + Engine.Network.RxNetMessageBase.NullableToString(state) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -50,15 +50,15 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_MultiplayerSessionReadyResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
-            if (!object.Equals((object)state, (object)other.state)) return false;
+            if (!base.Equals(other)) return false;
+            if (!object.Equals(state, other.state)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)state);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(state);
             return a;
         }
 

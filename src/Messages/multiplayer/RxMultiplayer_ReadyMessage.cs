@@ -35,7 +35,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ gukey = " + Engine.Network.RxNetMessageBase.NullableToString((object)gukey) + "; }";
+            return "{ gukey = " + Engine.Network.RxNetMessageBase.NullableToString(gukey) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -47,14 +47,14 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_ReadyMessage other)
         {
-            if (!object.Equals((object)gukey, (object)other.gukey)) return false;
+            if (!object.Equals(gukey, other.gukey)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)gukey);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gukey);
             return a;
         }
 

@@ -36,7 +36,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ reporter = " + Engine.Network.RxNetMessageBase.NullableToString((object)reporter) + "; id = " + Engine.Network.RxNetMessageBase.NullableToString((object)id) + "; }";
+            return "{ reporter = " + Engine.Network.RxNetMessageBase.NullableToString(reporter) + "; id = " + Engine.Network.RxNetMessageBase.NullableToString(id) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -48,16 +48,16 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_ReportID other)
         {
-            if (!object.Equals((object)reporter, (object)other.reporter)) return false;
-            if (!object.Equals((object)id, (object)other.id)) return false;
+            if (!object.Equals(reporter, other.reporter)) return false;
+            if (!object.Equals(id, other.id)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)reporter);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)id);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reporter);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(id);
             return a;
         }
 

@@ -44,7 +44,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ heroGukeys = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>(heroGukeys) + "; indices = " + Engine.Network.RxNetMessageBase.NullableToString<int>(indices) + "; reportID = " + Engine.Network.RxNetMessageBase.NullableToString((object)reportID) + "; }";
+            return "{ heroGukeys = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>(heroGukeys) + "; indices = " + Engine.Network.RxNetMessageBase.NullableToString<int>(indices) + "; reportID = " + Engine.Network.RxNetMessageBase.NullableToString(reportID) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -58,7 +58,7 @@ namespace Messages.multiplayer
         {
             if (!Engine.Network.RxNetMessageBase.Equals(heroGukeys, other.heroGukeys)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(indices, other.indices)) return false;
-            if (!object.Equals((object)reportID, (object)other.reportID)) return false;
+            if (!object.Equals(reportID, other.reportID)) return false;
             return true;
         }
 
@@ -67,7 +67,7 @@ namespace Messages.multiplayer
             int a = 17;
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(heroGukeys);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(indices);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)reportID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reportID);
             return a;
         }
 

@@ -50,7 +50,7 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_RoomStatusResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(openRooms, other.openRooms)) return false;
             return true;
         }

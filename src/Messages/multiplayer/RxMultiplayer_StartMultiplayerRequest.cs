@@ -56,18 +56,18 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_StartMultiplayerRequest other)
         {
-            if (!object.Equals((object)gameType, (object)other.gameType)) return false;
-            if (!object.Equals((object)missionXML, (object)other.missionXML)) return false;
-            if (!object.Equals((object)metaData, (object)other.metaData)) return false;
+            if (!object.Equals(gameType, other.gameType)) return false;
+            if (!object.Equals(missionXML, other.missionXML)) return false;
+            if (!object.Equals(metaData, other.metaData)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)gameType);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)missionXML);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)metaData);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gameType);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(missionXML);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(metaData);
             return a;
         }
 

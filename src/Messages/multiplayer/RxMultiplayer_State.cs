@@ -60,7 +60,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ leaderGukey = " + Engine.Network.RxNetMessageBase.NullableToString((object)leaderGukey) + "; missionXML = " + Engine.Network.RxNetMessageBase.NullableToString((object)missionXML) + "; metaData = " + Engine.Network.RxNetMessageBase.NullableToString((object)metaData) + "; teams = " + Engine.Network.RxNetMessageBase.NullableToString<RxMultiplayer_Team>(teams) + "; readyPlayers = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>(readyPlayers) + "; reportID = " + Engine.Network.RxNetMessageBase.NullableToString((object)reportID) + "; gameStartTime = " + Engine.Network.RxNetMessageBase.NullableToString((object)gameStartTime) + "; }";
+            return "{ leaderGukey = " + Engine.Network.RxNetMessageBase.NullableToString(leaderGukey) + "; missionXML = " + Engine.Network.RxNetMessageBase.NullableToString((object)missionXML) + "; metaData = " + Engine.Network.RxNetMessageBase.NullableToString((object)metaData) + "; teams = " + Engine.Network.RxNetMessageBase.NullableToString<RxMultiplayer_Team>(teams) + "; readyPlayers = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>(readyPlayers) + "; reportID = " + Engine.Network.RxNetMessageBase.NullableToString(reportID) + "; gameStartTime = " + Engine.Network.RxNetMessageBase.NullableToString(gameStartTime) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -72,26 +72,26 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_State other)
         {
-            if (!object.Equals((object)leaderGukey, (object)other.leaderGukey)) return false;
-            if (!object.Equals((object)missionXML, (object)other.missionXML)) return false;
-            if (!object.Equals((object)metaData, (object)other.metaData)) return false;
+            if (!object.Equals(leaderGukey, other.leaderGukey)) return false;
+            if (!object.Equals(missionXML, other.missionXML)) return false;
+            if (!object.Equals(metaData, other.metaData)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(teams, other.teams)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(readyPlayers, other.readyPlayers)) return false;
-            if (!object.Equals((object)reportID, (object)other.reportID)) return false;
-            if (!object.Equals((object)gameStartTime, (object)other.gameStartTime)) return false;
+            if (!object.Equals(reportID, other.reportID)) return false;
+            if (!object.Equals(gameStartTime, other.gameStartTime)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)leaderGukey);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)missionXML);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)metaData);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderGukey);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(missionXML);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(metaData);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(readyPlayers);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)reportID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)gameStartTime);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reportID);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gameStartTime);
             return a;
         }
 

@@ -36,7 +36,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ state = " + Engine.Network.RxNetMessageBase.NullableToString((object)state) + "; }";
+            return "{ state = " + Engine.Network.RxNetMessageBase.NullableToString(state) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -48,14 +48,14 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_StateMessage other)
         {
-            if (!object.Equals((object)state, (object)other.state)) return false;
+            if (!object.Equals(state, other.state)) return false;
             return true;
         }
 
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)state);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(state);
             return a;
         }
 

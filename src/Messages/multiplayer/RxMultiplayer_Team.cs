@@ -44,7 +44,7 @@ namespace Messages.multiplayer
 
         public override string ToString()
         {
-            return "{ ownerGukey = " + Engine.Network.RxNetMessageBase.NullableToString((object)ownerGukey) + "; heroes = " + Engine.Network.RxNetMessageBase.NullableToString<Messages.hero.RxItem_PlatformHeroItem>(heroes) + "; indices = " + Engine.Network.RxNetMessageBase.NullableToString<int>(indices) + "; }";
+            return "{ ownerGukey = " + Engine.Network.RxNetMessageBase.NullableToString(ownerGukey) + "; heroes = " + Engine.Network.RxNetMessageBase.NullableToString<Messages.hero.RxItem_PlatformHeroItem>(heroes) + "; indices = " + Engine.Network.RxNetMessageBase.NullableToString<int>(indices) + "; }";
         }
 
         public override bool Equals(object obj)
@@ -56,7 +56,7 @@ namespace Messages.multiplayer
 
         public bool Equals(RxMultiplayer_Team other)
         {
-            if (!object.Equals((object)ownerGukey, (object)other.ownerGukey)) return false;
+            if (!object.Equals(ownerGukey, other.ownerGukey)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(heroes, other.heroes)) return false;
             if (!Engine.Network.RxNetMessageBase.Equals(indices, other.indices)) return false;
             return true;
@@ -65,7 +65,7 @@ namespace Messages.multiplayer
         public override int GetHashCode()
         {
             int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode((object)ownerGukey);
+            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(ownerGukey);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(heroes);
             a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(indices);
             return a;

@@ -44,7 +44,7 @@ namespace Messages.node
 
         public bool Equals(RxWorldMap_PlaceNodesResponse other)
         {
-            if (!base.Equals((Messages.message.RxServerResponse)other)) { return false; }
+            if (!base.Equals(other)) { return false; }
             return true;
         }
 

@@ -56,7 +56,7 @@ namespace Messages.node
 
         public bool Equals(RxWorldMap_ServerNode other)
         {
-            if (!base.Equals((RxWorldMap_BaseServerNode)other)) { return false; }
+            if (!base.Equals(other)) { return false; }
             if (!Object.Equals(this.nodeState, other.nodeState)) { return false; }
             if (!Object.Equals(this.nodeTask, other.nodeTask)) { return false; }
             if (!Object.Equals(this.missionFileName, other.missionFileName)) { return false; }

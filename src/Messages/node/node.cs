@@ -128,7 +128,7 @@ namespace Messages.node
         {
             // The base response fields are compared first, so two responses can differ only in
             // their base part and still be unequal.
-            if (!base.Equals((Messages.message.RxServerResponse)other)) { return false; }
+            if (!base.Equals(other)) { return false; }
             if (!Object.Equals(this.nodeIDInfo, other.nodeIDInfo)) { return false; }
             if (!Object.Equals(this.rewards, other.rewards)) { return false; }
             return true;

@@ -276,7 +276,7 @@ namespace Messages.pvp
 		
 		public bool Equals(RxPVP_CheatArenaTrophiesResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}
@@ -505,7 +505,7 @@ namespace Messages.pvp
 		
 		public bool Equals(RxPVP_GetArenaOpponentResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}
@@ -671,7 +671,7 @@ namespace Messages.pvp
 		
 		public bool Equals(RxPVP_GetPVPTeamResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}
@@ -813,7 +813,7 @@ namespace Messages.pvp
 		
 		public bool Equals(RxPVP_GetTournamentOpponentResponse other)
 		{
-			if (!base.Equals((Messages.message.RxServerResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}
@@ -953,7 +953,7 @@ namespace Messages.pvp
 		{
 			// Equality is fully delegated to the parent's comparison, since this type adds no
 			// fields.
-			if (!base.Equals((RxPVP_GetArenaOpponentResponse)other))
+			if (!base.Equals(other))
 			{
 				return false;
 			}

@@ -69,7 +69,7 @@ namespace Messages.raid
         {
             // The base comparison runs first, so two replies with different base response data are
             // never equal.
-            if(!base.Equals((RxServerResponse)other))
+            if(!base.Equals(other))
                 return false;
 
             if(!Object.Equals(raidTask, other.raidTask))

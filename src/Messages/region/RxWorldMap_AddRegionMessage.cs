@@ -53,7 +53,7 @@ namespace Messages.region
         }
         public override String ToString()
         {
-            return "{ region = " + NullableToString(this.region) + "; type = " + NullableToString((object)this.type) + "; }";
+            return "{ region = " + NullableToString(this.region) + "; type = " + NullableToString(this.type) + "; }";
         }
 
         public override Boolean Equals(object obj)

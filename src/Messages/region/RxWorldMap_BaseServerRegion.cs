@@ -71,7 +71,7 @@ namespace Messages.region
         }
         public override String ToString()
         {
-            return "{ " + base.ToString() + "regionKey = " + RxNetMessageBase.NullableToString(this.regionKey) + "; regionLevel = " + RxNetMessageBase.NullableToString((object)this.regionLevel) + "; lastUsedTeam = " + RxNetMessageBase.NullableToString(this.lastUsedTeam) + "; nodesJsonData = " + RxNetMessageBase.NullableToString(this.nodesJsonData) + "; regionID = " + RxNetMessageBase.NullableToString((object)this.regionID) + "; worldMapLocation = " + RxNetMessageBase.NullableToString((object)this.worldMapLocation) + "; regionState = " + RxNetMessageBase.NullableToString((object)this.regionState) + "; raidTask = " + RxNetMessageBase.NullableToString((object)this.raidTask) + "; }";
+            return "{ " + base.ToString() + "regionKey = " + RxNetMessageBase.NullableToString(this.regionKey) + "; regionLevel = " + RxNetMessageBase.NullableToString(this.regionLevel) + "; lastUsedTeam = " + RxNetMessageBase.NullableToString(this.lastUsedTeam) + "; nodesJsonData = " + RxNetMessageBase.NullableToString(this.nodesJsonData) + "; regionID = " + RxNetMessageBase.NullableToString(this.regionID) + "; worldMapLocation = " + RxNetMessageBase.NullableToString(this.worldMapLocation) + "; regionState = " + RxNetMessageBase.NullableToString(this.regionState) + "; raidTask = " + RxNetMessageBase.NullableToString(this.raidTask) + "; }";
         }
 
         public override Boolean Equals(object obj)
@@ -84,7 +84,7 @@ namespace Messages.region
 
         public Boolean Equals(RxWorldMap_BaseServerRegion other)
         {
-            if(!base.Equals((RxNullable)other))
+            if(!base.Equals(other))
                 return false;
 
             if(!Object.Equals(this.regionKey, other.regionKey))

@@ -50,7 +50,7 @@ namespace Messages.region
         }
         public override String ToString()
         {
-            return "{ regionID = " + NullableToString((object)this.regionID) + "; }";
+            return "{ regionID = " + NullableToString(this.regionID) + "; }";
         }
 
         public override Boolean Equals(object obj)

@@ -53,7 +53,7 @@ namespace Messages.region
         }
         public override String ToString()
         {
-            return "{ " + base.ToString() + "regionID = " + RxNetMessageBase.NullableToString((object)this.regionID) + "; }";
+            return "{ " + base.ToString() + "regionID = " + RxNetMessageBase.NullableToString(this.regionID) + "; }";
         }
 
         public override Boolean Equals(object obj)
@@ -67,7 +67,7 @@ namespace Messages.region
         public Boolean Equals(RxWorldMap_CancelExploreRegionResponse other)
         {
             // The base response data must match first, then the region id is compared.
-            if(!base.Equals((RxServerResponse)other))
+            if(!base.Equals(other))
                 return false;
 
             if(!Object.Equals(this.regionID, other.regionID))

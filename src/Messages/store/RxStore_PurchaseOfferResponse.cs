@@ -74,7 +74,7 @@ namespace Messages.store
         {
             // Equality requires the base response fields to match before the nested parts are
             // compared.
-            if (!base.Equals((RxServerResponse)other)) return false;
+            if (!base.Equals(other)) return false;
             if (!Equals(this.rewards, other.rewards)) return false;
             if (!Equals(this.updatedOffersMessage, other.updatedOffersMessage)) return false;
             return true;

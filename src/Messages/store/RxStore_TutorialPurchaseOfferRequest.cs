@@ -62,7 +62,7 @@ namespace Messages.store
         /// </summary>
         public bool Equals(RxStore_TutorialPurchaseOfferRequest other)
         {
-            if (!base.Equals((RxStore_PurchaseOfferRequest)other)) return false;
+            if (!base.Equals(other)) return false;
             return true;
         }
 

@@ -67,7 +67,7 @@ namespace Messages.task
         /// </summary>
         public bool Equals(RxWorldMap_BattleTask other)
         {
-            if (!base.Equals((RxWorldMap_Task)other)) return false;
+            if (!base.Equals(other)) return false;
             if (!Equals(this.battleCompleted, other.battleCompleted)) return false;
             if (!Equals(this.isVictory, other.isVictory)) return false;
             return true;

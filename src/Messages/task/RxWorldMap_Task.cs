@@ -64,7 +64,7 @@ namespace Messages.task
         /// </summary>
         public bool Equals(RxWorldMap_Task other)
         {
-            if (!base.Equals((RxNullable)other)) return false;
+            if (!base.Equals(other)) return false;
             if (!Equals(this.participantIDs, other.participantIDs)) return false;
             return true;
         }

@@ -65,7 +65,7 @@ namespace Messages.team {
         
         public bool Equals(RxTeam_RemoveTeamResponse other) {
             // The result depends only on the base fields, since this type declares none.
-            if ((base.Equals((Messages.message.RxServerResponse) other) == false)) {
+            if ((base.Equals(other) == false)) {
                 return false;
             }
             return true;
@@ -204,7 +204,7 @@ namespace Messages.team {
         }
         
         public bool Equals(RxTeam_UpdateTeamResponse other) {
-            if ((base.Equals((Messages.message.RxServerResponse) other) == false)) {
+            if ((base.Equals(other) == false)) {
                 return false;
             }
             return true;
@@ -758,7 +758,7 @@ namespace Messages.timeddialogs {
         }
         
         public bool Equals(RxTimedDialogs_ShowResponse other) {
-            if ((base.Equals((Messages.message.RxServerResponse) other) == false)) {
+            if ((base.Equals(other) == false)) {
                 return false;
             }
             if ((object.Equals(dialogID, other.dialogID) == false)) {
@@ -892,7 +892,7 @@ namespace Messages.timeddialogs {
         }
         
         public bool Equals(RxTimedDialogs_StatusResponse other) {
-            if ((base.Equals((Messages.message.RxServerResponse) other) == false)) {
+            if ((base.Equals(other) == false)) {
                 return false;
             }
             if ((Msg.Equals(dialogIDs, other.dialogIDs) == false)) {

@@ -360,7 +360,7 @@ namespace Assets.Scripts.Game.Arena {
             // If the next minimum is not above the current one, the bar is shown full instead of
             // dividing by zero or a negative number.
             if (nextDiff > 0) {
-               arenaRankingSlider.value = (float)diff / (float)nextDiff;
+               arenaRankingSlider.value = diff / (float)nextDiff;
             } else {
                arenaRankingSlider.value = 1.0f;
             }

@@ -139,7 +139,7 @@ namespace Assets.Scripts.Game.Barracks
 			{
 				// Assumes heroData holds an entry for this name. The lookup uses the indexer, not
 				// a guarded get.
-				string heroName = GameDataManager.getLocalizedString(((IDictionary<string, object>)GameDataManager.heroData[this._xmlName]).GetStringWithDefault("heroName", "unknown_hero_name"), new object[0]);
+				string heroName = GameDataManager.getLocalizedString(GameDataManager.heroData[this._xmlName].GetStringWithDefault("heroName", "unknown_hero_name"), new object[0]);
 				rateHeroLabel.NullSafeSetActive(true);
 				if (rateHeroLabel.NonNull())
 				{
@@ -231,7 +231,7 @@ namespace Assets.Scripts.Game.Barracks
 					{
 						// Each slider value is that bucket's share of the total. For example, 6
 						// high out of 10 gives 0.6, shown as 60.
-						highSlider.value = (float)heroRating.highRatingCount / (float)ratingCount;
+						highSlider.value = heroRating.highRatingCount / (float)ratingCount;
 					}
 					if (highAmount.NonNull())
 					{
@@ -244,7 +244,7 @@ namespace Assets.Scripts.Game.Barracks
 					}
 					if (midSlider.NonNull())
 					{
-						midSlider.value = (float)heroRating.midRatingCount / (float)ratingCount;
+						midSlider.value = heroRating.midRatingCount / (float)ratingCount;
 					}
 					if (midAmount.NonNull())
 					{
@@ -255,7 +255,7 @@ namespace Assets.Scripts.Game.Barracks
 					}
 					if (lowSlider.NonNull())
 					{
-						lowSlider.value = (float)heroRating.lowRatingCount / (float)ratingCount;
+						lowSlider.value = heroRating.lowRatingCount / (float)ratingCount;
 					}
 					if (lowAmount.NonNull())
 					{

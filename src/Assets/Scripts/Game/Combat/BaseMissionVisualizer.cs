@@ -393,7 +393,7 @@ namespace Assets.Scripts.Game.Combat
 			}, true);
 			AssetBundleManager.RequestAssetFromBundle("floatytext", "FloatyTextManager", delegate(bool success, float secondsSinceRequest, UnityEngine.Object asset, string error) {
 				if(success) {
-					floatyTextManager = (Instantiate(asset as GameObject) as GameObject).GetComponent<FloatyTextManager>();  
+					floatyTextManager = Instantiate(asset as GameObject).GetComponent<FloatyTextManager>();  
 					if(floatyTextManager.NonNull())
 					{
 						floatyTextManager.transform.position = Vector3.zero;
@@ -545,7 +545,7 @@ namespace Assets.Scripts.Game.Combat
 				stagePrefab = loadStageOperation.GetAsset<GameObject>();
 			}
 
-			GameObject currentStageObject = (GameObject)Instantiate (stagePrefab);
+			GameObject currentStageObject = Instantiate(stagePrefab);
 			_currentCombatEnvironment = currentStageObject.GetComponent<CombatEnvironment> ();
 
 			if (_currentCombatEnvironment == null) {				
@@ -816,7 +816,7 @@ namespace Assets.Scripts.Game.Combat
 			}
 
 			if (billboard == null) {
-				GameObject bobj = (GameObject)Instantiate(billboardPrefab);
+				GameObject bobj = Instantiate(billboardPrefab);
 				RectTransform t = bobj.GetComponent<RectTransform>();
 				t.SetParent(this.gameObject.transform, false);
 				billboard = bobj.GetComponent<CharacterBillboard>();

@@ -80,7 +80,7 @@ namespace Assets.Scripts.Game.MissionLaunch
         /// </summary>
         public virtual void clearPlayer()
         {
-            this.setPlayer((RxAccount_PlayerSummary)null, false);
+            this.setPlayer(null, false);
         }
 
         public virtual void setPlayer(RxAccount_PlayerSummary summary, bool showSummary = true)

@@ -705,7 +705,7 @@ namespace Assets.Scripts.Game.Quest
 
 						// The questQuantity > 0 check keeps this division from dividing by zero.
 						// For example, 3 of 5 gives 0.6.
-						questCell.progressSlider.normalizedValue = (float) questInst.objectiveCount / (float) questInst.questInfo.questQuantity;
+						questCell.progressSlider.normalizedValue = questInst.objectiveCount / (float) questInst.questInfo.questQuantity;
 						if (questInst.questInfo.questType == "daily" && questInst.questInfo.questObjective == RxQuest_ObjectiveType.CompleteDailyQuests)
 						{
 							// Quests for completing daily quests show the overall daily total

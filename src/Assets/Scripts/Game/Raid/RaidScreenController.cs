@@ -198,7 +198,7 @@ namespace Assets.Scripts.Game.Raid
             {
                 // A raid tied to a node type takes its title from node data; other raids use the
                 // title of the region node for the current segment.
-                titleKey = (GameDataManager.nodeTypesData[raidTask.GetNodeKey()] as IDictionary<string, object>).GetStringWithDefault("title", null);
+                titleKey = GameDataManager.nodeTypesData[raidTask.GetNodeKey()].GetStringWithDefault("title", null);
             }
             else
             {
@@ -519,7 +519,7 @@ namespace Assets.Scripts.Game.Raid
                     }
                     // Each currency is shown as its inline sprite followed by the total, with a
                     // space between currencies.
-                    string sprite = (GameDataManager.currencyData[value.Key] as Dictionary<string, object>).GetStringWithDefault("inlineSpriteString", string.Empty);
+                    string sprite = GameDataManager.currencyData[value.Key].GetStringWithDefault("inlineSpriteString", string.Empty);
                     priceString += GameDataManager.getLocalizedString("inline_sprite", sprite) + value.Value;
                 }
 

@@ -110,7 +110,7 @@ namespace Assets.Scripts.Game.Summon
 
 
             // Adjust camera based on aspect ratio
-            float ratio = (float)Screen.width / (float)Screen.height;
+            float ratio = Screen.width / (float)Screen.height;
             // At the 1.77 target ratio the factor (1 - ratio/1.77) is zero, so the camera does not
             // move. At a 4:3 ratio, 1.33, the factor is about 0.25: the camera moves back about 30
             // units and turns about 2 degrees. Wider screens make the factor negative and reverse

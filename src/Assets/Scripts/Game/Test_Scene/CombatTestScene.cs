@@ -524,7 +524,7 @@ namespace Assets.Scripts.Game.Test_Scene{
         private void makeBillboardForCharacter(CharacterSpawnController spawner)
         {
             CharacterBillboard billboard = null;
-            GameObject gameObj = (GameObject)GameObject.Instantiate(billboardPrefab);
+            GameObject gameObj = GameObject.Instantiate(billboardPrefab);
             RectTransform billboardContainer = gameObj.GetComponent<RectTransform>();
             // Passing false keeps the prefab's own local layout under this object instead of
             // keeping its world position.

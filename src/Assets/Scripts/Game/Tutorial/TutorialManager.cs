@@ -1309,7 +1309,7 @@ namespace Assets.Scripts.Game.Tutorial
                             if (highlightCmd.hideCondition == TutorialCommand_HighlightUIElement.HideConditionType.ElementClick)
                             {
                                 // temporarily clone button so that element can be "hidden" but the original (for data check) won't be destroyed
-                                GameObject uiElementObjCopy = GameObject.Instantiate(elementToFind) as GameObject;
+                                GameObject uiElementObjCopy = GameObject.Instantiate(elementToFind);
                                 tutorialInst.uiElementClone = uiElementObjCopy;
                                 tutorialInst.uiElementCloneOriginal = elementToFind;
                                 tutorialInst.uiElementCloneOriginalAlpha = -1f;
@@ -2485,7 +2485,7 @@ namespace Assets.Scripts.Game.Tutorial
                                                     // The percentage is stored as a fraction:
                                                     // "ability:25" gives 0.25. A value that does not
                                                     // parse switches the override off.
-                                                    ability.actionCamChanceOverridePct = (float)iCameraChance / 100.0f;
+                                                    ability.actionCamChanceOverridePct = iCameraChance / 100.0f;
                                                 }
                                                 else
                                                 {
