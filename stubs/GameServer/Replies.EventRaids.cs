@@ -20,7 +20,7 @@ namespace GameServer
 		{
 			RxWorldMap_ServerRegion temple = m_player.worldMap.dailyRegions.FirstOrDefault(r => r.regionID == request.regionID);
 			RxWorldMap_HeroEventRegion heroRegion = m_player.worldMap.heroEventRegions.FirstOrDefault(r => r.regionID == request.regionID);
-			RxWorldMap_ServerRegion region = (RxWorldMap_ServerRegion)temple ?? heroRegion;
+			RxWorldMap_ServerRegion region = temple ?? heroRegion;
 			List<JsonObject> nodes = region == null ? new List<JsonObject>() : RegionNodes(region);
 			int nodeIndex = nodes.FindIndex(n => new RxGukey(n.GetString("nodeID")) == request.startNodeID);
 			if (region == null || nodeIndex < 0)

@@ -198,7 +198,7 @@ namespace GameServer
 			Dictionary<string, string> heroRow = m_tables.Row("heroes", material.heroKey);
 			if (levelRow == null || heroRow == null) return 0;
 			double bonus = Fraction(heroRow, material.isAscended ? "ascendedFusionXpBonus" : "fusionXpBonus", 1.0);
-			long xp = (long)Math.Round((float)GameTables.Number(levelRow, "sacrificeXp") * (float)bonus, MidpointRounding.ToEven);
+			long xp = (long)Math.Round(GameTables.Number(levelRow, "sacrificeXp") * (float)bonus, MidpointRounding.ToEven);
 			Dictionary<string, string> targetRow = m_tables.Row("heroes", target.heroKey);
 			if (Flag(heroRow, "xpHero") && targetRow != null && heroRow["element"] == targetRow["element"])
 			{

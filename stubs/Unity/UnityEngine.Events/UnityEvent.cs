@@ -63,7 +63,7 @@ namespace UnityEngine.Events
 			{
 				method = methods.First(m => m.GetParameters().Length == 1);
 				Type p = method.GetParameters()[0].ParameterType;
-				values = new[] { !ReferenceEquals(objectArgument, null) ? (object)objectArgument : ConvertArgument(p, argument) };
+				values = new[] { !ReferenceEquals(objectArgument, null) ? objectArgument : ConvertArgument(p, argument) };
 				// A view's object given for a component argument stands for its component of that type, as the editor picks it.
 				if (objectArgument is GameObject && typeof(Component).IsAssignableFrom(p)) values[0] = ((GameObject)objectArgument).GetComponent(p);
 			}

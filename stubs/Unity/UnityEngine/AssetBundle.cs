@@ -108,7 +108,7 @@ namespace UnityEngine
 			else if (ext == ".prefab")
 			{
 				GameObject view = ViewLoader.Parse(Text(file).Split('\n'), Path.GetFileNameWithoutExtension(file));
-				return typeof(Component).IsAssignableFrom(type) ? (Object)view.GetComponent(type) : view;
+				return typeof(Component).IsAssignableFrom(type) ? view.GetComponent(type) : view;
 			}
 			else if (type == typeof(TextAsset) || type == typeof(Object)) asset = new TextAsset(m_files[file]);
 			else asset = AssetFiles.Blank(type);
