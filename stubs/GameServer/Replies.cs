@@ -442,15 +442,15 @@ namespace GameServer
 				yield break;
 			}
 			// As GameDataManager.getUpgradeCostForJewel: ability jewels cost crown currency.
-			bool crown = jewel.jewelType == RxEquipment_JewelType.Ability;
+			bool ability = jewel.jewelType == RxEquipment_JewelType.Ability;
 			Dictionary<string, string> next = m_tables.Row("jewel_levels", jewel.stars + "_" + (jewel.level + 1));
 			if (next == null)
 			{
 				yield return Failed<RxEquipment_UpgradeJewelResponse>("error_max_level");
 				yield break;
 			}
-			long cost = GameTables.Number(next, crown ? "crown_currency_required" : "soft_currencyRequired");
-			if (!m_player.AlterCurrency(crown ? "crown_currency" : "soft_currency", -cost))
+			long cost = GameTables.Number(next, ability ? "crown_currency_required" : "soft_currencyRequired");
+			if (!m_player.AlterCurrency(ability ? "crown_currency" : "soft_currency", -cost))
 			{
 				yield return Failed<RxEquipment_UpgradeJewelResponse>("error_not_enough_currency");
 				yield break;
