@@ -67,8 +67,8 @@ namespace Messages.braredexadinfo
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 
@@ -133,9 +133,9 @@ namespace Messages.braredexadinfo
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.eventKey);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.eventKey);
+			return hash;
 		}
 	}
 }

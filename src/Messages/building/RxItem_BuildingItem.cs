@@ -65,11 +65,11 @@ namespace Messages.building
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
+            int hash = base.GetHashCode();
             // The hash mixes in the same fields Equals compares, so equal items hash alike.
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(buildingKey);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(level);
-            return a;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(buildingKey);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(level);
+            return hash;
         }
 
     }

@@ -102,14 +102,14 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(regionID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(nodeID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(airshipID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(characterIDs);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(regionID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(nodeID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(airshipID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(characterIDs);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
+            return hash;
         }
 
     }

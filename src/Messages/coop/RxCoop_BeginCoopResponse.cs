@@ -67,9 +67,9 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopTask);
-            return a;
+            int hash = base.GetHashCode();
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopTask);
+            return hash;
         }
 
     }

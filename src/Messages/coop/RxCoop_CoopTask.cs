@@ -109,17 +109,17 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(regionID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(nodeID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopState);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(beginDate);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(replayID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(result);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(rewards);
-            return a;
+            int hash = base.GetHashCode();
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(regionID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(nodeID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopState);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(beginDate);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(replayID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(result);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(rewards);
+            return hash;
         }
 
     }

@@ -71,10 +71,10 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(sellInfo);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(sellInfo);
+            return hash;
         }
 
     }

@@ -59,8 +59,8 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            return a;
+            int hash = base.GetHashCode();
+            return hash;
         }
 
     }

@@ -79,11 +79,11 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(replayID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(result);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(replayID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(result);
+            return hash;
         }
 
     }

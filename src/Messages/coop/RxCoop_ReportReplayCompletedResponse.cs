@@ -73,10 +73,10 @@ namespace Messages.coop
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopTask);
-            return a;
+            int hash = base.GetHashCode();
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(coopTask);
+            return hash;
         }
 
     }

@@ -56,8 +56,8 @@ namespace Messages.copyserverdata
 
         public override int GetHashCode()
         {
-            int a = 17;
-            return a;
+            int hash = 17;
+            return hash;
         }
 
     }

@@ -78,11 +78,11 @@ namespace Messages.copyserverdata
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(timeSpan);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(localization);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(guildwarScheduleData);
-            return a;
+            int hash = base.GetHashCode();
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(timeSpan);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(localization);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(guildwarScheduleData);
+            return hash;
         }
 
     }

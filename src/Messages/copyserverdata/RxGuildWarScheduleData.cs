@@ -58,10 +58,10 @@ namespace Messages.copyserverdata
 		public override int GetHashCode()
 		{
 			// The hash covers the same three fields Equals compares, so equal values hash alike.
-			int num = 17;
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.scheduleID);
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.endTime);
-			return num * 23 + RxNetMessageBase.NullableGetHashCode(this.startTime);
+			int hash = 17;
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.scheduleID);
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.endTime);
+			return hash * 23 + RxNetMessageBase.NullableGetHashCode(this.startTime);
 		}
 	}
 }

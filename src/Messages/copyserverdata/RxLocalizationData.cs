@@ -59,9 +59,9 @@ namespace Messages.copyserverdata
 		}
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.language);
-			return num * 23 + RxNetMessageBase.NullableGetHashCode(this.dict);
+			int hash = 17;
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.language);
+			return hash * 23 + RxNetMessageBase.NullableGetHashCode(this.dict);
 		}
 	}
 }

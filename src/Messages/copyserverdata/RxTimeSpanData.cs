@@ -63,11 +63,11 @@ namespace Messages.copyserverdata
 		public override int GetHashCode()
 		{
 			// All four fields feed the hash, the same set Equals compares.
-			int num = 17;
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.key);
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.endTime);
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.startTime);
-			return num * 23 + RxNetMessageBase.NullableGetHashCode(this.repeatBehavior);
+			int hash = 17;
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.key);
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.endTime);
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.startTime);
+			return hash * 23 + RxNetMessageBase.NullableGetHashCode(this.repeatBehavior);
 		}
 	}
 }

@@ -66,9 +66,9 @@ namespace Messages.currency
         }
         public override int GetHashCode()
         {
-            int num = 17;
-            num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.fusionRecipeID);
-            return num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.operationCount);
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.fusionRecipeID);
+            return hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.operationCount);
         }
     }
 }

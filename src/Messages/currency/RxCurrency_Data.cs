@@ -53,8 +53,8 @@ namespace Messages.currency
 		}
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num * 23 + RxNetMessageBase.NullableGetHashCode(this.currencyPairs);
+			int hash = 17;
+			return hash * 23 + RxNetMessageBase.NullableGetHashCode(this.currencyPairs);
 		}
 	}
 }

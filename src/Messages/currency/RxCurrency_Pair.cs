@@ -55,9 +55,9 @@ namespace Messages.currency
 		}
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + RxNetMessageBase.NullableGetHashCode(this.currencyKey);
-			return num * 23 + RxNetMessageBase.NullableGetHashCode(this.currencyAmount);
+			int hash = 17;
+			hash = hash * 23 + RxNetMessageBase.NullableGetHashCode(this.currencyKey);
+			return hash * 23 + RxNetMessageBase.NullableGetHashCode(this.currencyAmount);
 		}
 	}
 }

@@ -62,8 +62,8 @@ namespace Messages.currency
         public override int GetHashCode()
         {
             // Reuses the base hash so it agrees with the base-only Equals.
-            int num = base.GetHashCode();
-            return num;
+            int hash = base.GetHashCode();
+            return hash;
         }
     }
 }

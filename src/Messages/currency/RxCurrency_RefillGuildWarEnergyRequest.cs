@@ -60,8 +60,8 @@ namespace Messages.currency
 		}
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 }

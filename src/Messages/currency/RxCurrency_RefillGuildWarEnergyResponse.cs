@@ -60,8 +60,8 @@ namespace Messages.currency
 		}
 		public override int GetHashCode()
 		{
-			int num = base.GetHashCode();
-			return num;
+			int hash = base.GetHashCode();
+			return hash;
 		}
 	}
 }

@@ -52,8 +52,8 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            return a;
+            int hash = base.GetHashCode();
+            return hash;
         }
 
     }

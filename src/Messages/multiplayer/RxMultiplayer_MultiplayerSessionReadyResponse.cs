@@ -57,9 +57,9 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = base.GetHashCode();
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(state);
-            return a;
+            int hash = base.GetHashCode();
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(state);
+            return hash;
         }
 
     }

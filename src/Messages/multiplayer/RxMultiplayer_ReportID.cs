@@ -55,10 +55,10 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reporter);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(id);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reporter);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(id);
+            return hash;
         }
 
     }

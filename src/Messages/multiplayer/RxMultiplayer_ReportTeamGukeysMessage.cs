@@ -64,11 +64,11 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(heroGukeys);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(indices);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reportID);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(heroGukeys);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(indices);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reportID);
+            return hash;
         }
 
     }

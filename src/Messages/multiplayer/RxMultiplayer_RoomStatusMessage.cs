@@ -48,8 +48,8 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = 17;
-            return a;
+            int hash = 17;
+            return hash;
         }
 
     }

@@ -64,11 +64,11 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gameType);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(missionXML);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(metaData);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gameType);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(missionXML);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(metaData);
+            return hash;
         }
 
     }

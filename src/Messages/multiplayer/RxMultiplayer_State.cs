@@ -84,15 +84,15 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderGukey);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(missionXML);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(metaData);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(readyPlayers);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reportID);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gameStartTime);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(leaderGukey);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(missionXML);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(metaData);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(teams);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(readyPlayers);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(reportID);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(gameStartTime);
+            return hash;
         }
 
     }

@@ -64,11 +64,11 @@ namespace Messages.multiplayer
 
         public override int GetHashCode()
         {
-            int a = 17;
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(ownerGukey);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(heroes);
-            a = a * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(indices);
-            return a;
+            int hash = 17;
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(ownerGukey);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(heroes);
+            hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(indices);
+            return hash;
         }
 
     }

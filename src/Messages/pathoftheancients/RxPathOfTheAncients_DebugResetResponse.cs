@@ -55,8 +55,8 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = base.GetHashCode();
-			return num;
+			int hash = base.GetHashCode();
+			return hash;
 		}
 	}
 }

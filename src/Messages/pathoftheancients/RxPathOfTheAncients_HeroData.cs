@@ -67,10 +67,10 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.heroID);
-			num = num * 23 + NullableGetHashCode(this.healthFraction);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.heroID);
+			hash = hash * 23 + NullableGetHashCode(this.healthFraction);
+			return hash;
 		}
 	}
 }

@@ -51,8 +51,8 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 }

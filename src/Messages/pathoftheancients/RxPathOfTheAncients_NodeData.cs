@@ -77,11 +77,11 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.nodeID);
-			num = num * 23 + NullableGetHashCode(this.complete);
-			num = num * 23 + NullableGetHashCode(this.heroData);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.nodeID);
+			hash = hash * 23 + NullableGetHashCode(this.complete);
+			hash = hash * 23 + NullableGetHashCode(this.heroData);
+			return hash;
 		}
 	}
 }

@@ -116,13 +116,13 @@ namespace Messages.pathoftheancients
 		/// </summary>
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.currentPathID);
-			num = num * 23 + NullableGetHashCode(this.currentPhaseID);
-			num = num * 23 + NullableGetHashCode(this.currentPhaseType);
-			num = num * 23 + NullableGetHashCode(this.nodeData);
-			num = num * 23 + NullableGetHashCode(this.currentRank);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.currentPathID);
+			hash = hash * 23 + NullableGetHashCode(this.currentPhaseID);
+			hash = hash * 23 + NullableGetHashCode(this.currentPhaseType);
+			hash = hash * 23 + NullableGetHashCode(this.nodeData);
+			hash = hash * 23 + NullableGetHashCode(this.currentRank);
+			return hash;
 		}
 	}
 
@@ -194,9 +194,9 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = base.GetHashCode();
-			num = num * 23 + NullableGetHashCode(this.playerData);
-			return num;
+			int hash = base.GetHashCode();
+			hash = hash * 23 + NullableGetHashCode(this.playerData);
+			return hash;
 		}
 	}
 
@@ -255,8 +255,8 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 
@@ -314,8 +314,8 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = base.GetHashCode();
-			return num;
+			int hash = base.GetHashCode();
+			return hash;
 		}
 	}
 
@@ -376,9 +376,9 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.rewards);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.rewards);
+			return hash;
 		}
 	}
 
@@ -431,8 +431,8 @@ namespace Messages.pathoftheancients
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 }

@@ -52,8 +52,8 @@ namespace Messages.performance
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 
@@ -106,8 +106,8 @@ namespace Messages.performance
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 
@@ -186,10 +186,10 @@ namespace Messages.performance
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.pingAverage);
-			num = num * 23 + NullableGetHashCode(this.clientRegion);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.pingAverage);
+			hash = hash * 23 + NullableGetHashCode(this.clientRegion);
+			return hash;
 		}
 	}
 }

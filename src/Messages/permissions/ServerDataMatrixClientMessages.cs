@@ -69,10 +69,10 @@ namespace Messages.permissions
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.qaPermissions);
-			num = num * 23 + NullableGetHashCode(this.developerPermissions);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.qaPermissions);
+			hash = hash * 23 + NullableGetHashCode(this.developerPermissions);
+			return hash;
 		}
 	}
 
@@ -137,9 +137,9 @@ namespace Messages.permissions
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.permissions);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.permissions);
+			return hash;
 		}
 	}
 }

@@ -62,9 +62,9 @@ namespace Messages.platform
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.regionId);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.regionId);
+			return hash;
 		}
 	}
 }

@@ -54,8 +54,8 @@ namespace Messages.platform
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 }

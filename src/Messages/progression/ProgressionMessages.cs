@@ -64,8 +64,8 @@ namespace Messages.progression
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			return num;
+			int hash = 17;
+			return hash;
 		}
 	}
 
@@ -139,10 +139,10 @@ namespace Messages.progression
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.server);
-			num = num * 23 + NullableGetHashCode(this.port);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.server);
+			hash = hash * 23 + NullableGetHashCode(this.port);
+			return hash;
 		}
 	}
 
@@ -207,9 +207,9 @@ namespace Messages.progression
 
 		public override int GetHashCode()
 		{
-			int num = 17;
-			num = num * 23 + NullableGetHashCode(this.tutorialName);
-			return num;
+			int hash = 17;
+			hash = hash * 23 + NullableGetHashCode(this.tutorialName);
+			return hash;
 		}
 	}
 }

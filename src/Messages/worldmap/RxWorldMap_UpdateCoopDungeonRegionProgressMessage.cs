@@ -88,12 +88,12 @@ namespace Messages.worldmap {
 		public override int GetHashCode() {
 			// Mixes fields in the same order Equals compares them. The multiply-add wraps on
 			// overflow under default unchecked arithmetic.
-			int num = 17;
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.coopRegionKey);
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.floorsAttempted);
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.floorsDefeated);
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.participants);
-			return num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.leader);
+			int hash = 17;
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.coopRegionKey);
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.floorsAttempted);
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.floorsDefeated);
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.participants);
+			return hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.leader);
 		}
 	}
 }

@@ -53,9 +53,9 @@ namespace Messages.worldmap {
 			return result;
 		}
 		public override int GetHashCode() {
-			int num = 17;
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.heroRegionKey);
-			return num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.currentNodeIndex);
+			int hash = 17;
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.heroRegionKey);
+			return hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.currentNodeIndex);
 		}
 	}
 }

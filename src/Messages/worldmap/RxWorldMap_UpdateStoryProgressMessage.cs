@@ -68,10 +68,10 @@ namespace Messages.worldmap {
 			return result;
 		}
 		public override int GetHashCode() {
-			int num = 17;
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.storyKey);
-			num = num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.storyRegion);
-			return num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.completedDifficulty);
+			int hash = 17;
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.storyKey);
+			hash = hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.storyRegion);
+			return hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.completedDifficulty);
 		}
 	}
 }

@@ -43,8 +43,8 @@ namespace Messages.worldmap {
 			return !flag;
 		}
 		public override int GetHashCode() {
-			int num = 17;
-			return num * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.progress);
+			int hash = 17;
+			return hash * 23 + Engine.Network.RxNetMessageBase.NullableGetHashCode(this.progress);
 		}
 	}
 }
