@@ -56,8 +56,7 @@ namespace Messages.worldmap {
 			return "{ coopRegionKey = " + Engine.Network.RxNetMessageBase.NullableToString(this.coopRegionKey) + "; floorsAttempted = " + Engine.Network.RxNetMessageBase.NullableToString(this.floorsAttempted) + "; floorsDefeated = " + Engine.Network.RxNetMessageBase.NullableToString(this.floorsDefeated) + "; participants = " + Engine.Network.RxNetMessageBase.NullableToString<RxGukey>(this.participants) + "; leader = " + Engine.Network.RxNetMessageBase.NullableToString(this.leader) + "; }";
 		}
 		public override bool Equals(object obj) {
-			bool flag = obj is RxWorldMap_UpdateCoopDungeonRegionProgressMessage;
-			return flag && this.Equals((RxWorldMap_UpdateCoopDungeonRegionProgressMessage)obj);
+			return obj is RxWorldMap_UpdateCoopDungeonRegionProgressMessage && this.Equals((RxWorldMap_UpdateCoopDungeonRegionProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateCoopDungeonRegionProgressMessage other) {
 			bool flag = !object.Equals(this.coopRegionKey, other.coopRegionKey);

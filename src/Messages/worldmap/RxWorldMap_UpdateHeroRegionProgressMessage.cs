@@ -38,8 +38,7 @@ namespace Messages.worldmap {
 			return "{ heroRegionKey = " + Engine.Network.RxNetMessageBase.NullableToString(this.heroRegionKey) + "; currentNodeIndex = " + Engine.Network.RxNetMessageBase.NullableToString(this.currentNodeIndex) + "; }";
 		}
 		public override bool Equals(object obj) {
-			bool flag = obj is RxWorldMap_UpdateHeroRegionProgressMessage;
-			return flag && this.Equals((RxWorldMap_UpdateHeroRegionProgressMessage)obj);
+			return obj is RxWorldMap_UpdateHeroRegionProgressMessage && this.Equals((RxWorldMap_UpdateHeroRegionProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateHeroRegionProgressMessage other) {
 			bool flag = !object.Equals(this.heroRegionKey, other.heroRegionKey);

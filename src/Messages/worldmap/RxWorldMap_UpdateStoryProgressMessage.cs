@@ -48,8 +48,7 @@ namespace Messages.worldmap {
 			return "{ storyKey = " + Engine.Network.RxNetMessageBase.NullableToString(this.storyKey) + "; storyRegion = " + Engine.Network.RxNetMessageBase.NullableToString(this.storyRegion) + "; completedDifficulty = " + Engine.Network.RxNetMessageBase.NullableToString(this.completedDifficulty) + "; }";
 		}
 		public override bool Equals(object obj) {
-			bool flag = obj is RxWorldMap_UpdateStoryProgressMessage;
-			return flag && this.Equals((RxWorldMap_UpdateStoryProgressMessage)obj);
+			return obj is RxWorldMap_UpdateStoryProgressMessage && this.Equals((RxWorldMap_UpdateStoryProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateStoryProgressMessage other) {
 			bool flag = !object.Equals(this.storyKey, other.storyKey);

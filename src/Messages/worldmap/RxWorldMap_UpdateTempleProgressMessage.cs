@@ -35,12 +35,10 @@ namespace Messages.worldmap {
 			return "{ progress = " + Engine.Network.RxNetMessageBase.NullableToString(this.progress) + "; }";
 		}
 		public override bool Equals(object obj) {
-			bool flag = obj is RxWorldMap_UpdateTempleProgressMessage;
-			return flag && this.Equals((RxWorldMap_UpdateTempleProgressMessage)obj);
+			return obj is RxWorldMap_UpdateTempleProgressMessage && this.Equals((RxWorldMap_UpdateTempleProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateTempleProgressMessage other) {
-			bool flag = !object.Equals(this.progress, other.progress);
-			return !flag;
+			return object.Equals(this.progress, other.progress);
 		}
 		public override int GetHashCode() {
 			int hash = 17;

@@ -33,12 +33,10 @@ namespace Messages.worldmap {
 			return "{ map = " + Engine.Network.RxNetMessageBase.NullableToString(this.map) + "; }";
 		}
 		public override bool Equals(object obj) {
-			bool flag = obj is RxWorldMap_UpdateWorldMessage;
-			return flag && this.Equals((RxWorldMap_UpdateWorldMessage)obj);
+			return obj is RxWorldMap_UpdateWorldMessage && this.Equals((RxWorldMap_UpdateWorldMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateWorldMessage other) {
-			bool flag = !object.Equals(this.map, other.map);
-			return !flag;
+			return object.Equals(this.map, other.map);
 		}
 		public override int GetHashCode() {
 			int hash = 17;
