@@ -59,25 +59,25 @@ namespace Messages.worldmap {
 			return obj is RxWorldMap_UpdateCoopDungeonRegionProgressMessage && this.Equals((RxWorldMap_UpdateCoopDungeonRegionProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateCoopDungeonRegionProgressMessage other) {
-			bool flag = !object.Equals(this.coopRegionKey, other.coopRegionKey);
+			bool differs = !object.Equals(this.coopRegionKey, other.coopRegionKey);
 			bool result;
-			if (flag) {
+			if (differs) {
 				result = false;
 			} else {
-				flag = !object.Equals(this.floorsAttempted, other.floorsAttempted);
-				if (flag) {
+				differs = !object.Equals(this.floorsAttempted, other.floorsAttempted);
+				if (differs) {
 					result = false;
 				} else {
-					flag = !object.Equals(this.floorsDefeated, other.floorsDefeated);
-					if (flag) {
+					differs = !object.Equals(this.floorsDefeated, other.floorsDefeated);
+					if (differs) {
 						result = false;
 					} else {
-						flag = !Engine.Network.RxNetMessageBase.Equals(this.participants, other.participants);
-						if (flag) {
+						differs = !Engine.Network.RxNetMessageBase.Equals(this.participants, other.participants);
+						if (differs) {
 							result = false;
 						} else {
-							flag = !object.Equals(this.leader, other.leader);
-							result = !flag;
+							differs = !object.Equals(this.leader, other.leader);
+							result = !differs;
 						}
 					}
 				}

@@ -41,13 +41,13 @@ namespace Messages.worldmap {
 			return obj is RxWorldMap_UpdateHeroRegionProgressMessage && this.Equals((RxWorldMap_UpdateHeroRegionProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateHeroRegionProgressMessage other) {
-			bool flag = !object.Equals(this.heroRegionKey, other.heroRegionKey);
+			bool differs = !object.Equals(this.heroRegionKey, other.heroRegionKey);
 			bool result;
-			if (flag) {
+			if (differs) {
 				result = false;
 			} else {
-				flag = !object.Equals(this.currentNodeIndex, other.currentNodeIndex);
-				result = !flag;
+				differs = !object.Equals(this.currentNodeIndex, other.currentNodeIndex);
+				result = !differs;
 			}
 			return result;
 		}

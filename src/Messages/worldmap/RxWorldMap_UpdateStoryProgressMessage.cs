@@ -51,17 +51,17 @@ namespace Messages.worldmap {
 			return obj is RxWorldMap_UpdateStoryProgressMessage && this.Equals((RxWorldMap_UpdateStoryProgressMessage)obj);
 		}
 		public bool Equals(RxWorldMap_UpdateStoryProgressMessage other) {
-			bool flag = !object.Equals(this.storyKey, other.storyKey);
+			bool differs = !object.Equals(this.storyKey, other.storyKey);
 			bool result;
-			if (flag) {
+			if (differs) {
 				result = false;
 			} else {
-				flag = !object.Equals(this.storyRegion, other.storyRegion);
-				if (flag) {
+				differs = !object.Equals(this.storyRegion, other.storyRegion);
+				if (differs) {
 					result = false;
 				} else {
-					flag = !object.Equals(this.completedDifficulty, other.completedDifficulty);
-					result = !flag;
+					differs = !object.Equals(this.completedDifficulty, other.completedDifficulty);
+					result = !differs;
 				}
 			}
 			return result;
