@@ -40,17 +40,17 @@ namespace Engine.Network
         protected static T[] ToArray<T>(JsonArray jsonArray)
         {
             int count = jsonArray.Count;
-            T[] localArray = new T[count];
+            T[] result = new T[count];
             for (int i = 0; i < count; i++)
             {
                 try
                 {
-                    object obj2 = jsonArray[i];
-                    if (obj2 != null)
+                    object element = jsonArray[i];
+                    if (element != null)
                     {
-                        obj2 = Convert.ChangeType(obj2, typeof(T));
+                        element = Convert.ChangeType(element, typeof(T));
                     }
-                    localArray[i] = (T)obj2;
+                    result[i] = (T)element;
                 }
                 catch
                 {
@@ -60,7 +60,7 @@ namespace Engine.Network
                     throw;
                 }
             }
-            return localArray;
+            return result;
         }
 
         protected static object ReadObject(JsonReader reader, IEqualityComparer<string> comparer)

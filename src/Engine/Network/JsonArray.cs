@@ -415,9 +415,9 @@ namespace Engine.Network
         public void WriteTo(JsonWriter writer)
         {
             writer.WriteArrayStart();
-            foreach (object obj2 in this)
+            foreach (object element in this)
             {
-                WriteObject(writer, obj2);
+                WriteObject(writer, element);
             }
             writer.WriteArrayEnd();
         }

@@ -584,10 +584,10 @@ namespace Engine.Network
                 jsonAttribute = value as JsonObject;
                 if (jsonAttribute == null)
                 {
-                    var temp = value as string;
-                    if (temp != null)
+                    var json = value as string;
+                    if (json != null)
                     {
-                        jsonAttribute = new JsonObject(temp);
+                        jsonAttribute = new JsonObject(json);
                     }
                 }
             }
