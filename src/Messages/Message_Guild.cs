@@ -244,7 +244,7 @@ namespace Messages
             {
                 return base.GetBinarySize(__referenceDate);
             }
-            public override UInt16 Id {get{return 30484;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -315,7 +315,7 @@ namespace Messages
                 // rewards block of 20 bytes gives 28 bytes in total.
                 return rewards.GetBinarySize(__referenceDate) + 8;
             }
-            public override UInt16 Id {get{return 30617;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -401,7 +401,7 @@ namespace Messages
                 // Size depends entirely on the array contents, with no fixed header here.
                 return GetSize_object_array(changes, __referenceDate);
             }
-            public override UInt16 Id {get{return 16934;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -465,7 +465,7 @@ namespace Messages
                 // field means updating all three methods together.
                 return base.GetBinarySize(__referenceDate) + GetSize_object_array(changesAllowed, __referenceDate);
             }
-            public override UInt16 Id {get{return 10405;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -542,7 +542,7 @@ namespace Messages
                 // example, an array that encodes to 30 bytes gives 31.
                 return GetSize_String_array(playerIDs) + 1;
             }
-            public override UInt16 Id {get{return 14886;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -613,7 +613,7 @@ namespace Messages
             {
                 return base.GetBinarySize(__referenceDate) + GetSize_String_array(playerIDsAffected);
             }
-            public override UInt16 Id {get{return 6752;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -682,7 +682,7 @@ namespace Messages
                 // No other field, so the size is exactly the string array size.
                 return GetSize_String_array(playerIDs);
             }
-            public override UInt16 Id {get{return 22320;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -744,7 +744,7 @@ namespace Messages
                 // Base size plus the array, matching the two writes in ToBinary.
                 return base.GetBinarySize(__referenceDate) + GetSize_String_array(playerIDsRemoved);
             }
-            public override UInt16 Id {get{return 41270;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -814,7 +814,7 @@ namespace Messages
             {
                 return GetSize_String(announcement);
             }
-            public override UInt16 Id {get{return 15905;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -874,7 +874,7 @@ namespace Messages
             {
                 return base.GetBinarySize(__referenceDate);
             }
-            public override UInt16 Id {get{return 60568;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -938,7 +938,7 @@ namespace Messages
             {
                 return GetSize_String(emblemID);
             }
-            public override UInt16 Id {get{return 35557;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -998,7 +998,7 @@ namespace Messages
             {
                 return base.GetBinarySize(__referenceDate);
             }
-            public override UInt16 Id {get{return 27760;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {
@@ -1060,7 +1060,7 @@ namespace Messages
             {
                 return GetSize_String(motto);
             }
-            public override UInt16 Id {get{return 48253;}}
+            public override UInt16 Id {get{return messageId;}}
 
             public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
             {

@@ -181,7 +181,7 @@ namespace Messages
 			{
 				return GetSize_String(storeOfferID);
 			}
-			public override ushort Id { get { return 12782; } }
+			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)
 			{
 				Write_String(__data, storeOfferID);
@@ -227,7 +227,7 @@ namespace Messages
 			{
 				return base.GetBinarySize(__referenceDate);
 			}
-			public override ushort Id { get { return 3914; } }
+			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)
 			{
 				base.ToBinary(__data, __referenceDate);
@@ -447,7 +447,7 @@ namespace Messages
 			{
 				return 0;
 			}
-			public override ushort Id { get { return 60534; } }
+			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)
 			{
 			}
@@ -490,7 +490,7 @@ namespace Messages
 			{
 				return base.GetBinarySize(__referenceDate);
 			}
-			public override ushort Id { get { return 39170; } }
+			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)
 			{
 				base.ToBinary(__data, __referenceDate);
@@ -538,7 +538,7 @@ namespace Messages
 			{
 				return GetSize_String(itemDefinitionsString);
 			}
-			public override ushort Id { get { return 2534; } }
+			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)
 			{
 				Write_String(__data, itemDefinitionsString);
@@ -659,7 +659,7 @@ namespace Messages
 				return base.GetBinarySize(__referenceDate) +
 					   4;
 			}
-			public override ushort Id { get { return 17433; } }
+			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)
 			{
 				// Base fields must be written before purchaseCount because FromBinary reads the

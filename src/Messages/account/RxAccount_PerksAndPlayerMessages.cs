@@ -60,7 +60,7 @@ namespace Messages.account
 		/// deconstructs the packet byte data. The ID is a constant identifier of the type
 		/// of message.
 		/// </remarks>
-		public override ushort Id { get { return 58474; } }
+		public override ushort Id { get { return messageId; } }
 		
 		/// <summary>
 		/// Writes the complete byte content of the network message to a binary writer.
@@ -195,7 +195,7 @@ namespace Messages.account
 		/// deconstructs the packet byte data. The ID is a constant identifier of the type
 		/// of message.
 		/// </remarks>
-		public override ushort Id { get { return 10397; } }
+		public override ushort Id { get { return messageId; } }
 		
 		/// <summary>
 		/// Writes the complete byte content of the network message to a binary writer.
@@ -353,7 +353,7 @@ namespace Messages.account
 		/// deconstructs the packet byte data. The ID is a constant identifier of the type
 		/// of message.
 		/// </remarks>
-		public override ushort Id { get { return 171; } }
+		public override ushort Id { get { return messageId; } }
 		
 		/// <summary>
 		/// Writes the complete byte content of the network message to a binary writer.
@@ -502,7 +502,7 @@ namespace Messages.account
 		/// deconstructs the packet byte data. The ID is a constant identifier of the type
 		/// of message.
 		/// </remarks>
-		public override ushort Id { get { return 33766; } }
+		public override ushort Id { get { return messageId; } }
 		
 		/// <summary>
 		/// Writes the complete byte content of the network message to a binary writer.

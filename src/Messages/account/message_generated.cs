@@ -113,7 +113,7 @@ namespace Messages.account
 			// The base size must be included because ToBinary writes the base fields before email.
 			return base.GetBinarySize(__referenceDate) + RxNetMessageBase.GetSize_String(this.email);
 		}
-		public override ushort Id { get { return 30511; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			// The base fields must be written before this class's own fields, and FromBinary must
@@ -170,7 +170,7 @@ namespace Messages.account
 		{
 			return RxNetMessageBase.GetSize_String(this.email) + RxNetMessageBase.GetSize_String(this.locale);
 		}
-		public override ushort Id { get { return 50234; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			// The wire order is locale then email, the reverse of the declaration order;
@@ -228,7 +228,7 @@ namespace Messages.account
 			// every written field is counted.
 			return base.GetBinarySize(__referenceDate) + RxNetMessageBase.GetSize_String(this.email) + RxNetMessageBase.GetSize_String(this.errorCode);
 		}
-		public override ushort Id { get { return 50990; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			base.ToBinary(__data, __referenceDate);
@@ -289,7 +289,7 @@ namespace Messages.account
 			// Always 0, since ToBinary writes nothing.
 			return RxAccount_ResetAccountRequest.binarySize;
 		}
-		public override ushort Id { get { return 60975; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 		}
@@ -339,7 +339,7 @@ namespace Messages.account
 		{
 			return RxAccount_ResetAccountResponse.binarySize;
 		}
-		public override ushort Id { get { return 1380; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 		}
@@ -383,7 +383,7 @@ namespace Messages.account
 		{
 			return RxNetMessageBase.GetSize_String(this.emblemID);
 		}
-		public override ushort Id { get { return 44082; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			RxNetMessageBase.Write_String(__data, this.emblemID);
@@ -431,7 +431,7 @@ namespace Messages.account
 		{
 			return base.GetBinarySize(__referenceDate) + RxNetMessageBase.GetSize_String(this.emblemID);
 		}
-		public override ushort Id { get { return 50126; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			base.ToBinary(__data, __referenceDate);
@@ -482,7 +482,7 @@ namespace Messages.account
 		{
 			return RxAccount_SetFirstLoadCompleteDateMessage.binarySize;
 		}
-		public override ushort Id { get { return 29059; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 		}
@@ -531,7 +531,7 @@ namespace Messages.account
 		{
 			return RxNetMessageBase.GetSize_String(this.heroID);
 		}
-		public override ushort Id { get { return 39994; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			RxNetMessageBase.Write_String(__data, this.heroID);
@@ -579,7 +579,7 @@ namespace Messages.account
 		{
 			return base.GetBinarySize(__referenceDate);
 		}
-		public override ushort Id { get { return 50376; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			base.ToBinary(__data, __referenceDate);
@@ -627,7 +627,7 @@ namespace Messages.account
 		{
 			return RxNetMessageBase.GetSize_String(this.newAccountName);
 		}
-		public override ushort Id { get { return 12729; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			RxNetMessageBase.Write_String(__data, this.newAccountName);
@@ -675,7 +675,7 @@ namespace Messages.account
 		{
 			return base.GetBinarySize(__referenceDate) + RxNetMessageBase.GetSize_String(this.accountName);
 		}
-		public override ushort Id { get { return 7259; } }
+		public override ushort Id { get { return messageId; } }
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
 		{
 			base.ToBinary(__data, __referenceDate);

@@ -26,7 +26,7 @@ namespace Messages.battleship
             return GetSize_String(blueprintId);
         }
 
-        public override ushort Id { get { return 62382; } }
+        public override ushort Id { get { return messageId; } }
 
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
         {
@@ -93,7 +93,7 @@ namespace Messages.battleship
             return base.GetBinarySize(__referenceDate);
         }
 
-        public override ushort Id { get { return 36845; } }
+        public override ushort Id { get { return messageId; } }
 
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
         {
@@ -222,7 +222,7 @@ namespace Messages.battleship
             return binarySize;
         }
 
-        public override ushort Id { get { return 12574; } }
+        public override ushort Id { get { return messageId; } }
 
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
         {

@@ -46,7 +46,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 20955;
+				return messageId;
 			}
 		}
 

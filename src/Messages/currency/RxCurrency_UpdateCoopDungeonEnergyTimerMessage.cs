@@ -46,7 +46,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 51892;
+				return messageId;
 			}
 		}
 

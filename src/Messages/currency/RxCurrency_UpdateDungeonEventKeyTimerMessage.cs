@@ -46,7 +46,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 31323;
+				return messageId;
 			}
 		}
 

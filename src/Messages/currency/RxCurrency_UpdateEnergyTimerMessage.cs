@@ -45,7 +45,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 34038;
+				return messageId;
 			}
 		}
 

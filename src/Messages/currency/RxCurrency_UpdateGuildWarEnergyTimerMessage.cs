@@ -46,7 +46,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 7912;
+				return messageId;
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 23048;
+				return messageId;
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 14937;
+				return messageId;
 			}
 		}
 

@@ -51,7 +51,7 @@ namespace Messages.currency
 		{
 			get
 			{
-				return 44121;
+				return messageId;
 			}
 		}
 

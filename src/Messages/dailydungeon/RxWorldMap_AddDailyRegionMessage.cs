@@ -46,7 +46,7 @@ namespace Messages.dailydungeon
 		{
 			get
 			{
-				return 23490;
+				return messageId;
 			}
 		}
 

@@ -47,7 +47,7 @@ namespace Messages.dailydungeon
 		{
 			get
 			{
-				return 33348;
+				return messageId;
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace Messages.dailydungeon
 		{
 			get
 			{
-				return 21992;
+				return messageId;
 			}
 		}
 

@@ -43,7 +43,7 @@ namespace Messages.dailydungeon
 		{
 			get
 			{
-				return 24152;
+				return messageId;
 			}
 		}
 

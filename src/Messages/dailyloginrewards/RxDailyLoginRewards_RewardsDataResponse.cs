@@ -43,7 +43,7 @@ namespace Messages.dailyloginrewards
 
         public override ushort Id {
             get {
-                return 55308;
+                return messageId;
             }
         }
 

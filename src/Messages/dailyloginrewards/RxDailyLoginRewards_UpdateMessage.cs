@@ -54,7 +54,7 @@ namespace Messages.dailyloginrewards
 
         public override ushort Id {
             get {
-                return 50813;
+                return messageId;
             }
         }
 

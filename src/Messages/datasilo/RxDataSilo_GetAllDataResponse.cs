@@ -42,7 +42,7 @@ namespace Messages.datasilo
 
         public override ushort Id {
             get {
-                return 29835;
+                return messageId;
             }
         }
 

@@ -45,7 +45,7 @@ namespace Messages.datasilo
 
         public override ushort Id {
             get {
-                return 31566;
+                return messageId;
             }
         }
 

@@ -43,7 +43,7 @@ namespace Messages.datasilo
 
         public override ushort Id {
             get {
-                return 17141;
+                return messageId;
             }
         }
 

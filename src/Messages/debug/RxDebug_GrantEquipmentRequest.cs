@@ -32,7 +32,7 @@ namespace Messages.debug
 			return GetSize_String(equipmentKey) + GetSize_String(rarity) + GetSize_String(abilityName) + 8;
 		}
 
-		public override ushort Id { get { return 62173; } }
+		public override ushort Id { get { return messageId; } }
 
 		/// <summary>
 		/// Wire order is rarity, stars, count, equipmentKey, abilityName, which is not the order

@@ -33,7 +33,7 @@ namespace Messages.debug
 			return binarySize;
 		}
 
-		public override ushort Id { get { return 59224; } }
+		public override ushort Id { get { return messageId; } }
 
 		/// <summary>
 		/// Order is stars, count, then jewelStat. FromBinary reads in the same order.

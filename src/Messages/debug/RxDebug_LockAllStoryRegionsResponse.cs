@@ -34,7 +34,7 @@ namespace Messages.debug
 			return size;
 		}
 
-		public override ushort Id { get { return 43183; } }
+		public override ushort Id { get { return messageId; } }
 
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{

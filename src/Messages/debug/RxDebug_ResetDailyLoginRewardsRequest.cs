@@ -26,7 +26,7 @@ namespace Messages.debug
 			return binarySize;
 		}
 
-		public override ushort Id { get { return 48397; } }
+		public override ushort Id { get { return messageId; } }
 
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{

@@ -37,7 +37,7 @@ public class RxDebug_SetPOTAProgressRequest : RxNetMessageBase, IEquatable<RxDeb
 			0;
 	}
 
-	public override ushort Id { get { return 3380; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

@@ -35,7 +35,7 @@ public class RxDebug_SetTimeOffsetRequest : RxNetMessageBase, IEquatable<RxDebug
 		return binarySize;
 	}
 
-	public override ushort Id { get { return 55076; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

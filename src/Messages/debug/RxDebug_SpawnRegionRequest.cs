@@ -30,7 +30,7 @@ public class RxDebug_SpawnRegionRequest : RxNetMessageBase, IEquatable<RxDebug_S
 			0;
 	}
 
-	public override ushort Id { get { return 39808; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

@@ -25,7 +25,7 @@ public class RxDebug_UnlockAllStoryRegionsRequest : RxNetMessageBase, IEquatable
 		return binarySize;
 	}
 
-	public override ushort Id { get { return 15586; } }
+	public override ushort Id { get { return messageId; } }
 
 	/// <summary>
 	/// Nothing to write; binarySize is 0 to match.

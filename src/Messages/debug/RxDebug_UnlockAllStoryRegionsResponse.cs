@@ -36,7 +36,7 @@ public class RxDebug_UnlockAllStoryRegionsResponse : RxServerResponse, IEquatabl
 			0;
 	}
 
-	public override ushort Id { get { return 40653; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

@@ -31,7 +31,7 @@ public class RxEquipment_AutoEquipSetupRequest : RxNetMessageBase, IEquatable<Rx
 		return binarySize;
 	}
 
-	public override ushort Id { get { return 28466; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

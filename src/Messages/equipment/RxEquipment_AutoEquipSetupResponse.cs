@@ -34,7 +34,7 @@ public class RxEquipment_AutoEquipSetupResponse : RxServerResponse, IEquatable<R
 			0;
 	}
 
-	public override ushort Id { get { return 17453; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

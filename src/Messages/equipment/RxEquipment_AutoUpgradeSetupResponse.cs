@@ -35,7 +35,7 @@ public class RxEquipment_AutoUpgradeSetupResponse : RxServerResponse, IEquatable
 			0;
 	}
 
-	public override ushort Id { get { return 46718; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

@@ -31,7 +31,7 @@ public class RxEquipment_BatchJewelUpdateMessage : RxNetMessageBase, IEquatable<
 			0;
 	}
 
-	public override ushort Id { get { return 7879; } }
+	public override ushort Id { get { return messageId; } }
 
 	public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 	{

@@ -217,7 +217,7 @@ namespace Messages.guildwar
 		{ 
 			get
 			{
-				return 0x1A62;
+				return messageId;
 			}
 		}
 		
@@ -358,7 +358,7 @@ namespace Messages.guildwar
 		{ 
 			get
 			{
-				return 0x581B;
+				return messageId;
 			}
 		}
 		
@@ -458,7 +458,7 @@ namespace Messages.guildwar
 		{ 
 			get
 			{
-				return 0xB548;
+				return messageId;
 			}
 		}
 		

@@ -25,7 +25,7 @@ namespace Messages.inapppurchases
         public override int GetBinarySize(DateTime __referenceDate)
         { return Engine.Network.RxNetMessageBase.GetSize_String(purchaseAttemptID) + Engine.Network.RxNetMessageBase.GetSize_String(receipt) + Engine.Network.RxNetMessageBase.GetSize_String(transactionID) + Engine.Network.RxNetMessageBase.GetSize_String(productID) + Engine.Network.RxNetMessageBase.GetSize_String(storeOfferID) + Engine.Network.RxNetMessageBase.GetSize_String(currencyCode) + Engine.Network.RxNetMessageBase.GetSize_String(platform) + 5; }
 
-        public override UInt16 Id { get { return 7580; } }
+        public override UInt16 Id { get { return messageId; } }
 
         /// <summary>
         /// The wire order is currencyCode, price, storeOfferID, context, receipt,

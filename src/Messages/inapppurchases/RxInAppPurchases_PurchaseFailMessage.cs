@@ -23,7 +23,7 @@ namespace Messages.inapppurchases
         public override int GetBinarySize(DateTime __referenceDate)
         { return Engine.Network.RxNetMessageBase.GetSize_String(purchaseAttemptID) + Engine.Network.RxNetMessageBase.GetSize_String(storeOfferID) + Engine.Network.RxNetMessageBase.GetSize_String(currencyCode) + Engine.Network.RxNetMessageBase.GetSize_String(status) + 4; }
 
-        public override UInt16 Id { get { return 51911; } }
+        public override UInt16 Id { get { return messageId; } }
 
         /// <summary>
         /// The wire order is currencyCode, status, storeOfferID, price, purchaseAttemptID.

@@ -23,7 +23,7 @@ namespace Messages.inapppurchases
         public override int GetBinarySize(DateTime __referenceDate)
         { return Engine.Network.RxNetMessageBase.GetSize_String(purchaseAttemptID) + Engine.Network.RxNetMessageBase.GetSize_String(storeOfferID) + Engine.Network.RxNetMessageBase.GetSize_String(currencyCode) + 4; }
 
-        public override UInt16 Id { get { return 60766; } }
+        public override UInt16 Id { get { return messageId; } }
 
         /// <summary>
         /// The wire order is currencyCode, price, storeOfferID, purchaseAttemptID, and FromBinary

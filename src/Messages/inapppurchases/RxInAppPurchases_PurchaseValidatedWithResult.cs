@@ -24,7 +24,7 @@ namespace Messages.inapppurchases
         public override int GetBinarySize(DateTime __referenceDate)
         { return base.GetBinarySize(__referenceDate) + Engine.Network.RxNetMessageBase.GetSize_String(transactionId) + offersUpdatedMsg.GetBinarySize(__referenceDate) + Engine.Network.RxNetMessageBase.GetSize_String(adSDKCurrencyCode) + 16; }
 
-        public override UInt16 Id { get { return 25785; } }
+        public override UInt16 Id { get { return messageId; } }
 
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
         { 

@@ -24,7 +24,7 @@ namespace Messages.inventory
         public override int GetBinarySize(DateTime __referenceDate)
         { return Engine.Network.RxNetMessageBase.GetSize_String(recipeID) + Engine.Network.RxNetMessageBase.GetSize_RxGukey_array(heroIDs); }
 
-        public override UInt16 Id { get { return 25838; } }
+        public override UInt16 Id { get { return messageId; } }
 
         /// <summary>
         /// The key list is written first and recipeID second, the reverse of the field order.

@@ -35,7 +35,7 @@ namespace Messages.mine
 			return RxWorldMap_UpdateMineDefendersRequest.GetSize_RxGukey_array(defenders) + 32;
 		}
 		
-		public override UInt16 Id { get { return 8827; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -119,7 +119,7 @@ namespace Messages.mine
 			return base.GetBinarySize(__referenceDate) + raidTask.GetBinarySize(__referenceDate);
 		}
 		
-		public override UInt16 Id { get { return 3450; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{

@@ -38,7 +38,7 @@ namespace Messages.mission
 			return RxMission_ArenaBattleResultsRequest.GetSize_String_array(arenaOppTelemetryStrings) + 33;
 		}
 		
-		public override UInt16 Id { get { return 20822; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -191,7 +191,7 @@ namespace Messages.mission
 			return base.GetBinarySize(__referenceDate) + missionInfo.GetBinarySize(__referenceDate) + 1;
 		}
 		
-		public override UInt16 Id { get { return 65384; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -274,7 +274,7 @@ namespace Messages.mission
 			return RxMission_BeginHeroEventNodeMissionRequest.GetSize_RxGukey_array(characterIDs) + 48;
 		}
 		
-		public override UInt16 Id { get { return 21949; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -355,7 +355,7 @@ namespace Messages.mission
 			return base.GetBinarySize(__referenceDate) + missionInfo.GetBinarySize(__referenceDate) + 1;
 		}
 		
-		public override UInt16 Id { get { return 62634; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -431,7 +431,7 @@ namespace Messages.mission
 			return RxMission_BeginNodeMissionRequest.GetSize_RxGukey_array(characterIDs) + 48;
 		}
 		
-		public override UInt16 Id { get { return 21129; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -508,7 +508,7 @@ namespace Messages.mission
 			return base.GetBinarySize(__referenceDate) + missionInfo.GetBinarySize(__referenceDate) + 1;
 		}
 		
-		public override UInt16 Id { get { return 56572; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -585,7 +585,7 @@ namespace Messages.mission
 			return RxMission_BeginPathOfTheAncientsBattleRequest.GetSize_String(nodeID) + RxMission_BeginPathOfTheAncientsBattleRequest.GetSize_RxGukey_array(characterIDs) + 16;
 		}
 		
-		public override UInt16 Id { get { return 47515; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -659,7 +659,7 @@ namespace Messages.mission
 			return base.GetBinarySize(__referenceDate) + missionInfo.GetBinarySize(__referenceDate) + 1;
 		}
 		
-		public override UInt16 Id { get { return 53961; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{
@@ -734,7 +734,7 @@ namespace Messages.mission
 			return RxMission_BeginQuestMissionRequest.GetSize_String(questKey) + RxMission_BeginQuestMissionRequest.GetSize_RxGukey_array(characterIDs);
 		}
 		
-		public override UInt16 Id { get { return 5098; } }
+		public override UInt16 Id { get { return messageId; } }
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
 		{

@@ -35,7 +35,7 @@ namespace Messages.progression
 			return GetSize_String(tutorialName);
 		}
 		
-		public override ushort Id { get { return 17176; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {

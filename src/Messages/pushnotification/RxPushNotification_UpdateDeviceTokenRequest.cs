@@ -34,7 +34,7 @@ namespace Messages.pushnotification
 			return GetSize_String(deviceToken) + GetSize_String(platform);
 		}
 		
-		public override ushort Id { get { return 29639; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {

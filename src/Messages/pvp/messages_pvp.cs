@@ -36,7 +36,7 @@ namespace Messages.pvp
 			return 0 + 0;
 		}
 		
-		public override ushort Id { get { return 30391; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -101,7 +101,7 @@ namespace Messages.pvp
 			return base.GetBinarySize(__referenceDate) + rewards.GetBinarySize(__referenceDate);
 		}
 		
-		public override ushort Id { get { return 17833; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -185,7 +185,7 @@ namespace Messages.pvp
 			return 4 + 0;
 		}
 		
-		public override ushort Id { get { return 7244; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -252,7 +252,7 @@ namespace Messages.pvp
 			return base.GetBinarySize(__referenceDate);
 		}
 		
-		public override ushort Id { get { return 25636; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -405,7 +405,7 @@ namespace Messages.pvp
 			return 0 + 0;
 		}
 		
-		public override ushort Id { get { return 3155; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -471,7 +471,7 @@ namespace Messages.pvp
 			return base.GetBinarySize(__referenceDate) + opponent.GetBinarySize(__referenceDate) + team.GetBinarySize(__referenceDate) + 4;
 		}
 		
-		public override ushort Id { get { return 45769; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -565,7 +565,7 @@ namespace Messages.pvp
 			return GetSize_String(playerID) + 1;
 		}
 		
-		public override ushort Id { get { return 47245; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -642,7 +642,7 @@ namespace Messages.pvp
 			return base.GetBinarySize(__referenceDate) + GetSize_String(playerID) + team.GetBinarySize(__referenceDate);
 		}
 		
-		public override ushort Id { get { return 29813; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -720,7 +720,7 @@ namespace Messages.pvp
 			return 0 + 0;
 		}
 		
-		public override ushort Id { get { return 42971; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -783,7 +783,7 @@ namespace Messages.pvp
 			return base.GetBinarySize(__referenceDate) + opponent.GetBinarySize(__referenceDate) + team.GetBinarySize(__referenceDate);
 		}
 		
-		public override ushort Id { get { return 11409; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -862,7 +862,7 @@ namespace Messages.pvp
 			return 0 + 0;
 		}
 		
-		public override ushort Id { get { return 22594; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -927,7 +927,7 @@ namespace Messages.pvp
 			return base.GetBinarySize(__referenceDate);
 		}
 		
-		public override ushort Id { get { return 29362; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {
@@ -1002,7 +1002,7 @@ namespace Messages.pvp
 			return GetSize_RxDate(timeToExpire, __referenceDate);
 		}
 		
-		public override ushort Id { get { return 43730; } }
+		public override ushort Id { get { return messageId; } }
 		
 		
 		public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate) {

@@ -120,7 +120,7 @@ namespace Messages.session
         
         public override ushort Id
         {
-            get { return 23058; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -228,7 +228,7 @@ namespace Messages.session
         
         public override ushort Id
         {
-            get { return 27266; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -298,7 +298,7 @@ namespace Messages.session
         
         public override ushort Id
         {
-            get { return 51041; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -377,7 +377,7 @@ namespace Messages.session
         
         public override ushort Id
         {
-            get { return 26424; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -472,7 +472,7 @@ namespace Messages.session
         
         public override ushort Id
         {
-            get { return 40989; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -548,7 +548,7 @@ namespace Messages.session
         
         public override ushort Id
         {
-            get { return 51106; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)

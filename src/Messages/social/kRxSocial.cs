@@ -87,7 +87,7 @@ namespace Messages.social
         
         public override ushort Id
         {
-            get { return 58381; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -156,7 +156,7 @@ namespace Messages.social
         
         public override ushort Id
         {
-            get { return 60086; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -225,7 +225,7 @@ namespace Messages.social
         
         public override ushort Id
         {
-            get { return 1892; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -300,7 +300,7 @@ namespace Messages.social
         
         public override ushort Id
         {
-            get { return 36064; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)
@@ -383,7 +383,7 @@ namespace Messages.social
         
         public override ushort Id
         {
-            get { return 54361; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)

@@ -25,7 +25,7 @@ namespace Messages.store
         
         public override ushort Id
         {
-            get { return 19586; }
+            get { return messageId; }
         }
         
         public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate)

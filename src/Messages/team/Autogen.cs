@@ -180,7 +180,7 @@ namespace Messages.team {
         }
         public override ushort Id {
             get {
-                return 28742;
+                return messageId;
             }
         }
         
@@ -667,7 +667,7 @@ namespace Messages.timeddialogs {
         }
         public override ushort Id {
             get {
-                return 35518;
+                return messageId;
             }
         }
         
@@ -729,7 +729,7 @@ namespace Messages.timeddialogs {
         }
         public override ushort Id {
             get {
-                return 14017;
+                return messageId;
             }
         }
         
@@ -799,7 +799,7 @@ namespace Messages.timeddialogs {
         }
         public override ushort Id {
             get {
-                return 48538;
+                return messageId;
             }
         }
         
@@ -861,7 +861,7 @@ namespace Messages.timeddialogs {
         }
         public override ushort Id {
             get {
-                return 9513;
+                return messageId;
             }
         }
         

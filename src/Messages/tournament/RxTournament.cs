@@ -140,7 +140,7 @@ public RxTournament_EntryRequest () {
 
 		public override ushort Id {
 			get {
-				return 7388;
+				return messageId;
 			}
 		}
 
@@ -201,7 +201,7 @@ public RxTournament_EntryResponse () {
 
 		public override ushort Id {
 			get {
-				return 50151;
+				return messageId;
 			}
 		}
 
@@ -266,7 +266,7 @@ public RxTournament_RefreshBattleActive () {
 
 		public override ushort Id {
 			get {
-				return 8448;
+				return messageId;
 			}
 		}
 
@@ -322,7 +322,7 @@ public RxTournament_ReturnSelectViewRequest () {
 
 		public override ushort Id {
 			get {
-				return 47266;
+				return messageId;
 			}
 		}
 
@@ -378,7 +378,7 @@ public RxTournament_ReturnSelectViewResponse () {
 
 		public override ushort Id {
 			get {
-				return 7609;
+				return messageId;
 			}
 		}
 
@@ -449,7 +449,7 @@ public RxTournament_StatusRequest () {
 
 		public override ushort Id {
 			get {
-				return 16508;
+				return messageId;
 			}
 		}
 
@@ -505,7 +505,7 @@ public RxTournament_StatusResponse () {
 
 		public override ushort Id {
 			get {
-				return 16200;
+				return messageId;
 			}
 		}
 
@@ -657,7 +657,7 @@ public RxTournamentCompleted () {
 
 		public override ushort Id {
 			get {
-				return 59061;
+				return messageId;
 			}
 		}
 
@@ -755,7 +755,7 @@ public RxTournamentStatusMessage () {
 
 		public override ushort Id {
 			get {
-				return 45878;
+				return messageId;
 			}
 		}
 

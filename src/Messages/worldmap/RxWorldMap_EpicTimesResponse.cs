@@ -37,7 +37,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 39467;
+                return messageId;
             }
         }
 

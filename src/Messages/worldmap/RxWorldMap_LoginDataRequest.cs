@@ -33,7 +33,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 44506;
+                return messageId;
             }
         }
 

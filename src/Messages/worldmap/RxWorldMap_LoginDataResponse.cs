@@ -34,7 +34,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 35650;
+                return messageId;
             }
         }
 

@@ -33,7 +33,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 18917;
+                return messageId;
             }
         }
 

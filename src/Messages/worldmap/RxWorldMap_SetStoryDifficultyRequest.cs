@@ -35,7 +35,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 61885;
+                return messageId;
             }
         }
 

@@ -32,7 +32,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 65416;
+                return messageId;
             }
         }
 

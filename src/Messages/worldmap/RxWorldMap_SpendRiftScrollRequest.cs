@@ -32,7 +32,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 57178;
+                return messageId;
             }
         }
 

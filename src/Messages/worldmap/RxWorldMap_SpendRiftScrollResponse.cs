@@ -33,7 +33,7 @@ namespace Messages.worldmap
         {
             get
             {
-                return 31047;
+                return messageId;
             }
         }
 

@@ -29,7 +29,7 @@ namespace Messages.worldmap {
 		}
 		public override ushort Id {
 			get {
-				return 15966;
+				return messageId;
 			}
 		}
 		/// <summary>

@@ -21,7 +21,7 @@ namespace Messages.worldmap {
 		}
 		public override ushort Id {
 			get {
-				return 4279;
+				return messageId;
 			}
 		}
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate) {

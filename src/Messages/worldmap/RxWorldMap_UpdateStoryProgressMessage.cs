@@ -25,7 +25,7 @@ namespace Messages.worldmap {
 		}
 		public override ushort Id {
 			get {
-				return 64046;
+				return messageId;
 			}
 		}
 		/// <summary>

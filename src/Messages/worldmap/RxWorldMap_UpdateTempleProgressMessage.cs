@@ -20,7 +20,7 @@ namespace Messages.worldmap {
 		}
 		public override ushort Id {
 			get {
-				return 34741;
+				return messageId;
 			}
 		}
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate) {

@@ -19,7 +19,7 @@ namespace Messages.worldmap {
 		}
 		public override ushort Id {
 			get {
-				return 55273;
+				return messageId;
 			}
 		}
 		public override void ToBinary(System.IO.BinaryWriter __data, System.DateTime __referenceDate) {
