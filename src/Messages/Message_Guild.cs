@@ -27,7 +27,7 @@ namespace Messages
             public override bool IsFixedSize {get{return true;}}
             public override int GetBinarySize(DateTime __referenceDate)
             {
-                return 1;
+                return binarySize;
             }
             /// <summary>
             /// Must stay equal to messageId. The literal is repeated here instead of referencing
@@ -105,7 +105,7 @@ namespace Messages
             public override bool IsFixedSize {get{return true;}}
             public override int GetBinarySize(DateTime __referenceDate)
             {
-                return 4;
+                return binarySize;
             }
             /// <summary>
             /// Must stay equal to messageId 47320.

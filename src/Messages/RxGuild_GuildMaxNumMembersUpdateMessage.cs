@@ -23,7 +23,7 @@ namespace Messages
             public override bool IsFixedSize {get{return true;}}
             public override int GetBinarySize(DateTime __referenceDate)
             {
-                return 4;
+                return binarySize;
             }
             /// <summary>
             /// Must equal messageId; the literal is repeated here rather than referencing the

@@ -445,7 +445,7 @@ namespace Messages
 			public override bool IsFixedSize { get { return true; } }
 			public override int GetBinarySize(System.DateTime __referenceDate)
 			{
-				return 0;
+				return binarySize;
 			}
 			public override ushort Id { get { return messageId; } }
 			public override void ToBinary(BinaryWriter __data, System.DateTime __referenceDate)

@@ -18,7 +18,7 @@ public class RxAccount_AccountLoginDataRequest : RxNetMessageBase, IEquatable<Rx
 	/// <summary>
 	/// Empty payload: ToBinary writes nothing and FromBinary reads nothing.
 	/// </summary>
-	public override int GetBinarySize(DateTime __referenceDate) { return 0; }
+	public override int GetBinarySize(DateTime __referenceDate) { return binarySize; }
 	
 	public override ushort Id { get { return messageId; } }
 

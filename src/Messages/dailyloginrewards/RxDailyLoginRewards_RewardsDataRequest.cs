@@ -26,7 +26,7 @@ namespace Messages.dailyloginrewards
 
         public override int GetBinarySize(DateTime __referenceDate)
         {
-        	  return 0;
+        	  return binarySize;
         }
 
         public override ushort Id {

@@ -23,7 +23,7 @@ namespace Messages.datasilo
 
         public override int GetBinarySize(DateTime __referenceDate)
         {
-        	  return 0;
+        	  return binarySize;
         }
 
         public override ushort Id {

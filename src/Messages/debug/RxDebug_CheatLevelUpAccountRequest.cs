@@ -32,7 +32,7 @@ namespace Messages.debug
 		
 		public override int GetBinarySize(DateTime __referenceDate)
 		{
-			return 4;
+			return binarySize;
 		}
 		
 		public override ushort Id

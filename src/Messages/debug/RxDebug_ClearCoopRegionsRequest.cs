@@ -30,7 +30,7 @@ namespace Messages.debug
 		
 		public override int GetBinarySize(DateTime __referenceDate)
 		{
-			return 0;
+			return binarySize;
 		}
 		
 		public override ushort Id

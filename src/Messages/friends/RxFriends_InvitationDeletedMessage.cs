@@ -16,7 +16,7 @@ namespace Messages.friends
 		public override bool IsFixedSize { get { return true; } }
 		public override int GetBinarySize(DateTime __referenceDate)
 		{
-			return 0;
+			return binarySize;
 		}
 		public override ushort Id { get { return messageId; } }
 		public override void ToBinary( BinaryWriter __data, DateTime __referenceDate )

@@ -29,7 +29,7 @@ namespace Messages.item {
 		public const bool fixedSize = true;
 		public override bool IsFixedSize { get { return fixedSize; } }
 		public override int GetBinarySize(DateTime __referenceDate) {
-			return 0;
+			return binarySize;
 		}
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate) {

@@ -34,7 +34,7 @@ namespace Messages.leaderboard {
 		public const bool fixedSize = true;
 		public override bool IsFixedSize { get { return fixedSize; } }
 		public override int GetBinarySize(DateTime __referenceDate) {
-			return 0;
+			return binarySize;
 		}
 		
 		public override void ToBinary(BinaryWriter __data, DateTime __referenceDate) {

@@ -536,7 +536,7 @@ namespace Messages.mission
 
         public override int GetBinarySize(DateTime __referenceDate)
         {
-            return 0;
+            return binarySize;
         }
 
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
@@ -605,7 +605,7 @@ namespace Messages.mission
 
         public override int GetBinarySize(DateTime __referenceDate)
         {
-            return 0;
+            return binarySize;
         }
 
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)

@@ -178,7 +178,7 @@ namespace Messages.quest
         public override bool IsFixedSize { get { return fixedSize; } }
         public override int GetBinarySize(DateTime __referenceDate)
         {
-            return 1;
+            return binarySize;
         }
         public override ushort Id { get { return messageId; } }
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)

@@ -143,7 +143,7 @@ namespace Messages.raid
         public override bool IsFixedSize { get { return fixedSize; } }
         public override int GetBinarySize(DateTime __referenceDate)
         {
-            return 6;
+            return binarySize;
         }
         public override void ToBinary(BinaryWriter __data, DateTime __referenceDate)
         {

@@ -32,7 +32,7 @@ namespace Messages.systemmessage
         public override bool IsFixedSize { get { return fixedSize; } }
         public override int GetBinarySize(DateTime __referenceDate)
         {
-            return 0;
+            return binarySize;
         }
         public override UInt16 Id { get { return messageId; } }
         public override void ToBinary(BinaryWriter __data,DateTime __referenceDate)

@@ -261,7 +261,7 @@ public RxTournament_RefreshBattleActive () {
 		}
 
 		public override int GetBinarySize (System.DateTime __referenceDate) {
-			return 0;
+			return binarySize;
 		}
 
 		public override ushort Id {
@@ -317,7 +317,7 @@ public RxTournament_ReturnSelectViewRequest () {
 		}
 
 		public override int GetBinarySize (System.DateTime __referenceDate) {
-			return 0;
+			return binarySize;
 		}
 
 		public override ushort Id {
@@ -444,7 +444,7 @@ public RxTournament_StatusRequest () {
 		}
 
 		public override int GetBinarySize (System.DateTime __referenceDate) {
-			return 0;
+			return binarySize;
 		}
 
 		public override ushort Id {
