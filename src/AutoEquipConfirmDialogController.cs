@@ -150,23 +150,23 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
     /// </summary>
     public void Refresh()
     {
-        long num = 0L;
+        long unequipCost = 0L;
         foreach (KeyValuePair<RxEquipment_SlotType, RxGukey> currentEquipmentID in this._currentEquipmentIDs)
         {
             RxEquipment_SlotType key = currentEquipmentID.Key;
             RxGukey value = currentEquipmentID.Value;
             Equipment equipmentByID = ClientAccountData.LocalPlayer.getEquipmentByID(value);
             // Only Swap costs currency, since only swapped gear is unequipped; for example two
-            // swapped items costing 50 and 120 make num 170.
+            // swapped items costing 50 and 120 make unequipCost 170.
             if (this._equipmentActions[key] == AutoEquipActionChangedEvent.Action.Swap)
             {
-                num += GameDataManager.getUnequipCostForEquipment(equipmentByID.stars, equipmentByID.level, equipmentByID.IsCrown());
+                unequipCost += GameDataManager.getUnequipCostForEquipment(equipmentByID.stars, equipmentByID.level, equipmentByID.IsCrown());
             }
         }
         string iconString = GameDataManager.currencyData["soft_currency"].GetStringWithDefault("iconString");
         // A zero total uses the plain label; any cost uses the label that shows the icon and the
         // amount.
-        string text = GameDataManager.getLocalizedString((num <= 0) ? "equipment_inventory_auto_equip" : "equipment_inventory_auto_equip_with_cost", GameDataManager.getLocalizedString(iconString), num);
+        string text = GameDataManager.getLocalizedString((unequipCost <= 0) ? "equipment_inventory_auto_equip" : "equipment_inventory_auto_equip_with_cost", GameDataManager.getLocalizedString(iconString), unequipCost);
         if (this.priceText.NonNull())
         {
             this.priceText.text = text;
@@ -178,10 +178,10 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         long currency = ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency");
         // Equal currency is enough. When it is short, the second button replaces confirm and opens
         // the store instead.
-        bool flag = currency >= num;
-        this.confirmButton.NullSafeSetActive(flag);
-        this.undeadConfirmButton.NullSafeSetActive(!flag);
-        int num2 = 0;
+        bool canAfford = currency >= unequipCost;
+        this.confirmButton.NullSafeSetActive(canAfford);
+        this.undeadConfirmButton.NullSafeSetActive(!canAfford);
+        int changeCount = 0;
         foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
             if (item != 0)
@@ -192,7 +192,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                     case AutoEquipActionChangedEvent.Action.Swap:
                     case AutoEquipActionChangedEvent.Action.Delete:
                     case AutoEquipActionChangedEvent.Action.Equip:
-                        num2++;
+                        changeCount++;
                         break;
                     case AutoEquipActionChangedEvent.Action.Cancel:
                         break;
@@ -204,8 +204,8 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
             AutoEquipActionChangedEvent.Action value2 = jewelAction.Value;
             if (value2 == AutoEquipActionChangedEvent.Action.Equip)
             {
-                RxGukey key2 = jewelAction.Key;
-                JewelContextInfo jewelContextInfo = this._jewelContextMap[key2];
+                RxGukey jewelID = jewelAction.Key;
+                JewelContextInfo jewelContextInfo = this._jewelContextMap[jewelID];
                 RxEquipment_SlotType equipmentSlotType = jewelContextInfo.GetEquipmentSlotType();
                 AutoEquipActionChangedEvent.Action action = this._equipmentActions[equipmentSlotType];
                 // A jewel is sent only when its gear slot is kept as is (proposed ID equals
@@ -213,12 +213,12 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 // on gear whose slot is left at Cancel does not count and is not sent.
                 if ((this._proposedEquipmentIDs.ContainsKey(equipmentSlotType) && this._currentEquipmentIDs.ContainsKey(equipmentSlotType) && this._proposedEquipmentIDs[equipmentSlotType] == this._currentEquipmentIDs[equipmentSlotType]) || action == AutoEquipActionChangedEvent.Action.Delete || action == AutoEquipActionChangedEvent.Action.Equip || action == AutoEquipActionChangedEvent.Action.Swap)
                 {
-                    num2++;
+                    changeCount++;
                 }
             }
         }
         // Only interactable is set here; visibility was decided by the currency check above.
-        this.confirmButton.interactable = (num2 > 0);
+        this.confirmButton.interactable = (changeCount > 0);
     }
 
     /// <summary>
@@ -258,8 +258,8 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
     public void OnConfirmButtonClicked()
     {
         List<RxGukey> unequipEquipmentIds = new List<RxGukey>();
-        long num = 0L;
-        bool flag = false;
+        long unequipCost = 0L;
+        bool hasDeletion = false;
         foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
             if (item != 0)
@@ -270,25 +270,25 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 {
                     // A Swap on a slot with nothing worn has no current ID and this lookup would
                     // throw.
-                    RxGukey item2 = this._currentEquipmentIDs[item];
-                    unequipEquipmentIds.Add(item2);
-                    Equipment equipmentByID = ClientAccountData.LocalPlayer.getEquipmentByID(item2);
-                    num += GameDataManager.getUnequipCostForEquipment(equipmentByID.stars, equipmentByID.level, equipmentByID.IsCrown());
+                    RxGukey swappedEquipmentID = this._currentEquipmentIDs[item];
+                    unequipEquipmentIds.Add(swappedEquipmentID);
+                    Equipment equipmentByID = ClientAccountData.LocalPlayer.getEquipmentByID(swappedEquipmentID);
+                    unequipCost += GameDataManager.getUnequipCostForEquipment(equipmentByID.stars, equipmentByID.level, equipmentByID.IsCrown());
                 }
                 else if (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Delete)
                 {
-                    flag = true;
+                    hasDeletion = true;
                 }
             }
         }
         long currency = ClientAccountData.LocalPlayer.currency.getCurrency("soft_currency");
         // The cost is summed again here from the current actions rather than trusting the last
         // Refresh, so a stale button cannot start an unequip the player cannot pay for.
-        if (num > currency)
+        if (unequipCost > currency)
         {
-            RxLog.Log("can not afford to unequip, need " + num + " have " + currency, RxLog.ReportingMethod.LocalOnly, true, null);
+            RxLog.Log("can not afford to unequip, need " + unequipCost + " have " + currency, RxLog.ReportingMethod.LocalOnly, true, null);
         }
-        else if (!flag)
+        else if (!hasDeletion)
         {
             // Swapped items are unequipped first and equipping starts only from the unequip
             // success callback; equipping without that step would meet slots still occupied.
@@ -372,7 +372,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         {
             RxLog.Log("jewel " + jewelAction.Key.ToString() + "  " + jewelAction.Value.ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
         }
-        List<RxHero_EquipEquipmentRecord> list = new List<RxHero_EquipEquipmentRecord>();
+        List<RxHero_EquipEquipmentRecord> equipRecords = new List<RxHero_EquipEquipmentRecord>();
         RxLog.Log("equipment actions", RxLog.ReportingMethod.LocalOnly, true, null);
         foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
@@ -391,18 +391,18 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                     // The server receives the player's destroy confirmation per slot, taken from
                     // the Delete action.
                     rxHero_EquipEquipmentRecord.destroyConfirmed = (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Delete);
-                    list.Add(rxHero_EquipEquipmentRecord);
+                    equipRecords.Add(rxHero_EquipEquipmentRecord);
                 }
             }
         }
-        List<RxHero_EquipJewelRecord> list2 = new List<RxHero_EquipJewelRecord>();
-        foreach (KeyValuePair<RxGukey, AutoEquipActionChangedEvent.Action> jewelAction2 in this._jewelActions)
+        List<RxHero_EquipJewelRecord> jewelRecords = new List<RxHero_EquipJewelRecord>();
+        foreach (KeyValuePair<RxGukey, AutoEquipActionChangedEvent.Action> jewelAction in this._jewelActions)
         {
-            AutoEquipActionChangedEvent.Action value = jewelAction2.Value;
+            AutoEquipActionChangedEvent.Action value = jewelAction.Value;
             if (value == AutoEquipActionChangedEvent.Action.Equip)
             {
-                RxGukey key = jewelAction2.Key;
-                JewelContextInfo jewelContextInfo = this._jewelContextMap[key];
+                RxGukey jewelID = jewelAction.Key;
+                JewelContextInfo jewelContextInfo = this._jewelContextMap[jewelID];
                 RxEquipment_SlotType equipmentSlotType = jewelContextInfo.GetEquipmentSlotType();
                 AutoEquipActionChangedEvent.Action action = this._equipmentActions[equipmentSlotType];
                 // Same filter as in Refresh, so the confirm button is enabled exactly when this
@@ -410,19 +410,19 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 if ((this._proposedEquipmentIDs.ContainsKey(equipmentSlotType) && this._currentEquipmentIDs.ContainsKey(equipmentSlotType) && this._proposedEquipmentIDs[equipmentSlotType] == this._currentEquipmentIDs[equipmentSlotType]) || action == AutoEquipActionChangedEvent.Action.Delete || action == AutoEquipActionChangedEvent.Action.Equip || action == AutoEquipActionChangedEvent.Action.Swap)
                 {
                     RxHero_EquipJewelRecord rxHero_EquipJewelRecord = new RxHero_EquipJewelRecord();
-                    rxHero_EquipJewelRecord.jewelID = key;
+                    rxHero_EquipJewelRecord.jewelID = jewelID;
                     rxHero_EquipJewelRecord.equipmentID = jewelContextInfo.GetEquipmentID();
                     rxHero_EquipJewelRecord.slot = jewelContextInfo.GetJewelSlotIndex();
-                    list2.Add(rxHero_EquipJewelRecord);
+                    jewelRecords.Add(rxHero_EquipJewelRecord);
                 }
             }
         }
-        if (list.Count > 0 || list2.Count > 0)
+        if (equipRecords.Count > 0 || jewelRecords.Count > 0)
         {
             RxHero_EquipEquipmentMultiRequest rxHero_EquipEquipmentMultiRequest = new RxHero_EquipEquipmentMultiRequest();
             rxHero_EquipEquipmentMultiRequest.heroId = this._focusedCharacter.uniqueID;
-            rxHero_EquipEquipmentMultiRequest.equipRecords = list;
-            rxHero_EquipEquipmentMultiRequest.jewelRecords = list2;
+            rxHero_EquipEquipmentMultiRequest.equipRecords = equipRecords;
+            rxHero_EquipEquipmentMultiRequest.jewelRecords = jewelRecords;
             CommsManager.Instance.RequestServerResponse<RxHero_EquipEquipmentMultiResponse>(rxHero_EquipEquipmentMultiRequest, delegate (bool receivedResponse, RxHero_EquipEquipmentMultiResponse response)
             {
                 if (receivedResponse)
