@@ -45,9 +45,9 @@ public class AbilityUpgrade_DamagerHits : AbilityUpgrade
         }
         else
         {
-            AbilityBaseDamager_Standard abilityBaseDamager_Standard = ability.baseDamager as AbilityBaseDamager_Standard;
+            AbilityBaseDamager_Standard standardDamager = ability.baseDamager as AbilityBaseDamager_Standard;
             // Adds to the existing count, so applying the same upgrade twice adds the hits twice.
-            abilityBaseDamager_Standard.hits += this.hits;
+            standardDamager.hits += this.hits;
         }
     }
 

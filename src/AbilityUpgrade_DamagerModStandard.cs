@@ -73,21 +73,21 @@ public class AbilityUpgrade_DamagerModStandard : AbilityUpgrade
                 // substring of tags, and untagged mods are skipped.
                 if (this.tags == "" || (abilityBaseDamagerMod.tag != "" && this.tags.Contains(abilityBaseDamagerMod.tag)))
                 {
-                    AbilityBaseDamagerMod_Standard abilityBaseDamagerMod_Standard = abilityBaseDamagerMod as AbilityBaseDamagerMod_Standard;
+                    AbilityBaseDamagerMod_Standard standardMod = abilityBaseDamagerMod as AbilityBaseDamagerMod_Standard;
                     // Damage and crit are only raised on mods that already have a positive value,
                     // so an upgrade cannot switch them on.
-                    if (abilityBaseDamagerMod_Standard.damageMod > 0f)
+                    if (standardMod.damageMod > 0f)
                     {
-                        abilityBaseDamagerMod_Standard.damageMod += this.damageMod;
+                        standardMod.damageMod += this.damageMod;
                     }
-                    if (abilityBaseDamagerMod_Standard.critMod > 0f)
+                    if (standardMod.critMod > 0f)
                     {
-                        abilityBaseDamagerMod_Standard.critMod += this.critMod;
+                        standardMod.critMod += this.critMod;
                     }
                     // Armour penetration and proc are added unconditionally, even when the mod
                     // started at zero.
-                    abilityBaseDamagerMod_Standard.armorPenetration += this.armorPenetration;
-                    abilityBaseDamagerMod_Standard.proc += this.procMod;
+                    standardMod.armorPenetration += this.armorPenetration;
+                    standardMod.proc += this.procMod;
                 }
             }
         }

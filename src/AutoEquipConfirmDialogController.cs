@@ -294,10 +294,10 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
             // success callback; equipping without that step would meet slots still occupied.
             if (unequipEquipmentIds.Count > 0)
             {
-                RxHero_UnequipEquipmentMultiRequest rxHero_UnequipEquipmentMultiRequest = new RxHero_UnequipEquipmentMultiRequest();
-                rxHero_UnequipEquipmentMultiRequest.heroId = this._focusedCharacter.uniqueID;
-                rxHero_UnequipEquipmentMultiRequest.equipmentIds = unequipEquipmentIds;
-                this.SendServerUnequipEquipmentMultiRequest(rxHero_UnequipEquipmentMultiRequest);
+                RxHero_UnequipEquipmentMultiRequest request = new RxHero_UnequipEquipmentMultiRequest();
+                request.heroId = this._focusedCharacter.uniqueID;
+                request.equipmentIds = unequipEquipmentIds;
+                this.SendServerUnequipEquipmentMultiRequest(request);
             }
             else
             {
@@ -313,10 +313,10 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 dialog.onDialogConfirmed.AddListener((ScreenDialogController sdc) => {
                     if (unequipEquipmentIds.Count > 0)
                     {
-                        RxHero_UnequipEquipmentMultiRequest rxHero_UnequipEquipmentMultiRequest = new RxHero_UnequipEquipmentMultiRequest();
-                        rxHero_UnequipEquipmentMultiRequest.heroId = this._focusedCharacter.uniqueID;
-                        rxHero_UnequipEquipmentMultiRequest.equipmentIds = unequipEquipmentIds;
-                        this.SendServerUnequipEquipmentMultiRequest(rxHero_UnequipEquipmentMultiRequest);
+                        RxHero_UnequipEquipmentMultiRequest request = new RxHero_UnequipEquipmentMultiRequest();
+                        request.heroId = this._focusedCharacter.uniqueID;
+                        request.equipmentIds = unequipEquipmentIds;
+                        this.SendServerUnequipEquipmentMultiRequest(request);
                     }
                     else
                     {
@@ -385,13 +385,13 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 // slot reaching here with no proposed entry would throw on the lookup below.
                 if (this._equipmentActions[item] != AutoEquipActionChangedEvent.Action.Cancel && (!this._proposedEquipmentIDs.ContainsKey(item) || !this._currentEquipmentIDs.ContainsKey(item) || this._proposedEquipmentIDs[item] != this._currentEquipmentIDs[item]))
                 {
-                    RxHero_EquipEquipmentRecord rxHero_EquipEquipmentRecord = new RxHero_EquipEquipmentRecord();
-                    rxHero_EquipEquipmentRecord.equipmentId = this._proposedEquipmentIDs[item];
-                    rxHero_EquipEquipmentRecord.slot = item;
+                    RxHero_EquipEquipmentRecord equipRecord = new RxHero_EquipEquipmentRecord();
+                    equipRecord.equipmentId = this._proposedEquipmentIDs[item];
+                    equipRecord.slot = item;
                     // The server receives the player's destroy confirmation per slot, taken from
                     // the Delete action.
-                    rxHero_EquipEquipmentRecord.destroyConfirmed = (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Delete);
-                    equipRecords.Add(rxHero_EquipEquipmentRecord);
+                    equipRecord.destroyConfirmed = (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Delete);
+                    equipRecords.Add(equipRecord);
                 }
             }
         }
@@ -409,21 +409,21 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 // method has a jewel record to send.
                 if ((this._proposedEquipmentIDs.ContainsKey(equipmentSlotType) && this._currentEquipmentIDs.ContainsKey(equipmentSlotType) && this._proposedEquipmentIDs[equipmentSlotType] == this._currentEquipmentIDs[equipmentSlotType]) || action == AutoEquipActionChangedEvent.Action.Delete || action == AutoEquipActionChangedEvent.Action.Equip || action == AutoEquipActionChangedEvent.Action.Swap)
                 {
-                    RxHero_EquipJewelRecord rxHero_EquipJewelRecord = new RxHero_EquipJewelRecord();
-                    rxHero_EquipJewelRecord.jewelID = jewelID;
-                    rxHero_EquipJewelRecord.equipmentID = jewelContextInfo.GetEquipmentID();
-                    rxHero_EquipJewelRecord.slot = jewelContextInfo.GetJewelSlotIndex();
-                    jewelRecords.Add(rxHero_EquipJewelRecord);
+                    RxHero_EquipJewelRecord jewelRecord = new RxHero_EquipJewelRecord();
+                    jewelRecord.jewelID = jewelID;
+                    jewelRecord.equipmentID = jewelContextInfo.GetEquipmentID();
+                    jewelRecord.slot = jewelContextInfo.GetJewelSlotIndex();
+                    jewelRecords.Add(jewelRecord);
                 }
             }
         }
         if (equipRecords.Count > 0 || jewelRecords.Count > 0)
         {
-            RxHero_EquipEquipmentMultiRequest rxHero_EquipEquipmentMultiRequest = new RxHero_EquipEquipmentMultiRequest();
-            rxHero_EquipEquipmentMultiRequest.heroId = this._focusedCharacter.uniqueID;
-            rxHero_EquipEquipmentMultiRequest.equipRecords = equipRecords;
-            rxHero_EquipEquipmentMultiRequest.jewelRecords = jewelRecords;
-            CommsManager.Instance.RequestServerResponse<RxHero_EquipEquipmentMultiResponse>(rxHero_EquipEquipmentMultiRequest, delegate (bool receivedResponse, RxHero_EquipEquipmentMultiResponse response)
+            RxHero_EquipEquipmentMultiRequest request = new RxHero_EquipEquipmentMultiRequest();
+            request.heroId = this._focusedCharacter.uniqueID;
+            request.equipRecords = equipRecords;
+            request.jewelRecords = jewelRecords;
+            CommsManager.Instance.RequestServerResponse<RxHero_EquipEquipmentMultiResponse>(request, delegate (bool receivedResponse, RxHero_EquipEquipmentMultiResponse response)
             {
                 if (receivedResponse)
                 {

@@ -165,9 +165,9 @@ public class AutoEquipConfirmJewelItemCell : MonoBehaviour
 
 			default:
 			{
-				Dictionary<string, string> asd = new Dictionary<string, string>();
-				asd["action"] = _action.ToString();
-				RxLog.Error("invalid auto equip action", RxLog.ReportingMethod.LocalAndRemote, true, asd);
+				Dictionary<string, string> data = new Dictionary<string, string>();
+				data["action"] = _action.ToString();
+				RxLog.Error("invalid auto equip action", RxLog.ReportingMethod.LocalAndRemote, true, data);
 			} break;
 		}
 	}

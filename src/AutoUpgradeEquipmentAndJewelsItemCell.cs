@@ -181,9 +181,9 @@ public class AutoUpgradeEquipmentAndJewelsItemCell : MonoBehaviour
 
 			default:
 			{
-				Dictionary<string, string> asd = new Dictionary<string, string>();
-				asd["action"] = _action.ToString();
-				RxLog.Error("invalid auto equip action", RxLog.ReportingMethod.LocalAndRemote, true, asd);
+				Dictionary<string, string> data = new Dictionary<string, string>();
+				data["action"] = _action.ToString();
+				RxLog.Error("invalid auto equip action", RxLog.ReportingMethod.LocalAndRemote, true, data);
 			} break;
 		}
 	}

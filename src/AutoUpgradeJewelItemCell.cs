@@ -152,9 +152,9 @@ public class AutoUpgradeJewelItemCell : ScrollViewContentCell
 
 			default:
 			{
-				Dictionary<string, string> asd = new Dictionary<string, string>();
-				asd["action"] = _action.ToString();
-				RxLog.Error("invalid auto upgrade action", RxLog.ReportingMethod.LocalAndRemote, true, asd);
+				Dictionary<string, string> data = new Dictionary<string, string>();
+				data["action"] = _action.ToString();
+				RxLog.Error("invalid auto upgrade action", RxLog.ReportingMethod.LocalAndRemote, true, data);
 			} break;
 		}
 	}
