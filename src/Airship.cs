@@ -19,7 +19,6 @@ public class Airship : InventoryItem
 
     public static Airship fromInventoryItem(RxItem_AirshipItem item)
     {
-        Airship airship = new Airship(item);
-        return airship;
+        return new Airship(item);
     }
 }

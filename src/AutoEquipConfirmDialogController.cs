@@ -59,8 +59,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 this._equipmentActions.Add(item, AutoEquipActionChangedEvent.Action.Cancel);
             }
         }
-        AutoEquipConfirmItemCell[] array = this.proposedEquipment;
-        foreach (AutoEquipConfirmItemCell autoEquipConfirmItemCell in array)
+        foreach (AutoEquipConfirmItemCell autoEquipConfirmItemCell in this.proposedEquipment)
         {
             // Cells are keyed by their own slot; two cells with the same slot would make Add
             // throw. Each stays hidden until SetData gives it proposed gear.
@@ -201,8 +200,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         }
         foreach (KeyValuePair<RxGukey, AutoEquipActionChangedEvent.Action> jewelAction in this._jewelActions)
         {
-            AutoEquipActionChangedEvent.Action value2 = jewelAction.Value;
-            if (value2 == AutoEquipActionChangedEvent.Action.Equip)
+            if (jewelAction.Value == AutoEquipActionChangedEvent.Action.Equip)
             {
                 RxGukey jewelID = jewelAction.Key;
                 JewelContextInfo jewelContextInfo = this._jewelContextMap[jewelID];
@@ -356,8 +354,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
 
     public void OnUndeadConfirmButtonClicked()
     {
-        string text = "soft_currency";
-        StorePresenter.PresentStoreContextualDialogForCurrencyID("StoreContextual", text, null, null);
+        StorePresenter.PresentStoreContextualDialogForCurrencyID("StoreContextual", "soft_currency", null, null);
     }
 
     /// <summary>
@@ -398,8 +395,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         List<RxHero_EquipJewelRecord> jewelRecords = new List<RxHero_EquipJewelRecord>();
         foreach (KeyValuePair<RxGukey, AutoEquipActionChangedEvent.Action> jewelAction in this._jewelActions)
         {
-            AutoEquipActionChangedEvent.Action value = jewelAction.Value;
-            if (value == AutoEquipActionChangedEvent.Action.Equip)
+            if (jewelAction.Value == AutoEquipActionChangedEvent.Action.Equip)
             {
                 RxGukey jewelID = jewelAction.Key;
                 JewelContextInfo jewelContextInfo = this._jewelContextMap[jewelID];

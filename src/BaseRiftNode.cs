@@ -117,8 +117,7 @@ public abstract class BaseRiftNode
     public virtual string NodeTitle()
     {
         string nodeTitleID = NodeData()["title"].ToString();
-        string title = GameDataManager.getLocalizedString(nodeTitleID);
-        return title;
+        return GameDataManager.getLocalizedString(nodeTitleID);
     }
     public string NodeType()
     {

@@ -66,8 +66,7 @@ public abstract class BasicNodeVis : MonoBehaviour
     {
         if (this._node != null && this._unlocked)
         {
-            bool flag = this.CheckRequirements();
-            if (flag)
+            if (this.CheckRequirements())
             {
                 this.TryOpenMissionScreen();
             }
