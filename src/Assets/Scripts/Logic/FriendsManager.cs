@@ -222,8 +222,8 @@ namespace Assets.Scripts.Logic
 			if (!_requestingFriends)
 			{
 				_requestingFriends = true;
-				RxFriends_ListFriendsRequest rxFriends_ListFriendsRequest = new RxFriends_ListFriendsRequest();
-				CommsManager.Instance.RequestServerResponse(rxFriends_ListFriendsRequest, delegate(bool success, RxFriends_ListFriendsResponse response)
+				RxFriends_ListFriendsRequest request = new RxFriends_ListFriendsRequest();
+				CommsManager.Instance.RequestServerResponse(request, delegate(bool success, RxFriends_ListFriendsResponse response)
 				{
 					// Cleared before the result is checked, so failures and timeouts also allow a
 					// new request.
@@ -247,9 +247,9 @@ namespace Assets.Scripts.Logic
 								if (character != null)
 								{
 									character.teamType = Team.TeamType.Ally;
-									RepresentativeHeroInfo value = new RepresentativeHeroInfo(character, friend.accountSummary.playerID);
+									RepresentativeHeroInfo heroInfo = new RepresentativeHeroInfo(character, friend.accountSummary.playerID);
 									// Add throws if two friends report the same hero uniqueID.
-									_friendsRepresentativeHeroesByID.Add(character.uniqueID, value);
+									_friendsRepresentativeHeroesByID.Add(character.uniqueID, heroInfo);
 								}
 							}
 							_lastGiftRollover = response.lastGiftRollover;
@@ -351,11 +351,11 @@ namespace Assets.Scripts.Logic
 		{
 			if (LoginManager.Instance.lastGameLaunch.AllowFriendGifting)
 			{
-				RxFriends_SendGiftRequest rxFriends_SendGiftRequest = new RxFriends_SendGiftRequest
+				RxFriends_SendGiftRequest request = new RxFriends_SendGiftRequest
 				{
 					friendAccountGukey = new RxGukey(playerID)
 				};
-				CommsManager.Instance.RequestServerResponse(rxFriends_SendGiftRequest, delegate(bool success, RxFriends_SendGiftResponse response)
+				CommsManager.Instance.RequestServerResponse(request, delegate(bool success, RxFriends_SendGiftResponse response)
 				{
 					if (success)
 					{
@@ -388,8 +388,8 @@ namespace Assets.Scripts.Logic
 		{
 			if (LoginManager.Instance.lastGameLaunch.AllowFriendGifting)
 			{
-				RxFriends_GiftAllRequest rxFriends_GiftAllRequest = new RxFriends_GiftAllRequest();
-				CommsManager.Instance.RequestServerResponse(rxFriends_GiftAllRequest, delegate(bool success, RxFriends_GiftAllResponse response)
+				RxFriends_GiftAllRequest request = new RxFriends_GiftAllRequest();
+				CommsManager.Instance.RequestServerResponse(request, delegate(bool success, RxFriends_GiftAllResponse response)
 				{
 					if (success)
 					{
@@ -418,10 +418,10 @@ namespace Assets.Scripts.Logic
 
 		public void RequestListInvitations(RequestListInvitationsCallback callback)
 		{
-			RxFriends_ListInvitationsRequest rxFriends_ListInvitationsRequest = new RxFriends_ListInvitationsRequest();
+			RxFriends_ListInvitationsRequest request = new RxFriends_ListInvitationsRequest();
 			// The trailing false is passed to RequestServerResponse here and nowhere else in this
 			// file.
-			CommsManager.Instance.RequestServerResponse(rxFriends_ListInvitationsRequest, delegate(bool success, RxFriends_ListInvitationsResponse response)
+			CommsManager.Instance.RequestServerResponse(request, delegate(bool success, RxFriends_ListInvitationsResponse response)
 			{
 				if (success)
 				{
@@ -457,9 +457,9 @@ namespace Assets.Scripts.Logic
 		/// </summary>
 		public void RequestCreateInvitation(RxAccount_PlayerSummary friend, RequestCreateInvitationSuccessCallback successCallback = null, RequestCreateInvitationFailureCallback failureCallback = null, RequestCreateInvitationTimeoutCallback timeoutCallback = null)
 		{
-			RxFriends_CreateInvitationRequest rxFriends_CreateInvitationRequest = new RxFriends_CreateInvitationRequest();
-			rxFriends_CreateInvitationRequest.friendAccountGukey = new RxGukey(friend.playerID);
-			CommsManager.Instance.RequestServerResponse(rxFriends_CreateInvitationRequest, delegate(bool success, RxFriends_CreateInvitationResponse response)
+			RxFriends_CreateInvitationRequest request = new RxFriends_CreateInvitationRequest();
+			request.friendAccountGukey = new RxGukey(friend.playerID);
+			CommsManager.Instance.RequestServerResponse(request, delegate(bool success, RxFriends_CreateInvitationResponse response)
 			{
 				if (success)
 				{
@@ -502,10 +502,10 @@ namespace Assets.Scripts.Logic
 								{
 									// When errorAccountID matches neither side, errorMessage stays
 									// null and the dialog below is still shown with it.
-									Dictionary<string, string> dictionary = new Dictionary<string, string>();
-									dictionary["accountID"] = response.errorAccountID;
-									dictionary["friendAccountID"] = friend.playerID;
-									RxLog.Error("invalid player id is neither local nor friend account id", RxLog.ReportingMethod.LocalAndRemote, dictionary);
+									Dictionary<string, string> data = new Dictionary<string, string>();
+									data["accountID"] = response.errorAccountID;
+									data["friendAccountID"] = friend.playerID;
+									RxLog.Error("invalid player id is neither local nor friend account id", RxLog.ReportingMethod.LocalAndRemote, data);
 								}
 							}
 							else
@@ -543,11 +543,11 @@ namespace Assets.Scripts.Logic
 
 		public void RequestSetRepresentative(Character hero, RequesSetRepresentativeCallback callback)
 		{
-			RxAccount_SetRepresentativeHeroRequest rxAccount_SetRepresentativeHeroRequest = new RxAccount_SetRepresentativeHeroRequest();
-			rxAccount_SetRepresentativeHeroRequest.heroID = hero.uniqueID.ToString();
+			RxAccount_SetRepresentativeHeroRequest request = new RxAccount_SetRepresentativeHeroRequest();
+			request.heroID = hero.uniqueID.ToString();
 			// The callback runs on success and failure with the server's result flag, so it gets
 			// false when the server rejected the change; on timeout it is not called at all.
-			CommsManager.Instance.RequestServerResponse(rxAccount_SetRepresentativeHeroRequest, delegate(bool success, RxAccount_SetRepresentativeHeroResponse response)
+			CommsManager.Instance.RequestServerResponse(request, delegate(bool success, RxAccount_SetRepresentativeHeroResponse response)
 			{
 				if (success)
 				{
@@ -689,14 +689,14 @@ namespace Assets.Scripts.Logic
 		/// </summary>
 		public DateTime GetNextReset()
 		{
-			DateTime dateTime = ClientTime.CurrentTime().Date;
-			dateTime = dateTime.AddHours(GameDataManager.gameDefs.GetInt("friends_reset_hour"));
-			dateTime = dateTime.AddMinutes(GameDataManager.gameDefs.GetInt("friends_reset_minutes"));
-			if (dateTime < ClientTime.CurrentTime())
+			DateTime nextReset = ClientTime.CurrentTime().Date;
+			nextReset = nextReset.AddHours(GameDataManager.gameDefs.GetInt("friends_reset_hour"));
+			nextReset = nextReset.AddMinutes(GameDataManager.gameDefs.GetInt("friends_reset_minutes"));
+			if (nextReset < ClientTime.CurrentTime())
 			{
-				dateTime = dateTime.AddDays(1.0);
+				nextReset = nextReset.AddDays(1.0);
 			}
-			return dateTime;
+			return nextReset;
 		}
 	}
 }

@@ -186,30 +186,30 @@ namespace Assets.Scripts.Game.Combat
                     });
                 }
 
-                int i2 = 0;
+                int panelIndex = 0;
                 if(results.rewards != null && results.rewards.heroXPReward > 0)
                 {
                     foreach(var hero in results.rewards.updatedHeroes)
                     {
                         var character = ClientAccountData.LocalPlayer.getHeroByID(hero.uniqueID, true);
-                        characterRewardPanels[i2].gameObject.SetActive(true);
+                        characterRewardPanels[panelIndex].gameObject.SetActive(true);
                         // The pre-mission XP is taken as the current XP minus the award. For
                         // example, 1200 XP now with 300 awarded gives a bar that starts at 900.
-                        characterRewardPanels[i2].setCharacter(character, results.rewards.heroXPReward, hero.xp - results.rewards.heroXPReward, hero.xp);
-                        i2++;
+                        characterRewardPanels[panelIndex].setCharacter(character, results.rewards.heroXPReward, hero.xp - results.rewards.heroXPReward, hero.xp);
+                        panelIndex++;
 
                         // Stops once every panel is used, so heroes beyond the panel count are not
                         // shown.
-                        if(i2 >= characterRewardPanels.Count) // sanity check
+                        if(panelIndex >= characterRewardPanels.Count) // sanity check
                         {
                             break;
                         }
                     }
                 }
 
-                for(; i2 < characterRewardPanels.Count; i2++)
+                for(; panelIndex < characterRewardPanels.Count; panelIndex++)
                 {
-                    characterRewardPanels[i2].gameObject.SetActive(false);
+                    characterRewardPanels[panelIndex].gameObject.SetActive(false);
                 }
             }
         }

@@ -102,13 +102,13 @@ namespace Assets.Scripts.Game.Combat
 					foreach (Messages.hero.RxItem_HeroItem updatedHero in rewards.updatedHeroes)
 					{
 						Character heroByID = ClientAccountData.LocalPlayer.getHeroByID(updatedHero.uniqueID);
-						RewardWindowCharacterPanel component = UnityEngine.Object.Instantiate(characterRewardPrefab).GetComponent<RewardWindowCharacterPanel>();
-						component.gameObject.SetActive(value: true);
+						RewardWindowCharacterPanel characterPanel = UnityEngine.Object.Instantiate(characterRewardPrefab).GetComponent<RewardWindowCharacterPanel>();
+						characterPanel.gameObject.SetActive(value: true);
 						// Passes the XP before the reward as the current XP minus the award, e.g.
 						// 500 now and 120 awarded gives 380 before.
-						component.setCharacter(heroByID, rewards.heroXPReward, updatedHero.xp - rewards.heroXPReward, updatedHero.xp);
-						component.transform.SetParent(characterRewardPanelsContainer.transform);
-						component.transform.localScale = Vector3.one;
+						characterPanel.setCharacter(heroByID, rewards.heroXPReward, updatedHero.xp - rewards.heroXPReward, updatedHero.xp);
+						characterPanel.transform.SetParent(characterRewardPanelsContainer.transform);
+						characterPanel.transform.localScale = Vector3.one;
 					}
 				}
 			}
@@ -150,12 +150,12 @@ namespace Assets.Scripts.Game.Combat
 
 		private void addReward(InventoryItem item)
 		{
-			RewardItemPanel component = UnityEngine.Object.Instantiate(itemRewardPrefab).GetComponent<RewardItemPanel>();
-			component.gameObject.SetActive(value: true);
-			component.setItem(item);
-			component.transform.SetParent(itemRewardPanelsContainer.transform);
-			component.transform.localScale = Vector3.one;
-			rewardItemPanels.Add(component);
+			RewardItemPanel itemPanel = UnityEngine.Object.Instantiate(itemRewardPrefab).GetComponent<RewardItemPanel>();
+			itemPanel.gameObject.SetActive(value: true);
+			itemPanel.setItem(item);
+			itemPanel.transform.SetParent(itemRewardPanelsContainer.transform);
+			itemPanel.transform.localScale = Vector3.one;
+			rewardItemPanels.Add(itemPanel);
 		}
 
 		private void close()

@@ -19,38 +19,38 @@ namespace Assets.Scripts.Game.EquipmentManagement
 			}
 			else
 			{
-				string text = e.GetRequiredArchetype();
-				if (text != null)
+				string requiredArchetype = e.GetRequiredArchetype();
+				if (requiredArchetype != null)
 				{
-					CSVDataRow csvdataRow = null;
-					foreach (CSVDataRow csvdataRow2 in GameDataManager.heroData.Values)
+					CSVDataRow heroRow = null;
+					foreach (CSVDataRow candidateRow in GameDataManager.heroData.Values)
 					{
-						string stringWithDefault = csvdataRow2.GetStringWithDefault("archetype", null);
-						bool boolWithDefault = csvdataRow2.GetBoolWithDefault("collectibleTimespanStartOrBool", false);
+						string archetype = candidateRow.GetStringWithDefault("archetype", null);
+						bool isCollectible = candidateRow.GetBoolWithDefault("collectibleTimespanStartOrBool", false);
 						// Takes the first hero row with the matching archetype, the collectible
 						// flag set and the Light element; if none matches, the row stays null.
-						if (stringWithDefault == text && boolWithDefault)
+						if (archetype == requiredArchetype && isCollectible)
 						{
-							if (csvdataRow2.GetStringWithDefault("element", null) == Character.Element.Light.ToString())
+							if (candidateRow.GetStringWithDefault("element", null) == Character.Element.Light.ToString())
 							{
-								csvdataRow = csvdataRow2;
+								heroRow = candidateRow;
 								break;
 							}
 						}
 					}
-					if (csvdataRow != null)
+					if (heroRow != null)
 					{
 						if (this.characterImage.NonNull())
 						{
 							this.characterImage.gameObject.SetActive(true);
-							this.characterImage.SafeSetSpriteAsync("atlas-avatars", csvdataRow.GetStringWithDefault("bundle", string.Empty), null);
+							this.characterImage.SafeSetSpriteAsync("atlas-avatars", heroRow.GetStringWithDefault("bundle", string.Empty), null);
 						}
 						if (this.characterTextTMP.NonNull())
 						{
 							this.characterTextTMP.gameObject.SetActive(true);
-							this.characterTextTMP.text = GameDataManager.getLocalizedString(csvdataRow.GetStringWithDefault("className", string.Empty), new object[0]);
+							this.characterTextTMP.text = GameDataManager.getLocalizedString(heroRow.GetStringWithDefault("className", string.Empty), new object[0]);
 						}
-						this.SetAbility(csvdataRow.GetStringWithDefault("heroKey", string.Empty));
+						this.SetAbility(heroRow.GetStringWithDefault("heroKey", string.Empty));
 					}
 				}
 				else

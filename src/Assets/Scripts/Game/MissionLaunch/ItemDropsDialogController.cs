@@ -23,7 +23,7 @@ namespace Assets.Scripts.Game.MissionLaunch
 
         public int NumberOfCellsInTable()
         {
-            int num = 0;
+            int dropGroupCount = 0;
 
             if (rowKey != null && GameDataManager.itemDropsData.ContainsKey(rowKey))
             {
@@ -47,7 +47,7 @@ namespace Assets.Scripts.Game.MissionLaunch
 
                             if (itemDrops != null && itemDrops != string.Empty)
                             {
-                                num++;
+                                dropGroupCount++;
                             }
                             else
                             {
@@ -64,7 +64,7 @@ namespace Assets.Scripts.Game.MissionLaunch
                 }
             }
 
-            return num;
+            return dropGroupCount;
         }
 
         public void ConfigureCellForIndex(ScrollViewContentCell cell, int index)

@@ -133,13 +133,13 @@ namespace Assets.Scripts.Game.MissionLaunch
                     {
                         this.playerGuildImage.NullSafeSetActive(true);
                         this.playerGuildNameText.NullSafeSetActive(true);
-                        RxGuild_Summary rxGuild_Summary = paSummaryList[0];
+                        RxGuild_Summary guildSummary = paSummaryList[0];
                         // Checks the text only, though the image is also assigned inside this
                         // block.
                         if (this.playerGuildNameText != null)
                         {
-                            this.playerGuildNameText.text = rxGuild_Summary.name;
-                            this.playerGuildImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(rxGuild_Summary.emblemID, true), null);
+                            this.playerGuildNameText.text = guildSummary.name;
+                            this.playerGuildImage.SafeSetSpriteAsync("guild-icons", GameDataManager.emblemIDToPath(guildSummary.emblemID, true), null);
                         }
                     }
                 }, false);

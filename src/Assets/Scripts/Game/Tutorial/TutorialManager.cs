@@ -1906,11 +1906,11 @@ namespace Assets.Scripts.Game.Tutorial
 
                                 AnimationSequence seq = mission.animationGroup.getOrCreateSequenceForCharacter(targethero);
 
-                                AnimationSequenceItem_WaitForTime item2 = new AnimationSequenceItem_WaitForTime(0.0f);
-                                seq.addSequenceItem(item2);
+                                AnimationSequenceItem_WaitForTime waitItem = new AnimationSequenceItem_WaitForTime(0.0f);
+                                seq.addSequenceItem(waitItem);
 
                                 EffectSequence_ActionCameraSequence effect = new EffectSequence_ActionCameraSequence(attackerEnemy, targethero, null, actCamCmd.cameraSequenceName, 0.0f);
-                                item2.addEffect(effect);
+                                waitItem.addEffect(effect);
 
                                 // start sequencing the effect
                                 mission.QueueAnimationGroup();
