@@ -205,8 +205,7 @@ namespace Assets.Scripts.Game.Battleships
             // path, which returns null when the blueprint table lacks the key.
             var item = new RxItem_BattleshipItem();
             PopulateShipItemFieldsFromJSON(item, json);
-            var bat = fromInventoryItem(item);
-            return bat;
+            return fromInventoryItem(item);
         }
 
         public JsonObject ToJson()

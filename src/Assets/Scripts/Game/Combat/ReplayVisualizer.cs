@@ -23,8 +23,7 @@ namespace Assets.Scripts.Game.Combat
 
         public virtual MissionInstance getFakedMissionInstance()
         {
-            MissionInstance missionInstance = new MissionInstance(this._replayData.missionInfo, false);
-            return missionInstance;
+            return new MissionInstance(this._replayData.missionInfo, false);
         }
 
         public static void PlayReplay(ReplayData replayData, string customLoadingScreenAsset = null, string customLoadingScreenTip = null)

@@ -75,8 +75,7 @@ namespace Assets.Scripts.Game.Combat
 						{
 							// The amount is cast to int, so values above int.MaxValue do not keep
 							// their value.
-							CurrencyItem item = new CurrencyItem(currencyPair.Key, (int)currencyPair.Value);
-							addReward(item);
+							addReward(new CurrencyItem(currencyPair.Key, (int)currencyPair.Value));
 						}
 					}
 				}

@@ -42,8 +42,7 @@ namespace Assets.Scripts.Game.GuildWar {
         /// </summary>
         private RxGuildWar_Node node {
             get {
-                RxGuildWar_Node n = ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNodeByID(nodeID);
-                return n;
+                return ClientAccountData.LocalPlayer.guildWarManager.guildWar.getNodeByID(nodeID);
             }
         }
 
