@@ -202,8 +202,7 @@ namespace Braredex.Tracker.Client
 
 			dto.ToJson(writer);
 
-			var input = writer.ToString();
-			return input;
+			return writer.ToString();
 		}
 
 		private static string BuildInput(IEnumerable<ITrackerDto> dto)
@@ -212,8 +211,7 @@ namespace Braredex.Tracker.Client
 
 			writer.Write(dto);
 
-			var input = writer.ToString();
-			return input;
+			return writer.ToString();
 		}
 	}
 }
