@@ -712,11 +712,11 @@ public class Ability {
 				}
 			}
 
-			int count2 = hitData.hitEventCount;
-      if (count2 == -1) {
-				count2 = hits;
+			int hitEventCount = hitData.hitEventCount;
+      if (hitEventCount == -1) {
+				hitEventCount = hits;
 			}
-			hitItem = new AnimationSequenceItem_WaitForEvent(hitData.hitEventName, parent.uniqueID, count2);
+			hitItem = new AnimationSequenceItem_WaitForEvent(hitData.hitEventName, parent.uniqueID, hitEventCount);
 			seq.addSequenceItem(hitItem);
 			if(!hitData.HitFXData.IsNull() && hitData.HitFXData.GetCount() > 0) {
 				foreach(var vfxdata in hitData.HitFXData) {

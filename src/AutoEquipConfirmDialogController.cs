@@ -102,8 +102,8 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 {
                     Jewel jewelByID = ClientAccountData.LocalPlayer.getJewelByID(jewelID);
                     list.Add(jewelByID);
-                    JewelContextInfo value = new JewelContextInfo(i, equipmentID, equipmentByID.slot);
-                    this._jewelContextMap.Add(jewelID, value);
+                    JewelContextInfo jewelContext = new JewelContextInfo(i, equipmentID, equipmentByID.slot);
+                    this._jewelContextMap.Add(jewelID, jewelContext);
                 }
                 else
                 {
@@ -150,14 +150,14 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
     public void Refresh()
     {
         long unequipCost = 0L;
-        foreach (KeyValuePair<RxEquipment_SlotType, RxGukey> currentEquipmentID in this._currentEquipmentIDs)
+        foreach (KeyValuePair<RxEquipment_SlotType, RxGukey> currentEquipmentPair in this._currentEquipmentIDs)
         {
-            RxEquipment_SlotType key = currentEquipmentID.Key;
-            RxGukey value = currentEquipmentID.Value;
-            Equipment equipmentByID = ClientAccountData.LocalPlayer.getEquipmentByID(value);
+            RxEquipment_SlotType slot = currentEquipmentPair.Key;
+            RxGukey equipmentID = currentEquipmentPair.Value;
+            Equipment equipmentByID = ClientAccountData.LocalPlayer.getEquipmentByID(equipmentID);
             // Only Swap costs currency, since only swapped gear is unequipped; for example two
             // swapped items costing 50 and 120 make unequipCost 170.
-            if (this._equipmentActions[key] == AutoEquipActionChangedEvent.Action.Swap)
+            if (this._equipmentActions[slot] == AutoEquipActionChangedEvent.Action.Swap)
             {
                 unequipCost += GameDataManager.getUnequipCostForEquipment(equipmentByID.stars, equipmentByID.level, equipmentByID.IsCrown());
             }

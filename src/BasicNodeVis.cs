@@ -89,8 +89,8 @@ public abstract class BasicNodeVis : MonoBehaviour
     /// </summary>
     protected virtual bool CheckRequirements()
     {
-        BaseRiftRegion activeRegionForID = ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(this._node.ownerRegionID);
-        if (activeRegionForID != null && activeRegionForID.raidTask != null)
+        BaseRiftRegion ownerRegion = ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(this._node.ownerRegionID);
+        if (ownerRegion != null && ownerRegion.raidTask != null)
         {
             BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("worldmap_error", new object[0]), GameDataManager.getLocalizedString("worldmap_battle_raid_ongoing", new object[0]), null, false, "default_dialog_confirm_button_title", "default_dialog_cancel_button_title", true, false, false);
             return false;
@@ -99,9 +99,9 @@ public abstract class BasicNodeVis : MonoBehaviour
         {
             return false;
         }
-        RxGukey rxGukey = ClientAccountData.LocalPlayer.firstAvailableAirshipID(ClientAccountData.BusyContext.RiftExploreMission);
+        RxGukey airshipID = ClientAccountData.LocalPlayer.firstAvailableAirshipID(ClientAccountData.BusyContext.RiftExploreMission);
         // An all-default ID means no airship is free for this context.
-        if (rxGukey == default(RxGukey))
+        if (airshipID == default(RxGukey))
         {
             BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("no_available_airships_title", new object[0]), GameDataManager.getLocalizedString("no_available_airships_text", new object[0]), null, false, "default_dialog_confirm_button_title", "default_dialog_cancel_button_title", true, false, false);
             return false;
