@@ -174,11 +174,11 @@ public class AbilityPassiveEffect_React : AbilityPassiveEffect
 							// The free-attack target follows the ability's targetting: the event's
 							// attacker, the event's target, or none.
 							if (targetting == Ability.Targetting.Attacker)
-								mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, attacker, -1000000, (effect as AbilitySecondaryEffect_CombatEffect).str1, true, -1000000);
+								mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, attacker, MissionInstance.SpecialActionContainer.INVALID_DATA1, (effect as AbilitySecondaryEffect_CombatEffect).str1, true, MissionInstance.SpecialActionContainer.INVALID_DATA1);
 							else if (targetting == Ability.Targetting.Target)
-								mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, target, -1000000, (effect as AbilitySecondaryEffect_CombatEffect).str1, true, -1000000);
+								mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, target, MissionInstance.SpecialActionContainer.INVALID_DATA1, (effect as AbilitySecondaryEffect_CombatEffect).str1, true, MissionInstance.SpecialActionContainer.INVALID_DATA1);
 							else
-								mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, null, -1000000, (effect as AbilitySecondaryEffect_CombatEffect).str1, true, -1000000);
+								mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, null, MissionInstance.SpecialActionContainer.INVALID_DATA1, (effect as AbilitySecondaryEffect_CombatEffect).str1, true, MissionInstance.SpecialActionContainer.INVALID_DATA1);
                         }
 						else if (effect is AbilitySecondaryEffect_CombatEffect && ((effect as AbilitySecondaryEffect_CombatEffect).effectType == CombatEffect.EffectType.CounterAttackInstant))
 						{
@@ -369,7 +369,7 @@ public class AbilityPassiveEffect_Phoenix : AbilityPassiveEffect_ReactToDeath
 				if (!character.dead)
 					continue;
 
-				mission.queueSpecialAction(character, BaseMissionData.SpecialActionType.DelayedResurrection, _parentAbility.parent, healthPerc, string.Empty, true, -1000000, string.Empty);
+				mission.queueSpecialAction(character, BaseMissionData.SpecialActionType.DelayedResurrection, _parentAbility.parent, healthPerc, string.Empty, true, MissionInstance.SpecialActionContainer.INVALID_DATA1, string.Empty);
 				// Non-persistent effects are expired at once so the revived character comes back
 				// without them.
 				foreach(CombatEffect eff in character.effects)

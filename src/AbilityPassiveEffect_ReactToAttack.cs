@@ -214,11 +214,11 @@ public class AbilityPassiveEffect_ReactToAttack : AbilityPassiveEffect_React
                             // initial target. Otherwise a null target is queued.
                             if ( targetting != Ability.Targetting.Attacker )
                             {
-                                mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, null, -1000000, ( e as AbilitySecondaryEffect_CombatEffect ).str1, true, -1000000, string.Empty );
+                                mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, null, MissionInstance.SpecialActionContainer.INVALID_DATA1, ( e as AbilitySecondaryEffect_CombatEffect ).str1, true, MissionInstance.SpecialActionContainer.INVALID_DATA1, string.Empty );
                             }
                             else
                             {
-                                mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, packet.initialTarget, -1000000, ( e as AbilitySecondaryEffect_CombatEffect ).str1, true, -1000000, string.Empty );
+                                mission.queueSpecialAction(_parent, BaseMissionData.SpecialActionType.FreeAttack, packet.initialTarget, MissionInstance.SpecialActionContainer.INVALID_DATA1, ( e as AbilitySecondaryEffect_CombatEffect ).str1, true, MissionInstance.SpecialActionContainer.INVALID_DATA1, string.Empty );
                             }
                         }
                         else if ( e is AbilitySecondaryEffect_CombatEffect &&
