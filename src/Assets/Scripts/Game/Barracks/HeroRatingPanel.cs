@@ -220,7 +220,7 @@ namespace Assets.Scripts.Game.Barracks
 				int ratingCount = heroRating.GetRatingCount();
 				// A hero needs more than three votes before shares are shown. The check also keeps
 				// the divisions below away from a zero total.
-				if (ratingCount > 3)
+				if (ratingCount > HeroRatingManager.heroRatingCountLowThreshold)
 				{
 					this.currentRatingContainer.NullSafeSetActive(true);
 					if (currentRatingStatusLabel.NonNull())
