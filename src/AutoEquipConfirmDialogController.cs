@@ -52,11 +52,11 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         // Every slot starts at Cancel so nothing is unequipped, equipped or destroyed until the
         // player picks an action. Enum value 0 is skipped here and in every slot loop, so later
         // lookups into _equipmentActions must never use it.
-        foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
+        foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (item != 0)
+            if (slot != 0)
             {
-                this._equipmentActions.Add(item, AutoEquipActionChangedEvent.Action.Cancel);
+                this._equipmentActions.Add(slot, AutoEquipActionChangedEvent.Action.Cancel);
             }
         }
         foreach (AutoEquipConfirmItemCell autoEquipConfirmItemCell in this.proposedEquipment)
@@ -120,18 +120,18 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
                 autoEquipConfirmItemCell.NullSafeSetActive(true);
             }
         }
-        foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
+        foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (item != 0)
+            if (slot != 0)
             {
-                Equipment equipmentInSlot = this._focusedCharacter.getEquipmentInSlot(item);
+                Equipment equipmentInSlot = this._focusedCharacter.getEquipmentInSlot(slot);
                 if (equipmentInSlot.NonNull())
                 {
                     this._currentEquipmentIDs[equipmentInSlot.slot] = equipmentInSlot.uniqueID;
                 }
                 // Slot types start at 1 and cells at 0; the range check lets a slot with no
                 // current cell be skipped instead of indexing out of range.
-                int slotIndexFromType = this.GetSlotIndexFromType(item);
+                int slotIndexFromType = this.GetSlotIndexFromType(slot);
                 if (0 <= slotIndexFromType && slotIndexFromType < this.currentEquipment.Length)
                 {
                     // Empty slots are still passed (as the null item) so the cell can show that
@@ -181,12 +181,12 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         this.confirmButton.NullSafeSetActive(canAfford);
         this.undeadConfirmButton.NullSafeSetActive(!canAfford);
         int changeCount = 0;
-        foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
+        foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (item != 0)
+            if (slot != 0)
             {
                 // Any slot action other than Cancel counts as a change.
-                switch (this._equipmentActions[item])
+                switch (this._equipmentActions[slot])
                 {
                     case AutoEquipActionChangedEvent.Action.Swap:
                     case AutoEquipActionChangedEvent.Action.Delete:
@@ -258,22 +258,22 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         List<RxGukey> unequipEquipmentIds = new List<RxGukey>();
         long unequipCost = 0L;
         bool hasDeletion = false;
-        foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
+        foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (item != 0)
+            if (slot != 0)
             {
-                int slotIndexFromType = this.GetSlotIndexFromType(item);
-                RxLog.Log("  " + slotIndexFromType + "  " + item.ToString() + "  " + this._equipmentActions[item].ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
-                if (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Swap)
+                int slotIndexFromType = this.GetSlotIndexFromType(slot);
+                RxLog.Log("  " + slotIndexFromType + "  " + slot.ToString() + "  " + this._equipmentActions[slot].ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
+                if (this._equipmentActions[slot] == AutoEquipActionChangedEvent.Action.Swap)
                 {
                     // A Swap on a slot with nothing worn has no current ID and this lookup would
                     // throw.
-                    RxGukey swappedEquipmentID = this._currentEquipmentIDs[item];
+                    RxGukey swappedEquipmentID = this._currentEquipmentIDs[slot];
                     unequipEquipmentIds.Add(swappedEquipmentID);
                     Equipment equipmentByID = ClientAccountData.LocalPlayer.getEquipmentByID(swappedEquipmentID);
                     unequipCost += GameDataManager.getUnequipCostForEquipment(equipmentByID.stars, equipmentByID.level, equipmentByID.IsCrown());
                 }
-                else if (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Delete)
+                else if (this._equipmentActions[slot] == AutoEquipActionChangedEvent.Action.Delete)
                 {
                     hasDeletion = true;
                 }
@@ -371,23 +371,23 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         }
         List<RxHero_EquipEquipmentRecord> equipRecords = new List<RxHero_EquipEquipmentRecord>();
         RxLog.Log("equipment actions", RxLog.ReportingMethod.LocalOnly, true, null);
-        foreach (RxEquipment_SlotType item in Enum.GetValues(typeof(RxEquipment_SlotType)))
+        foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (item != 0)
+            if (slot != 0)
             {
-                int slotIndexFromType = this.GetSlotIndexFromType(item);
-                RxLog.Log("  " + slotIndexFromType + "  " + item.ToString() + "  " + this._equipmentActions[item].ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
+                int slotIndexFromType = this.GetSlotIndexFromType(slot);
+                RxLog.Log("  " + slotIndexFromType + "  " + slot.ToString() + "  " + this._equipmentActions[slot].ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
                 // A slot gets an equip record only if its action is not Cancel and the proposed
                 // gear differs from what is worn, so keeping the same item costs no request. A
                 // slot reaching here with no proposed entry would throw on the lookup below.
-                if (this._equipmentActions[item] != AutoEquipActionChangedEvent.Action.Cancel && (!this._proposedEquipmentIDs.ContainsKey(item) || !this._currentEquipmentIDs.ContainsKey(item) || this._proposedEquipmentIDs[item] != this._currentEquipmentIDs[item]))
+                if (this._equipmentActions[slot] != AutoEquipActionChangedEvent.Action.Cancel && (!this._proposedEquipmentIDs.ContainsKey(slot) || !this._currentEquipmentIDs.ContainsKey(slot) || this._proposedEquipmentIDs[slot] != this._currentEquipmentIDs[slot]))
                 {
                     RxHero_EquipEquipmentRecord equipRecord = new RxHero_EquipEquipmentRecord();
-                    equipRecord.equipmentId = this._proposedEquipmentIDs[item];
-                    equipRecord.slot = item;
+                    equipRecord.equipmentId = this._proposedEquipmentIDs[slot];
+                    equipRecord.slot = slot;
                     // The server receives the player's destroy confirmation per slot, taken from
                     // the Delete action.
-                    equipRecord.destroyConfirmed = (this._equipmentActions[item] == AutoEquipActionChangedEvent.Action.Delete);
+                    equipRecord.destroyConfirmed = (this._equipmentActions[slot] == AutoEquipActionChangedEvent.Action.Delete);
                     equipRecords.Add(equipRecord);
                 }
             }
