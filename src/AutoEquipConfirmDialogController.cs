@@ -54,7 +54,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         // lookups into _equipmentActions must never use it.
         foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (slot != 0)
+            if (slot != RxEquipment_SlotType.none)
             {
                 this._equipmentActions.Add(slot, AutoEquipActionChangedEvent.Action.Cancel);
             }
@@ -122,7 +122,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         }
         foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (slot != 0)
+            if (slot != RxEquipment_SlotType.none)
             {
                 Equipment equipmentInSlot = this._focusedCharacter.getEquipmentInSlot(slot);
                 if (equipmentInSlot.NonNull())
@@ -183,7 +183,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         int changeCount = 0;
         foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (slot != 0)
+            if (slot != RxEquipment_SlotType.none)
             {
                 // Any slot action other than Cancel counts as a change.
                 switch (this._equipmentActions[slot])
@@ -260,7 +260,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         bool hasDeletion = false;
         foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (slot != 0)
+            if (slot != RxEquipment_SlotType.none)
             {
                 int slotIndexFromType = this.GetSlotIndexFromType(slot);
                 RxLog.Log("  " + slotIndexFromType + "  " + slot.ToString() + "  " + this._equipmentActions[slot].ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
@@ -373,7 +373,7 @@ public class AutoEquipConfirmDialogController : ScreenDialogController
         RxLog.Log("equipment actions", RxLog.ReportingMethod.LocalOnly, true, null);
         foreach (RxEquipment_SlotType slot in Enum.GetValues(typeof(RxEquipment_SlotType)))
         {
-            if (slot != 0)
+            if (slot != RxEquipment_SlotType.none)
             {
                 int slotIndexFromType = this.GetSlotIndexFromType(slot);
                 RxLog.Log("  " + slotIndexFromType + "  " + slot.ToString() + "  " + this._equipmentActions[slot].ToString(), RxLog.ReportingMethod.LocalOnly, true, null);
