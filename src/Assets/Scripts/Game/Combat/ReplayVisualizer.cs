@@ -41,21 +41,21 @@ namespace Assets.Scripts.Game.Combat
             
                 ScreenDirector.Director.LoadScreen("LoadScreen", (ScreenController loadScreenController) =>
                 {
-                    var loadScreenController2 = loadScreenController as TipsAndSplashLoadScreenController;
-                    loadScreenController2.InitWithAssetNamed(customLoadingScreenAsset);  
+                    var tipsLoadScreen = loadScreenController as TipsAndSplashLoadScreenController;
+                    tipsLoadScreen.InitWithAssetNamed(customLoadingScreenAsset);  
                     
-                    loadScreenController2.SetLoadingTipText(customLoadingScreenTip);
+                    tipsLoadScreen.SetLoadingTipText(customLoadingScreenTip);
 
-                    loadScreenController2.SetTitleText(GameDataManager.getLocalizedString("missionload_loading_mission"));
-                    loadScreenController2.AddLoadingJobs(newScreenController.GetLoadingJobsForFirstStage());
-                    loadScreenController2.SetOnCompletionCallback(()=>
+                    tipsLoadScreen.SetTitleText(GameDataManager.getLocalizedString("missionload_loading_mission"));
+                    tipsLoadScreen.AddLoadingJobs(newScreenController.GetLoadingJobsForFirstStage());
+                    tipsLoadScreen.SetOnCompletionCallback(()=>
                     {
                         ScreenDirector.Director.PopScreen();
                         // Playback starts only after all first-stage loading jobs complete.
                         newScreenController.triggerRuns(3, true);
                     });
                     ScreenDirector.Director.PushScreen(newScreenController);
-                    ScreenDirector.Director.PushScreen(loadScreenController2);
+                    ScreenDirector.Director.PushScreen(tipsLoadScreen);
                 });
             });
         }

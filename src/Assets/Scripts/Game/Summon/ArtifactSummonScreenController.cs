@@ -170,11 +170,11 @@ namespace Assets.Scripts.Game.Summon
         public void SelectSummonItem(string summonItemObjName)
         {
 
-            Button[] btns1 = itemsPanel.gameObject.GetComponentsInChildren<Button>();
-            foreach (Button btn in btns1)
+            Button[] buttons = itemsPanel.gameObject.GetComponentsInChildren<Button>();
+            foreach (Button btn in buttons)
             {
-                string btn1Name = btn.gameObject.name;
-                if (btn1Name.Equals(summonItemObjName))
+                string buttonName = btn.gameObject.name;
+                if (buttonName.Equals(summonItemObjName))
                 {
                     btn.onClick.Invoke();
                     break;
