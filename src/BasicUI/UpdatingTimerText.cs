@@ -79,7 +79,7 @@ namespace BasicUI
 
 
             ticksPerSecond = Mathf.Max(0.1f, ticksPerSecond);
-            var delay2 = new WaitForSeconds(1 / ticksPerSecond);
+            var tickDelay = new WaitForSeconds(1 / ticksPerSecond);
             while (true)
             {
                 ts = end - ClientTime.CurrentTime();
@@ -93,7 +93,7 @@ namespace BasicUI
                         mesh.text = GameDataManager.getLocalizedString("worldmap_temple_open_for", TimeTools.GetPrettyStringForSeconds(totalSecondsLeft));
                     }
 
-                    yield return delay2;
+                    yield return tickDelay;
                 }
                 else
                 {
