@@ -19,9 +19,9 @@ namespace SoftMasking.Samples
         public void Generate()
         {
             DestroyChildren();
-            // The int overload excludes the max, so i0 is 0 to 5.
-            var i0 = Random.Range(0, colors.Length - 1);
-            // Colors cycle from i0, e.g. i0 = 2 and i = 5 gives index 0 (red).
+            // The int overload excludes the max, so startColorIndex is 0 to 5.
+            var startColorIndex = Random.Range(0, colors.Length - 1);
+            // Colors cycle from startColorIndex, e.g. startColorIndex = 2 and i = 5 gives index 0 (red).
             for (int i = 0; i < count; ++i)
             {
                 var item = Instantiate(itemPrefab);
@@ -29,7 +29,7 @@ namespace SoftMasking.Samples
                 item.Set(
                     string.Format("{0} {1:D2}", baseName, i + 1),
                     image,
-                    colors[(i0 + i) % colors.Length],
+                    colors[(startColorIndex + i) % colors.Length],
                     Random.Range(0.4f, 1), Random.Range(0.4f, 1));
             }
         }
