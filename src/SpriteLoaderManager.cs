@@ -38,38 +38,37 @@ public class SpriteLoaderManager : MonoBehaviour
 
 	private void Update()
 	{
-		// The literal 10 matches MAX_SIMULTANEOUS_LOADS.
-		while (_waitingToLoadSprites.Count > 0 && _loadingSprites.Count < 10)
+		while (_waitingToLoadSprites.Count > 0 && _loadingSprites.Count < MAX_SIMULTANEOUS_LOADS)
 		{
 			_loadingSprites.Add(_waitingToLoadSprites[0]);
 			_waitingToLoadSprites.RemoveAt(0);
 		}
-		// Walking a snapshot backwards keeps index num valid in the live list after removals at
+		// Walking a snapshot backwards keeps index i valid in the live list after removals at
 		// higher indexes.
-		SpriteLoader[] array = _loadingSprites.ToArray();
-		for (int num = array.Length - 1; num >= 0; num--)
+		SpriteLoader[] snapshot = _loadingSprites.ToArray();
+		for (int i = snapshot.Length - 1; i >= 0; i--)
 		{
 			// On a cache hit a preloading loader can reach Fading or Complete within this single
 			// call.
-			SpriteLoader.SpriteLoadState spriteLoadState = array[num].Update();
+			SpriteLoader.SpriteLoadState spriteLoadState = snapshot[i].Update();
 			if (spriteLoadState != SpriteLoader.SpriteLoadState.Complete)
 			{
 				if (spriteLoadState == SpriteLoader.SpriteLoadState.Fading)
 				{
-					_fadingSprites.Add(array[num]);
-					_loadingSprites.RemoveAt(num);
+					_fadingSprites.Add(snapshot[i]);
+					_loadingSprites.RemoveAt(i);
 				}
 				continue;
 			}
-			_loadingSprites.RemoveAt(num);
+			_loadingSprites.RemoveAt(i);
 		}
-		array = _fadingSprites.ToArray();
-		for (int num2 = array.Length - 1; num2 >= 0; num2--)
+		snapshot = _fadingSprites.ToArray();
+		for (int i = snapshot.Length - 1; i >= 0; i--)
 		{
-			SpriteLoader.SpriteLoadState spriteLoadState2 = array[num2].Update();
-			if (spriteLoadState2 == SpriteLoader.SpriteLoadState.Complete)
+			SpriteLoader.SpriteLoadState spriteLoadState = snapshot[i].Update();
+			if (spriteLoadState == SpriteLoader.SpriteLoadState.Complete)
 			{
-				_fadingSprites.RemoveAt(num2);
+				_fadingSprites.RemoveAt(i);
 			}
 		}
 	}
