@@ -93,13 +93,12 @@ public class SpriteLoader
 	/// </summary>
 	public static void ClearCache()
 	{
-		string[] array = _spriteCache.Keys.ToArray();
-		foreach (string text in array)
+		foreach (string cacheKey in _spriteCache.Keys.ToArray())
 		{
-			SpriteCacheData spriteCacheData = _spriteCache[text];
-			if (!_keepInCacheKeys.Contains(text) && !spriteCacheData.isLoading)
+			SpriteCacheData spriteCacheData = _spriteCache[cacheKey];
+			if (!_keepInCacheKeys.Contains(cacheKey) && !spriteCacheData.isLoading)
 			{
-				_spriteCache.Remove(text);
+				_spriteCache.Remove(cacheKey);
 			}
 		}
 	}
@@ -205,13 +204,13 @@ public class SpriteLoader
 			// 6 with alpha 1 gives 0.4. Complete then applies the full colour.
 			if (_target != null && _fadingFramesPassed < 15f)
 			{
-				Color value;
-				if(!_fadeColorsCache.TryGetValue(_fadingFramesPassed, out value))
+				Color fadeColor;
+				if(!_fadeColorsCache.TryGetValue(_fadingFramesPassed, out fadeColor))
 				{
-					value = new Color(_targetColor.r, _targetColor.g, _targetColor.b, _targetColor.a * _fadingFramesPassed / 15f);
-					_fadeColorsCache.Add(_fadingFramesPassed, value);
+					fadeColor = new Color(_targetColor.r, _targetColor.g, _targetColor.b, _targetColor.a * _fadingFramesPassed / 15f);
+					_fadeColorsCache.Add(_fadingFramesPassed, fadeColor);
 				}
-				_target.color = value;
+				_target.color = fadeColor;
 				_fadingFramesPassed++;
 			}
 			else
@@ -273,8 +272,8 @@ public class SpriteLoader
 			// A Texture2D gets a new sprite covering the whole texture every time it is applied.
 			if (asset is Texture2D)
 			{
-				Texture2D val = asset as Texture2D;
-				sprite = Sprite.Create(val, new Rect(0f, 0f, val.width, val.height), SpriteExtensions.DEFAULT_PIVOT);
+				Texture2D texture = asset as Texture2D;
+				sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), SpriteExtensions.DEFAULT_PIVOT);
 			}
 			else
 			{
