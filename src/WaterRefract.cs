@@ -21,16 +21,16 @@ public class WaterRefract : MonoBehaviour
 		{
 			return;
 		}
-		Vector4 vector = sharedMaterial.GetVector("_WaveSpeed");
-		Vector4 vector2 = sharedMaterial.GetVector("_WaveScale");
+		Vector4 waveSpeed = sharedMaterial.GetVector("_WaveSpeed");
+		Vector4 waveScale = sharedMaterial.GetVector("_WaveScale");
 		// Time is scaled by 0.001/20, so one unit of speed times scale advances the offset 0.00005
 		// per second.
-		double num = 0.001 * Time.timeSinceLevelLoad / 20.0;
+		double offsetTime = 0.001 * Time.timeSinceLevelLoad / 20.0;
 		// IEEERemainder keeps each component in [-0.5, 0.5], avoiding float precision loss as time
 		// grows.
-		Vector4 value = new Vector4((float)Math.IEEERemainder(vector.x * vector2.x * num, 1.0), (float)Math.IEEERemainder(vector.y * vector2.y * num, 1.0), (float)Math.IEEERemainder(vector.z * vector2.z * num, 1.0), (float)Math.IEEERemainder(vector.w * vector2.w * num, 1.0));
+		Vector4 waveOffset = new Vector4((float)Math.IEEERemainder(waveSpeed.x * waveScale.x * offsetTime, 1.0), (float)Math.IEEERemainder(waveSpeed.y * waveScale.y * offsetTime, 1.0), (float)Math.IEEERemainder(waveSpeed.z * waveScale.z * offsetTime, 1.0), (float)Math.IEEERemainder(waveSpeed.w * waveScale.w * offsetTime, 1.0));
 		// Writes the shared material, so every renderer using it gets the same offset.
-		sharedMaterial.SetVector("_WaveOffset", value);
+		sharedMaterial.SetVector("_WaveOffset", waveOffset);
 	}
 
 	/// <summary>

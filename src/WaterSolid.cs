@@ -19,10 +19,10 @@ public class WaterSolid : MonoBehaviour
 		{
 			return;
 		}
-		Vector4 vector = sharedMaterial.GetVector("_WaveSpeed");
-		Vector4 vector2 = sharedMaterial.GetVector("_WaveScale");
-		double num = 0.001 * Time.timeSinceLevelLoad / 20.0;
-		Vector4 value = new Vector4((float)Math.IEEERemainder(vector.x * vector2.x * num, 1.0), (float)Math.IEEERemainder(vector.y * vector2.y * num, 1.0), (float)Math.IEEERemainder(vector.z * vector2.z * num, 1.0), (float)Math.IEEERemainder(vector.w * vector2.w * num, 1.0));
-		sharedMaterial.SetVector("_WaveOffset", value);
+		Vector4 waveSpeed = sharedMaterial.GetVector("_WaveSpeed");
+		Vector4 waveScale = sharedMaterial.GetVector("_WaveScale");
+		double offsetTime = 0.001 * Time.timeSinceLevelLoad / 20.0;
+		Vector4 waveOffset = new Vector4((float)Math.IEEERemainder(waveSpeed.x * waveScale.x * offsetTime, 1.0), (float)Math.IEEERemainder(waveSpeed.y * waveScale.y * offsetTime, 1.0), (float)Math.IEEERemainder(waveSpeed.z * waveScale.z * offsetTime, 1.0), (float)Math.IEEERemainder(waveSpeed.w * waveScale.w * offsetTime, 1.0));
+		sharedMaterial.SetVector("_WaveOffset", waveOffset);
 	}
 }
