@@ -127,11 +127,11 @@ public class VoucherManager
         // Removing an unknown ID is reported remotely and leaves the list and listeners untouched.
         if (!_vouchers.ContainsKey(id))
         {
-            Dictionary<string, string> d1 = new Dictionary<string, string>();
-            d1.Add("voucherID", id.ToString());
+            Dictionary<string, string> logData = new Dictionary<string, string>();
+            logData.Add("voucherID", id.ToString());
 
             RxLog.Warning("attempt to remove nonexistent voucher id", RxLog.ReportingMethod.LocalAndRemote,
-                true, d1);
+                true, logData);
             return;
         }
 

@@ -130,11 +130,11 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 
 	private void RefreshDisplay()
 	{
-		int num = ((!_vouchers.NonNull()) ? 0 : _vouchers.Count);
-		overflowMessageText.NullSafeSetActive(_voucherDisplayLengthMax < num);
+		int voucherCount = ((!_vouchers.NonNull()) ? 0 : _vouchers.Count);
+		overflowMessageText.NullSafeSetActive(_voucherDisplayLengthMax < voucherCount);
 		if (overflowMessageText.NonNull())
 		{
-			overflowMessageText.text = GameDataManager.getLocalizedString("giftbox_overflow_header", _voucherDisplayLengthMax, num);
+			overflowMessageText.text = GameDataManager.getLocalizedString("giftbox_overflow_header", _voucherDisplayLengthMax, voucherCount);
 		}
 		if (sortDirectionText.NonNull())
 		{
@@ -247,9 +247,9 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 			// Key combines perk type and duration, e.g. a 60 minute perk gives
 			// item_name_<perk>_60.
 			string key = "item_name_" + rxAccount_PerkType + "_" + jsonObject.GetInt("durationInMinutes");
-			string arg = GameDataManager.getLocalizedString(key);
-			string localizedString = GameDataManager.getLocalizedString("voucher_redeem_confirm_message", arg);
-			BasicDialogPresenter.PresentDefaultBasicDialog("voucher_redeem_confirm_title", localizedString, delegate(BasicDialogController basicDialog)
+			string perkName = GameDataManager.getLocalizedString(key);
+			string confirmMessage = GameDataManager.getLocalizedString("voucher_redeem_confirm_message", perkName);
+			BasicDialogPresenter.PresentDefaultBasicDialog("voucher_redeem_confirm_title", confirmMessage, delegate(BasicDialogController basicDialog)
 			{
 				basicDialog.onDialogConfirmed.AddListener(delegate
 				{
@@ -290,8 +290,8 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 						string text = response.currentlyUnredeemableVouchers[0];
 						if (GameDataManager.festivalsData.ContainsKey(text))
 						{
-							string arg = GameDataManager.getLocalizedString(GameDataManager.festivalsData[text].GetStringWithDefault("titleSingular", text));
-							BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("voucher_not_currently_redeemable_title"), GameDataManager.getLocalizedString("voucher_not_currently_redeemable_msg", arg));
+							string festivalTitle = GameDataManager.getLocalizedString(GameDataManager.festivalsData[text].GetStringWithDefault("titleSingular", text));
+							BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("voucher_not_currently_redeemable_title"), GameDataManager.getLocalizedString("voucher_not_currently_redeemable_msg", festivalTitle));
 						}
 						else
 						{
@@ -304,12 +304,12 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 					RxReward_RewardDefinition rxReward_RewardDefinition = new RxReward_RewardDefinition();
 					if (inventoryType == RxItem_InventoryType.FAKEITEM_CURRENCY_ITEM)
 					{
-						string stringWithDefault = json.GetStringWithDefault("currencyKey", string.Empty);
-						if (stringWithDefault.NonEmpty())
+						string rewardCurrencyKey = json.GetStringWithDefault("currencyKey", string.Empty);
+						if (rewardCurrencyKey.NonEmpty())
 						{
 							rxReward_RewardDefinition.currencyAwarded.Add(new RxCurrency_Pair
 							{
-								currencyKey = stringWithDefault,
+								currencyKey = rewardCurrencyKey,
 								currencyAmount = json.GetIntWithDefault("quantity", 1)
 							});
 							postDelay = -1;
@@ -324,9 +324,9 @@ public class VoucherPanel : VoucherScreenDialogController.VouchersBasePanel, ISc
 					}
 					else if (inventoryType == RxItem_InventoryType.Jewel)
 					{
-						InventoryItem inventoryItem2 = InventoryItem.factory(serializedItemJSON);
-						inventoryItem2.uniqueID = response.uniqueIDs[0];
-						rxReward_RewardDefinition.jewelRewards.Add(inventoryItem2.item as RxItem_JewelItem);
+						InventoryItem inventoryItem = InventoryItem.factory(serializedItemJSON);
+						inventoryItem.uniqueID = response.uniqueIDs[0];
+						rxReward_RewardDefinition.jewelRewards.Add(inventoryItem.item as RxItem_JewelItem);
 					}
 					ScreenDirector.Director.PushDialogWithKey("ItemRewardDialog", delegate(ScreenDialogController sdc)
 					{

@@ -58,13 +58,12 @@ public class VoucherScreenDialogController : ScreenDialogController
 		if (tabButtonGroup.NonNull())
 		{
 			tabButtonGroup.onSelected.AddListener(OnTabButtonSelected);
-			TabButton[] array = tabButtonGroup.tabButtonList;
-			foreach (TabButton tabButton in array)
+			foreach (TabButton tabButton in tabButtonGroup.tabButtonList)
 			{
 				// GetComponent finds the panel on hidden tabs too, so they start as well; each tab
 				// object must carry a VouchersBasePanel or this throws.
-				VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
-				component.ParentScreenDidBegin();
+				VouchersBasePanel panel = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
+				panel.ParentScreenDidBegin();
 			}
 			// Selected after all panels began so OnSelected sees built voucher lists.
 			tabButtonGroup.SetDefaultTabSelected();
@@ -76,11 +75,10 @@ public class VoucherScreenDialogController : ScreenDialogController
 		if (tabButtonGroup.NonNull())
 		{
 			tabButtonGroup.onSelected.RemoveListener(OnTabButtonSelected);
-			TabButton[] array = tabButtonGroup.tabButtonList;
-			foreach (TabButton tabButton in array)
+			foreach (TabButton tabButton in tabButtonGroup.tabButtonList)
 			{
-				VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
-				component.ParentScreenWillEnd();
+				VouchersBasePanel panel = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
+				panel.ParentScreenWillEnd();
 			}
 		}
 		EventManager.removeListener<VoucherRedeemFailureMessage>(OnVoucherRedeemFailureMessage);
@@ -90,8 +88,8 @@ public class VoucherScreenDialogController : ScreenDialogController
 	{
 		TabButton tabButton = (TabButton)iTabButton;
 		RxLog.Log("VoucherScreenDialogController.OnTabButtonSelected " + tabButton.tabContentObject.name);
-		VouchersBasePanel component = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
-		component.OnSelected();
+		VouchersBasePanel panel = tabButton.tabContentObject.GetComponent<VouchersBasePanel>();
+		panel.OnSelected();
 	}
 
 	private void OnVoucherRedeemFailureMessage(VoucherRedeemFailureMessage message)
