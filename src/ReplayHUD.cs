@@ -36,27 +36,27 @@ public class ReplayHUD : MonoBehaviour
 
 	private void OnAutoplaySettingChangedMessage(AutoplaySettingChangedMessage msg)
 	{
-		Transform transform = autoplayButton.transform.Find("Text");
-		if (transform != null)
+		Transform labelTransform = autoplayButton.transform.Find("Text");
+		if (labelTransform != null)
 		{
-			Text component = transform.GetComponent<Text>();
-			if (component != null)
+			Text label = labelTransform.GetComponent<Text>();
+			if (label != null)
 			{
 				// ">" shows while autoplay is off and "||" while it is on; state 0 and 1 of the
 				// cycling button follow the same rule.
-				component.text = ((ReplayVisualizer.instance.getReplayData().autoPlayState == BaseMissionData.AutoplayState.Off) ? ">" : "||");
+				label.text = ((ReplayVisualizer.instance.getReplayData().autoPlayState == BaseMissionData.AutoplayState.Off) ? ">" : "||");
 			}
 		}
-		SimpleStateCyclingButton component2 = autoplayButton.gameObject.GetComponent<SimpleStateCyclingButton>();
-		if (component2 != null)
+		SimpleStateCyclingButton cyclingButton = autoplayButton.gameObject.GetComponent<SimpleStateCyclingButton>();
+		if (cyclingButton != null)
 		{
 			if (ReplayVisualizer.instance.getReplayData().autoPlayState == BaseMissionData.AutoplayState.Off)
 			{
-				component2.SetToState(0);
+				cyclingButton.SetToState(0);
 			}
 			else
 			{
-				component2.SetToState(1);
+				cyclingButton.SetToState(1);
 			}
 		}
 	}

@@ -65,25 +65,25 @@ public class StageHUD : MonoBehaviour
 	{
 		if (transitTime > 0f)
 		{
-			float num = transitTime - Time.time;
-			if (num < 0f)
+			float timeLeft = transitTime - Time.time;
+			if (timeLeft < 0f)
 			{
 				transitTime = -1f;
 				stageTransit.SetActive(false);
 				stageTransitCanvasGroup.alpha = 0f;
 				EventManager.fire(new StageTransitionCompleteMessage());
 			}
-			else if (num > totalLifeTime - alphaUpTime)
+			else if (timeLeft > totalLifeTime - alphaUpTime)
 			{
 				// With the defaults, remaining 1.9s becomes 0.15s into the 0.25s fade-in, giving
 				// alpha 0.4.
-				num -= totalLifeTime - alphaUpTime;
-				stageTransitCanvasGroup.alpha = 1f - num / alphaUpTime;
+				timeLeft -= totalLifeTime - alphaUpTime;
+				stageTransitCanvasGroup.alpha = 1f - timeLeft / alphaUpTime;
 			}
-			else if (num < alphaDownTime)
+			else if (timeLeft < alphaDownTime)
 			{
 				// Fades out over the last alphaDownTime seconds, e.g. 0.25s left gives alpha 0.5.
-				stageTransitCanvasGroup.alpha = num / alphaDownTime;
+				stageTransitCanvasGroup.alpha = timeLeft / alphaDownTime;
 			}
 			else
 			{
