@@ -109,19 +109,19 @@ public class HeroEventRegionsView : TempleRegionsView, IScrollViewContentControl
 		// none.
 		if (index < shardCells.Count)
 		{
-			HeroEventShardSummonCell cell2 = shardCells[index];
+			HeroEventShardSummonCell shardCell = shardCells[index];
 			if (GameDataManager.dailyRegionsData.ContainsKey(heroEventRegions[index].regionKey))
 			{
-				cell2.gameObject.SetActive(true);
+				shardCell.gameObject.SetActive(true);
 				var shardKey = GameDataManager.dailyRegionsData[heroEventRegions[index].regionKey].GetStringWithDefault("awardedHeroShard", string.Empty);
 				// With no awarded shard the cell is shown but keeps whatever it showed before.
 				if (!shardKey.IsNullOrEmpty())
 				{
 					var optionalIcon = GameDataManager.dailyRegionsData[heroEventRegions[index].regionKey].GetStringWithDefault("optionalShardIcon");
-					cell2.SetUp(this, shardKey,optionalIcon);
+					shardCell.SetUp(this, shardKey,optionalIcon);
 				}
 			}else{
-				cell2.gameObject.SetActive(false);
+				shardCell.gameObject.SetActive(false);
 			}			
 		}		
 	}

@@ -42,9 +42,9 @@ public class StaticMineRegionBillboard : StaticRiftRegionBillboard
 				this.mineStatusContainer.NullSafeSetActive(false);
 				// Collecting is offered only once the region's expiry has passed; until then the
 				// tooltip is shown.
-				bool flag = this._mineRegion.expirationTask.SecondsRemainingOnTask() <= 0.0;
-				this.collectButton.NullSafeSetActive(flag);
-				this.collectToolTip.NullSafeSetActive(!flag);
+				bool canCollect = this._mineRegion.expirationTask.SecondsRemainingOnTask() <= 0.0;
+				this.collectButton.NullSafeSetActive(canCollect);
+				this.collectToolTip.NullSafeSetActive(!canCollect);
 			}
 			else if (this._mineNode.mineState == RxWorldMap_ServerMineNodeState.MineNodeStateOwnedByPlayer && this._mineRegion.expirationTask.CompleteDate() > ClientTime.CurrentTime())
 			{

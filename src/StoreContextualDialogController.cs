@@ -128,7 +128,7 @@ public class StoreContextualDialogController : ScreenDialogController, IScrollVi
     /// </summary>
     public int NumberOfCellsInTable()
     {
-        int num = 0;
+        int cellCount = 0;
         _selectedCategoryOfferIDs = new List<string>();
 
         if (_selectedCategory != null)
@@ -162,10 +162,10 @@ public class StoreContextualDialogController : ScreenDialogController, IScrollVi
                 }
             }
 
-            num = _selectedCategoryOfferIDs.Count;
+            cellCount = _selectedCategoryOfferIDs.Count;
         }
 
-        return num;
+        return cellCount;
     }
 
     public void ConfigureCellForIndex(ScrollViewContentCell cell, int index)
