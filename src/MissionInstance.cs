@@ -165,16 +165,16 @@ public class MissionInstance : BaseMissionData
 
   private void throwTimeout(string reason)
   {
-    string team1 = string.Empty;
-    string team2 = string.Empty;
+    string heroNames = string.Empty;
+    string enemyNames = string.Empty;
     foreach (Character character in getCharactersFromTeam(Team.TeamType.Player, false, true))
     {
-      team1 += character.xmlName + " ";
+      heroNames += character.xmlName + " ";
     }
 
     foreach (Character character in getCharactersFromTeam(Team.TeamType.Opponent, false, true))
     {
-      team2 += character.xmlName + " ";
+      enemyNames += character.xmlName + " ";
     }
 
     RxLog.Error(
@@ -185,8 +185,8 @@ public class MissionInstance : BaseMissionData
                 {"progress", GetProgress().ToString()},
                 {"stage", string.Empty + _currentStage},
                 {"type", reason},
-                {"heroes", team1},
-                {"enemies", team2},
+                {"heroes", heroNames},
+                {"enemies", enemyNames},
                 {"duration", string.Empty + _missionDuration}
         });
   }
@@ -713,15 +713,15 @@ public class MissionInstance : BaseMissionData
 
     if (!removeStealth)
     {
-      TargettingFilter_RemoveStealthedEnemies f = new TargettingFilter_RemoveStealthedEnemies();
-      filteredTargets = f.filterTargets(filteredTargets, this, _currentlyActiveCharacter, false, c);
+      TargettingFilter_RemoveStealthedEnemies stealthFilter = new TargettingFilter_RemoveStealthedEnemies();
+      filteredTargets = stealthFilter.filterTargets(filteredTargets, this, _currentlyActiveCharacter, false, c);
     }
 
 
     if (!removeTaunt)
     {
-      TargettingFilter_EnemiesTaunting f2 = new TargettingFilter_EnemiesTaunting();
-      filteredTargets = f2.filterTargets(filteredTargets, this, _currentlyActiveCharacter, false, c);
+      TargettingFilter_EnemiesTaunting tauntFilter = new TargettingFilter_EnemiesTaunting();
+      filteredTargets = tauntFilter.filterTargets(filteredTargets, this, _currentlyActiveCharacter, false, c);
     }
 
     filteredTargets = ability.filterTargets(filteredTargets, this);
@@ -1056,7 +1056,7 @@ public class MissionInstance : BaseMissionData
       }
     }
 
-    Character character1 = null;
+    Character nextCharacter = null;
 
     bool needsAI = false;
     // Queued special actions always run before the initiative order, one per activation, taken
@@ -1070,11 +1070,11 @@ public class MissionInstance : BaseMissionData
       if (verboseAttackDebug) RxLog.Log("got special action " + action.actionType + " for " + action.activator.xmlName, RxLog.ReportingMethod.LocalOnly);
       _specialActions.RemoveAt(0);
 
-      character1 = action.activator;
+      nextCharacter = action.activator;
 
       // A dead activator can still use DelayedResurrection; all other actions from the dead, and
       // every Noop, are dropped and the next activation begins at once.
-      if ((character1.dead && action.actionType != SpecialActionType.DelayedResurrection)
+      if ((nextCharacter.dead && action.actionType != SpecialActionType.DelayedResurrection)
           || (action.actionType == SpecialActionType.Noop))
       {
         // The dead don't get to do stuff, or do nothing at all, ignore this action
@@ -1082,9 +1082,9 @@ public class MissionInstance : BaseMissionData
         return;
       }
 
-      AnimationSequence sequence2 = animationGroup.getOrCreateSequenceForCharacter(character1);
+      AnimationSequence activatorSequence = animationGroup.getOrCreateSequenceForCharacter(nextCharacter);
       AnimationSequenceItem_WaitForTime seqItem = new AnimationSequenceItem_WaitForTime(0.0f);
-      sequence2.addSequenceItem(seqItem);
+      activatorSequence.addSequenceItem(seqItem);
 
       switch (action.actionType)
       {
@@ -1093,7 +1093,7 @@ public class MissionInstance : BaseMissionData
         case SpecialActionType.FreeAttack:
 
           CombatEffect missingTurnEffect = null;
-          if (!character1.actionAllowed(this, seqItem, out missingTurnEffect))
+          if (!nextCharacter.actionAllowed(this, seqItem, out missingTurnEffect))
           {
             if (verboseAttackDebug) RxLog.Log("   missing a turn because of " + missingTurnEffect.type);
             QueueAnimationGroup();
@@ -1103,15 +1103,15 @@ public class MissionInstance : BaseMissionData
 
           if (action.actionType == SpecialActionType.Counterattack)
           {
-            character1.effects.Add(CombatEffect.factory(character1, action.target, CombatEffect.EffectType.CounterAttacking, 1, false, 0, string.Empty, false, 0, string.Empty));
+            nextCharacter.effects.Add(CombatEffect.factory(nextCharacter, action.target, CombatEffect.EffectType.CounterAttacking, 1, false, 0, string.Empty, false, 0, string.Empty));
           }
           else if (action.actionType == SpecialActionType.FreeAttack)
           {
-            character1.effects.Add(CombatEffect.factory(character1, action.target, CombatEffect.EffectType.FreeAttacking, 1, false, 1.0f, action.str1, false, 0, action.str2));
+            nextCharacter.effects.Add(CombatEffect.factory(nextCharacter, action.target, CombatEffect.EffectType.FreeAttacking, 1, false, 1.0f, action.str1, false, 0, action.str2));
           }
           else if (action.actionType == SpecialActionType.Revenge)
           {
-            character1.effects.Add(CombatEffect.factory(character1, action.target, CombatEffect.EffectType.RevengeAttacking, 1, false, 0, string.Empty, false, 0, string.Empty));
+            nextCharacter.effects.Add(CombatEffect.factory(nextCharacter, action.target, CombatEffect.EffectType.RevengeAttacking, 1, false, 0, string.Empty, false, 0, string.Empty));
           }
 
           needsAI = true;
@@ -1120,27 +1120,27 @@ public class MissionInstance : BaseMissionData
 
           // A FreeAction does not act here directly. It raises initiative to the forced value, and
           // the turn then runs through the code below with this character active.
-          character1.setStatBaseValue(Character.StatType.Initiative, CombatEffect.FORCED_TURN_INITIATIVE);
+          nextCharacter.setStatBaseValue(Character.StatType.Initiative, CombatEffect.FORCED_TURN_INITIATIVE);
 
           if (action.GetFloatyTextEnabled())
           {
-              seqItem.addEffect(new EffectSequence_FireEvent(new FloatyTextMessage(character1, GameDataManager.getLocalizedString("freeaction_floaty_text"), FloatyTextManager.FloatyTextType.Status).setOffset(-20), 0));
+              seqItem.addEffect(new EffectSequence_FireEvent(new FloatyTextMessage(nextCharacter, GameDataManager.getLocalizedString("freeaction_floaty_text"), FloatyTextManager.FloatyTextType.Status).setOffset(-20), 0));
           }
           break;
 
         case SpecialActionType.DelayedResurrection:
 
           // the data1 will actually be the percent of hp to give back, or -1000000 if we're not supposed to change health
-          CombatEffect resEffect = CombatEffect.factory(null, character1, CombatEffect.EffectType.Resurrect, 1, false, 0, string.Empty, false, 0, string.Empty);
-          AttackRecord record = new AttackRecord(null, null, character1);
-          character1.addEffect(this, null, resEffect, seqItem, record);
+          CombatEffect resEffect = CombatEffect.factory(null, nextCharacter, CombatEffect.EffectType.Resurrect, 1, false, 0, string.Empty, false, 0, string.Empty);
+          AttackRecord record = new AttackRecord(null, null, nextCharacter);
+          nextCharacter.addEffect(this, null, resEffect, seqItem, record);
           resEffect.start(this, seqItem, record);
 
           // data1 is a fraction of max HP. With 0.5 and 2000 max HP the character heals 1000.
           // INVALID_DATA1 means the health left by the resurrect effect is not changed.
           if (action.data1 != SpecialActionContainer.INVALID_DATA1)
           {
-            character1.healDamage(character1.getStatValue(Character.StatType.HP) * action.data1, seqItem, true);
+            nextCharacter.healDamage(nextCharacter.getStatValue(Character.StatType.HP) * action.data1, seqItem, true);
           }
 
           QueueAnimationGroup();
@@ -1150,7 +1150,7 @@ public class MissionInstance : BaseMissionData
     }
     else
     {
-      int num = 0;
+      int nextAttackOrder = 0;
       // check for the minimum init going up -> this will be changed if it was changed for LR
       bool charReadyToGo = false;
       // Dead characters are not skipped here, but killCharacter sets their initiative to -1, so
@@ -1189,7 +1189,7 @@ public class MissionInstance : BaseMissionData
       // Sorting puts the highest-initiative character first. Only live characters are numbered for
       // AttackOrder, so dead ones keep their old order value.
       this.allCharacters.Sort(sortForAttackOrder);
-      character1 = this.allCharacters[0];
+      nextCharacter = this.allCharacters[0];
 
       for (int r = 0; r < this.allCharacters.Count; r++)
       {
@@ -1197,14 +1197,14 @@ public class MissionInstance : BaseMissionData
         {
           continue;
         }
-        this.allCharacters[r].setStatBaseValue(Character.StatType.AttackOrder, num++);
+        this.allCharacters[r].setStatBaseValue(Character.StatType.AttackOrder, nextAttackOrder++);
         initialSeqItem.addEffect(new EffectSequence_UpdateAttackOrder(this.allCharacters[r], 0));
       }
     }
 
     characterTurnTaken(initialSeqItem);
 
-    _currentlyActiveCharacter = character1;
+    _currentlyActiveCharacter = nextCharacter;
 
     // Read before selfTurnBegin, so this is true only if the character was alive before
     // start-of-turn effects ran.
@@ -1230,11 +1230,11 @@ public class MissionInstance : BaseMissionData
 
       }
 
-      Character character2 = this._currentlyActiveCharacter;
+      Character deactivatedCharacter = this._currentlyActiveCharacter;
       this.deactivateCurrentCharacter(false);
-      if (!character2.hasEffectOfType(CombatEffect.EffectType.Stun) && !character2.hasEffectOfType(CombatEffect.EffectType.Sleep))
+      if (!deactivatedCharacter.hasEffectOfType(CombatEffect.EffectType.Stun) && !deactivatedCharacter.hasEffectOfType(CombatEffect.EffectType.Sleep))
       {
-        EffectSequence_PlayAnimation idleAnimEffect = new EffectSequence_PlayAnimation(character2.uniqueID, "idle");
+        EffectSequence_PlayAnimation idleAnimEffect = new EffectSequence_PlayAnimation(deactivatedCharacter.uniqueID, "idle");
         statSeqItem.addEffect(idleAnimEffect);
       }
       statSeqItem = new AnimationSequenceItem_WaitForTime(0.5f);
@@ -1277,7 +1277,7 @@ public class MissionInstance : BaseMissionData
 
     // Rebuilt for every turn. Only taunters that are neither stunned nor asleep count.
     tauntingEnemies = new List<Character>();
-    Team.TeamType enemyTeamType = MissionInfo.opposingTeam(character1.teamType);
+    Team.TeamType enemyTeamType = MissionInfo.opposingTeam(nextCharacter.teamType);
     List<Character> enemyTeam = getCharactersFromTeam(enemyTeamType, false, true);
     foreach (Character dude in enemyTeam)
     {
@@ -1290,12 +1290,12 @@ public class MissionInstance : BaseMissionData
     bool isFloatyTextEnabled = GameDataManager.gameDefs.GetBool("floaty_text_taunted_enabled",defaultValue:true);
     if (tauntingEnemies.Count > 0 && isFloatyTextEnabled)
     {
-      statSeqItem.addEffect(new EffectSequence_FireEvent(new FloatyTextMessage(character1, GameDataManager.getLocalizedString("taunted_floaty_text"), FloatyTextManager.FloatyTextType.Status), 0));
+      statSeqItem.addEffect(new EffectSequence_FireEvent(new FloatyTextMessage(nextCharacter, GameDataManager.getLocalizedString("taunted_floaty_text"), FloatyTextManager.FloatyTextType.Status), 0));
     }
 
     // The AI takes the turn for enemies, for any turn under autoplay, for non-hero player
     // characters, and for player characters under Provoke, Confuse or Berserk.
-    if (character1.teamType != Team.TeamType.Player)
+    if (nextCharacter.teamType != Team.TeamType.Player)
     {
       needsAI = true;
     }
@@ -1303,13 +1303,13 @@ public class MissionInstance : BaseMissionData
     {
       needsAI = true;
     }
-    else if (character1.characterType != Character.CharacterType.hero)
+    else if (nextCharacter.characterType != Character.CharacterType.hero)
     {
       needsAI = true;
     }
     else
     {
-      foreach (CombatEffect effect in character1.effects)
+      foreach (CombatEffect effect in nextCharacter.effects)
       {
         if (effect.type == CombatEffect.EffectType.Provoke || effect.type == CombatEffect.EffectType.Confuse || effect.type == CombatEffect.EffectType.Berserk)
         {
@@ -2625,14 +2625,14 @@ public class MissionInstance : BaseMissionData
 
         if (!removeStealth)
         {
-          TargettingFilter_RemoveStealthedEnemies f = new TargettingFilter_RemoveStealthedEnemies();
-          filteredTargets = f.filterTargets(filteredTargets, this, c, false, null);
+          TargettingFilter_RemoveStealthedEnemies stealthFilter = new TargettingFilter_RemoveStealthedEnemies();
+          filteredTargets = stealthFilter.filterTargets(filteredTargets, this, c, false, null);
         }
 
         if (!removeTaunt)
         {
-          TargettingFilter_EnemiesTaunting f2 = new TargettingFilter_EnemiesTaunting();
-          filteredTargets = f2.filterTargets(filteredTargets, this, c, false, null);
+          TargettingFilter_EnemiesTaunting tauntFilter = new TargettingFilter_EnemiesTaunting();
+          filteredTargets = tauntFilter.filterTargets(filteredTargets, this, c, false, null);
         }
 
         filteredTargets = ab.filterTargets(filteredTargets, this);
