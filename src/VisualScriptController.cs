@@ -132,7 +132,7 @@ public class VisualScriptController : CoroutineExecutor
 	{
 		foreach (AbilityHitData fx in fxList)
 		{
-			string text = string.Empty;
+			string hitEventName = string.Empty;
 			if (!RxExtensions.IsNull(fx.LaunchVFXData) && fx.LaunchVFXData.GetCount() > 0)
 			{
 				foreach (FXBaseDataBlock launchVFXDatum in fx.LaunchVFXData)
@@ -151,29 +151,29 @@ public class VisualScriptController : CoroutineExecutor
 			{
 				if (createProjectileHitNames)
 				{
-					text = Guid.NewGuid().ToString();
+					hitEventName = Guid.NewGuid().ToString();
 				}
 				foreach (ProjectileVFXDataBlock projectileVFXDatum in (fx as AbilityHitData_Projectile).ProjectileVFXData)
 				{
 					EffectSequence_LaunchProjectile effectSequence_LaunchProjectile = new EffectSequence_LaunchProjectile(attacker, target, projectileVFXDatum);
 					// All projectiles from one hit entry share a single hit event name, so a
 					// single wait item covers them.
-					if (text != string.Empty)
+					if (hitEventName != string.Empty)
 					{
-						effectSequence_LaunchProjectile.hitEventToFire = text;
+						effectSequence_LaunchProjectile.hitEventToFire = hitEventName;
 					}
 					else
 					{
-						text = effectSequence_LaunchProjectile.hitEventToFire;
+						hitEventName = effectSequence_LaunchProjectile.hitEventToFire;
 					}
 					seqItem.addEffect(effectSequence_LaunchProjectile);
 				}
 			}
 			AnimationSequenceItem animationSequenceItem = seqItem;
-			if (text != string.Empty)
+			if (hitEventName != string.Empty)
 			{
 				AnimationSequence animationSequence = mission.animationGroup.getOrCreateSequenceForCharacter(attacker);
-				animationSequenceItem = new AnimationSequenceItem_WaitForEvent(text, attacker.uniqueID);
+				animationSequenceItem = new AnimationSequenceItem_WaitForEvent(hitEventName, attacker.uniqueID);
 				animationSequence.addSequenceItem(animationSequenceItem);
 			}
 			if (!RxExtensions.IsNull(fx.HitFXData) && fx.HitFXData.GetCount() > 0)
@@ -206,16 +206,16 @@ public class VisualScriptController : CoroutineExecutor
 			}
 		}
 		vfxPool.Clear();
-		foreach (KeyValuePair<string, GameObject> item2 in vfxCache)
+		foreach (KeyValuePair<string, GameObject> cachedVFX in vfxCache)
 		{
 			string bundle = null;
 			string asset = null;
-			GetVFXBundleAndAssetFromPath(item2.Key, out bundle, out asset);
+			GetVFXBundleAndAssetFromPath(cachedVFX.Key, out bundle, out asset);
 			if (bundle != null)
 			{
 				AssetBundleManager.UnloadAssetBundle(bundle);
 			}
-			UnityEngine.Object.DestroyImmediate(item2.Value);
+			UnityEngine.Object.DestroyImmediate(cachedVFX.Value);
 		}
 		vfxCache.Clear();
 		// Replays are saved only after the intro tutorials, and only for losses unless forceSave
@@ -228,8 +228,8 @@ public class VisualScriptController : CoroutineExecutor
 				Assets.Scripts.Game.Replay.ReplayManager.instance.UploadReplay(replayData.missionInfo.ticketID.ToString());
 			}
 			// Arena replays are shared only at this trophy count or higher.
-			int num = 650;
-			if (replayData != null && replayData.missionInfo.missionType == MissionType.Arena && ClientAccountData.LocalPlayer.currency.getCurrency("trophy") >= num && LoginManager.Instance.LastServerConnectionData.ReplaySharingEnabled)
+			int minArenaTrophiesToShare = 650;
+			if (replayData != null && replayData.missionInfo.missionType == MissionType.Arena && ClientAccountData.LocalPlayer.currency.getCurrency("trophy") >= minArenaTrophiesToShare && LoginManager.Instance.LastServerConnectionData.ReplaySharingEnabled)
 			{
 				Assets.Scripts.Game.Replay.ReplayManager.instance.UploadReplay(replayData.missionInfo.ticketID.ToString(), delegate(bool success)
 				{
@@ -261,7 +261,7 @@ public class VisualScriptController : CoroutineExecutor
 	/// </summary>
 	private GameObject GetPooledVFXInstance(string path)
 	{
-		GameObject gameObject = null;
+		GameObject vfxInstance = null;
 		if (path.IsNullOrEmpty())
 		{
 			return null;
@@ -284,23 +284,23 @@ public class VisualScriptController : CoroutineExecutor
 			StartCoroutine(CacheAndPoolVFX(path));
 			if (vfxCache.ContainsKey(path))
 			{
-				gameObject = UnityEngine.Object.Instantiate(vfxCache[path]);
+				vfxInstance = UnityEngine.Object.Instantiate(vfxCache[path]);
 			}
 		}
 		else if (!vfxPool.ContainsKey(path) || vfxPool[path].Count == 0)
 		{
-			GameObject gameObject2 = vfxCache[path];
-			if (gameObject2 != null)
+			GameObject cachedVFX = vfxCache[path];
+			if (cachedVFX != null)
 			{
-				gameObject = UnityEngine.Object.Instantiate(gameObject2);
-				gameObject.SetActive(value: false);
+				vfxInstance = UnityEngine.Object.Instantiate(cachedVFX);
+				vfxInstance.SetActive(value: false);
 			}
 		}
 		else
 		{
-			gameObject = vfxPool[path].Dequeue();
+			vfxInstance = vfxPool[path].Dequeue();
 		}
-		return gameObject;
+		return vfxInstance;
 	}
 
 	private void CreatePooledVFX(string path, int count = 1)
@@ -333,9 +333,9 @@ public class VisualScriptController : CoroutineExecutor
 		// The loop bound is checked again after each Enqueue, while queue.Count grows as i grows.
 		for (int i = 0; i < count - queue.Count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(vfxCache[path]);
-			gameObject.SetActive(value: false);
-			queue.Enqueue(gameObject);
+			GameObject vfxInstance = UnityEngine.Object.Instantiate(vfxCache[path]);
+			vfxInstance.SetActive(value: false);
+			queue.Enqueue(vfxInstance);
 		}
 	}
 
@@ -355,21 +355,21 @@ public class VisualScriptController : CoroutineExecutor
 	/// </summary>
 	private void GetVFXBundleAndAssetFromPath(string path, out string bundle, out string asset)
 	{
-		string[] array = path.Split('\\');
-		string text = null;
-		string text2 = null;
+		string[] pathParts = path.Split('\\');
+		string bundleName = null;
+		string assetName = null;
 		try
 		{
-			text = array[1];
-			text2 = array.SafeGetLastValue();
+			bundleName = pathParts[1];
+			assetName = pathParts.SafeGetLastValue();
 		}
 		catch (Exception)
 		{
-			text = null;
-			text2 = null;
+			bundleName = null;
+			assetName = null;
 		}
-		bundle = text;
-		asset = text2;
+		bundle = bundleName;
+		asset = assetName;
 	}
 
 	public IEnumerator CacheAndPoolVFX(string path, int count = 1)
@@ -396,11 +396,11 @@ public class VisualScriptController : CoroutineExecutor
 				GameObject asset = loadVfxAssetOperation.GetAsset<GameObject>();
 				if (asset != null)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(asset);
-					if (gameObject != null)
+					GameObject vfxInstance = UnityEngine.Object.Instantiate(asset);
+					if (vfxInstance != null)
 					{
-						gameObject.SetActive(value: false);
-						vfxCache[path] = gameObject;
+						vfxInstance.SetActive(value: false);
+						vfxCache[path] = vfxInstance;
 						CreatePooledVFX(path, count);
 					}
 				}
