@@ -173,11 +173,11 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
     {
         if (this._controller.Region.explorationTask.SecondsRemainingOnTask() > this._controller.Region.ExplorationSpeedUpThresholdSeconds())
         {
-            string localizedString = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_title");
-            string str2 = GameDataManager.currencyData["hard_currency"].GetStringWithDefault("titlePlural");
-            string str3 = GameDataManager.getLocalizedString(str2);
-            string str4 = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_message", new object[] { this._controller.Region.ExplorationSpeedUpHardCurrencyCost(), str3 });
-            BasicDialogPresenter.PresentDefaultBasicDialog(localizedString, str4, delegate (BasicDialogController confirmationDialog)
+            string dialogTitle = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_title");
+            string currencyTitleKey = GameDataManager.currencyData["hard_currency"].GetStringWithDefault("titlePlural");
+            string currencyTitle = GameDataManager.getLocalizedString(currencyTitleKey);
+            string message = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_message", new object[] { this._controller.Region.ExplorationSpeedUpHardCurrencyCost(), currencyTitle });
+            BasicDialogPresenter.PresentDefaultBasicDialog(dialogTitle, message, delegate (BasicDialogController confirmationDialog)
             {
                 confirmationDialog.onDialogConfirmed.AddListener(delegate (ScreenDialogController a)
                 {
@@ -398,25 +398,25 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
     /// </summary>
     private void SetUpHeros(List<Messages.hero.RxItem_HeroItem> updatedHeroes, long xpReward)
     {
-        int num = 0;
+        int slotIndex = 0;
         foreach (Messages.hero.RxItem_HeroItem rxItem_HeroItem in updatedHeroes)
         {
             Character heroByID = ClientAccountData.LocalPlayer.getHeroByID(rxItem_HeroItem.uniqueID, true);
-            this.heroContainers[num].gameObject.SetActive(true);
-            this.heroContainers[num].xpBarContainer.NullSafeSetActive(true);
-            this.heroContainers[num].eventTextTMP.NullSafeSetActive(true);
-            this.heroContainers[num].setCharacter(heroByID, xpReward, rxItem_HeroItem.xp - xpReward, rxItem_HeroItem.xp);
-            num++;
+            this.heroContainers[slotIndex].gameObject.SetActive(true);
+            this.heroContainers[slotIndex].xpBarContainer.NullSafeSetActive(true);
+            this.heroContainers[slotIndex].eventTextTMP.NullSafeSetActive(true);
+            this.heroContainers[slotIndex].setCharacter(heroByID, xpReward, rxItem_HeroItem.xp - xpReward, rxItem_HeroItem.xp);
+            slotIndex++;
             // Stops at the slot count so extra heroes never index past the list.
-            if (num >= this.heroContainers.Count)
+            if (slotIndex >= this.heroContainers.Count)
             {
                 break;
             }
         }
-        while (num < this.heroContainers.Count)
+        while (slotIndex < this.heroContainers.Count)
         {
-            this.heroContainers[num].gameObject.SetActive(false);
-            num++;
+            this.heroContainers[slotIndex].gameObject.SetActive(false);
+            slotIndex++;
         }
     }
 
