@@ -238,8 +238,7 @@ public class LoginScreenController : ScreenController
         // updated only when it is still live.
         if (this != null && this.gameObject.NonNull() && this.gameObject.activeInHierarchy && StatusText.NonNull())
         {
-            string text = string.Format("{0}", _statusText);
-            StatusText.text = text;
+            StatusText.text = string.Format("{0}", _statusText);
         }
 
         // Runs even when the text is skipped, keeping the bar in step with the animated value.
