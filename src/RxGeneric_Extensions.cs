@@ -24,11 +24,11 @@ public static class RxGeneric_Extensions
     /// </summary>
     public static T AddMissingComponent<T>(this GameObject go) where T : Component
     {
-        var val = go.GetComponent<T>();
-        if (val == null)
+        var component = go.GetComponent<T>();
+        if (component == null)
         {
-            val = go.AddComponent<T>();
+            component = go.AddComponent<T>();
         }
-        return val;
+        return component;
     }
 }

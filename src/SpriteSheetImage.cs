@@ -25,8 +25,8 @@ public class SpriteSheetImage : Image
 	/// </summary>
 	private void Awake()
 	{
-		Image component = base.GetComponent<Image>();
-		component.color = new Color(0f, 0f, 0f, 0f);
+		Image image = base.GetComponent<Image>();
+		image.color = new Color(0f, 0f, 0f, 0f);
 		ReloadSprite();
 	}
 }
