@@ -410,8 +410,7 @@ public class Jewel : InventoryItem
     /// </summary>
     public static Jewel fromInventoryItem(RxItem_InventoryItem item)
     {
-        Jewel jewel = new Jewel(item);
-        return jewel;
+        return new Jewel(item);
     }
 
     public static Jewel FromJewelKey(string jewelKey, int stars)
@@ -591,8 +590,7 @@ public class Voucher : InventoryItem
     /// </summary>
     public static Voucher fromInventoryItem(RxItem_VoucherItem item)
     {
-        Voucher voucher = new Voucher(item);
-        return voucher;
+        return new Voucher(item);
     }
 }
 

@@ -137,8 +137,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
         public bool teamExists()
         {
             // This returns false both for a missing team and for an empty one.
-            bool result = team.NonNull() && team.heroes.Count > 0;
-            return result;
+            return team.NonNull() && team.heroes.Count > 0;
         }
 
         public bool canBeReady(int playersConnected)
@@ -169,8 +168,7 @@ public class MissionLaunch2VBossScreenController : MissionLaunchBaseScreenContro
         {
             // Only the Enemy entry counts as non-player. Alias matching here is case-sensitive,
             // unlike in GetPlayerInformationByAlias.
-            bool result = alias != _enemy;
-            return result;
+            return alias != _enemy;
         }
 
         public System.Action delayedTeamAction { private get; set; }

@@ -282,13 +282,11 @@ public class RumbleGPGServices
 
     byte[] ToBytes(string value)
     {
-        byte[] bytes = Encoding.UTF8.GetBytes(value);
-        return bytes;
+        return Encoding.UTF8.GetBytes(value);
     }
 
     string FromBytes(byte[] bytes)
     {
-        string value = Encoding.UTF8.GetString(bytes);
-        return value;
+        return Encoding.UTF8.GetString(bytes);
     }
 }

@@ -186,8 +186,7 @@ public class VoucherManager
     {
         get
         {
-            VouchersSortDirection dir = (VouchersSortDirection)_options.GetInt(SORT_DIRECTION_KEY);
-            return dir;
+            return (VouchersSortDirection)_options.GetInt(SORT_DIRECTION_KEY);
         }
 
         set
