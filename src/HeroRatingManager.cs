@@ -78,9 +78,8 @@ public class HeroRatingManager
 		{
 			HeroRating heroRating = this._heroRatings[xmlName];
 			// DEFAULT_TIME marks an entry that is never fresh. A count of three or fewer votes is
-			// stored that way, so it is fetched again on every call. The literal 600 matches
-			// heroRatingExpirationSeconds.
-			if (heroRating.timestamp != TimeTools.DEFAULT_TIME && (ClientTime.CurrentTime() - heroRating.timestamp).TotalSeconds < 600.0)
+			// stored that way, so it is fetched again on every call.
+			if (heroRating.timestamp != TimeTools.DEFAULT_TIME && (ClientTime.CurrentTime() - heroRating.timestamp).TotalSeconds < heroRatingExpirationSeconds)
 			{
 				if (callback != null)
 				{
@@ -100,9 +99,9 @@ public class HeroRatingManager
 				updatedRating.highRatingCount = response.rating.highRatingCount;
 				updatedRating.midRatingCount = response.rating.midRatingCount;
 				updatedRating.lowRatingCount = response.rating.lowRatingCount;
-				// The literal 3 matches heroRatingCountLowThreshold. Low-count results are cached
-				// but left stale, so a hero with few votes gets fetched again.
-				if (updatedRating.GetRatingCount() > 3)
+				// Low-count results are cached but left stale, so a hero with few votes gets fetched
+				// again.
+				if (updatedRating.GetRatingCount() > heroRatingCountLowThreshold)
 				{
 					updatedRating.timestamp = ClientTime.CurrentTime();
 				}
