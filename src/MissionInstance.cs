@@ -2935,9 +2935,9 @@ public class MissionInstance : BaseMissionData
   /// including their data.
   /// </summary>
   public void queueSpecialAction(Character activator, SpecialActionType actionType,
-      Character target = null, float data1 = -1000000, string str1 = "",
+      Character target = null, float data1 = SpecialActionContainer.INVALID_DATA1, string str1 = "",
       bool floatyTextEnabled = true,
-      float data2 = -1000000, string str2 = "")
+      float data2 = SpecialActionContainer.INVALID_DATA1, string str2 = "")
   {
     // Verify duplicate actions are not allowed.
     foreach (var action in _specialActions)
