@@ -242,11 +242,11 @@ public class ItemRewardDialog : Assets.Scripts.Core_Library.Screen_Management.Sc
         {
             // Only currency rewards can float; other items only log an error.
             if(item is CurrencyItem) {
-                FloatyTextContainer ctainer = transform.parent.gameObject.AddMissingComponent<FloatyTextContainer>();
+                FloatyTextContainer floatyContainer = transform.parent.gameObject.AddMissingComponent<FloatyTextContainer>();
                 
                 var currencyItem = item as CurrencyItem;
                 
-                FloatyTextManagerReward.instance.factoryCurrency(currencyItem, this.FLOATY_REWARD_DELAY* rewardPanelsUsed, ctainer);
+                FloatyTextManagerReward.instance.factoryCurrency(currencyItem, this.FLOATY_REWARD_DELAY* rewardPanelsUsed, floatyContainer);
             }
             else 
 		        RxLog.Error("Attempting to add FloatyReward that is not recognized", RxLog.ReportingMethod.LocalOnly);

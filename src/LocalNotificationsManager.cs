@@ -379,9 +379,9 @@ public class LocalNotificationsManager : MonoBehaviour
 		DateTime dt = ClientAccountData.LocalPlayer.CurrencyFullDate(currencyKey);
 		// Skipped when the currency is already full or the full time has passed.
 		if(dt > currentTime && dt > DateTime.UtcNow) {
-			RBLocalNotification localNtoif = new RBLocalNotification(dt,currencyFullStringKey);
-			localNtoif.alertBody = GameDataManager.getLocalizedString(currencyFullStringKey);
-			RBLocalNotification.ScheduleLocalNotificationWithKey(notifType,localNtoif,true);
+			RBLocalNotification localNotif = new RBLocalNotification(dt,currencyFullStringKey);
+			localNotif.alertBody = GameDataManager.getLocalizedString(currencyFullStringKey);
+			RBLocalNotification.ScheduleLocalNotificationWithKey(notifType,localNotif,true);
 		}
 	}
 
