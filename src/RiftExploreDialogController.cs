@@ -95,12 +95,12 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
     //
     private void Awake()
     {
-        this.title.text = GameDataManager.getLocalizedString("missionlaunch_title_explore", Array.Empty<object>());
-        this.exploreText.text = GameDataManager.getLocalizedString("worldmap_region_explore", Array.Empty<object>());
-        this.stopExploreText.text = GameDataManager.getLocalizedString("worldmap_cancel_confirm", Array.Empty<object>());
-        this.claimRewardsText.text = GameDataManager.getLocalizedString("worldmap_region_explore_claim_rewards", Array.Empty<object>());
-        this.sellRewardsText.text = GameDataManager.getLocalizedString("worldmap_raid_complete_no_rewards", Array.Empty<object>());
-        this.markSellAllText.text = GameDataManager.getLocalizedString("sell_all", Array.Empty<object>());
+        this.title.text = GameDataManager.getLocalizedString("missionlaunch_title_explore");
+        this.exploreText.text = GameDataManager.getLocalizedString("worldmap_region_explore");
+        this.stopExploreText.text = GameDataManager.getLocalizedString("worldmap_cancel_confirm");
+        this.claimRewardsText.text = GameDataManager.getLocalizedString("worldmap_region_explore_claim_rewards");
+        this.sellRewardsText.text = GameDataManager.getLocalizedString("worldmap_raid_complete_no_rewards");
+        this.markSellAllText.text = GameDataManager.getLocalizedString("sell_all");
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
         this._controller = controller;
         if (controller.Region != null)
         {
-            this.riftName.text = GameDataManager.getLocalizedString(controller.Region.RegionTitleID(), Array.Empty<object>());
+            this.riftName.text = GameDataManager.getLocalizedString(controller.Region.RegionTitleID());
             this.riftImage.SafeSetSpriteAsync("ui-worldmap", controller.Region.RegionImage(), null);
             this._hasSetHeros = false;
             this._rewardsReady = false;
@@ -176,7 +176,7 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
             string dialogTitle = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_title");
             string currencyTitleKey = GameDataManager.currencyData["hard_currency"].GetStringWithDefault("titlePlural");
             string currencyTitle = GameDataManager.getLocalizedString(currencyTitleKey);
-            string message = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_message", new object[] { this._controller.Region.ExplorationSpeedUpHardCurrencyCost(), currencyTitle });
+            string message = GameDataManager.getLocalizedString("worldmap_confirm_purchase_speedup_message", this._controller.Region.ExplorationSpeedUpHardCurrencyCost(), currencyTitle);
             BasicDialogPresenter.PresentDefaultBasicDialog(dialogTitle, message, delegate (BasicDialogController confirmationDialog)
             {
                 confirmationDialog.onDialogConfirmed.AddListener(delegate (ScreenDialogController a)
@@ -207,7 +207,7 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
                 // key is localized for the dialog.
                 if (!response.success)
                 {
-                    BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("worldmap_speedup_error", Array.Empty<object>()), GameDataManager.getLocalizedString(response.failReasonStr, Array.Empty<object>()), null, false, "default_dialog_confirm_button_title", "default_dialog_cancel_button_title", true, false, false);
+                    BasicDialogPresenter.PresentDefaultBasicDialog(GameDataManager.getLocalizedString("worldmap_speedup_error"), GameDataManager.getLocalizedString(response.failReasonStr), null, false, "default_dialog_confirm_button_title", "default_dialog_cancel_button_title", true, false, false);
                 }
             }
             else
@@ -266,7 +266,7 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
                 }
                 else
                 {
-                    BasicDialogPresenter.PresentBasicConnectionErrorDialog(GameDataManager.getLocalizedString("errormessage_serverfailedrespond", Array.Empty<object>()), true);
+                    BasicDialogPresenter.PresentBasicConnectionErrorDialog(GameDataManager.getLocalizedString("errormessage_serverfailedrespond"), true);
                 }
             }), true, 10f);
         }
@@ -485,7 +485,7 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
 						// comparison in OnSpeedUpButton skips the confirmation.
 						if (region.ExplorationSpeedUpThresholdSeconds() >= region.explorationTask.SecondsRemainingOnTask())
 						{
-							this.speedUpPriceText.NullSafeSetText(GameDataManager.getLocalizedString("worldmap_free_speedup_price_text", Array.Empty<object>()));
+							this.speedUpPriceText.NullSafeSetText(GameDataManager.getLocalizedString("worldmap_free_speedup_price_text"));
 						}
 						else
 						{
@@ -514,7 +514,7 @@ public class RiftExploreDialogController : MonoBehaviour, IScreenControllerExpor
 						this.SetUpHeros(region.explorationTask.GetParticipants());
 						this._hasSetHeros = true;
 					}
-					this.exploreTime.NullSafeSetText(GameDataManager.getLocalizedString("worldmap_region_explore_complete", Array.Empty<object>()));
+					this.exploreTime.NullSafeSetText(GameDataManager.getLocalizedString("worldmap_region_explore_complete"));
 				}
 				else if (region.regionState == Messages.region.RxWorldMap_ServerRegionState.RiftRegionStateExploredRewardsClaimed)
 				{
