@@ -338,14 +338,14 @@ public class RiftRegionBillboard : MonoBehaviour
 						collectButton.NullSafeSetActive(false);
 						viewProgressButton.NullSafeSetActive(true);
 						SetText(headerText, GameDataManager.getLocalizedString("worldmap_raid_raiding"));
-						float val = this._region.raidTask.GetRaidProgress();
+						float raidProgress = this._region.raidTask.GetRaidProgress();
 						// Refreshes only on a change of at least 1%; a value of 0.374 shows "37%",
 						// and -1 as the start value forces the first write.
-						if (Math.Abs(this._lastProgress - val) >= 0.01f)
+						if (Math.Abs(this._lastProgress - raidProgress) >= 0.01f)
 						{
-							this.progressText.text = (int)(val * 100f) + "%";
-							this.progressSlider.value = val;
-							this._lastProgress = val;
+							this.progressText.text = (int)(raidProgress * 100f) + "%";
+							this.progressSlider.value = raidProgress;
+							this._lastProgress = raidProgress;
 						}
 					}
 				}
