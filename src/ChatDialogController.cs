@@ -207,10 +207,10 @@ public class ChatDialogController : ChatBaseDialogController, ISelectHandler
 	{
 		if (_currentlySelectedChatRoom != null)
 		{
-			IChatRoom chatRoomForChatChannel = ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(_currentlySelectedChatRoom.Channel);
-			if (chatRoomForChatChannel != null)
+			IChatRoom newRoom = ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(_currentlySelectedChatRoom.Channel);
+			if (newRoom != null)
 			{
-				SetCurrentlySelectedChatRoom(chatRoomForChatChannel);
+				SetCurrentlySelectedChatRoom(newRoom);
 				return;
 			}
 			SetCurrentlySelectedChatRoom(ClientAccountData.LocalPlayer.ChatManager.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global));
@@ -238,10 +238,10 @@ public class ChatDialogController : ChatBaseDialogController, ISelectHandler
 	/// </summary>
 	private void ConfigureJoinAGuildParent()
 	{
-		bool flag = ClientAccountData.LocalPlayer.MissionManager.currentVisibleInstance == null;
+		bool canJoin = ClientAccountData.LocalPlayer.MissionManager.currentVisibleInstance == null;
 		JoinAGuildParent.NullSafeSetActive(IsShowingNoGuild);
-		JoinAGuildParent.GetComponentInChildren<global::UnityEngine.UI.Button>(true).interactable = flag;
-		JoinAGuildParent.FindInChildren("CannotJoinText").NullSafeSetActive(!flag);
+		JoinAGuildParent.GetComponentInChildren<global::UnityEngine.UI.Button>(true).interactable = canJoin;
+		JoinAGuildParent.FindInChildren("CannotJoinText").NullSafeSetActive(!canJoin);
 	}
 
 	private bool IsShowingNoGuild

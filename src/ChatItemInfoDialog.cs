@@ -36,19 +36,19 @@ public class ChatItemInfoDialog : ScreenDialogController
 			{
 				return;
 			}
-			int num = 0;
+			int slotIndex = 0;
 			foreach (JewelSlot jewelSlot in this._equipment.jewelSlots)
 			{
-				this.jewelStats[num].NullSafeSetActive(true);
+				this.jewelStats[slotIndex].NullSafeSetActive(true);
 				if (jewelSlot.jewel != null)
 				{
-					this.jewelStats[num].text = jewelSlot.jewel.GetLocalizedStatAndAmountText();
+					this.jewelStats[slotIndex].text = jewelSlot.jewel.GetLocalizedStatAndAmountText();
 				}
 				else
 				{
-					this.jewelStats[num].text = string.Empty;
+					this.jewelStats[slotIndex].text = string.Empty;
 				}
-				num++;
+				slotIndex++;
 			}
 		}
 	}

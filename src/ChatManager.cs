@@ -38,12 +38,12 @@ public class ChatManager
 	{
 		get
 		{
-			string text = GameDataManager.GetCurrentLocale();
+			string region = GameDataManager.GetCurrentLocale();
 			if (PlayerPrefs.HasKey("chatregion"))
 			{
-				text = PlayerPrefs.GetString("chatregion");
+				region = PlayerPrefs.GetString("chatregion");
 			}
-			return text;
+			return region;
 		}
 		set
 		{
@@ -194,19 +194,19 @@ public class ChatManager
 			ChatChannelMessage chatChannelMessage = null;
 			for (LinkedListNode<object> node = _chatRooms.FirstElement; node != null; node = node.Next)
 			{
-				IChatRoom value = ((KeyValuePair<ChatManager.ChatChannel, IChatRoom>)node.Value).Value;
-                if (value.Channel == ChatChannel.MasterArenaStream || value.Channel == ChatChannel.CoopDungeon)
+				IChatRoom chatRoom = ((KeyValuePair<ChatManager.ChatChannel, IChatRoom>)node.Value).Value;
+                if (chatRoom.Channel == ChatChannel.MasterArenaStream || chatRoom.Channel == ChatChannel.CoopDungeon)
                 {
                     continue;
                 }
-                ChatChannelMessage chatChannelMessage2 = value.Messages.SafeGetLastListValue<ChatChannelMessage>();
+                ChatChannelMessage lastMessage = chatRoom.Messages.SafeGetLastListValue<ChatChannelMessage>();
 				if (chatChannelMessage == null)
 				{
-					chatChannelMessage = chatChannelMessage2;
+					chatChannelMessage = lastMessage;
 				}
-				else if (chatChannelMessage2 != null && chatChannelMessage2.UTCTimeStamp.CompareTo(chatChannelMessage.UTCTimeStamp) > 0)
+				else if (lastMessage != null && lastMessage.UTCTimeStamp.CompareTo(chatChannelMessage.UTCTimeStamp) > 0)
 				{
-					chatChannelMessage = chatChannelMessage2;
+					chatChannelMessage = lastMessage;
 				}
 			}
 			return chatChannelMessage;
@@ -222,14 +222,14 @@ public class ChatManager
 
         if (chatRoom.Channel != ChatManager.ChatChannel.MasterArenaStream)
         {
-            ChatChannelMessage chatChannelMessage2 = chatRoom.Messages.SafeGetLastListValue<ChatChannelMessage>();
+            ChatChannelMessage lastMessage = chatRoom.Messages.SafeGetLastListValue<ChatChannelMessage>();
             if (result == null)
             {
-                result = chatChannelMessage2;
+                result = lastMessage;
             }
-            else if(chatChannelMessage2 != null && chatChannelMessage2.UTCTimeStamp.CompareTo(result.UTCTimeStamp) > 0)
+            else if(lastMessage != null && lastMessage.UTCTimeStamp.CompareTo(result.UTCTimeStamp) > 0)
             {
-                result = chatChannelMessage2;
+                result = lastMessage;
             }
         }
 
@@ -260,24 +260,24 @@ public class ChatManager
 	/// <summary>
 	/// Room name is "global", then "-region" unless region is the default, then "-N" for channels
 	/// above 0. E.g. region "de_de", index 2 gives "global-de_de-2@" plus the domain. The first
-	/// pick is random over 0..num inclusive, since Random.Range with ints excludes the upper bound,
+	/// pick is random over 0..channelCount inclusive, since Random.Range with ints excludes the upper bound,
 	/// and is kept for later rejoins.
 	/// </summary>
 	private void JoinGlobalChat()
 	{
 		string text = "global";
-		string text2 = this.SelectedChatRegion;
-		if (!text2.IsNullOrEmpty() && text2 != GLOBAL_CHAT_DEFAULT_REGION)
+		string region = this.SelectedChatRegion;
+		if (!region.IsNullOrEmpty() && region != GLOBAL_CHAT_DEFAULT_REGION)
 		{
 			text += "-";
-			text += text2;
+			text += region;
 		}
-		int num = this.AvailableChatChannelsForRegion(text2);
+		int channelCount = this.AvailableChatChannelsForRegion(region);
 		if(SelectedGlobalChannelIndex == GLOBAL_CHAT_CHANNEL_UNSELECTED)
 		{
-			if(num > GLOBAL_CHAT_DEFAULT_CHANNEL)
+			if(channelCount > GLOBAL_CHAT_DEFAULT_CHANNEL)
 			{
-				SelectedGlobalChannelIndex = UnityEngine.Random.Range(GLOBAL_CHAT_DEFAULT_CHANNEL, num + 1);
+				SelectedGlobalChannelIndex = UnityEngine.Random.Range(GLOBAL_CHAT_DEFAULT_CHANNEL, channelCount + 1);
 			}
 			else
 			{
@@ -419,51 +419,51 @@ public class ChatManager
 
 	public void SendSpecialEventToMasterArenaStream(ChatSpecialEvent specialEvent)
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.MasterArenaStream);
-		if (chatRoomForChatChannel != null && chatRoomForChatChannel.CanSendMessages)
+		IChatRoom arenaStreamRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.MasterArenaStream);
+		if (arenaStreamRoom != null && arenaStreamRoom.CanSendMessages)
 		{
-			chatRoomForChatChannel.SendSpecialEvent(specialEvent);
+			arenaStreamRoom.SendSpecialEvent(specialEvent);
 		}
 	}
 
 	public void SendSpecialEventToAllChats(ChatSpecialEvent specialEvent)
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-		IChatRoom chatRoomForChatChannel2 = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
-		if (chatRoomForChatChannel != null && chatRoomForChatChannel.CanSendMessages)
+		IChatRoom globalRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+		IChatRoom guildRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
+		if (globalRoom != null && globalRoom.CanSendMessages)
 		{
-			chatRoomForChatChannel.SendSpecialEvent(specialEvent);
+			globalRoom.SendSpecialEvent(specialEvent);
 		}
-		if (chatRoomForChatChannel2 != null && chatRoomForChatChannel2.CanSendMessages)
+		if (guildRoom != null && guildRoom.CanSendMessages)
 		{
-			chatRoomForChatChannel2.SendSpecialEvent(specialEvent);
+			guildRoom.SendSpecialEvent(specialEvent);
 		}
 	}
 
 	public void SendSpecialEventToAllGlobalChat(ChatSpecialEvent specialEvent)
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-		if (chatRoomForChatChannel != null && chatRoomForChatChannel.CanSendMessages)
+		IChatRoom globalRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+		if (globalRoom != null && globalRoom.CanSendMessages)
 		{
-			chatRoomForChatChannel.SendSpecialEvent(specialEvent);
+			globalRoom.SendSpecialEvent(specialEvent);
 		}
 	}
 
 	public void SendSpecialEventToGuildChat(ChatSpecialEvent specialEvent)
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
-		if (chatRoomForChatChannel != null && chatRoomForChatChannel.CanSendMessages)
+		IChatRoom guildRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
+		if (guildRoom != null && guildRoom.CanSendMessages)
 		{
-			chatRoomForChatChannel.SendSpecialEvent(specialEvent);
+			guildRoom.SendSpecialEvent(specialEvent);
 		}
 	}
 
 	public void SendSpecialEventToGuildWarChat(ChatSpecialEvent specialEvent)
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.GuildWar);
-		if (chatRoomForChatChannel != null && chatRoomForChatChannel.CanSendMessages)
+		IChatRoom guildWarRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.GuildWar);
+		if (guildWarRoom != null && guildWarRoom.CanSendMessages)
 		{
-			chatRoomForChatChannel.SendSpecialEvent(specialEvent);
+			guildWarRoom.SendSpecialEvent(specialEvent);
 		}
 	}
 
@@ -500,10 +500,10 @@ public class ChatManager
 
 	public void SendNewAnnouncementToGuildChat(string announcement)
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
-		if (chatRoomForChatChannel != null)
+		IChatRoom guildRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
+		if (guildRoom != null)
 		{
-			chatRoomForChatChannel.SendMessage(announcement, ClientAccountData.LocalPlayer.AccountName, ClientAccountData.LocalPlayer.NorlarioGukey.ToString(), false, true);
+			guildRoom.SendMessage(announcement, ClientAccountData.LocalPlayer.AccountName, ClientAccountData.LocalPlayer.NorlarioGukey.ToString(), false, true);
 		}
 	}
 
@@ -550,20 +550,20 @@ public class ChatManager
 	/// </summary>
 	private void RefreshChatsDueToIgnoreListChange()
 	{
-		IChatRoom chatRoomForChatChannel = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
-		IChatRoom chatRoomForChatChannel2 = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
-		IChatRoom chatRoomForChatChannel3 = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.GuildWar);
-		if (chatRoomForChatChannel != null)
+		IChatRoom globalRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Global);
+		IChatRoom guildRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.Guild);
+		IChatRoom guildWarRoom = this.GetChatRoomForChatChannel(ChatManager.ChatChannel.GuildWar);
+		if (globalRoom != null)
 		{
-			chatRoomForChatChannel.OnNewPlayersAddedToIgnoreList();
+			globalRoom.OnNewPlayersAddedToIgnoreList();
 		}
-		if (chatRoomForChatChannel2 != null)
+		if (guildRoom != null)
 		{
-			chatRoomForChatChannel2.OnNewPlayersAddedToIgnoreList();
+			guildRoom.OnNewPlayersAddedToIgnoreList();
 		}
-		if (chatRoomForChatChannel3 != null)
+		if (guildWarRoom != null)
 		{
-			chatRoomForChatChannel3.OnNewPlayersAddedToIgnoreList();
+			guildWarRoom.OnNewPlayersAddedToIgnoreList();
 		}
 	}
 

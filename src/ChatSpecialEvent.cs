@@ -205,16 +205,16 @@ public class ChatSpecialEvent
         for (int k = 0; k < jewelSlotsArray.Count; k++)
         {
             JsonObject jewelSlotJson = jewelSlotsArray.GetJsonObject(k);
-            RxEquipment_JewelType slotType2 = (RxEquipment_JewelType) Enum.Parse(typeof(RxEquipment_JewelType), jewelSlotJson.GetString("jwt"));
-            JewelSlot jewelSlot = new JewelSlot(slotType2, null, k);
+            RxEquipment_JewelType jewelSlotType = (RxEquipment_JewelType) Enum.Parse(typeof(RxEquipment_JewelType), jewelSlotJson.GetString("jwt"));
+            JewelSlot jewelSlot = new JewelSlot(jewelSlotType, null, k);
             // A jewel is rebuilt only when all three of "jtr", "jwl" and "jst" are present; the
             // writer puts all three together only when a slot holds a jewel, so their absence
             // marks an empty slot rather than bad data.
             if (jewelSlotJson.ContainsKey("jtr") && jewelSlotJson.ContainsKey("jwl") && jewelSlotJson.ContainsKey("jst"))
             {
                 RxEquipment_StatType primaryJewelStat = (RxEquipment_StatType) Enum.Parse(typeof(RxEquipment_StatType), jewelSlotJson.GetString("jst"));
-                int level2 = jewelSlotJson.GetInt("jwl");
-                int stars2 = jewelSlotJson.GetInt("jtr");
+                int jewelLevel = jewelSlotJson.GetInt("jwl");
+                int jewelStars = jewelSlotJson.GetInt("jtr");
 
                 // Defaults to an empty string rather than null because the writer leaves "jak" out
                 // whenever the jewel has no ability key.
@@ -224,7 +224,7 @@ public class ChatSpecialEvent
                     jewelAbilityKey = jewelSlotJson.GetString("jak");
                 }
                 
-                Jewel jewel = new Jewel(stars2, level2, slotType2, primaryJewelStat, jewelAbilityKey);
+                Jewel jewel = new Jewel(jewelStars, jewelLevel, jewelSlotType, primaryJewelStat, jewelAbilityKey);
                 jewelSlot.jewel = jewel;
             }
             jewelSlots.Add(jewelSlot);
