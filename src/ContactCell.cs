@@ -31,7 +31,7 @@ public class ContactCell : ScrollViewContentCell
 	/// </summary>
 	public void SetContact(Contact c, ContactsDialogController cd, bool hideEmail = false, bool hidePhone = false)
 	{
-		int num = 0;
+		int slot = 0;
 		if (c.PhotoTexture != null)
 		{
 			contactImage.sprite = Sprite.Create(c.PhotoTexture, new Rect(0f, 0f, c.PhotoTexture.width, c.PhotoTexture.height), new Vector2(0.5f, 0.5f));
@@ -43,21 +43,21 @@ public class ContactCell : ScrollViewContentCell
 		}
 		if (c.Emails != null)
 		{
-			num = 0;
+			slot = 0;
 			if (!hideEmail)
 			{
-				num = 0;
-				while (num < c.Emails.Count && num < emails.Length)
+				slot = 0;
+				while (slot < c.Emails.Count && slot < emails.Length)
 				{
-					emails[num].text = c.Emails[num].Address;
-					emails[num].NullSafeSetActive(true);
-					num++;
+					emails[slot].text = c.Emails[slot].Address;
+					emails[slot].NullSafeSetActive(true);
+					slot++;
 				}
 			}
-			// With hideEmail true, num stays 0, so every email label is hidden.
-			for (; num < emails.Length; num++)
+			// With hideEmail true, slot stays 0, so every email label is hidden.
+			for (; slot < emails.Length; slot++)
 			{
-				emails[num].NullSafeSetActive(false);
+				emails[slot].NullSafeSetActive(false);
 			}
 		}
 		if (hidePhone)
@@ -66,19 +66,19 @@ public class ContactCell : ScrollViewContentCell
 		}
 		if (c.Phones != null)
 		{
-			num = 0;
+			slot = 0;
 			if (!hidePhone)
 			{
-				while (num < c.Phones.Count && num < phoneNumbers.Length)
+				while (slot < c.Phones.Count && slot < phoneNumbers.Length)
 				{
-					phoneNumbers[num].text = c.Phones[num].Number;
-					phoneNumbers[num].NullSafeSetActive(true);
-					num++;
+					phoneNumbers[slot].text = c.Phones[slot].Number;
+					phoneNumbers[slot].NullSafeSetActive(true);
+					slot++;
 				}
 			}
-			for (; num < phoneNumbers.Length; num++)
+			for (; slot < phoneNumbers.Length; slot++)
 			{
-				phoneNumbers[num].NullSafeSetActive(false);
+				phoneNumbers[slot].NullSafeSetActive(false);
 			}
 		}
 		for (int i = 0; i < phonetoggles.Length; i++)
@@ -89,14 +89,14 @@ public class ContactCell : ScrollViewContentCell
 		{
 			emailtoggles[i].onValueChanged.RemoveAllListeners();
 		}
-		num = 0;
+		slot = 0;
 		// Toggle listeners from an earlier contact are cleared above before new ones are added.
-		while (num < phonetoggles.Length && c.Phones != null && num < c.Phones.Count)
+		while (slot < phonetoggles.Length && c.Phones != null && slot < c.Phones.Count)
 		{
 			// Copies the loop index so each listener captures its own slot instead of the final
-			// value of num.
-			int closureBreaker = num;
-			phonetoggles[num].onValueChanged.AddListener(delegate(bool value)
+			// value of slot.
+			int closureBreaker = slot;
+			phonetoggles[slot].onValueChanged.AddListener(delegate(bool value)
 			{
 				if (value)
 				{
@@ -109,13 +109,13 @@ public class ContactCell : ScrollViewContentCell
 				// The dialog keeps the overall count across all cells for the invite cap.
 				cd.AddToSelected(value);
 			});
-			num++;
+			slot++;
 		}
-		num = 0;
-		while (num < emailtoggles.Length && c.Emails != null && num < c.Emails.Count)
+		slot = 0;
+		while (slot < emailtoggles.Length && c.Emails != null && slot < c.Emails.Count)
 		{
-			int closureBreaker = num;
-			emailtoggles[num].onValueChanged.AddListener(delegate(bool value)
+			int closureBreaker = slot;
+			emailtoggles[slot].onValueChanged.AddListener(delegate(bool value)
 			{
 				if (value)
 				{
@@ -127,7 +127,7 @@ public class ContactCell : ScrollViewContentCell
 				}
 				cd.AddToSelected(value);
 			});
-			num++;
+			slot++;
 		}
 	}
 

@@ -81,9 +81,9 @@ public class ContactsDialogController : ScreenDialogController, IScrollViewConte
 			// the decrement.
 			if (selectedCount == maxSelectableCount)
 			{
-				foreach (ScrollViewContentCell cell2 in contactsScrollView.GetCells())
+				foreach (ScrollViewContentCell cell in contactsScrollView.GetCells())
 				{
-					(cell2 as ContactCell).SetInteractable(true);
+					(cell as ContactCell).SetInteractable(true);
 				}
 			}
 			selectedCount--;
@@ -100,8 +100,8 @@ public class ContactsDialogController : ScreenDialogController, IScrollViewConte
 		if (!hideEmail)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			int num = NumberOfCellsInTable();
-			int num2 = 1;
+			int cellCount = NumberOfCellsInTable();
+			int cellPosition = 1;
 			// Adds a comma after a cell's emails unless its position is the last by table count,
 			// not the last selected one.
 			foreach (ScrollViewContentCell cell in contactsScrollView.GetCells())
@@ -109,17 +109,17 @@ public class ContactsDialogController : ScreenDialogController, IScrollViewConte
 				if ((cell as ContactCell).GetSelectedEmails().Length > 0)
 				{
 					stringBuilder.Append((cell as ContactCell).GetSelectedEmails());
-					if (num2 < num)
+					if (cellPosition < cellCount)
 					{
 						stringBuilder.Append(",");
 					}
 				}
-				num2++;
+				cellPosition++;
 			}
-			string text = stringBuilder.ToString();
-			if (text.Length > 0)
+			string selectedEmails = stringBuilder.ToString();
+			if (selectedEmails.Length > 0)
 			{
-				ClientAccountData.LocalPlayer.referAFriendManager.RequestSendReferrals(text, delegate(bool success, string failReason)
+				ClientAccountData.LocalPlayer.referAFriendManager.RequestSendReferrals(selectedEmails, delegate(bool success, string failReason)
 				{
 					if (success)
 					{
