@@ -213,11 +213,11 @@ public class CoopDungeonInvitesView : MonoBehaviour, IScrollViewContentControlle
 				{
 					return;
 				}
-				JsonObject jsonObject = new JsonObject();
+				JsonObject roomData = new JsonObject();
 				// Floor comes from the "cd" field, or "?" when absent.
-				jsonObject.Add("floor", specialEventData.GetStringWithDefault("cd", "?"));
-				jsonObject.Add("timestamp_ticks", message.UTCTimeStamp.Ticks);
-				MultiplayerActivityRoom item = new MultiplayerActivityRoom(senderGukey, jsonObject);
+				roomData.Add("floor", specialEventData.GetStringWithDefault("cd", "?"));
+				roomData.Add("timestamp_ticks", message.UTCTimeStamp.Ticks);
+				MultiplayerActivityRoom item = new MultiplayerActivityRoom(senderGukey, roomData);
 				list.Add(item);
 			}
 			_roomList = list;
@@ -338,60 +338,60 @@ public class CoopDungeonInvitesView : MonoBehaviour, IScrollViewContentControlle
 			{
 				l.OnRefresh();
 			});
-			Dictionary<RxGukey, MultiplayerActivityRoom> dictionary = new Dictionary<RxGukey, MultiplayerActivityRoom>();
-			foreach (ActivityListener _listener in _listeners)
+			Dictionary<RxGukey, MultiplayerActivityRoom> combinedRooms = new Dictionary<RxGukey, MultiplayerActivityRoom>();
+			foreach (ActivityListener listener in _listeners)
 			{
-				switch (_listener._joinStyle)
+				switch (listener._joinStyle)
 				{
 				case ActivityListener.JoinStyle.NONE:
 					// Replaces the combined set so far with the previous rooms, discarding what
 					// earlier listeners added.
-					dictionary = _rooms;
+					combinedRooms = _rooms;
 					break;
 				case ActivityListener.JoinStyle.AUTHORITATIVE:
-					foreach (MultiplayerActivityRoom room4 in _listener.GetRooms())
+					foreach (MultiplayerActivityRoom room in listener.GetRooms())
 					{
 						// Dictionary.Add throws if two rooms share an owner or a key is already
 						// present from an earlier listener.
-						dictionary.Add(room4.OwnerGK, room4);
+						combinedRooms.Add(room.OwnerGK, room);
 					}
 					break;
 				case ActivityListener.JoinStyle.UNION:
 					{
 						// UNION starts from the previous rooms and overwrites or adds each
 						// listener room by owner, so rooms never drop out this way.
-						foreach (MultiplayerActivityRoom roomsA in _roomsAsList)
+						foreach (MultiplayerActivityRoom previousRoom in _roomsAsList)
 						{
-							dictionary.Add(roomsA.OwnerGK, roomsA);
+							combinedRooms.Add(previousRoom.OwnerGK, previousRoom);
 						}
-						foreach (MultiplayerActivityRoom room3 in _listener.GetRooms())
+						foreach (MultiplayerActivityRoom room in listener.GetRooms())
 						{
-							if (!dictionary.ContainsKey(room3.OwnerGK))
+							if (!combinedRooms.ContainsKey(room.OwnerGK))
 							{
-								dictionary.Add(room3.OwnerGK, room3);
+								combinedRooms.Add(room.OwnerGK, room);
 							}
 							else
 							{
-								dictionary[room3.OwnerGK] = room3;
+								combinedRooms[room.OwnerGK] = room;
 							}
 						}
 						break;
 					}
 				case ActivityListener.JoinStyle.INTERSECT:
 					{
-						foreach (MultiplayerActivityRoom room2 in _listener.GetRooms())
+						foreach (MultiplayerActivityRoom room in listener.GetRooms())
 						{
 							// INTERSECT keeps only listener rooms whose owner was already shown.
-							if (_rooms.ContainsKey(room2.OwnerGK))
+							if (_rooms.ContainsKey(room.OwnerGK))
 							{
-								dictionary.Add(room2.OwnerGK, room2);
+								combinedRooms.Add(room.OwnerGK, room);
 							}
 						}
 						break;
 					}
 				}
 			}
-			_rooms = dictionary;
+			_rooms = combinedRooms;
 			_controller.RecreateAllCells();
 			_controller.ReconfigureAllCells();
 		}
@@ -417,11 +417,11 @@ public class CoopDungeonInvitesView : MonoBehaviour, IScrollViewContentControlle
 		MultiplayerActivityRoom multiplayerActivityRoom = _roomsAsList.ElementAt(index);
 		
 		RxGukey ownerGK = multiplayerActivityRoom.OwnerGK;
-		string stringWithDefault = multiplayerActivityRoom.Data.GetStringWithDefault("floor", "?");
+		string floor = multiplayerActivityRoom.Data.GetStringWithDefault("floor", "?");
 		// A missing timestamp gives ticks 0, so the age shown is measured from DateTime.MinValue.
 		DateTime time = new DateTime(multiplayerActivityRoom.Data.GetLongWithDefault("timestamp_ticks", 0L));
 		string stringForPastTime = TimeTools.GetStringForPastTime(ClientTime.CurrentTime() - time);
-		coopDungeonScrollViewContentCell.Init(ownerGK, stringWithDefault, stringForPastTime, delegate
+		coopDungeonScrollViewContentCell.Init(ownerGK, floor, stringForPastTime, delegate
 		{
 			if (!CoopRegion.CheckForStoryUnlock())
 			{
