@@ -65,11 +65,11 @@ public class FestivalManager
 		currentPersistentCurrency = new HashSet<FestivalCurrency>();
 		festivalCurrencyMap = new Dictionary<string, FestivalCurrency>();
 		// None is skipped because its key is empty; duplicate keys would make Add throw.
-		foreach (FestivalCurrency value in Enum.GetValues(typeof(FestivalCurrency)))
+		foreach (FestivalCurrency festivalCurrency in Enum.GetValues(typeof(FestivalCurrency)))
 		{
-			if (value != 0)
+			if (festivalCurrency != 0)
 			{
-				festivalCurrencyMap.Add(value.GetAttribute<FestivalAttr>().key, value);
+				festivalCurrencyMap.Add(festivalCurrency.GetAttribute<FestivalAttr>().key, festivalCurrency);
 			}
 		}
 	}
@@ -90,51 +90,51 @@ public class FestivalManager
 		currentCurrencyFestivalKey = null;
 		List<string> list = new List<string>();
 		DateTime now = ClientTime.CurrentTime();
-		DateTime dateTime = DateTime.MaxValue;
+		DateTime earliestNextStart = DateTime.MaxValue;
 		nextReload = DateTime.MaxValue;
 		currentPersistentCurrency.Clear();
-		foreach (CSVDataRow value in GameDataManager.festivalsData.Values)
+		foreach (CSVDataRow row in GameDataManager.festivalsData.Values)
 		{
-			string stringWithDefault = value.GetStringWithDefault("timespan", string.Empty);
+			string timespan = row.GetStringWithDefault("timespan", string.Empty);
 			// Rows without a timespan or festival name are ignored.
-			if (!(stringWithDefault != string.Empty))
+			if (!(timespan != string.Empty))
 			{
 				continue;
 			}
-			string stringWithDefault2 = value.GetStringWithDefault("festivalName", string.Empty);
-			if (!(stringWithDefault2 != string.Empty))
+			string festivalName = row.GetStringWithDefault("festivalName", string.Empty);
+			if (!(festivalName != string.Empty))
 			{
 				continue;
 			}
-			if (GameDataManager.IsTimeWithinTimespan(now, stringWithDefault))
+			if (GameDataManager.IsTimeWithinTimespan(now, timespan))
 			{
-				currentFestivalKeys.Add(stringWithDefault2);
-				string stringWithDefault3 = value.GetStringWithDefault("currencies", string.Empty);
-				if (stringWithDefault3.NonEmpty())
+				currentFestivalKeys.Add(festivalName);
+				string currencies = row.GetStringWithDefault("currencies", string.Empty);
+				if (currencies.NonEmpty())
 				{
 					// With several active festivals carrying currencies, the last one read wins
 					// and replaces the currency set.
-					currentCurrencyFestivalKey = stringWithDefault2;
-					SetUpCurrentPersistentCurrency(stringWithDefault3);
+					currentCurrencyFestivalKey = festivalName;
+					SetUpCurrentPersistentCurrency(currencies);
 				}
-				DateTime currentTimespanEnd = GameDataManager.GetCurrentTimespanEnd(now, stringWithDefault);
+				DateTime currentTimespanEnd = GameDataManager.GetCurrentTimespanEnd(now, timespan);
 				if (currentTimespanEnd > now && currentTimespanEnd < nextReload)
 				{
 					nextReload = currentTimespanEnd;
 				}
 				continue;
 			}
-			DateTime nextTimespanStart = GameDataManager.GetNextTimespanStart(now, stringWithDefault);
+			DateTime nextTimespanStart = GameDataManager.GetNextTimespanStart(now, timespan);
 			// Festivals tied at the earliest start are all kept; an earlier start clears the list.
 			// For starts at 10:00 and 09:00, only the 09:00 ones remain.
-			if (!(nextTimespanStart == DateTime.MaxValue) && nextTimespanStart > now && nextTimespanStart <= dateTime)
+			if (!(nextTimespanStart == DateTime.MaxValue) && nextTimespanStart > now && nextTimespanStart <= earliestNextStart)
 			{
-				if (nextTimespanStart < dateTime)
+				if (nextTimespanStart < earliestNextStart)
 				{
-					dateTime = nextTimespanStart;
+					earliestNextStart = nextTimespanStart;
 					list.Clear();
 				}
-				list.Add(stringWithDefault2);
+				list.Add(festivalName);
 				if (nextTimespanStart < nextReload)
 				{
 					nextReload = nextTimespanStart;
@@ -154,9 +154,9 @@ public class FestivalManager
 		{
 			if (GameDataManager.currencyData.ContainsKey(key))
 			{
-				string stringWithDefault = GameDataManager.currencyData[key].GetStringWithDefault("icon", string.Empty);
+				string iconName = GameDataManager.currencyData[key].GetStringWithDefault("icon", string.Empty);
 				FestivalCurrency value;
-				if (stringWithDefault.NonEmpty() && festivalCurrencyMap.TryGetValue(stringWithDefault, out value))
+				if (iconName.NonEmpty() && festivalCurrencyMap.TryGetValue(iconName, out value))
 				{
 					currentPersistentCurrency.Add(value);
 				}
