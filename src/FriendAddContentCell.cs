@@ -48,12 +48,12 @@ public class FriendAddContentCell : ScrollViewContentCell
 		}
 		if (lastLoginTimeAgo.NonNull())
 		{
-			TimeSpan timeSpan = ClientTime.CurrentTime() - _friendInfo.accountSummary.lastSessionStartDate;
+			TimeSpan sinceLastSession = ClientTime.CurrentTime() - _friendInfo.accountSummary.lastSessionStartDate;
 			// A zero or negative gap, such as a session start at or after the current client time,
 			// shows as online rather than as a time ago.
-			if (timeSpan.TotalSeconds > 0.0)
+			if (sinceLastSession.TotalSeconds > 0.0)
 			{
-				lastLoginTimeAgo.text = GameDataManager.getLocalizedString("panel_friends_last_session_start_time_ago", TimeTools.GetPrettyStringForTime(timeSpan));
+				lastLoginTimeAgo.text = GameDataManager.getLocalizedString("panel_friends_last_session_start_time_ago", TimeTools.GetPrettyStringForTime(sinceLastSession));
 			}
 			else
 			{

@@ -80,11 +80,11 @@ public class FriendContentCell : ScrollViewContentCell
 	/// </summary>
 	private void Refresh()
 	{
-		bool flag = _state == FriendsListPanel.State.Manage;
-		deleteButton.NullSafeSetActive(flag && !_requestDelete);
-		undoButton.NullSafeSetActive(flag && _requestDelete);
-		giftButton.NullSafeSetActive(!flag && LoginManager.Instance.lastGameLaunch.AllowFriendGifting && ClientAccountData.LocalPlayer.GetFriendsManager().CanGift(_playerSummary.playerID));
-		giftSent.NullSafeSetActive(!flag && LoginManager.Instance.lastGameLaunch.AllowFriendGifting && !giftButton.IsActive());
+		bool isManaging = _state == FriendsListPanel.State.Manage;
+		deleteButton.NullSafeSetActive(isManaging && !_requestDelete);
+		undoButton.NullSafeSetActive(isManaging && _requestDelete);
+		giftButton.NullSafeSetActive(!isManaging && LoginManager.Instance.lastGameLaunch.AllowFriendGifting && ClientAccountData.LocalPlayer.GetFriendsManager().CanGift(_playerSummary.playerID));
+		giftSent.NullSafeSetActive(!isManaging && LoginManager.Instance.lastGameLaunch.AllowFriendGifting && !giftButton.IsActive());
 		if (statusText.NonNull())
 		{
 			if (_requestDelete)
@@ -92,10 +92,10 @@ public class FriendContentCell : ScrollViewContentCell
 				statusText.text = GameDataManager.getLocalizedString("panel_friends_delete_success_message");
 				return;
 			}
-			TimeSpan timeSpan = ClientTime.CurrentTime() - _playerSummary.lastSessionStartDate;
-			if (timeSpan.TotalSeconds > 0.0)
+			TimeSpan sinceLastSession = ClientTime.CurrentTime() - _playerSummary.lastSessionStartDate;
+			if (sinceLastSession.TotalSeconds > 0.0)
 			{
-				statusText.text = GameDataManager.getLocalizedString("panel_friends_last_session_start_time_ago", TimeTools.GetPrettyStringForTime(timeSpan));
+				statusText.text = GameDataManager.getLocalizedString("panel_friends_last_session_start_time_ago", TimeTools.GetPrettyStringForTime(sinceLastSession));
 			}
 			else
 			{
