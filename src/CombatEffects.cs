@@ -324,7 +324,7 @@ public abstract partial class CombatEffect
             // including the early return below.
             duration = 0;
 
-            global::Character target2 = null;
+            global::Character tauntingAlly = null;
 
             List<global::Character> allies = mission.getCharactersFromTeam(target.teamType, false, true);
             foreach(global::Character ally in allies)
@@ -340,13 +340,13 @@ public abstract partial class CombatEffect
                 // allies taunt, the last one in the list wins.
                 if(ally.hasEffectOfType(EffectType.Taunt))
                 {
-                    target2 = ally;
+                    tauntingAlly = ally;
                 }
             }
 
-            if(target2 != null)
+            if(tauntingAlly != null)
             {
-                target = target2;
+                target = tauntingAlly;
             }
 
             // A duration of 100 keeps the mark in place for practically the whole fight. The
