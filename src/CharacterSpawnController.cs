@@ -264,8 +264,8 @@ public class CharacterSpawnController : SpawnController
         {
             locators.Add(AbilityHitData.stringToLocator[t.name], t.gameObject);
         }
-        int num = t.childCount;
-        for (int i = 0; i < num; i++)
+        int childCount = t.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             findLocators(t.GetChild(i));
         }
@@ -302,7 +302,7 @@ public static class ExtensionMethods
     public static GameObject FindInChildren(this GameObject self, string name)
     {
         var transform = self.transform;
-        var foo = FindInChildren(transform, name);
-        return foo == null ? null : foo.gameObject;
+        var found = FindInChildren(transform, name);
+        return found == null ? null : found.gameObject;
     }
 }
