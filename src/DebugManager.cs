@@ -343,15 +343,15 @@ public class DebugManager : MonoBehaviour
 	private JsonObject GetJsonObjectForHero(Character hero)
 	{
 		JsonObject jsonObject = new JsonObject();
-		JsonArray jsonArray = new JsonArray();
-		jsonObject.PutJsonArray("equipment", jsonArray);
+		JsonArray equipmentArray = new JsonArray();
+		jsonObject.PutJsonArray("equipment", equipmentArray);
 		jsonObject.PutString("heroKey", hero.baseXMLName);
 		jsonObject.PutBool("isAscended", hero.isAscended);
 		jsonObject.PutInt("level", hero.level);
 		jsonObject.PutInt("stars", hero.stars);
 		foreach (Equipment equipment in hero.GetEquipment())
 		{
-			jsonArray.AddJsonObject(this.GetJsonObjectForEquipment(equipment));
+			equipmentArray.AddJsonObject(this.GetJsonObjectForEquipment(equipment));
 		}
 		return jsonObject;
 	}
@@ -368,12 +368,12 @@ public class DebugManager : MonoBehaviour
 	private JsonObject GetJsonObjectForEquipment(Equipment equip)
 	{
 		JsonObject jsonObject = new JsonObject();
-		JsonArray jsonArray = new JsonArray();
+		JsonArray jewelSlotsArray = new JsonArray();
 		// Jewel slots are serialized first and then attached under no key. Only the listed stat,
 		// set, stars, rarity, level and slot fields are written.
 		foreach (JewelSlot jewelSlot in equip.jewelSlots)
 		{
-			jsonArray.AddJsonObject(this.GetJsonObjectForJewelSlot(jewelSlot));
+			jewelSlotsArray.AddJsonObject(this.GetJsonObjectForJewelSlot(jewelSlot));
 		}
 		jsonObject.PutString("stat", GeneralUtils.convertToString(equip.primaryStat.targetStat));
 		jsonObject.PutString("set", GeneralUtils.convertToString(equip.setType));
@@ -1057,12 +1057,12 @@ public class DebugManager : MonoBehaviour
 					{
 						// Input uses TimeSpan syntax, such as "1.02:00:00" for one day and two
 						// hours. This is sent as total seconds and truncated to an int: 93600.
-						TimeSpan timeSpan = TimeSpan.Parse(optionString);
-						int totalSeconds = (int)timeSpan.TotalSeconds;
+						TimeSpan offset = TimeSpan.Parse(optionString);
+						int totalSeconds = (int)offset.TotalSeconds;
 						// The current offset is read but not sent. The server receives the new
 						// total, not a delta.
 						int currentOffset = ClientTime.DEBUG_GetOffsetSeconds();
-						RxLog.Log(string.Concat(new string[] { "offset ", timeSpan.ToString(), "  ", totalSeconds.ToString(), " s" }), RxLog.ReportingMethod.LocalOnly);
+						RxLog.Log(string.Concat(new string[] { "offset ", offset.ToString(), "  ", totalSeconds.ToString(), " s" }), RxLog.ReportingMethod.LocalOnly);
 						CommsManager instance = CommsManager.Instance;
 						RxDebug_SetTimeOffsetRequest rxDebugSetTimeOffsetRequest = new RxDebug_SetTimeOffsetRequest();
 						rxDebugSetTimeOffsetRequest.offsetSeconds = totalSeconds;
@@ -1091,12 +1091,12 @@ public class DebugManager : MonoBehaviour
 				}, null, default(Color?)));
 				this.m_debugOptions.Add(new DebugOption("Test Local Notif", delegate(string optionString)
 				{
-					DateTime dateTime = ClientTime.CurrentTime();
+					DateTime fireTime = ClientTime.CurrentTime();
 					// Scheduled five seconds ahead of the client time, which includes any debug
 					// offset, so the app can be backgrounded before it fires.
-					dateTime = dateTime.AddSeconds(5);
-					VelmeTixNotificationAdditions.ScheduleLocalNotification("testNotif", "test", "testbodyId", "testBody", string.Empty, (ulong)dateTime.GetUnixTimeStamp(), 1, 0u, false, null, null, false);
-					RxLog.Log(string.Concat("Notif Scheduled for : ", dateTime.GetUnixTimeStamp()), RxLog.ReportingMethod.LocalOnly);
+					fireTime = fireTime.AddSeconds(5);
+					VelmeTixNotificationAdditions.ScheduleLocalNotification("testNotif", "test", "testbodyId", "testBody", string.Empty, (ulong)fireTime.GetUnixTimeStamp(), 1, 0u, false, null, null, false);
+					RxLog.Log(string.Concat("Notif Scheduled for : ", fireTime.GetUnixTimeStamp()), RxLog.ReportingMethod.LocalOnly);
 				}, null, default(Color?)));
 				this.m_debugOptions.Add(new DebugOption("Cheat Conquest Points", delegate(string optionString)
 				{
