@@ -1508,8 +1508,7 @@ public class ClientAccountData
     {
         get
         {
-            int test = (int)(1.0f / (perkManager.getPerkData(RxAccount_PerkType.ArenaTokensPerMin) * (1 + perkManager.getPerkData(RxAccount_PerkType.ArenaTokensPerMinIncrease))) * 60);
-            return test;
+            return (int)(1.0f / (perkManager.getPerkData(RxAccount_PerkType.ArenaTokensPerMin) * (1 + perkManager.getPerkData(RxAccount_PerkType.ArenaTokensPerMinIncrease))) * 60);
         }
     }
 
@@ -1526,8 +1525,7 @@ public class ClientAccountData
     {
         get
         {
-            int test = (int)(1.0f / (perkManager.getPerkData(RxAccount_PerkType.GuildWarEnergyPerMin) * (1 + perkManager.getPerkData(RxAccount_PerkType.GuildWarEnergyPerMinIncrease))) * 60);
-            return test;
+            return (int)(1.0f / (perkManager.getPerkData(RxAccount_PerkType.GuildWarEnergyPerMin) * (1 + perkManager.getPerkData(RxAccount_PerkType.GuildWarEnergyPerMinIncrease))) * 60);
         }
     }
 

@@ -217,8 +217,7 @@ public class CoopDungeonInvitesView : MonoBehaviour, IScrollViewContentControlle
 				// Floor comes from the "cd" field, or "?" when absent.
 				roomData.Add("floor", specialEventData.GetStringWithDefault("cd", "?"));
 				roomData.Add("timestamp_ticks", message.UTCTimeStamp.Ticks);
-				MultiplayerActivityRoom item = new MultiplayerActivityRoom(senderGukey, roomData);
-				list.Add(item);
+				list.Add(new MultiplayerActivityRoom(senderGukey, roomData));
 			}
 			_roomList = list;
 		}

@@ -459,11 +459,10 @@ public class CoopRegion : DailyRegion
                            textSize = 10,
                            fadeOutTime = 10
                        });
-                       var temeStartResponse = response;
 
                        // update client data
                        CoopRegion _coopRegion = ClientAccountData.LocalPlayer.worldMap.GetActiveRegionForID(_activeRegion.regionID) as CoopRegion;
-                       _coopRegion.BeginCoopMission(temeStartResponse.coopTask);
+                       _coopRegion.BeginCoopMission(response.coopTask);
 
                    }
                    else

@@ -525,8 +525,7 @@ public class Equipment : InventoryItem
 
     static public Equipment fromInventoryItem(RxItem_EquipmentItem item)
 	{
-		Equipment e = new Equipment(item);
-		return e;
+		return new Equipment(item);
 	}
 
 	/// <summary>

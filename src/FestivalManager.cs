@@ -149,8 +149,7 @@ public class FestivalManager
 	{
 		currentPersistentCurrency.Clear();
 		// Unknown currency ids, and ids whose icon matches no FestivalCurrency key, are skipped.
-		string[] array = rowCurrencies.Split(',');
-		foreach (string key in array)
+		foreach (string key in rowCurrencies.Split(','))
 		{
 			if (GameDataManager.currencyData.ContainsKey(key))
 			{
