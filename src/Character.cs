@@ -751,7 +751,7 @@ using Messages.@base;
 		{
 			// Get the level this NPC hero is created for
 			int levelKey = _nodeLevel;
-			if (levelKey == -1)
+			if (levelKey == INVALID_NODE_LEVEL)
 			{
 				return;
 			}
@@ -887,7 +887,7 @@ using Messages.@base;
 			return this.abilityUpgradeCount[index];
 		}
 		
-		private int _nodeLevel = -1;
+		private int _nodeLevel = INVALID_NODE_LEVEL;
 		private const int INVALID_NODE_LEVEL = -1;
 
 		public void SetNodeLevel(int nodeLevel)
