@@ -67,7 +67,7 @@ public class FestivalManager
 		// None is skipped because its key is empty; duplicate keys would make Add throw.
 		foreach (FestivalCurrency festivalCurrency in Enum.GetValues(typeof(FestivalCurrency)))
 		{
-			if (festivalCurrency != 0)
+			if (festivalCurrency != FestivalCurrency.None)
 			{
 				festivalCurrencyMap.Add(festivalCurrency.GetAttribute<FestivalAttr>().key, festivalCurrency);
 			}
