@@ -1808,9 +1808,9 @@ public class ClientAccountData
                 return false;
             // Any is skipped in the loop, so the recursion ends.
             case BusyContext.Any:
-                foreach (BusyContext item in Enum.GetValues(typeof(BusyContext)))
+                foreach (BusyContext busyContext in Enum.GetValues(typeof(BusyContext)))
                 {
-                    if (item != BusyContext.Any && IsItemWithIDBusyInContext(itemID, item))
+                    if (busyContext != BusyContext.Any && IsItemWithIDBusyInContext(itemID, busyContext))
                     {
                         return true;
                     }
