@@ -4,17 +4,17 @@ public class CharacterFilter_UsableAsFusionTarget : CharacterFilter
     {
         // Removes in place. The index only advances when the item is kept, so the element shifted
         // into the slot is still checked.
-        int iNdEx = 0;
-        while (iNdEx < characters.Count)
+        int i = 0;
+        while (i < characters.Count)
         {
-            Character character = characters[iNdEx];
+            Character character = characters[i];
             if (!CharacterFilter_UsableAsFusionTarget.IsHeroUsableAsFusionTarget(character))
             {
-                characters.RemoveAt(iNdEx);
+                characters.RemoveAt(i);
             }
             else
             {
-                iNdEx++;
+                i++;
             }
         }
     }

@@ -4,18 +4,18 @@ public class CharacterFilter_UsableInCombat : CharacterFilter
 {
     public override void filter(System.Collections.Generic.List<Character> characters)
     {
-        int iNdEx = 0;
-        while (iNdEx < characters.Count)
+        int i = 0;
+        while (i < characters.Count)
         {
-            Character character = characters[iNdEx];
+            Character character = characters[i];
             // Evo heroes are dropped here, while the fusion target filter keeps them at max level.
             if (character.isXpHero || character.isEvoHero || character.isSkillHero || character.isRankHero)
             {
-                characters.RemoveAt(iNdEx);
+                characters.RemoveAt(i);
             }
             else
             {
-                iNdEx++;
+                i++;
             }
         }
     }
