@@ -461,7 +461,7 @@ public class GuildManageDialogController : BasicDialogController
 	/// renameWithPriceStringID with its icon and 100.
 	/// </summary>
 	private string GetConfirmText(string renameStringID, string renameWithPriceStringID) {
-		string sComponen = null;
+		string confirmText = null;
 
 		var offerID = "guild_change_name";
 		Messages.store.RxStore_OfferItem offer = ClientAccountData.LocalPlayer.storeManager.GetStoreOfferForOfferID(offerID);
@@ -472,7 +472,7 @@ public class GuildManageDialogController : BasicDialogController
 				if (!currency.IsNullOrEmpty())
 				{
 					long currencyAmount = offer.price.currencyPairs [0].currencyAmount;
-					sComponen = GameDataManager.getLocalizedString ( currencyAmount > 0 ? renameWithPriceStringID : renameStringID, 
+					confirmText = GameDataManager.getLocalizedString ( currencyAmount > 0 ? renameWithPriceStringID : renameStringID, 
 						GameDataManager.getLocalizedString(currency),
 						currencyAmount);
 				}
@@ -483,7 +483,7 @@ public class GuildManageDialogController : BasicDialogController
 			RxLog.Warning("Rename offer is null");
 		}
 
-		return sComponen;
+		return confirmText;
 	}
 
 	private void RefreshConfirmButtonsForGuildName(string guildName) {

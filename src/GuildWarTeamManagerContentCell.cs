@@ -42,13 +42,13 @@ public class GuildWarTeamManagerContentCell : GuildWarTeamContentCell
 		// Elapsed time is measured against the UTC clock, so takenTimestamp must be UTC; for
 		// example a 300 second lock with 120 seconds passed shows 180.
 		TimeSpan timePassedSinceTaken = DateTime.UtcNow - node.takenTimestamp;
-		int timeUntorily = GameDataManager.gameDefs.GetInt("guild_war_seconds_after_set_defense") - (int)timePassedSinceTaken.TotalSeconds;
+		int secondsUntilAttack = GameDataManager.gameDefs.GetInt("guild_war_seconds_after_set_defense") - (int)timePassedSinceTaken.TotalSeconds;
 
 		// Content is updated onEnable, so we will turn off and on the edit buttons when vulnerability has passed.
-		if (timeUntorily > 0)
+		if (secondsUntilAttack > 0)
 		{
 			attackedInText.NullSafeSetActive(true);
-			attackedInText.text = GameDataManager.getLocalizedString("guildwar_secondsUntilAttack", timeUntorily);
+			attackedInText.text = GameDataManager.getLocalizedString("guildwar_secondsUntilAttack", secondsUntilAttack);
 		}
 		else
 		{
