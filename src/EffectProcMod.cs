@@ -313,8 +313,8 @@ public class EffectProcMod_BasedOnNumberOfEffects : EffectProcMod
 			string[] effectNames = specificEffects.Split(',');
 			foreach ( string effectName in effectNames )
 			{
-				CombatEffect.EffectType specic = CombatEffect.getEffectTypeFromXMLName( effectName );
-				_specificEffectsList.Add( specic );
+				CombatEffect.EffectType specificEffect = CombatEffect.getEffectTypeFromXMLName( effectName );
+				_specificEffectsList.Add( specificEffect );
 			}
 		}
 		
