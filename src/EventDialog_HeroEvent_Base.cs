@@ -24,17 +24,17 @@ public class EventDialog_HeroEvent_Base : EventDialog
 			string[] collectionArray = collectionString.Split(new char[] {'|'});
 
 			xmlName = collectionArray[0];
-			bool init_b = false;
+			bool isAscended = false;
 			if(xmlName.EndsWith("_a"))
 			{
-				init_b = true;
+				isAscended = true;
 				xmlName = xmlName.Substring(0, xmlName.Length - 2);
 			}
 
 			portraits[i].NullSafeSetActive(true);
 
 			// The name must exist in the template table, or the lookup throws.
-			portraits[i].init(GameDataManager.heroCollectionTemplatesByXMLName[xmlName], collectionArray[1], init_b);
+			portraits[i].init(GameDataManager.heroCollectionTemplatesByXMLName[xmlName], collectionArray[1], isAscended);
 		}
 	}
 }
