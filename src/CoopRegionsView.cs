@@ -101,9 +101,9 @@ public class CoopRegionsView : TempleRegionsView
 				// Callback
 				if (success)
 				{
-					string msgz = "OPENCOOPROOMS:\n";
-					results.ForEach(x => msgz += ">\t" + x.accountName + "\n");
-					Debug.Log(msgz);
+					string openRoomsLog = "OPENCOOPROOMS:\n";
+					results.ForEach(x => openRoomsLog += ">\t" + x.accountName + "\n");
+					Debug.Log(openRoomsLog);
 				}
 			},
 			true,
