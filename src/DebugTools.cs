@@ -75,7 +75,7 @@ public class WeakReference<T> : CovariantEnforcingWeakReference<T> where T : cla
 		// Reads null once the target has been collected, so callers must check the result each
 		// time.
 		get { return (T)base.Target; }
-		set { SetTypedTarget(value); }
+		set { SetTypedTarget( value ); }
 	}
 
 	//Necessary for using the weak reference variable interchangeably between strong types.

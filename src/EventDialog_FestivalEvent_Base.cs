@@ -16,7 +16,7 @@ public class EventDialog_FestivalEvent_Base : EventDialog
 		
 		for(int i = 0; i < currencies.Count; i++)
 		{
-			string rewardString = data.GetStringWithDefault("str" + (i + 1), string.Empty);
+			string rewardString = data.GetStringWithDefault("str" + ( i + 1), string.Empty);
 			if(rewardString == string.Empty)
 			{
 				currencies[i].NullSafeSetActive(false);
@@ -32,7 +32,7 @@ public class EventDialog_FestivalEvent_Base : EventDialog
 		
 		for(int i = 0; i < rewards.Count; i++)
 		{
-			string rewardString = data.GetStringWithDefault("str" + (5 + i), string.Empty);
+			string rewardString = data.GetStringWithDefault("str" + ( 5 + i), string.Empty);
 			if(rewardString == string.Empty)
 			{
 				rewards[i].NullSafeSetActive(false);

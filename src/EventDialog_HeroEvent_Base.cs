@@ -15,7 +15,7 @@ public class EventDialog_HeroEvent_Base : EventDialog
 		string xmlName = string.Empty;
 		for(int i = 0; i < portraits.Count; i++)
 		{
-			string collectionString = data.GetStringWithDefault("str" + (i + 1), string.Empty);
+			string collectionString = data.GetStringWithDefault("str" + ( i + 1), string.Empty);
 			if(collectionString == string.Empty)
 			{
 				portraits[i].NullSafeSetActive(false);

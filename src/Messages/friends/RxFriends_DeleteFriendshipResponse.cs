@@ -43,7 +43,7 @@ namespace Messages.friends
 		public bool Equals( RxFriends_DeleteFriendshipResponse other )
 		{
 			// Two instances are equal exactly when their base response parts are equal.
-			if ( !base.Equals(other) ) { return false; }
+			if ( !base.Equals( other ) ) { return false; }
 
 			return true;
 		}

@@ -48,7 +48,7 @@ namespace Messages.friends
 		}
 		public bool Equals( RxFriends_FindAccountsResponse other )
 		{
-			if ( !base.Equals(other) ) { return false; }
+			if ( !base.Equals( other ) ) { return false; }
 			// The list is compared item by item.
 			if ( !RxNetMessageBase.Equals( accountInfos, other.accountInfos ) ) { return false; }
 

@@ -41,7 +41,7 @@ namespace Messages.friends
 		public bool Equals( RxFriends_GetFriendshipStatusResponse other )
 		{
 			// Two instances are equal exactly when their base response parts are equal.
-			if ( !base.Equals(other) ) { return false; }
+			if ( !base.Equals( other ) ) { return false; }
 
 			return true;
 		}

@@ -48,7 +48,7 @@ namespace Messages.friends
 		}
 		public bool Equals( RxFriends_GetPlatformHeroesResponse other )
 		{
-			if ( !base.Equals(other) ) { return false; }
+			if ( !base.Equals( other ) ) { return false; }
 			// Compares the list item by item.
 			if ( !RxNetMessageBase.Equals( platformHeroes, other.platformHeroes ) ) { return false; }
 

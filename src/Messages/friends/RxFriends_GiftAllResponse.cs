@@ -58,7 +58,7 @@ namespace Messages.friends
 		}
 		public bool Equals( RxFriends_GiftAllResponse other )
 		{
-			if ( !base.Equals(other) ) { return false; }
+			if ( !base.Equals( other ) ) { return false; }
 			if ( !object.Equals( lastGiftRollover, other.lastGiftRollover ) ) { return false; }
 			// Compares the list item by item.
 			if ( !RxNetMessageBase.Equals( giftsRecipientsForDay, other.giftsRecipientsForDay ) ) { return false; }

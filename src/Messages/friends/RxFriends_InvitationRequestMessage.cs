@@ -45,7 +45,7 @@ namespace Messages.friends
 		}
 		public bool Equals( RxFriends_InvitationRequestMessage other )
 		{
-			if ( !base.Equals(other) ) { return false; }
+			if ( !base.Equals( other ) ) { return false; }
 			if ( !object.Equals( receivedInvitation, other.receivedInvitation ) ) { return false; }
 
 			return true;

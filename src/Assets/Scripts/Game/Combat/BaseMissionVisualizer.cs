@@ -545,7 +545,7 @@ namespace Assets.Scripts.Game.Combat
 				stagePrefab = loadStageOperation.GetAsset<GameObject>();
 			}
 
-			GameObject currentStageObject = Instantiate(stagePrefab);
+			GameObject currentStageObject = Instantiate (stagePrefab);
 			_currentCombatEnvironment = currentStageObject.GetComponent<CombatEnvironment> ();
 
 			if (_currentCombatEnvironment == null) {				
