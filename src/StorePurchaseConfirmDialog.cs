@@ -185,7 +185,7 @@ public class StorePurchaseConfirmDialog : ScreenDialogController
 
                 if (saleText.NonNull() && hasOriginalPrice)
                 {
-                    float salePercent = (originalPriceAmount - priceAmount) / (float)originalPriceAmount;
+                    float salePercent = (float)(originalPriceAmount - priceAmount) / (float)originalPriceAmount;
                     int salePercentInt = (int)Math.Round(100.0f * salePercent);
                     saleText.text = GameDataManager.getLocalizedString("store_sale_with_amount", salePercentInt);
                     saleText.NullSafeSetActive(true);

@@ -59,7 +59,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
 				// Exactly one of the two buttons per offer is active: buy when the balance covers
 				// the price, e.g. 100 <= 120, otherwise the undead button, both showing the same
 				// price text.
-				bool flag = amount <= currency;
+				bool flag = (long)amount <= currency;
 				string text = GameDataManager.getLocalizedString("store_purchases_price", new object[]
 				{
 					localizedString,
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.EquipmentManagement
 				string localizedString2 = GameDataManager.getLocalizedString(stringWithDefault2, new object[0]);
 				int amount2 = (int)inventoryUpgradeOffers[1].price.currencyPairs[0].currencyAmount;
 				long currency2 = ClientAccountData.LocalPlayer.currency.getCurrency(currencyKey2);
-				bool flag2 = amount2 <= currency2;
+				bool flag2 = (long)amount2 <= currency2;
 				string text2 = GameDataManager.getLocalizedString("store_purchases_price", new object[]
 				{
 					localizedString2,
