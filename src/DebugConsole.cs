@@ -106,6 +106,7 @@ public class DebugConsole : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        Application.logMessageReceivedThreaded -= logHandler;
         _writer.Flush();
         _writer.WriteLine("=============== Game Ends ================");
         _writer.Close();
