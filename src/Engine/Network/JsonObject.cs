@@ -73,8 +73,8 @@ namespace Engine.Network
 
         /// <summary>
         /// Strings pass through unchanged, message objects become their ToJSON form, IConvertible
-        /// values become int, and lists are converted element by element into a JsonArray. Anything
-        /// else is returned as it came in.
+        /// values become int, long, double or string, and lists are converted element by element
+        /// into a JsonArray. Anything else is returned as it came in.
         /// </summary>
         public static object GetValidatedObject(object input)
         {
@@ -89,10 +89,11 @@ namespace Engine.Network
                 IConvertible convertibleInput = input as IConvertible;
                 if (convertibleInput != null)
                 {
-                    // Every IConvertible becomes an int, so 2.7 becomes 3 because Convert rounds,
-                    // and a bool becomes 0 or 1. A value outside the int range, or a non-numeric
-                    // type such as a DateTime, makes Convert.ChangeType throw.
-                    result = Convert.ChangeType(convertibleInput, typeof(int));
+                    // Fractional numbers become double and whole numbers wider than int become
+                    // long; a DateTime becomes its string, which Get<DateTime> reads back. Any other
+                    // IConvertible becomes an int, so a bool becomes 0 or 1.
+                    TypeCode typeCode = convertibleInput.GetTypeCode();
+                    result = Convert.ChangeType(convertibleInput, typeCode == TypeCode.DateTime ? typeof(string) : typeCode >= TypeCode.Single ? typeof(double) : typeCode >= TypeCode.UInt32 ? typeof(long) : typeof(int));
                 }
                 else
                 {
