@@ -316,8 +316,8 @@ namespace Engine.Network
         }
         /// <summary>
         /// Skipping only happens while the game setting json_put_if_not_default_enabled is true;
-        /// otherwise every value is put, even a default one. The put delegate defaults to null and
-        /// is called without a check, so callers must pass it.
+        /// otherwise every value is put, even a default one. Without a put delegate the value is
+        /// stored as it is through the indexer.
         /// </summary>
         public void PutIfNotDefault<T>(string key, T val, T def, Action<string, T> put = null)
         {
@@ -329,7 +329,7 @@ namespace Engine.Network
                 }
             }
 
-            put(key, val);
+            (put ?? ((k, v) => this[k] = v))(key, val);
         }
 
         public void PutBool(string key, bool val)
