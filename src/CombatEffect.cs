@@ -325,9 +325,9 @@ public abstract partial class CombatEffect
     // This function is for effects that have secondary dependent effects or a stateful lifetime.
     public virtual bool allowEffect(MissionInstance mission, CombatEffect effect, AnimationSequenceItem seqItem) {
         // Called on an existing effect when another one arrives. For an exclusive effect of the
-        // same type, the newcomer is always zeroed and merged into this one rather than stacked.
-        // Matching critical flags keep the longer duration, e.g. 2 remaining and 3 incoming leaves
-        // 3. A differing flag is still zeroed, so the newcomer is dropped, not kept alongside.
+        // same type with the same critical flag, the newcomer is zeroed and merged into this one
+        // rather than stacked, keeping the longer duration, e.g. 2 remaining and 3 incoming leaves
+        // 3. A newcomer with a differing flag is kept alongside.
         if(exclusive && effect.type == type)
         {
             //critical and noncritical status effects of the same type will now co-exist
@@ -338,8 +338,8 @@ public abstract partial class CombatEffect
                 if(duration < effect.duration) {
                     duration = effect.duration;
                 }
+                effect.duration = 0;
             }
-            effect.duration = 0;
         }
 
         return true;
