@@ -263,9 +263,8 @@ public abstract partial class CombatEffect
 			int count = 0;
 			foreach (CombatEffect effect in target.effects)
 			{
-				// EXTEND_ALL_DEBUFFS (0) means no cap. count only rises on buffs and on debuffs
-				// that were extended; filtered debuffs skip it through continue. This means buffs
-				// also use up the cap.
+				// EXTEND_ALL_DEBUFFS (0) means no cap. count only rises on debuffs that were
+				// extended; buffs and filtered debuffs leave it alone.
 				if (numberOfDebuffsToExtend == EXTEND_ALL_DEBUFFS || count < numberOfDebuffsToExtend)
 				{
 					if (CombatEffect.getEffectPolarity(effect.type) == CombatEffect.EffectPolarity.Negative)
@@ -280,6 +279,7 @@ public abstract partial class CombatEffect
 						}
 
 						effect.duration += duration;
+						count++;
 					}
 				}
 				else
@@ -287,8 +287,6 @@ public abstract partial class CombatEffect
 					// we've met the extend debuff cap
 					break;
 				}
-
-				count++;
 
 			}
 

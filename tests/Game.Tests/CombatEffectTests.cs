@@ -52,4 +52,22 @@ public class CombatEffectTests
 		Assert.Equal(2, ally.effects.FindAll(e => e.type == CombatEffect.EffectType.PowerBuffInc).Count);
 		Assert.Contains(ally.effects, e => e.type == CombatEffect.EffectType.PowerBuffInc && !e.critical && e.duration == 4);
 	}
+
+	[Fact]
+	public void CappedDebuffExtensionPassesOverBuffs()
+	{
+		Character hero, ally;
+		MissionInstance mission = StartedMission(out hero, out ally);
+		AnimationSequenceItem seq = new AnimationSequenceItem_WaitForTime(0);
+		Assert.True(ally.addEffect(mission, hero, CombatEffect.factory(null, ally, CombatEffect.EffectType.PowerBuffInc, 2), seq, null));
+		CombatEffect debuff = CombatEffect.factory(null, ally, CombatEffect.EffectType.DodgeDebuff, 2);
+		Assert.True(ally.addEffect(mission, hero, debuff, seq, null));
+
+		// Extends one debuff by one turn.
+		CombatEffect extend = CombatEffect.factory(null, ally, CombatEffect.EffectType.ExtendDebuffDuration, 0, false, 1f, string.Empty, false, 1f);
+		ally.addEffect(mission, hero, extend, seq, null);
+		extend.start(mission, seq, null);
+		Assert.Equal(3, debuff.duration);
+		Assert.Equal(2, ally.getEffectOfType(CombatEffect.EffectType.PowerBuffInc).duration);
+	}
 }
