@@ -80,13 +80,14 @@ public abstract partial class CombatEffect
         }
 
         /// <summary>
-        /// Only hits that still do damage after the base redirect use up a charge. When the count
+        /// Only hits whose damage the base redirect took over use up a charge. When the count
         /// hits zero, the guard ends.
         /// </summary>
         public override void checkDamage(MissionInstance mission, AttackPacket packet, AnimationSequenceItem seqItem)
         {
+            float amt = packet.actualDamageDealt;
             base.checkDamage(mission, packet, seqItem);
-            if (packet.actualDamageDealt <= 0)
+            if (amt <= 0 || packet.actualDamageDealt > 0)
                 return;
             hits--;
             if (hits <= 0)
