@@ -469,12 +469,12 @@ public abstract partial class CombatEffect
 		
 		public override bool allowEffect(MissionInstance mission, CombatEffect effect, AnimationSequenceItem seqItem)
 		{
-			if(effect.type == type)
+			if(effect.type == type && effect.critical == critical)
 			{
 				float effectShield = (effect as CombatEffect_Shield).shieldAmt;
-				// When Shield meets Shield, the stronger amount and its duration are kept; a
-				// weaker incoming shield changes nothing here, and the final decision is still
-				// base.allowEffect.
+				// When Shield meets Shield of the same critical flag, the stronger amount and its
+				// duration are kept; a weaker incoming shield changes nothing here, and the final
+				// decision is still base.allowEffect.
 				if(shieldAmt < effectShield)
 				{
 					shieldAmt = effectShield;
@@ -574,10 +574,10 @@ public abstract partial class CombatEffect
 
         public override bool allowEffect(MissionInstance mission, CombatEffect effect, AnimationSequenceItem seqItem)
 		{
-		    if (effect.type == type)
+		    if (effect.type == type && effect.critical == critical)
 		    {
 		        float incoming = (effect as CombatEffect_Fortify).hpIncrease;
-		        // Only the larger increase is kept. The incoming effect's start adds its increase
+		        // Of two with the same critical flag, only the larger increase is kept. The incoming effect's start adds its increase
 		        // to stats, so this one's comes off here and finish's subtraction removes exactly
 		        // what is left.
 		        if (hpIncrease < incoming)

@@ -51,6 +51,13 @@ public class CombatEffectTests
 		Assert.True(ally.addEffect(mission, hero, CombatEffect.factory(null, ally, CombatEffect.EffectType.PowerBuffInc, 4), seq, null));
 		Assert.Equal(2, ally.effects.FindAll(e => e.type == CombatEffect.EffectType.PowerBuffInc).Count);
 		Assert.Contains(ally.effects, e => e.type == CombatEffect.EffectType.PowerBuffInc && !e.critical && e.duration == 4);
+
+		// A critical shield beside a plain one leaves the plain one's amount as it was.
+		CombatEffect shield = CombatEffect.factory(null, ally, CombatEffect.EffectType.Shield, 2, false, 100f);
+		Assert.True(ally.addEffect(mission, hero, shield, seq, null));
+		Assert.True(ally.addEffect(mission, hero, CombatEffect.factory(null, ally, CombatEffect.EffectType.Shield, 2, true, 100f), seq, null));
+		Assert.Equal(2, ally.effects.FindAll(e => e.type == CombatEffect.EffectType.Shield).Count);
+		Assert.Equal(100f, shield.GetType().GetField("shieldAmt").GetValue(shield));
 	}
 
 	[Fact]
