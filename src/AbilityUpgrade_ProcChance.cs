@@ -43,7 +43,7 @@ public class AbilityUpgrade_ProcChance : AbilityUpgrade
 			
 			if (!eff.applyMods.IsNull ()) {
 				foreach (EffectApplyMod applyMod in eff.applyMods) {
-					if (tags == string.Empty || (applyMod.tag != string.Empty && tags.Contains (applyMod.tag)))
+					if (applyMod != null && (tags == string.Empty || (applyMod.tag != string.Empty && tags.Contains (applyMod.tag))))
 						applyMod.proc += chance;
 				}
 			}

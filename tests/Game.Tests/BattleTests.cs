@@ -267,6 +267,24 @@ public class BattleTests
 		Assert.Equal(50f, blow.actualDamageDealt);
 	}
 
+	// An effect whose apply mods hold an empty (nil) entry, with a proc chance upgrade.
+	const string ProcUpgradeAbility =
+		"<ability xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><name>test_proc_upgrade</name>" +
+		"<secondary_effects><standard effect=\"stun\" proc=\"0.5\"><apply_mods><standard xsi:nil=\"true\"/><standard proc=\"0.5\"/></apply_mods></standard></secondary_effects>" +
+		"<upgrades><procchance amt=\"0.25\"/></upgrades></ability>";
+
+	[Fact]
+	public void ProcChanceUpgradePassesOverAnEmptyApplyMod()
+	{
+		LoadGameData();
+		Character hero = StoryTeam(10)[0];
+		AbilityXML xml = (AbilityXML)new XmlSerializer(typeof(AbilityXML)).Deserialize(new StringReader(ProcUpgradeAbility));
+		Ability ability = new Ability(xml, hero, 1, hero.abilities.Count);
+		AbilitySecondaryEffect stun = ability.secondaryEffects[0];
+		Assert.Equal(0.75f, stun.proc);
+		Assert.Equal(0.75f, stun.applyMods[1].proc);
+	}
+
 	[Fact]
 	public void BattleScriptSurvivesAReplayRoundTrip()
 	{
