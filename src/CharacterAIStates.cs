@@ -25,12 +25,14 @@ public class CharacterAIState
 	public string Name { get; set; }
 
 	/// <summary>
-	/// allycount builds BasedOnLivingAllyCount; its team attribute picks the side counted.
+	/// allycount counts the living characters of the character's own team and enemycount those of
+	/// the opposing team; a team attribute picks the side instead.
 	/// </summary>
 	[XmlArray(ElementName = "transitions")]
 	[XmlArrayItem("basedonstat", typeof(CharacterAIStateTransition_BasedOnStat))]
 	[XmlArrayItem("basedoneffect", typeof(CharacterAIStateTransition_BasedOnEffect))]
 	[XmlArrayItem("allycount", typeof(CharacterAIStateTransition_BasedOnLivingAllyCount))]
+	[XmlArrayItem("enemycount", typeof(CharacterAIStateTransition_BasedOnLivingEnemyCount))]
 	[XmlArrayItem("turnstaken", typeof(CharacterAIStateTransition_BasedOnTurnCount))]
 	[XmlArrayItem("actionstaken", typeof(CharacterAIStateTransition_BasedOnActionCount))]
 	[XmlArrayItem("stateturns", typeof(CharacterAIStateTransition_BasedOnStateTurnCount))]

@@ -286,6 +286,24 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void BossStateLeavesOnItsEnemyCount()
+	{
+		Character hero, ally, enemy;
+		MissionInstance mission = StartedMission(out hero, out ally, out enemy);
+		CharacterAIState state = (CharacterAIState)new XmlSerializer(typeof(CharacterAIState)).Deserialize(new StringReader(
+			"<state name=\"calm\"><transitions><enemycount compare=\"lte\" value=\"1\" state=\"rage\"/></transitions></state>"));
+
+		// The boss's side keeps all of its members; the heroes' side is cut down to one.
+		List<Character> heroes = mission.getCharactersFromTeam(Team.TeamType.Player);
+		for (int i = 1; i < heroes.Count; i++)
+		{
+			heroes[i].setCurrentHP(0);
+			heroes[i].dead = true;
+		}
+		Assert.True(state.turnBegin(mission, enemy));
+	}
+
+	[Fact]
 	public void BattleScriptSurvivesAReplayRoundTrip()
 	{
 		Character hero, ally, enemy;
