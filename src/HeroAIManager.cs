@@ -386,9 +386,9 @@ public class HeroAIManager
 					}
 					candidateAbilities.Clear();
 					CharacterAIStateAbilityRef chosenRef = null;
-					// The roll lies in [0, totalWeight). With weights 1 and 3, rolls 0 and 1 pick
-					// the first ref and rolls 2 and 3 pick the second. When totalWeight is 0, the
-					// roll is 0 and the first ref is picked.
+					// The roll lies in [0, totalWeight). With weights 1 and 3, roll 0 picks the
+					// first ref and rolls 1 to 3 pick the second. When totalWeight is 0, no ref
+					// is picked.
 					int roll = UnityEngine.Random.Range(0, totalWeight);
 					if (weightedRefs.Count > 0 && weightedRefs[0].weight < 0)
 					{
@@ -399,15 +399,15 @@ public class HeroAIManager
 						for (int l = 0; l < weightedRefs.Count; l++)
 						{
 							roll -= weightedRefs[l].weight;
-							if (roll <= 0)
+							if (roll < 0)
 							{
 								chosenRef = weightedRefs[l];
 								break;
 							}
 						}
 					}
-					// No weighted ref matched a selectable ability, so the base ability is used
-					// even if it is on cooldown.
+					// No weighted ref matched a selectable ability, or all weights were 0, so the
+					// base ability is used even if it is on cooldown.
 					if (chosenRef == null)
 					{
 						candidateAbilities.Add(baseAbility);

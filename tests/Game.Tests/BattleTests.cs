@@ -304,6 +304,39 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void WeightedAbilityRefsAreRolledByTheirWeights()
+	{
+		Character hero, ally, enemy;
+		MissionInstance mission = StartedMission(out hero, out ally, out enemy);
+		List<Ability> moves = hero.abilities.FindAll(a => !a.isPassive() && a.targettingFilterHint != Ability.AbilityAIPriority.Never);
+		Assert.True(moves.Count >= 2);
+		moves[0].aiName = "light";
+		moves[1].aiName = "heavy";
+		CharacterAIState state = new CharacterAIState();
+		state.abilityRefs = new CharacterAIStateAbilityRef[] {
+			new CharacterAIStateAbilityRef { AIName = "light", weight = 1 },
+			new CharacterAIStateAbilityRef { AIName = "heavy", weight = 3 } };
+		hero.characterAI = new CharacterAIXML();
+		hero.characterAI.currentState = state;
+		hero.effects.Clear();
+
+		// Weights one and three pick the light move about a quarter of the time.
+		int light = 0;
+		for (int i = 0; i < 400; i++)
+		{
+			moves[0].cooldownRemaining = 0;
+			moves[1].cooldownRemaining = 0;
+			hero.cachedAction = null;
+			CharacterActionInfo action = HeroAIManager.ChooseAction(mission, new AnimationSequenceGroup(), hero, null);
+			if (action.ability == moves[0])
+			{
+				light++;
+			}
+		}
+		Assert.InRange(light, 50, 150);
+	}
+
+	[Fact]
 	public void BattleScriptSurvivesAReplayRoundTrip()
 	{
 		Character hero, ally, enemy;
