@@ -144,7 +144,7 @@ public abstract class AbilitySecondaryEffect
 		{
 			foreach (EffectApplyMod mod in applyMods)
 			{
-				weight += mod.evaluateTarget(attacker, target);
+				weight += mod?.evaluateTarget(attacker, target) ?? 0;
 			}
 		}
 		if (procMods != null)

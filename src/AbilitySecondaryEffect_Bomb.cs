@@ -18,7 +18,7 @@ public class AbilitySecondaryEffect_Bomb : AbilitySecondaryEffect
 		{
 			foreach (EffectApplyMod mod in applyMods)
 			{
-				packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;
+				packet = mod?.apply(attacker, target, packet, attackRecord) ?? packet;
 			}
 		}
 

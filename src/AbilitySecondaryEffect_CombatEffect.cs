@@ -20,7 +20,7 @@ public class AbilitySecondaryEffect_CombatEffect : AbilitySecondaryEffect {
             foreach (EffectApplyMod mod in applyMods) {
                 // Mods run in list order, and each one receives the packet returned by the
                 // previous mod.
-                packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;  
+                packet = mod?.apply(attacker, target, packet, attackRecord) ?? packet;  
             }
         }
 

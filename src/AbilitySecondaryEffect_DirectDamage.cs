@@ -25,7 +25,7 @@ public class AbilitySecondaryEffect_DirectDamage : AbilitySecondaryEffect
 		{
 			foreach (EffectApplyMod mod in applyMods)
 			{
-				packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;
+				packet = mod?.apply(attacker, target, packet, attackRecord) ?? packet;
 			}
 		}
 

@@ -16,7 +16,7 @@ public class AbilitySecondaryEffect_Leech : AbilitySecondaryEffect
 		{
 			foreach (EffectApplyMod mod in applyMods)
 			{
-				packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;
+				packet = mod?.apply(attacker, target, packet, attackRecord) ?? packet;
 			}
 		}
 

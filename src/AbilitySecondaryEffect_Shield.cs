@@ -27,7 +27,7 @@ public class AbilitySecondaryEffect_Shield : AbilitySecondaryEffect
 		{
 			foreach (EffectApplyMod mod in applyMods)
 			{
-				packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;
+				packet = mod?.apply(attacker, target, packet, attackRecord) ?? packet;
 			}
 		}
 

@@ -21,7 +21,7 @@ public class AbilitySecondaryEffect_StatDamage : AbilitySecondaryEffect
 		{
 			foreach (EffectApplyMod mod in applyMods)
 			{
-				packet = mod.apply(attacker, target, packet, attackRecord) ?? packet;
+				packet = mod?.apply(attacker, target, packet, attackRecord) ?? packet;
 			}
 		}
 

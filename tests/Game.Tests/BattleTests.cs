@@ -276,13 +276,17 @@ public class BattleTests
 	[Fact]
 	public void ProcChanceUpgradePassesOverAnEmptyApplyMod()
 	{
-		LoadGameData();
-		Character hero = StoryTeam(10)[0];
+		Character hero, ally, enemy;
+		MissionInstance mission = StartedMission(out hero, out ally, out enemy);
 		AbilityXML xml = (AbilityXML)new XmlSerializer(typeof(AbilityXML)).Deserialize(new StringReader(ProcUpgradeAbility));
 		Ability ability = new Ability(xml, hero, 1, hero.abilities.Count);
 		AbilitySecondaryEffect stun = ability.secondaryEffects[0];
 		Assert.Equal(0.75f, stun.proc);
 		Assert.Equal(0.75f, stun.applyMods[1].proc);
+
+		// Scoring a target and applying the effect pass over it too.
+		stun.evaluateTargetFull(hero, enemy, ability, mission);
+		stun.apply(hero, enemy, new AttackPacket(hero, enemy, hero.element, hero.faction, ability), mission, new AnimationSequenceItem_WaitForTime(0), null);
 	}
 
 	[Fact]
