@@ -127,7 +127,7 @@ public class LeaderboardDataSource : CoroutineExecutor
             CommsManager.Instance.RequestServerResponse<RxLeaderboard_GetStatsResponse>(statsRequest, delegate (bool requestSuccess, RxLeaderboard_GetStatsResponse response)
             {
                 //STATS REQUEST
-                if (!requestSuccess)
+                if (!requestSuccess || !response.success)
                 {
                     RxLog.Log("failed RxLeaderboard_GetStatsRequest: " + (response == null ? string.Empty : response.failReasonStr), RxLog.ReportingMethod.LocalOnly);
                 }

@@ -73,5 +73,17 @@ namespace Game.Tests
 			GameSession.PressBack();
 			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 10f), "screen " + GameSession.CurrentScreen);
 		}
+
+		[Fact]
+		public void ABoardWhoseCountTheServerRefusesStaysUncounted()
+		{
+			GameSession.Start();
+			// The server answers that it has no such board.
+			LeaderboardDataSource board = new LeaderboardDataSource("global_arena_retired");
+			bool answered = false;
+			board.loadWithCallback((source, success) => answered = true, null, null);
+			Assert.True(GameSession.RunUntil(() => answered, 10f), "the count was not answered");
+			Assert.Equal(-1, board.total);
+		}
 	}
 }
