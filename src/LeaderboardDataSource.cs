@@ -31,6 +31,8 @@ public class LeaderboardDataSource : CoroutineExecutor
 
     //check if downloaded within the last 30 seconds
     private float lastLoaded = -1000000.0f;
+    private long lastTimestamp = -1;
+    private int lastPeriodOffset = 0;
 
     public UnityEngine.Events.UnityEvent StatsLoaded = new UnityEngine.Events.UnityEvent();
     public UnityEngine.Events.UnityEvent RanksLoaded = new UnityEngine.Events.UnityEvent();
@@ -66,10 +68,10 @@ public class LeaderboardDataSource : CoroutineExecutor
     /// <param name="topRanksLoadedCallback">delegate to be called when the top ranked players have been loaded, bool indictes if the request was successful</param>
     public void loadWithCallback(LeaderboardDataSourceLoadedCallback statsLoadedCallback, LeaderboardDataSourceLoadedCallback ranksLoadedCallback, LeaderboardDataSourceLoadedCallback topRanksLoadedCallback, long timestamp = -1, bool forceReload = false, int periodOffset = 0)
     {
-        // Results count as fresh for 30 seconds of Time.time after the last network load.
-        // lastLoaded starts far in the past, so the first call always goes to the server.
-        // forceReload skips the check.
-        if (!forceReload && Time.time - lastLoaded < 30)
+        // Results count as fresh for 30 seconds of Time.time after the last network load of the
+        // same timestamp and period offset. lastLoaded starts far in the past, so the first call
+        // always goes to the server. forceReload skips the check.
+        if (!forceReload && Time.time - lastLoaded < 30 && timestamp == lastTimestamp && periodOffset == lastPeriodOffset)
         {
             // On a cache hit all three callbacks run synchronously with success=true, even if the
             // earlier requests failed. Callers must be able to handle a callback that fires before
@@ -95,9 +97,11 @@ public class LeaderboardDataSource : CoroutineExecutor
         }
         else
         {
-            // The timestamp is stamped before the requests go out, so a second call within 30
-            // seconds is served from cache while these requests are still pending.
+            // The timestamp is stamped before the requests go out, so a second call for the same
+            // period within 30 seconds is served from cache while these requests are still pending.
             lastLoaded = UnityEngine.Time.time;
+            lastTimestamp = timestamp;
+            lastPeriodOffset = periodOffset;
             // Only the focused ranks and the total are reset here. top100ranks keeps its old
             // contents until the top request succeeds.
             entityFocusedRanks.Clear();

@@ -75,6 +75,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheArenasBoardLoadsThePreviousSeasonRightAfterTheCurrentOne()
+		{
+			GameSession.Start();
+			// The arena's board as the arena screen makes it: the current season, then at once the previous one.
+			LeaderboardDataSource board = new LeaderboardDataSource("global_arena");
+			bool loaded = false;
+			board.loadWithCallback(null, null, (source, success) => loaded = success);
+			Assert.True(GameSession.RunUntil(() => loaded, 10f), "the current season did not load");
+			Assert.NotEmpty(board.top100ranks);
+			loaded = false;
+			board.loadWithCallback(null, null, (source, success) => loaded = success, periodOffset: -1);
+			Assert.True(GameSession.RunUntil(() => loaded, 10f), "the previous season did not load");
+			// The server keeps no past season: none is ranked in it.
+			Assert.Empty(board.top100ranks);
+		}
+
+		[Fact]
 		public void ABoardWhoseCountTheServerRefusesStaysUncounted()
 		{
 			GameSession.Start();
