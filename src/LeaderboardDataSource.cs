@@ -202,8 +202,8 @@ public class LeaderboardDataSource : CoroutineExecutor
                                 }
 
                                 // On guild boards a rank is added to entityFocusedRanks only
-                                // inside this callback, after summaries arrive. So RanksLoaded
-                                // below can fire while the list is still empty.
+                                // inside this callback, after summaries arrive, so the ranks are
+                                // reported loaded from there.
                                 GlobalDataCache.getGuildData(entityIDsToQuery, delegate (bool summarySuccess, List<RxGuild_Summary> results)
                                 {
                                     //SERVERROOM: this can timeout but the leaderboard will still show the correct thing, no need to error check it
@@ -225,7 +225,15 @@ public class LeaderboardDataSource : CoroutineExecutor
                                             }
                                         }
                                     }
+
+                                    if (ranksLoadedCallback != null)
+                                    {
+                                        ranksLoadedCallback(this, requestSuccess);
+                                    }
+
+                                    RanksLoaded.Invoke();
                                 });
+                                return;
                             }
                             else
                             {

@@ -46,6 +46,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheGuildsBoardHasItsGuildsListedWhenItsRanksAreReportedLoaded()
+		{
+			GameSession.Start();
+			int guilds;
+			lock (GameSession.Server.Player) guilds = GameSession.Server.Player.guilds.Count;
+			LeaderboardDataSource board = new LeaderboardDataSource("global_guild_leaderboard_conquest");
+			int listed = -1;
+			board.RanksLoaded.AddListener(() => listed = board.entityFocusedRanks.Count);
+			board.load();
+			Assert.True(GameSession.RunUntil(() => listed != -1, 10f), "the ranks were not reported loaded");
+			Assert.Equal(guilds, listed);
+		}
+
+		[Fact]
 		public void AGuildTempleMessageInTheChatOpensTheGuildsTempleRewards()
 		{
 			GuildTests.JoinSuggestedGuild();
