@@ -77,7 +77,7 @@ public class LeaderboardScrollViewDataSource : MonoBehaviour, IScrollViewContent
 		else
 		{
 			//reload the leaderboard
-			dataSource.load(timestamp);
+			dataSource.load(timestamp, false, periodOffset);
 		}
 	}
 
