@@ -155,19 +155,26 @@ public class GuildCreateDialogController : BasicDialogController
 	}
 
 	/// <summary>
-	/// Polls once a second until guildData appears; if the reload never fills it, the waiting
-	/// shield stays up and the loop does not end.
+	/// Polls once a second until guildData appears, for at most the 20 seconds the reload's request
+	/// may take (10, and 10 more while logging in again); if the reload has not filled it by then,
+	/// the shield comes down and the connection error says the server did not respond.
 	/// </summary>
 	IEnumerator waitForGuildRefresh()
 	{
 		ScreenDirector.Director.RequestWaitingShield(nonConnectionBased:false);
 
-		while(ClientAccountData.LocalPlayer.guildData == null)
+		for(int waited = 0; ClientAccountData.LocalPlayer.guildData == null && waited < 20; waited++)
 		{
 			yield return new WaitForSeconds(1f);
 		}
 
 		ScreenDirector.Director.ReleaseWaitingShield();
+
+		if(ClientAccountData.LocalPlayer.guildData == null)
+		{
+			BasicDialogPresenter.PresentBasicConnectionErrorDialog (LoginManager.ConditionallyLocalizeFailMessage("errormessage_serverfailedrespond"));
+			yield break;
+		}
 
 		BasicDialogPresenter.PresentDefaultBasicDialog ("guild_create_success_title", "guild_create_success_message", (basicDialog) => 
 		{

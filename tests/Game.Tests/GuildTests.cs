@@ -117,6 +117,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFoundedGuildWhoseReloadGoesUnansweredEndsInTheConnectionErrorNotAStuckShield()
+		{
+			PlayerState server = StartWithoutGuild();
+			long softBefore;
+			lock (server) softBefore = server.GetCurrency("soft_currency");
+			GuildCreateDialogController create = OpenGuildCreate();
+			create.guildNameInput.text = "Stragglers " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+
+			// The server founds the guild but leaves the game's reload of it unanswered until the game
+			// has given up on it (its clock a second a frame meanwhile).
+			System.Threading.Monitor.Enter(server);
+			try
+			{
+				GameSession.Click(create.createGuildButton);
+				PlayerInfoErrorTests.SentUnanswered<RxGuild_GetMyGuildInfoResponse>(server);
+				Time.captureFramerate = 1;
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController && ScreenDirector.Director.currentDialog != create && !ScreenDirector.Director.IsWaitingShieldActive, 10f), "the waiting shield still blocks the player");
+			}
+			finally
+			{
+				Time.captureFramerate = 0;
+				// The founded guild goes again, as the other tests start without one.
+				server.guilds.Remove(server.Guild());
+				System.Threading.Monitor.Exit(server);
+			}
+			// The connection error dialog logs out; the game logs in again, to the world map.
+			BasicDialogController error = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			EngineLoop.Frame();
+			Assert.EndsWith(GameDataManager.getLocalizedString("errormessage_serverfailedrespond"), error.DialogMessage.text);
+			GameSession.Click(error.ConfirmButton);
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == LoginScreenController.LOGIN_SCREEN_CONTROLLER_SCREEN_KEY, 10f), "the game did not log out");
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && LoginManager.Instance.IsLoggedIn, 60f), "the game did not log in again");
+			Assert.False(ClientAccountData.LocalPlayer.HasGuild);
+			OfferTests.SetCurrency("soft_currency", softBefore);
+		}
+
+		[Fact]
 		public void AGuildNameInUseIsRefusedAndThePlayerStaysWithoutGuildAndPrice()
 		{
 			PlayerState server = StartWithoutGuild();

@@ -172,7 +172,7 @@ namespace Game.Tests
 		/// request that <typeparamref name="TReply"/> answers; the caller holds the server's player, under
 		/// which the server answers, so that request stays unanswered.
 		/// </summary>
-		static void SentUnanswered<TReply>(PlayerState server)
+		internal static void SentUnanswered<TReply>(PlayerState server)
 		{
 			string reply = typeof(TReply).ToString();
 			DateTime end = DateTime.UtcNow.AddSeconds(10);
