@@ -160,11 +160,11 @@ namespace Assets.Scripts.Game.Tournament
                 rewardTable = TournamentRewardTable.getTable(row.GetStringWithDefault("rewardTier"));
                 _entryCost = row.GetIntWithDefault("entryCost", 0);
                 _entryCurrency = row.GetStringWithDefault("entryCurrency");
-                // This looks up the currency table by the row's entryCurrency, so that currency
-                // must exist in currencyData.
-                string _priceIcon = GameDataManager.currencyData[_entryCurrency].GetStringWithDefault("iconString");
                 if(_entryCost > 0)
                 {
+                    // Only a priced entry looks up the currency table by the row's entryCurrency,
+                    // so that currency must exist in currencyData; a free row may name none.
+                    string _priceIcon = GameDataManager.currencyData[_entryCurrency].GetStringWithDefault("iconString");
                     entryCostCurrencyAmountText.text = GameDataManager.getLocalizedString("tournament_enter_price", GameDataManager.getLocalizedString(_priceIcon), _entryCost);
                 }
                 else
