@@ -85,5 +85,18 @@ namespace Game.Tests
 			EngineLoop.Frame();
 			Assert.Null(director.currentDialog);
 		}
+
+		[Fact]
+		public void AConnectionErrorWithoutAReasonShowsItsDialog()
+		{
+			GameSession.Start();
+			BasicDialogPresenter.PresentBasicConnectionErrorDialog(forceLogout: false);
+			BasicDialogController error = (BasicDialogController)ScreenDirector.Director.currentDialog;
+			Assert.Equal(GameDataManager.getLocalizedString("errormessage_unabletoconnect"), error.DialogMessage.text);
+			EngineLoop.Frame();
+			GameSession.Click(error.ConfirmButton);
+			EngineLoop.Frame();
+			Assert.Null(ScreenDirector.Director.currentDialog);
+		}
 	}
 }

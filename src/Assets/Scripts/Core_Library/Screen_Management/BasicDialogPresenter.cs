@@ -173,7 +173,7 @@ namespace Assets.Scripts.Core_Library.Screen_Management
     /// </summary>
     public static void PresentBasicConnectionErrorDialog(string conditionallyLocalizedErrorCode = null, bool forceLogout = true)
     {
-      var reason = GameDataManager.getLocalizedString(conditionallyLocalizedErrorCode);
+      var reason = conditionallyLocalizedErrorCode == null ? null : GameDataManager.getLocalizedString(conditionallyLocalizedErrorCode);
       var message = GameDataManager.getLocalizedString("errormessage_unabletoconnect");
       if (!reason.IsNullOrEmpty())
       {
