@@ -1938,7 +1938,8 @@ public class GameDataManager : CoroutineExecutor
             if (String.IsNullOrEmpty(psDailyStart) == false && String.IsNullOrEmpty(psDailyEnd) == false)
             {
                 DateTime difStartTime = GameDataManager.ParseTimespanString(psDailyStart, false);
-                if (difStartTime < timeToCheck)
+                // A later start that timeToCheck has already reached is the current one.
+                if (GameDataManager.ParseTimespanString(psDailyStart, true) <= timeToCheck)
                 {
                     difStartTime = GameDataManager.ParseTimespanString(psDailyStart, true);
                 }

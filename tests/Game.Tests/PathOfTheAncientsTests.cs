@@ -99,6 +99,7 @@ namespace Game.Tests
 			PlayerState player = GameSession.Server.Player;
 			RxTimeSpanData window = player.timeSpans.Single(t => t.key == "pota_open");
 			string start = window.startTime;
+			string end = window.endTime;
 			try
 			{
 				// The server's path window opened this hour; the next login takes it.
@@ -115,10 +116,26 @@ namespace Game.Tests
 				GameSession.Click(button);
 				Assert.Equal("Path of the Ancients", AccountTests.WaitForDialog("Path of the Ancients").DialogMessage.text);
 				AccountTests.CloseDialogs();
+
+				// Two days into a weekly window that closes two days on, the HUD shows no button for the path: it
+				// places one, if any, in the pass that places the arena week's.
+				lock (player)
+				{
+					window.startTime = System.DateTime.UtcNow.AddDays(-2).DayOfWeek + "-0";
+					window.endTime = System.DateTime.UtcNow.AddDays(2).DayOfWeek + "-23";
+				}
+				DebugTests.LogInAgain();
+				hud = ScreenDirector.Director.currentScreen.GetComponentInChildren<MainHUDController>(true);
+				Assert.True(GameSession.RunUntil(() => hud.eventButtonsParent.GetComponentsInChildren<StandardEventButtonController>().Any(b => b.eventID == "event_arena_week"), 10f), "the HUD shows no event buttons");
+				Assert.Null(hud.eventButtonsParent.GetComponentInChildren<POTAButtonController>());
 			}
 			finally
 			{
-				lock (player) window.startTime = start;
+				lock (player)
+				{
+					window.startTime = start;
+					window.endTime = end;
+				}
 				DebugTests.LogInAgain();
 			}
 		}
