@@ -115,14 +115,15 @@ public class SpriteLoaderManager : MonoBehaviour
 				RxLog.Warning("Sprite is being faded into a fully clear color.  This is almost certainly wrong.");
 			}
 			// Also true when the shared load is still running; the loader then waits in the
-			// entry's pending list. Only fading loaders need per-frame updates here.
+			// entry's pending list, and is kept so that a newer request can cancel it. Only fading
+			// loaders need per-frame updates here.
 			if (spriteLoader.CheckLoaded())
 			{
 				if (fadeIn)
 				{
 					Instance._fadingSprites.Add(spriteLoader);
-					Instance.m_currentLoaders[target] = spriteLoader;
 				}
+				Instance.m_currentLoaders[target] = spriteLoader;
 			}
 			else
 			{
