@@ -30,11 +30,11 @@ public class StaticRiftRegionController : RiftRegionController {
 	}
 
 	public override void SetRegion(RiftRegion region) {
-		_region = region;
-		_billBoard.SetRegion(region);
-		// A null region clears the button and billboard and drops the explore listener. The
-		// billboard still receives every region, including ones for other keys.
+		// A null region clears the button and billboard and drops the explore listener. A region
+		// for another key leaves the controller and its billboard as they are.
 		if (region == null || region.regionKey == regionKey) {
+			_region = region;
+			_billBoard.SetRegion(region);
 			if (region != null) {
 				ConfigureForState(region.regionState);
 				// The explore listener is added only once, guarded by _addedExploreListener, and
