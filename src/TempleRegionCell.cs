@@ -372,7 +372,7 @@ public class TempleRegionCell : BasicRegionCell
                             }
                             else
                             {
-                                this.nodeVisList[nodeVisList.Count - i].SetUp(this._parent, null, isHighlighted, false, missionType, currencyKey, (this._templeRegion.GetNodes()[i - 1] as DailyNode).TempleKeysRequired());
+                                this.nodeVisList[nodeVisList.Count - i].SetUp(this._parent, null, isHighlighted, false, missionType, currencyKey, 0);
                             }
                         }
                         else

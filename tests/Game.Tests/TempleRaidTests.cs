@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.MissionLaunch;
 using Assets.Scripts.Game.Raid;
@@ -8,6 +9,7 @@ using GameServer;
 using Messages.mission;
 using Messages.raid;
 using Messages.region;
+using Messages.worldmap;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -120,6 +122,53 @@ namespace Game.Tests
 			// The four keys the raids took are bought back, as after a purchase: the session's other temple
 			// tests (EventTests) need two of the five keys the player starts with.
 			OfferTests.SetCurrency("temple_key", keys);
+		}
+
+		[Fact]
+		public void ATempleThatListsFewerNodesThanItsScheduleShowsTheMissingNodeUntappable()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			RxWorldMap_ServerRegion serverTemple = player.worldMap.dailyRegions.Single(r => r.regionKey == Temple);
+			string nodes = serverTemple.nodesJsonData;
+			try
+			{
+				// The server's world update lists the temple's first node only, though its schedule names two.
+				JsonNode json = JsonNode.Parse(nodes);
+				json["nodes"].AsArray().RemoveAt(1);
+				UpdateTempleNodes(serverTemple, json.ToJsonString(), 1);
+
+				// The temples screen shows the first node to tap, and the second's place without a node to tap.
+				TempleRegionsController place = Object.FindObjectOfType<WorldMapBoard>().elementalTemplesController;
+				GameSession.Click(place.transform.Find("TempleOfThornsButton").GetComponent<Button>());
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples", 10f), "the temples screen did not open; the screen is " + GameSession.CurrentScreen);
+				TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
+				Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
+				TempleRegionCell cell = (TempleRegionCell)temples.scrollView.GetCells().First.Value;
+				Assert.True(cell.nodeVisList[cell.nodeVisList.Count - 1].button.interactable);
+				BasicNodeVis second = cell.nodeVisList[cell.nodeVisList.Count - 2];
+				Assert.True(second.gameObject.activeSelf);
+				Assert.False(second.button.interactable);
+				Assert.Equal(cell.nodeVisList.Count - 2, second.index);
+				GameSession.Click(temples.closeButton);
+				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == Program.WorldMapScreenKey && ScreenDirector.Director.currentDialog == null, 20f), "the game did not go back to the world map; the screen is " + GameSession.CurrentScreen);
+			}
+			finally
+			{
+				UpdateTempleNodes(serverTemple, nodes, 2);
+			}
+		}
+
+		/// <summary>The server's temple gets these nodes, and the world update it sends gives the game that many.</summary>
+		static void UpdateTempleNodes(RxWorldMap_ServerRegion serverTemple, string nodes, int count)
+		{
+			PlayerState player = GameSession.Server.Player;
+			lock (player)
+			{
+				serverTemple.nodesJsonData = nodes;
+				GameSession.Server.Send(new RxWorldMap_UpdateWorldMessage { map = player.worldMap });
+			}
+			Assert.True(GameSession.RunUntil(() => ClientAccountData.LocalPlayer.worldMap.GetTempleRegionForKey(Temple).GetNodes().Count == count, 5f), "the game did not take the world update");
 		}
 
 		/// <summary>
