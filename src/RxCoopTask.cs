@@ -156,8 +156,8 @@ public class RxCoopTask : RxTask
 		ReplayManager.instance.UploadReplay(resultInfo.ticket.ToString(),
 		(success =>
 		{
-			// On a failed upload nothing is reported, and the task stays in PreComputing with no
-			// retry here.
+			// A failed upload shows the connection error and keeps the player logged in; the task stays
+			// in PreComputing.
 			if (success)
 			{
 				// Manually throw over the server request since we've finished.
@@ -166,6 +166,10 @@ public class RxCoopTask : RxTask
 				request.replayID = resultInfo.ticket.ToString();
 				request.result = resultInfo.result;
 				CommsManager.Instance.SendServerMessage(request);
+			}
+			else
+			{
+				BasicDialogPresenter.PresentBasicConnectionErrorDialog(GameDataManager.getLocalizedString("errormessage_serverfailedrespond"), false);
 			}
 		}));
 	}

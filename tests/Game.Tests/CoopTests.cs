@@ -1,12 +1,14 @@
 using System.Linq;
 using Assets.Scripts.Core_Library.Screen_Management;
 using Assets.Scripts.Game.Guilds;
+using Engine.Network;
 using Example;
 using GameServer;
 using Messages.coop;
 using Messages.guild;
 using Messages.mission;
 using Messages.region;
+using Messages.worldmap;
 using UnityEngine;
 using Xunit;
 
@@ -93,6 +95,59 @@ namespace Game.Tests
 			finally
 			{
 				LeaveSessionAndGuild(player);
+			}
+		}
+
+		[Fact]
+		public void ALeaderWhoseReplayUploadFailsIsToldSo()
+		{
+			GameSession.Start();
+			PlayerState player = GameSession.Server.Player;
+			RxWorldMap_CoopRegion serverRegion = player.worldMap.coopRegions.Single(r => r.regionKey == Region);
+			int attempted = serverRegion.floorsAttempted;
+			RxWorldMap_ServerRegionState state = serverRegion.regionState;
+			long energy = player.GetCurrency("coop_dungeon_energy");
+			GameLaunchData launch = LoginManager.Instance.LastServerConnectionData;
+			string uploadURL = launch.ReplayUploadURL;
+			CoopRegion region = ClientAccountData.LocalPlayer.worldMap.GetCoopRegionForKey(Region);
+			try
+			{
+				// The replay server cannot be reached when the player's game has computed the first floor's battle
+				// it leads (begun as the launch screen begins it): the upload fails, and the game says so instead
+				// of leaving the player and the guildmates waiting for the replay.
+				typeof(GameLaunchData).GetProperty(nameof(GameLaunchData.ReplayUploadURL)).SetValue(launch, "http://127.0.0.1:1/replays/");
+				CoopLaunchScreenResult team = new CoopLaunchScreenResult { leaderKey = ClientAccountData.LocalPlayer.RumplayerGukey };
+				team.selectedHeroIDs.Add(ClientAccountData.LocalPlayer.teams.Values.First().getCharacters().First().uniqueID);
+				CoopRegion.BeginBattleStatic(team, region, (CoopNode)region.GetNodes()[0]);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog is BasicDialogController d && d.DialogTitleText.text == "Error", 120f), "the failed upload was not reported; the screen is " + GameSession.CurrentScreen);
+				BasicDialogController error = (BasicDialogController)ScreenDirector.Director.currentDialog;
+				Assert.Contains("The server did not respond.", error.DialogMessage.text);
+				Assert.Equal(RxCoop_CoopState.PreComputing, serverRegion.coopTask.coopState);
+
+				// OK closes it, and the player stays in the game.
+				EngineLoop.Frame();
+				GameSession.Click(error.ConfirmButton);
+				Assert.True(GameSession.RunUntil(() => ScreenDirector.Director.currentDialog == null, 5f), "the error did not close");
+				Assert.True(LoginManager.Instance.IsLoggedIn && CommsManager.Instance.IsConnected);
+				Assert.Equal(Program.WorldMapScreenKey, GameSession.CurrentScreen);
+			}
+			finally
+			{
+				// The dungeon is as it was: no task (the game's, which it drops, stops waiting for its report, as the
+				// report would make it), and the energy the battle took.
+				if (region.coopTask != null)
+				{
+					CommsManager.Instance.RemoveServerMessageListener((Listener<RxCoop_ReportReplayCompletedResponse>)System.Delegate.CreateDelegate(typeof(Listener<RxCoop_ReportReplayCompletedResponse>), region.coopTask, "OnReplayUploaded"));
+				}
+				typeof(GameLaunchData).GetProperty(nameof(GameLaunchData.ReplayUploadURL)).SetValue(launch, uploadURL);
+				lock (player)
+				{
+					serverRegion.coopTask.isNull = true;
+					serverRegion.floorsAttempted = attempted;
+					serverRegion.regionState = state;
+				}
+				GameSession.Server.Send(new RxWorldMap_UpdateWorldMessage { map = player.worldMap });
+				OfferTests.SetCurrency("coop_dungeon_energy", energy);
 			}
 		}
 
