@@ -137,13 +137,12 @@ public class MineRegionController : StaticRiftRegionController
     public override void SetRegion(RiftRegion region)
     {
         // intentionally don't call base :3
-        _region = region;
-        _billBoard.SetRegion(region);
-
-        // A non-null region with a different key is ignored completely. _region and the billboard
-        // are still updated first, though.
+        // A non-null region with a different key is ignored completely, _region and the billboard
+        // included.
         if (region == null || region.regionKey == this.regionKey) //for some reason OnButtonClicked can have a null region as a parameter and it can happen when you press on this controller very fast
         {
+            _region = region;
+            _billBoard.SetRegion(region);
             if (region != null)
             {
                 ConfigureForState(region.regionState);
