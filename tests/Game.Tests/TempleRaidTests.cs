@@ -37,11 +37,7 @@ namespace Game.Tests
 			long softCurrency = player.GetCurrency("soft_currency");
 
 			// The temple's place opens the temples; its first node, beaten before, offers a raid.
-			TempleRegionsController place = Object.FindObjectOfType<WorldMapBoard>().elementalTemplesController;
-			GameSession.Click(place.transform.Find("TempleOfThornsButton").GetComponent<Button>());
-			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples", 10f), "the temples screen did not open; the screen is " + GameSession.CurrentScreen);
-			TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
-			Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
+			TempleRegionsView temples = OpenTemples();
 			TempleRegionCell cell = (TempleRegionCell)temples.scrollView.GetCells().First.Value;
 			// No raid under way: the cell's raid progress is hidden, its text and bar with it.
 			Assert.False(cell.progressText.gameObject.activeInHierarchy);
@@ -124,6 +120,17 @@ namespace Game.Tests
 			OfferTests.SetCurrency("temple_key", keys);
 		}
 
+		/// <summary>The temples screen, opened from the temples' place on the world map, with its one temple listed.</summary>
+		static TempleRegionsView OpenTemples()
+		{
+			TempleRegionsController place = Object.FindObjectOfType<WorldMapBoard>().elementalTemplesController;
+			GameSession.Click(place.transform.Find("TempleOfThornsButton").GetComponent<Button>());
+			Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples", 10f), "the temples screen did not open; the screen is " + GameSession.CurrentScreen);
+			TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
+			Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
+			return temples;
+		}
+
 		[Fact]
 		public void ATempleThatListsFewerNodesThanItsScheduleShowsTheMissingNodeUntappable()
 		{
@@ -139,11 +146,7 @@ namespace Game.Tests
 				UpdateTempleNodes(serverTemple, json.ToJsonString(), 1);
 
 				// The temples screen shows the first node to tap, and the second's place without a node to tap.
-				TempleRegionsController place = Object.FindObjectOfType<WorldMapBoard>().elementalTemplesController;
-				GameSession.Click(place.transform.Find("TempleOfThornsButton").GetComponent<Button>());
-				Assert.True(GameSession.RunUntil(() => GameSession.CurrentScreen == "Temples", 10f), "the temples screen did not open; the screen is " + GameSession.CurrentScreen);
-				TempleRegionsView temples = (TempleRegionsView)ScreenDirector.Director.currentScreen;
-				Assert.True(GameSession.RunUntil(() => temples.scrollView.GetCells() != null && temples.scrollView.GetCells().Count == 1, 10f), "the temple is not listed");
+				TempleRegionsView temples = OpenTemples();
 				TempleRegionCell cell = (TempleRegionCell)temples.scrollView.GetCells().First.Value;
 				Assert.True(cell.nodeVisList[cell.nodeVisList.Count - 1].button.interactable);
 				BasicNodeVis second = cell.nodeVisList[cell.nodeVisList.Count - 2];
