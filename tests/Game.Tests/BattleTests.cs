@@ -112,7 +112,7 @@ public class BattleTests
 	/// <summary>
 	/// A mission whose first turn has been taken, for trying rules on its characters.
 	/// </summary>
-	static MissionInstance StartedMission(out Character hero, out Character ally, out Character enemy)
+	internal static MissionInstance StartedMission(out Character hero, out Character ally, out Character enemy)
 	{
 		LoadGameData();
 		MissionInfo info = new MissionInfo(StoryTeam(10), StoryMission, MissionType.StoryBattleOrRaid);

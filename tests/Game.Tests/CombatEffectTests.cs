@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using Assets.Scripts.Game.Tutorial;
-using Messages.mission;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -9,37 +5,11 @@ using Xunit;
 /// </summary>
 public class CombatEffectTests
 {
-	static readonly string[] StoryHeroes = { "knight_nature", "cleric_water", "pistoleer_fire" };
-
-	/// <summary>
-	/// A story mission whose first turn has been taken, with one hero, and an ally left without effects.
-	/// </summary>
-	static MissionInstance StartedMission(out Character hero, out Character ally)
-	{
-		Game.Tests.TestPlayer.LoadGameData();
-		if (TutorialManager.Instance == null)
-		{
-			new GameObject("TutorialManager").AddComponent<TutorialManager>();
-			EngineLoop.Frame();
-		}
-		List<Character> team = new List<Character>();
-		foreach (string key in StoryHeroes)
-		{
-			team.Add(Character.factoryBaseCharacterWithLevel(key, 3, 10, false, 1, false, RxGukey.NewRandom()));
-		}
-		MissionInstance mission = new MissionInstance(new MissionInfo(team, "story1_mission2", MissionType.StoryBattleOrRaid), true, null);
-		mission.beginMission();
-		hero = mission.getCharactersFromTeam(Team.TeamType.Player)[0];
-		ally = mission.getCharactersFromTeam(Team.TeamType.Player)[1];
-		ally.effects.Clear();
-		return mission;
-	}
-
 	[Fact]
 	public void CriticalAndPlainEffectsOfOneTypeCoexist()
 	{
-		Character hero, ally;
-		MissionInstance mission = StartedMission(out hero, out ally);
+		Character hero, ally, enemy;
+		MissionInstance mission = BattleTests.StartedMission(out hero, out ally, out enemy);
 		AnimationSequenceItem seq = new AnimationSequenceItem_WaitForTime(0);
 
 		Assert.True(ally.addEffect(mission, hero, CombatEffect.factory(null, ally, CombatEffect.EffectType.PowerBuffInc, 2), seq, null));
@@ -63,8 +33,8 @@ public class CombatEffectTests
 	[Fact]
 	public void CappedDebuffExtensionPassesOverBuffs()
 	{
-		Character hero, ally;
-		MissionInstance mission = StartedMission(out hero, out ally);
+		Character hero, ally, enemy;
+		MissionInstance mission = BattleTests.StartedMission(out hero, out ally, out enemy);
 		AnimationSequenceItem seq = new AnimationSequenceItem_WaitForTime(0);
 		Assert.True(ally.addEffect(mission, hero, CombatEffect.factory(null, ally, CombatEffect.EffectType.PowerBuffInc, 2), seq, null));
 		CombatEffect debuff = CombatEffect.factory(null, ally, CombatEffect.EffectType.DodgeDebuff, 2);
