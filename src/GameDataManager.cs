@@ -1938,10 +1938,11 @@ public class GameDataManager : CoroutineExecutor
             if (String.IsNullOrEmpty(psDailyStart) == false && String.IsNullOrEmpty(psDailyEnd) == false)
             {
                 DateTime difStartTime = GameDataManager.ParseTimespanString(psDailyStart, false);
+                DateTime nextStartTime = GameDataManager.ParseTimespanString(psDailyStart, true);
                 // A later start that timeToCheck has already reached is the current one.
-                if (GameDataManager.ParseTimespanString(psDailyStart, true) <= timeToCheck)
+                if (nextStartTime <= timeToCheck)
                 {
-                    difStartTime = GameDataManager.ParseTimespanString(psDailyStart, true);
+                    difStartTime = nextStartTime;
                 }
                 if (difStartTime <= timeToCheck)
                 {       //timeToCheck is inbetween start and end times for the current timespan
