@@ -577,9 +577,9 @@ public abstract partial class CombatEffect
 		    if (effect.type == type && effect.critical == critical)
 		    {
 		        float incoming = (effect as CombatEffect_Fortify).hpIncrease;
-		        // Of two with the same critical flag, only the larger increase is kept. The incoming effect's start adds its increase
-		        // to stats, so this one's comes off here and finish's subtraction removes exactly
-		        // what is left.
+		        // Of two with the same critical flag, only the larger increase is kept. The incoming
+		        // effect's start adds its increase to stats, so this one's comes off here and
+		        // finish's subtraction removes exactly what is left.
 		        if (hpIncrease < incoming)
 		        {
 		            target.setStatBaseValue(Character.StatType.HP, target.getStatValue(Character.StatType.HP, false, false) - hpIncrease);
